@@ -1,0 +1,875 @@
+using System;
+using Agilent.MassSpectrometry.Utilities;
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// These are the possible data file types that can be exported
+    /// Note: the flags can be combined using as a mask to add together
+    /// multiple formats to export.  e.g. ExportFormat.CompoundSummaryCsv | ExportFormat.Mgf
+    /// </summary>
+    [Flags]
+    [DisplayTextResourceAssemblyAttribute("Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.Resources")]
+    public enum ExportFormat
+    {
+        /// <summary>
+        /// None specified
+        /// </summary>        
+        [DisplayTextResourceAttribute("ExportFormat_Unspecified")]
+        Unspecified = 0x0000,
+
+        /// <summary>
+        /// Analysis source report file (.ASR)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_Asr")]
+        Asr = 0x0001,
+
+        /// <summary>
+        /// Comma-separated values file (.CSV)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_CompoundSummaryCsv")]
+        CompoundSummaryCsv = 0x0002,
+
+        /// <summary>
+        /// Mascot Generic File format (.MGF)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_Mgf")]
+        Mgf = 0x0004,
+
+        /// <summary>
+        /// Generic file format (.MZDATA)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_MzData")]
+        MzData = 0x0008,
+
+        /// <summary>
+        /// Compound File Exchange format (.CEF)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_CompoundExchange")]
+        CompoundExchange = 0x0010,
+
+        /// <summary>
+        /// mzMine Inclusion List format (.csv)
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportFormat_ExportInclusionList")]
+        ExportInclusionList = 0x0020
+    }
+
+    /// <summary>
+    /// These are the possible inclusion list formats
+    /// </summary>
+    [Flags]
+    [DisplayTextResourceAssemblyAttribute("Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.Resources")]
+    public enum ExportInclusionListFormat
+    {
+        /// <summary>
+        /// AutoMsMsPreferred is 0, so it is the value whenever no other flag is set, and a bit test
+        /// cannot detect it.
+        /// </summary>
+        [DisplayTextResourceAttribute("ExportInclusionListFormat_AutoMsMsPreferred")]
+        AutoMsMsPreferred = 0x0000,
+
+        [DisplayTextResourceAttribute("ExportInclusionListFormat_AutoMsMsExclusion")]
+        AutoMsMsExclusion = 0x0001,
+
+        [DisplayTextResourceAttribute("ExportInclusionListFormat_TargetedMsMsInclusion")]
+        TargetedMsMsInclusion = 0x0002
+    }
+}
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
+{
+    /// <summary>
+    /// In combine PCDL results, compound bits from a PCDL search result of another file can be colored according to the file,
+    /// or whether its the first file being cycled, the second etc. Specify which type of coloring is required.
+    /// </summary>
+    public enum AppColorMode
+    {
+        /// <summary>
+        /// Each different analysis file gets a different color for matching formula(s)
+        /// </summary>
+        ColorByAnalysis,
+
+        /// <summary>
+        /// Different analysis file compound bits are colored according to the which instance of the file - 1st instance, 2nd instance etc.
+        /// </summary>
+        CycleColors,
+
+        /// <summary>
+        /// Plot index color mode. It allows each plot to be a different color. The analysis will depend on mass hunter config file selection.
+        /// </summary>
+        CycleByPlot
+    }
+
+    /// <summary>
+    /// Mode of the application lets the user decide if normal or other types of subtraction is required.
+    /// </summary>
+    public enum AppMode
+    {
+        /// <summary>
+        /// Normal 
+        /// </summary>
+        Default, 
+
+        /// <summary>
+        /// Subtract normal non-deconvoluted spectrum from one spectrum to another, used by spectral data subtraction.
+        /// </summary>
+        SubtractSpectrumMode,
+
+        /// <summary>
+        /// Add normal non-deconvoluted spectrum from one spectrum to another, used by spectral data addition.
+        /// </summary>
+        AddSpectrumMode,
+
+        /// <summary>
+        /// Subtract a chromatrogram from one chromatrogram to another, used by CPN generator
+        /// </summary>
+        SubtractChromatogramMode,
+
+        /// <summary>
+        /// Subtract a deconvoluted spectrum from one spectrum to another, used by CPN generator
+        /// </summary>
+        SubtractDeconvolutedSpectrumMode
+    }
+
+    /// <summary>
+    /// Member order fixes the numeric values. Inserting a member renumbers every member after it.
+    /// </summary>
+    public enum AppNavigationMode
+    {
+        Default,
+        NavigateByAssociation,
+        NavigateByCompoundList
+    }
+
+    #region AppOperations
+
+    /// <summary>
+    /// Values are implicit and sequential, so inserting or reordering members changes the numbers
+    /// of all later operations.
+    /// </summary>
+    public enum AppOperations
+    {
+        /// <summary>
+        /// The OpenAnalysis operation
+        /// </summary>
+        OpenAnalysis,
+
+        /// <summary>
+        /// The SubtractSpectrum operation
+        /// </summary>
+        SubtractSpectrum,
+
+        /// <summary>
+        /// The method save operation
+        /// </summary>
+        MethodSaveNeeded,
+
+        /// <summary>
+        /// The MethodOverwriteAllowed operation
+        /// </summary>
+        MethodOverwriteAllowed,
+
+        /// <summary>
+        /// The OpenMethod operation
+        /// </summary>
+        OpenMethod,
+
+        /// <summary>
+        /// The EditMethodParams operation
+        /// </summary>
+        EditMethodParams,
+
+        /// <summary>
+        /// The DeleteSelectedItems operation
+        /// </summary>
+        DeleteSelectedItems,
+
+        /// <summary>
+        /// The ExtractSChromatogram operation
+        /// </summary>
+        ExtractChromatogram,
+
+        /// <summary>
+        /// The ExtractSpectrum operation
+        /// </summary>
+        ExtractSpectrum,
+
+        /// <summary>
+        /// The IntegrateChromatogram operation
+        /// </summary>
+        IntegrateChromatogram,
+
+        /// <summary>
+        /// The IntegrateAndExtractPeakSpectra operation
+        /// </summary>
+        IntegrateAndExtractPeakSpectra,
+
+        /// <summary>
+        /// The SmoothChromatogram operation
+        /// </summary>
+        SmoothChromatogram,
+
+        /// <summary>
+        /// The SmoothMassSpectrum operation
+        /// </summary>
+        SmoothMassSpectrum,
+
+        /// <summary>
+        /// The CopyViewSpectrum operation
+        /// </summary>
+        CopyViewSpectrum,
+
+        /// <summary>
+        /// The SetBackgroundSpectrum operation
+        /// </summary>
+        SetBackgroundSpectrum,
+
+        /// <summary>
+        /// The SubtractBackgroundSpectrum operation
+        /// </summary>
+        SubtractBackgroundSpectrum,
+
+        /// <summary>
+        /// The analysis save needed operation
+        /// </summary>
+        AnalysisSaveNeeded,
+
+        /// <summary>
+        /// The followthrough operation
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The FindCompoundsManualMsMs operation
+        /// </summary>
+        FindCompoundsManualMsMs,
+
+        /// <summary>
+        /// The set display color operation
+        /// </summary>
+        SetDisplayColor,
+
+        /// <summary>
+        /// The SetCheckMarkState operation
+        /// </summary>
+        SetCheckMarkState,
+
+        /// <summary>
+        /// The AssignChargeState operation
+        /// </summary>
+        AssignChargeState,
+
+        /// <summary>
+        /// The CloseAllFiles operation
+        /// </summary>
+        CloseAllFiles,
+
+        /// <summary>
+        /// The FindCompoundsMassHunter operation
+        /// </summary>
+        FindCompoundsMassHunter,
+
+        /// <summary>
+        /// The FindPeaksInSpectra operation
+        /// </summary>
+        FindPeaksInSpectra,
+
+        /// <summary>
+        /// The SetAnalysisCheckMarkState operation
+        /// </summary>
+        SetAnalysisCheckMarkState,
+
+        /// <summary>
+        /// The AddSpectrum operation
+        /// </summary>
+        AddSpectrum,
+
+        /// <summary>
+        /// The ExtractAllChromatogram operation
+        /// </summary>
+        ExtractAllChromatograms,
+
+        /// <summary>
+        /// The ClearFindCompoundsResults operation
+        /// </summary>
+        ClearFindCompoundsResults,
+
+        /// <summary>
+        /// The ChangeNavigationMode operation
+        /// </summary>
+        ChangeNavigationMode,
+
+        /// <summary>
+        /// The ChangeMsActualsExtractionMode operation
+        /// </summary>
+        ChangeMsActualsExtractionMode,
+
+        /// <summary>
+        /// The ManuallyIntegrateChromatogram operation
+        /// </summary>
+        ManuallyIntegrateChromatogram,
+
+        /// <summary>
+        /// The SignalToNoiseChromatogram operation
+        /// </summary>
+        SignalToNoiseChromatogram,
+
+        /// <summary>
+        /// The SignalToNoiseSpectrum operation
+        /// </summary>
+        SignalToNoiseSpectrum,
+
+        /// <summary>
+        /// The CopyCompoundChromToUserChrom operation
+        /// </summary>
+        CopyCompoundChromToUserChrom,
+
+        /// <summary>
+        /// The ExtractChromPeakSpectra operation
+        /// </summary>
+        ExtractChromPeakSpectra,
+
+        /// <summary>
+        /// The ClearChromProcessingResults operation
+        /// </summary>
+        ClearChromProcessingResults,
+
+        /// <summary>
+        /// The ClearSpectraProcessingResults operation
+        /// </summary>
+        ClearSpectraProcessingResults,
+
+        /// <summary>
+        /// Anchor selected chromatogram operation
+        /// </summary>
+        AnchorSelectedChromatogram,
+
+        /// <summary>
+        /// Find compounds in AutoMS/MSn
+        /// </summary>
+        FindCompoundsAutoMsMs,
+
+        /// <summary>
+        /// Apply recalibration
+        /// </summary>
+        ApplyRecalibration,
+
+        /// <summary>
+        /// Apply recalibration to spectra
+        /// </summary>
+        SaveRecalibrationToSpectra,
+
+        /// <summary>
+        /// Write recalibration to analysis file
+        /// </summary>
+        SaveRecalibrationToAnalysis,
+
+        /// <summary>
+        /// Clear the recalibration results in the analysis file
+        /// </summary>
+        ClearRecalibrationInAnalysis,
+
+        /// <summary>
+        /// Copy selected spectra to User spectra
+        /// </summary>
+        CopySelectedSpectraToUserSpectra,
+
+        /// <summary>
+        /// Run the available Level 1 automation scripts
+        /// </summary>
+        RunAutomationScripts,
+
+        /// <summary>
+        /// Run a load-time automation scripts
+        /// </summary>
+        RunLoadTimeScripts,
+
+        /// <summary>
+        /// Clear the chromatogram processing results with suplementary spectra
+        /// </summary>
+        ClearChromProcessingResultsWithPeakSpectra,
+
+        /// <summary>
+        /// Global Find or Filter Operation
+        /// </summary>
+        Find,
+
+        /// <summary>
+        /// Apply specified chrom-detector delays
+        /// </summary>
+        ApplyDelayTimesToData,
+        /// <summary>
+        /// Add chromatogram definitions to method
+        /// </summary>
+        AddChromDefintionsToMethod,
+        /// <summary>
+        /// Extract select chromatograms from files
+        /// </summary>
+        ExtractSelectedChromFromFiles,
+        /// <summary>
+        /// Dconvolute protein(s) from the mz spectrum range
+        /// </summary>
+        ProteinDeconvolution,
+        /// <summary>
+        /// Anchor the selected spectrum
+        /// </summary>
+        AnchorSelectedSpectrum,
+        /// <summary>
+        /// Assign random colors.
+        /// </summary>
+        AssignRandomColors,
+        /// <summary>
+        /// Clear Anchored Chrom Data
+        /// </summary>
+        ClearChromAnchor,
+        /// <summary>
+        /// Clear Anchored Spec data
+        /// </summary>
+        ClearSpecAnchor,
+        /// <summary>
+        /// MFGenerator of spectrum
+        /// </summary>
+        MFGSpectrum,
+        /// <summary>
+        /// MFGenerator of compound
+        /// </summary>
+        MFGCompound,
+        /// <summary>
+        /// Extract Missing Compound Chromatogram Data
+        /// </summary>
+        ExtractMissingCpdData,
+        /// <summary>
+        /// Change The Selected Formula in Compounds/Spectrum
+        /// </summary>
+        ChangeFormulaSelection,
+
+        /// <summary>
+        /// Find Protiens From Its Mz Ions Spectra.
+        /// </summary>
+        FindProteinsFromMzSpectra,
+
+        /// <summary>
+        /// Find Protiens From Chromatograms
+        /// </summary>
+        FindProteinsFromChromatograms,
+
+        /// <summary>
+        /// Extract MS Spectra From PDA UVVisible Peak.
+        /// </summary>
+        ExtractMSSpectraFromUVPeak,
+
+        /// <summary>
+        /// Operation to perform database search for chemical structures for compound
+        /// </summary>
+        DBSearchCompound,
+
+        /// <summary>
+        /// Operation to perform database search for chemical structures for spectrum
+        /// </summary>
+        DBSearchSpectrum,
+
+        /// <summary>
+        /// The change database match selection operation
+        /// </summary>
+        ChangeDBMatchSelection,
+
+        /// <summary>
+        /// The generate mass list operation
+        /// </summary>
+        GenerateMassList,
+
+        /// <summary>
+        /// The find compounds by formula operation
+        /// </summary>
+        FindCompoundsByFormula,
+
+        // Reporting operations
+        /// <summary>
+        /// Select NC_ anaylsis report
+        /// </summary>
+        ReportAnalysis,
+        /// <summary>
+        /// Select NC_ compound report
+        /// </summary>
+        ReportCompound,
+        /// <summary>
+        /// Select NC_ DA method report
+        /// </summary>
+        ReportDAMethod,
+        /// <summary>
+        /// Select NC_ Acq method report
+        /// </summary>
+        ReportAcqMethod,
+
+        /// <summary>
+        /// Compound Processing Algorithms
+        /// </summary>
+        CompoundProcessing,
+        /// <summary>
+        /// Clear Compound Processing Results
+        /// </summary>
+        ClearCpdProcessingResults,
+        /// <summary>
+        /// BioMatch of compound
+        /// </summary>
+        BioMatch,
+
+        /// <summary>
+        /// Export Report
+        /// </summary>
+        Export,
+        /// <summary>
+        /// Deconvolute on a selected spectrum
+        /// </summary>
+        ResolvedIsotopeDeconvolution,
+
+        /// <summary>
+        /// The Import FX data operation
+        /// </summary>
+        ImportFxData,
+        /// <summary>
+        /// Delete chromatogram peaks
+        /// </summary>
+        DeleteChromPeaks,
+
+        /// <summary>
+        /// Find compounds by AMDIS deconvolution
+        /// </summary>
+        FindCompoundsAMDISDeconv,
+
+        /// <summary>
+        /// Search Spectral Library with Spectrum
+        /// </summary>
+        SpectralLibSearchSpectrum,
+
+        /// <summary>
+        /// Search Spectral Library with Compound Spectra
+        /// </summary>
+        SpectralLibSearchCompound,
+
+        /// <summary>
+        /// Send Spectrum to NIST
+        /// </summary>
+        SendSpectrumToNIST,
+        /// <summary>
+        /// Refresh Acq data file but keep data items
+        /// </summary>
+        RefreshAcqDataFile,
+
+        /// <summary>
+        /// Combine Identification: Run selected compound identification algos
+        /// </summary>
+        RunSelectedCpdIdentificationAlgos,
+
+        /// <summary>
+        /// Convert spectrum to centroid
+        /// </summary>
+        ConvertToCentroid,
+
+        /// <summary>
+        /// Create a centroid subnode under a profile type spectrum
+        /// </summary>
+        CreateCentroidSubNode,
+
+        /// <summary>
+        /// Find compounds by MRM acquisitions
+        /// </summary>
+        FindCompoundsByMRM,
+
+        /// <summary>
+        /// Find compounds by Maximum Entropy
+        /// </summary>
+        FindCompoundsMaxEnt,
+
+        /// <summary>
+        /// Manual ID in the Manual MSMS ID dialog
+        /// </summary>
+        ManualID,
+
+        /// <summary>
+        /// Exports the focused report as an analysis source report.
+        /// </summary>
+        ExportASR,
+
+        /// <summary>
+        /// Exports the focused report as an Compound Exchange Format file .CEF.
+        /// </summary>
+        ExportCEF,
+
+        /// <summary>
+        /// Exports the focused report as a comma-separated value report .CSV.
+        /// </summary>
+        ExportCSV,
+
+        /// <summary>
+        /// Export the focused report as a Mascot generic format file .MGF.
+        /// </summary>
+        ExportMGF,
+
+        /// <summary>
+        /// Export the focused report as a mzdata .MZ format file .MZ.
+        /// </summary>
+        ExportMZ,
+
+        /// <summary>
+        /// Export the focused report as an inclusion list in .CSV format
+        /// </summary>
+        ExportInclusionList,
+
+        /// <summary>
+        /// The SubtractDeconvolutedSpectrumMode operation
+        /// </summary>
+        SubtractDeconvolutedSpectrumMode,
+
+        /// <summary>
+        /// The SubtractSRichChromatogram operation
+        /// </summary>
+        SubtractChromatogram,
+
+        /// <summary>
+        /// Extract Missing Compound Chromatogram Data
+        /// </summary>
+        ExtractMissingCpdChromatogramData,
+
+        /// <summary>
+        /// Extract Missing Compound Spectrum Data
+        /// </summary>
+        ExtractMissingCpdSpectrumData,
+
+        /// <summary>
+        /// Create a manual compound from the selected deconvoluted spectrum
+        /// </summary>
+        CreateManualCpdFromDeconvolutedSpectrum,
+
+        /// <summary>
+        /// Compare Analysis Files
+        /// </summary>
+        CompareAnalysis,
+        
+        /// <summary>
+        /// Save Analysis Compare Results
+        /// </summary>
+        SaveCompareResults,
+
+        /// <summary>
+        /// Save Analysis Compare Results
+        /// </summary>
+        LoadCompareResults,
+        /// <summary>
+        /// Manual Add Highest Isotope Peak
+        /// </summary>
+        ManualAddHighestPeak,
+
+        /// <summary>
+        /// Manual Add Highest Isotope Peak
+        /// </summary>
+        ManualAddAverageMass,
+
+        /// <summary>
+        /// Refresh Coverage Map Calculation and Plot
+        /// </summary>
+        RefreshCoverageMap,
+
+        /// <summary>
+        /// Operation to manually find a compound by formula (FbF).
+        /// </summary>
+        ManualFbFCpd,
+
+        /// <summary>
+        /// The ExtractAllNonMSChromatogram operation
+        /// </summary>
+        ExtractAllNonMSChromatogram,
+        /// <summary>
+        /// The ExtractAllInstrumentCurves operation
+        /// </summary>
+        ExtractAllInstrumentCurves,
+        /// <summary>
+        /// Find compounds using integration
+        /// </summary>
+        FindCompoundsByIntegration,
+        /// <summary>
+        /// Create a compound from the current selected spectra
+        /// </summary>
+        CreateCompoundfromSpectra,
+
+        /// <summary>
+        /// Send to PCDL
+        /// </summary>
+        SendToPCDL,
+
+    }
+
+    #endregion
+}
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
+{
+
+    /// <summary>
+    /// Event handler type used for application progress events
+    /// </summary>
+    /// <param name="sender">Object invoking the event</param>
+    /// <param name="args">Application progress event parameters</param>
+    public delegate void AppProgressEventHandler(object sender, AppProgressEventArgs args);
+
+    /// <summary>
+    /// This bitwise enum is used to tell the compare compound data utility function what kind of comparison you want to make.
+    /// You can use these in certain combinations. Not all combinations are valid nor available.
+    /// </summary>
+    [Serializable]
+    [Flags]
+    public enum CompareOptions
+    {
+        /// <summary>
+        /// If present, the comparison is done on whether something "exactly" equals something else.
+        /// If compare is not single-valued (not generic), this option is ignored.
+        /// </summary>
+        Equal = 1,
+
+        /// <summary>
+        /// Allowed with the 'Equal' flag. If present, the result of the comparison is negated. 
+        /// Also allowed with the 'GreaterThan', 'LessThan' and 'Substring' flags.
+        /// Negates whatever comparison those flags were doing.
+        /// </summary>
+        Not = 2,
+
+        /// <summary>
+        /// If present, the comparison is done on whether something so something else, using greater than.
+        /// If compare is not single-valued (not generic), or if the 'LessThan' or 'Substring' flags are also present, this option is ignored.
+        /// </summary>
+        GreaterThan = 4,
+
+        /// <summary>
+        /// If present, the comparison is done on whether something so something else, using less than.
+        /// If compare is not single-valued (not generic), or if the 'GreaterThan' or 'SubString' flags are also present, this option is ignored.
+        /// </summary>
+        LessThan = 8,
+
+        /// <summary>
+        /// If present, the comparison is done on whether something contains something else. What different types mean for 'contains' may vary, so check in the code.
+        /// If compare is not single-valued (not generic), or if the 'GreaterThan' or 'LessThan' flags are also present, this option is ignored.
+        /// </summary>
+        Substring = 16
+    }
+    
+    /// <summary>
+    /// Used to specify which attribute instance needs to be accesed from the data-items. 
+    /// </summary>
+    public enum DataItemXMLAttrs
+    {
+        /// <summary>A unique identifier that identifies the data-item.</summary>
+        DI_ATTR_ID,
+
+        /// <summary>indicates whether a data-item is leaf node/parent.</summary>
+        DI_ATTR_IS_LEAF,
+
+        /// <summary>Indicates whether data-item is highlighted or not.</summary>
+        DI_ATTR_IS_HIGHLIGHTED,
+
+        /// <summary>indicates the data-item belongs to which group.</summary>
+        DI_ATTR_GROUP,
+
+        /// <summary>Indicates the type of the data-item, plot/algorithm etc.</summary>
+        DI_ATTR_TYPE,
+
+        /// <summary>Indicates whether data-item is exhibited or not.</summary>
+        DI_ATTR_IS_EXHIBIT_ON,
+
+        /// <summary>A unique id identifying the data-source.</summary>
+        DI_ATTR_DATA_SOURCE_ID,
+
+        /// <summary>Indicates whether save needed or not.</summary>
+        DI_ATTR_SAVE_NEEDED,
+
+        /// <summary>Indicates whether a mass spectrum is profile or not.</summary>
+        DI_ATTR_PROFILE_MASS_SPECTRUM,
+
+        /// <summary>DataItem's Usage Keys that identify what type of information the data item represents.</summary>
+        DI_ATTR_USAGE_KEYS,
+
+        /// <summary>Indicates the DataItem's Report Check Mark State.  To be included in reports, this must be Included or Selected.</summary>
+        DI_ATTR_CHECK_MARK_STATE,
+
+        /// <summary>Contains the Item number of the item where the data item originated.  For example, if a Compound was discovered from an analysis named "RWPHEN_04_2220306.d", the source item id would be the itemID associated with the analysis in the AcqMethod>analysis>Sample>SampleSetEntry table where DataFilename = "RWPHEN_04_2220306.d".</summary>
+        DI_ATTR_SOURCE_ITEM_ID,
+
+        /// <summary>
+        /// Sub-identifier paired with DI_ATTR_SOURCE_ITEM_ID.
+        /// </summary>
+        DI_ATTR_SOURCE_SUB_ID,
+
+        /// <summary>Indicates whether the Chromatogram plot has highlighted peaks or not.</summary>
+        DI_ATTR_PEAKS_HIGHLIGHTED,
+
+        /// <summary>
+        /// Path of the analysis file the data item belongs to.
+        /// </summary>
+        DI_ATTR_ANALYSIS_PATH,
+
+        /// <summary>
+        /// Whether the plot is anchored.
+        /// </summary>
+        DI_ATTR_PLOT_ANCHORED,
+
+        /// <summary>Custom FindCompounds Results</summary>
+        DI_ATTR_FindCompoundsResult,
+
+        /// <summary>
+        /// Member names here are used as XML attribute names, so they cannot be renamed freely.
+        /// </summary>
+        TOFSpectrum,
+
+        /// <summary>
+        /// Member names here are used as XML attribute names, so they cannot be renamed freely.
+        /// </summary>
+        MSData,
+
+        /// <summary>Indicates whether the Data-Item is Valid to Process and/or Save.</summary>
+        ValidationStatus,
+
+        /// <summary>The unique ID of the Source CompoundGroup associated with the DataItem</summary>
+        CpdGroupId,
+
+        /// <summary>
+        /// Member names here are used as XML attribute names, so they cannot be renamed freely.
+        /// </summary>
+        EmptyPlot,
+
+        /// <summary>
+        /// Member names here are used as XML attribute names, so they cannot be renamed freely.
+        /// </summary>
+        ManufacturedPlot,
+
+        /// <summary>The type of spectra for the plot.</summary>
+        SpecType,
+
+        /// <summary>
+        /// Member names here are used as XML attribute names, so they cannot be renamed freely.
+        /// </summary>
+        SupportsSpectrumExtraction,
+        /// <summary>
+        /// Links the current data item to its parent, it is used to
+        /// identify peaks in the chror/spec plots
+        /// </summary>
+        DI_ATTR_PARENT_ITEM_ID
+    }
+
+    /// <summary>
+    /// Edited Item Type e.g. EIC Edit
+    /// </summary>
+    public enum EditedItemType
+    {
+        /// <summary>
+        /// The kind of peak list that was edited.
+        /// </summary>
+        SpectrumPeakList,
+
+        ChromatogramPeakList
+    } // EditedItemType
+
+    /// <summary>
+    /// Export Report Handler
+    /// </summary>
+    public delegate void ExportReportDelegate(IAppState appState, IPSetReportCommand reportCmd, IDataItem[] dataItems);
+}

@@ -1,0 +1,67 @@
+namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
+{
+	using System;
+
+	using Agilent.MassSpectrometry.DataAnalysis;
+
+	/// <summary>
+	/// Qualitative identification algorithms.
+	/// </summary>
+	public enum QualIdentificationAlgorithms
+	{
+		/// <summary>
+		/// DatabaseSearch Algorithm
+		/// </summary>
+		DatabaseSearch = 0,
+		/// <summary>
+		/// MFG algorithm
+		/// </summary>
+		MFG = 1,
+		/// <summary>
+		/// Library search algorithm
+		/// </summary>
+		LibrarySearch = 2,
+	}
+
+	/// <summary>
+	/// The QualIdentifyOptions
+	/// </summary>
+	public enum QualIdentifyOptions
+	{
+		/// <summary>
+		/// All
+		/// </summary>
+		All = 0,
+		/// <summary>
+		/// OnlyUnidentified
+		/// </summary>
+		OnlyUnidentified = 1,
+		/// <summary>
+		/// OnlyHighlighted
+		/// </summary>
+		OnlyHighlighted = 2
+	}
+
+	/// <summary>
+	/// The method file origin enumeration.
+	/// </summary>
+	public enum QualMethodOrigin
+	{
+		/// <summary>
+		/// Method file
+		/// </summary>
+		MethodFile,
+		/// <summary>
+		/// Default method file
+		/// </summary>
+		DefaultMethodFile,
+		/// <summary>
+		/// Memory defaults
+		/// </summary>
+		MemoryDefaults,
+		/// <summary>
+		/// Analysis method
+		/// </summary>
+		AnalysisMethod
+	}
+}

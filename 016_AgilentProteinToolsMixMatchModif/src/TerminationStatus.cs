@@ -1,0 +1,13 @@
+namespace Agilent.ProteinTools.MixMatchModifications
+{
+    /// <summary>
+    /// How a search ended; Undefined (0) is the default value.
+    /// </summary>
+    public enum TerminationStatus
+    {
+        Undefined = 0,
+        MatchesFound=1,
+        NoMatchesFound=2,
+        TooManyMatchesFound=3
+    }
+}

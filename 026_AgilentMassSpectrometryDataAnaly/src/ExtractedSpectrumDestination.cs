@@ -1,0 +1,23 @@
+namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
+{
+    /// <summary>
+    /// Extracted spectra can be copied in user spectra or background spectra.
+    /// </summary>
+    public enum ExtractedSpectrumDestination
+    {
+        /// <summary>
+        /// This option needs to stay as the first option for backvisibility
+        /// </summary>
+        ExtractToTemporary,
+
+        /// <summary>
+        /// Copies the extracted spectrum to the user spectrum category
+        /// </summary>
+        CopyToUserSpectra,
+
+        /// <summary>
+        /// Moves the extracted spectrum to the background spectrum category
+        /// </summary>
+        MoveToBackGroundSpectra
+    }
+}
