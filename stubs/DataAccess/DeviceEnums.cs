@@ -1,0 +1,195 @@
+// Device-layer stand-in: the instrument data reader that opens a .d folder is outside code (DESIGN.md
+// rule 4). This project is that stand-in; for now it holds only the device enums the program's parts
+// share. Issue 10 [data] fills it with the reader. Enum members that callers spell several ways are
+// members of the same value (DESIGN.md rule 5).
+using System;
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>Polarity of the ions of a scan or a filter.</summary>
+    public enum IonPolarity
+    {
+        Positive = 0,
+        ipPositive = Positive,
+        Negative = 1,
+        ipNegative = Negative,
+        /// <summary>Both polarities (as a filter: any).</summary>
+        Mixed = 2,
+        Both = Mixed,
+        Bipolar = Mixed,
+        Either = Mixed,
+        Unspecified = 3,
+        Unknown = Unspecified,
+        Unassigned = Unspecified,
+        NotDefined = Unspecified,
+        Undefined = Unspecified,
+        IonPolarityUnknown = Unspecified,
+        NotApplicable = Unspecified,
+        Auto = 4,
+        Ambiguous = 5,
+        UserConf = 6,
+        EibMs = 7,
+    }
+
+    /// <summary>MS level of a scan or a filter.</summary>
+    public enum MSLevel
+    {
+        All = 0,
+        AllMSLevels = All,
+        MS = 1,
+        MS1 = MS,
+        MSOnly = MS,
+        MS1Spectrum = MS,
+        MSMS = 2,
+        MS2 = MSMS,
+        MSn = MSMS,
+        MS2NonIsolated = 3,
+        Undefined = 4,
+        Unspecified = Undefined,
+    }
+
+    /// <summary>Scan types (bit flags: a file's scan types and a filter combine them).</summary>
+    [Flags]
+    public enum MSScanType
+    {
+        None = 0,
+        UNASSIGNED = None,
+        Scan = 0x0001,
+        FullScan = Scan,
+        MSScan = Scan,
+        MSProfile = Scan,
+        SIM = 0x0002,
+        ProductIon = 0x0004,
+        PrecursorIon = 0x0008,
+        NeutralLoss = 0x0010,
+        NeutralGain = 0x0020,
+        MRM = 0x0040,
+        SRM = MRM,
+        MultipleReaction = MRM,
+        SMRM = 0x0080,
+        AllIon = 0x0100,
+        AnalogScan = 0x0200,
+        MIKES = 0x0400,
+        CAF = 0x0800,
+        MBMS = 0x1000,
+        Fragmentor = 0x2000,
+        MS_MS_ABU = 0x4000,
+        MSQuantitation = 0x8000,
+        /// <summary>Every MS1 scan type.</summary>
+        AllMS = Scan | SIM,
+        MS = AllMS,
+        /// <summary>Every MS/MS scan type.</summary>
+        AllMSN = ProductIon | PrecursorIon | NeutralLoss | NeutralGain | MRM | SMRM | AllIon,
+        All = AllMS | AllMSN,
+    }
+
+    /// <summary>Kind of device that recorded a signal.</summary>
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Unspecified = Unknown,
+        UNASSIGNED = Unknown,
+        NA = Unknown,
+        NoDevice = Unknown,
+        NotFound = Unknown,
+        Mass = 1,
+        MS = Mass,
+        MassSpecDetector = Mass,
+        Quadrupole = 2,
+        Quad = Quadrupole,
+        QUAD = Quadrupole,
+        QuadFullScan = Quadrupole,
+        MassSelectiveDetector = Quadrupole,
+        TimeOfFlight = 3,
+        TOF = TimeOfFlight,
+        Tof = TimeOfFlight,
+        TOFMS = TimeOfFlight,
+        ESTof = TimeOfFlight,
+        QuadrupoleTimeOfFlight = 4,
+        QTOF = QuadrupoleTimeOfFlight,
+        QTof = QuadrupoleTimeOfFlight,
+        QTofMs = QuadrupoleTimeOfFlight,
+        QToFMs = QuadrupoleTimeOfFlight,
+        TandemQuadrupole = 5,
+        TripleQuadrupole = TandemQuadrupole,
+        QQQ = TandemQuadrupole,
+        Qqq = TandemQuadrupole,
+        QqqMs = TandemQuadrupole,
+        QqqMS = TandemQuadrupole,
+        QqqScan = TandemQuadrupole,
+        QqqMsHrRaw = TandemQuadrupole,
+        IonTrap = 6,
+        IT = IonTrap,
+        IonTrapMs = IonTrap,
+        ICR = 7,
+        MAGNETIC_SECTOR = 8,
+        Dq = 9,
+        DiodeArrayDetector = 10,
+        DAD = DiodeArrayDetector,
+        DAD1 = DiodeArrayDetector,
+        DAD_2 = DiodeArrayDetector,
+        DadUltraVioletDetector = DiodeArrayDetector,
+        UV6000LPDA = DiodeArrayDetector,
+        MultiWavelengthDetector = 11,
+        MWD = MultiWavelengthDetector,
+        VariableWavelengthDetector = 12,
+        UltraVioletDetector = 13,
+        UVVisible = UltraVioletDetector,
+        ChemStationUltraVioletDetector = UltraVioletDetector,
+        UVDataSource = UltraVioletDetector,
+        UVDetectorNumber1 = UltraVioletDetector,
+        UVDetectorNumber2 = 14,
+        UVDetectorNumber3 = 15,
+        FluorescenceDetector = 16,
+        Agilent1200FluorescenceDetector = FluorescenceDetector,
+        DADFLD = 17,
+        DADCombinedChromatogram = 18,
+        CompositeUVDataSource = 19,
+        CompositeUVDataSourceNumber2 = 20,
+        CompositeUVDataSourceNumber3 = 21,
+        CompositeDadDataSourceAndComprehensive = 22,
+        ADC = 23,
+        Other = 24,
+    }
+
+    /// <summary>Kinds of data a device stores (bit flags).</summary>
+    [Flags]
+    public enum StoredDataType
+    {
+        DEFAULT = 0,
+        MassSpecDevice = 0x0001,
+        Ms = MassSpecDevice,
+        MSStorage = MassSpecDevice,
+        Chromatogram = 0x0002,
+        UVData = 0x0004,
+        AnalogSignals = 0x0008,
+        BDAData = 0x0010,
+        PumpChanAbsTime = 0x0020,
+        StatusLog = 0x0040,
+        TimeWindowContours = 0x0080,
+    }
+
+    /// <summary>Ionization mode of the ion source.</summary>
+    [Flags]
+    public enum IonizationMode
+    {
+        Unspecified = 0,
+        Unassigned = Unspecified,
+        NoIonMode = Unspecified,
+        Undefined = Unspecified,
+        NotSpecified = Unspecified,
+        ESI = 0x0001,
+        ElectrosprayIon = ESI,
+        NSI = 0x0002,
+        NanoSpray = NSI,
+        EI = 0x0004,
+        CI = 0x0008,
+        APCI = 0x0010,
+        FAB = 0x0020,
+        FD = 0x0040,
+        FI = 0x0080,
+        LDI = 0x0100,
+        LSIMS = 0x0200,
+        UV = 0x0400,
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Xml;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The shared model: parameter sets (validation, limits, XML), ranges.
+    public class CoreModelTests
+    {
+        static string WriteXml(IParameter parameter)
+        {
+            StringBuilder sb = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(sb, new XmlWriterSettings { Indent = true }))
+            {
+                parameter.WriteXml(writer);
+            }
+            return sb.ToString();
+        }
+
+        static void ReadXml(IParameter parameter, string xml)
+        {
+            using (XmlReader reader = XmlReader.Create(new StringReader(xml)))
+            {
+                parameter.ReadXml(reader);
+            }
+        }
+
+        [Fact]
+        public void ParameterSetValidatesItsParametersAgainstTheirLimits()
+        {
+            ParameterSet pset = new ParameterSet();
+            DoubleParameter percent = new DoubleParameter(50, 50, DataValueType.Percent, DataUnit.Percent, DisplayPrecisionType.DecimalPlaces, 1);
+            percent.SetLimits(new DoubleParameterLimit(0, 100, LimitType.Inclusive, LimitType.Inclusive));
+            pset.SetParameter("Percent", percent);
+            DoubleParameter tolerance = new DoubleParameter(0.5, 0.5);
+            tolerance.SetLimits(new DoubleParameterLimit(0, 1, LimitType.Exclusive, LimitType.Inclusive));
+            pset.SetParameter("Tolerance", tolerance);
+            LongParameter count = new LongParameter(1, 1);
+            // An upper limit not above the lower one bounds nothing: 1 or more.
+            count.SetLimits(new LongParameterLimit(1, 0, LimitType.GreaterOrEqual, LimitType.None));
+            pset.SetParameter("Count", count);
+
+            Assert.True(pset.Validate());
+            ((DoubleParameter)pset["Percent"]).Value = 100;
+            ((LongParameter)pset["Count"]).Value = 1000000;
+            Assert.True(pset.Validate());
+
+            ((DoubleParameter)pset["Tolerance"]).Value = 0;   // exclusive lower limit
+            ((DoubleParameter)pset["Percent"]).Value = 100.5;
+            Assert.False(pset.Validate());
+            Assert.False(pset.IsValid);
+            Assert.False(pset["Tolerance"].IsValid);
+            Assert.False(pset["Percent"].IsValid);
+            Assert.True(pset["Count"].IsValid);
+            Assert.Contains("0 - 100", pset.ValidationMessage);
+
+            ((LongParameter)pset["Count"]).Value = 0;
+            ((DoubleParameter)pset["Tolerance"]).Value = 1;
+            ((DoubleParameter)pset["Percent"]).Value = 0;
+            Assert.False(pset.Validate());
+            Assert.False(pset["Count"].IsValid);
+            Assert.True(pset["Tolerance"].IsValid);
+        }
+
+        [Fact]
+        public void SetParameterStoresACopyUnderTheKeyAndChangesRaiseTheSetsEvent()
+        {
+            ParameterSet pset = new ParameterSet();
+            pset.UsageKey = "Outer";
+            BoolParameter flag = new BoolParameter(false);
+            pset.SetParameter("Flag", flag);
+            flag.Value = true;
+            Assert.False(((BoolParameter)pset["Flag"]).Value);
+            Assert.Equal("Flag", pset["Flag"].UsageKey);
+
+            string changedKey = null;
+            pset.ValueChangedEvent += (sender, args) => changedKey = args.UsageKey;
+            ((BoolParameter)pset["Flag"]).Value = true;
+            Assert.Equal("Outer", changedKey);
+
+            pset.SetToDefault();
+            Assert.False(((BoolParameter)pset["Flag"]).Value);
+        }
+
+        [Fact]
+        public void ParameterSetWritesXmlAndReadsBackEqual()
+        {
+            ParameterSet pset = new ParameterSet();
+            pset.UsageKey = "Everything";
+            pset.SetParameter("Text", new StringParameter("a <b> & c"));
+            pset.SetParameter("Number", new DoubleParameter(1.0 / 3.0, 2.5));
+            pset.SetParameter("Count", new LongParameter(42, 7));
+            pset.SetParameter("Polarity", new EnumParameter<IonPolarity>(IonPolarity.Negative, IonPolarity.Positive));
+            pset.SetParameter("Scans", new EnumParameter<MSScanType>(MSScanType.SIM | MSScanType.ProductIon));
+            StringCollectionParameter names = new StringCollectionParameter();
+            names.Value.Add("one");
+            names.Value.Add("two");
+            pset.SetParameter("Names", names);
+            RangeCollectionParameter ranges = new RangeCollectionParameter();
+            ranges.Value.Add(new MinMaxRange(1.5, 2.5));
+            ranges.Value.Add(new CenterWidthRange(300.1, 1.0));
+            ranges.Value.Add(new CenterWidthPpmRange(500.25, 20));
+            ranges.SetUnitAndPrecision(DataValueType.Mz, DataUnit.Mz, DisplayPrecisionType.DecimalPlaces, 2);
+            pset.SetParameter("Ranges", ranges);
+            PSetChargeStatePriority nested = new PSetChargeStatePriority();
+            nested.ChargeState = "3";
+            nested.Priority = 9;
+            pset.SetParameter("Nested", nested);
+            CollectionParameter<PSetChargeStatePriority> list = new CollectionParameter<PSetChargeStatePriority>();
+            list.Value.Add(nested.Clone() as PSetChargeStatePriority);
+            PSetChargeStatePriority second = new PSetChargeStatePriority();
+            second.ChargeState = ">3";
+            list.Value.Add(second);
+            pset.SetParameter("List", list);
+
+            string xml = WriteXml(pset);
+
+            ParameterSet read = new ParameterSet();
+            read.SetParameter("Text", new StringParameter());
+            read.SetParameter("Number", new DoubleParameter());
+            read.SetParameter("Count", new LongParameter());
+            read.SetParameter("Polarity", new EnumParameter<IonPolarity>());
+            read.SetParameter("Scans", new EnumParameter<MSScanType>());
+            read.SetParameter("Names", new StringCollectionParameter());
+            read.SetParameter("Ranges", new RangeCollectionParameter());
+            read.SetParameter("List", new CollectionParameter<PSetChargeStatePriority>());
+            // "Nested" is missing in the reading set: it is created from its class name.
+            ReadXml(read, xml);
+
+            Assert.Equal("Everything", read.UsageKey);
+            Assert.True(read.Equals(pset), xml);
+            Assert.Equal(7, ((LongParameter)read["Count"]).DefaultValue);
+            Assert.Equal(IonPolarity.Positive, ((EnumParameter<IonPolarity>)read["Polarity"]).DefaultValue);
+            RangeCollection readRanges = ((RangeCollectionParameter)read["Ranges"]).Value;
+            Assert.Equal(DataUnit.Mz, readRanges.DataUnit);
+            Assert.IsType<CenterWidthPpmRange>(readRanges[2]);
+            Assert.Equal(500.25 * (1 - 10e-6), readRanges[2].Start, 9);
+            Assert.Equal("3", ((PSetChargeStatePriority)read["Nested"]).ChargeState);
+            Assert.Equal(">3", ((CollectionParameter<PSetChargeStatePriority>)read["List"]).Value[1].ChargeState);
+
+            ((StringCollectionParameter)read["Names"]).Value.RemoveAt(0);
+            Assert.False(read.Equals(pset));
+        }
+
+        [Fact]
+        public void CopyFromTakesTheOtherSetsValuesAndUsageKey()
+        {
+            PSetChargeStatePriority source = new PSetChargeStatePriority();
+            source.UsageKey = "Source";
+            source.ChargeState = "2";
+            source.Priority = 5;
+            PSetChargeStatePriority target = new PSetChargeStatePriority();
+            Assert.False(target.Equals((IPSetChargeStatePriority)source));
+
+            target.CopyFrom(source);
+            Assert.True(target.Equals((IPSetChargeStatePriority)source));
+            Assert.Equal("Source", target.UsageKey);
+            target.Priority = 6;
+            Assert.Equal(5, source.Priority);
+        }
+    }
+}
