@@ -178,6 +178,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     public interface IRangeParameter : IValueParameter<IRange>
     {
+        RangeParameterLimit Limits { get; }
     }
 
     public interface IRangeCollectionParameter : IValueParameter<RangeCollection>

@@ -19,6 +19,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private bool m_isValid = true;
         private string m_validationMessage = string.Empty;
         private ConversionSupport m_conversionSupport = ConversionSupport.None;
+        private long m_featureConfigTag;
 
         [field: NonSerialized]
         public event ValueChangeEventHandler ValueChangedEvent;
@@ -37,6 +38,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_isValid = source.m_isValid;
             m_validationMessage = source.m_validationMessage;
             m_conversionSupport = source.m_conversionSupport;
+            m_featureConfigTag = source.m_featureConfigTag;
         }
 
         #region IParameter
@@ -80,6 +82,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return m_conversionSupport; }
             set { m_conversionSupport = value; }
+        }
+
+        /// <summary>A mark the program's feature configuration puts on the parameter (0: none).</summary>
+        public long FeatureConfigTag
+        {
+            get { return m_featureConfigTag; }
+            set { m_featureConfigTag = value; }
         }
 
         /// <summary>Checks the value; the base accepts any value.</summary>

@@ -37,6 +37,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>Raises the change event with the set's usage key.</summary>
         void RaiseValueChangeEvent();
+
+        /// <summary>Raised when parameters of the set change, with their keys.</summary>
+        event ParameterChangedEventHandler ParameterChangedEvent;
     }
 
     /// <summary>

@@ -92,11 +92,65 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
     }
 
+    /// <summary>Limits of the start (<see cref="First"/>) and of the end (<see cref="Second"/>) of a range.</summary>
+    [Serializable]
+    public class RangeParameterLimit
+    {
+        private DoubleParameterLimit m_first;
+        private DoubleParameterLimit m_second;
+
+        public RangeParameterLimit()
+            : this(new DoubleParameterLimit(), new DoubleParameterLimit())
+        {
+        }
+
+        /// <summary>The same limits for both ends.</summary>
+        public RangeParameterLimit(DoubleParameterLimit limits)
+            : this(limits, new DoubleParameterLimit(limits))
+        {
+        }
+
+        public RangeParameterLimit(DoubleParameterLimit first, DoubleParameterLimit second)
+        {
+            m_first = first ?? new DoubleParameterLimit();
+            m_second = second ?? new DoubleParameterLimit();
+        }
+
+        public RangeParameterLimit(RangeParameterLimit source)
+            : this(new DoubleParameterLimit(source.m_first), new DoubleParameterLimit(source.m_second))
+        {
+        }
+
+        /// <summary>Limits of the range's start.</summary>
+        public DoubleParameterLimit First
+        {
+            get { return m_first; }
+        }
+
+        /// <summary>Limits of the range's end.</summary>
+        public DoubleParameterLimit Second
+        {
+            get { return m_second; }
+        }
+
+        public bool IsWithin(IRange range)
+        {
+            return m_first.IsWithin(range.Start) && m_second.IsWithin(range.End);
+        }
+
+        public override string ToString()
+        {
+            string first = m_first.ToString();
+            string second = m_second.ToString();
+            return first == second ? first : first + "; " + second;
+        }
+    }
+
     /// <summary>A parameter holding one range.</summary>
     [Serializable]
     public class RangeParameter : ValueParameter<IRange>, IRangeParameter
     {
-        private DoubleParameterLimit m_limits = new DoubleParameterLimit();
+        private RangeParameterLimit m_limits = new RangeParameterLimit();
 
         public RangeParameter()
             : base(new MinMaxRange(), new MinMaxRange())
@@ -111,7 +165,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public RangeParameter(RangeParameter source)
             : base(source)
         {
-            m_limits = new DoubleParameterLimit(source.m_limits);
+            m_limits = new RangeParameterLimit(source.m_limits);
         }
 
         protected override IParameter MakeClone()
@@ -119,20 +173,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return new RangeParameter(this);
         }
 
-        /// <summary>Limits both ends of the range must lie within.</summary>
-        public DoubleParameterLimit Limits
+        /// <summary>Limits the ends of the range must lie within.</summary>
+        public RangeParameterLimit Limits
         {
             get { return m_limits; }
         }
 
+        /// <summary>The same limits for both ends.</summary>
         public void SetLimits(DoubleParameterLimit limits)
         {
-            m_limits = limits == null ? new DoubleParameterLimit() : new DoubleParameterLimit(limits);
+            m_limits = limits == null ? new RangeParameterLimit() : new RangeParameterLimit(limits);
+        }
+
+        public void SetLimits(RangeParameterLimit limits)
+        {
+            m_limits = limits == null ? new RangeParameterLimit() : new RangeParameterLimit(limits);
         }
 
         public override bool Validate()
         {
-            if (m_value != null && !m_value.IsEmpty() && (!m_limits.IsWithin(m_value.Start) || !m_limits.IsWithin(m_value.End)))
+            if (m_value != null && !m_value.IsEmpty() && !m_limits.IsWithin(m_value))
             {
                 IsValid = false;
                 ValidationMessage = ParameterMessages.ValueMustBe(DisplayName, LimitString(true));
@@ -166,12 +226,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         protected override void CopyExtras(ValueParameter<IRange> source)
         {
-            m_limits = new DoubleParameterLimit(((RangeParameter)source).m_limits);
+            m_limits = new RangeParameterLimit(((RangeParameter)source).m_limits);
         }
 
         protected override IRange CopyValue(IRange value)
         {
-            return value == null ? null : (IRange)value.Clone();
+            return value == null ? null : value.Clone();
         }
 
         protected override bool ValuesEqual(IRange a, IRange b)

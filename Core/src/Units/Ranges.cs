@@ -11,6 +11,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public interface IRange : IUnitsAndPrecision, ICloneable
     {
+        /// <summary>A copy of the range.</summary>
+        new IRange Clone();
+
         /// <summary>Lower end.</summary>
         double Start { get; }
 
@@ -171,7 +174,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return ValueString(false, out digits);
         }
 
-        public abstract object Clone();
+        public IRange Clone()
+        {
+            return MakeClone();
+        }
+
+        object ICloneable.Clone()
+        {
+            return MakeClone();
+        }
+
+        /// <summary>Creates the copy <see cref="Clone"/> returns.</summary>
+        protected abstract IRange MakeClone();
 
         public virtual bool Equals(IRange other)
         {
@@ -249,7 +263,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_max = Math.Max(min, max);
         }
 
-        public override object Clone()
+        protected override IRange MakeClone()
         {
             return new MinMaxRange(this);
         }
@@ -331,7 +345,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return Format(m_center) + " (" + Format(Min) + "-" + Format(Max) + ")" + UnitSuffix(includeUnits);
         }
 
-        public override object Clone()
+        protected override IRange MakeClone()
         {
             return new CenterWidthRange(this);
         }
@@ -416,7 +430,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                    (m_widthPpm / 2.0).ToString("G4", CultureInfo.CurrentCulture) + " ppm";
         }
 
-        public override object Clone()
+        protected override IRange MakeClone()
         {
             return new CenterWidthPpmRange(this);
         }
@@ -447,7 +461,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             foreach (IRange range in source)
             {
-                Add(range == null ? null : (IRange)range.Clone());
+                Add(range == null ? null : range.Clone());
             }
             m_units = new UnitsAndPrecision(source.m_units);
         }
@@ -637,7 +651,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     continue;
                 }
-                IRange shown = (IRange)range.Clone();
+                IRange shown = range.Clone();
                 shown.CopyFrom(m_units);
                 if (digits > 0)
                 {

@@ -137,6 +137,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Float64 = Double,
         SingleFloat = Double,
         DoubleValue = Double,
+        SingleValue = Double,
         Double2 = Double,
         Double5 = Double,
         Double6 = Double,

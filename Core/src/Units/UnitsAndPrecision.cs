@@ -203,6 +203,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public interface IUnitsConverter
     {
+        /// <summary>The delay (minutes) the converter's times are shifted by.</summary>
+        double DelayTime { get; set; }
+
         void Convert(DataUnit currentUnit, DataUnit newUnit, RangeCollection theCollection);
 
         void Convert(DataUnit currentUnit, DataUnit newUnit, IRange theRange);

@@ -659,6 +659,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return MSLevel.All;
         }
 
+        /// <summary>True for chromatograms made from mass spectra (not from UV, analog or log signals).</summary>
+        public static bool IsMSChromType(ChromType chromType)
+        {
+            switch (chromType)
+            {
+                case ChromType.None:
+                case ChromType.UV:
+                case ChromType.TWC:
+                case ChromType.Signal:
+                case ChromType.DAD_UV_VIS_2D:
+                case ChromType.UVTimeBound:
+                case ChromType.UVSum:
+                case ChromType.UVpeakSum:
+                case ChromType.ProfileSignal:
+                case ChromType.StatusLog:
+                    return false;
+                default:
+                    return true;
+            }
+        }
+
         /// <summary>Whether a device is a mass spectrometer and whether it records a chromatographic (non-MS) signal.</summary>
         public static void GetDeviceTypeFlags(DeviceType deviceType, out bool isMsDevice, out bool isChromDevice)
         {

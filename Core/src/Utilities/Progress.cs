@@ -78,12 +78,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private readonly ProgressStage m_stage;
         private readonly string m_message;
         private readonly int m_percentComplete;
+        private readonly bool m_canCancelTask;
 
         public ProgressEventArgs(ProgressStage stage, string message, int percentComplete)
+            : this(stage, message, percentComplete, true)
+        {
+        }
+
+        public ProgressEventArgs(ProgressStage stage, string message, int percentComplete, bool canCancelTask)
         {
             m_stage = stage;
             m_message = message;
             m_percentComplete = percentComplete;
+            m_canCancelTask = canCancelTask;
+        }
+
+        /// <summary>Whether the task may be cancelled now.</summary>
+        public bool CanCancelTask
+        {
+            get { return m_canCancelTask; }
         }
 
         public ProgressStage ProgressStage
