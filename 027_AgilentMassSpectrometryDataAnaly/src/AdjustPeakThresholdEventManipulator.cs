@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Agilent.MassSpectrometry.EventManipulating;
 using Agilent.MassSpectrometry.EventManipulating.Model;
 using Agilent.MassSpectrometry.GUI.Plot;
+using Agilent.MassSpectrometry.GUI.Plot.Events;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
