@@ -449,7 +449,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ClearIcons(m_TxtBoxMasses);
 
                 string errorMsg = string.Format(CultureInfo.CurrentUICulture, " {0}{1}",
-                                                    BaseUtilities.GetResourceString("Value_Must_Be", true),
+                                                    BaseUtilities.GetResourceString("Value_must_be", true),
                                                     m_OriginalParamSet[PSetMatchingSource.KeyMasses].LimitString(true));
                 // Focus is held in the box (e.Cancel) only while icons are shown; with icons
                 // hidden the bad text is silently replaced by the previous value and focus may

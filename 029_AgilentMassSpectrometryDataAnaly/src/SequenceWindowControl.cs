@@ -1254,7 +1254,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                             if(-1 < IsLinkPresentAt(sStrPos, out linkName, out startPos, out endPos))
                             {
-                                m_curtooltip = BaseUtilities.GetResourceString("Linked_By", true) + linkName + " " +BaseUtilities.GetResourceString("from", true) + " " + startPos + "-" + endPos;
+                                m_curtooltip = BaseUtilities.GetResourceString("Linked_By", true) + linkName + " " +BaseUtilities.GetResourceString("From", true) + " " + startPos + "-" + endPos;
                             }
                             else
                                 m_curtooltip = string.Empty;                                                    

@@ -6,74 +6,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0"), 
-     global::System.Diagnostics.DebuggerNonUserCodeAttribute(), 
-     global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resources {
-        
-        /// <summary>
-        /// Stays null until the ResourceManager getter first runs. Read it only through that
-        /// getter.
-        /// </summary>
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        /// <summary>
-        /// Null by default. A null culture makes ResourceManager use the calling thread's
-        /// CurrentUICulture on each lookup, so different threads can get different languages.
-        /// </summary>
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        /// <summary>
-        /// Kept so tooling can construct the class. All members are static, and nothing needs an
-        /// instance.
-        /// </summary>
-        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Resources() {
-        }
-        
-        /// <summary>
-        ///   Returns the cached ResourceManager instance used by this class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
-            get {
-                // Built on first use and then cached. There is no lock, so two threads arriving
-                // together may each build a manager and one overwrites the other. Both read the
-                // same embedded resources, so lookups give the same strings either way.
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    // The base name must match the embedded resource name: the namespace plus the
-                    // resource file name. If the project namespace or the resx file is renamed and
-                    // this string is not, the constructor still succeeds, but the first GetString
-                    // throws MissingManifestResourceException.
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Agilent.MassSpectrometry.DataAnalysis.Properties.Resources", typeof(Resources).Assembly);
-                    // Assigned only after construction completes, so a reader never sees a
-                    // half-built manager through this field.
-                    resourceMan = temp;
-                }
-                // Every string property below goes through this getter, so the first property read
-                // anywhere triggers the manager's creation.
-                return resourceMan;
-            }
-        }
-        
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                // Returns null unless a caller has set a culture. Null means "follow the thread's
-                // UI culture", not "invariant".
-                return resourceCulture;
-            }
-            set {
-                // Applies to every later lookup from every thread, because the field is static.
-                // Setting null restores the per-thread CurrentUICulture behaviour. A culture with
-                // no satellite resources falls back through its parents to the neutral resources.
-                resourceCulture = value;
-            }
-        }
+    internal partial class Resources {
         
         internal static string Duplicate_No {
             get {
@@ -132,12 +65,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         internal static string Msg_EmptyCalValue {
             get {
                 return ResourceManager.GetString("Msg_EmptyCalValue", resourceCulture);
-            }
-        }
-        
-        internal static string Msg_EmptyFieldValue {
-            get {
-                return ResourceManager.GetString("Msg_EmptyFieldValue", resourceCulture);
             }
         }
         

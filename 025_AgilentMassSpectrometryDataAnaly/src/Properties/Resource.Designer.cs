@@ -13,7 +13,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resource {
+    internal partial class Resource {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -6,60 +6,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
     // class via a tool like ResGen or Visual Studio.
     // To add or remove a member, edit your .ResX file then rerun ResGen
     // with the /str option, or rebuild your VS project.
-    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Resources {
-        
-        private static global::System.Resources.ResourceManager resourceMan;
-        
-        private static global::System.Globalization.CultureInfo resourceCulture;
-        
-        [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal Resources() {
-        }
-        
-        /// <summary>
-        ///   Returns the cached ResourceManager instance used by this class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager {
-            get {
-                if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Agilent.MassSpectrometry.DataAnalysis.Properties.Resources", typeof(Resources).Assembly);
-                    resourceMan = temp;
-                }
-                return resourceMan;
-            }
-        }
-        
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture {
-            get {
-                return resourceCulture;
-            }
-            set {
-                resourceCulture = value;
-            }
-        }
+    internal partial class Resources {
         
         internal static string A {
             get {
                 return ResourceManager.GetString("A", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
-        internal static System.Drawing.Bitmap addallarrow {
-            get {
-                object obj = ResourceManager.GetObject("addallarrow", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -113,25 +64,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
-        /// </summary>
-        internal static System.Drawing.Icon changeicon {
-            get {
-                object obj = ResourceManager.GetObject("changeicon", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
-            }
-        }
-        
         internal static string ChargeState {
             get {
                 return ResourceManager.GetString("ChargeState", resourceCulture);
-            }
-        }
-        
-        internal static string Checked {
-            get {
-                return ResourceManager.GetString("Checked", resourceCulture);
             }
         }
         
@@ -204,16 +139,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap DELETE {
-            get {
-                object obj = ResourceManager.GetObject("DELETE", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
         internal static System.Drawing.Bitmap Edit {
             get {
                 object obj = ResourceManager.GetObject("Edit", resourceCulture);
@@ -227,25 +152,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
             }
         }
         
-        internal static string Empty {
-            get {
-                return ResourceManager.GetString("Empty", resourceCulture);
-            }
-        }
-        
         internal static string Error_InvalidPosition {
             get {
                 return ResourceManager.GetString("Error_InvalidPosition", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
-        /// </summary>
-        internal static System.Drawing.Icon erroricon {
-            get {
-                object obj = ResourceManager.GetObject("erroricon", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
             }
         }
         
@@ -288,16 +197,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         internal static string Label_Sequences {
             get {
                 return ResourceManager.GetString("Label_Sequences", resourceCulture);
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
-        internal static System.Drawing.Bitmap leftarrow {
-            get {
-                object obj = ResourceManager.GetObject("leftarrow", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -571,12 +470,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
             }
         }
         
-        internal static string msg_OnlyCommaSeparatedValues {
-            get {
-                return ResourceManager.GetString("msg_OnlyCommaSeparatedValues", resourceCulture);
-            }
-        }
-        
         internal static string MultipleCharged {
             get {
                 return ResourceManager.GetString("MultipleCharged", resourceCulture);
@@ -736,16 +629,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
-        internal static System.Drawing.Bitmap removeallarrow {
-            get {
-                object obj = ResourceManager.GetObject("removeallarrow", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
         internal static System.Drawing.Bitmap removeallarrowUp {
             get {
                 object obj = ResourceManager.GetObject("removeallarrowUp", resourceCulture);
@@ -759,16 +642,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         internal static System.Drawing.Bitmap Restore {
             get {
                 object obj = ResourceManager.GetObject("Restore", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
-            }
-        }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
-        internal static System.Drawing.Bitmap rightarrow {
-            get {
-                object obj = ResourceManager.GetObject("rightarrow", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -833,33 +706,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
             }
         }
         
-        internal static string String_changeicon {
-            get {
-                return ResourceManager.GetString("String_changeicon", resourceCulture);
-            }
-        }
-        
-        internal static string String_erroricon {
-            get {
-                return ResourceManager.GetString("String_erroricon", resourceCulture);
-            }
-        }
-        
-        internal static string String_warningicon {
-            get {
-                return ResourceManager.GetString("String_warningicon", resourceCulture);
-            }
-        }
-        
-        internal static string Unchecked {
-            get {
-                return ResourceManager.GetString("Unchecked", resourceCulture);
-            }
-        }
-        
         internal static string Value_Must_Be {
             get {
-                return ResourceManager.GetString("Value_Must_Be", resourceCulture);
+                return ResourceManager.GetString("Value_must_be", resourceCulture);
             }
         }
         
@@ -878,12 +727,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
         internal static string ValueChange_OrigWas {
             get {
                 return ResourceManager.GetString("ValueChange_OrigWas", resourceCulture);
-            }
-        }
-        
-        internal static string Variable {
-            get {
-                return ResourceManager.GetString("Variable", resourceCulture);
             }
         }
         
@@ -911,14 +754,5 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Properties {
             }
         }
         
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Icon similar to (Icon).
-        /// </summary>
-        internal static System.Drawing.Icon warningicon {
-            get {
-                object obj = ResourceManager.GetObject("warningicon", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
-            }
-        }
     }
 }

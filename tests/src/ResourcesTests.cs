@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Resources;
+using Xunit;
+
+namespace Tests
+{
+    // The .resx files behind the resource classes: every class finds its resource set and every
+    // property returns its text or image.
+    public class ResourcesTests
+    {
+        const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        /// <summary>Each static property of each resource class (a class with a static
+        /// ResourceManager) of the assembly that returns null or throws.</summary>
+        internal static List<string> Unresolved(Assembly assembly)
+        {
+            List<string> faults = new List<string>();
+            foreach (Type type in assembly.GetTypes())
+            {
+                PropertyInfo manager = type.GetProperty("ResourceManager", Static);
+                if (manager == null || manager.PropertyType != typeof(ResourceManager))
+                {
+                    continue;
+                }
+                foreach (PropertyInfo property in type.GetProperties(Static))
+                {
+                    if (property.PropertyType == typeof(ResourceManager) || property.PropertyType == typeof(CultureInfo))
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        if (property.GetValue(null, null) == null)
+                        {
+                            faults.Add(type.FullName + "." + property.Name + " is null");
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        faults.Add(type.FullName + "." + property.Name + ": " + e.GetBaseException().Message);
+                    }
+                }
+            }
+            return faults;
+        }
+
+        [Fact]
+        public void EveryResourceClassOfCoreReturnsItsResources()
+        {
+            List<string> faults = Unresolved(Assembly.Load("Core"));
+            Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
+        }
+    }
+}

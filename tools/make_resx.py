@@ -1,0 +1,306 @@
+#!/usr/bin/env python3
+"""Writes the .resx files behind the resource classes (strings from the designer comments "Looks up a
+localized string similar to ...", else the plainest text naming the key; blank placeholder images),
+the texts looked up by key at run time (UserMessage <Enum>_<n>, BaseUtilities.GetResourceString,
+DisplayTextResource, resrc_ names), the forms' .resx (tools/make_form_resx.py), and the
+Resources.props files that embed them under the names their ResourceManagers ask for.
+Run from anywhere: python3 tools/make_resx.py"""
+import glob, html, os, re, sys
+sys.path.insert(0, os.path.dirname(os.path.abspath(__file__)))
+from resxlib import (ROOT, read, part_files, name_text, add_placeholders, placeholders, count_args,
+                     format_arity, write_resx, write_props)
+import make_form_resx
+
+CORE_PARTS = ['001_*', '002_*', '003_*', '004_*', '005_*', '006_*', '007_*', '008_*', '010_*', '012_*', '014_*',
+              '015_*', '016_*', '017_*', '018_*', '019_*', '020_*', '022_*', '024_*', '025_*', '026_*', '027_*',
+              '029_*', '030_*', '031_*', '033_*', 'Core/src']
+NS = 'Agilent.MassSpectrometry.DataAnalysis'
+
+# One entry per resource set (manifest name): the designer classes whose ResourceManager reads it
+# (several where parts' classes of one name are joined), the message enums whose <Enum>_<n> texts
+# it holds, and the assembly it goes into ('Core' or a program folder).
+SETS = [
+    dict(name=NS + '.Properties.Resources', out='027_*/src/Properties/Resources.resx', asm='Core',
+         designers=['027_*/src/Properties/Resources.Designer.cs', '001_*/src/Resources.Designer.cs',
+                    '002_*/src/Properties/Resources.cs', '020_*/src/Resources.Designer.cs',
+                    '029_*/src/Properties/Resources.Designer.cs'],
+         enums=[('002_*/src/SpectralLibrarySearchMessages.cs', 'SpectralLibrarySearchMessages'),
+                ('001_*/src/CoreDBSearchMessages.cs', 'CoreDBSearchMessages'),
+                ('020_*/src/CoreScdaMessages.cs', 'CoreScdaMessages'),
+                ('027_*/src/DACoreUIMessages.cs', 'DACoreUIMessages')]),
+    dict(name=NS + '.Properties.Resource', out='025_*/src/Properties/Resource.resx', asm='Core',
+         designers=['025_*/src/Properties/Resource.Designer.cs', '033_*/src/Properties/Resource.Designer.cs'],
+         enums=[('033_*/src/BioConfirmMessages.cs', 'BioConfirmMessages')]),
+    dict(name=NS + '.Resource', out='024_*/src/Resource.resx', asm='Core',
+         designers=['024_*/src/Resource.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.Resources', out='012_*/src/Resources.resx', asm='Core',
+         designers=['012_*/src/Resources.Designer.cs'],
+         enums=[('012_*/src/Enumerations_All.cs', 'PLMessage')]),
+    # 010's Properties.Resources asks for the bare base name "Resources".
+    dict(name='Resources', out='010_*/src/Properties/Resources.resx', asm='Core',
+         designers=['010_*/src/Properties/Resources.cs'],
+         enums=[('010_*/src/QualDataManagerInterface.cs', 'QualUIMessages')]),
+    dict(name=NS + '.Qualitative.Resource1', out='010_*/src/Resource1.resx', asm='Core',
+         designers=['010_*/src/Resource1.Designer.cs']),
+    dict(name=NS + '.DAPlotResources.DAPlotResources', out='027_*/src/DAPlotResources.resx', asm='Core',
+         designers=['027_*/src/DAPlotResources.Designer.cs']),
+    dict(name=NS + '.RecalibrationUIResource', out='027_*/src/RecalibrationUIResource.resx', asm='Core',
+         designers=['027_*/src/RecalibrationUIResource.Designer.cs']),
+    dict(name=NS + '.Compounds.CDBResource', out='005_*/src/CDBResource.resx', asm='Core',
+         designers=['005_*/src/CDBResource.Designer.cs']),
+    dict(name='AppLogic.Resources.CommandDescriptions', out='026_*/src/AppLogic/Resources/CommandDescriptions.resx',
+         asm='Core', designers=['026_*/src/AppLogic/Resources/*.CommandDescriptions.Designer.cs'],
+         enums=[('026_*/src/QualMessage.cs', 'QualMessage')]),
+    dict(name=NS + '.ErrorDialog.ErrorDialogResource', out='027_*/src/ErrorDialog/ErrorDialogResource.resx',
+         asm='Core', designers=['027_*/src/ErrorDialog/ErrorDialogResource.cs']),
+    dict(name='CoreFindCompounds.Properties.Resource', out='031_*/src/CoreFindCompounds/Properties/Resource.resx',
+         asm='Core', designers=['031_*/src/CoreFindCompounds/Properties/Resource.Designer.cs'],
+         enums=[('031_*/src/FindCpdsMessages.cs', 'FindCpdsMessages')]),
+    # programs
+    dict(name=NS + '.Qualitative.Properties.Resources', out='011_*/src/Properties/Resources.resx', asm='011_*',
+         designers=['011_*/src/Properties/Resources.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.Resources', out='021_*/src/Properties/Resources.resx', asm='021_*',
+         designers=['021_*/src/Properties/Resources.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.QualToolbars.xml', out='021_*/src/Properties/QualToolbars.xml.resx',
+         asm='021_*', designers=['021_*/src/Properties/QualToolbars.xml.cs']),
+    dict(name='ExportDataFileUI.Resources.Resource', out='032_*/src/ExportDataFileUI/Resources/Resource.resx',
+         asm='032_*', designers=['032_*/src/ExportDataFileUI/Resources/Resource.Designer.cs']),
+]
+
+# Texts the code gives elsewhere than in a "Looks up" comment (a summary or a comment in the getter).
+GIVEN = {
+    'ExportingSpectrumInfo': 'Exporting Spectrum Information ...',
+    'InitializingFile': 'Initializing ...',
+    'NoSuitableData': 'No Suitable Data Found ...',
+    'Starting': 'Starting Export ...',
+    'StringFormat_0_1': '{0}_{1}',
+    'Method_Or_Operation_Is_Not_Implemented': 'The method or operation is not implemented.',
+    'AppTerminationMsg': '{0} has encountered a problem and needs to close. Please report it to {1}. '
+                         'Details are in the log folder {2}.',
+    'ErrorMsg': '{0} has encountered an error. Details are in the log folder {1}.',
+    'LogFileCreationFailMesg': '{0} could not create its log file. The default log folder {1} is used.',
+}
+
+PROP = re.compile(r'(?:internal|public) static (?:global::)?([\w.]+(?:\[\])?) (\w+)\s*\{')
+
+
+def parse_designer(path):
+    """[(key, type, text or None)] of a strongly-typed resource class."""
+    lines = read(path).split('\n')
+    out = []
+    i = 0
+    while i < len(lines):
+        m = PROP.search(lines[i])
+        if m and m.group(1).split('.')[-1] in ('string', 'String', 'Bitmap', 'Icon', 'byte[]', 'Byte[]') and ' class ' not in lines[i]:
+            typ = m.group(1).split('.')[-1]
+            typ = {'String': 'string', 'byte[]': 'Byte[]'}.get(typ, typ)
+            j = i - 1
+            while j >= 0 and lines[j].strip().startswith('['):
+                j -= 1
+            doc = []
+            while j >= 0 and lines[j].strip().startswith('///'):
+                doc.insert(0, lines[j])
+                j -= 1
+            k, depth, body = i, 0, []
+            while k < len(lines):
+                body.append(lines[k])
+                depth += lines[k].count('{') - lines[k].count('}')
+                if depth <= 0 and '{' in ''.join(body):
+                    break
+                k += 1
+            km = re.search(r'Get(?:String|Object|Stream)\(\s*"([^"]*)"', '\n'.join(body))
+            key = km.group(1) if km else m.group(2)
+            text = None
+            sm = re.search(r'Looks up a localized string similar to ?(.*?)\n\s*/// </summary>', '\n'.join(doc), re.S)
+            if sm and typ == 'string':
+                first, *rest = sm.group(1).split('\n')
+                t = first
+                for p in rest:
+                    t += '\n' + p.strip()[3:]
+                if t.endswith('.'):
+                    t = t[:-1]
+                if '[rest of string was truncated]' in t:
+                    t = t.replace('[rest of string was truncated]";', '').replace('[rest of string was truncated]', '')
+                text = html.unescape(t)
+            out.append((key, typ, text))
+            i = k
+        i += 1
+    return out
+
+
+def strip_comments(src):
+    src = re.sub(r'/\*.*?\*/', '', src, flags=re.S)
+    return re.sub(r'//[^\n]*', '', src)
+
+
+def parse_enum(src, name):
+    """[(member, value, attributes text)] of enum 'name' in src."""
+    m = re.search(r'\benum\s+%s\b[^{]*\{' % re.escape(name), src)
+    if not m:
+        return []
+    i, depth = m.end(), 1
+    j = i
+    while depth:
+        depth += {'{': 1, '}': -1}.get(src[j], 0)
+        j += 1
+    body = strip_comments(src[i:j - 1])
+    out, val, known = [], -1, {}
+    for item in body.split(','):
+        attrs = ' '.join(re.findall(r'\[[^\]]*\]', item))
+        item = re.sub(r'\[[^\]]*\]', '', item).strip()
+        if not item:
+            continue
+        mm = re.match(r'(\w+)\s*(?:=\s*(.+))?$', item, re.S)
+        if not mm:
+            continue
+        if mm.group(2):
+            expr = mm.group(2).strip()
+            for k2, v2 in known.items():
+                expr = re.sub(r'\b%s\b' % k2, str(v2), expr)
+            expr = re.sub(r'\b%s\.' % name, '', expr)
+            val = int(eval(expr.replace('0x', '0x'), {}))
+        else:
+            val += 1
+        known[mm.group(1)] = val
+        out.append((mm.group(1), val, attrs))
+    return out
+
+
+def g(pattern):
+    found = sorted(glob.glob(os.path.join(ROOT, pattern)))
+    assert found, pattern
+    return found
+
+
+def message_arity(files, enum):
+    """{member: argument count} from 'new ...UserMessage(..., Enum.Member, args...)' calls."""
+    out = {}
+    pat = re.compile(r'new\s+\w*UserMessage\s*\((?:[^;]*?)\b%s\.(\w+)\s*(?=[,)])' % enum, re.S)
+    for f in files:
+        src = read(f)
+        for m in pat.finditer(src):
+            n = count_args(src, m.end())
+            out[m.group(1)] = max(out.get(m.group(1), 0), n)
+    return out
+
+
+def display_text_keys(files):
+    """{resource set: [(key, text)]} from enums marked [DisplayTextResourceAssembly(set)]."""
+    out = {}
+    for f in files:
+        src = read(f)
+        if 'DisplayTextResourceAssembly' not in src:
+            continue
+        for m in re.finditer(r'DisplayTextResourceAssembly(?:Attribute)?\s*\(\s*"([^"]+)"\s*\)\s*\]\s*(?:\[[^\]]*\]\s*)*'
+                             r'(?:public|internal)?\s*enum\s+(\w+)', src):
+            for member, val, attrs in parse_enum(src, m.group(2)):
+                km = re.search(r'DisplayTextResource(?:Attribute)?\s*\(\s*"([^"]+)"', attrs)
+                if km:
+                    out.setdefault(m.group(1), []).append((km.group(1), name_text(member)))
+    return out
+
+
+def literal_keys(files, call):
+    """Literal first arguments of calls to 'call' (e.g. BaseUtilities.GetResourceString)."""
+    keys = []
+    for f in files:
+        for k in re.findall(re.escape(call) + r'\s*\(\s*"([^"]+)"', read(f)):
+            if k not in keys:
+                keys.append(k)
+    return keys
+
+
+def main():
+    core_files = part_files(CORE_PARTS)
+    asm_files = {'Core': core_files}
+    for s in SETS:
+        if s['asm'] != 'Core':
+            asm_files.setdefault(s['asm'], part_files([s['asm']]))
+    owners = ['Resources', 'Resource', 'CommandDescriptions', 'ErrorDialogResource', 'QualToolbars_xml']
+    arity = {a: format_arity(fs, owners) for a, fs in asm_files.items()}
+
+    sets = {}
+    for s in SETS:
+        out = g(os.path.dirname(s['out']))[0]
+        s['path'] = os.path.join(out, os.path.basename(s['out']))
+        s['entries'] = {}
+        sets[(s['asm'], s['name'])] = s
+        found = {}
+        for pat in s['designers']:
+            for d in g(pat):
+                owner = re.search(r'(?:internal|public)[\w ]* class (\w+)', read(d)).group(1)
+                for key, typ, text in parse_designer(d):
+                    if key not in found or (found[key][1] is None and text is not None):
+                        found[key] = (typ, text, owner)
+        s['given'] = set()
+        for key, (typ, text, owner) in found.items():
+            if typ in ('Bitmap', 'Icon', 'Byte[]'):
+                s['entries'][key] = (typ, '')
+                continue
+            if text is None:
+                text = GIVEN.get(key)
+            if text is not None:
+                s['given'].add(key)
+            else:
+                text = name_text(key)
+                n = arity[s['asm']].get((owner, key), 0)
+                text = add_placeholders(text, n) if n else text
+            s['entries'][key] = text
+        for src_pat, enum in s.get('enums', []):
+            src = read(g(src_pat)[0])
+            ar = message_arity(asm_files[s['asm']], enum)
+            for member, val, attrs in parse_enum(src, enum):
+                key = '%s_%d' % (enum, val)
+                if key in s['given']:
+                    continue
+                s['entries'][key] = add_placeholders(name_text(member, False), ar.get(member, 0))
+
+    # DisplayTextResource keys go into the set their enum names.
+    for setname, pairs in display_text_keys(core_files).items():
+        s = sets[('Core', setname)]
+        for key, text in pairs:
+            s['entries'].setdefault(key, text)
+
+    # BaseUtilities.GetResourceString keys: each one that no set holds goes into the set of the
+    # part that asks for it (programs: the program's own Resources).
+    part_set = {'001': NS + '.Properties.Resources', '002': NS + '.Properties.Resources',
+                '020': NS + '.Properties.Resources', '027': NS + '.Properties.Resources',
+                '029': NS + '.Properties.Resources', '025': NS + '.Properties.Resource',
+                '033': NS + '.Properties.Resource', '024': NS + '.Resource',
+                '031': 'CoreFindCompounds.Properties.Resource', '026': 'AppLogic.Resources.CommandDescriptions'}
+    for asm, files in asm_files.items():
+        held = set()
+        for (a, n), s in sets.items():
+            if a == asm:
+                held |= {k.lower() for k in s['entries']}
+        for f in files:
+            part = os.path.relpath(f, ROOT)[:3]
+            for key in literal_keys([f], 'BaseUtilities.GetResourceString'):
+                if key.lower() in held:
+                    continue
+                if asm == 'Core':
+                    target = sets[('Core', part_set.get(part, NS + '.Qualitative.Properties.Resources'))]
+                else:
+                    target = sets[(asm, NS + '.Qualitative.Properties.Resources')]
+                target['entries'][key] = name_text(key)
+                held.add(key.lower())
+
+    props = {}
+    for s in SETS:
+        lower = [k.lower() for k in s['entries']]
+        dup = {k for k in lower if lower.count(k) > 1}
+        assert not dup, (s['name'], dup)    # a .resources file cannot hold names differing only in case
+        write_resx(s['path'], sorted(s['entries'].items(), key=lambda kv: kv[0].lower()))
+        props.setdefault(s['asm'], []).append((s['path'], s['name'] + '.resources'))
+
+    for asm, items in make_form_resx.main().items():
+        props.setdefault(asm, []).extend(items)
+
+    for asm, items in props.items():
+        path = os.path.join(ROOT, 'Core', 'Resources.props') if asm == 'Core' else os.path.join(g(asm)[0], 'Resources.props')
+        write_props(path, items, 'Written by tools/make_resx.py: every .resx of %s under the name its ResourceManager asks for.'
+                    % ('Core' if asm == 'Core' else 'this program'))
+
+
+if __name__ == '__main__':
+    main()
