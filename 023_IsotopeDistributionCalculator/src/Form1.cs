@@ -1310,6 +1310,9 @@ namespace IsotopeDistributionCalculator
       }
 
       m_bindingSource.DataSource = dataTable;
+      // Mono's grid makes its columns only when its data source is set, so it is set again here.
+      m_grid.DataSource = null;
+      m_grid.DataSource = m_bindingSource;
       m_grid.AutoResizeColumns();
     }
 
