@@ -19,5 +19,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Mode used by WorkListAutomation (QualWrapper)
         /// </summary>
         WorkListAutomation,
+
+        /// <summary>
+        /// Mode used by the headless runner: the same as WorkListAutomation
+        /// </summary>
+        Headless = WorkListAutomation,
+
+        /// <summary>
+        /// Interactive without busy dialogs (compare results viewer)
+        /// </summary>
+        Silent,
     }
 }
