@@ -278,7 +278,8 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         /// </summary>
         public int DataToCoordinate(double value)
         {
-            return (int)Math.Round(DataToCoordinateD(value));
+            double coordinate = DataToCoordinateD(value);
+            return double.IsNaN(coordinate) ? 0 : (int)Math.Round(Math.Max(-1000000, Math.Min(1000000, coordinate)));
         }
 
         /// <summary>
@@ -592,7 +593,7 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         public bool Visible
         {
             get { return m_visible; }
-            set { m_visible = value; m_control.Invalidate(); }
+            set { m_visible = value; m_control.LayoutChanged(); }
         }
 
         public bool TitlesVisible
@@ -607,7 +608,7 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         public int Extent
         {
             get { return m_extent; }
-            set { m_extent = Math.Max(0, value); m_control.Invalidate(); }
+            set { m_extent = Math.Max(0, value); m_control.LayoutChanged(); }
         }
 
         /// <summary>

@@ -352,9 +352,18 @@ namespace Agilent.MassSpectrometry.GUI.Plot
         protected void FireEvent(object key, object sender, EventArgs e)
         {
             Delegate handler = Events[key];
-            if (handler != null)
+            if (handler == null)
+            {
+                return;
+            }
+            try
             {
                 handler.DynamicInvoke(sender, e);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                // a handler's exception reaches the caller as itself
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
             }
         }
 
