@@ -293,7 +293,12 @@ def main():
         write_resx(s['path'], sorted(s['entries'].items(), key=lambda kv: kv[0].lower()))
         props.setdefault(s['asm'], []).append((s['path'], s['name'] + '.resources'))
 
-    for asm, items in make_form_resx.main().items():
+    texts = {}
+    for s in SETS:
+        for k, v in s['entries'].items():
+            if isinstance(v, str):
+                texts.setdefault(k, v)
+    for asm, items in make_form_resx.main(texts).items():
         props.setdefault(asm, []).extend(items)
 
     for asm, items in props.items():

@@ -148,6 +148,8 @@ def value_xml(out_path, name, value):
     if isinstance(value, str):
         return '  <data name="%s" xml:space="preserve"><value>%s</value></data>\n' % (n, escape(value))
     typ, text = value
+    if typ == 'binary':
+        return '  <data name="%s" mimetype="application/x-microsoft.net.object.binary.base64"><value>%s</value></data>\n' % (n, text)
     if typ == 'Bitmap':
         return ('  <data name="%s" type="System.Resources.ResXFileRef, %s"><value>%s;System.Drawing.Bitmap, %s</value></data>\n'
                 % (n, FORMS, rel(BLANK_PNG, out_path), DRAWING))

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Tests
@@ -51,6 +52,41 @@ namespace Tests
         public void EveryResourceClassOfCoreReturnsItsResources()
         {
             List<string> faults = Unresolved(Assembly.Load("Core"));
+            Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
+        }
+
+        /// <summary>Each form and control of the assembly that has its own .resx and can be made
+        /// without arguments, created and laid out (under Xvfb).</summary>
+        internal static List<string> FormsThatFail(Assembly assembly)
+        {
+            List<string> faults = new List<string>();
+            HashSet<string> manifest = new HashSet<string>(assembly.GetManifestResourceNames());
+            foreach (Type type in assembly.GetTypes())
+            {
+                if (!typeof(Control).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
+                    || type.GetConstructor(Type.EmptyTypes) == null || !manifest.Contains(type.FullName + ".resources"))
+                {
+                    continue;
+                }
+                try
+                {
+                    using (Control control = (Control)Activator.CreateInstance(type))
+                    {
+                        control.CreateControl();
+                    }
+                }
+                catch (Exception e)
+                {
+                    faults.Add(type.FullName + ": " + e.GetBaseException().Message);
+                }
+            }
+            return faults;
+        }
+
+        [Fact]
+        public void EveryFormAndControlOfCoreWithResourcesOpens()
+        {
+            List<string> faults = FormsThatFail(Assembly.Load("Core"));
             Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
         }
     }
