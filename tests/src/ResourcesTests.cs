@@ -4,6 +4,8 @@ using System.Globalization;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
+using Agilent.MassSpectrometry;
+using Agilent.MassSpectrometry.DataAnalysis;
 using Xunit;
 
 namespace Tests
@@ -52,6 +54,42 @@ namespace Tests
         public void EveryResourceClassOfCoreReturnsItsResources()
         {
             List<string> faults = Unresolved(Assembly.Load("Core"));
+            Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
+        }
+
+        /// <summary>The message enums (members marked with a MessageType, or of an enum named
+        /// ...Messages) whose UserMessage finds no text, and the display texts
+        /// (DisplayTextResource) that no resources hold.</summary>
+        [Fact]
+        public void EveryMessageAndDisplayTextOfCoreResolves()
+        {
+            List<string> faults = new List<string>();
+            Assembly core = Assembly.Load("Core");
+            foreach (Type type in core.GetTypes())
+            {
+                if (!type.IsEnum)
+                {
+                    continue;
+                }
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    Enum member = (Enum)field.GetValue(null);
+                    if (type.Name.EndsWith("Messages") || field.IsDefined(typeof(MessageTypeAttribute), false))
+                    {
+                        string key = type.Name + "_" + member.ToString("D");
+                        UserMessage message = new UserMessage(core, ProgramModule.BaseCommon, member, "a", "b", "c", "d");
+                        if (message.Message == key)
+                        {
+                            faults.Add(key + " (" + field.Name + ")");
+                        }
+                    }
+                    DisplayTextResourceAttribute text = (DisplayTextResourceAttribute)Attribute.GetCustomAttribute(field, typeof(DisplayTextResourceAttribute));
+                    if (text != null && string.IsNullOrEmpty(BaseUtilities.GetResourceString(text.ResourceKey)))
+                    {
+                        faults.Add(text.ResourceKey);
+                    }
+                }
+            }
             Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
         }
 
