@@ -210,6 +210,22 @@ def literal_keys(files, call):
     return keys
 
 
+def data_file_names():
+    """resrc_ names and toolbar image names in the text files that ship beside the code."""
+    names, images = set(), set()
+    for d, dirs, files in os.walk(ROOT):
+        dirs[:] = [x for x in dirs if x not in ('bin', 'obj', '.git', 'tools')]
+        for f in files:
+            if os.path.splitext(f)[1].lower() in ('.xml', '.config', '.m', '.txt', '.wfl', '.xsd', '.json'):
+                try:
+                    text = read(os.path.join(d, f))
+                except OSError:
+                    continue
+                names |= set(re.findall(r'\bresrc_\w+', text))
+                images |= set(re.findall(r'\bimage\s*=\s*"(\w+)"', text))
+    return names, images
+
+
 def main():
     core_files = part_files(CORE_PARTS)
     asm_files = {'Core': core_files}
@@ -284,6 +300,21 @@ def main():
                     target = sets[(asm, NS + '.Qualitative.Properties.Resources')]
                 target['entries'][key] = name_text(key)
                 held.add(key.lower())
+
+    # resrc_ names the data files (app.config, workflows, toolbars, scripts) give: QualUtilities'
+    # DetectAndConvertTo* finds them in any loaded assembly; those no set holds go into Core's
+    # Qualitative.Properties.Resources.
+    held = {k.lower() for s in SETS for k in s['entries']}
+    target = sets[('Core', NS + '.Qualitative.Properties.Resources')]
+    names, images = data_file_names()
+    for key in sorted(names):
+        if key.lower() not in held:
+            target['entries'][key] = name_text(key)
+            held.add(key.lower())
+    for key in sorted(images):       # toolbar images (QualToolbarManager: image="...")
+        if key.lower() not in held:
+            target['entries'][key] = ('Bitmap', '')
+            held.add(key.lower())
 
     props = {}
     for s in SETS:

@@ -50,6 +50,7 @@ def name_text(key, strip_prefix=True):
         m = re.match(r'_menu_(.*)_(Caption|Tooltip|ToolTip)$', k)
         if m:
             k = m.group(1)
+        k = re.sub(r'_(MenuName|WizardMenuName|ScriptDescription)$', '', k)
     parts = [p for p in k.split('_') if p]
     if strip_prefix and len(parts) > 1 and re.match(r'^(PSet|PS)[A-Z]', parts[0]) and not parts[1].isdigit():
         parts = parts[1:]
@@ -63,10 +64,11 @@ def name_text(key, strip_prefix=True):
     if not out:
         return key
     res = []
+    first = next((i for i, w in enumerate(out) if w[0].isalpha()), 0)
     for i, w in enumerate(out):
-        if i > 0 and w[0].isupper() and w[1:].islower():
+        if i > first and w[0].isupper() and w[1:].islower():
             w = w.lower()
-        elif i == 0 and w.islower():
+        elif i == first and w.islower():
             w = w[0].upper() + w[1:]
         res.append(w)
     return ' '.join(res)
