@@ -5,7 +5,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     using Agilent.MassSpectrometry.DataAnalysis.DisplayTree;
     using Agilent.UnitValuesCommon;
     using Agilent.MassSpectrometry.UI.PlotWindow;
-    using Agilent.MassSpectrometry.DataAnalysis.PlotControl;
 
     /// <summary>
     /// Implements layout parameter storage.

@@ -10,7 +10,6 @@ using System.Text;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.BioConfirm;
 using Agilent.MassSpectrometry.DataAnalysis.Integration.Genie;
-using Agilent.MassSpectrometry.PlotControl;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
