@@ -121,15 +121,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// combinations of one nominal mass that lie closer than the peak width (peakWidth.Y at
         /// their m/z, the FWHM) are centroided into one peak; the profile is the sum of Gaussian
         /// peaks of that width. Heights are scaled so that the largest is 1. Throws
-        /// ArgumentException for a formula that does not parse or a species that takes away more
-        /// than the formula holds.
+        /// MSDAApplicationException (message BaseMsUtilsMessage.IsotopePatternError) for a formula
+        /// that does not parse or a species that takes away more than the formula holds.
         /// </summary>
         public static IsotopePattern CalculateIsotopePattern(string formula, IIonSpeciesDetails species, IFunction peakWidth)
         {
-            Molecule ion = SpeciesDefinition.IonMolecule(Molecule.Parse(formula), species);
-            if (ion.IsEmpty)
+            Molecule ion;
+            try
             {
-                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The ion of '{0}' holds no atom.", formula));
+                ion = SpeciesDefinition.IonMolecule(Molecule.Parse(formula), species);
+                if (ion.IsEmpty)
+                {
+                    throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The ion of '{0}' holds no atom.", formula));
+                }
+            }
+            catch (ArgumentException ex)
+            {
+                throw new MSDAApplicationException(new UserMessage(ProgramModule.BaseMsUtils, BaseMsUtilsMessage.IsotopePatternError), ex);
             }
 
             List<Combination> combinations = new List<Combination>();
