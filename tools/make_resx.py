@@ -210,6 +210,22 @@ def literal_keys(files, call):
     return keys
 
 
+def data_file_names():
+    """resrc_ names and toolbar image names in the text files that ship beside the code."""
+    names, images = set(), set()
+    for d, dirs, files in os.walk(ROOT):
+        dirs[:] = [x for x in dirs if x not in ('bin', 'obj', '.git', 'tools')]
+        for f in files:
+            if os.path.splitext(f)[1].lower() in ('.xml', '.config', '.m', '.txt', '.wfl', '.xsd', '.json'):
+                try:
+                    text = read(os.path.join(d, f))
+                except OSError:
+                    continue
+                names |= set(re.findall(r'\bresrc_\w+', text))
+                images |= set(re.findall(r'\bimage\s*=\s*"(\w+)"', text))
+    return names, images
+
+
 def main():
     core_files = part_files(CORE_PARTS)
     asm_files = {'Core': core_files}
@@ -285,6 +301,21 @@ def main():
                 target['entries'][key] = name_text(key)
                 held.add(key.lower())
 
+    # resrc_ names the data files (app.config, workflows, toolbars, scripts) give: QualUtilities'
+    # DetectAndConvertTo* finds them in any loaded assembly; those no set holds go into Core's
+    # Qualitative.Properties.Resources.
+    held = {k.lower() for s in SETS for k in s['entries']}
+    target = sets[('Core', NS + '.Qualitative.Properties.Resources')]
+    names, images = data_file_names()
+    for key in sorted(names):
+        if key.lower() not in held:
+            target['entries'][key] = name_text(key)
+            held.add(key.lower())
+    for key in sorted(images):       # toolbar images (QualToolbarManager: image="...")
+        if key.lower() not in held:
+            target['entries'][key] = ('Bitmap', '')
+            held.add(key.lower())
+
     props = {}
     for s in SETS:
         lower = [k.lower() for k in s['entries']]
@@ -293,7 +324,12 @@ def main():
         write_resx(s['path'], sorted(s['entries'].items(), key=lambda kv: kv[0].lower()))
         props.setdefault(s['asm'], []).append((s['path'], s['name'] + '.resources'))
 
-    for asm, items in make_form_resx.main().items():
+    texts = {}
+    for s in SETS:
+        for k, v in s['entries'].items():
+            if isinstance(v, str):
+                texts.setdefault(k, v)
+    for asm, items in make_form_resx.main(texts).items():
         props.setdefault(asm, []).extend(items)
 
     for asm, items in props.items():

@@ -50,6 +50,7 @@ def name_text(key, strip_prefix=True):
         m = re.match(r'_menu_(.*)_(Caption|Tooltip|ToolTip)$', k)
         if m:
             k = m.group(1)
+        k = re.sub(r'_(MenuName|WizardMenuName|ScriptDescription)$', '', k)
     parts = [p for p in k.split('_') if p]
     if strip_prefix and len(parts) > 1 and re.match(r'^(PSet|PS)[A-Z]', parts[0]) and not parts[1].isdigit():
         parts = parts[1:]
@@ -63,10 +64,11 @@ def name_text(key, strip_prefix=True):
     if not out:
         return key
     res = []
+    first = next((i for i, w in enumerate(out) if w[0].isalpha()), 0)
     for i, w in enumerate(out):
-        if i > 0 and w[0].isupper() and w[1:].islower():
+        if i > first and w[0].isupper() and w[1:].islower():
             w = w.lower()
-        elif i == 0 and w.islower():
+        elif i == first and w.islower():
             w = w[0].upper() + w[1:]
         res.append(w)
     return ' '.join(res)
@@ -148,6 +150,8 @@ def value_xml(out_path, name, value):
     if isinstance(value, str):
         return '  <data name="%s" xml:space="preserve"><value>%s</value></data>\n' % (n, escape(value))
     typ, text = value
+    if typ == 'binary':
+        return '  <data name="%s" mimetype="application/x-microsoft.net.object.binary.base64"><value>%s</value></data>\n' % (n, text)
     if typ == 'Bitmap':
         return ('  <data name="%s" type="System.Resources.ResXFileRef, %s"><value>%s;System.Drawing.Bitmap, %s</value></data>\n'
                 % (n, FORMS, rel(BLANK_PNG, out_path), DRAWING))
