@@ -1,5 +1,5 @@
-// Stand-in for the outside command library: namespaces of the library that the program's files
-// import (026) but take no type from; declared so that their using directives resolve.
+// Namespaces of the outside command library (stubs/CommandModel) that first-commit files import
+// (026) but take no type from; declared here so that their using directives resolve.
 namespace Agilent.MassSpectrometry.CommandModel.DataModel
 {
 }
