@@ -75,7 +75,10 @@ MAX_H = 460
 
 SUFFIXES = ['GroupBox', 'GrpBox', 'Label', 'Lbl', 'Button', 'Btn', 'CheckBox', 'ChkBox', 'TextBox', 'TxtBox',
             'ComboBox', 'CmbBox', 'Panel', 'RadioButton', 'RadioBtn', 'ListView', 'ListBox']
-CODE_TEXTS = {}     # (class, control) -> the text the class's code gives the control
+CODE_TEXTS = {       # (class, control) -> the text the class's code (or its comments) gives the control
+    ('LogForm', 'button1'): 'Run',          # runs the log as a script
+    ('LogForm', 'button2'): 'Debug',        # runs it in debug mode
+}
 BASES = {}          # class -> the class it derives from
 FIELDS = {}         # (class, field) -> declared type
 
@@ -270,7 +273,7 @@ class Layout:
 
     def __init__(self, body, sizes_of_classes, cls=None):
         self.cls = cls
-        self.anchor, self.dock = {}, {}
+        self.anchor, self.dock, self.multiline = {}, {}, set()
         c, self.is_form = cls, False
         while c and not self.is_form:
             self.is_form = c == 'Form'
@@ -326,7 +329,9 @@ class Layout:
         t = self.kind(name)
         code = self.code.get(name, {})
         text = caption(name, self.cls)
-        if name in self.children or t in CONTAINERS or t in ('SplitContainer', 'TabControl'):
+        if name in self.multiline:
+            size = (420, 260)
+        elif name in self.children or t in CONTAINERS or t in ('SplitContainer', 'TabControl'):
             size = self.layout(name)
         elif t in LABELS:
             size = (max(40, CHAR_W * len(text) + 8), 20)
@@ -386,6 +391,9 @@ class Layout:
         left = 12 if t == '$this' else 8
         # docked children take the edges; controls the code places itself stay where it puts them
         x0, y0, fixed_bottom, fixed_right = left, top, 0, 0
+        # a text box a window shows with no label beside it is the window's text (a log, a report)
+        if t == '$this' and self.is_form and not any(self.kind(c) in LABELS for c in kids):
+            self.multiline |= {c for c in kids if self.kind(c) in ('TextBox', 'RichTextBox')}
         placed = []
         for c in kids:
             code = self.code.get(c, {})
@@ -417,8 +425,12 @@ class Layout:
         if t == '$this' and self.is_form:
             buttons = [c for c in placed if self.kind(c) in ('Button', 'UltraButton') and not browse(c)]
             placed = [c for c in placed if c not in buttons]
-            content = [c for c in placed if self.kind(c) not in LABELS and self.kind(c) not in TOGGLES and
-                       self.kind(c) not in INPUTS]
+            button_panels = [c for c in placed if self.kind(c) == 'Panel' and self.children.get(c) and
+                             all(self.kind(b) in ('Button', 'UltraButton') for b in self.children[c])]
+            for c in button_panels:
+                self.anchor[c] = 'Bottom, Right'
+            content = [c for c in placed if c not in button_panels and (c in self.multiline or (
+                self.kind(c) not in LABELS and self.kind(c) not in TOGGLES and self.kind(c) not in INPUTS))]
             if len(content) == 1:
                 self.anchor[content[0]] = 'Top, Bottom, Left, Right'
         # rows: a label or check box and the box it names (by name: m_CheckBoxRelArea and
@@ -460,6 +472,8 @@ class Layout:
             row = [c]
         if row:
             rows.append(row)
+        if t == 'Panel' and placed and all(self.kind(c) in ('Button', 'UltraButton') for c in placed):
+            rows = [placed]         # a panel of buttons holds them side by side
         # the boxes of caption-box rows line up in one column
         def paired(r):
             return len(r) >= 2 and self.kind(r[1]) in INPUTS and self.kind(r[0]) not in INPUTS and \
@@ -567,6 +581,9 @@ def entries_for(form, body, layout, binary):
             e[key + '.Location'] = ('Point', '%d, %d' % layout.pos[obj])
         if t != 'TabPage' and t not in DOCKING:
             e[key + '.Size'] = ('Size', '%d, %d' % layout.natural(obj))
+        if obj in layout.multiline:
+            e[key + '.Multiline'] = ('Boolean', 'True')
+            e[key + '.ScrollBars'] = ('System.Windows.Forms.ScrollBars, System.Windows.Forms', 'Both')
         if obj in layout.anchor:
             e[key + '.Anchor'] = ('System.Windows.Forms.AnchorStyles, System.Windows.Forms', layout.anchor[obj])
         if obj in layout.dock:
