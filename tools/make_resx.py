@@ -204,7 +204,7 @@ def literal_keys(files, call):
     """Literal first arguments of calls to 'call' (e.g. BaseUtilities.GetResourceString)."""
     keys = []
     for f in files:
-        for k in re.findall(re.escape(call) + r'\s*\(\s*"([^"]+)"', read(f)):
+        for k in re.findall(re.escape(call) + r'\s*\(\s*"([^"]+)"\s*(?=[,)])', read(f)):
             if k not in keys:
                 keys.append(k)
     return keys
