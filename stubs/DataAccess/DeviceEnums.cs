@@ -1,7 +1,7 @@
-// Device-layer stand-in: the instrument data reader that opens a .d folder is outside code (DESIGN.md
-// rule 4). This project is that stand-in; for now it holds only the device enums the program's parts
-// share. Issue 10 [data] fills it with the reader. Enum members that callers spell several ways are
-// members of the same value (DESIGN.md rule 5).
+// Device-layer stand-in (DESIGN.md rule 4): the enums of the instrument data reader that the
+// program's parts share (the reader itself is DataFolder.cs). Enum members that callers spell
+// several ways are members of the same value (DESIGN.md rule 5), except where one switch of the
+// program names two of the spellings: those get values of their own.
 using System;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
@@ -104,20 +104,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         TOF = TimeOfFlight,
         Tof = TimeOfFlight,
         TOFMS = TimeOfFlight,
-        ESTof = TimeOfFlight,
+        /// <summary>Own value: a switch of the program names it beside Tof.</summary>
+        ESTof = 26,
         QuadrupoleTimeOfFlight = 4,
         QTOF = QuadrupoleTimeOfFlight,
         QTof = QuadrupoleTimeOfFlight,
         QTofMs = QuadrupoleTimeOfFlight,
-        QToFMs = QuadrupoleTimeOfFlight,
+        /// <summary>Own value: a switch of the program names it beside QTofMs.</summary>
+        QToFMs = 25,
         TandemQuadrupole = 5,
         TripleQuadrupole = TandemQuadrupole,
         QQQ = TandemQuadrupole,
         Qqq = TandemQuadrupole,
         QqqMs = TandemQuadrupole,
         QqqMS = TandemQuadrupole,
-        QqqScan = TandemQuadrupole,
-        QqqMsHrRaw = TandemQuadrupole,
+        /// <summary>Own value: a switch of the program names it beside QqqMS.</summary>
+        QqqScan = 27,
+        /// <summary>Own value: a switch of the program names it beside QqqMS.</summary>
+        QqqMsHrRaw = 28,
         IonTrap = 6,
         IT = IonTrap,
         IonTrapMs = IonTrap,
@@ -135,9 +139,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         VariableWavelengthDetector = 12,
         UltraVioletDetector = 13,
         UVVisible = UltraVioletDetector,
-        ChemStationUltraVioletDetector = UltraVioletDetector,
-        UVDataSource = UltraVioletDetector,
-        UVDetectorNumber1 = UltraVioletDetector,
+        /// <summary>Own value: a switch of the program names it beside UltraVioletDetector.</summary>
+        ChemStationUltraVioletDetector = 29,
+        /// <summary>Own value: a switch of the program names it beside UltraVioletDetector.</summary>
+        UVDataSource = 30,
+        /// <summary>Own value: a switch of the program names it beside UltraVioletDetector.</summary>
+        UVDetectorNumber1 = 31,
         UVDetectorNumber2 = 14,
         UVDetectorNumber3 = 15,
         FluorescenceDetector = 16,
@@ -191,5 +198,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         LDI = 0x0100,
         LSIMS = 0x0200,
         UV = 0x0400,
+    }
+}
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>Categories of a data file's sample information.</summary>
+    public enum SampleCategory
+    {
+        Default = 0,
+        Acquisition = 1,
+        Analysis = 2,
+        InformationText = 3,
+    }
+
+    /// <summary>How the sample was separated before the detectors.</summary>
+    public enum SeparationTechnique
+    {
+        None = 0,
+        LC = 1,
+        GC = 2,
+        CE = 3,
     }
 }
