@@ -806,6 +806,8 @@ namespace Infragistics.Win.UltraWinDock
                 Button close = new Button();
                 close.Text = "x";
                 close.FlatStyle = FlatStyle.Flat;
+                close.FlatAppearance.BorderSize = 0;
+                close.ForeColor = SystemColors.ActiveCaptionText;
                 close.Width = 20;
                 close.Dock = DockStyle.Right;
                 close.Click += delegate { OnCaptionButton(pane, PaneButton.Close); };

@@ -577,9 +577,9 @@ namespace Infragistics.Win.UltraWinGrid
                 m_syncingSelection = true;
                 try
                 {
-                    if (m_view.RowCount != display.Count)
+                    if (m_view.RowCount != display.Count && m_view.ColumnCount > 0)
                     {
-                        m_view.RowCount = 0;
+                        ClearViewRows();
                         m_view.RowCount = display.Count;
                     }
                     m_view.Invalidate();
@@ -592,6 +592,23 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         private bool m_building;
+
+        /// <summary>
+        /// Empties the view. Its selection is cleared first: Mono's view keeps removed rows in its selection
+        /// and fails when it clears it later.
+        /// </summary>
+        private void ClearViewRows()
+        {
+            bool was = m_syncingSelection;
+            m_syncingSelection = true;
+            try
+            {
+                m_view.ClearSelection();
+                m_view.CurrentCell = null;
+                m_view.RowCount = 0;
+            }
+            finally { m_syncingSelection = was; }
+        }
 
         private void AddDisplay(UltraGridRow row, List<UltraGridRow> display)
         {
@@ -625,6 +642,8 @@ namespace Infragistics.Win.UltraWinGrid
             m_hasExpander = expander;
             if (!same)
             {
+                // No rows while the columns change: Mono's view cannot unselect its shared (virtual) rows.
+                ClearViewRows();
                 m_view.Columns.Clear();
                 if (expander)
                 {
@@ -923,9 +942,20 @@ namespace Infragistics.Win.UltraWinGrid
             if (CellChange != null && m_eventManager.IsEnabled(GridEventIds.CellChange)) CellChange(this, new CellEventArgs(cell));
         }
 
+        /// <summary>Whether the view handles the user's mouse or keys (only these change the selection).</summary>
+        internal int m_userInput;
+
         internal void View_SelectionChanged()
         {
             if (m_syncingSelection || m_viewDirty) return;
+            if (m_userInput == 0)
+            {
+                // The view selects on its own (when first shown, or when rows change): keep the grid's selection.
+                m_syncingSelection = true;
+                try { PushSelectionToView(); }
+                finally { m_syncingSelection = false; }
+                return;
+            }
             List<UltraGridRow> rows = new List<UltraGridRow>();
             if (m_view.SelectionMode == DataGridViewSelectionMode.FullRowSelect)
             {
@@ -965,7 +995,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal void View_CurrentCellChanged()
         {
-            if (m_syncingSelection || m_viewDirty) return;
+            if (m_syncingSelection || m_viewDirty || m_userInput == 0) return;
             DataGridViewCell current = m_view.CurrentCell;
             if (current == null || current.RowIndex < 0 || current.RowIndex >= m_display.Count) return;
             UltraGridRow row = m_display[current.RowIndex];
@@ -1124,7 +1154,12 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Releases the data source's notifications.</summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing) m_rows.Detach();
+            if (disposing)
+            {
+                m_rows.Detach();
+                m_building = true;
+                ClearViewRows();
+            }
             base.Dispose(disposing);
         }
 
@@ -1163,14 +1198,33 @@ namespace Infragistics.Win.UltraWinGrid
             protected override void OnColumnWidthChanged(DataGridViewColumnEventArgs e) { base.OnColumnWidthChanged(e); m_grid.View_ColumnWidthChanged(e); }
             protected override void OnScroll(ScrollEventArgs e) { base.OnScroll(e); m_grid.View_Scroll(e); }
             protected override void OnDataError(bool displayErrorDialogIfNoHandler, DataGridViewDataErrorEventArgs e) { e.ThrowException = false; }
-            protected override void OnMouseDown(MouseEventArgs e) { base.OnMouseDown(e); m_grid.ForwardMouse(e, 0); }
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                m_grid.m_userInput++;
+                try { base.OnMouseDown(e); }
+                finally { m_grid.m_userInput--; }
+                m_grid.ForwardMouse(e, 0);
+            }
+            protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+            {
+                m_grid.m_userInput++;
+                try { return base.ProcessDataGridViewKey(e); }
+                finally { m_grid.m_userInput--; }
+            }
             protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); m_grid.ForwardMouse(e, 1); }
             protected override void OnMouseMove(MouseEventArgs e) { base.OnMouseMove(e); m_grid.ForwardMouse(e, 2); }
             protected override void OnMouseClick(MouseEventArgs e) { base.OnMouseClick(e); m_grid.ForwardMouse(e, 3); }
             protected override void OnMouseDoubleClick(MouseEventArgs e) { base.OnMouseDoubleClick(e); m_grid.ForwardMouse(e, 4); }
             protected override void OnClick(EventArgs e) { base.OnClick(e); m_grid.ForwardClick(false); }
             protected override void OnDoubleClick(EventArgs e) { base.OnDoubleClick(e); m_grid.ForwardClick(true); }
-            protected override void OnKeyDown(KeyEventArgs e) { m_grid.View_KeyDown(e); if (!e.Handled) base.OnKeyDown(e); m_grid.ForwardKeyDown(e); }
+            protected override void OnKeyDown(KeyEventArgs e)
+            {
+                m_grid.View_KeyDown(e);
+                m_grid.m_userInput++;
+                try { if (!e.Handled) base.OnKeyDown(e); }
+                finally { m_grid.m_userInput--; }
+                m_grid.ForwardKeyDown(e);
+            }
             protected override void OnKeyUp(KeyEventArgs e) { base.OnKeyUp(e); m_grid.ForwardKeyUp(e); }
             protected override void OnKeyPress(KeyPressEventArgs e) { base.OnKeyPress(e); m_grid.ForwardKeyPress(e); }
         }

@@ -540,10 +540,35 @@ namespace Infragistics.Win.UltraWinTree
     /// <summary>Handler before nodes are deleted.</summary>
     public delegate void BeforeNodesDeletedEventHandler(object sender, BeforeNodesDeletedEventArgs e);
 
+    /// <summary>The TreeView that draws a tree; it counts the user's mouse and key input in progress.</summary>
+    internal sealed class InnerTreeView : TreeView
+    {
+        internal int UserInput;
+        protected override void WndProc(ref Message m)
+        {
+            bool input = m.Msg >= 0x0100 && m.Msg <= 0x0109 || m.Msg >= 0x0201 && m.Msg <= 0x020E;
+            if (input) UserInput++;
+            try { base.WndProc(ref m); }
+            finally { if (input) UserInput--; }
+        }
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            UserInput++;
+            try { base.OnMouseDown(e); }
+            finally { UserInput--; }
+        }
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            UserInput++;
+            try { base.OnKeyDown(e); }
+            finally { UserInput--; }
+        }
+    }
+
     /// <summary>The tree control.</summary>
     public class UltraTree : UltraControlBase, ISupportInitialize
     {
-        private readonly TreeView m_view;
+        private readonly InnerTreeView m_view;
         private readonly TreeNodesCollection m_nodes;
         private Override m_override = new Override();
         private readonly SelectedNodesCollection m_selected = new SelectedNodesCollection();
@@ -562,7 +587,7 @@ namespace Infragistics.Win.UltraWinTree
             m_override.m_tree = this;
             m_images.ColorDepth = ColorDepth.Depth32Bit;
             m_images.ImageSize = new Size(16, 16);
-            m_view = new TreeView();
+            m_view = new InnerTreeView();
             m_view.Dock = DockStyle.Fill;
             m_view.HideSelection = false;
             m_view.ImageList = m_images;
@@ -572,7 +597,14 @@ namespace Infragistics.Win.UltraWinTree
             m_view.BeforeCollapse += (s, e) => { if (!m_syncing) { CancelableNodeEventArgs a = new CancelableNodeEventArgs(NodeOf(e.Node)); OnBeforeCollapse(a); e.Cancel = a.Cancel; } };
             m_view.AfterCollapse += (s, e) => { UltraTreeNode n = NodeOf(e.Node); if (n == null) return; n.SetExpanded(false); if (!m_syncing) OnAfterCollapse(new NodeEventArgs(n)); };
             m_view.BeforeCheck += (s, e) => { if (m_syncing) return; UltraTreeNode n = NodeOf(e.Node); if (n == null) return; e.Cancel = true; n.CheckedState = e.Node.Checked ? CheckState.Unchecked : CheckState.Checked; };
-            m_view.BeforeSelect += (s, e) => { if (!m_syncing) { UltraTreeNode n = NodeOf(e.Node); if (n != null && !SetSelected(n, true, (ModifierKeys & Keys.Control) != 0)) e.Cancel = true; } };
+            m_view.BeforeSelect += (s, e) =>
+            {
+                if (m_syncing) return;
+                // The view selects a node on its own when first shown; only the user's selections count.
+                if (m_view.UserInput == 0) { e.Cancel = true; return; }
+                UltraTreeNode n = NodeOf(e.Node);
+                if (n != null && !SetSelected(n, true, (ModifierKeys & Keys.Control) != 0)) e.Cancel = true;
+            };
             m_view.AfterSelect += (s, e) => { if (!m_syncing) SetActive(NodeOf(e.Node)); };
             m_view.BeforeLabelEdit += View_BeforeLabelEdit;
             m_view.AfterLabelEdit += View_AfterLabelEdit;
