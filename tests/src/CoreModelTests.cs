@@ -162,5 +162,25 @@ namespace Tests
             target.Priority = 6;
             Assert.Equal(5, source.Priority);
         }
+
+        [Fact]
+        public void EnumStringIsTheDisplayTextResourceOfTheMember()
+        {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(
+                "Agilent.MassSpectrometry.DataAnalysis.Properties.Resources", typeof(BaseUtilities).Assembly);
+            string expected = resources.GetString("FileDialogType_OpenAnalysis");
+            Assert.False(string.IsNullOrEmpty(expected));
+            Assert.NotEqual("OpenAnalysis", expected);
+
+            Assert.Equal(expected, BaseUtilities.GetEnumString(FileDialogType.OpenAnalysis, true));
+            Assert.Equal(expected.ToUpperInvariant(),
+                BaseUtilities.GetEnumString(FileDialogType.OpenAnalysis, DataValueType.None, StringType.Default, StringCasing.Upper, true).ToUpperInvariant());
+            // Called from this assembly (which has no resources), the key is found in Core's.
+            Assert.Equal(expected, BaseUtilities.GetResourceString("FileDialogType_OpenAnalysis", true));
+            // A member without a display text shows its name; a unit's abbreviation is its symbol.
+            Assert.Equal("Mixed", BaseUtilities.GetEnumString(IonPolarity.Mixed, true));
+            Assert.Equal("min", BaseUtilities.GetEnumString(DataUnit.Minutes, DataValueType.RetentionTime, StringType.Abbreviated, StringCasing.AsIs, true));
+            Assert.Equal(string.Empty, BaseUtilities.GetResourceString("NoSuchKeyInAnyResources", true));
+        }
     }
 }
