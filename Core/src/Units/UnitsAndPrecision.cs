@@ -204,7 +204,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public interface IUnitsConverter
     {
         /// <summary>The delay (minutes) the converter's times are shifted by.</summary>
-        double DelayTime { get; set; }
+        double DelayTime { get; }
 
         void Convert(DataUnit currentUnit, DataUnit newUnit, RangeCollection theCollection);
 

@@ -275,6 +275,38 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         #endregion
 
+        #region Results as data sets
+        /// <summary>
+        /// A data set holding results as tables: one table of the rows (columns: the attributes
+        /// suitable for tables) and one per nested level, whose rows name their parent row's key.
+        /// </summary>
+        public static System.Data.DataSet CreateDataSet(string dataSetName, ITableDefinition definition)
+        {
+            return TableDataSets.Create(dataSetName, null, null, definition, null, 0);
+        }
+
+        /// <summary>
+        /// As <see cref="CreateDataSet(string, ITableDefinition)"/>, into an existing data set (or a
+        /// new one when null), each row carrying an external key column with a value.
+        /// </summary>
+        public static System.Data.DataSet CreateDataSet(string dataSetName, string externalKeyName, int externalID, ITableDefinition definition, System.Data.DataSet existingDataSet)
+        {
+            return TableDataSets.Create(dataSetName, externalKeyName, externalID, definition, existingDataSet, 0);
+        }
+
+        /// <summary>As above, with at most <paramref name="limitOnRows"/> top-level rows (0: all).</summary>
+        public static System.Data.DataSet CreateDataSet(string dataSetName, string externalKeyName, int externalID, ITableDefinition definition, System.Data.DataSet existingDataSet, int limitOnRows)
+        {
+            return TableDataSets.Create(dataSetName, externalKeyName, externalID, definition, existingDataSet, limitOnRows);
+        }
+
+        /// <summary>Replaces the rows of an external key in a data set built by CreateDataSet with the results' current rows.</summary>
+        public static void RefreshDataSet(string externalKeyName, int externalID, ITableDefinition definition, System.Data.DataSet existingDataSet, int limitOnRows)
+        {
+            TableDataSets.Refresh(externalKeyName, externalID, definition, existingDataSet, limitOnRows);
+        }
+        #endregion
+
         #region Text, streams and types
         /// <summary>A memory stream holding the text as UTF-8.</summary>
         public static Stream StringToStream(string text)
