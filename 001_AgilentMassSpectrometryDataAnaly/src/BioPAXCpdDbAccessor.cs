@@ -1,6 +1,7 @@
 #region Namespaces
 
 using System;
+using Agilent.MassSpectrometry.DataAnalysis.Compounds;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;

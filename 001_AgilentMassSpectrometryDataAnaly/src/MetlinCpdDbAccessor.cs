@@ -1,4 +1,5 @@
 using System;
+using Agilent.MassSpectrometry.DataAnalysis.Compounds;
 using System.Data;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.DataAnalysis.Metlin;

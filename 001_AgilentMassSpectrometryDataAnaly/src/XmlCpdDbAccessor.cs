@@ -1,4 +1,5 @@
 using System;
+using Agilent.MassSpectrometry.DataAnalysis.Compounds;
 using System.Collections.Generic;
 using System.IO;
 using System.Data;

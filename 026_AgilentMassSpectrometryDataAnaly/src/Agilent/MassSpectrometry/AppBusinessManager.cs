@@ -12,7 +12,7 @@ namespace Agilent.MassSpectrometry
     /// <summary>
     /// This class has a set of functions, which can be used to manage the business logic for the application.
     /// </summary>
-    public class AppBusinessManager : DataAnalysis.DisposableBase
+    public class AppBusinessManager : DataAnalysis.Compounds.DisposableBase
     {
 		/// <summary>
 		/// Flag which indicates that is operating in a 'special' Time units for mass spec mode
