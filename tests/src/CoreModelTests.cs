@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -8,9 +9,114 @@ using Xunit;
 
 namespace Tests
 {
-    // The shared model: parameter sets (validation, limits, XML), ranges.
+    // The shared model: parameter sets (validation, limits, XML), methods, enum texts.
     public class CoreModelTests
     {
+        // A method of two parameter sets kept in <folder>.m/Qual/qualitative.xml, as the
+        // program's data-analysis method keeps its own.
+        class TwoSetMethod : DAMethod
+        {
+            public const string Group = "Group";
+            public bool Read;
+
+            public TwoSetMethod()
+            {
+                Dictionary<string, Type> group = new Dictionary<string, Type>();
+                group.Add("MFE", typeof(PSetMassHunterProcessing));
+                group.Add("Priority", typeof(PSetChargeStatePriority));
+                AddMethodSubGroup(Group, group);
+            }
+
+            public TwoSetMethod(TwoSetMethod source) : base(source) { }
+
+            public override DAMethod CreateSubClassMethod() { return new TwoSetMethod(); }
+
+            public override void ReadSubClassMethod(string methodDirPath)
+            {
+                ReadFromXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
+                MethodName = BaseUtilities.GetMethodNameFromPath(methodDirPath);
+                Read = true;
+            }
+
+            public override void WriteSubClassMethod(string methodDirPath)
+            {
+                WriteToXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
+            }
+
+            public override bool Persisted { get { return Read; } }
+
+            public override object Clone() { return new TwoSetMethod(this); }
+        }
+
+        [Fact]
+        public void MethodFolderWrittenReadsBackEqual()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"), "x.m");
+            try
+            {
+                TwoSetMethod method = new TwoSetMethod();
+                method.VersionNumber = 609;
+                IPSetMassHunterProcessing mfe = (IPSetMassHunterProcessing)method["MFE"].Clone();
+                mfe.LimitedAcqTimeRange = true;
+                MinMaxRange acqTime = new MinMaxRange(1.25, 7.5);
+                acqTime.DataUnit = DataUnit.Seconds;
+                mfe.AcqTimeRange = acqTime;
+                mfe.PeakFilterType = PeakFilterType.SNR;
+                mfe.MaximumZ = 3;
+                method["MFE"] = mfe;
+                ((PSetChargeStatePriority)method["Priority"]).Priority = 4;
+                method.WriteMethod(folder);
+                Assert.True(File.Exists(Path.Combine(folder, "Qual", "qualitative.xml")));
+
+                TwoSetMethod read = new TwoSetMethod();
+                read.ReadMethod(folder);
+                Assert.Equal("x.m", read.MethodName);
+                Assert.Equal(609, read.VersionNumber);
+                Assert.True(read["MFE"].Equals(method["MFE"]));
+                Assert.True(read["Priority"].Equals(method["Priority"]));
+                IPSetMassHunterProcessing readMfe = (IPSetMassHunterProcessing)read["MFE"];
+                Assert.Equal(7.5, readMfe.AcqTimeRange.End);
+                Assert.Equal(DataUnit.Seconds, readMfe.AcqTimeRange.DataUnit);
+                Assert.Equal(PeakFilterType.SNR, readMfe.PeakFilterType);
+                Assert.Equal("MFE", read["MFE"].UsageKey);
+
+                // A set the file lacks keeps its defaults.
+                string file = Path.Combine(folder, "Qual", "qualitative.xml");
+                System.Xml.Linq.XDocument doc = System.Xml.Linq.XDocument.Load(file);
+                foreach (System.Xml.Linq.XElement set in new List<System.Xml.Linq.XElement>(doc.Root.Elements("ParameterSet")))
+                {
+                    if ((string)set.Attribute("usagekey") == "Priority")
+                    {
+                        set.Remove();
+                    }
+                }
+                doc.Save(file);
+                TwoSetMethod partial = new TwoSetMethod();
+                partial.ReadMethod(folder);
+                Assert.Equal(0, ((PSetChargeStatePriority)partial["Priority"]).Priority);
+                Assert.Equal(3, ((IPSetMassHunterProcessing)partial["MFE"]).MaximumZ);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(folder), true);
+            }
+        }
+
+        [Fact]
+        public void RestrictedRangeWithoutRangeIsInvalid()
+        {
+            PSetMassHunterProcessing mfe = new PSetMassHunterProcessing();
+            Assert.True(mfe.Validate());
+            mfe.LimitedMzRange = true;
+            Assert.False(mfe.Validate());
+            Assert.False(mfe[PSetMassHunterProcessing.KeyLimitedMzRange].IsValid);
+            Assert.NotEqual(string.Empty, mfe[PSetMassHunterProcessing.KeyLimitedMzRange].ValidationMessage);
+            mfe.MzRange = new MinMaxRange(100, 1000);
+            Assert.True(mfe.Validate());
+            mfe.MzRange = new MinMaxRange(-5, 1000);
+            Assert.False(mfe.Validate());
+            Assert.False(mfe[PSetMassHunterProcessing.KeyMzRange].IsValid);
+        }
         static string WriteXml(IParameter parameter)
         {
             StringBuilder sb = new StringBuilder();
