@@ -165,7 +165,7 @@ public partial class PSetQualWindowLayout : ParameterSet, IPSetQualWindowLayout
         base.SetParameter(KeyWindowLayout, param);
         param = base.GetParameter(KeyWindowLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultWindowLayout();
+        (param as StringParameter).DefaultValue = DefaultWindowLayout();
 
         param = new BoolParameter();
         base.SetParameter(KeyStatusBarVisible, param);
@@ -177,175 +177,175 @@ public partial class PSetQualWindowLayout : ParameterSet, IPSetQualWindowLayout
         base.SetParameter(KeyMainToolbarLayout, param);
         param = base.GetParameter(KeyMainToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMainToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultMainToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyChromToolbarLayout, param);
         param = base.GetParameter(KeyChromToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultChromToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultChromToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySpectraToolbarLayout, param);
         param = base.GetParameter(KeySpectraToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultSpectraToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultSpectraToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyViewToolbarLayout, param);
         param = base.GetParameter(KeyViewToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultViewToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultViewToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyUVToolbarLayout, param);
         param = base.GetParameter(KeyUVToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultUVToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultUVToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyDeconToolbarLayout, param);
         param = base.GetParameter(KeyDeconToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultDeconToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultDeconToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySettingsEditorToolbarLayout, param);
         param = base.GetParameter(KeySettingsEditorToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultSettingsEditorToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultSettingsEditorToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyTreeviewToolbarLayout, param);
         param = base.GetParameter(KeyTreeviewToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultTreeviewToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultTreeviewToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyMethodExplorerToolbarLayout, param);
         param = base.GetParameter(KeyMethodExplorerToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMethodExplorerToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultMethodExplorerToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyRecalibrationToolbarLayout, param);
         param = base.GetParameter(KeyRecalibrationToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultRecalibrationToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultRecalibrationToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyFormulaCalculatorToolbarLayout, param);
         param = base.GetParameter(KeyFormulaCalculatorToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultFormulaCalculatorToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultFormulaCalculatorToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyMassCalculatorToolbarLayout, param);
         param = base.GetParameter(KeyMassCalculatorToolbarLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMassCalculatorToolbarLayout();
+        (param as StringParameter).DefaultValue = DefaultMassCalculatorToolbarLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyIntegrationTableLayout, param);
         param = base.GetParameter(KeyIntegrationTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultIntegrationTableLayout();
+        (param as StringParameter).DefaultValue = DefaultIntegrationTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyPeakTableOneLayout, param);
         param = base.GetParameter(KeyPeakTableOneLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultPeakTableOneLayout();
+        (param as StringParameter).DefaultValue = DefaultPeakTableOneLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyPeakTableTwoLayout, param);
         param = base.GetParameter(KeyPeakTableTwoLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultPeakTableTwoLayout();
+        (param as StringParameter).DefaultValue = DefaultPeakTableTwoLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySpectrumIdTableLayout, param);
         param = base.GetParameter(KeySpectrumIdTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultSpectrumIdTableLayout();
+        (param as StringParameter).DefaultValue = DefaultSpectrumIdTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyMSMSDetailsTableLayout, param);
         param = base.GetParameter(KeyMSMSDetailsTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMSMSDetailsLayout();
+        (param as StringParameter).DefaultValue = DefaultMSMSDetailsLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyFormulaCalculatorTableLayout, param);
         param = base.GetParameter(KeyFormulaCalculatorTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultFormulaCalculatorTableLayout();
+        (param as StringParameter).DefaultValue = DefaultFormulaCalculatorTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyMassCalculatorTableLayout, param);
         param = base.GetParameter(KeyMassCalculatorTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMassCalculatorTableLayout();
+        (param as StringParameter).DefaultValue = DefaultMassCalculatorTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyCombinedCompoundTableLayout, param);
         param = base.GetParameter(KeyCombinedCompoundTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultCombinedCompoundTableLayout();
+        (param as StringParameter).DefaultValue = DefaultCombinedCompoundTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyCompoundIdTableLayout, param);
         param = base.GetParameter(KeyCompoundIdTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultCompoundIdTableLayout();
+        (param as StringParameter).DefaultValue = DefaultCompoundIdTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyCompareCompoundTableLayout, param);
         param = base.GetParameter(KeyCompareCompoundTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultCompareCompoundTableLayout();
+        (param as StringParameter).DefaultValue = DefaultCompareCompoundTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySampleInfoTableLayout, param);
         param = base.GetParameter(KeySampleInfoTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultSampleInfoTableLayout();
+        (param as StringParameter).DefaultValue = DefaultSampleInfoTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyMSActualsTableLayout, param);
         param = base.GetParameter(KeyMSActualsTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMSActualsTableLayout();
+        (param as StringParameter).DefaultValue = DefaultMSActualsTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySequenceMatchTableLayout, param);
         param = base.GetParameter(KeySequenceMatchTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultSequenceMatchTableLayout();
+        (param as StringParameter).DefaultValue = DefaultSequenceMatchTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyDigestListTableLayout, param);
         param = base.GetParameter(KeyDigestListTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultDigestTableLayout();
+        (param as StringParameter).DefaultValue = DefaultDigestTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySequenceEditorMassSubsequenceTableLayout, param);
         param = base.GetParameter(KeySequenceEditorMassSubsequenceTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMassSubsequenceTableLayout();
+        (param as StringParameter).DefaultValue = DefaultMassSubsequenceTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeySequenceViewerMassSubsequenceTableLayout, param);
         param = base.GetParameter(KeySequenceViewerMassSubsequenceTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultMassSubsequenceTableLayout();
+        (param as StringParameter).DefaultValue = DefaultMassSubsequenceTableLayout();
 
         param = new StringParameter();
         base.SetParameter(KeyRecalibrationTableLayout, param);
         param = base.GetParameter(KeyRecalibrationTableLayout) as StringParameter;
         (param as StringParameter).Value = string.Empty;
-        (param as StringParameter).DefaultValue = PSetQualWindowLayout.DefaultRecalibrationTableLayout();
+        (param as StringParameter).DefaultValue = DefaultRecalibrationTableLayout();
 
         // The auto-show column parameters are built by helper methods because VGetParameter calls
         // the same helpers when a key is missing. Keeping one creation path gives both routes the
