@@ -101,5 +101,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // does not matter if they change what they hold.
             return compoundGroupLayoutXml.ToString();
         }
+
+        // The compound details table has no built-in layout: it keeps the arrangement its
+        // designer gives it.
+        private string DefaultCompoundDetailsTableLayout()
+        {
+            return string.Empty;
+        }
     }
 }

@@ -289,5 +289,29 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return sb.ToString();
         }
 
+        // The main window and two compound tables have no built-in layout: they keep the
+        // arrangement their designer gives them, as every layout does when the configuration
+        // turns the built-in layouts off.
+        private string DefaultWindowLayout()
+        {
+            return string.Empty;
+        }
+
+        private string DefaultCombinedCompoundTableLayout()
+        {
+            return string.Empty;
+        }
+
+        private string DefaultCompareCompoundTableLayout()
+        {
+            return string.Empty;
+        }
+
+        private bool BypassHardcodedLayouts()
+        {
+            return AppFeatureConfig.Configuration.Contains(QualFeatureConfig.Key_DisableShowAllWindows) &&
+                   AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_DisableShowAllWindows);
+        }
+
     }
 }
