@@ -204,7 +204,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>Makes this tool an instance of a root tool: it shares the root's properties.</summary>
         internal void ShareWith(ToolBase root)
         {
-            if (root == null || root == this) return;
+            if (root == null || root == this || m_sharedProps == root.m_sharedProps) return;
             SharedProps mine = m_sharedProps;
             // A tool made by the designer sets its own shared properties before it is linked: those set win.
             if (!string.IsNullOrEmpty(mine.Caption) && string.IsNullOrEmpty(root.m_sharedProps.Caption))
@@ -694,10 +694,16 @@ namespace Infragistics.Win.UltraWinToolbars
             tool.m_owner = m_manager;
             tool.m_ownerCollection = this;
             m_tools.Add(tool);
+            // A menu's instances added before it joined the manager (designer order) belong to it now.
+            PopupMenuTool menu = tool as PopupMenuTool;
+            if (menu != null) menu.Tools.Relink(m_manager);
             // Instances added before their root (designer order) now share its properties.
             foreach (ToolBase instance in m_manager.AllToolInstances())
                 if (instance != tool && instance.Key == tool.Key && !instance.IsRootTool)
+                {
+                    instance.m_manager = m_manager;
                     instance.ShareWith(tool);
+                }
             m_manager.OnToolsChanged();
         }
 
