@@ -372,6 +372,14 @@ namespace Infragistics.Excel
             w.WriteAttributeString("count", fonts.Count.ToString(CultureInfo.InvariantCulture));
             for (int i = 0; i < fonts.Count; i++) Xf(w, ns, i, true);
             w.WriteEndElement();
+            w.WriteStartElement("cellStyles", ns);
+            w.WriteAttributeString("count", "1");
+            w.WriteStartElement("cellStyle", ns);
+            w.WriteAttributeString("name", "Normal");
+            w.WriteAttributeString("xfId", "0");
+            w.WriteAttributeString("builtinId", "0");
+            w.WriteEndElement();
+            w.WriteEndElement();
             w.WriteEndElement();
         }
 

@@ -541,7 +541,7 @@ namespace Infragistics.Win.UltraWinGrid
                 catch (InvalidOperationException) { m_refreshPending = false; RefreshView(); }
             }
             else
-                RefreshView();
+                m_viewDirty = true; // rebuilt when next shown or asked (rows added one by one stay cheap)
         }
 
         internal void ForgetRow(UltraGridRow row)
