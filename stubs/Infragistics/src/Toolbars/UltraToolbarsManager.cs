@@ -226,7 +226,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public Control DockWithinContainer
         {
             get { return m_container; }
-            set { m_container = value; Refresh(); }
+            set { m_container = value; OnToolsChanged(); }
         }
         /// <summary>The container's base type (designer information).</summary>
         public Type DockWithinContainerBaseType { get; set; }
@@ -393,7 +393,7 @@ namespace Infragistics.Win.UltraWinToolbars
         void ISupportInitialize.EndInit()
         {
             if (m_initializing > 0) m_initializing--;
-            if (m_initializing == 0) Refresh();
+            if (m_initializing == 0) OnToolsChanged();
         }
 
         internal void RegisterDockArea(UltraToolbarsDockArea area)
@@ -414,8 +414,21 @@ namespace Infragistics.Win.UltraWinToolbars
                 try { c.BeginInvoke((MethodInvoker)delegate { if (m_dirty) Refresh(); }); }
                 catch (InvalidOperationException) { Refresh(); }
             }
-            else
-                Refresh();
+            else if (c != null && !m_waitingForHandle)
+            {
+                // Tools added before the container is shown are drawn once, when it is created.
+                m_waitingForHandle = true;
+                c.HandleCreated += OnContainerHandleCreated;
+            }
+        }
+
+        private bool m_waitingForHandle;
+
+        private void OnContainerHandleCreated(object sender, EventArgs e)
+        {
+            ((Control)sender).HandleCreated -= OnContainerHandleCreated;
+            m_waitingForHandle = false;
+            if (m_dirty) Refresh();
         }
 
         /// <summary>Rebuilds the tool strips of every toolbar.</summary>
