@@ -79,7 +79,17 @@ def placeholders(text):
 
 
 def add_placeholders(text, count):
-    """Appends {n} for every argument a caller formats in but the text lacks."""
+    """Fits a text made from a name to the arguments its callers format in: a placeholder past
+    the last argument takes the number of one the text lacks (or goes), and {n} is appended for
+    every argument still missing."""
+    if count:
+        spare = [i for i in range(count) if i not in placeholders(text)]
+
+        def fit(m):
+            if int(m.group(1)) < count:
+                return m.group(0)
+            return '{%d}' % spare.pop(0) if spare else ''
+        text = re.sub(r'\{(\d+)\}', fit, text).strip()
     have = placeholders(text)
     missing = [i for i in range(count) if i not in have]
     if not missing:
