@@ -74,6 +74,7 @@ GIVEN = {
     'NoSuitableData': 'No Suitable Data Found ...',
     'Starting': 'Starting Export ...',
     'StringFormat_0_1': '{0}_{1}',
+    'UsageKey_0': '{0}',
     'Method_Or_Operation_Is_Not_Implemented': 'The method or operation is not implemented.',
     'AppTerminationMsg': '{0} has encountered a problem and needs to close. Please report it to {1}. '
                          'Details are in the log folder {2}.',
