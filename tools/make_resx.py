@@ -75,6 +75,21 @@ GIVEN = {
     'Starting': 'Starting Export ...',
     'StringFormat_0_1': '{0}_{1}',
     'UsageKey_0': '{0}',
+    # file dialog filters and extensions
+    'String_LayoutFiles': 'Layout Files (*.xml)|*.xml',
+    'DataFileFilterString': 'Data Files (*.d)|*.d',
+    'MethodFilterString': 'Method Files (*.m)|*.m',
+    'CEFFiles': 'CEF Files (*.cef)',
+    'psq': 'psq',
+    'Sequence_Files': 'Sequence Files (*.psq)|*.psq',
+    'Protein_Sequence_Files': 'Protein Sequence Files (*.psq)|*.psq',
+    'Modification_CDBImportFilter': 'Compound Database Files (*.cdb)|*.cdb',
+    'CdbFiles': 'CDB Files (*.cdb)|*.cdb',
+    'CefFiles': 'CEF Files (*.cef)|*.cef',
+    'CSVFiles': 'CSV Files (*.csv)|*.csv',
+    'DotLFiles': 'Library Files (*.L)|*.L',
+    'MetlinFiles': 'METLIN Files (*.xml)|*.xml',
+    'XMLFiles': 'XML Files (*.xml)|*.xml',
     'Method_Or_Operation_Is_Not_Implemented': 'The method or operation is not implemented.',
     'AppTerminationMsg': '{0} has encountered a problem and needs to close. Please report it to {1}. '
                          'Details are in the log folder {2}.',
@@ -260,7 +275,7 @@ def main():
                 s['given'].add(key)
             else:
                 text = name_text(key)
-                n = arity[s['asm']].get((owner, key), 0)
+                n = max(arity[s['asm']].get((owner, key), 0), arity[s['asm']].get((None, key), 0))
                 text = add_placeholders(text, n) if n else text
             s['entries'][key] = text
         for src_pat, enum in s.get('enums', []):
@@ -299,7 +314,7 @@ def main():
                     target = sets[('Core', part_set.get(part, NS + '.Qualitative.Properties.Resources'))]
                 else:
                     target = sets[(asm, NS + '.Qualitative.Properties.Resources')]
-                target['entries'][key] = name_text(key)
+                target['entries'][key] = GIVEN.get(key) or add_placeholders(name_text(key), arity[asm].get((None, key), 0))
                 held.add(key.lower())
 
     # resrc_ names the data files (app.config, workflows, toolbars, scripts) give: QualUtilities'

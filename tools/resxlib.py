@@ -137,6 +137,9 @@ def format_arity(files, owner_names):
     string.Format (or AppendFormat/WriteLine) takes as its format."""
     pat = re.compile(r'(?:\bFormat|AppendFormat|WriteLine)\s*\(\s*(?:[\w.]*(?:Culture|Provider)[\w.()]*\s*,\s*)?'
                      r'(?:global::)?(?:[\w]+\.)*(%s)\.(\w+)\s*(?=[,)])' % '|'.join(map(re.escape, owner_names)))
+    # a key read with BaseUtilities.GetResourceString("key") as the format: (None, key)
+    grs = re.compile(r'(?:\bFormat|AppendFormat|WriteLine)\s*\(\s*(?:[\w.]*(?:Culture|Provider)[\w.()]*\s*,\s*)?'
+                     r'BaseUtilities\.GetResourceString\s*\(\s*"(\w+)"[^()]*\)\s*(?=[,)])')
     out = {}
     for f in files:
         src = read(f)
@@ -145,6 +148,9 @@ def format_arity(files, owner_names):
             # count_args counts the arguments after the format string (the first is at m.end())
             k = (m.group(1), m.group(2))
             out[k] = max(out.get(k, 0), n)
+        for m in grs.finditer(src):
+            k = (None, m.group(1))
+            out[k] = max(out.get(k, 0), count_args(src, m.end()))
     return out
 
 
