@@ -158,6 +158,31 @@ def namespaces_at(src):
     return out
 
 
+def blank_strings(src):
+    """src with the insides of string and char literals blanked (same length)."""
+    return re.sub(r'@"(?:[^"]|"")*"|"(?:[^"\\\n]|\\.)*"|\'(?:[^\'\\\n]|\\.)*\'',
+                  lambda m: m.group(0)[0] + ' ' * (len(m.group(0)) - 2) + m.group(0)[-1], src)
+
+
+def enclosing_class(src, pos):
+    """The innermost class whose body holds position pos."""
+    s = blank_strings(src)
+    best, best_start = None, -1
+    for m in re.finditer(r'\b(?:class|struct)\s+(\w+)[^{;]*\{', s):
+        start, depth, j = m.end() - 1, 0, m.end() - 1
+        while j < len(s):
+            if s[j] == '{':
+                depth += 1
+            elif s[j] == '}':
+                depth -= 1
+                if depth == 0:
+                    break
+            j += 1
+        if start < pos < j and start > best_start:
+            best, best_start = m.group(1), start
+    return best
+
+
 def method_body(src, pos):
     """The text of the method that holds position pos (from pos to the method's closing brace)."""
     depth = 0
@@ -218,8 +243,7 @@ def find_forms():
                     own = [p for n, p in cands if n == ns]
                     decl = sorted(own, key=lambda p: (p.endswith('Designer.cs'), p))[0]
                     forms[key] = Form(cls, ns, asm, os.path.join(os.path.dirname(decl), cls + '.resx'))
-                outer = [c for p, c, n in decls if p < m.start()]
-                forms[key].bodies.append((method_body(src, m.start()), bool(outer) and outer[-1] == cls))
+                forms[key].bodies.append((method_body(src, m.start()), enclosing_class(src, m.start()) == cls))
     return forms, class_ns
 
 
@@ -329,7 +353,10 @@ class Layout:
         t = self.kind(name)
         code = self.code.get(name, {})
         text = caption(name, self.cls)
-        if name in self.multiline:
+        m = re.search(r'Size\s*\(\s*(\d+)\s*,\s*(\d+)\s*\)', code.get('Size', ''))
+        if m and name not in self.children:
+            size = (int(m.group(1)), int(m.group(2)))      # the code sizes it itself
+        elif name in self.multiline:
             size = (420, 260)
         elif name in self.children or t in CONTAINERS or t in ('SplitContainer', 'TabControl'):
             size = self.layout(name)
@@ -656,13 +683,23 @@ def prepare(texts):
     def own_body(f):
         return '\n'.join(b for b, own in f.bodies if own)
 
+    def initialize_component(asm, cls):
+        """InitializeComponent of a class that reads no resources of its own."""
+        out = []
+        for ns, path in class_ns.get((asm, cls), []):
+            src = strip_comments(read(path))
+            for m in re.finditer(r'\bvoid\s+InitializeComponent\w*\s*\(\s*\)\s*\{', src):
+                out.append(method_body(src, m.end()))
+        return '\n'.join(out)
+
     def with_bases(f, body):
         """The InitializeComponent texts of the base classes first: a derived control places its
         own controls beside the ones it inherits."""
         c, seen = BASES.get(f.cls), set()
-        while c and (f.asm, c) in by_class and c not in seen:
+        while c and c not in seen and (f.asm, c) in class_ns:
             seen.add(c)
-            body = own_body(by_class[(f.asm, c)]) + '\n' + body
+            base = own_body(by_class[(f.asm, c)]) if (f.asm, c) in by_class else initialize_component(f.asm, c)
+            body = base + '\n' + body
             c = BASES.get(c)
         return body
 
