@@ -79,7 +79,17 @@ def placeholders(text):
 
 
 def add_placeholders(text, count):
-    """Appends {n} for every argument a caller formats in but the text lacks."""
+    """Fits a text made from a name to the arguments its callers format in: a placeholder past
+    the last argument takes the number of one the text lacks (or goes), and {n} is appended for
+    every argument still missing."""
+    if count:
+        spare = [i for i in range(count) if i not in placeholders(text)]
+
+        def fit(m):
+            if int(m.group(1)) < count:
+                return m.group(0)
+            return '{%d}' % spare.pop(0) if spare else ''
+        text = re.sub(r'\{(\d+)\}', fit, text).strip()
     have = placeholders(text)
     missing = [i for i in range(count) if i not in have]
     if not missing:
@@ -127,6 +137,9 @@ def format_arity(files, owner_names):
     string.Format (or AppendFormat/WriteLine) takes as its format."""
     pat = re.compile(r'(?:\bFormat|AppendFormat|WriteLine)\s*\(\s*(?:[\w.]*(?:Culture|Provider)[\w.()]*\s*,\s*)?'
                      r'(?:global::)?(?:[\w]+\.)*(%s)\.(\w+)\s*(?=[,)])' % '|'.join(map(re.escape, owner_names)))
+    # a key read with BaseUtilities.GetResourceString("key") as the format: (None, key)
+    grs = re.compile(r'(?:\bFormat|AppendFormat|WriteLine)\s*\(\s*(?:[\w.]*(?:Culture|Provider)[\w.()]*\s*,\s*)?'
+                     r'BaseUtilities\.GetResourceString\s*\(\s*"(\w+)"[^()]*\)\s*(?=[,)])')
     out = {}
     for f in files:
         src = read(f)
@@ -135,6 +148,9 @@ def format_arity(files, owner_names):
             # count_args counts the arguments after the format string (the first is at m.end())
             k = (m.group(1), m.group(2))
             out[k] = max(out.get(k, 0), n)
+        for m in grs.finditer(src):
+            k = (None, m.group(1))
+            out[k] = max(out.get(k, 0), count_args(src, m.end()))
     return out
 
 
