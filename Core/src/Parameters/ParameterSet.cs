@@ -171,7 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>Stores the parameter itself (not a copy) under the key.</summary>
-        protected void AddParameter(string key, IParameter parameter)
+        public void AddParameter(string key, IParameter parameter)
         {
             lock (this)
             {
