@@ -34,7 +34,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         #region IFindPeaks members
-        void IFindPeaks.FindPeaks(IFXData chrom, IFindPeaksParameters parameters, out IPeakList peakList)
+        void IFindPeaks.FindPeaks(IFXData chrom, IFindPeaksParameters parameters, ref IPeakList peakList)
 		{
             // All parameter sets are held in instance fields between validation and the history
             // update. The lock keeps two concurrent calls on the same instance from mixing their
@@ -85,8 +85,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 catch (System.Runtime.InteropServices.COMException)
                 {
                     // this error indicates the machine is not set up correctly for this to run
-                    UserMessage userMessage = new UserMessage(UserMessageSeverance.Error,
-                        string.Empty, ProgramModule.DataAnalysis, CoreScdaMessages.MSG_ComDllsNotRegistered);
+                    UserMessage userMessage = new UserMessage(ProgramModule.CoreScda, CoreScdaMessages.MSG_ComDllsNotRegistered);
                     throw new MSDAApplicationException(userMessage);
                 }
             }
@@ -123,8 +122,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             if (!IsIntegrateableChromatogram(data))
             {
-                UserMessage userMessage = new UserMessage(UserMessageSeverance.Error,
-                    string.Empty, ProgramModule.DataAnalysis, CoreScdaMessages.MSG_Non_Integrateable_Chromatogram);
+                UserMessage userMessage = new UserMessage(ProgramModule.CoreScda, CoreScdaMessages.MSG_Non_Integrateable_Chromatogram);
                 throw new MSDAApplicationException(userMessage);
             }
             // Allow no param obj - use defaults
@@ -481,7 +479,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (timedEvent != null)
                 {
-                    parms.AddTimedEvent(timedEvent.Value, timedEvent.Time, timedEvent.EventCode);
+                    parms.AddTimedEvent(timedEvent.Time, timedEvent.Value, timedEvent.EventCode);
                 }
             }
         }

@@ -55,7 +55,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 try
                 {
-                    IList<IPeak> scdaPkList = null;
+                    IList<Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak> scdaPkList = null;
 
                     // An empty signal is not integrated at all; the result is then an empty peak
                     // list rather than an error.
@@ -66,13 +66,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     // When integration was skipped or gave no list, scdaPkList is null here and an
                     // empty peak list is returned.
-                    returnList = MakeLwChromPeakList(chromData, scdaPkList as List<IPeak>, rangeLimits, m_psetPeakFilters);
+                    returnList = MakeLwChromPeakList(chromData, scdaPkList as List<Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak>, rangeLimits, m_psetPeakFilters);
                 }
                 catch (COMException)
                 {
                     // Only COM failures from integration and peak building are translated here;
                     // validation exceptions raised above propagate unchanged.
-                    UserMessage userMessage = new UserMessage(UserMessage.UserMessageOptions.None, string.Empty, ProgramModule.Chromatographic, CoreScdaMessages.MSG_ComDllsNotRegistered);
+                    UserMessage userMessage = new UserMessage(ProgramModule.CoreScda, CoreScdaMessages.MSG_ComDllsNotRegistered);
                     throw new MSDAApplicationException(userMessage);
                 }
             }
@@ -117,7 +117,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // This also rejects data that is not IBDAChromData.
             if (!IsIntegrateableChromatogram(curChromData))
             {
-                UserMessage userMessage = new UserMessage(UserMessage.UserMessageOptions.None, string.Empty, ProgramModule.Chromatographic, CoreScdaMessages.MSG_Non_Integrateable_Chromatogram);
+                UserMessage userMessage = new UserMessage(ProgramModule.CoreScda, CoreScdaMessages.MSG_Non_Integrateable_Chromatogram);
                 throw new MSDAApplicationException(userMessage);
             }
 
@@ -528,7 +528,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             return ranges;
         }
-        private ILwChromPeakList MakeLwChromPeakList(IBDAChromData chromData, List<IPeak> scdaPkList, List<IMinMaxRange> rangeLimits, IPSetPeakFilter psetFilters)
+        private ILwChromPeakList MakeLwChromPeakList(IBDAChromData chromData, List<Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak> scdaPkList, List<IMinMaxRange> rangeLimits, IPSetPeakFilter psetFilters)
         {
             ILwChromPeakList mlPkList = new LwChromPeakList();
             if ((scdaPkList == null) || (scdaPkList.Count == 0))
@@ -554,7 +554,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // not empty here, so double.MinValue is always replaced.
             for (int i = 0; i < scdaPkList.Count; i++)
             {
-                IPeak scdaPk = scdaPkList[i];
+                Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak scdaPk = scdaPkList[i];
                 double pkArea = scdaPk.Area;
                 if (pkArea > maxPkArea) maxPkArea = pkArea;
                 if (scdaPk.RetentionHeight > maxPkHeight) maxPkHeight = scdaPk.RetentionHeight;
@@ -580,7 +580,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Convert scdaPk to ILwPeak and save it in the return list
             for (int i = 0; i < scdaPkList.Count; i++)
             {
-                IPeak scdaPk = scdaPkList[i];
+                Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak scdaPk = scdaPkList[i];
                 bool keepIt = true;
 
                 // Filter by ranges
@@ -636,7 +636,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             return mlPkList;
         }
-        private ILwChromPeak GetMassHunterPeak(IPeak scdaPk)
+        private ILwChromPeak GetMassHunterPeak(Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak scdaPk)
         {
             ILwChromPeak mlPk = new LwChromPeak();
             mlPk.CenterX = scdaPk.RetentionTime;
@@ -651,7 +651,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             mlPk.Fwhm = scdaPk.Width;
             return mlPk;
         }
-        private void AddDerivedPeakData(ILwChromPeak iPk, IPeak scdaPk, IBDAChromData chromData)
+        private void AddDerivedPeakData(ILwChromPeak iPk, Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak scdaPk, IBDAChromData chromData)
         {
             SetBaselineCoefficients(iPk, scdaPk);
             
@@ -779,11 +779,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
-        private void SetPeakType(ILwChromPeak iPk, PeakTypeEnum scdaType)
+        private void SetPeakType(ILwChromPeak iPk, Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.PeakTypeEnum scdaType)
         {
         }
 
-        private void SetBaselineCoefficients(ILwChromPeak ipk, IPeak scdaPk)
+        private void SetBaselineCoefficients(ILwChromPeak ipk, Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator.Interfaces.IPeak scdaPk)
         {
             double sb = scdaPk.StartBase;
             double eb = scdaPk.EndBase;

@@ -213,7 +213,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>A range given by its lower and upper end.</summary>
     [Serializable]
-    public class MinMaxRange : RangeBase
+    public class MinMaxRange : RangeBase, IMinMaxRange
     {
         private double m_min;
         private double m_max;
@@ -271,7 +271,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>A range given by its center and its full width.</summary>
     [Serializable]
-    public class CenterWidthRange : RangeBase
+    public class CenterWidthRange : RangeBase, ICenterWidthRange
     {
         private double m_center;
         private double m_width;

@@ -105,6 +105,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Segmented = 19,
         GenericAxisUnit = 20,
         GenericNonNumericUnit = 21,
+        /// <summary>Length (column length).</summary>
+        Millimeters = 22,
     }
 
     /// <summary>
@@ -152,7 +154,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Value = Double,
         DataValue = Double,
         Fixed = Double,
-        Measurement = Double,
+        /// <summary>Own value: a switch of 020 names it beside GeneralNumber.</summary>
+        Measurement = 41,
         /// <summary>A whole number.</summary>
         Long = 3,
         IntValue = Long,

@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Xunit;
+
+namespace Tests
+{
+    // Data files: a .d folder in the device layer's text form, read through the program's data
+    // access, extracted, integrated and averaged.
+    public class DataTests : IDisposable
+    {
+        // Two compounds: A at m/z 200.1 (isotope 201.1 at 20 %), apex 1.0 min, sigma 0.03 min,
+        // height 10000; B at m/z 300.2 (isotope 301.2 at 30 %), apex 2.0 min, sigma 0.04 min,
+        // height 20000; a constant background of 100 at m/z 150.0. Scans every 0.01 min, 0-3 min.
+        private const double SigmaA = 0.03, SigmaB = 0.04, HeightA = 10000, HeightB = 20000;
+        private readonly string m_root;
+
+        public DataTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "DataTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        private static double Gauss(double t, double apex, double sigma, double height)
+        {
+            double d = (t - apex) / sigma;
+            return height * Math.Exp(-0.5 * d * d);
+        }
+
+        private static SortedDictionary<double, double> Scan(double t)
+        {
+            SortedDictionary<double, double> points = new SortedDictionary<double, double>();
+            points[150.0] = 100;
+            double a = Gauss(t, 1.0, SigmaA, HeightA), b = Gauss(t, 2.0, SigmaB, HeightB);
+            if (a > 1e-3)
+            {
+                points[200.1] = a;
+                points[201.1] = 0.2 * a;
+            }
+            if (b > 1e-3)
+            {
+                points[300.2] = b;
+                points[301.2] = 0.3 * b;
+            }
+            return points;
+        }
+
+        private string WriteDataFolder(string name, bool withScanFile)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            if (withScanFile)
+            {
+                StringBuilder sb = new StringBuilder();
+                sb.AppendLine("Instrument = QTOF");
+                sb.AppendLine("Storage = Centroid");
+                for (int i = 0; i <= 300; i++)
+                {
+                    double t = i * 0.01;
+                    sb.AppendLine("Scan RT=" + t.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
+                    foreach (KeyValuePair<double, double> point in Scan(t))
+                    {
+                        sb.AppendLine(point.Key.ToString("R", CultureInfo.InvariantCulture) + " " + point.Value.ToString("R", CultureInfo.InvariantCulture));
+                    }
+                }
+                File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            }
+            return folder;
+        }
+
+        private static IDataAccess Open(string folder)
+        {
+            IDataAccess dataAccess = new DataAccess();
+            dataAccess.OpenDataFile(folder);
+            return dataAccess;
+        }
+
+        [Fact]
+        public void TicHoldsTheSummedAbundancesOfEachScan()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Tic.d", true));
+            PSetExtractChrom tic = new PSetExtractChrom();
+            tic.ChromatogramType = ChromType.TIC;
+
+            IChromatogram[] chroms = dataAccess.ReadChromatogram(tic);
+
+            Assert.Single(chroms);
+            IFXArrayStore store = (IFXArrayStore)chroms[0].XYStore;
+            Assert.Equal(301, store.Count);
+            for (int i = 0; i <= 300; i += 25)
+            {
+                double sum = 0;
+                foreach (double value in Scan(i * 0.01).Values)
+                {
+                    sum += (float)value;
+                }
+                Assert.Equal(i * 0.01, store.GetX(i), 6);
+                Assert.Equal(sum, store.GetY(i), 0);
+            }
+        }
+
+        [Fact]
+        public void EicOfOneMassHasOnePeakWithTheGaussiansArea()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Eic.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+
+            IPeakList peaks = null;
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+
+            Assert.Equal(1, peaks.Count);
+            IChromPeak peak = (IChromPeak)peaks[0];
+            // Area in counts x seconds: height x sigma x sqrt(2 pi), sigma in minutes x 60.
+            double expected = HeightA * SigmaA * 60.0 * Math.Sqrt(2 * Math.PI);
+            Assert.InRange(peak.Area, expected * 0.99, expected * 1.01);
+            Assert.InRange(peak.CenterX, 0.995, 1.005);
+            Assert.InRange(peak.Height, HeightA * 0.99, HeightA * 1.01);
+            // Width at half height: 2.3548 sigma.
+            Assert.InRange(peak.Width, 2.3548 * SigmaA * 0.95, 2.3548 * SigmaA * 1.05);
+        }
+
+        [Fact]
+        public void AveragedSpectrumOverAPeakHoldsThatPeaksMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Spectrum.d", true));
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+
+            ISpectrum[] spectra = dataAccess.ReadSpectrum(request);
+
+            Assert.Single(spectra);
+            IFXArrayStore store = (IFXArrayStore)spectra[0].XYStore;
+            double[] mz = store.GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(150.0, mz[0], 6);
+            Assert.Equal(300.2, mz[1], 6);
+            Assert.Equal(301.2, mz[2], 6);
+            float[] y = store.GetYArray();
+            Assert.InRange(y[2] / y[1], 0.299, 0.301);
+            Assert.Equal(100.0, y[0], 3);
+        }
+
+        [Fact]
+        public void DataFolderWithoutScanFileIsRefused()
+        {
+            string folder = WriteDataFolder("NoScans.d", false);
+
+            IOException error = Assert.ThrowsAny<IOException>(() => Open(folder));
+
+            Assert.Contains("MSScan.txt", error.Message);
+        }
+    }
+}
