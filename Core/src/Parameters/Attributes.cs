@@ -123,16 +123,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>
-    /// The original and the edited copy of a parameter set that a settings dialog works on.
+    /// The original and the edited copy of a parameter set that a settings dialog works on (a
+    /// value: callers fill the elements of new arrays and copies in place).
     /// </summary>
-    public class PSetReferences
+    public struct PSetReferences
     {
         private IParameterSet m_originalPSet;
         private IParameterSet m_currentPSet;
-
-        public PSetReferences()
-        {
-        }
 
         public PSetReferences(IParameterSet originalPSet, IParameterSet currentPSet)
         {
