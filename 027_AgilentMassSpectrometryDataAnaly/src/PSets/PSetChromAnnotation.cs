@@ -35,7 +35,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeyPeakFillByStatus = "PeakFillByStatus";
         public static readonly string KeyDrawBaseline = "DrawBaseline";
         public static readonly string KeyIdentifyPeakStartEnd = "IdentifyPeakStartEnd";
-        public static readonly string KeyIdentifyBaselineCalcPoints = "IdentifyBaselineCalc";
+        public static readonly string KeyIdentifyBaselineCalc = "IdentifyBaselineCalc";
         public static readonly string KeyPeakHighlightAnnotation = "PeakHighlightAnnotation";
         public static readonly string KeyTimeSegmentAnnotation = "TimeSegmentAnnotation";
         public static readonly string KeyShowSecondTitle = "ShowSecondTitle";
@@ -48,7 +48,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyPeakFillByStatus, PSetParameters.Bool(false), "Fill peaks by status");
             PSetParameters.Put(this, KeyDrawBaseline, PSetParameters.Bool(true), "Peak baselines");
             PSetParameters.Put(this, KeyIdentifyPeakStartEnd, PSetParameters.Bool(false), "Peak start/end markers");
-            PSetParameters.Put(this, KeyIdentifyBaselineCalcPoints, PSetParameters.Bool(false), "Baseline calculation points");
+            PSetParameters.Put(this, KeyIdentifyBaselineCalc, PSetParameters.Bool(false), "Baseline calculation points");
             PSetParameters.Put(this, KeyPeakHighlightAnnotation, PSetParameters.Enum<PeakHighlightAnnotations>(PeakHighlightAnnotations.Bold), "Highlighted peak");
             PSetParameters.Put(this, KeyTimeSegmentAnnotation, PSetParameters.Enum<TimeSegmentAnnotations>(TimeSegmentAnnotations.None), "Time segments");
             PSetParameters.Put(this, KeyShowSecondTitle, PSetParameters.Bool(false), "Show in title");
@@ -97,8 +97,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public bool IdentifyBaselineCalcPoints
         {
-            get { return PSetParameters.Get<bool>(this, KeyIdentifyBaselineCalcPoints); }
-            set { PSetParameters.Set<bool>(this, KeyIdentifyBaselineCalcPoints, value); }
+            get { return PSetParameters.Get<bool>(this, KeyIdentifyBaselineCalc); }
+            set { PSetParameters.Set<bool>(this, KeyIdentifyBaselineCalc, value); }
         }
 
         public PeakHighlightAnnotations PeakHighlightAnnotation

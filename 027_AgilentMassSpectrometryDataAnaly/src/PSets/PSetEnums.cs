@@ -119,4 +119,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         XSL,
         Birt,
     }
+
+    /// <summary>Within which samples a compound group's frequency is counted.</summary>
+    public enum CpdGroupFilterMode
+    {
+        AllSamples = 0,
+        AllFiles = AllSamples,
+        AcrossAllSamples = AllSamples,
+        AtLeastOneSampleGroup = 1,
+        AtLeastOneSampleGrp = AtLeastOneSampleGroup,
+        AtLeastOneCpdGrp = AtLeastOneSampleGroup,
+        EachSampleGroup = 2,
+        EachSampleGrp = EachSampleGroup,
+        EachCpdGrp = EachSampleGroup,
+    }
+
+    /// <summary>How the peak modeling takes a peak's width.</summary>
+    public enum PeakWidthOption
+    {
+        TheoreticalWidth,
+        HalfTheoreticalWidth,
+        Uncertainty,
+        Absolute,
+    }
 }

@@ -12,11 +12,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     [Serializable]
     public class PSetMSSpectrumPlotTitleDef : ParameterSet, IPSetMSSpectrumPlotTitleDef
     {
-        public static readonly string KeyExpandedTitle = "UseExpandedTitle";
+        public static readonly string KeyUseExpandedTitle = "UseExpandedTitle";
 
         public PSetMSSpectrumPlotTitleDef()
         {
-            PSetParameters.Put(this, KeyExpandedTitle, PSetParameters.Bool(false), "Show expanded title");
+            PSetParameters.Put(this, KeyUseExpandedTitle, PSetParameters.Bool(false), "Show expanded title");
         }
 
         public PSetMSSpectrumPlotTitleDef(PSetMSSpectrumPlotTitleDef source)
@@ -31,8 +31,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public bool ExpandedTitle
         {
-            get { return PSetParameters.Get<bool>(this, KeyExpandedTitle); }
-            set { PSetParameters.Set<bool>(this, KeyExpandedTitle, value); }
+            get { return PSetParameters.Get<bool>(this, KeyUseExpandedTitle); }
+            set { PSetParameters.Set<bool>(this, KeyUseExpandedTitle, value); }
         }
     }
 }

@@ -1,0 +1,149 @@
+using System;
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>What a print, report or export contains.</summary>
+    public enum ReportContents
+    {
+        SoftwareDefaultReport,
+        ACQ,
+        AccMassSpectrum,
+        AllChromatograms,
+        AllCompoundSpectra,
+        AllCompounds,
+        AllSpectra,
+        Analysis,
+        BDE,
+        BKGCorrectedSpectrum,
+        BaselineCorrectedSpectrum,
+        ChromPeakTable,
+        Chromatogram,
+        Chromatograms,
+        CompiledSpectrum,
+        Compound,
+        CompoundTable,
+        CurrentResults,
+        DataFile,
+        DeconvolutionChromatogram,
+        DeconvolutionMirror,
+        EntireTable,
+        ExactSpectrum,
+        FilteredSampleInfo,
+        Frx,
+        IDSpecific,
+        Id,
+        LibMatchSummary,
+        MSLibMatch,
+        MatchedCompoundsView,
+        MolFeaturePeaksView,
+        MolFeatureView,
+        NPTool,
+        NonSpecificMethod,
+        PeaksView,
+        PlotData,
+        PlotXMLData,
+        PrintChromatogram,
+        PrintChromatogramsWithoutPeaks,
+        PrintDeconPlot,
+        PrintProcessedSpecData,
+        PrintSpecData,
+        PrintTableOnly,
+        PrintWithLimit,
+        QualTune,
+        SpectralPeakTable,
+        Spectrum,
+        SpectrumResults,
+        SpectrumView,
+        TOF,
+        UVChromatogram,
+        VisiblePlots,
+        WindowAll,
+        WindowCompoundTable,
+        WindowConfirmationTable,
+        WindowFragmentationTable,
+        WindowPeptideFragmentationTable,
+        WindowPlot1,
+        WindowPlot2,
+        WindowPlot3,
+        WindowPlot4,
+        WindowResultsTable,
+        WindowSelectedPeaksTable,
+        WindowSpectraTable,
+        WindowTable1,
+        WindowTable2,
+        XIC,
+    }
+
+    /// <summary>Where a print, report or export goes.</summary>
+    public enum ReportDestination
+    {
+        Printer,
+        ASCIIMzML,
+        ASTM,
+        AsciiDocumentWithHeader,
+        CDF,
+        CommaTabText,
+        DESTINATION_FILE,
+        DefaultWindowsPrinter,
+        Excel,
+        Excel2000File,
+        File,
+        Html,
+        Mzml,
+        Pdf,
+        Preview,
+        PreviewWithPrintDialogBox,
+        Text,
+        TextFile,
+        Xls,
+        Xml,
+        XmlFile,
+        mgf,
+    }
+
+    /// <summary>The kind (template) of a report.</summary>
+    public enum ReportStyleType
+    {
+        Analysis,
+        AcqMethodAnalysis,
+        AcqMethodCompound,
+        AcqMethodReport,
+        Acquisition,
+        AcquisitionMethodReport,
+        AnalysisReport,
+        CSV,
+        ChromatographicMethodReport,
+        Compound,
+        CompoundReport,
+        CompoundReport2,
+        ComprehensiveQualReport,
+        ComprehensiveQualReport2,
+        DAMethod,
+        GraphicalReport,
+        HTML,
+        LCMSAcquisitionMethod,
+        QualTune,
+        TargetCompoundScreenedReport,
+        XML,
+    }
+
+    /// <summary>Page orientation of a report.</summary>
+    public enum ReportOrientationType
+    {
+        Portrait,
+        Landscape,
+        LandScape = Landscape,
+    }
+
+    /// <summary>The footer of printed pages.</summary>
+    public enum ReportFooterOptions
+    {
+        Unknown = 0,
+        NoFooter = 1,
+        DisablePageFooters = NoFooter,
+        PageNumber = 2,
+        AutoFooter = PageNumber,
+        UserDefinition = 3,
+        CustomFooter = UserDefinition,
+    }
+}
