@@ -134,6 +134,91 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// and qualifier flag excuses from the low ion count.
         /// </summary>
         [DisplayTextResource("FbfErrorFlag_InfoIonCountExcused")]
-        InfoIonCountExcused = 32768
+        InfoIonCountExcused = 32768,
+
+        /// <summary>
+        /// No flag set (same as NoFlags)
+        /// </summary>
+        None = NoFlags,
+
+        /// <summary>
+        /// No error (same as NoFlags)
+        /// </summary>
+        NoError = NoFlags,
+
+        /// <summary>
+        /// An [M+H]+ adduct was expected and missing (same as NoteMissingHAdduct)
+        /// </summary>
+        MissingHAdduct = NoteMissingHAdduct,
+
+        /// <summary>
+        /// The mass matched an [M-H] or [M-2H] variant (NoteMMinus1 or NoteMMinus2)
+        /// </summary>
+        MMinusNMatch = NoteMMinus1 | NoteMMinus2,
+
+        /// <summary>
+        /// The M minus n variant scored higher than the target itself.
+        /// </summary>
+        HighMMinusNScore = 0x20000,
+
+        /// <summary>
+        /// No EIC has been extracted for the target.
+        /// </summary>
+        NoEicExtractionDone = 0x40000,
+
+        /// <summary>
+        /// No summed EIC is available for the target.
+        /// </summary>
+        NoSummedEicAvail = 0x80000,
+
+        /// <summary>
+        /// No EIC is available for the best qualifier.
+        /// </summary>
+        NoEicForBestQualifier = 0x100000,
+
+        /// <summary>
+        /// No molecular features were found.
+        /// </summary>
+        NoMoleculeFeatures = 0x200000,
+
+        /// <summary>
+        /// None of the fragment ions could be extracted.
+        /// </summary>
+        NoAllFragIonsExtracted = 0x400000,
+
+        /// <summary>
+        /// The target has no chemical formula.
+        /// </summary>
+        NoChemFormula = 0x800000,
+
+        /// <summary>
+        /// A fragment m/z came out negative.
+        /// </summary>
+        NegativeFragmentMZ = 0x1000000,
+
+        /// <summary>
+        /// No qualifier matched by its EIC.
+        /// </summary>
+        NoQualifierMatchByEic = 0x2000000,
+
+        /// <summary>
+        /// No qualifier matched by coelution.
+        /// </summary>
+        NoQualifierMatchByCcf = 0x4000000,
+
+        /// <summary>
+        /// The match lies outside the error tolerance.
+        /// </summary>
+        OutsideErrorTolerance = 0x8000000,
+
+        /// <summary>
+        /// The match was made with high noise.
+        /// </summary>
+        MatchWithHighNoise = 0x10000000,
+
+        /// <summary>
+        /// The isotopes could not be ranked.
+        /// </summary>
+        NoIsotopeRanking = 0x20000000
     }
 }

@@ -58,6 +58,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// Core objects have been returned
         /// </summary>
-        CoreObjectsReturned = 10
+        CoreObjectsReturned = 10,
+
+        /// <summary>
+        /// Candidate hits have been identified (the hits of both polarities are merged)
+        /// </summary>
+        CandidateHitsIdentified = PosNegHitsMerged,
+
+        /// <summary>
+        /// The compound results can be made (compound numbers are assigned)
+        /// </summary>
+        CpdResultComponentsCreated = CpdNumberAssigned,
+
+        /// <summary>
+        /// The target is completely processed (its core objects are returned)
+        /// </summary>
+        CompletelyProcessed = CoreObjectsReturned
     }
 }
