@@ -624,11 +624,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>Which found mass spectrum peaks are kept.</summary>
     [Serializable]
-    public class PSetMSPeakFilter : PSetPeakFilterBase, IPSetMSPeakFilter
+    public class PSetMSPeakFilter : PSetPeakFilterBase, IPSetMsPeakFilter
     {
+        public static readonly string KeyEnableAdvancedFilters = "EnableAdvancedFilters";
+        public static readonly string KeyEnableHtCorrections = "EnableHtCorrections";
+
         public PSetMSPeakFilter()
             : base(PeakFilterType.AbsoluteHeight | PeakFilterType.MaximumPeakCount, 100.0, 0.1, 1000)
         {
+            Put(KeyEnableAdvancedFilters, new BoolParameter(false), "Advanced filters");
+            Put(KeyEnableHtCorrections, new BoolParameter(false), "Height corrections");
+        }
+
+        public bool EnableAdvancedFilters
+        {
+            get { return Get<bool>(KeyEnableAdvancedFilters); }
+            set { Set(KeyEnableAdvancedFilters, value); }
+        }
+
+        public bool EnableHtCorrections
+        {
+            get { return Get<bool>(KeyEnableHtCorrections); }
+            set { Set(KeyEnableHtCorrections, value); }
         }
 
         public PSetMSPeakFilter(PSetMSPeakFilter source)
