@@ -160,5 +160,46 @@ namespace Tests
 
             Assert.Contains("MSScan.txt", error.Message);
         }
-    }
+    
+        [Fact]
+        public void PeakFinderCentroidsAProfileSpectrumAndAssignsCharge()
+        {
+            // A doubly charged isotope cluster in profile: 500.0, 500.5017, 501.0034 (100, 60, 20 %),
+            // each a Gaussian of sigma 0.01 m/z sampled every 0.001 m/z.
+            double[] centers = { 500.0, 500.5017, 501.0034 };
+            double[] heights = { 10000, 6000, 2000 };
+            List<double> x = new List<double>();
+            List<float> y = new List<float>();
+            for (double mz = 499.8; mz <= 501.2; mz += 0.001)
+            {
+                double v = 0;
+                for (int k = 0; k < 3; k++)
+                {
+                    v += Gauss(mz, centers[k], 0.01, heights[k]);
+                }
+                x.Add(mz);
+                y.Add((float)v);
+            }
+            MassSpectrum spectrum = new MassSpectrum();
+            spectrum.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.MassToChargeRatio, DataUnit.Mz, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            FindPeaksMSParameters parameters = new FindPeaksMSParameters();
+            PSetMSPeakFilter filter = new PSetMSPeakFilter();
+            filter.PeakFilter = PeakFilterType.AbsoluteHeight;
+            filter.PeakHeightAbsThreshold = 500;
+            parameters.PeakFilterParameters = filter;
+            parameters.ChargeStateParameters = new PSetChargeStateAssignment();
+
+            IPeakList peaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, parameters, ref peaks);
+
+            Assert.Equal(3, peaks.Count);
+            for (int k = 0; k < 3; k++)
+            {
+                IMsPeak peak = (IMsPeak)peaks[k];
+                Assert.InRange(peak.CenterX, centers[k] - 0.0005, centers[k] + 0.0005);
+                Assert.InRange(peak.Height, heights[k] * 0.98, heights[k] * 1.02);
+                Assert.Equal(2, peak.ChargeState);
+            }
+        }
+}
 }
