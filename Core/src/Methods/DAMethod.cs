@@ -477,7 +477,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Cancel = 0x02,
         Apply = 0x04,
         Help = 0x08,
-        Default = OK | Cancel,
+        /// <summary>The button that sets the parameters back to their defaults.</summary>
+        Default = 0x10,
         OKCancelApply = OK | Cancel | Apply,
     }
 }
