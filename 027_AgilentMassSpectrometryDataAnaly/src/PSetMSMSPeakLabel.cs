@@ -7,7 +7,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// of two labels (one for compound peak label and one of product ion label).
     /// </summary>
     [CLSCompliant(false)]
-    public class PSetMSMSPeakLabel : ParameterSet
+    public class PSetMSMSPeakLabel : ParameterSet, IPSetMSMSPeakLabel
     {
         #region Constructor
 

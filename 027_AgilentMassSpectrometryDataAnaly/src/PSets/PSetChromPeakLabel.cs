@@ -33,8 +33,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyVerticalLabels, PSetParameters.Bool(false), "Vertical labels");
             PSetParameters.Put(this, KeyLabelTopPlotOnly, PSetParameters.Bool(false), "Label top plot only");
             PSetParameters.Put(this, KeyAllowLabelCollisions, PSetParameters.Bool(false), "Allow labels to overlap");
-            PeakLabels.RestrictChoices(this, KeyPrimaryPeakLabel, PeakLabels.ChromChoices);
-            PeakLabels.RestrictChoices(this, KeySecondaryPeakLabel, PeakLabels.ChromChoices);
+            PeakLabelChoices.RestrictChoices(this, KeyPrimaryPeakLabel, PeakLabelChoices.ChromChoices);
+            PeakLabelChoices.RestrictChoices(this, KeySecondaryPeakLabel, PeakLabelChoices.ChromChoices);
         }
 
         public PSetChromPeakLabel(PSetChromPeakLabel source)

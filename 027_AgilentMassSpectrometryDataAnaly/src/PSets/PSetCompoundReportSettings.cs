@@ -91,7 +91,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyShowMSMSPeakTable, PSetParameters.Bool(false), "MS/MS peak table");
             PSetParameters.Put(this, KeyShowLibrarySpectrum, PSetParameters.Bool(false), "Library spectrum");
             PSetParameters.Put(this, KeyShowDifferenceSpectrum, PSetParameters.Bool(false), "Difference spectrum");
-            PeakLabels.RestrictChoices(this, KeySortCpdTableBy, new ResultAttribute[] { ResultAttribute.RetentionTime, ResultAttribute.Mass, ResultAttribute.CompoundName, ResultAttribute.Formula, ResultAttribute.Height, ResultAttribute.Area });
+            PeakLabelChoices.RestrictChoices(this, KeySortCpdTableBy, new ResultAttribute[] { ResultAttribute.RetentionTime, ResultAttribute.Mass, ResultAttribute.CompoundName, ResultAttribute.Formula, ResultAttribute.Height, ResultAttribute.Area });
         }
 
         public PSetCompoundReportSettings(PSetCompoundReportSettings source)

@@ -36,6 +36,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_restrictValueToChoices = source.m_restrictValueToChoices;
         }
 
+        /// <summary>
+        /// Sets the display name, the value, the default value and the values offered (an array
+        /// of T; the value is then restricted to them).
+        /// </summary>
+        public void Setup(string displayName, DataValueType dataValueType, DefineBase define, T defaultValue, T value, object valueChoices)
+        {
+            DisplayName = displayName;
+            m_defaultValue = defaultValue;
+            Value = value;
+            T[] choices = valueChoices as T[];
+            if (choices != null)
+            {
+                ValueChoices = choices;
+                RestrictValueToChoices = true;
+            }
+        }
+
         protected override IParameter MakeClone()
         {
             return new EnumParameter<T>(this);

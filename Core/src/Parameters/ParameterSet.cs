@@ -164,10 +164,31 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
-        /// <summary>Stores the parameter itself (not a copy) under the key.</summary>
+        /// <summary>
+        /// Stores a copy of the parameter under the key (callers set one parameter up and add it
+        /// under several keys).
+        /// </summary>
         public void Add(string key, IParameter parameter)
         {
-            AddParameter(key, parameter);
+            SetParameter(key, parameter);
+        }
+
+        /// <summary>The value of the yes/no parameter stored under the key.</summary>
+        protected bool GetBool(string key)
+        {
+            return ((IValueParameter<bool>)this[key]).Value;
+        }
+
+        /// <summary>The value of the enum parameter stored under the key, as the enum T.</summary>
+        protected T GetInt32EnumValue<T>(string key)
+        {
+            return (T)Enum.ToObject(typeof(T), Convert.ToInt32(this[key].CurrentValue, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>Sets the value of the parameter stored under the key.</summary>
+        protected void SetObject(string key, object value)
+        {
+            this[key].CurrentValue = value;
         }
 
         /// <summary>Stores the parameter itself (not a copy) under the key.</summary>

@@ -33,6 +33,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return new BoolParameter(this);
         }
 
+        /// <summary>The value <see cref="SetValues"/> takes for yes.</summary>
+        public static readonly bool TrueEnumValue = true;
+
+        /// <summary>The value <see cref="SetValues"/> takes for no.</summary>
+        public static readonly bool FalseEnumValue = false;
+
+        /// <summary>Sets the display name, the value and the default value (which is the value).</summary>
+        public void SetValues(string displayName, DataValueType dataValueType, DefineBase define, bool value)
+        {
+            DisplayName = displayName;
+            m_defaultValue = value;
+            Value = value;
+        }
+
         protected override void WriteValueXml(XmlWriter writer, bool isDefault)
         {
             writer.WriteString(XmlConvert.ToString(isDefault ? m_defaultValue : m_value));

@@ -3,7 +3,7 @@ using System;
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>The result attributes the peak label choices of the display settings offer.</summary>
-    internal static class PeakLabels
+    internal static class PeakLabelChoices
     {
         /// <summary>Labels of chromatogram peaks.</summary>
         public static readonly ResultAttribute[] ChromChoices = new ResultAttribute[]
