@@ -1,0 +1,152 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// The kind of a sequence definition: an intact protein, a protein matched by its digest, a
+    /// synthetic peptide or an oligonucleotide (the four kinds a sequence definition offers; each
+    /// picks the matcher of <see cref="SequenceMatcher"/>). Members that callers spell several
+    /// ways are members of the same value; the sequence file and formula readers' own spellings
+    /// of the amino-acid kind stand with the intact protein.
+    /// </summary>
+    public enum SequenceType
+    {
+        INTACTPROTEIN = 0,
+        Protein = INTACTPROTEIN,
+        protein = INTACTPROTEIN,
+        PROTEIN = INTACTPROTEIN,
+        E_PROTEIN = INTACTPROTEIN,
+        EST_PROTEIN = INTACTPROTEIN,
+        ST_PROTEIN = INTACTPROTEIN,
+        AA = INTACTPROTEIN,
+        FASTA = INTACTPROTEIN,
+        Ambiguous = INTACTPROTEIN,
+        Linear = INTACTPROTEIN,
+
+        INTACT_PROTEIN_WITH_DISULFIDE = 1,
+        PROTEIN_WITH_DISULFIDES = INTACT_PROTEIN_WITH_DISULFIDE,
+        ProteinDigest = INTACT_PROTEIN_WITH_DISULFIDE,
+        DigestProtein = INTACT_PROTEIN_WITH_DISULFIDE,
+        Digest = INTACT_PROTEIN_WITH_DISULFIDE,
+        PeptidePrimarySequence = INTACT_PROTEIN_WITH_DISULFIDE,
+        PrimarySequence = INTACT_PROTEIN_WITH_DISULFIDE,
+        Ligand = INTACT_PROTEIN_WITH_DISULFIDE,
+        Cyclic = INTACT_PROTEIN_WITH_DISULFIDE,
+
+        SYNTHETIC_PEPTIDE = 2,
+        Peptide = SYNTHETIC_PEPTIDE,
+        peptide = SYNTHETIC_PEPTIDE,
+        Reagent = SYNTHETIC_PEPTIDE,
+        Branched = SYNTHETIC_PEPTIDE,
+
+        OLIGONUCLEOTIDE = 3,
+        Oligonucleotide = OLIGONUCLEOTIDE,
+        OligoNucleotide = OLIGONUCLEOTIDE,
+        OLIGO = OLIGONUCLEOTIDE,
+        LinearOligonucleotide = OLIGONUCLEOTIDE,
+        NucleicAcid = OLIGONUCLEOTIDE,
+        DNA = OLIGONUCLEOTIDE,
+
+        STD_PepMap = 4,
+        STD_IDWithHighMassAccuracy = 5,
+        Phospho = 6,
+        GNTrace = 7,
+    }
+
+    /// <summary>
+    /// The mass tests (match sets) a sequence is matched with, and the description of the test
+    /// that gave a hit. Members that callers spell several ways are members of the same value.
+    /// </summary>
+    public enum E_MATCH_MASS_SETS
+    {
+        NONE = 0,
+        nugget = NONE,
+        MKDB = NONE,
+        MONOISOTOPIC,
+        AVERAGE,
+        MONOISOTOPIC_AVERAGE,
+        MONOISOTOPIC_COMP,
+        MONOISOTOPIC_FORMULA,
+        FORMULA,
+        MONOISOTOPIC_AVERAGE_INTACT_DISULFIDE,
+        DIGEST_MONOISOTOPIC,
+        DIGEST_AVERAGE,
+        DIGEST_FORMULA,
+        PEPTIDE_MONOISOTOPIC,
+        PEPTIDE_AVERAGE,
+        PEPTIDE_FORMULA,
+        BACKBONE,
+        BACKBONE_AND_EXTRA_AA,
+        PRE_TRYP_FMOC,
+        PRE_TRYP_TBOC,
+        PROTEIN_PTMS,
+        PROTEIN_INNATE_PTM,
+        ProteinTrypticPSPredictedMods,
+        SearchModifiedPeptideList,
+        MSMassMatching,
+        Intact_Peptide,
+        Intact_Protein,
+        Intact_no_match_no_expected,
+        Intact_single_match_mods,
+        Intact_single_match_mods_unknown_modification,
+        HighMass_MSMS_AutoGenerate_Seq,
+        HighMass_MSMS_Missing_Target,
+        LowMass_MS_Fraction_Seq,
+        LowMass_MS_Phospho,
+        MMSET_POSSIBLE_DFS_NOT_EXAUSTED,
+        MMSET_POSSIBLE_MAX_COMBINATION_NUMBER_EXCEEDED,
+        MSD_COMPLETE_DC,
+        MSD_INCOMPLETE_DC,
+        MSD_MODIFS_DC,
+        MSD_MUTATIONS_DC,
+        MSD_PTMS_DC,
+        MSD_REMAINDER_DC,
+        MatchIntactOligo,
+        MatchOligoTruncations,
+        MatchSetCompoundsMass,
+        MatchSetSequenceEnds,
+        MatchSetWholeProteinIntactDigestionUnSpecific,
+        MatchSetIntactWholeProteinConsecutiveSubSequenceUnSpecificDigestion,
+        MatchSetIntactWholeProteinNonConsecutiveSubSequenceUnSpecificDigestion,
+        msMatchByAAMinusOneForSynPep,
+        msMatchByAAPlusOne,
+        msMatchByFmocSynPep,
+        msMatchByTbocSynPep,
+        msMatchByPredictedPTMs,
+        msMatchByTSPTMBFromSeqCoverage,
+        msMatchBy_C,
+        msMatchSyntheticIntact,
+        msMatch_NoDetection,
+        Forward,
+        Reverse,
+        CONSIDER_HITS_RELATIVE_TO_CORRESPONDING_BACKGROUND,
+        CONSIDER_HITS_RELATIVE_TO_BACKGROUND_CLASS,
+        CONSIDER_HITS_RELATIVE_TO_AN_ARBITRARY_REFERENCE_SAMPLE_MASS_SETS,
+    }
+
+    /// <summary>
+    /// Which mass of a sequence fragment a subsequence search compares: monoisotopic or average.
+    /// Members that callers spell several ways are members of the same value.
+    /// </summary>
+    public enum MassType
+    {
+        MonoisotopicMass = 0,
+        Monoisotopic = MonoisotopicMass,
+        MonoMass = MonoisotopicMass,
+        AverageMass = 1,
+        Average = AverageMass,
+    }
+
+    /// <summary>
+    /// How the masses a subsequence search is given are charged: m/z of positive ions of the
+    /// given charge, neutral masses, or m/z of negative ions of the given charge. Members that
+    /// callers spell several ways are members of the same value.
+    /// </summary>
+    public enum IonType
+    {
+        PositiveMultipleCharge = 0,
+        Yion = PositiveMultipleCharge,
+        SinglePositive = 1,
+        advance = SinglePositive,
+        NegativeMultipleCharge = 2,
+        Bion = NegativeMultipleCharge,
+    }
+}
