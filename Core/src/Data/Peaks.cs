@@ -448,7 +448,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>A mass spectrum peak.</summary>
     [Serializable]
-    public class MsPeak : PeakBase, IMsPeak
+    public partial class MsPeak : PeakBase, IMsPeak
     {
         private static readonly AttributeDefinitions s_definitions = MakeDefinitions();
         private int m_isotopeCluster;
