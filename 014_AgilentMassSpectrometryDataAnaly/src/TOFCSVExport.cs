@@ -14,7 +14,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       // Each filter line keeps its label even when the filter is off; the value after the
       // delimiter is then left empty.
-      IRecordInformation recInfo = m_BDADataAccess.FileInformation;
+      IBDAFileInformation recInfo = m_BDADataAccess.FileInformation;
 
       m_StreamWriter.WriteLine("[data source]");
       m_StreamWriter.WriteLine("file name" + m_TextDelimter + m_ExportParams.FileName);

@@ -113,7 +113,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CSV,
         TOF_CSV,
         MZXML,
-        MZML
+        MZML,
+        // The spellings of the export program (032): its options control, its main form and
+        // the file type its settings keep.
+        OfflineTransform = CSV,
+        OfflineCSV = TOF_CSV,
+        MzXML = MZXML,
+        MzML = MZML,
+        TOF = TOF_CSV,
+        ExportMHDataFileType = CSV,
+        MHDataFileType = TOF_CSV,
+        ExportFileType = MZXML,
+        MHDataFile = MZML
     }
 
     /// <summary>
@@ -130,6 +141,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         COMMA,
         COLON,
         SEMICOLON,
+        // The spellings of the export program (032).
+        Space = SPACE,
+        Tab = TAB,
+        Comma = COMMA,
+        Colon = COLON,
+        SemiColon = SEMICOLON
     }
     #endregion //Public Enums
 

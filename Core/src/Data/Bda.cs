@@ -651,15 +651,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             ScanIds = scanIds ?? new int[0];
             ScanTimes = scanTimes ?? new double[0];
+            MethodNumber = 1;
         }
 
         public int[] ScanIds { get; private set; }
 
         public double[] ScanTimes { get; private set; }
 
+        /// <summary>Time segment of the (first) scan.</summary>
+        public int TimeSegmentID { get; set; }
+
+        /// <summary>Experiment (acquisition method) number of the scan; the text form has one.</summary>
+        public int MethodNumber { get; set; }
+
         public object Clone()
         {
-            return new MSOverallScanRecordInfo((int[])ScanIds.Clone(), (double[])ScanTimes.Clone());
+            MSOverallScanRecordInfo clone = new MSOverallScanRecordInfo((int[])ScanIds.Clone(), (double[])ScanTimes.Clone());
+            clone.TimeSegmentID = TimeSegmentID;
+            clone.MethodNumber = MethodNumber;
+            return clone;
         }
     }
 
@@ -1711,6 +1721,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 times[i] = scans[i].RetentionTime;
             }
             spec.MSOverallScanRecordInformation = new MSOverallScanRecordInfo(ids, times);
+            spec.MSOverallScanRecordInformation.TimeSegmentID = first.TimeSegment;
             return spec;
         }
 
