@@ -26,6 +26,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Information. For example operation canceled.
         /// </summary>
         Information,
+
+        // The spellings of the export program (032).
+        ERROR = Error,
+        WARNING = Warning,
+        INFORMATION = Information,
     }
 
     /// <summary>

@@ -124,7 +124,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExportMHDataFileType = CSV,
         MHDataFileType = TOF_CSV,
         ExportFileType = MZXML,
-        MHDataFile = MZML
+        MHDataFile = MZML,
+        // The types its file browser and file list start with: data folders to reprocess or to
+        // build a reference library from, and CEF files.
+        DReprocess,
+        DRefDbBuild,
+        CEF_MH_WITH_LOCKMASS
     }
 
     /// <summary>

@@ -1233,6 +1233,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Parses a "min - max" (or single value) range; true when it is not blank, both values
+        /// are at least 0 and min is not above max.
+        /// </summary>
+        private bool m_TextRange_Validate(string valueText, out IRange range)
+        {
+            range = null;
+            if (String.IsNullOrEmpty(valueText) || valueText.Trim().Length == 0)
+            {
+                return false;
+            }
+            range = CreateRange(valueText);
+            return range.Start >= 0 && range.End >= range.Start;
+        }
+
+        /// <summary>
         /// Create the IRange using the string entered by the user.
         /// </summary>
         private IRange CreateRange(string userstring)
@@ -1498,8 +1513,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             // RT and MZ filter
             int dummyVal = 0;
-            m_TxtRTFilter.Text = RTFilterValueRange.ValueString(false, ref dummyVal);
-            m_TxtMZFilter.Text = MZFilterValueRange.ValueString(false, ref dummyVal);
+            m_TxtRTFilter.Text = RTFilterValueRange.ValueString(false, out dummyVal);
+            m_TxtMZFilter.Text = MZFilterValueRange.ValueString(false, out dummyVal);
 
             //MS level
             m_MSLevelCombo.SelectedItem = Enum.GetName(typeof(MSLevel), MSLevelValue);

@@ -2,17 +2,6 @@ using System;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
-	#region "	Import/Export Modes	"
-	/// <summary>
-	/// To determine if profile data must be exported as MS Profile or MS Peak
-	/// </summary>
-	public enum ProfileExportMode
-	{
-		Profile,
-		Peak
-	} 
-	#endregion
-
 	#region "	Spread sheet and Text data formatting	"
 
 	/// <summary>

@@ -90,7 +90,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNExportSTATUS_KEY].Hidden = true;
 
             /* Make the first column a check box */
-            m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILESELECT_KEY].Style = ColumnStyle.CheckBox;
+            m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILESELECT_KEY].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.CheckBox;
             m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILESELECT_KEY].DefaultCellValue = DefaultableBoolean.True;
             // The file name column becomes a button only if the viewer executable exists when the
             // control is built; a click checks again before starting it.
@@ -99,7 +99,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (File.Exists(obroNexFilePath))
             {
                 /* Make the file name column an Edit Button */
-                m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILENAME_KEY].Style = ColumnStyle.EditButton;
+                m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILENAME_KEY].Style = Infragistics.Win.UltraWinGrid.ColumnStyle.EditButton;
                 m_FileGrid.DisplayLayout.Bands[0].Columns[COLUMNFILENAME_KEY].ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.OnMouseEnter;
             }
             // Clicking these columns lets the user select and copy their text;

@@ -250,7 +250,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                       // A fixed drive whose root attributes equal exactly Directory is skipped;
                       // any other attribute combination, or a non-fixed drive, is listed. The
                       // attributes are read before the node is created.
-                      if (!(drive.DriveType.Equals(DriveType.Fixed) && directoryInfo.Attributes.Equals(System.IO.FileAttributes.Directory)))
+                      // A Unix file system root ("/") has no attribute but Directory and is listed.
+                      if (!(drive.DriveType.Equals(DriveType.Fixed) && directoryInfo.Attributes.Equals(System.IO.FileAttributes.Directory))
+                          || drive.Name == Path.DirectorySeparatorChar.ToString())
                       {
                           string nodeName = drive.Name;
                           // Adding Drive Nodes
@@ -398,7 +400,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             while (startIndex != path.Length)
             {
                 // start level increment loop
-                while (path[subPathLength] != '\\' && subPathLength != path.Length - 1) // get first directory 
+                while (path[subPathLength] != Path.DirectorySeparatorChar && subPathLength != path.Length - 1) // get first directory 
                     subPathLength++;
 
                 // Create subpath for a directory
@@ -536,6 +538,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 case ExportFileTypes.DReprocess:
                 case ExportFileTypes.DRefDbBuild:
+                // The export program sets its export file type here: each reads data folders.
+                case ExportFileTypes.CSV:
+                case ExportFileTypes.TOF_CSV:
+                case ExportFileTypes.MZXML:
+                case ExportFileTypes.MZML:
                     searchFile = ".D";
                     break;
                 default:
@@ -816,7 +823,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <returns>true if node exists otherwise false</returns>
         private bool IsNodeExists(UltraTreeNode node)
         {
-            if (!Directory.Exists(node.Key))
+            // With the separator the key of a drive's node ("C:", or "" for the Unix root "/")
+            // names its root folder.
+            if (!Directory.Exists(node.Key + Path.DirectorySeparatorChar))
             {
                 if (File.Exists(node.Key))
                 {

@@ -1380,7 +1380,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								// answers.
 								OverWriteDialogBox dlg = new OverWriteDialogBox(exportParamsObject.OutputFileName);
 								dlg.ShowDialog(this);
-								switch (dlg.Result)
+								switch ((ClickResult)dlg.Result)
 								{
 									//overwrite the output file
 									case ClickResult.ClickResultOverWrite:

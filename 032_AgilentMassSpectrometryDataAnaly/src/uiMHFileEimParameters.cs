@@ -11,6 +11,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         Profile,
         Peak,
+        // The spelling of the export settings (ExportUserSettings).
+        ExportProfile = Profile,
     }
 
 

@@ -1,4 +1,4 @@
-namespace ExportDataFileUI.Resources {
+namespace Agilent.MassSpectrometry.DataAnalysis.ExportDataFileUI.Resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
