@@ -211,8 +211,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 scanRecord == null ? noData : scanRecord.TimeSegmentID.ToString(CultureInfo.InvariantCulture),
                 scanRecord == null ? noData : scanRecord.MethodNumber.ToString(CultureInfo.InvariantCulture),
                 spectrum.IonPolarity == IonPolarity.Negative ? "-" : "+",
-                details == null ? noData : details.MSScanType.ToString(),
-                fileInfo.IonModes.ToString(),
+                details == null ? noData : EnumText(details.MSScanType),
+                EnumText(fileInfo.IonModes),
                 bdaSpec == null || bdaSpec.SaturationThreshold <= 0 ? noData : bdaSpec.SaturationThreshold.ToString(CultureInfo.InvariantCulture),
                 details == null ? noData : details.FragmentorVoltage.ToString(CultureInfo.InvariantCulture),
                 msms ? details.CollisionEnergy.ToString(CultureInfo.InvariantCulture) : noData,
@@ -381,6 +381,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
             }
             return CSVExportStringConstants.NoData;
+        }
+
+        /// <summary>The name of an enum value (several flags joined with '|').</summary>
+        private static string EnumText(Enum value)
+        {
+            return Enum.GetName(value.GetType(), value) ?? value.ToString().Replace(", ", "|");
         }
 
         private string RangeText(IRange range)

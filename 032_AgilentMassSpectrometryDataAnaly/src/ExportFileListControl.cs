@@ -842,8 +842,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// Parses the "h:m:s:ms" text written by UpdateExportStatus. The split uses
-        /// Path.VolumeSeparatorChar, which is ':' on Windows. Any count of parts other than four
+        /// Parses the "h:m:s:ms" text written by UpdateExportStatus. Any count of parts other than four
         /// reads only the hours: a TimeSpan.Zero stored in the text column reads as "00:00:00",
         /// three parts, and gives zero. Empty or null text gives zero.
         /// </summary>
@@ -855,7 +854,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 int minute = 0;
                 int second = 0;
                 int milisecond = 0;
-                string[] strArr = timeString.Split(Path.VolumeSeparatorChar);
+                string[] strArr = timeString.Split(':');
                 hour = Convert.ToInt32(strArr[0]);
                 if (strArr.Length == 4)
                 {

@@ -237,6 +237,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void InitializeTreeView()
         {
+            // A node's FullPath (its texts joined) is its key, a path of the platform.
+            m_TreeFiles.PathSeparator = Path.DirectorySeparatorChar.ToString();
             // Only fixed, CD-ROM and removable drives get a node. Each drive node's key is the
             // drive name without its trailing separator, so "C:\" becomes "C:", and LoadFiles and
             // AddNodesIntoTree rely on that key form.
