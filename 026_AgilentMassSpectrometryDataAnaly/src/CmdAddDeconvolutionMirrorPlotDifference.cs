@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Agilent.MassSpectrometry.CommandModel;
 using Agilent.MassSpectrometry.DataAnalysis;
-using AppLogic = Agilent.MassSpectrometry.DataAnalysis.Qualitative.AppLogic;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

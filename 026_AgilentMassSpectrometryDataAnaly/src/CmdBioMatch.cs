@@ -5,7 +5,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
     using System;
     using Agilent.MassSpectrometry.CommandModel;
-    using Agilent.MassSpectrometry.DataAnalysis.Resources;
     using Agilent.CommonUtilities;
 
     using Agilent.MassSpectrometry.DataAnalysis.Commanding;

@@ -3,7 +3,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     using System;
     using Agilent.MassSpectrometry.CommandModel;
     using Agilent.MassSpectrometry.DataAnalysis.Actions;
-    using Resources;
     using Commanding;
     using Trace = System.Diagnostics.Trace;
 

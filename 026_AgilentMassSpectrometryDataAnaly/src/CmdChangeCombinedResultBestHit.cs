@@ -4,7 +4,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 	using Agilent.MassSpectrometry.CommandModel;
 	using Agilent.MassSpectrometry.DataAnalysis.Actions;
 	using System.Collections.Generic;
-	using Resources;
 	using Commanding;
 
 	/// <summary>

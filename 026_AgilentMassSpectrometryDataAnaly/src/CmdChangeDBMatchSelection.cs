@@ -5,7 +5,6 @@ using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Core;
 using CommonDataFileAccessLib;
 using CommonFilterControl;
-using Spectra;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

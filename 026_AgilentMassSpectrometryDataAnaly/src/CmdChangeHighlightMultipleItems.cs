@@ -2,7 +2,6 @@ using Agilent.MassSpectrometry.CommandModel;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Core;
 using CommonFilterControl;
-using Spectra;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

@@ -13,13 +13,11 @@ using Agilent.MassSpectrometry.DataAnalysis.Qualitative.ReportGeneration;
 using Agilent.MassSpectrometry.ConfirmUtility;
 using Agilent.MassSpectrometry.BioConfirmUtility;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.Reporting;
-using Agilent.MassSpectrometry.DataAnalysis.Qualitative.SpectralLibrarySearch;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.CombinedIdentificationPlus;
 using Agilent.MassSpectrometry.DataAnalysis.IMS;
 using Agilent.MassSpectrometry.DataAnalysis.AMDIS;
 using Agilent.MassSpectrometry.DataAnalysis.MFE;
 using Agilent.MassSpectrometry.MsMsPexApp;
-using Agilent.MassSpectrometry.DataAnalysis.Qualitative.Parameters;
 
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative

@@ -9,7 +9,6 @@ using Agilent.MassSpectrometry.DataAnalysis.IO;
 using Agilent.MassSpectrometry.CommandModel;
 using Agilent.MassSpectrometry.AppMediator;
 using Agilent.MassSpectrometry.DataAnalysis.Database;
-using Agilent.MassSpectrometry.DataAnalysis.Utilities;
 using Agilent.MassSpectrometry.DataAnalysis.Database.Qualitative;
 using Agilent.MassSpectrometry.DataAnalysis.MassHunter.CEF;
 using Agilent.MassSpectrometry.DataAnalysis.Database.PCDL;

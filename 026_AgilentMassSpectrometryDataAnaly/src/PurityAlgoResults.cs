@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using Resources = Agilent.MassSpectrometry.AppLogic.Resources;
+using Resources = AppLogic.Resources;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

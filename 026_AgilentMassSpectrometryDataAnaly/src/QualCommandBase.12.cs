@@ -8,9 +8,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
     using Agilent.MassSpectrometry.CommandModel;
     using Agilent.MassSpectrometry.CommandModel.Model;
-    using Agilent.MassSpectrometry.AppBusinessManager.Common;
-    using Agilent.MassSpectrometry.AppBusinessManager.ProcessingEventAlgorithms.CompoundChromatogram;
-    using Agilent.MassSpectrometry.AppBusinessManager.ProcessingEventAlgorithms.Util;
     using Agilent.MassSpectrometry.BusinessManager.PeakIntegration;
     using Agilent.MassSpectrometry.DataAnalysis.Common;
     using Agilent.MassSpectrometry.DataAnalysis.DAOs;

@@ -10,7 +10,6 @@ using Agilent.MassSpectrometry.DataAnalysis.Amdis;
 using Agilent.MassSpectrometry.DataAnalysis.AMDIS;
 using Agilent.MassSpectrometry.DataAnalysis.Plot;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
-using Agilent.MassSpectrometry.DataAnalysis.Qualitative.DataAccess;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.BioConfirm2;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.ReportGenerator;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.ReportGenerator.CompoundReportGenerator;
@@ -19,7 +18,6 @@ using Agilent.MassSpectrometry.DataAnalysis.Schedulable;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative.Schedulable;
 using Agilent.MassSpectrometry.DataAnalysis.PeptideAndProteinSequencing;
 using Agilent.MassSpectrometry.DataAnalysis.Chromatography;
-using Agilent.MassSpectrometry.DataAnalysis.Qualitative.SpectralLibrarySearch;
 using Agilent.MassSpectrometry.GUI;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative

@@ -9,18 +9,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     using Agilent.MassSpectrometry.CommandModel.Model;
     using Agilent.MassSpectrometry.BioconfirmDefinitions;
     using SequenceAndModProfileSelection;
-	using Agilent.MassSpectrometry.AppLogic.Resources;
     using Agilent.MassSpectrometry.CombinedIdentificationPlusDefinitions;
 	using Agilent.MassSpectrometry.UI.Qualitative;
 	using Agilent.MassSpectrometry.UI.Qualitative.Definitions;
 	using Agilent.MassSpectrometry.UI.Graphs;
 	using Agilent.MassSpectrometry.UI.Qualitative.Graphs;
 	using Agilent.MassSpectrometry.UI.Qualitative.DetailedView;
-	using Agilent.DataAccess.Cdb;
 	using Agilent.MassSpectrometry.CombinedIdentificationPlus;
-	using Agilent.MassSpectrometry.SpectralLibrarySearch;
     using Agilent.MassSpectrometry.UI.Enzyme;
-    using Agilent.MassSpectrometry.AppLogic.QualViewControls;
     using GenieFindPeaks;
 	using Agilent.MassSpectrometry.UI.Qualitative.CIMService;
     using System.Windows.Forms;

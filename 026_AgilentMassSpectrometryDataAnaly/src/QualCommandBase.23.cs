@@ -12,7 +12,6 @@ using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Agilent.MassSpectrometry.DataAnalysis.Ezcoollogger;
 using System.Globalization;
 using Agilent.PeptideSequenceTools;
-using Agilent.MassSpectrometry.DataAnalysis.Spectrum;
 using System.Data;
 using Agilent.MassSpectrometry.DataAnalysis.Quantitative;
 using Agilent.MassSpectrometry.DataAnalysis.Prot;

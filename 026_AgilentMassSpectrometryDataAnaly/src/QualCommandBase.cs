@@ -6,7 +6,6 @@ using System.Linq;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
 using Agilent.MassSpectrometry.CommandModel.Model;
-using Agilent.MassSpectrometry.DataAnalysis.Events;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
