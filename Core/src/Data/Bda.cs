@@ -284,6 +284,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         ICoreList<double> FragmentorVoltages { get; }
 
+        /// <summary>The collision energies of the MS/MS scans.</summary>
+        double[] CollisionEnergy { get; }
+
+        /// <summary>The fragmentor voltages of the scans.</summary>
+        double[] FragmentorVoltage { get; }
+
+        /// <summary>The m/z range the scans cover (their stated ranges, else their data).</summary>
+        IRange MassRange { get; }
+
         /// <summary>Precursor/product m/z pairs of MRM scans.</summary>
         double[][] MRMTransitions { get; }
 
@@ -581,6 +590,59 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             RtMin = double.NaN;
             RtMax = double.NaN;
         }
+
+        /// <summary>Orders ranges by ID.</summary>
+        public static readonly IComparer<IEicRtMzRanges> IdComparer = new ById();
+
+        [Serializable]
+        private class ById : IComparer<IEicRtMzRanges>
+        {
+            public int Compare(IEicRtMzRanges a, IEicRtMzRanges b)
+            {
+                if (a == null || b == null)
+                {
+                    return a == null ? (b == null ? 0 : -1) : 1;
+                }
+                return a.ID.CompareTo(b.ID);
+            }
+        }
+
+        /// <summary>
+        /// Groups the ranges by their retention time range (ranges with the same RT range can be
+        /// read in one pass over the same scans); the widest RT range (a full-run range) comes first.
+        /// </summary>
+        public static List<List<IEicRtMzRanges>> PartitionByRtRanges(List<IEicRtMzRanges> ranges)
+        {
+            List<List<IEicRtMzRanges>> groups = new List<List<IEicRtMzRanges>>();
+            Dictionary<string, List<IEicRtMzRanges>> byRt = new Dictionary<string, List<IEicRtMzRanges>>();
+            if (ranges == null)
+            {
+                return groups;
+            }
+            foreach (IEicRtMzRanges range in ranges)
+            {
+                if (range == null)
+                {
+                    continue;
+                }
+                string key = range.RtMin.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + "|"
+                    + range.RtMax.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+                List<IEicRtMzRanges> group;
+                if (!byRt.TryGetValue(key, out group))
+                {
+                    byRt[key] = group = new List<IEicRtMzRanges>();
+                    groups.Add(group);
+                }
+                group.Add(range);
+            }
+            groups.Sort(delegate(List<IEicRtMzRanges> a, List<IEicRtMzRanges> b) { return Width(b[0]).CompareTo(Width(a[0])); });
+            return groups;
+        }
+
+        private static double Width(IEicRtMzRanges range)
+        {
+            return double.IsNaN(range.RtMin) || double.IsNaN(range.RtMax) ? double.MaxValue : range.RtMax - range.RtMin;
+        }
     }
 
     /// <summary>Many extracted ion chromatograms read in one pass.</summary>
@@ -657,9 +719,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public double[] ScanTimes { get; private set; }
 
+        /// <summary>The time segment the (first) scan was acquired in.</summary>
+        public int TimeSegmentID { get; set; }
+
+        /// <summary>The acquisition method number of the scans (1: one method per file).</summary>
+        public int MethodNumber { get; set; }
+
         public object Clone()
         {
-            return new MSOverallScanRecordInfo((int[])ScanIds.Clone(), (double[])ScanTimes.Clone());
+            MSOverallScanRecordInfo copy = new MSOverallScanRecordInfo((int[])ScanIds.Clone(), (double[])ScanTimes.Clone());
+            copy.TimeSegmentID = TimeSegmentID;
+            copy.MethodNumber = MethodNumber;
+            return copy;
         }
     }
 
@@ -681,6 +752,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             IonPolarity = polarity;
             AbundanceLimit = float.MaxValue;
             MSOverallScanRecordInformation = new MSOverallScanRecordInfo(scanIds, m_x);
+        }
+
+        /// <summary>
+        /// An MS chromatogram of values computed elsewhere (e.g. a fragment ion's abundances over a
+        /// compound's scans): the filter says what it is, the scan record (an
+        /// <see cref="MSOverallScanRecordInfo"/>, may be null) which scans it came from.
+        /// </summary>
+        public static IBDAChromData CreateBDAChromData(double[] x, IList<float> y, BDAChromFilter filter, object scanRecordInfo)
+        {
+            float[] values = y as float[] ?? (y == null ? new float[0] : new List<float>(y).ToArray());
+            MSOverallScanRecordInfo record = scanRecordInfo as MSOverallScanRecordInfo;
+            BDAChromData data = new BDAChromData(x, values, record == null ? null : record.ScanIds, filter, DeviceType.Unknown,
+                filter == null ? MSScanType.All : filter.MSScanTypeFilter, filter == null ? IonPolarity.Positive : filter.IonPolarityFilter);
+            if (record != null)
+            {
+                data.MSOverallScanRecordInformation = record;
+            }
+            return data;
         }
 
         public bool IsChromatogram
@@ -1014,6 +1103,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             CollisionEnergies = new CoreList<double>();
             FragmentorVoltages = new CoreList<double>();
             bool ms1 = false, ms2 = false, positive = false, negative = false;
+            double low = double.MaxValue, high = double.MinValue;
             Dictionary<MSScanType, List<double>> precursors = new Dictionary<MSScanType, List<double>>();
             Dictionary<MSScanType, IonPolarity> polarities = new Dictionary<MSScanType, IonPolarity>();
             List<double[]> mrm = new List<double[]>();
@@ -1024,6 +1114,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 positive |= scan.Polarity == IonPolarity.Positive;
                 negative |= scan.Polarity == IonPolarity.Negative;
                 ScanTypes |= scan.ScanType;
+                if (scan.MzRangeHigh > scan.MzRangeLow)
+                {
+                    low = Math.Min(low, scan.MzRangeLow);
+                    high = Math.Max(high, scan.MzRangeHigh);
+                }
+                else if (scan.Mz.Length > 0)
+                {
+                    low = Math.Min(low, scan.Mz[0]);
+                    high = Math.Max(high, scan.Mz[scan.Mz.Length - 1]);
+                }
                 if (scan.Level != MSLevel.MS && !CollisionEnergies.Contains(scan.CollisionEnergy))
                 {
                     CollisionEnergies.Add(scan.CollisionEnergy);
@@ -1058,7 +1158,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_types[pair.Key] = new BDAMSScanTypeInformation(pair.Key, polarities[pair.Key], pair.Value.ToArray());
             }
             MRMTransitions = mrm.ToArray();
+            MinMaxRange range = low <= high ? new MinMaxRange(low, high) : new MinMaxRange();
+            range.DataValueType = DataValueType.MassToChargeRatio;
+            range.DataUnit = DataUnit.Mz;
+            MassRange = range;
         }
+
+        public double[] CollisionEnergy
+        {
+            get { return new List<double>(CollisionEnergies).ToArray(); }
+        }
+
+        public double[] FragmentorVoltage
+        {
+            get { return new List<double>(FragmentorVoltages).ToArray(); }
+        }
+
+        public IRange MassRange { get; private set; }
 
         public DeviceType DeviceType { get; private set; }
 
@@ -1098,7 +1214,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>What a data folder holds.</summary>
     [Serializable]
-    public class BDAFileInformation : IBDAFileInformation
+    public partial class BDAFileInformation : IBDAFileInformation
     {
         [NonSerialized]
         private DataFolder m_folder;
@@ -1711,6 +1827,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 times[i] = scans[i].RetentionTime;
             }
             spec.MSOverallScanRecordInformation = new MSOverallScanRecordInfo(ids, times);
+            spec.MSOverallScanRecordInformation.TimeSegmentID = first.TimeSegment;
+            spec.MSOverallScanRecordInformation.MethodNumber = 1;
             return spec;
         }
 

@@ -49,7 +49,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>A compound found in data: its values are result attributes; its results hold identifications.</summary>
-    public interface ICompound : IResultAttributes, ICloneable
+    public interface ICompound : IResultAttributes, ICloneable, IUnitsConverter, IConvertibleValueContainer
     {
         int CompoundNumber { get; set; }
 
@@ -272,7 +272,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// the others as fields.
     /// </summary>
     [Serializable]
-    public class Compound : ICompound
+    public partial class Compound : ICompound
     {
         private static readonly AttributeDefinitions s_definitions = MakeDefinitions();
         private ResultAttributeValueDictionary m_values;
@@ -296,11 +296,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_algorithm = source.m_algorithm;
             m_dataFileName = source.m_dataFileName;
             CopyFields(source);
+            CopyUnitFields(source);
         }
 
         private static AttributeDefinitions MakeDefinitions()
         {
-            AttributeDefinitions definitions = new AttributeDefinitions("Compound");
+            AttributeDefinitions definitions = new AttributeDefinitions(LocalizedCategoryString(Key_Category_General));
             definitions.Add(ResultAttribute.CompoundNumber, typeof(int), DataValueType.Long, true, true, true);
             definitions.Add(ResultAttribute.CompoundName, typeof(string), DataValueType.None, true, false, true);
             definitions.Add(ResultAttribute.AlgorithmName, typeof(string), DataValueType.None, false, false, true);
@@ -371,17 +372,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         #region Value access
         private double GetDouble(ResultAttribute attribute)
         {
-            return m_values.HasValue(attribute) ? Convert.ToDouble(m_values.Value(attribute)) : 0.0;
+            return m_values.HasValue(attribute) ? System.Convert.ToDouble(m_values.Value(attribute)) : 0.0;
         }
 
         private int GetInt(ResultAttribute attribute)
         {
-            return m_values.HasValue(attribute) ? Convert.ToInt32(m_values.Value(attribute)) : 0;
+            return m_values.HasValue(attribute) ? System.Convert.ToInt32(m_values.Value(attribute)) : 0;
         }
 
         private string GetString(ResultAttribute attribute)
         {
-            return m_values.HasValue(attribute) ? Convert.ToString(m_values.Value(attribute)) : string.Empty;
+            return m_values.HasValue(attribute) ? System.Convert.ToString(m_values.Value(attribute)) : string.Empty;
         }
 
         private void Set(ResultAttribute attribute, object value)

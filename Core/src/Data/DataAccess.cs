@@ -549,12 +549,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         byId.TryGetValue(chromData.ScanIds[i], out bpm[i]);
                     }
                 }
-                double[] times = (double[])x.Clone();
-                for (int i = 0; i < times.Length; i++)
-                {
-                    times[i] -= delay;
-                }
-                chrom.AcquisitionMetaData = new AcqMetaData(times, bpm);
+                AcqMetaData scans = new AcqMetaData((double[])x.Clone(), bpm);
+                scans.DelayTime = delay;
+                chrom.AcquisitionMetaData = scans;
             }
             else
             {
@@ -565,7 +562,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 description.DataSource = source;
                 chrom = new Chromatogram(description);
                 delay = DelayOf(data.DeviceType, data.DeviceNumber, false);
-                chrom.AcquisitionMetaData = new AcqMetaData((double[])x.Clone(), null);
+                AcqMetaData scans = new AcqMetaData((double[])x.Clone(), null);
+                scans.DelayTime = delay;
+                chrom.AcquisitionMetaData = scans;
             }
             for (int i = 0; i < x.Length; i++)
             {
@@ -604,6 +603,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             description.DataSource = new AcqDataSource(m_fileName, deviceType, "MS", 1);
             description.MSDetails = data != null && data.MSDetails != null ? (IMSDetails)data.MSDetails.Clone() : new MSDetails();
             description.MSDetails.MSStorageMode = specData.MSStorageMode;
+            IRange energy = data != null && data.SpecFilter != null ? data.SpecFilter.CollisionEnergy : null;
+            description.MSDetails.FilteredOnCollisionEnergy = energy != null && !energy.IsEmpty();
             double delay = DelayOf(deviceType, 1, true);
             double min = double.MaxValue, max = double.MinValue;
             foreach (IRange range in specData.AcquiredTimeRange)
@@ -640,7 +641,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             store.PrecisionDigits = 4;
             spectrum.XYStore = store;
             spectrum.DefaultDrawingMode = specData.MSStorageMode == MSStorageMode.PeakDetectedSpectrum ? DrawingMode.Sticks : DrawingMode.Line;
-            spectrum.AcquisitionMetaData = m_metaData;
+            spectrum.AcquisitionMetaData = m_metaData.WithDelay(delay);
             spectrum.SetDelayTime(delay);
             return spectrum;
         }

@@ -184,6 +184,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         int FragmentationMode { get; set; }
 
+        /// <summary>True when the spectrum was read for one collision energy (the request filtered on it).</summary>
+        bool FilteredOnCollisionEnergy { get; set; }
+
         /// <summary>Number of scans a spectrum was made of.</summary>
         int NumScanForExtractSpectrum { get; set; }
     }

@@ -13,7 +13,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// identifications) and how they are displayed (normalization, drawing mode).
     /// </summary>
     [Serializable]
-    public abstract partial class FXDataBase : IFXData, IDelayTimeContainer
+    public abstract partial class FXDataBase : XYDataBase, IFXData, IDelayTimeContainer
     {
         private IFXStore m_store = new FXArrayStore();
         private IDescription m_description;
@@ -45,7 +45,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_history = source.m_history == null ? null : (IXYProcessingHistory)source.m_history.Clone();
             m_results = source.m_results == null ? new ResultList(true) : source.m_results.Clone();
             m_normalization = source.m_normalization == null ? new NormalizationInfo() : (INormalizationInfo)source.m_normalization.Clone();
-            m_metaData = source.m_metaData;
+            AcqMetaData scanTable = source.m_metaData as AcqMetaData;
+            m_metaData = scanTable != null ? scanTable.WithDelay(scanTable.DelayTime) : source.m_metaData;
             m_delayTime = source.m_delayTime;
             m_samplingPeriod = source.m_samplingPeriod;
             m_compoundLabel = source.m_compoundLabel;
@@ -205,7 +206,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { m_manufactured = value; }
         }
 
-        public IAcqMetaData AcquisitionMetaData
+        public override IAcqMetaData AcquisitionMetaData
         {
             get { return m_metaData; }
             set { m_metaData = value ?? new AcqMetaData(); }
@@ -462,6 +463,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             ShiftTimes(shift);
             m_delayTime = newDelay;
+            IUnitsConverterDelayed scans = m_metaData as IUnitsConverterDelayed;
+            if (scans != null)
+            {
+                scans.CurrentDelayTime = newDelay;
+            }
             m_hasChanged = true;
             return true;
         }
@@ -470,6 +476,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         internal void SetDelayTime(double delay)
         {
             m_delayTime = delay;
+            IUnitsConverterDelayed scans = m_metaData as IUnitsConverterDelayed;
+            if (scans != null)
+            {
+                scans.CurrentDelayTime = delay;
+            }
         }
 
         public bool AdjustToDelay(IPSetDeviceDelayInfo delayTimes)
@@ -645,7 +656,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>A chromatogram (time on X).</summary>
     [Serializable]
-    public class Chromatogram : FXDataBase, IChromatogram
+    public partial class Chromatogram : FXDataBase, IChromatogram
     {
         public Chromatogram()
             : this(new ChromDescription())

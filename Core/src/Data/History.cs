@@ -320,7 +320,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>Scan times and base peaks of the scans behind data; converts between time units.</summary>
     [Serializable]
-    public class AcqMetaData : IAcqMetaData
+    public class AcqMetaData : IAcqMetaData, IUnitsConverterDelayed
     {
         private double[] m_rt = new double[0];
         private double[] m_bpm = new double[0];
@@ -339,8 +339,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return m_rt.Length; }
         }
 
-        /// <summary>Delay time of the device the scans came from (minutes).</summary>
+        /// <summary>
+        /// Delay time of the device the scans came from (minutes): the times of the data are the
+        /// scan times minus the delay, and scan numbers convert to and from those times.
+        /// </summary>
         public double DelayTime { get; set; }
+
+        public double CurrentDelayTime
+        {
+            get { return DelayTime; }
+            set { DelayTime = value; }
+        }
+
+        /// <summary>The same scan table (shared) with its own delay.</summary>
+        public AcqMetaData WithDelay(double delay)
+        {
+            AcqMetaData copy = (AcqMetaData)MemberwiseClone();
+            copy.DelayTime = delay;
+            return copy;
+        }
 
         public double GetRT(int index)
         {
@@ -411,7 +428,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         return value;
                     }
-                    minutes = m_rt[Math.Max(0, Math.Min(m_rt.Length - 1, (int)Math.Round(value) - 1))];
+                    minutes = m_rt[Math.Max(0, Math.Min(m_rt.Length - 1, (int)Math.Round(value) - 1))] - DelayTime;
                     break;
                 default:
                     return value;
@@ -423,7 +440,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 case DataUnit.Seconds:
                     return minutes * 60.0;
                 case DataUnit.ScanNumber:
-                    return m_rt.Length == 0 ? value : GetClosestIndexAtRT(minutes) + 1;
+                    return m_rt.Length == 0 ? value : GetClosestIndexAtRT(minutes + DelayTime) + 1;
                 default:
                     return value;
             }
@@ -502,7 +519,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 double position = Math.Max(0, Math.Min(m_rt.Length - 1, value - 1));
                 int low = (int)Math.Floor(position);
                 int high = Math.Min(m_rt.Length - 1, low + 1);
-                double minutes = m_rt[low] + (m_rt[high] - m_rt[low]) * (position - low);
+                double minutes = m_rt[low] + (m_rt[high] - m_rt[low]) * (position - low) - DelayTime;
                 return Convert(DataUnit.Minutes, newUnit, minutes);
             }
             return Convert(oldUnit, newUnit, value);

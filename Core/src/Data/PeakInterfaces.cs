@@ -162,9 +162,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         IPeak this[int index] { get; }
 
-        IEnumerable<IPeak> Peaks { get; }
+        /// <summary>The peaks, in list order.</summary>
+        IList<IPeak> Peaks { get; }
 
         void Add(IPeak peak);
+
+        /// <summary>Index of the peak in the list, -1 when absent.</summary>
+        int IndexOf(IPeak peak);
 
         bool Contains(IPeak peak);
 
@@ -211,6 +215,54 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>The peaks as a table (one column per valued attribute).</summary>
         DataSet DataSet { get; }
+    }
+
+    /// <summary>Highlighting (selection) of the items of a list, by item ID.</summary>
+    public interface IItemHighlighting
+    {
+        /// <summary>IDs of the highlighted items, in list order.</summary>
+        List<int> GetHighLightedItems();
+
+        bool IsAnyItemHighLighted();
+
+        /// <summary>Highlights (or not) every item.</summary>
+        void SetAllItems(bool highlighted);
+
+        /// <summary>Sets the highlight of the items with the IDs; the others keep theirs.</summary>
+        void SetHighlightOfItems(List<int> ids, bool highlighted);
+
+        /// <summary>Highlights the items with the IDs and no other.</summary>
+        void HighlightOnlyItems(List<int> ids);
+
+        /// <summary>Removes the highlighted items.</summary>
+        void DeleteAllHighlightedItems();
+    }
+
+    /// <summary>The outcome of the last operation that filled an object (a peak search).</summary>
+    public interface ILastOperation
+    {
+        /// <summary>0 (<see cref="PeakFindError.None"/>) after success, else the error code.</summary>
+        int LastError { get; set; }
+
+        string LastErrorMessage { get; set; }
+    }
+
+    /// <summary>Outcome codes of a peak search (<see cref="ILastOperation.LastError"/>).</summary>
+    public enum PeakFindError
+    {
+        None = 0,
+        /// <summary>The data cannot be searched (not evenly sampled, not a chromatogram...).</summary>
+        InvalidData = 1,
+        /// <summary>Too few points for the integrator.</summary>
+        TooFewPoints = 2,
+        /// <summary>The parameters are out of their limits.</summary>
+        InvalidParameters = 3,
+        /// <summary>The integrator failed.</summary>
+        IntegratorFailure = 4,
+        /// <summary>The search ran and found no peak.</summary>
+        NoPeaksFound = 5,
+        /// <summary>The search was cancelled.</summary>
+        Cancelled = 6,
     }
 
     /// <summary>A list of chromatogram peaks.</summary>

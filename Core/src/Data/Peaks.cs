@@ -8,6 +8,25 @@ using System.Text;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
+    /// <summary>The attribute definitions of a peak type, with the attribute its peaks are labelled by by default.</summary>
+    [Serializable]
+    public class PeakAttributeDefinitions : AttributeDefinitions
+    {
+        private readonly ResultAttribute m_defaultLabel;
+
+        public PeakAttributeDefinitions(string category, ResultAttribute defaultLabel)
+            : base(category)
+        {
+            m_defaultLabel = defaultLabel;
+        }
+
+        /// <summary>The attribute the peaks are labelled by unless the user chooses another.</summary>
+        public ResultAttribute DefaultLabel
+        {
+            get { return m_defaultLabel; }
+        }
+    }
+
     /// <summary>
     /// The common part of peaks: values are result attributes (so tables, labels and HasValue
     /// see them); the list of units gives the unit of each kind of value.
@@ -241,6 +260,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class ChromPeak : PeakBase, IChromPeak
     {
         private static readonly AttributeDefinitions s_definitions = MakeDefinitions();
+
+        /// <summary>The definitions of the chromatogram peak attributes (the default label is the retention time).</summary>
+        public static PeakAttributeDefinitions PeakAttributeDefs
+        {
+            get { return (PeakAttributeDefinitions)s_definitions; }
+        }
         private double[] m_baseline;
         private bool m_validIndices;
         private PeakFlags m_peakType;
@@ -268,7 +293,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private static AttributeDefinitions MakeDefinitions()
         {
-            AttributeDefinitions definitions = new AttributeDefinitions("ChromPeak");
+            AttributeDefinitions definitions = new PeakAttributeDefinitions("ChromPeak", ResultAttribute.RetentionTime);
             AddChromDefinitions(definitions);
             return definitions;
         }
@@ -451,6 +476,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class MsPeak : PeakBase, IMsPeak
     {
         private static readonly AttributeDefinitions s_definitions = MakeDefinitions();
+
+        /// <summary>The definitions of the mass spectrum peak attributes (the default label is the centroid).</summary>
+        public static PeakAttributeDefinitions PeakAttributeDefs
+        {
+            get { return (PeakAttributeDefinitions)s_definitions; }
+        }
         private int m_isotopeCluster;
         private bool m_saturation;
         private bool m_calculatedMzIsAnchor;
@@ -479,7 +510,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private static AttributeDefinitions MakeDefinitions()
         {
-            AttributeDefinitions definitions = new AttributeDefinitions("MsPeak");
+            AttributeDefinitions definitions = new PeakAttributeDefinitions("MsPeak", ResultAttribute.Centroid);
             AddCommonDefinitions(definitions, DataValueType.MassToChargeRatio);
             definitions.Add(ResultAttribute.ChargeState, typeof(int), DataValueType.Long, true, false, true);
             definitions.Add(ResultAttribute.IonSpecies, typeof(string), DataValueType.None, true, false, true);
@@ -615,8 +646,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// list (given on adding when the peak has none).
     /// </summary>
     [Serializable]
-    public abstract class PeakListBase<T> : IPeakList where T : class, IPeak
+    public abstract class PeakListBase<T> : IPeakList, IList<IPeak>, IItemHighlighting, ILastOperation where T : class, IPeak
     {
+        private int m_lastError;
+        private string m_lastErrorMessage = string.Empty;
+
         private List<IPeak> m_peaks = new List<IPeak>();
         private List<IUnitsAndPrecision> m_units;
         private bool m_isReportable = true;
@@ -632,6 +666,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_units = source.m_units;
             m_isReportable = source.m_isReportable;
             m_noise = source.m_noise == null ? null : (INoiseResult)source.m_noise.Clone();
+            m_lastError = source.m_lastError;
+            m_lastErrorMessage = source.m_lastErrorMessage;
             foreach (IPeak peak in source.m_peaks)
             {
                 m_peaks.Add((IPeak)peak.Clone());
@@ -654,10 +690,110 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return m_peaks[index]; }
         }
 
-        public IEnumerable<IPeak> Peaks
+        IPeak IList<IPeak>.this[int index]
+        {
+            get { return m_peaks[index]; }
+            set { m_peaks[index] = value; }
+        }
+
+        public IList<IPeak> Peaks
         {
             get { return m_peaks; }
         }
+
+        public int IndexOf(IPeak peak)
+        {
+            return m_peaks.IndexOf(peak);
+        }
+
+        void IList<IPeak>.Insert(int index, IPeak peak)
+        {
+            m_peaks.Insert(index, peak);
+        }
+
+        bool ICollection<IPeak>.Remove(IPeak peak)
+        {
+            return m_peaks.Remove(peak);
+        }
+
+        bool ICollection<IPeak>.IsReadOnly
+        {
+            get { return false; }
+        }
+
+        void ICollection<IPeak>.CopyTo(IPeak[] array, int arrayIndex)
+        {
+            m_peaks.CopyTo(array, arrayIndex);
+        }
+
+        #region IItemHighlighting
+        public List<int> GetHighLightedItems()
+        {
+            List<int> ids = new List<int>();
+            foreach (IPeak peak in m_peaks)
+            {
+                if (peak.Highlighted)
+                {
+                    ids.Add(peak.ID);
+                }
+            }
+            return ids;
+        }
+
+        public bool IsAnyItemHighLighted()
+        {
+            return m_peaks.Exists(delegate(IPeak p) { return p.Highlighted; });
+        }
+
+        public void SetAllItems(bool highlighted)
+        {
+            foreach (IPeak peak in m_peaks)
+            {
+                peak.Highlighted = highlighted;
+            }
+        }
+
+        public void SetHighlightOfItems(List<int> ids, bool highlighted)
+        {
+            if (ids == null)
+            {
+                return;
+            }
+            foreach (int id in ids)
+            {
+                IPeak peak = PeakWithID(id);
+                if (peak != null)
+                {
+                    peak.Highlighted = highlighted;
+                }
+            }
+        }
+
+        public void HighlightOnlyItems(List<int> ids)
+        {
+            SetAllItems(false);
+            SetHighlightOfItems(ids, true);
+        }
+
+        public void DeleteAllHighlightedItems()
+        {
+            m_peaks.RemoveAll(delegate(IPeak p) { return p.Highlighted; });
+        }
+        #endregion
+
+        #region ILastOperation
+        public int LastError
+        {
+            get { return m_lastError; }
+            set { m_lastError = value; }
+        }
+
+        public string LastErrorMessage
+        {
+            get { return m_lastErrorMessage; }
+            set { m_lastErrorMessage = value ?? string.Empty; }
+        }
+        #endregion
 
         public void Add(IPeak peak)
         {
@@ -1000,9 +1136,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         }
 
+        [NonSerialized]
+        private static IResultAttributeDefinitions s_peakDefinitions;
+
+        /// <summary>The definitions of the list's peak type (of MsPeak when it cannot be made).</summary>
         public override IResultAttributeDefinitions PeakAttributeDefinitions
         {
-            get { return new MsPeak().ResultAttributeDefinitions; }
+            get
+            {
+                if (s_peakDefinitions == null)
+                {
+                    IPeak sample = typeof(T).IsAbstract || typeof(T).GetConstructor(Type.EmptyTypes) == null
+                        ? new MsPeak() : (IPeak)Activator.CreateInstance(typeof(T));
+                    s_peakDefinitions = sample.ResultAttributeDefinitions;
+                }
+                return s_peakDefinitions;
+            }
         }
 
         public override IPeakList Clone()

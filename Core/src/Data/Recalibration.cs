@@ -17,6 +17,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         double[] MassesToTimes(double[] masses);
 
         double[] TimesToMasses(double[] times);
+
+        double MassToTime(double mass);
+
+        double TimeToMass(double time);
     }
 
     /// <summary>Fits a calibration to times of flight of known masses.</summary>
@@ -155,6 +159,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private PSetTraditionalTofCalStep Traditional
         {
             get { return (PSetTraditionalTofCalStep)GetParameter("0"); }
+        }
+
+        public double MassToTime(double mass)
+        {
+            return MassesToTimes(new double[] { mass })[0];
+        }
+
+        public double TimeToMass(double time)
+        {
+            return TimesToMasses(new double[] { time })[0];
         }
 
         public double[] MassesToTimes(double[] masses)

@@ -15,6 +15,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 writer.WriteAttributeString("center", XmlConvert.ToString(range.Center));
                 writer.WriteAttributeString("widthPpm", XmlConvert.ToString(((CenterWidthPpmRange)range).WidthPpm));
             }
+            else if (range is AsymmetricRange)
+            {
+                writer.WriteAttributeString("type", "Asymmetric");
+                writer.WriteAttributeString("center", XmlConvert.ToString(range.Center));
+                writer.WriteAttributeString("low", XmlConvert.ToString(((AsymmetricRange)range).LowSpan));
+                writer.WriteAttributeString("high", XmlConvert.ToString(((AsymmetricRange)range).HighSpan));
+            }
             else if (range is CenterWidthRange)
             {
                 writer.WriteAttributeString("type", "CenterWidth");
@@ -38,6 +45,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 case "CenterWidthPpm":
                     range = new CenterWidthPpmRange(Number(reader, "center"), Number(reader, "widthPpm"));
+                    break;
+                case "Asymmetric":
+                    range = new AsymmetricRange(Number(reader, "center"), Number(reader, "low"), Number(reader, "high"));
                     break;
                 case "CenterWidth":
                     range = new CenterWidthRange(Number(reader, "center"), Number(reader, "width"));

@@ -353,7 +353,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>A range given by its center and its full width in parts per million of the center.</summary>
     [Serializable]
-    public class CenterWidthPpmRange : RangeBase
+    public class CenterWidthPpmRange : RangeBase, ICenterWidthPpmRange
     {
         private double m_center;
         private double m_widthPpm;
@@ -440,7 +440,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// A list of ranges sharing one kind, unit and display precision.
     /// </summary>
     [Serializable]
-    public class RangeCollection : System.Collections.CollectionBase, IUnitsAndPrecision, ICloneable
+    public class RangeCollection : System.Collections.CollectionBase, IUnitsAndPrecision, ICloneable, IRangeCollection
     {
         private UnitsAndPrecision m_units = new UnitsAndPrecision();
 

@@ -259,6 +259,35 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>
+        /// The values the event takes, as text: numbers are 0 or more (widths in minutes), the
+        /// other events one of their choices.
+        /// </summary>
+        public string LimitString(bool includeUnits)
+        {
+            Type type = EventValueType;
+            if (type == typeof(double))
+            {
+                string text = ">= 0";
+                if (includeUnits && Event == IntegrationEventType.InitialWidth)
+                {
+                    text += " min";
+                }
+                return text;
+            }
+            object[] choices = SupportedValuesForEvent;
+            if (choices == null)
+            {
+                return string.Empty;
+            }
+            List<string> names = new List<string>();
+            foreach (object choice in choices)
+            {
+                names.Add(Convert.ToString(choice, System.Globalization.CultureInfo.CurrentCulture));
+            }
+            return string.Join(", ", names.ToArray());
+        }
+
         /// <summary>The type of an event's value.</summary>
         public static Type ValueTypeOf(IntegrationEventType eventType)
         {
@@ -888,12 +917,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeyEnableSuitabilityCalculation = "EnableSuitabilityCalculation";
         public static readonly string KeyColumnLength = "ColumnLength";
         public static readonly string KeyColumnVoidTime = "ColumnVoidTime";
+        public static readonly string KeyPharmacopoeiaType = "PharmacopoeiaType";
 
         public PSetSystemSuitability()
         {
             Put(KeyEnableSuitabilityCalculation, new BoolParameter(false), "Calculate system suitability");
             Put(KeyColumnLength, Number(100.0, DataValueType.Double, DataUnit.Millimeters, 1, 0, LimitType.Exclusive), "Column length");
             Put(KeyColumnVoidTime, Number(0.5, DataValueType.RetentionTime, DataUnit.Minutes, 3, 0, LimitType.Inclusive), "Column void time");
+            Put(KeyPharmacopoeiaType, new EnumParameter<Pharmacopoeia>(Pharmacopoeia.USP), "Pharmacopoeia");
         }
 
         public PSetSystemSuitability(PSetSystemSuitability source)
@@ -922,6 +953,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return Get<double>(KeyColumnVoidTime); }
             set { Set(KeyColumnVoidTime, value); }
+        }
+
+        /// <summary>The pharmacopoeia whose formulas (plates, resolution, tailing) apply.</summary>
+        public Pharmacopoeia PharmacopoeiaType
+        {
+            get { return Get<Pharmacopoeia>(KeyPharmacopoeiaType); }
+            set { Set(KeyPharmacopoeiaType, value); }
         }
 
         public DataUnit ColumnLengthUnit

@@ -548,6 +548,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeySingletResolution = "SingletResolution";
         public static readonly string KeyExtractEIC = "ExtractEIC";
         public static readonly string KeyChromatogramType = "ChromatogramType";
+        public static readonly string KeyWidthType = "WidthType";
 
         public PSetDeconvolution()
         {
@@ -575,6 +576,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             Put(KeySingletResolution, Number(10000.0, DataValueType.Double, DataUnit.Dimensionless, 0, 0, LimitType.Exclusive), "Resolution");
             Put(KeyExtractEIC, new BoolParameter(false), "Extract chromatograms of the masses");
             Put(KeyChromatogramType, new EnumParameter<ChromType>(ChromType.TIC), "Chromatogram");
+            Put(KeyWidthType, new EnumParameter<SingletWidthType>(SingletWidthType.ByTime), "Peak width type");
         }
 
         public PSetDeconvolution(PSetDeconvolution source)
@@ -656,6 +658,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return Get<DeconvolutionIsotopeWidthType>(KeyIsotopeWidthType); }
             set { Set(KeyIsotopeWidthType, value); }
+        }
+
+        /// <summary>How the singlet peak width is given: as a width or resolution (ByTime), or by the peaks' standard deviation (peak modeling).</summary>
+        public SingletWidthType WidthType
+        {
+            get { return Get<SingletWidthType>(KeyWidthType); }
+            set { Set(KeyWidthType, value); }
         }
 
         public bool SingletIsWidth
