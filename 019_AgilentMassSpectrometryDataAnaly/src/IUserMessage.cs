@@ -26,6 +26,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Information. For example operation canceled.
         /// </summary>
         Information,
+        Info = Information,
     }
 
     /// <summary>

@@ -446,11 +446,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // false and the user checks the box, the Unchecked icon appears next to it.
                 if (m_OriginalParamSet.ExtractEIC == true)
                 {
-                    icon = Resources.Checked;
+                    icon = Properties.Resources.Checked;
                 }
                 else
                 {
-                    icon = Resources.Unchecked;
+                    icon = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                   m_OriginalParamSet,
@@ -470,11 +470,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (m_OriginalParamSet.ExtractECC == true)
                 {
-                    icon = Resources.Checked;
+                    icon = Properties.Resources.Checked;
                 }
                 else
                 {
-                    icon = Resources.Unchecked;
+                    icon = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                   m_OriginalParamSet,
@@ -494,11 +494,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (m_OriginalParamSet.ExtractCleanedSpectrum == true)
                 {
-                    icon = Resources.Checked;
+                    icon = Properties.Resources.Checked;
                 }
                 else
                 {
-                    icon = Resources.Unchecked;
+                    icon = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                   m_OriginalParamSet,
@@ -518,11 +518,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (m_OriginalParamSet.ExtractRawSpectrum == true)
                 {
-                    icon = Resources.Checked;
+                    icon = Properties.Resources.Checked;
                 }
                 else
                 {
-                    icon = Resources.Unchecked;
+                    icon = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                   m_OriginalParamSet,

@@ -251,16 +251,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_ChkBoxShowSigToNoiseTables.Text = m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowSignalToNoiseResultTables].DisplayName;
             // These two labels come from resources, not from the parameter DisplayName used for
             // the other boxes.
-            m_ChkBoxShowLibSpectrum.Text = Resources.AnalysisReportSettingsUIControl_ShowLibSpec;
-            m_ChkBoxShowDiffSpectrum.Text = Resources.AnalysisReportSettingsUIControl_ShowDiffSpec;
+            m_ChkBoxShowLibSpectrum.Text = Properties.Resources.AnalysisReportSettingsUIControl_ShowLibSpec;
+            m_ChkBoxShowDiffSpectrum.Text = Properties.Resources.AnalysisReportSettingsUIControl_ShowDiffSpec;
             m_ChkBoxShowCpdChroms.Text = m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdChromatograms].DisplayName;
             m_ChkBoxShowCpdSpectra.Text = m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdSpectra].DisplayName;
             m_ChkBoxShowCpdSpectraPkTables.Text = m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdSpectraPeakTables].DisplayName;
             m_ChkBoxShowCpdChromPkTables.Text = m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdChromPeakTables].DisplayName;
 
-            m_GrpBoxChrom.Text = Resources.AnalysisReportSettingsUICtrl_UserChrom;
-            m_GrpBoxSpectra.Text = Resources.AnalysisReportSettingsUICtrl_UserSpec;
-            m_GrpBoxCompounds.Text = Resources.AnalysisReportSettingsUIControl_Cpds;
+            m_GrpBoxChrom.Text = Properties.Resources.AnalysisReportSettingsUICtrl_UserChrom;
+            m_GrpBoxSpectra.Text = Properties.Resources.AnalysisReportSettingsUICtrl_UserSpec;
+            m_GrpBoxCompounds.Text = Properties.Resources.AnalysisReportSettingsUIControl_Cpds;
         }
 
         /// <summary>
@@ -371,11 +371,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// or Unchecked resource text, is passed to the helper together with both sets.
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowUserChromatograms] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             // The four parent boxes (user chromatograms, user spectra, compound chromatograms,
             // compound spectra) are always compared, because this control never disables them.
@@ -390,11 +390,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdSpectra] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                 m_OriginalParamSet,
@@ -407,11 +407,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdChromatograms] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                 m_OriginalParamSet,
@@ -424,11 +424,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowUserSpectra] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                                 m_OriginalParamSet,
@@ -441,11 +441,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowSpecPeakTables] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             // A child box is compared only while it is enabled. While its parent is off, its
             // change, warning and error icons are cleared instead, so a child cleared by its
@@ -469,11 +469,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowLibrarySpectrum] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowLibSpectrum.Enabled)
             {
@@ -493,11 +493,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowDifferenceSpectrum] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowDiffSpectrum.Enabled)
             {
@@ -517,11 +517,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowChromPeakTables] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowChromPkTable.Enabled)
             {
@@ -541,11 +541,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowSignalToNoiseResultTables] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowSigToNoiseTables.Enabled)
             {
@@ -565,11 +565,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdChromPeakTables] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowCpdChromPkTables.Enabled)
             {
@@ -589,11 +589,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if ((m_OriginalParamSet[PSetAnalysisReportSettings.KeyShowCpdSpectraPeakTables] as BoolParameter).Value == true)
             {
-                value = Resources.Checked;
+                value = Properties.Resources.Checked;
             }
             else
             {
-                value = Resources.Unchecked;
+                value = Properties.Resources.Unchecked;
             }
             if (m_ChkBoxShowCpdSpectraPkTables.Enabled)
             {

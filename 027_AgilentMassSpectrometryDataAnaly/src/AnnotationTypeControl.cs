@@ -162,7 +162,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       #region AnnotationType
       if (m_originalAnnotation.Type != m_currentAnnotation.Type)
       {
-        message = string.Format(Resources.ValueChangedOriginalValue_0, (BaseUtilities.GetEnumString(m_originalAnnotation.Type, true)));
+        message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (BaseUtilities.GetEnumString(m_originalAnnotation.Type, true)));
         // The changed-type message goes on whichever radio button is now selected, and the other
         // button is cleared. Every type other than Anchored marks the Floating button.
         if (m_currentAnnotation.Type == AnnotationType.Anchored)
@@ -190,14 +190,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         if (m_originalAnnotation.BodyXDC != m_currentAnnotation.BodyXDC)
         {
           // An original of PositiveInfinity was an empty field, so the message names
-          // Resources.Empty rather than a number.
+          // Properties.Resources.Empty rather than a number.
           if (m_originalAnnotation.BodyXDC == Double.PositiveInfinity)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, (Resources.Empty));
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (Properties.Resources.Empty));
           }
           else
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.BodyXDC.ToString());
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.BodyXDC.ToString());
           }
           m_ChangeProvider.SetError(txtX, message);
         }
@@ -212,11 +212,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           if (m_originalAnnotation.BodyYDC == Double.PositiveInfinity)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, (Resources.Empty));
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (Properties.Resources.Empty));
           }
           else
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.BodyYDC.ToString());
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.BodyYDC.ToString());
           }
           m_ChangeProvider.SetError(txtY, message);
         }
@@ -231,11 +231,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           if (m_originalAnnotation.AnchoredProperties.ShowPointer)
           {
-            message = string.Format(Resources.ValueChangedChecked, m_originalAnnotation.BodyYDC.ToString());
+            message = string.Format(Properties.Resources.ValueChangedChecked, m_originalAnnotation.BodyYDC.ToString());
           }
           else
           {
-            message = string.Format(Resources.ValueChangedUnchecked, m_originalAnnotation.BodyYDC.ToString());
+            message = string.Format(Properties.Resources.ValueChangedUnchecked, m_originalAnnotation.BodyYDC.ToString());
           }
           m_ChangeProvider.SetError(chkBoxShowPointer, message);
         }
@@ -253,7 +253,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           #region Pattern
           if (m_originalAnnotation.AnchoredProperties.LinePattern != m_currentAnnotation.AnchoredProperties.LinePattern)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, (m_originalAnnotation.AnchoredProperties.LinePattern).ToString(), true);
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (m_originalAnnotation.AnchoredProperties.LinePattern).ToString(), true);
             m_ChangeProvider.SetError(m_ComboPattern, message);
           }
           else
@@ -265,7 +265,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           #region Weight
           if (m_originalAnnotation.AnchoredProperties.LineWeight != m_currentAnnotation.AnchoredProperties.LineWeight)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.LineWeight.ToString(), true);
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.LineWeight.ToString(), true);
             m_ChangeProvider.SetError(m_ComboWeight, message);
           }
           else
@@ -277,7 +277,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           #region Color
           if (m_originalAnnotation.AnchoredProperties.PointerColor != m_currentAnnotation.AnchoredProperties.PointerColor)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.PointerColor.ToString(), true);
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.PointerColor.ToString(), true);
             m_ChangeProvider.SetError(m_ComboColor, message);
           }
           else
@@ -291,11 +291,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           {
             if (m_originalAnnotation.AnchoredProperties.TipDataX == Double.PositiveInfinity)
             {
-              message = string.Format(Resources.ValueChangedOriginalValue_0, (Resources.Empty));
+              message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (Properties.Resources.Empty));
             }
             else
             {
-              message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.TipDataX.ToString());
+              message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.TipDataX.ToString());
             }
             m_ChangeProvider.SetError(txtPtrX, message);
           }
@@ -310,11 +310,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           {
             if (m_originalAnnotation.AnchoredProperties.TipDataY == Double.PositiveInfinity)
             {
-              message = string.Format(Resources.ValueChangedOriginalValue_0, (Resources.Empty));
+              message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (Properties.Resources.Empty));
             }
             else
             {
-              message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.TipDataY.ToString());
+              message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.AnchoredProperties.TipDataY.ToString());
             }
             m_ChangeProvider.SetError(txtPtrY, message);
           }
@@ -327,7 +327,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           #region PointerTip
           if (m_originalAnnotation.AnchoredProperties.PointerTip != m_currentAnnotation.AnchoredProperties.PointerTip)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, (BaseUtilities.GetEnumString(m_originalAnnotation.AnchoredProperties.PointerTip, true)));
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (BaseUtilities.GetEnumString(m_originalAnnotation.AnchoredProperties.PointerTip, true)));
             m_ChangeProvider.SetError(cmdPointerHead, message);
           }
           else
@@ -362,11 +362,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           if (m_originalAnnotation.FloatingProperties.RelPercentageX == Double.PositiveInfinity)
           {
-            message = string.Format( Resources.ValueChangedOriginalValue_0, ( Resources.Empty ) );
+            message = string.Format( Properties.Resources.ValueChangedOriginalValue_0, ( Properties.Resources.Empty ) );
           }
           else
           {
-            message = string.Format( Resources.ValueChangedOriginalValue_0, m_originalAnnotation.FloatingProperties.RelPercentageX.ToString() );
+            message = string.Format( Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.FloatingProperties.RelPercentageX.ToString() );
           }
           m_ChangeProvider.SetError(txtRelativeX, message);
         }
@@ -381,11 +381,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           if (m_originalAnnotation.FloatingProperties.RelPercentageY == Double.PositiveInfinity)
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, (Resources.Empty));
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, (Properties.Resources.Empty));
           }
           else
           {
-            message = string.Format(Resources.ValueChangedOriginalValue_0, m_originalAnnotation.FloatingProperties.RelPercentageY.ToString());
+            message = string.Format(Properties.Resources.ValueChangedOriginalValue_0, m_originalAnnotation.FloatingProperties.RelPercentageY.ToString());
           }
           m_ChangeProvider.SetError(txtRelativeY, message);
         }
@@ -445,7 +445,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // is rejected and reverted, even when the field was already empty.
         if (m_originalAnnotation.IsMergedAnnotation == false)
         {
-          string errorMesg = Resources.Empty_NotValidVal + string.Format(Resources.Val_Must_Be_Number_GreaterThan, 0);
+          string errorMesg = Properties.Resources.Empty_NotValidVal + string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, 0);
           m_ChangeProvider.SetError(txtBox, string.Empty);
           m_WarningProvider.SetError(txtBox, errorMesg);
 
@@ -474,7 +474,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         catch
         {
-          string errorMesg = string.Format(Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Resources.Val_Must_Be_Number_GreaterThan, 0);            
+          string errorMesg = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, 0);            
           m_ChangeProvider.SetError(txtBox, string.Empty);
           m_WarningProvider.SetError(txtBox, errorMesg);
 
@@ -489,7 +489,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // 12.5 pass, while -0.5 is reverted.
         if (result < 0)
         {
-          string errorMesg = string.Format(Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Resources.Val_Must_Be_Number_GreaterThan, 0);
+          string errorMesg = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, 0);
           m_ChangeProvider.SetError(txtBox, string.Empty);
           m_WarningProvider.SetError(txtBox, errorMesg);
 
@@ -509,7 +509,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         catch
         {
-          string errorMesg = string.Format(Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Resources.Val_Must_Be_Number, 0, 100);
+          string errorMesg = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number, 0, 100);
           m_ChangeProvider.SetError(txtBox, string.Empty);
           m_WarningProvider.SetError(txtBox, errorMesg);
 
@@ -524,7 +524,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // while 90.5 or 95 is reverted to the last good value.
         if (result < 0 || result > 90)
         {
-          string errorMesg = string.Format(Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Resources.Val_Must_Be_Number, 0, 90);
+          string errorMesg = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number, 0, 90);
           m_ChangeProvider.SetError(txtBox, string.Empty);
           m_WarningProvider.SetError(txtBox, errorMesg);
 
@@ -989,7 +989,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         else
         {
           // An empty entry is stored as Double.PositiveInfinity. PopulateUIControl shows that
-          // value as an empty box, and CheckForChangesAndSetIcon names it Resources.Empty. Empty
+          // value as an empty box, and CheckForChangesAndSetIcon names it Properties.Resources.Empty. Empty
           // text only gets this far for merged annotations, because ValidateTextBox rejects it
           // otherwise.
           m_currentAnnotation.FloatingProperties.RelPercentageY = Double.PositiveInfinity;

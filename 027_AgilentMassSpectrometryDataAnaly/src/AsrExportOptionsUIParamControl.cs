@@ -62,9 +62,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_PSets = new PSetReferences[1];
             
             // Captions come from resources at run time and replace the designer text.
-            m_grpBoxSignalCorrelation.Text = Resources.AsrExportOptionsUIParamControl_SignalCorrelation;
-            m_lblPeakWindow.Text = Resources.AsrExportOptionsUIParamControl_PeakWindow;
-            m_lblMin.Text = Resources.AsrExportOptionsUIParamControl_Min;
+            m_grpBoxSignalCorrelation.Text = Properties.Resources.AsrExportOptionsUIParamControl_SignalCorrelation;
+            m_lblPeakWindow.Text = Properties.Resources.AsrExportOptionsUIParamControl_PeakWindow;
+            m_lblMin.Text = Properties.Resources.AsrExportOptionsUIParamControl_Min;
             
         }
 
@@ -378,11 +378,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // see what the field held before editing.
                 m_ChangeProvider.SetError(m_txtBoxPeakWindow,
                     string.Format(CultureInfo.CurrentUICulture,
-                        Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                        Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                             m_OriginalParamSet[m_txtBoxPeakWindow.Tag.ToString()].ExtendedValueString));
                 UIControlUtilities.SetToolTip(m_ToolTip, m_txtBoxPeakWindow,
                     string.Format(CultureInfo.CurrentUICulture,
-                        Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                        Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                             m_OriginalParamSet[m_txtBoxPeakWindow.Tag.ToString()].ExtendedValueString));
             }
         }

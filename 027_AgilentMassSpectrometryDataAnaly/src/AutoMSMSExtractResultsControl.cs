@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using Agilent.MassSpectrometry.DataAnalysis.ErrorReporter;
 using Agilent.MassSpectrometry.DataAnalysis.Parameters;
 using Agilent.MassSpectrometry.DataAnalysis.Properties;
 using Agilent.MassSpectrometry.DataAnalysis.TraceListeners;

@@ -66,10 +66,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             panel3.Visible = false;
 
-            m_CopyBtn.Text = Resources.Copy;
-            m_DebugBtn.Text = Resources.Debug;
-            m_DetailsBtn.Text = Resources.Details;
-            m_OkBtn.Text = Resources.OK;
+            m_CopyBtn.Text = Properties.Resources.Copy;
+            m_DebugBtn.Text = Properties.Resources.Debug;
+            m_DetailsBtn.Text = Properties.Resources.Details;
+            m_OkBtn.Text = Properties.Resources.OK;
 
             // Full dialog size with the details panel showing. The collapsed size is this height
             // minus panel3's height.
@@ -78,10 +78,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             InitializeSizes();
 
 
-            m_DetailsBtn.Image = Resources.downarrow;
+            m_DetailsBtn.Image = Properties.Resources.downarrow;
 
             ToolTip ttCopyBtn = new ToolTip();
-            ttCopyBtn.SetToolTip(m_CopyBtn, Resources.CopyToClipboard); 
+            ttCopyBtn.SetToolTip(m_CopyBtn, Properties.Resources.CopyToClipboard); 
             this.Refresh();
             m_OkBtn.Focus();
 
@@ -705,8 +705,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		private void m_DetailsBtn_Click(object sender, System.EventArgs e)
 		{
 			//Get the up and down arrow image
-			Bitmap upArrowImg = Resources.uparrow;
-			Bitmap downArrowImg = Resources.downarrow;
+			Bitmap upArrowImg = Properties.Resources.uparrow;
+			Bitmap downArrowImg = Properties.Resources.downarrow;
 			
 			//Collapse or expand the window showing
 			//or expand configuration detail

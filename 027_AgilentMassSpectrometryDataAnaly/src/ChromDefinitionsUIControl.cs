@@ -555,11 +555,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void Displaylabels()
         {
-            m_BtnAdd.Text = Resources.ChromDefinitionsUIControl_Add;
-            m_BtnChange.Text = Resources.ChromDefinitionsUIControl_Change;
-            m_BtnDelete.Text = Resources.ChromDefinitionsUIControl_Delete;
-            m_GroupBoxDefChroms.Text = Resources.ChromDefinitionsUIControl_DefChrom;
-            m_GroupBoxChromDefinition.Text = Resources.ChromDefinitionsUIControl_ChromDef;
+            m_BtnAdd.Text = Properties.Resources.ChromDefinitionsUIControl_Add;
+            m_BtnChange.Text = Properties.Resources.ChromDefinitionsUIControl_Change;
+            m_BtnDelete.Text = Properties.Resources.ChromDefinitionsUIControl_Delete;
+            m_GroupBoxDefChroms.Text = Properties.Resources.ChromDefinitionsUIControl_DefChrom;
+            m_GroupBoxChromDefinition.Text = Properties.Resources.ChromDefinitionsUIControl_ChromDef;
         }
 
         /// <summary>
@@ -640,8 +640,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // ValidateCurrentParameterSet must run after this call so that an error can
                     // take the place of the change icon. Requires m_CurrentChromDef to be set.
                     UIControlUtilities.ClearIcons(m_ListChroms, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                    m_ChangeProvider.SetError(m_ListChroms, Resources.mesg_ValueChange);
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_ListChroms, Resources.ValueChanged);
+                    m_ChangeProvider.SetError(m_ListChroms, Properties.Resources.mesg_ValueChange);
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_ListChroms, Properties.Resources.ValueChanged);
                 }
                 else
                 {
@@ -681,8 +681,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         if (m_CurrentChromDef.GetPSetExtractChrom(i).IsValid == false)
                         {
                             UIControlUtilities.ClearIcons(m_ListChroms, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                            this.m_ErrorProvider.SetError(m_ListChroms, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorInDef, this.m_CurrentChromDef.GetPSetExtractChrom(i).Description));
-                            UIControlUtilities.SetToolTip(m_ToolTip, m_ListChroms, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorInDef, this.m_CurrentChromDef.GetPSetExtractChrom(i).Description));
+                            this.m_ErrorProvider.SetError(m_ListChroms, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorInDef, this.m_CurrentChromDef.GetPSetExtractChrom(i).Description));
+                            UIControlUtilities.SetToolTip(m_ToolTip, m_ListChroms, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorInDef, this.m_CurrentChromDef.GetPSetExtractChrom(i).Description));
 
                         }
                     }

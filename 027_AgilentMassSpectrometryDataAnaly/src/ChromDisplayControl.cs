@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// This text is shown for every rejected precision entry, whatever the cause.
         /// </summary>
-        private string m_PrecDigitLimitStr = Resources.str_PrecDigitLimit;
+        private string m_PrecDigitLimitStr = Properties.Resources.str_PrecDigitLimit;
         private PSetMSChromPlotTitleDef m_OrgPlotTitleDefinitions;
         private PSetMSChromPlotTitleDef m_CurrPlotTitleDefinitions;
         private bool m_ShowErrorProviderIcons = true;
@@ -108,39 +108,39 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_PSets = new PSetReferences[7];
                 // These resource texts stand until DisplayLabels replaces the unit radio texts and
                 // several check box texts with enum strings and parameter display names.
-                m_LabelUnits.Text = Resources.RetentionTimeUnits;
-                m_LabelPrec.Text = Resources.DigitsAfterDecimal;
-                M_LabelPanes.Text = Resources.MaximumNumberOfPanes;
-                m_LabelPlotLines.Text = Resources.PlotLines;
-                m_LabelPkLbl.Text = Resources.PeakLabels;
-                m_lblPlotTiles.Text = Resources.PlotTitles;
-                m_LabelAnnotations.Text = Resources.IntegrationResults;
-                m_LabelPeakHt.Text = Resources.PeakHighlighting;
-                m_LabelTimeSeg.Text = Resources.TimeSegmentMarkers;
-                m_LabelSNR.Text = Resources.SNRResults;
-                m_RadioBtnScans.Text = Resources.Scans;
-                m_RadioBtnSec.Text = Resources.Seconds;
-                m_RadioBtnMin.Text = Resources.Minutes;
-                label1.Text = Resources.RetentionTimeValues;
-                m_ChkBoxLblTopPlot.Text = Resources.LabelTopPlotOnly;
-                m_ChkBoxAllowOvrlpwthOthLbl.Text = Resources.AllowOverlap;
-                m_ChkBoxVerticalLbls.Text = Resources.VerticalLabels;
-                m_checkBoxExpandTitle.Text = Resources.Expanded;
-                lblPeakFillStyle.Text = Resources.PeakFill;
+                m_LabelUnits.Text = Properties.Resources.RetentionTimeUnits;
+                m_LabelPrec.Text = Properties.Resources.DigitsAfterDecimal;
+                M_LabelPanes.Text = Properties.Resources.MaximumNumberOfPanes;
+                m_LabelPlotLines.Text = Properties.Resources.PlotLines;
+                m_LabelPkLbl.Text = Properties.Resources.PeakLabels;
+                m_lblPlotTiles.Text = Properties.Resources.PlotTitles;
+                m_LabelAnnotations.Text = Properties.Resources.IntegrationResults;
+                m_LabelPeakHt.Text = Properties.Resources.PeakHighlighting;
+                m_LabelTimeSeg.Text = Properties.Resources.TimeSegmentMarkers;
+                m_LabelSNR.Text = Properties.Resources.SNRResults;
+                m_RadioBtnScans.Text = Properties.Resources.Scans;
+                m_RadioBtnSec.Text = Properties.Resources.Seconds;
+                m_RadioBtnMin.Text = Properties.Resources.Minutes;
+                label1.Text = Properties.Resources.RetentionTimeValues;
+                m_ChkBoxLblTopPlot.Text = Properties.Resources.LabelTopPlotOnly;
+                m_ChkBoxAllowOvrlpwthOthLbl.Text = Properties.Resources.AllowOverlap;
+                m_ChkBoxVerticalLbls.Text = Properties.Resources.VerticalLabels;
+                m_checkBoxExpandTitle.Text = Properties.Resources.Expanded;
+                lblPeakFillStyle.Text = Properties.Resources.PeakFill;
                 
-                m_CheckBoxBaselineCalPts.Text = Resources.BaselineCalculationPoints;
-                m_CheckBoxPkBaselines.Text = Resources.PeakBaselines;
-                m_CheckBoxPkEndMarkers.Text = Resources.PeakEndMarkers;
+                m_CheckBoxBaselineCalPts.Text = Properties.Resources.BaselineCalculationPoints;
+                m_CheckBoxPkBaselines.Text = Properties.Resources.PeakBaselines;
+                m_CheckBoxPkEndMarkers.Text = Properties.Resources.PeakEndMarkers;
 
-                m_ChkBoxArrow.Text = Resources.Arrow;
-                m_ChkBoxLines.Text = Resources.Lines;
-                m_ChkBoxBold.Text = Resources.Bold;
+                m_ChkBoxArrow.Text = Properties.Resources.Arrow;
+                m_ChkBoxLines.Text = Properties.Resources.Lines;
+                m_ChkBoxBold.Text = Properties.Resources.Bold;
 
-                m_RadioBtnNone.Text = Resources.None;
-                m_RadioBtnLine.Text = Resources.Line;
-                m_RadioBtnLblLine.Text = Resources.LabeledLine;
-                m_CheckBoxShowInTitle.Text = Resources.ShowInTitle;
-                m_CheckBoxBoldNoiseReg.Text = Resources.BoldNoiseRegions;
+                m_RadioBtnNone.Text = Properties.Resources.None;
+                m_RadioBtnLine.Text = Properties.Resources.Line;
+                m_RadioBtnLblLine.Text = Properties.Resources.LabeledLine;
+                m_CheckBoxShowInTitle.Text = Properties.Resources.ShowInTitle;
+                m_CheckBoxBoldNoiseReg.Text = Properties.Resources.BoldNoiseRegions;
 
                 
             }
@@ -1267,11 +1267,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // text in their tooltips.
             if (value)
             {
-                return Resources.Radio_Checked;
+                return Properties.Resources.Radio_Checked;
             }
             else
             {
-                return Resources.Radio_Unchecked; 
+                return Properties.Resources.Radio_Unchecked; 
             }
         }
         /// <summary>
@@ -1395,8 +1395,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 if (isChanged)
                 {
-                    m_ChangeProvider.SetError(m_LabelPrec, Resources.ValueChangedUnits);
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_LabelPrec, Resources.ValueChangedUnits);
+                    m_ChangeProvider.SetError(m_LabelPrec, Properties.Resources.ValueChangedUnits);
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_LabelPrec, Properties.Resources.ValueChangedUnits);
                 }
                 else
                 {
@@ -1447,31 +1447,31 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Set Change Icon on PSetChromPeakLabel's param controls
                 if (m_OriginalPeakLabel.LabelTopPlotOnly)
                 {
-                    valueStr = Resources.Radio_Checked;
+                    valueStr = Properties.Resources.Radio_Checked;
                 }
                 else
                 {
-                    valueStr = Resources.Radio_Unchecked ;
+                    valueStr = Properties.Resources.Radio_Unchecked ;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPeakLabel, m_OriginalPeakLabel,
                                                                   m_ChkBoxLblTopPlot, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, valueStr, m_ToolTip);
                 if (m_OriginalPeakLabel.VerticalLabels)
                 {
-                    valueStr = Resources.Radio_Checked;
+                    valueStr = Properties.Resources.Radio_Checked;
                 }
                 else
                 {
-                    valueStr = Resources.Radio_Unchecked;
+                    valueStr = Properties.Resources.Radio_Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPeakLabel, m_OriginalPeakLabel,
                                                                   m_ChkBoxVerticalLbls, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, valueStr, m_ToolTip);
                 if (m_OriginalPeakLabel.AllowLabelCollisions)
                 {
-                    valueStr = Resources.Radio_Checked;
+                    valueStr = Properties.Resources.Radio_Checked;
                 }
                 else
                 {
-                    valueStr = Resources.Radio_Unchecked;
+                    valueStr = Properties.Resources.Radio_Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPeakLabel, m_OriginalPeakLabel,
                                                                    m_ChkBoxAllowOvrlpwthOthLbl, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, valueStr, m_ToolTip);
@@ -1548,8 +1548,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((m_OriginalChromAnnotation.PeakHighlightAnnotation & pkHtAnnotation) != pkHtAnnotation)
                 {
                     UIControlUtilities.ClearIcons(chkBox, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                    m_ChangeProvider.SetError(chkBox, Resources.ValueChangedUnchecked);
-                    UIControlUtilities.SetToolTip(m_ToolTip, chkBox, Resources.ValueChangedUnchecked);
+                    m_ChangeProvider.SetError(chkBox, Properties.Resources.ValueChangedUnchecked);
+                    UIControlUtilities.SetToolTip(m_ToolTip, chkBox, Properties.Resources.ValueChangedUnchecked);
                 }
                 else
                 {
@@ -1564,8 +1564,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((m_OriginalChromAnnotation.PeakHighlightAnnotation & pkHtAnnotation) == pkHtAnnotation)
                 {
                     UIControlUtilities.ClearIcons(chkBox, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                    m_ChangeProvider.SetError(chkBox, Resources.ValueChangedChecked);
-                    UIControlUtilities.SetToolTip(m_ToolTip, chkBox, Resources.ValueChangedChecked);
+                    m_ChangeProvider.SetError(chkBox, Properties.Resources.ValueChangedChecked);
+                    UIControlUtilities.SetToolTip(m_ToolTip, chkBox, Properties.Resources.ValueChangedChecked);
                 }
                 else
                 {
@@ -2146,9 +2146,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ClearIcons(m_UpDownPanes, m_ToolTipPanes);
                 // The warning text combines the rejected value with the limit string of the
                 // original pane count parameter.
-                string minLimit = string.Format(CultureInfo.CurrentUICulture, Resources.ChargeStateAssignment_ValMustBe,
+                string minLimit = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChargeStateAssignment_ValMustBe,
                     m_OriginalPaneCount[PSetPaneCount.KeyChromResultsPlots].LimitString(true));
-                string error = string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_NotValidVal, str, minLimit);
+                string error = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_NotValidVal, str, minLimit);
                 m_WarningProvider.SetError(m_UpDownPanes, error);
                 UIControlUtilities.SetToolTip(m_ToolTipPanes, m_UpDownPanes, error);
                 // Increment stays 0, which freezes the arrows, until m_Timer ticks and
@@ -2164,7 +2164,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_CurrentPaneCount.ChromResultsPlots = oldValue;
                 m_UpDownPanes.Value = oldValue;
                 ClearIcons(m_UpDownPanes, m_ToolTipPanes);
-                string error = string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_NotValidVal, str, exception.Message);
+                string error = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_NotValidVal, str, exception.Message);
                 m_WarningProvider.SetError(m_UpDownPanes, error);
                 UIControlUtilities.SetToolTip(m_ToolTipPanes, m_UpDownPanes, error);
                 m_Timer.Enabled = true;
@@ -2213,7 +2213,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, "");
 
                 m_CurrentPaneCount.ChromResultsPlots = oldVal;
-                string err = string.Format(CultureInfo.CurrentUICulture, Resources.ChargeStateAssignment_ValMustBe,
+                string err = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ChargeStateAssignment_ValMustBe,
                     m_OriginalPaneCount[PSetPaneCount.KeyChromResultsPlots].LimitString(true));
 
                 UIControlUtilities.UpdateControlStateOnException(m_UpDownPanes, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, err, m_ToolTipPanes);
@@ -2342,7 +2342,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // is attached. The warning below is placed after that nested call.
                 m_UpDownPrecValue.Value = oldValue;
                 ClearIcons(m_UpDownPrecValue, m_ToolTipPrecValue);
-                string error = string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_NotValidVal, str, m_PrecDigitLimitStr);
+                string error = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_NotValidVal, str, m_PrecDigitLimitStr);
                 m_WarningProvider.SetError(m_UpDownPrecValue, error);
                 UIControlUtilities.SetToolTip(m_ToolTipPrecValue, m_UpDownPrecValue, error);
                 // Increment stays 0 until m_Timer ticks and m_Timer_Tick sets it back to 1.
@@ -2356,7 +2356,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 AssignPrecValue(oldValue);
                 m_UpDownPrecValue.Value = oldValue;
                 ClearIcons(m_UpDownPrecValue, m_ToolTipPrecValue);
-                string error = string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_NotValidVal, str, m_PrecDigitLimitStr);
+                string error = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_NotValidVal, str, m_PrecDigitLimitStr);
                 m_WarningProvider.SetError(m_UpDownPrecValue, error);
                 UIControlUtilities.SetToolTip(m_ToolTipPrecValue, m_UpDownPrecValue, error);
                 m_Timer.Enabled = true;

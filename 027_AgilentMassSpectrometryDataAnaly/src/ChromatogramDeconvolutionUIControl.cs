@@ -398,9 +398,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_chkBoxUseLargestPeakShape.Text = m_CurrentParamSet[PSetAMDISSettings.KeyUseLargestPeakShape].DisplayName;
             m_lblModelShapePercentile.Text = m_CurrentParamSet[PSetAMDISSettings.KeyModelShapePercentile].DisplayName;
 
-            m_lblSNRPercentage.Text = Resources.Percent;
-            m_STPercentage.Text = Resources.Percent;
-            m_lblExample.Text = Resources.AMDIS_ExcludeMZExample;
+            m_lblSNRPercentage.Text = Properties.Resources.Percent;
+            m_STPercentage.Text = Properties.Resources.Percent;
+            m_lblExample.Text = Properties.Resources.AMDIS_ExcludeMZExample;
         }
 
         /// <summary>
@@ -533,8 +533,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // A boolean has no value string, so the tooltip shows the resource text for the
                 // original checked state.
-                if (m_OriginalParamSet.UseLargestPeakShape) { origMessage = Resources.Checked; }
-                else { origMessage = Resources.Unchecked; }
+                if (m_OriginalParamSet.UseLargestPeakShape) { origMessage = Properties.Resources.Checked; }
+                else { origMessage = Properties.Resources.Unchecked; }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet,
                         m_chkBoxUseLargestPeakShape, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, origMessage, m_ToolTip);
             }
@@ -735,7 +735,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     m_txtExcludedMZs.Text = oldString;
                     UIControlUtilities.ClearIcons(m_txtExcludedMZs, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                    string message = string.Format(CultureInfo.CurrentUICulture, Resources.msg_OnlyCommaSeparatedValues, enteredString);
+                    string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.msg_OnlyCommaSeparatedValues, enteredString);
                     m_WarningProvider.SetError(m_txtExcludedMZs, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_txtExcludedMZs, message);
                     // Shows the warning through the shared timer, as the other editors do via
@@ -749,7 +749,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 catch (Exception e1)
                 {
                     m_txtExcludedMZs.Text = oldString;
-                    string exceptionMessage = string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, enteredString);
+                    string exceptionMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, enteredString);
                     UIControlUtilities.ClearIcons(m_txtExcludedMZs, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
                     exceptionMessage += e1.Message;
                     m_WarningProvider.SetError(m_txtExcludedMZs, exceptionMessage);

@@ -373,8 +373,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						m_ErrorProvider,
 						m_ChangeProvider,
 						m_WarningProvider, m_ToolTip);
-					m_ChangeProvider.SetError(m_CheckBoxRel, string.Format(CultureInfo.CurrentUICulture, Resources.ValueChangedOriginalValue_0, origValue));
-					UIControlUtilities.SetToolTip(m_ToolTip, m_CheckBoxRel, string.Format(CultureInfo.CurrentUICulture, Resources.ValueChangedOriginalValue_0, origValue));
+					m_ChangeProvider.SetError(m_CheckBoxRel, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ValueChangedOriginalValue_0, origValue));
+					UIControlUtilities.SetToolTip(m_ToolTip, m_CheckBoxRel, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ValueChangedOriginalValue_0, origValue));
 				}
 				else
 				{
@@ -392,8 +392,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						m_ErrorProvider,
 						m_ChangeProvider,
 						m_WarningProvider, m_ToolTip);
-					m_ChangeProvider.SetError(m_CheckBoxAbs, string.Format(CultureInfo.CurrentUICulture, Resources.ValueChangedOriginalValue_0, origValue));
-					UIControlUtilities.SetToolTip(m_ToolTip, m_CheckBoxAbs, string.Format(CultureInfo.CurrentUICulture, Resources.ValueChangedOriginalValue_0, origValue));
+					m_ChangeProvider.SetError(m_CheckBoxAbs, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ValueChangedOriginalValue_0, origValue));
+					UIControlUtilities.SetToolTip(m_ToolTip, m_CheckBoxAbs, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ValueChangedOriginalValue_0, origValue));
 				}
 				else
 				{

@@ -825,7 +825,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// they are.
 			if (value.Length > 0 && value.Contains(delimiter) == true )
 			{
-				return String.Format(CultureInfo.InvariantCulture, Resources.String_FormatTextInQuotes, value);
+				return String.Format(CultureInfo.InvariantCulture, Properties.Resources.String_FormatTextInQuotes, value);
 			}
 			else
 			{
@@ -1148,20 +1148,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				StringBuilder outputString = new StringBuilder();
 
 				//generate our xml declaration line
-				outputString.AppendLine( String.Format( CultureInfo.InvariantCulture, Resources.XML_FirstLine ) );
+				outputString.AppendLine( String.Format( CultureInfo.InvariantCulture, Properties.Resources.XML_FirstLine ) );
 
 				//if we're supposed to generate a new header
 				if (fileHeader.Length > 0)
 				{
 					// The table element is written only when a title is given, so a header-less
 					// export has no single root element.
-					outputString.AppendLine( String.Format( CultureInfo.InvariantCulture, Resources.XML_Element, Resources.XMLString_Table) );
+					outputString.AppendLine( String.Format( CultureInfo.InvariantCulture, Properties.Resources.XML_Element, Properties.Resources.XMLString_Table) );
 				}
 
 				//if we're supposed to generate a new header
 				if (fileHeader.Length > 0)
 				{
-					outputString.AppendLine( String.Format(CultureInfo.InvariantCulture, Resources.XML_TitleValueTerminator, fileHeader) );
+					outputString.AppendLine( String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_TitleValueTerminator, fileHeader) );
 				}
 
 				//if the "highlighted rows" option has been checked
@@ -1179,7 +1179,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				//if we're supposed to generate a new header
 				if (fileHeader.Length > 0)
 				{
-					outputString.AppendLine( String.Format(CultureInfo.InvariantCulture, Resources.XML_ElementTerminator, Resources.XMLString_Table) );
+					outputString.AppendLine( String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_ElementTerminator, Properties.Resources.XMLString_Table) );
 				}
 
 				//return our info
@@ -1205,13 +1205,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					if (limitById == false || ExportRowContains_Id(theRow, id) == true)
 					{
 						//start the row node in our xml
-						rowsStr.AppendLine( String.Format( CultureInfo.InvariantCulture, Resources.XML_Element, Resources.XMLString_Row ) );
+						rowsStr.AppendLine( String.Format( CultureInfo.InvariantCulture, Properties.Resources.XML_Element, Properties.Resources.XMLString_Row ) );
 
 						//start the processing of the cells in each column to find our values
 						rowsStr.AppendLine( this.AppendRow_XML(theRow) );
 						
 						//terminate the row node in our xml
-						rowsStr.AppendLine( String.Format( CultureInfo.InvariantCulture, Resources.XML_ElementTerminator, Resources.XMLString_Row ) );
+						rowsStr.AppendLine( String.Format( CultureInfo.InvariantCulture, Properties.Resources.XML_ElementTerminator, Properties.Resources.XMLString_Row ) );
 					}
 				}
 			
@@ -1243,10 +1243,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						}
 							
 						//set up our Cell node in our xml
-						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_Element, Resources.XMLString_Cell));
+						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_Element, Properties.Resources.XMLString_Cell));
 
 						//append our column name node with data(document table name)
-						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_ColumnNameTerminator, row.Cells[theColumn.Index].Column.Header.Caption));
+						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_ColumnNameTerminator, row.Cells[theColumn.Index].Column.Header.Caption));
 							
 						//normal row data must be processed here
 						string theCellData = String.Empty;
@@ -1257,7 +1257,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						{
 							// String cells are wrapped by the quote format in XML as well, whether
 							// or not they hold a delimiter.
-							theCellData = String.Format(CultureInfo.InvariantCulture, Resources.String_FormatTextInQuotes, row.Cells[theColumn.Index].Value.ToString());
+							theCellData = String.Format(CultureInfo.InvariantCulture, Properties.Resources.String_FormatTextInQuotes, row.Cells[theColumn.Index].Value.ToString());
 						}
 						else
 						{
@@ -1265,10 +1265,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						}
 
 						//create our data with row node in our xml
-						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_ColumnDataTerminator, theCellData));
+						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_ColumnDataTerminator, theCellData));
 							
 						//create our cell terminator
-						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_ElementTerminator, Resources.XMLString_Cell));
+						rowXMLStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_ElementTerminator, Properties.Resources.XMLString_Cell));
 							
 						//terminate the cell in our xml
 						break;
@@ -1291,7 +1291,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				if (limitById == false || (limitById == true && ExportRowContains_Id(row, id) == true ) )
 				{
 					//start the node in our xml
-					rowStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_Element, Resources.XMLString_Row));
+					rowStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_Element, Properties.Resources.XMLString_Row));
 
 					//start the processing of the cells in each column to find our values
 					rowStr.Append( AppendRow_XML( row ) );
@@ -1304,7 +1304,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					}
 						
 					//terminate the row element
-					rowStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Resources.XML_ElementTerminator, Resources.XMLString_Row));
+					rowStr.AppendLine(String.Format(CultureInfo.InvariantCulture, Properties.Resources.XML_ElementTerminator, Properties.Resources.XMLString_Row));
 				}
 
 				//move to the next node
@@ -1387,7 +1387,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							PrintDocument ultraPrintDocument = new PrintDocument();
 
 							//if its not using the default printer
-							if (m_psetReportCommand.DestinationPath.Equals(Resources.DefaultPrinter) == false)
+							if (m_psetReportCommand.DestinationPath.Equals(Properties.Resources.DefaultPrinter) == false)
 							{
 								//assign our printer name to the user specified
 								ultraPrintDocument.PrinterSettings.PrinterName = m_psetReportCommand.DestinationPath;
@@ -1447,7 +1447,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		{
 			e.PrintPreviewSettings.DialogWidth = SystemInformation.WorkingArea.Width/2;
 			e.PrintPreviewSettings.DialogHeight = SystemInformation.WorkingArea.Height/2;
-			e.PrintPreviewSettings.DialogCaption = Resources.Title_PrintPreview;
+			e.PrintPreviewSettings.DialogCaption = Properties.Resources.Title_PrintPreview;
 
 			//if our object has highlighted 
 			if (m_psetReportCommand.EnableSpectralPeakLimit == true)
@@ -1503,7 +1503,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				// The custom footer's left, center and right parts are joined with tabs. The
 				// joined string is never null and always holds at least two tabs, so the check
 				// below always passes.
-				e.DefaultLogicalPageLayoutInfo.PageFooter = Resources.String_DefaultFooterText;
+				e.DefaultLogicalPageLayoutInfo.PageFooter = Properties.Resources.String_DefaultFooterText;
 			}
 			//if our option is our predefined footers
 			else if (this.m_psetReportOptions.FooterOption == ReportFooterOptions.CustomFooter)
@@ -1582,7 +1582,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			//if our option is built in app text
 			if (m_psetReportOptions.FooterOption == ReportFooterOptions.AutoFooter)
 			{
-				e.DefaultLogicalPageLayoutInfo.PageFooter = Resources.String_DefaultFooterText;
+				e.DefaultLogicalPageLayoutInfo.PageFooter = Properties.Resources.String_DefaultFooterText;
 			}
 			//if our option is our predefined footers
 			else if ((m_psetReportOptions.FooterOption == ReportFooterOptions.CustomFooter))
@@ -1668,7 +1668,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			e.PrintDocument.DocumentName = "Table Window Report";
 			e.PrintDocument.PrinterSettings.PrintToFile = true;
 			e.PrintDocument.PrinterSettings.PrintFileName = System.IO.Path.GetTempFileName();
-			MessageBox.Show( String.Format( CultureInfo.CurrentUICulture, Resources.CoreDATable_TempSysFile, e.PrintDocument.PrinterSettings.PrintFileName ), String.Empty, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0 );
+			MessageBox.Show( String.Format( CultureInfo.CurrentUICulture, Properties.Resources.CoreDATable_TempSysFile, e.PrintDocument.PrinterSettings.PrintFileName ), String.Empty, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0 );
 		}
 
 		#endregion Print Logic
@@ -1707,7 +1707,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 				if (m_psetReportCommand.DestinationPath.Length == 0)
 				{
-					throw new ArgumentException( Resources.CoreDATable_DestPathIsEmpty );
+					throw new ArgumentException( Properties.Resources.CoreDATable_DestPathIsEmpty );
 				}
 
 				if (m_psetReportCommand.ResultsToInclude == ContentToInclude.SELECTED_ROWS)
@@ -1796,7 +1796,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				}
 				else
 				{
-					throw new ArgumentException( String.Format( CultureInfo.CurrentUICulture, Resources.CoreDATable_InvalidRptDest, m_psetReportCommand.SelectedDestination.ToString() ) );
+					throw new ArgumentException( String.Format( CultureInfo.CurrentUICulture, Properties.Resources.CoreDATable_InvalidRptDest, m_psetReportCommand.SelectedDestination.ToString() ) );
 				}
 			}
 			catch(Exception)

@@ -9,27 +9,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Unlike every other entry, this one is marked an internal error rather than a user error,
         /// so it is classed differently.
         /// </summary>
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.InternalError)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.InternalError)]
         Error_NoRowsToPrint,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Error_AccessingDestinationFile,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Error_WritingDestinationFile,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Error_CantRemoveLastColumn,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         NoDataErrorMsg,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         InvalidFileErrorMsg,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         CalculateErrorMessage,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         NoCalibrationInfo,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         InitializeErrorMsg,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Error_NoRowsToExport,
-        [Agilent.MassSpectrometry.MessageType(Agilent.MassSpectrometry.UserMessageType.Error)]
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Msg_DDFileNotFound
     }
 

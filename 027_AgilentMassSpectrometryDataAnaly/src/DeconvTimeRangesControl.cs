@@ -417,8 +417,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         if (original.UseRanges != current.UseRanges)
         {
-          m_ChangeProvider.SetError(this.m_checkBoxUseRanges, Resources.mesg_ValueChange);
-          UIControlUtilities.SetToolTip(m_ToolTip, this.m_checkBoxUseRanges, Resources.mesg_ValueChange);
+          m_ChangeProvider.SetError(this.m_checkBoxUseRanges, Properties.Resources.mesg_ValueChange);
+          UIControlUtilities.SetToolTip(m_ToolTip, this.m_checkBoxUseRanges, Properties.Resources.mesg_ValueChange);
         }
         else
         {
@@ -429,8 +429,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // defines equality.
         if (!original.Ranges.Equals(current.Ranges))
         {
-          m_ChangeProvider.SetError(m_GridRanges, Resources.mesg_ValueChange);
-          UIControlUtilities.SetToolTip(m_ToolTip, this.m_GridRanges, Resources.mesg_ValueChange);
+          m_ChangeProvider.SetError(m_GridRanges, Properties.Resources.mesg_ValueChange);
+          UIControlUtilities.SetToolTip(m_ToolTip, this.m_GridRanges, Properties.Resources.mesg_ValueChange);
         }
         else
         {
@@ -562,8 +562,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       if (e.Row.IsNewRow || this.m_CurrentParamSet == null)
         return;
       DialogResult result = MessageBox.Show(this,
-        Resources.DeleteRTRange,
-        Resources.DeconvTimeRangesCaption,
+        Properties.Resources.DeleteRTRange,
+        Properties.Resources.DeconvTimeRangesCaption,
         MessageBoxButtons.YesNo,
         MessageBoxIcon.Question);
       if(result == DialogResult.Yes)
@@ -631,7 +631,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         return;
       }
 
-      string warningStr = Resources.MustBeValidRT;
+      string warningStr = Properties.Resources.MustBeValidRT;
       // A failed parse only shows a transient warning. The cell's existing error text is parked in
       // its Tag, the warning text replaces it, and the timer tick puts the old text back and
       // clears the grid's warning icon.

@@ -98,8 +98,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             InitializeComponent();
 
-            m_BtnOk.Text = Resources.OK;
-            m_BtnCancel.Text = Resources.Cancel;
+            m_BtnOk.Text = Properties.Resources.OK;
+            m_BtnCancel.Text = Properties.Resources.Cancel;
 
             // This must be assigned before ShowErrorProviderIcons below, because that call goes
             // through m_ParamControl.
@@ -175,7 +175,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             else
             {
                 // The message box appears only when a validation check fails.
-                MessageBox.Show(m_ParamControl.ErrorMessage, Resources.ExportDialogControl_ErrInOptions, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0);
+                MessageBox.Show(m_ParamControl.ErrorMessage, Properties.Resources.ExportDialogControl_ErrInOptions, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0);
             }
         }
 

@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// This exact string is both added to the combo and selected, and SelectedItem matches it
         /// by string equality.
         /// </summary>
-        private string m_NonMSDisplayString = Resources.Other_Chromatograms;
+        private string m_NonMSDisplayString = Properties.Resources.Other_Chromatograms;
         private bool m_EventRaised;
         private ImageList m_imageList;
         private List<IIndicatorIcon> m_UIParamControls = new List<IIndicatorIcon>();
@@ -53,9 +53,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (m_imageList == null)
             {
                 m_imageList = new ImageList();
-                m_imageList.Images.Add(Resources.String_erroricon, Resources.erroricon);
-                m_imageList.Images.Add(Resources.String_warningicon, Resources.warningicon);
-                m_imageList.Images.Add(Resources.String_changeicon, Resources.changeicon);
+                m_imageList.Images.Add(Properties.Resources.String_erroricon, Properties.Resources.erroricon);
+                m_imageList.Images.Add(Properties.Resources.String_warningicon, Properties.Resources.warningicon);
+                m_imageList.Images.Add(Properties.Resources.String_changeicon, Properties.Resources.changeicon);
             }
             m_TabControl.ImageList = m_imageList;
 
@@ -119,11 +119,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Requires m_CurrentExtractChrom. The only caller runs after both sets are assigned.
             m_LabelChromType.Text = m_CurrentExtractChrom[PSetExtractChrom.KeyChromatogramType].DisplayName;
             m_CheckBoxIntegrate.Text = m_CurrentExtractChrom[PSetExtractChrom.KeyIntegrate].DisplayName;
-            m_MSChromTab.Text = Resources.ExtractChromControl_MSChrom;
-            m_OtherChromTab.Text = Resources.ExtractChromControl_OtherChroms;
-            m_InstCurveTab.Text = Resources.ExtractChromControl_InstrumentCurve;
-            m_AdvancedTab.Text = Resources.ExtractChromControl_Advanced;
-            m_ExcludeMassTab.Text = Resources.ExtractChromControl_ExcludeMass;
+            m_MSChromTab.Text = Properties.Resources.ExtractChromControl_MSChrom;
+            m_OtherChromTab.Text = Properties.Resources.ExtractChromControl_OtherChroms;
+            m_InstCurveTab.Text = Properties.Resources.ExtractChromControl_InstrumentCurve;
+            m_AdvancedTab.Text = Properties.Resources.ExtractChromControl_Advanced;
+            m_ExcludeMassTab.Text = Properties.Resources.ExtractChromControl_ExcludeMass;
         }
 
         private void SetChromTypes(PSetExtractChrom paramSet)
@@ -359,11 +359,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // string.
                 if (m_OriginalExtractChrom.Integrate == true)
                 {
-                    origStringValue = Resources.Checked;
+                    origStringValue = Properties.Resources.Checked;
                 }
                 else
                 {
-                    origStringValue = Resources.Unchecked;
+                    origStringValue = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentExtractChrom, m_OriginalExtractChrom, m_CheckBoxIntegrate,
                     m_ErrorProvider, m_ChangeProvider, m_WarningProvider, origStringValue, m_ToolTip);
@@ -462,17 +462,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     IIndicatorIcon piControl = control as IIndicatorIcon;
                     if (piControl.ErrorMessage.Length > 0)
                     {
-                        parent.ImageKey = Resources.String_erroricon;
+                        parent.ImageKey = Properties.Resources.String_erroricon;
                         parent.ToolTipText = piControl.ErrorMessage;
                     }
                     else if (piControl.WarningMessage.Length > 0)
                     {
-                        parent.ImageKey = Resources.String_warningicon;
+                        parent.ImageKey = Properties.Resources.String_warningicon;
                         parent.ToolTipText = piControl.WarningMessage;
                     }
                     else if (piControl.ChangeMessage.Length > 0)
                     {
-                        parent.ImageKey = Resources.String_changeicon;
+                        parent.ImageKey = Properties.Resources.String_changeicon;
                         parent.ToolTipText = piControl.ChangeMessage;
                     }
                     else

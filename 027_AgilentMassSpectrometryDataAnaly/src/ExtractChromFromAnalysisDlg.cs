@@ -39,7 +39,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 System.Diagnostics.Trace.WriteLineIf(m_TraceSwitch.TraceInfo, Tm.Start);
                 InitializeComponent();
-                this.m_ListLabel.Text = Resources.FileDialog_ListOfOpenDataFiles;
+                this.m_ListLabel.Text = Properties.Resources.FileDialog_ListOfOpenDataFiles;
                 this.m_ExtractChromControl = new ExtractChromControl();
                 this.m_ExtractChromControl.Parent = groupBox1;
                 this.m_ExtractChromControl.BorderStyle = BorderStyle.None;
@@ -170,7 +170,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             else
             {
                 MessageBox.Show(m_ParamControl.ErrorMessage,
-                                Resources.FileDialog_ExtractChromDialoge);
+                                Properties.Resources.FileDialog_ExtractChromDialoge);
             }
         }
         private void OnCancelBtnClick(object sender, EventArgs e)

@@ -398,17 +398,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             groupBox1.Text = Properties.Resources.FormulaCalculatorAdvancedControl_ContributionToOverallScore;
             groupBox2.Text = Properties.Resources.FormulaCalculatorAdvancedControl_ExpectedDataVariation;
 
-            label1.Text = Resources.FormulaCalculatorAdvancedControl_MSMass;
-            label2.Text = Resources.FormulaCalculatorAdvancedControl_MSIsotopeAbundance;
-            label3.Text = Resources.FormulaCalculatorAdvancedControl_MSMSMass;
-            label4.Text = Resources.MDa;
-            label8.Text = Resources.MDa;
-            label6.Text = Resources.Ppm;
-            label11.Text = Resources.Ppm;
-            label7.Text = Resources.Percent;
-            label5.Text = Resources.Plus;
-            label9.Text = Resources.Plus;
-            m_lblRtErrorUnit.Text = Resources.min;
+            label1.Text = Properties.Resources.FormulaCalculatorAdvancedControl_MSMass;
+            label2.Text = Properties.Resources.FormulaCalculatorAdvancedControl_MSIsotopeAbundance;
+            label3.Text = Properties.Resources.FormulaCalculatorAdvancedControl_MSMSMass;
+            label4.Text = Properties.Resources.MDa;
+            label8.Text = Properties.Resources.MDa;
+            label6.Text = Properties.Resources.Ppm;
+            label11.Text = Properties.Resources.Ppm;
+            label7.Text = Properties.Resources.Percent;
+            label5.Text = Properties.Resources.Plus;
+            label9.Text = Properties.Resources.Plus;
+            m_lblRtErrorUnit.Text = Properties.Resources.min;
         }
 
         /// <summary>

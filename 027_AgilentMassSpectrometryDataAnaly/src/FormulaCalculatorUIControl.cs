@@ -313,9 +313,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private void AssignImageListToTab()
         {
             m_imageList = new ImageList();
-            m_imageList.Images.Add(Resources.String_erroricon, Resources.erroricon);
-            m_imageList.Images.Add(Resources.String_warningicon, Resources.warningicon);
-            m_imageList.Images.Add(Resources.String_changeicon, Resources.changeicon);
+            m_imageList.Images.Add(Properties.Resources.String_erroricon, Properties.Resources.erroricon);
+            m_imageList.Images.Add(Properties.Resources.String_warningicon, Properties.Resources.warningicon);
+            m_imageList.Images.Add(Properties.Resources.String_changeicon, Properties.Resources.changeicon);
             // Icons are added under the resource string keys that UpdateTabIconDisplay sets as
             // ImageKey.
             m_TabControl.ImageList = m_imageList;
@@ -343,17 +343,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 TabPage tab = this.m_TabControl.TabPages[i];
                 if (icon.ErrorMessage.Length > 0)
                 {
-                    tab.ImageKey = Resources.String_erroricon;
+                    tab.ImageKey = Properties.Resources.String_erroricon;
                     tab.ToolTipText = icon.ErrorMessage;
                 }
                 else if (icon.WarningMessage.Length > 0)
                 {
-                    tab.ImageKey = Resources.String_warningicon;
+                    tab.ImageKey = Properties.Resources.String_warningicon;
                     tab.ToolTipText = icon.WarningMessage;
                 }
                 else if (icon.ChangeMessage.Length > 0)
                 {
-                    tab.ImageKey = Resources.String_changeicon;
+                    tab.ImageKey = Properties.Resources.String_changeicon;
                     tab.ToolTipText = icon.ChangeMessage;
                 }
                 else

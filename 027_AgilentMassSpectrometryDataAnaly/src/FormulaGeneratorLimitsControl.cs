@@ -386,10 +386,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             label12.Text = m_CurrentParamSet[PSetFormulaCalculator.KeyMaximumMass].DisplayName;
 
             // Groups come from localized resources
-            groupBox3.Text = Resources.FormulaGeneratorLimitsControl_LimitsOnInputMasses;
-            groupBox1.Text = Resources.FormulaGeneratorLimitsControl_LimitsOnResults;
+            groupBox3.Text = Properties.Resources.FormulaGeneratorLimitsControl_LimitsOnInputMasses;
+            groupBox1.Text = Properties.Resources.FormulaGeneratorLimitsControl_LimitsOnResults;
 
-            label10.Text = Resources.FormulaGeneratorLimitsControl_To;
+            label10.Text = Properties.Resources.FormulaGeneratorLimitsControl_To;
         }
 
         /// <summary>
@@ -633,11 +633,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// resource text, which the helper shows as the original value.
 			if (m_OriginalParamSet.FilterOnScore)
 			{
-				valueString = Resources.Radio_Checked;
+				valueString = Properties.Resources.Radio_Checked;
 			}
 			else
 			{
-				valueString = Resources.Radio_Unchecked;
+				valueString = Properties.Resources.Radio_Unchecked;
 			}
 			UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet,
 				m_chkScore,
@@ -646,11 +646,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if (m_OriginalParamSet.FilterOnMassError)
 			{
-				valueString = Resources.Radio_Checked;
+				valueString = Properties.Resources.Radio_Checked;
 			}
 			else
 			{
-				valueString = Resources.Radio_Unchecked;
+				valueString = Properties.Resources.Radio_Unchecked;
 			}
 			UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet,
 				m_chkMaxMSMass,
@@ -659,11 +659,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if (m_OriginalParamSet.FilterOnDBE)
 			{
-				valueString = Resources.Radio_Checked;
+				valueString = Properties.Resources.Radio_Checked;
 			}
 			else
 			{
-				valueString = Resources.Radio_Unchecked;
+				valueString = Properties.Resources.Radio_Unchecked;
 			}
 			UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet,
 				m_chkRequireDBE,
@@ -672,11 +672,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			if (m_OriginalParamSet.LimitNumberOfHits)
 			{
-				valueString = Resources.Radio_Checked;
+				valueString = Properties.Resources.Radio_Checked;
 			}
 			else
 			{
-				valueString = Resources.Radio_Unchecked;
+				valueString = Properties.Resources.Radio_Unchecked;
 			}
 			UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet,
 				m_chkMaxHits,

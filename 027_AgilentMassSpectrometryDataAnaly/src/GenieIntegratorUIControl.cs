@@ -46,8 +46,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Store all the DataGridCells being edited currently (in case user goes back and changes value back to original one)
         private List<DataGridViewCell> m_EditedCells = new List<DataGridViewCell>();
 
-        private Bitmap m_warningIcon = Resources.warning;
-        private Bitmap m_changeIcon = Resources.change;
+        private Bitmap m_warningIcon = Properties.Resources.warning;
+        private Bitmap m_changeIcon = Properties.Resources.change;
 
         /// <summary>
         /// Maps display text to IntegrationEventType for the Event column.
@@ -70,7 +70,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // A single slot, because this control handles one original/current pair.
             m_PSets = new PSetReferences[1];
 
-            Bitmap btn = Resources.DELETE;
+            Bitmap btn = Properties.Resources.DELETE;
             btn.MakeTransparent();
             m_btnDelete.Image = btn;
 
@@ -636,11 +636,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // unchecked text and any other mode to the checked text, matching PopulateUIControl.
             if (orgVal == "OFF")
             {
-                orgVal = Resources.Radio_Unchecked;
+                orgVal = Properties.Resources.Radio_Unchecked;
             }
             else
             {
-                orgVal = Resources.Radio_Checked;
+                orgVal = Properties.Resources.Radio_Checked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_cmbBoxShoulderDetection, m_ErrorProvider,
@@ -684,7 +684,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         // ErrorText holds the tooltip: a message prefix plus the original value,
                         // e.g. the original time "1.5". The painter picks the icon by looking the
                         // cell up in m_EditedCells.
-                        icon = Resources.ErrorMessage + originalTSEvents[j].Time.ToString(CultureInfo.CurrentUICulture.NumberFormat);
+                        icon = Properties.Resources.ErrorMessage + originalTSEvents[j].Time.ToString(CultureInfo.CurrentUICulture.NumberFormat);
                         m_grdTimedEvents.Rows[i].Cells[0].ErrorText = icon;
                         m_EditedCells.Add(m_grdTimedEvents.Rows[i].Cells[0]);
                     }
@@ -700,7 +700,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     if (!(originalTSEvents[j].IntegrationEvent.Event).Equals(currentTSEvents[i].IntegrationEvent.Event))
                     {
-                        icon = Resources.ErrorMessage + BaseUtilities.GetEnumString(originalTSEvents[j].IntegrationEvent.Event, true);
+                        icon = Properties.Resources.ErrorMessage + BaseUtilities.GetEnumString(originalTSEvents[j].IntegrationEvent.Event, true);
                         m_grdTimedEvents.Rows[i].Cells[1].ErrorText = icon;
                         m_EditedCells.Add(m_grdTimedEvents.Rows[i].Cells[1]);
                     }
@@ -735,7 +735,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 origVal = "OFF";
                             }
 
-                            icon = Resources.ErrorMessage + origVal;
+                            icon = Properties.Resources.ErrorMessage + origVal;
 
                             m_grdTimedEvents.Rows[i].Cells[2].ErrorText = icon;
                             m_EditedCells.Add(m_grdTimedEvents.Rows[i].Cells[2]);
@@ -772,7 +772,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             if (addSchemaChange)
             {
-                m_ChangeProvider.SetError(m_grdTimedEvents, Resources.ChangeMessage);
+                m_ChangeProvider.SetError(m_grdTimedEvents, Properties.Resources.ChangeMessage);
             }
         }
 
@@ -1013,11 +1013,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     string errString = string.Empty;
                     if (e.FormattedValue.ToString() != string.Empty)
                     {
-                        errString = e.FormattedValue.ToString() + Resources.IsNotValidValMustBe;
+                        errString = e.FormattedValue.ToString() + Properties.Resources.IsNotValidValMustBe;
                     }
                     else
                     {
-                        errString = Resources.Empty_NotValidVal;
+                        errString = Properties.Resources.Empty_NotValidVal;
                     }
 
                     // Add the min and max values from the param
@@ -1045,7 +1045,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 catch (SystemException ex)
                 {
-                    string errString = string.Format(Resources.Not_Valid_Value, e.FormattedValue.ToString(), ex.Message);
+                    string errString = string.Format(Properties.Resources.Not_Valid_Value, e.FormattedValue.ToString(), ex.Message);
                     m_WarningCellTimedEvent = m_grdTimedEvents.Rows[e.RowIndex].Cells[e.ColumnIndex];
                     m_grdTimedEvents.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag = m_grdTimedEvents.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText;
                     m_grdTimedEvents.Rows[e.RowIndex].Cells[e.ColumnIndex].ErrorText = errString;

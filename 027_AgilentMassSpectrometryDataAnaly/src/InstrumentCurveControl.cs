@@ -459,8 +459,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void DisplayLabels()
         {
-            m_LabelDevice.Text = Resources.Device;
-            m_LabelSignal.Text = Resources.Signal;
+            m_LabelDevice.Text = Properties.Resources.Device;
+            m_LabelSignal.Text = Properties.Resources.Signal;
         }
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // not-applicable text instead of a value that cannot be selected.
                 if (!isItPresentInList)
                 {
-                    OrigCapFixedEICParamSetDisplayStr = Resources.InstrumentCurveControl_NotApplicable;
+                    OrigCapFixedEICParamSetDisplayStr = Properties.Resources.InstrumentCurveControl_NotApplicable;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(
                     m_CurrentParamSet,
@@ -541,7 +541,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                     if ( !isItPresentInList )
                     {
-                        OrigCapFixedEICParamSetDisplayStr = Resources.InstrumentCurveControl_NotApplicable;
+                        OrigCapFixedEICParamSetDisplayStr = Properties.Resources.InstrumentCurveControl_NotApplicable;
                     }
                     UIControlUtilities.CheckForChangedParamAndSetIcon(
                         m_CurrentParamSet,
@@ -726,7 +726,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 else
                 {
-                    throw new SystemException( Resources.InstrumentCurveControl_EitherDevNmOrOridinalNmIncorrect );
+                    throw new SystemException( Properties.Resources.InstrumentCurveControl_EitherDevNmOrOridinalNmIncorrect );
                 }
             }
         }
@@ -785,12 +785,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                     else
                     {
-                        throw new SystemException( Resources.InstrumentCurveControl_TheSpecifiedDeviceNotPresent );
+                        throw new SystemException( Properties.Resources.InstrumentCurveControl_TheSpecifiedDeviceNotPresent );
                     }
                 }
                 else
                 {
-                    throw new SystemException( Resources.InstrumentCurveControl_TheSpecifiedDeviceNotPresent );
+                    throw new SystemException( Properties.Resources.InstrumentCurveControl_TheSpecifiedDeviceNotPresent );
                 }
                 CheckForChangesAndSetIcon();
                 ValidateCurrentParameterSet();

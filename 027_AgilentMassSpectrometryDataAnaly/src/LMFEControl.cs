@@ -49,23 +49,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Exactly one slot, filled by the ParameterSets setter.
             m_PSets = new PSetReferences[1];
             // Set up the title name etc for the control
-            m_grpBoxChrogramFiltering.Text = Resources.LMFEControl_ChromatogramFiltering;
-            m_checkBoxTypRTPeakWd.Text = Resources.LMFEControl_TypicalRTPeakWidth;
-            m_checkBoxSmoothing.Text = Resources.LMFEControl_Smoothing;
+            m_grpBoxChrogramFiltering.Text = Properties.Resources.LMFEControl_ChromatogramFiltering;
+            m_checkBoxTypRTPeakWd.Text = Properties.Resources.LMFEControl_TypicalRTPeakWidth;
+            m_checkBoxSmoothing.Text = Properties.Resources.LMFEControl_Smoothing;
 
-            m_grpboxSpectrumFiltering.Text = Resources.LMFEControl_SpectrumFiltering;
-            m_chkBxSmthPeak.Text = Resources.LMFEControl_SmoothPeaks;
-            m_chkbxRmvBaseLn.Text = Resources.LMFEControl_RemoveBaseline;
-            m_chkBxRmvSpikes.Text = Resources.LMFEControl_RemoveSpikes;
-            m_chkBxRmvWdPks.Text = Resources.LMFEControl_RemoveWidePeaks;
+            m_grpboxSpectrumFiltering.Text = Properties.Resources.LMFEControl_SpectrumFiltering;
+            m_chkBxSmthPeak.Text = Properties.Resources.LMFEControl_SmoothPeaks;
+            m_chkbxRmvBaseLn.Text = Properties.Resources.LMFEControl_RemoveBaseline;
+            m_chkBxRmvSpikes.Text = Properties.Resources.LMFEControl_RemoveSpikes;
+            m_chkBxRmvWdPks.Text = Properties.Resources.LMFEControl_RemoveWidePeaks;
 
-            m_lblTimesPkWd.Text = Resources.LMFEControl_TimesPeakWidth;
-            m_lblTmPkWd.Text = Resources.LMFEControl_TimesPeakWidth;
-            m_lblLeng.Text = Resources.LMFEControl_TimesPeakWidth;
-            m_lblMaxSpkWd.Text = Resources.LMFEControl_TimesPeakWidth;
-            m_lblMinPkWd.Text = Resources.LMFEControl_TimesPeakWidth;
+            m_lblTimesPkWd.Text = Properties.Resources.LMFEControl_TimesPeakWidth;
+            m_lblTmPkWd.Text = Properties.Resources.LMFEControl_TimesPeakWidth;
+            m_lblLeng.Text = Properties.Resources.LMFEControl_TimesPeakWidth;
+            m_lblMaxSpkWd.Text = Properties.Resources.LMFEControl_TimesPeakWidth;
+            m_lblMinPkWd.Text = Properties.Resources.LMFEControl_TimesPeakWidth;
 
-            m_lblMin.Text = Resources.min;
+            m_lblMin.Text = Properties.Resources.min;
         }
 
         /// <summary>
@@ -319,11 +319,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Now for the Check Boxes
             if (this.m_OriProcessing.UseChromRTPeakWidth == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,
@@ -331,11 +331,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_ChangeProvider, this.m_WarningProvider, tempstr, this.m_ToolTip);
             if (this.m_OriProcessing.SmoothChromatogram == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,
@@ -343,11 +343,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_ChangeProvider, this.m_WarningProvider, tempstr, this.m_ToolTip);
             if (this.m_OriProcessing.RemoveBaselne == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,
@@ -355,11 +355,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_ChangeProvider, this.m_WarningProvider, tempstr, this.m_ToolTip);
             if (this.m_OriProcessing.RemoveSpikes == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,
@@ -367,11 +367,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_ChangeProvider, this.m_WarningProvider, tempstr, this.m_ToolTip);
             if (this.m_OriProcessing.SmoothSpectrumPeaks == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,
@@ -379,11 +379,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_ChangeProvider, this.m_WarningProvider, tempstr, this.m_ToolTip);
             if (this.m_OriProcessing.RemoveWidePeaks == true)
             {
-                tempstr = Resources.Checked;
+                tempstr = Properties.Resources.Checked;
             }
             else
             {
-                tempstr = Resources.Unchecked;
+                tempstr = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(this.m_CurrProcessing, this.m_OriProcessing,

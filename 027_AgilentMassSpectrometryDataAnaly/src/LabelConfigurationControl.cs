@@ -244,15 +244,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       m_RdFirst.Text = m_strShowFirst;
       m_RdAll.Text = m_strShowAll;
 
-      groupBox1.Text = Resources.LabelConfigurationControl_CompoundAttributes;
-      label1.Text = Resources.LabelConfigurationControl_Available;
-      groupBox3.Text = Resources.LabelConfigurationControl_LabelPriority;
-      m_BtnUp.Image = Resources.uparrow;
-      m_BtnDown.Image = Resources.downarrow;
-      m_BtnLeft.Image = Resources.leftarrow;
-      m_BtnRight.Image = Resources.rightarrow;
-      m_BtnRemoveAll.Image = Resources.removeallarrow;
-      m_BtnAddAll.Image = Resources.addallarrow;
+      groupBox1.Text = Properties.Resources.LabelConfigurationControl_CompoundAttributes;
+      label1.Text = Properties.Resources.LabelConfigurationControl_Available;
+      groupBox3.Text = Properties.Resources.LabelConfigurationControl_LabelPriority;
+      m_BtnUp.Image = Properties.Resources.uparrow;
+      m_BtnDown.Image = Properties.Resources.downarrow;
+      m_BtnLeft.Image = Properties.Resources.leftarrow;
+      m_BtnRight.Image = Properties.Resources.rightarrow;
+      m_BtnRemoveAll.Image = Properties.Resources.removeallarrow;
+      m_BtnAddAll.Image = Properties.Resources.addallarrow;
     }
 
     /// <summary>
@@ -393,14 +393,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     private void CheckForChangesAndSetIcon()
     {
       // Check for result attributes change
-      string iconStr=Resources.ValueChanged;
+      string iconStr=Properties.Resources.ValueChanged;
       // The whole selected list is one parameter, so a single change icon on panel1 stands for it.
       // Other icons on panel1 are cleared first so the change icon replaces them.
       if (!m_CurrentParamSet[PSetLabelConfiguration.KeySelectedLabels].Equals(m_OriginalParamSet[PSetLabelConfiguration.KeySelectedLabels]))
       {
         UIControlUtilities.ClearIcons(panel1, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-        m_ChangeProvider.SetError(panel1, Resources.ValueChanged);
-        UIControlUtilities.SetToolTip(m_ToolTip, panel1, Resources.ValueChanged);
+        m_ChangeProvider.SetError(panel1, Properties.Resources.ValueChanged);
+        UIControlUtilities.SetToolTip(m_ToolTip, panel1, Properties.Resources.ValueChanged);
       }
       else
       {
@@ -414,11 +414,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         // iconStr is picked from the original value and is passed along with the change check for
         // IncludeItemID.
-        iconStr = Resources.Radio_Checked;
+        iconStr = Properties.Resources.Radio_Checked;
       }
       else
       {
-        iconStr = Resources.Radio_Unchecked;
+        iconStr = Properties.Resources.Radio_Unchecked;
       }
       UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_ChkCompoundNumber, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, iconStr, m_ToolTip);
 
@@ -939,8 +939,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// instance. They serve both as radio captions and as the original-value text in
     /// CheckForChangesAndSetIcon.
     /// </summary>
-    private string m_strShowFirst = Resources.IncludeFirstAttr;
-    private string m_strShowAll = Resources.IncludeAllAttr;
+    private string m_strShowFirst = Properties.Resources.IncludeFirstAttr;
+    private string m_strShowAll = Properties.Resources.IncludeAllAttr;
 
     #endregion
   }

@@ -44,17 +44,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 
 
-            groupBox1.Text = Resources.MassHunterExtractionControl_InputDataRange;
-            m_CheckBoxRestrictRT.Text = Resources.MassHunterExtractionControl_RestrictRetentionTimeTo;
-            m_CheckBoxRestrictMz.Text = Resources.MassHunterExtractionControl_RestrictMZTo;
-            groupBox2.Text = Resources.MassHunterExtractionControl_PeakFilters;
-            m_RadioBtnSnr.Text = Resources.MassHunterExtractionControl_UsePeaksWithSNR;
-            m_lblProfileSpectraOnly.Text = Resources.MassHunterExtractionControl_ProfileSpectraOnly;
-            m_RadioBtnHt.Text = Resources.MassHunterExtractionControl_UsePeaksWithHeight;
-            m_lblProfileAndCentroid.Text = Resources.MassHunterExtractionControl_ProfilAndCentroidSpectra;
-            label1.Text = Resources.Minutes;
-            label2.Text = Resources.MZ;
-            label5.Text = Resources.Counts;
+            groupBox1.Text = Properties.Resources.MassHunterExtractionControl_InputDataRange;
+            m_CheckBoxRestrictRT.Text = Properties.Resources.MassHunterExtractionControl_RestrictRetentionTimeTo;
+            m_CheckBoxRestrictMz.Text = Properties.Resources.MassHunterExtractionControl_RestrictMZTo;
+            groupBox2.Text = Properties.Resources.MassHunterExtractionControl_PeakFilters;
+            m_RadioBtnSnr.Text = Properties.Resources.MassHunterExtractionControl_UsePeaksWithSNR;
+            m_lblProfileSpectraOnly.Text = Properties.Resources.MassHunterExtractionControl_ProfileSpectraOnly;
+            m_RadioBtnHt.Text = Properties.Resources.MassHunterExtractionControl_UsePeaksWithHeight;
+            m_lblProfileAndCentroid.Text = Properties.Resources.MassHunterExtractionControl_ProfilAndCentroidSpectra;
+            label1.Text = Properties.Resources.Minutes;
+            label2.Text = Properties.Resources.MZ;
+            label5.Text = Properties.Resources.Counts;
         }
         #endregion
         #region interface - IParamControl
@@ -298,19 +298,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void DisplayLables()
         {
-            m_lblProfileAndCentroid.Text = Resources.MassHunterExtractionControl_ProfilAndCentroidSpectra;
-            m_lblProfileSpectraOnly.Text = Resources.MassHunterExtractionControl_ProfileSpectraOnly;
-            label3.Text = Resources.GreaterThanAndEqualTo;
-            label4.Text = Resources.GreaterThanAndEqualTo;
-            label5.Text = Resources.MassHunterExtractionControl_Counts;
-            groupBox1.Text = Resources.MassHunterExtractionControl_InputDataRange;
-            label2.Text = Resources.MZ;
-            this.Text = Resources.Minutes;
-            groupBox2.Text = Resources.MassHunterExtractionControl_PeakFilters;
-            m_CheckBoxRestrictMz.Text = Resources.MassHunterExtractionControl_RestrictMZTo;
-            m_CheckBoxRestrictRT.Text = Resources.MassHunterExtractionControl_RestrictRetentionTimeTo;
-            m_RadioBtnHt.Text = Resources.MassHunterExtractionControl_UsePeaksWithHeight;
-            m_RadioBtnSnr.Text = Resources.MassHunterExtractionControl_UsePeaksWithSNR;
+            m_lblProfileAndCentroid.Text = Properties.Resources.MassHunterExtractionControl_ProfilAndCentroidSpectra;
+            m_lblProfileSpectraOnly.Text = Properties.Resources.MassHunterExtractionControl_ProfileSpectraOnly;
+            label3.Text = Properties.Resources.GreaterThanAndEqualTo;
+            label4.Text = Properties.Resources.GreaterThanAndEqualTo;
+            label5.Text = Properties.Resources.MassHunterExtractionControl_Counts;
+            groupBox1.Text = Properties.Resources.MassHunterExtractionControl_InputDataRange;
+            label2.Text = Properties.Resources.MZ;
+            this.Text = Properties.Resources.Minutes;
+            groupBox2.Text = Properties.Resources.MassHunterExtractionControl_PeakFilters;
+            m_CheckBoxRestrictMz.Text = Properties.Resources.MassHunterExtractionControl_RestrictMZTo;
+            m_CheckBoxRestrictRT.Text = Properties.Resources.MassHunterExtractionControl_RestrictRetentionTimeTo;
+            m_RadioBtnHt.Text = Properties.Resources.MassHunterExtractionControl_UsePeaksWithHeight;
+            m_RadioBtnSnr.Text = Properties.Resources.MassHunterExtractionControl_UsePeaksWithSNR;
         }
 
         private void PopulateUIControl(PSetMassHunterProcessing paramSet)
@@ -415,11 +415,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             string paramValStr= "";
             if (val == true)
             {
-                paramValStr = Resources.Radio_Checked;
+                paramValStr = Properties.Resources.Radio_Checked;
             }
             else
             {
-                paramValStr = Resources.Radio_Unchecked;
+                paramValStr = Properties.Resources.Radio_Unchecked;
             }
             return paramValStr;
         }
@@ -442,7 +442,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // tooltip is not blank.
                 if (paramValStr == "")
                 {
-                    paramValStr = Resources.Empty;
+                    paramValStr = Properties.Resources.Empty;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_TextRT, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, paramValStr, m_ToolTip);
             }
@@ -452,7 +452,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 paramValStr = m_OriginalParamSet.MzRange.ExtendedValueString(false, out TotalDigits);
                 if (paramValStr == "")
                 {
-                    paramValStr = Resources.Empty;
+                    paramValStr = Properties.Resources.Empty;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_TextMz, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, paramValStr, m_ToolTip);
             }
@@ -478,11 +478,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // other than these two, the value left from the MZ check box is used.
             if (m_OriginalParamSet.PeakFilterType == PeakFilterType.PeakHeight)
             {
-                paramValStr = Resources.MassHunterExtractionControl_UsePeaksWithHeight;
+                paramValStr = Properties.Resources.MassHunterExtractionControl_UsePeaksWithHeight;
             }
             else if (m_OriginalParamSet.PeakFilterType == PeakFilterType.SNR)
             {
-                paramValStr = Resources.MassHunterExtractionControl_UsePeaksWithSNR;
+                paramValStr = Properties.Resources.MassHunterExtractionControl_UsePeaksWithSNR;
             }
 
             // Both radio icons are cleared first because they share the peak filter type key, and

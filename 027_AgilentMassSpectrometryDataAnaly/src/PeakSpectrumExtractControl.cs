@@ -15,7 +15,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private bool m_EventRaised;
         private ParamControlPartialDataEventHandler Changed;
         private IContainer components;
-        private string m_BlankStringErr = Resources.DeconvolutionCntrl_FeildCanNotBlank;
+        private string m_BlankStringErr = Properties.Resources.DeconvolutionCntrl_FeildCanNotBlank;
         protected Label m_LabelBackground;
         protected Label m_LabelMsMsBackground;
         protected Label m_LabelPeakHeightThresh;
@@ -54,7 +54,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PeakSpectrumExtractControl()
         {
             this.m_ShowErrorProviderIcons = true;
-            this.m_MassRangeFormatTooltip = Resources.MsgMinMax;
+            this.m_MassRangeFormatTooltip = Properties.Resources.MsgMinMax;
             this.m_showTOF = true;
             this.m_showCheckBox = false;
             this.m_ListOfKeys = new List<string>();
@@ -64,22 +64,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // writes into.
             this.InitializeComponent();
             this.SetKeysAndTags();
-            this.m_GroupBoxSpectrum.Text = Resources.SpectraInclude;
-            this.m_PeakApexRadioBtn.Text = Resources.PeakApex;
-            this.m_AverageScanRadioBtn.Text = Resources.AverageScans;
-            this.m_LabelPeakHeightThresh.Text = Resources.PeakHeightThresh;
-            this.groupBox1.Text = Resources.TOFSpec;
-            this.m_ChkBoxExclude.Text = Resources.ExcludeIfAbove;
-            this.m_LabelSaturationFilter.Text = Resources.SaturationFilter;
+            this.m_GroupBoxSpectrum.Text = Properties.Resources.SpectraInclude;
+            this.m_PeakApexRadioBtn.Text = Properties.Resources.PeakApex;
+            this.m_AverageScanRadioBtn.Text = Properties.Resources.AverageScans;
+            this.m_LabelPeakHeightThresh.Text = Properties.Resources.PeakHeightThresh;
+            this.groupBox1.Text = Properties.Resources.TOFSpec;
+            this.m_ChkBoxExclude.Text = Properties.Resources.ExcludeIfAbove;
+            this.m_LabelSaturationFilter.Text = Properties.Resources.SaturationFilter;
             // Captions come from the same enum strings CheckForChangesInMzSaturationOptions uses
             // for the original option, so the caption and the change tooltip read alike.
             this.m_RdBtn1.Text = BaseUtilities.GetEnumString(MzOperatingRange.SpectrumScanWideMzRange, true);
             this.m_RdBtn2.Text = BaseUtilities.GetEnumString(MzOperatingRange.UserSpecifiedMzRange, true);
             this.m_RdBtnChromMzRange.Text = BaseUtilities.GetEnumString(MzOperatingRange.ChromatogramScanningMzRange, true);
-            this.groupBox2.Text = Resources.PeakSpecBkgrnd;
-            this.m_labelUVSpectraBackground.Text = Resources.UV;
-            this.m_LabelMsMsBackground.Text = Resources.MSMS;
-            this.m_labelDesignatedTimeRange.Text = Resources.TimeRange;
+            this.groupBox2.Text = Properties.Resources.PeakSpecBkgrnd;
+            this.m_labelUVSpectraBackground.Text = Properties.Resources.UV;
+            this.m_LabelMsMsBackground.Text = Properties.Resources.MSMS;
+            this.m_labelDesignatedTimeRange.Text = Properties.Resources.TimeRange;
         }
 
         private void AssignEventHandlers()
@@ -318,7 +318,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         // An entry with no '-' lands here. Its message reaches the user through
                         // the SystemException branch of m_TextMzRange_Validating, not the
                         // FormatException one.
-                        throw new SystemException(Resources.MinMaxAllowed);
+                        throw new SystemException(Properties.Resources.MinMaxAllowed);
                     }
                 }
                 collection = collection2;
@@ -578,7 +578,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
                     if (str == string.Empty)
                     {
-                        throw new FormatException(Resources.FieldNotBlank);
+                        throw new FormatException(Properties.Resources.FieldNotBlank);
                     }
                     (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges = this.CreateRangeCollection(str, (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges);
                     // The stored ranges are formatted again and compared with the typed text. A
@@ -611,11 +611,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // limits. Any other entry is echoed back with the limits.
                     if (str.Trim().Length == 0)
                     {
-                        str3 = exception.Message + string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_ValMustBe, new object[] { str2 });
+                        str3 = exception.Message + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { str2 });
                     }
                     else
                     {
-                        str3 = str + Resources.IsNotValidValMustBe + str2;
+                        str3 = str + Properties.Resources.IsNotValidValMustBe + str2;
                     }
                     this.UpdateOnException(this.m_TextMzRange, str3);
                     // The timer runs for one interval only, because its Tick stops it. That
@@ -628,7 +628,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 catch (SystemException exception2)
                 {
                     this.m_TextMzRange.Text = (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges.ValueString(0, false);
-                    this.UpdateOnException(this.m_TextMzRange, (str + Resources.IsNotAValidValue) + exception2.Message);
+                    this.UpdateOnException(this.m_TextMzRange, (str + Properties.Resources.IsNotAValidValue) + exception2.Message);
                     this.m_Timer.Enabled = true;
                     this.m_Timer.Start();
                     e.Cancel = true;
@@ -718,7 +718,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.ClearIcons(box);
                 // The allowed limits shown come from the original set's parameter, not the current
                 // one.
-                string str2 = string.Format(CultureInfo.CurrentUICulture, Resources.ExcludeMassUIControl_ValMustBe, new object[] { this.m_PSets[0].OriginalPSet[key].LimitString(true) });
+                string str2 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { this.m_PSets[0].OriginalPSet[key].LimitString(true) });
                 if (userstring == string.Empty)
                 {
                     this.m_WarningProvider.SetError(box, this.m_BlankStringErr + str2);
@@ -726,8 +726,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 else
                 {
-                    this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValue, new object[] { userstring }) + str2);
-                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValue, new object[] { userstring }) + str2);
+                    this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + str2);
+                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + str2);
                 }
                 this.m_Timer.Enabled = true;
                 this.m_Timer.Start();
@@ -740,8 +740,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 int num3 = defaultRange.PrecisionDigits;
                 box.Text = defaultRange.ValueString(false, out num3);
                 this.ClearIcons(box);
-                this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
-                UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
+                this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
+                UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
                 this.m_Timer.Enabled = true;
                 this.m_Timer.Start();
                 e.Cancel = true;
@@ -1000,16 +1000,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         string str = (param as RangeCollectionParameter).Value.ExtendedValueString(0, false);
                         if (str == string.Empty)
                         {
-                            str = Resources.Empty;
+                            str = Properties.Resources.Empty;
                         }
-                        this.m_ChangeProvider.SetError(controlFromTag, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorMsg_0, new object[] { str }));
-                        UIControlUtilities.SetToolTip(this.m_ToolTip, controlFromTag, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorMsg_0, new object[] { str }));
+                        this.m_ChangeProvider.SetError(controlFromTag, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorMsg_0, new object[] { str }));
+                        UIControlUtilities.SetToolTip(this.m_ToolTip, controlFromTag, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorMsg_0, new object[] { str }));
                     }
                     else
                     {
                         string properErrorString = this.GetProperErrorString(param, controlFromTag);
-                        this.m_ChangeProvider.SetError(controlFromTag, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorMsg_0, new object[] { properErrorString }));
-                        UIControlUtilities.SetToolTip(this.m_ToolTip, controlFromTag, string.Format(CultureInfo.CurrentUICulture, Resources.ErrorMsg_0, new object[] { properErrorString }));
+                        this.m_ChangeProvider.SetError(controlFromTag, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorMsg_0, new object[] { properErrorString }));
+                        UIControlUtilities.SetToolTip(this.m_ToolTip, controlFromTag, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ErrorMsg_0, new object[] { properErrorString }));
                     }
                 }
                 else
@@ -1037,11 +1037,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if ((param as BoolParameter).Value)
                 {
-                    defaultString = Resources.Radio_Checked;
+                    defaultString = Properties.Resources.Radio_Checked;
                 }
                 else
                 {
-                    defaultString = Resources.Radio_Unchecked;
+                    defaultString = Properties.Resources.Radio_Unchecked;
                 }
             }
             else if (control is RadioButton)
@@ -1052,7 +1052,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     IBoolParameter parameter2 = this.m_PSets[0].CurrentPSet[param.UsageKey] as IBoolParameter;
                     if (parameter2.Value)
                     {
-                        defaultString = Resources.AnywhereInSpec;
+                        defaultString = Properties.Resources.AnywhereInSpec;
                     }
                 }
             }

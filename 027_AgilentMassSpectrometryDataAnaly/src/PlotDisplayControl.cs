@@ -326,10 +326,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // The title checkbox text comes from the parameter's DisplayName. The other captions
             // come from resources.
             m_CheckBoxShowPlotTitles.Text    = this.m_CurrentPSetPlotTitleDefinitions[PSetPlotTitleDefinitions.KeyEnablePlotTitles].DisplayName;
-            m_CheckBoxShowPlotGrid.Text      = Resources.PlotDisplayControl_DisplayBckGrid; 
-            label1.Text                      = Resources.PlotDisplayControl_FontStyle;
-            label2.Text                      = Resources.PlotDisplayControl_FontSize;
-            groupBox1.Text                   = Resources.PlotDisplayControl_AllPlotWindows;
+            m_CheckBoxShowPlotGrid.Text      = Properties.Resources.PlotDisplayControl_DisplayBckGrid; 
+            label1.Text                      = Properties.Resources.PlotDisplayControl_FontStyle;
+            label2.Text                      = Properties.Resources.PlotDisplayControl_FontSize;
+            groupBox1.Text                   = Properties.Resources.PlotDisplayControl_AllPlotWindows;
         }
 
         /// <summary>
@@ -490,21 +490,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // must already be assigned, because they are dereferenced without a check.
                 if (m_OriginalPSetLineDefinitions.ShowPlotGrid)
                 {
-                    origValue = Resources.Checked;
+                    origValue = Properties.Resources.Checked;
                 }
                 else
                 {
-                    origValue = Resources.Unchecked;
+                    origValue = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetLineDefinitions, m_OriginalPSetLineDefinitions, m_CheckBoxShowPlotGrid, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, origValue, this.m_ToolTip);
 
                 if (m_OriginalPSetPlotTitleDefinitions.EnablePlotTitles)
                 {
-                    origValue = Resources.Checked;
+                    origValue = Properties.Resources.Checked;
                 }
                 else
                 {
-                    origValue = Resources.Unchecked;
+                    origValue = Properties.Resources.Unchecked;
                 }
                 UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetPlotTitleDefinitions, m_OriginalPSetPlotTitleDefinitions, m_CheckBoxShowPlotTitles, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, origValue, this.m_ToolTip);
 
@@ -617,7 +617,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_cmbBoxFontSize.Text = origValue.ToString(CultureInfo.CurrentUICulture);
                 ClearIcons(m_cmbBoxFontSize);
                 // The allowed range is taken from the original set's limits.
-                string tmp3 = string.Format(CultureInfo.CurrentUICulture, Resources.Value_must_be, 
+                string tmp3 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Value_must_be, 
                                    new object[] {m_OriginalPSetLineDefinitions[m_cmbBoxFontSize.Tag as string].LimitString(true)});;
            
                 if (m_ShowErrorProviderIcons)
@@ -626,10 +626,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // value.
                     if (string.IsNullOrEmpty(origStringValueEntered))
                     {
-                        origStringValueEntered = Resources.Empty;
+                        origStringValueEntered = Properties.Resources.Empty;
                     }
-                    m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
+                    m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
                     // The timer tick is handed to HandleTimerEvent.
                     m_Timer.Enabled = true;
                     m_Timer.Start();
@@ -649,8 +649,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ClearIcons(m_cmbBoxFontSize);
                 if (m_ShowErrorProviderIcons)
                 {
-                    m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
-                    UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
+                    m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
+                    UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
                     m_Timer.Enabled = true;
                     m_Timer.Start();
                     e.Cancel = true;
@@ -699,17 +699,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // The stored value is restored in both the parameter and the box.
                     m_cmbBoxFontSize.Text = origValue.ToString(CultureInfo.CurrentUICulture);
                     ClearIcons(m_cmbBoxFontSize);
-                    string tmp3 = string.Format(CultureInfo.CurrentUICulture, Resources.Value_must_be, 
+                    string tmp3 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Value_must_be, 
                         new object[] {m_OriginalPSetLineDefinitions[m_cmbBoxFontSize.Tag as string].LimitString(true)});;
            
                     if (m_ShowErrorProviderIcons)
                     {
                         if (string.IsNullOrEmpty(origStringValueEntered))
                         {
-                            origStringValueEntered = Resources.Empty;
+                            origStringValueEntered = Properties.Resources.Empty;
                         }
-                        m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
-                        UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
+                        m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
+                        UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + tmp3);
                         m_Timer.Enabled = true;
                         m_Timer.Start();
                     }
@@ -721,8 +721,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     ClearIcons(m_cmbBoxFontSize);
                     if (m_ShowErrorProviderIcons)
                     {
-                        m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
-                        UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
+                        m_WarningProvider.SetError(m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
+                        UIControlUtilities.SetToolTip(m_ToolTip, m_cmbBoxFontSize, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value, new object[] { origStringValueEntered }) + exc.Message);
                         m_Timer.Enabled = true;
                         m_Timer.Start();
                     }

@@ -97,8 +97,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             InitializeComponent();
 
-            m_BtnOk.Text = Resources.OK;
-            m_BtnCancel.Text = Resources.Cancel;
+            m_BtnOk.Text = Properties.Resources.OK;
+            m_BtnCancel.Text = Properties.Resources.Cancel;
 
             // This must be assigned before ShowErrorProviderIcons, which is called through it.
             m_ParamControl = m_PrintOptionsControl;

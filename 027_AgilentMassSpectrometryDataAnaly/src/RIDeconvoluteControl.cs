@@ -215,7 +215,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       m_LblNegative.Text = m_CurrentParamSet[PSetRiDeconvolution.KeyNegativeChargeCarrier].DisplayName;
       m_LblPositive.Text = m_CurrentParamSet[PSetRiDeconvolution.KeyPositiveChargeCarrier].DisplayName;
-      this.groupBox1.Text = Resources.RIDeconvoluteControl_ChargeCarrier;
+      this.groupBox1.Text = Properties.Resources.RIDeconvoluteControl_ChargeCarrier;
     }
 
     /// <summary>
@@ -254,7 +254,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // its text.
         m_ComboNegativeIons.Items.Clear();
         m_ComboNegativeIons.Items.Add("-H");
-        m_ComboNegativeIons.Items.Add(Resources.str_Electron);
+        m_ComboNegativeIons.Items.Add(Properties.Resources.str_Electron);
         m_ComboNegativeIons.Text = (paramSet[PSetRiDeconvolution.KeyNegativeChargeCarrier] as StringParameter).Value;
         
         m_ComboPositiveIons.Items.Clear();
@@ -262,7 +262,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         m_ComboPositiveIons.Items.Add("+Na");
         m_ComboPositiveIons.Items.Add("+K");
         m_ComboPositiveIons.Items.Add("+NH4");
-        m_ComboPositiveIons.Items.Add(Resources.str_Electron);
+        m_ComboPositiveIons.Items.Add(Properties.Resources.str_Electron);
         m_ComboPositiveIons.Text = (paramSet[PSetRiDeconvolution.KeyPositiveChargeCarrier] as StringParameter).Value;
 
         EnableEventHandlers();

@@ -53,8 +53,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				this.m_SaveNeeded = false;
 				this.m_selectAnalysisListControl.SelectionChangeEvent += new SelectionChangeEventHandler(m_selectAnalysisListControl_SelectionChangeEvent);
 				this.m_chkSave.Click += new EventHandler(m_chkSave_Click);
-				this.m_ListLabel.Text = Resources.FileDialog_ListOfOpenDataFiles;
-				this.m_chkSave.Text = Resources.FileDialog_SaveMethod;
+				this.m_ListLabel.Text = Properties.Resources.FileDialog_ListOfOpenDataFiles;
+				this.m_chkSave.Text = Properties.Resources.FileDialog_SaveMethod;
 				// This runs with the default eSave target, so the save button is visible until
 				// TargetDialog is set.
 				SetButtonCaption();
@@ -221,69 +221,69 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			switch (m_DialogType)
 			{
 				case SelectAnalysisTarget.eSave:
-					this.Text = Resources.FileDialog_CloseData;
+					this.Text = Properties.Resources.FileDialog_CloseData;
 					BtnSaveExit.Visible = true;
-					m_Btn.Text = Resources.FileDialog_Close;
-                    BtnSaveExit.Text = Resources.FileDialog_SaveClose;
+					m_Btn.Text = Properties.Resources.FileDialog_Close;
+                    BtnSaveExit.Text = Properties.Resources.FileDialog_SaveClose;
 					break;
 
 				case SelectAnalysisTarget.eMethodSave:
-					this.Text = Resources.FileDialog_SaveDataFile;
-					m_Btn.Text = Resources.FileDialog_Save;
+					this.Text = Properties.Resources.FileDialog_SaveDataFile;
+					m_Btn.Text = Properties.Resources.FileDialog_Save;
 					break;
 
 				case SelectAnalysisTarget.eExit:
-					this.Text = Resources.FileDialog_Exit;
+					this.Text = Properties.Resources.FileDialog_Exit;
                     BtnSaveExit.Visible = true;
-                    BtnSaveExit.Text = Resources.FileDialog_SaveExit;
-					m_Btn.Text = Resources.FileDialog_Enxit;
+                    BtnSaveExit.Text = Properties.Resources.FileDialog_SaveExit;
+					m_Btn.Text = Properties.Resources.FileDialog_Enxit;
 					break;
 
 				case SelectAnalysisTarget.ePerform:
-					this.Text = Resources.FileDialog_FindCpds;
-					m_Btn.Text = Resources.FileDialog_Find;
+					this.Text = Properties.Resources.FileDialog_FindCpds;
+					m_Btn.Text = Properties.Resources.FileDialog_Find;
 					break;
 
 				case SelectAnalysisTarget.eAction:
-                    this.Text = Resources.FileDialog_RunAction;
-					m_Btn.Text = Resources.FileDialog_Run;
+                    this.Text = Properties.Resources.FileDialog_RunAction;
+					m_Btn.Text = Properties.Resources.FileDialog_Run;
 					break;
 
 				case SelectAnalysisTarget.eClear:
-					this.Text = Resources.FileDialog_ClearRes;
-					m_Btn.Text = Resources.FileDialog_Clear;
+					this.Text = Properties.Resources.FileDialog_ClearRes;
+					m_Btn.Text = Properties.Resources.FileDialog_Clear;
 					break;
 
 				case SelectAnalysisTarget.eFindPeaks:
-					this.Text = Resources.FileDialog_FindCpds;
-					m_Btn.Text = Resources.FileDialog_Find;
+					this.Text = Properties.Resources.FileDialog_FindCpds;
+					m_Btn.Text = Properties.Resources.FileDialog_Find;
 					break;
 
 				case SelectAnalysisTarget.eExtractDefinedChroms:
-                    this.Text = Resources.FileDialog_ExtractDefinedChroms;
-					m_Btn.Text = Resources.FileDialog_Extract;
+                    this.Text = Properties.Resources.FileDialog_ExtractDefinedChroms;
+					m_Btn.Text = Properties.Resources.FileDialog_Extract;
 					break;
 
                 case SelectAnalysisTarget.eImportSpectrum:
-                    this.Text = Resources.FileDialog_ExtractChromDialoge;
-                    m_Btn.Text = Resources.FileDialog_Extract;
+                    this.Text = Properties.Resources.FileDialog_ExtractChromDialoge;
+                    m_Btn.Text = Properties.Resources.FileDialog_Extract;
 	    	        break;
 
                 case SelectAnalysisTarget.eDeleteCompounds:
-                    this.Text = Resources.FileDialog_DelCpds;
-                    m_Btn.Text = Resources.FileDialog_Delete;
+                    this.Text = Properties.Resources.FileDialog_DelCpds;
+                    m_Btn.Text = Properties.Resources.FileDialog_Delete;
                     break;
 				case SelectAnalysisTarget.eMatchSequence:
-					this.Text = Resources.FileDialog_MatchSeq;
-					m_Btn.Text = Resources.FileDialog_Match;
+					this.Text = Properties.Resources.FileDialog_MatchSeq;
+					m_Btn.Text = Properties.Resources.FileDialog_Match;
 					break;
 				case SelectAnalysisTarget.eExport:
-					this.Text = Resources.FileDialog_Export;
-					m_Btn.Text = Resources.FileDialog_nExport;
+					this.Text = Properties.Resources.FileDialog_Export;
+					m_Btn.Text = Properties.Resources.FileDialog_nExport;
 					break;
 				case SelectAnalysisTarget.eReload:
-					this.Text = Resources.FileDialog_Reload;
-					m_Btn.Text = Resources.FileDialog_nReload;
+					this.Text = Properties.Resources.FileDialog_Reload;
+					m_Btn.Text = Properties.Resources.FileDialog_nReload;
     	            
 					break;
 			}

@@ -161,10 +161,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             InitializeComponent();
 
-            m_ListLabel.Text = Resources.ExportPrintDialogl_ListOfOpenedDataFiles;
+            m_ListLabel.Text = Properties.Resources.ExportPrintDialogl_ListOfOpenedDataFiles;
 
-            m_Btn.Text = Resources.OK;
-            BtnCancel.Text = Resources.Cancel;
+            m_Btn.Text = Properties.Resources.OK;
+            BtnCancel.Text = Properties.Resources.Cancel;
 
             // This must be assigned before ShowErrorProviderIcons, which is called through it.
             m_ParamControl = m_exportWindowDataControl;
@@ -236,7 +236,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                MessageBox.Show(m_ParamControl.ErrorMessage, Resources.ExportPrintDialogl_ErrorInOptions, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0);
+                MessageBox.Show(m_ParamControl.ErrorMessage, Properties.Resources.ExportPrintDialogl_ErrorInOptions, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, 0);
             }
         }
 

@@ -176,16 +176,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
     private void DisplayLables()
     {
-      m_libSelGrp.Text =  Resources.SendToPCDLControl_LibrarySelection;
-      m_libPathLabel.Text = Resources.SendToPCDLControl_LibraryPath;
-      m_formulaAnnotRadioBtn.Text = Resources.SendToPCDLControl_AnnotatedPeaks;
-      m_allPeaksRadioBtn.Text = Resources.SendToPCDLControl_AllPeaks;
-      m_annotFilterGrp.Text = Resources.SendToPCDLControl_AnnotFilter;
-      m_calcMzRadioBtn.Text = Resources.SendToPCDLControl_CalcMz;
-      m_obsMzRadioBtn.Text = Resources.SendToPCDLControl_ObsMz;
-      m_mzSelectionGrp.Text = Resources.SendToPCDLControl_MzSelOption;
-      m_replaceRadioBtn.Text = Resources.SendToPCDLControl_Replace;
-      m_skipRadioBtn.Text = Resources.SendToPCDLControl_Skip;
+      m_libSelGrp.Text =  Properties.Resources.SendToPCDLControl_LibrarySelection;
+      m_libPathLabel.Text = Properties.Resources.SendToPCDLControl_LibraryPath;
+      m_formulaAnnotRadioBtn.Text = Properties.Resources.SendToPCDLControl_AnnotatedPeaks;
+      m_allPeaksRadioBtn.Text = Properties.Resources.SendToPCDLControl_AllPeaks;
+      m_annotFilterGrp.Text = Properties.Resources.SendToPCDLControl_AnnotFilter;
+      m_calcMzRadioBtn.Text = Properties.Resources.SendToPCDLControl_CalcMz;
+      m_obsMzRadioBtn.Text = Properties.Resources.SendToPCDLControl_ObsMz;
+      m_mzSelectionGrp.Text = Properties.Resources.SendToPCDLControl_MzSelOption;
+      m_replaceRadioBtn.Text = Properties.Resources.SendToPCDLControl_Replace;
+      m_skipRadioBtn.Text = Properties.Resources.SendToPCDLControl_Skip;
     }
     private void EnableEventHandlers()
     {
@@ -349,7 +349,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         m_CurrentParamSet.CdbFilename = origPath;
         if (m_ShowErrorProviderIcons)
         {
-          string errorMsg = string.Format(CultureInfo.CurrentUICulture, Resources.Msg_DbFile_AccessDenied, dbFilename);
+          string errorMsg = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Msg_DbFile_AccessDenied, dbFilename);
           UIControlUtilities.UpdateControlStateOnException(m_libraryText, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, errorMsg, this.m_ToolTip);
           e.Cancel = true; // Don't want to move the focus to next control for some reason, so just cancel here. 
           
@@ -365,7 +365,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           // This formatted message is built but the exception's own message is what reaches the
           // control state update.
-          string errorMsg = string.Format(CultureInfo.CurrentUICulture, Resources.Msg_InvalidDbFile, dbFilename);
+          string errorMsg = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Msg_InvalidDbFile, dbFilename);
           UIControlUtilities.UpdateControlStateOnException(m_libraryText, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, ex.Message, this.m_ToolTip);
           e.Cancel = true;
           
@@ -427,11 +427,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     private void m_browseBtn_Click(object sender, EventArgs e)
     {
       System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
-      dialog.Title = Resources.RecalibrationFileDialog;
+      dialog.Title = Properties.Resources.RecalibrationFileDialog;
       // Start with the original library path.
       string fileNameStr = m_OriginalParamSet.CdbFilename;
       dialog.InitialDirectory = fileNameStr;
-      dialog.Filter = Resources.SendToPCDLControl_FileFilter;
+      dialog.Filter = Properties.Resources.SendToPCDLControl_FileFilter;
       dialog.FilterIndex = 0;
       dialog.RestoreDirectory = true;
 
@@ -579,13 +579,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // that differs from the original choice; the tooltip text names the original option.
           if (m_OriginalParamSet.FormulaAnnotationPeaks == true)
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_AnnotatedPeaks;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_AnnotatedPeaks;
             if (m_allPeaksRadioBtn.Checked)
               UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_allPeaksRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
           else
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_AllPeaks;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_AllPeaks;
             if (m_formulaAnnotRadioBtn.Checked)
               UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_formulaAnnotRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
@@ -597,13 +597,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // Originally calculated mz used..
           if (m_OriginalParamSet.UseCalculatedMzIfPresent == true)
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_CalcMz;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_CalcMz;
             if (m_obsMzRadioBtn.Checked)
               UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_obsMzRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
           else
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_ObsMz;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_ObsMz;
             if (m_calcMzRadioBtn.Checked)
               UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_calcMzRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
@@ -613,7 +613,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // check for replace change
           if ((m_replaceRadioBtn.Checked) && (m_OriginalParamSet.ConflictResolution == SendToPCDLConflictResolution.Skip))
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_Skip;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_Skip;
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_replaceRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
 
@@ -622,7 +622,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // check for skip change
           if ((m_skipRadioBtn.Checked) && (m_OriginalParamSet.ConflictResolution == SendToPCDLConflictResolution.Overwrite))
           {
-            defaultValueAsstring = Resources.SendToPCDLControl_Replace;
+            defaultValueAsstring = Properties.Resources.SendToPCDLControl_Replace;
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_skipRadioBtn, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsstring, this.m_ToolTip);
           }
 
@@ -639,7 +639,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // when the two differ.
           if (m_checkBoxBasePeakAbundanceFilter.Checked != m_OriginalParamSet.UseBasePeakAbundanceFilter)
           {
-            defaultValueAsString = m_OriginalParamSet.UseBasePeakAbundanceFilter ? Resources.Checked : Resources.Unchecked;
+            defaultValueAsString = m_OriginalParamSet.UseBasePeakAbundanceFilter ? Properties.Resources.Checked : Properties.Resources.Unchecked;
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, this.m_checkBoxBasePeakAbundanceFilter, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, defaultValueAsString, this.m_ToolTip);
           }
         }

@@ -211,13 +211,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PopulateFunctionList();
             // A single slot holds the pair of sets that the ParameterSets getter returns.
             m_PSets = new PSetReferences[1];
-            m_LabelSmoothFunc.Text = Resources.SmoothingFunction;
-            m_LabelFunctionWidth.Text = Resources.FunctionWidth;
+            m_LabelSmoothFunc.Text = Properties.Resources.SmoothingFunction;
+            m_LabelFunctionWidth.Text = Properties.Resources.FunctionWidth;
             // These label texts only hold until FillUILabels replaces them with the parameters'
             // display names.
-            m_LabelGaussianWidth.Text = Resources.FunctionWidth;
-            this.label1.Text = Resources.Points;
-            this.label1.Text = Resources.Points;
+            m_LabelGaussianWidth.Text = Properties.Resources.FunctionWidth;
+            this.label1.Text = Properties.Resources.Points;
+            this.label1.Text = Properties.Resources.Points;
         }
 
         private void OnParameterChanged(object sender, ParameterChangedEventArgs args)
@@ -354,7 +354,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             // An unknown function type throws, and the finally block still writes
                             // the finish trace. The width text boxes have already been filled by
                             // then.
-                            throw new System.ArgumentException(Resources.SmoothParamControl_NotValidSmoothingFunc);
+                            throw new System.ArgumentException(Properties.Resources.SmoothParamControl_NotValidSmoothingFunc);
                     }
                 }
             }
@@ -443,11 +443,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (smoothFuncType != null)
                 {
                     m_ChangeProvider.SetError(m_ComboSmoothingFunction, string.Format(CultureInfo.CurrentUICulture,
-                            Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                            Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                             BaseUtilities.GetEnumString(smoothFuncType.Value, true).ToString()));
                     UIControlUtilities.SetToolTip(m_ToolTip, m_ComboSmoothingFunction,
                         string.Format(CultureInfo.CurrentUICulture,
-                        Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                        Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                         BaseUtilities.GetEnumString(smoothFuncType.Value, true).ToString()));
                 }
             }
@@ -460,11 +460,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             else
             {
                 m_ChangeProvider.SetError(m_TextFunctionWidth, string.Format(CultureInfo.CurrentUICulture,
-                    Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                    Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                     m_OriginalParamSet[m_TextFunctionWidth.Tag.ToString()].ExtendedValueString));
                 UIControlUtilities.SetToolTip(m_ToolTip, m_TextFunctionWidth,
                     string.Format(CultureInfo.CurrentUICulture,
-                    Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                    Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                     m_OriginalParamSet[m_TextFunctionWidth.Tag.ToString()].ExtendedValueString));
             }
             // A disabled Gaussian width is skipped, so it keeps the marks cleared by
@@ -479,11 +479,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 else
                 {
                     m_ChangeProvider.SetError(m_TextGaussianWidth, string.Format(CultureInfo.CurrentUICulture,
-                        Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                        Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                         m_OriginalParamSet[m_TextGaussianWidth.Tag.ToString()].ExtendedValueString));
                     UIControlUtilities.SetToolTip(m_ToolTip, m_TextGaussianWidth,
                         string.Format(CultureInfo.CurrentUICulture,
-                        Resources.AsrExportOptionsUIParamControl_ValueChanged,
+                        Properties.Resources.AsrExportOptionsUIParamControl_ValueChanged,
                         m_OriginalParamSet[m_TextGaussianWidth.Tag.ToString()].ExtendedValueString));
                 }
             }

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Database;
-using Agilent.MassSpectrometry.DataAnalysis.Events;
 using Agilent.MassSpectrometry.DataAnalysis.Plotting;
 
 using Infragistics.Win;

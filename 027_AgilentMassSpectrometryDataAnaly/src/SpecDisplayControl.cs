@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using Agilent.MassHunter.Quantitative.DataAnalysis.ImpExpInterfaces;
 using Agilent.MassSpectrometry.DataAnalysis.Properties;
-using Agilent.MassSpectrometry.DataAnalysis.Trace;
 using Agilent.MassSpectrometry.DataAnalysis.UIUnits;
 using ErrorReporting;
 using Infragistics.Win;
@@ -133,21 +132,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 
 					// Set resource strings in control
-                m_LabelPrec.Text = Resources.DigitsAfterDecimal;
-                M_LabelPanes.Text = Resources.MaximumNumberOfPanes;
-                m_LabelPlotLines.Text = Resources.PlotLines;
-                m_lblPlotTiles.Text = Resources.PlotTitles;
-                m_checkBoxExpandTitle.Text = Resources.Expanded;
-                label6.Text = Resources.MassValues;
-                label5.Text = Resources.MZValues;
-                m_LabelResults.Text = Resources.Results;
-                m_LabelPreview.Text = Resources.Preview;
-                m_chkBoxMSSelectedIon.Text = Resources.Filled;
-                m_chkBoxMSMSPrecursorIon.Text = Resources.Filled;              
-                label3.Text = Resources.Color;
-                label4.Text = Resources.Color;
-                label2.Text = Resources.MSMSPrecursorSymbol;
-                label1.Text = Resources.MSSelectedIon;
+                m_LabelPrec.Text = Properties.Resources.DigitsAfterDecimal;
+                M_LabelPanes.Text = Properties.Resources.MaximumNumberOfPanes;
+                m_LabelPlotLines.Text = Properties.Resources.PlotLines;
+                m_lblPlotTiles.Text = Properties.Resources.PlotTitles;
+                m_checkBoxExpandTitle.Text = Properties.Resources.Expanded;
+                label6.Text = Properties.Resources.MassValues;
+                label5.Text = Properties.Resources.MZValues;
+                m_LabelResults.Text = Properties.Resources.Results;
+                m_LabelPreview.Text = Properties.Resources.Preview;
+                m_chkBoxMSSelectedIon.Text = Properties.Resources.Filled;
+                m_chkBoxMSMSPrecursorIon.Text = Properties.Resources.Filled;              
+                label3.Text = Properties.Resources.Color;
+                label4.Text = Properties.Resources.Color;
+                label2.Text = Properties.Resources.MSMSPrecursorSymbol;
+                label1.Text = Properties.Resources.MSSelectedIon;
 
 				// There is one slot per parameter set kind, at fixed indices: 0 units, 1
 				// precision, 2 pane count, 3 MS annotation, 4 line definitions, 5 MS spectrum plot

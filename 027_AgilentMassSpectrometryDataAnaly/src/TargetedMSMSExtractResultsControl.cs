@@ -283,8 +283,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_radioBtnExtractMsMsSpectrumPerCE1.Text = m_CurrentParamSet[PSetFindCpdsTargetedMsMs.KeyExtractMsMsSpectrumPerCE].DisplayName;
             // Button 2 has no key of its own, so its label comes from resources. The same text is
             // used as the change-icon info text.
-            m_radioBtnExtractMsMsSpectrumPerCE2.Text = Resources.TargetedMSMSExtractResultsControl_AverageSpecAllCEs;
-            m_GrpBoxChromSpec.Text = Resources.TargetedMSMSExtractResultsControl_ChromSpec;
+            m_radioBtnExtractMsMsSpectrumPerCE2.Text = Properties.Resources.TargetedMSMSExtractResultsControl_AverageSpecAllCEs;
+            m_GrpBoxChromSpec.Text = Properties.Resources.TargetedMSMSExtractResultsControl_ChromSpec;
         }
 
 
@@ -435,11 +435,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // The info text describes the original value, not the current one.
             if (m_OriginalParamSet.ExtractMsMsChromatogram)
             {
-                strInfoText = Resources.Checked;
+                strInfoText = Properties.Resources.Checked;
             }
             else
             {
-                strInfoText = Resources.Unchecked;
+                strInfoText = Properties.Resources.Unchecked;
             }
 
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
@@ -453,11 +453,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             //ExtractMsMsSpectrum
             if (m_OriginalParamSet.ExtractMsMsSpectrum)
             {
-                strInfoText = Resources.Checked;
+                strInfoText = Properties.Resources.Checked;
             }
             else
             {
-                strInfoText = Resources.Unchecked;
+                strInfoText = Properties.Resources.Unchecked;
             }
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                    m_OriginalParamSet,
@@ -470,11 +470,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             //ExtractMsSpec
             if (m_OriginalParamSet.ExtractMsSpectrum)
             {
-                strInfoText = Resources.Checked;
+                strInfoText = Properties.Resources.Checked;
             }
             else
             {
-                strInfoText = Resources.Unchecked;
+                strInfoText = Properties.Resources.Unchecked;
             }
             UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet,
                                                    m_OriginalParamSet,
@@ -501,7 +501,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                     else
                     {
-                        strInfoText = Resources.TargetedMSMSExtractResultsControl_AverageSpecAllCEs;
+                        strInfoText = Properties.Resources.TargetedMSMSExtractResultsControl_AverageSpecAllCEs;
                     }
                     // As when both radio buttons are not set so that tooltips are working fine, clearing first.
                     ClearIcons(m_radioBtnExtractMsMsSpectrumPerCE1);

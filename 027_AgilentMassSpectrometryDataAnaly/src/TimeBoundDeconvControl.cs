@@ -97,9 +97,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (m_imageList == null)
             {
                 m_imageList = new ImageList();
-                m_imageList.Images.Add(Resources.String_erroricon, Resources.erroricon);
-                m_imageList.Images.Add(Resources.String_warningicon, Resources.warningicon);
-                m_imageList.Images.Add(Resources.String_changeicon, Resources.changeicon);
+                m_imageList.Images.Add(Properties.Resources.String_erroricon, Properties.Resources.erroricon);
+                m_imageList.Images.Add(Properties.Resources.String_warningicon, Properties.Resources.warningicon);
+                m_imageList.Images.Add(Properties.Resources.String_changeicon, Properties.Resources.changeicon);
             }
             m_TabControl.ImageList = m_imageList;
             UpdateTabIconDisplay();
@@ -108,12 +108,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // integrator selection, 2 RTE, 3 twelve-tone, 4 Genie, 5 device delay.
             m_PSets = new PSetReferences[6]; // the number of parameter sets in this control
 
-            m_GeneralIntegratorTab.Text = Resources.Options;
-            m_12ToneOptions.Text = Resources.Options;
-            m_EventsTab.Text = Resources.Events;
-            m_GenieTab.Text = Resources.Options;
-            m_EmptyTab.Text = Resources.Options;
-            m_lblEmpty.Text = Resources.ParamLessInt;
+            m_GeneralIntegratorTab.Text = Properties.Resources.Options;
+            m_12ToneOptions.Text = Properties.Resources.Options;
+            m_EventsTab.Text = Properties.Resources.Events;
+            m_GenieTab.Text = Properties.Resources.Options;
+            m_EmptyTab.Text = Properties.Resources.Options;
+            m_lblEmpty.Text = Properties.Resources.ParamLessInt;
 
             InitChromatogramCombo();
         }
@@ -787,8 +787,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="fullDeviceName">Full name of the device.(must include the 1</param>
         private void SetDelayTime(string fullDeviceName)
         {
-            m_labelUVDelay.Text = string.Format(Resources.UVDelayedBy_0, fullDeviceName);
-            m_labelUVRT.Text = string.Format(Resources.PeakRTInUV_0, fullDeviceName);
+            m_labelUVDelay.Text = string.Format(Properties.Resources.UVDelayedBy_0, fullDeviceName);
+            m_labelUVRT.Text = string.Format(Properties.Resources.PeakRTInUV_0, fullDeviceName);
 
             DeviceType devType = (DeviceType)m_extractCurrentPSet.DeviceType;
             IPSetDeviceDelayInfo ddi = m_delayTimeCurrentPSet;
@@ -922,17 +922,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // icon with its message.
                 if (iconSetter.ErrorMessage.Length > 0)
                 {
-                    page.ImageKey = Resources.String_erroricon;
+                    page.ImageKey = Properties.Resources.String_erroricon;
                     page.ToolTipText = iconSetter.ErrorMessage;
                 }
                 else if (iconSetter.WarningMessage.Length > 0)
                 {
-                    page.ImageKey = Resources.String_warningicon;
+                    page.ImageKey = Properties.Resources.String_warningicon;
                     page.ToolTipText = iconSetter.WarningMessage;
                 }
                 else if (iconSetter.ChangeMessage.Length > 0)
                 {
-                    page.ImageKey = Resources.String_changeicon;
+                    page.ImageKey = Properties.Resources.String_changeicon;
                     page.ToolTipText = iconSetter.ChangeMessage;
                 }
                 else
@@ -996,8 +996,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                string paramValue = m_extractOriginalPSet.Integrate ? Resources.Radio_Checked : Resources.Radio_Unchecked;
-                string message = Resources.ErrorMessage + paramValue;
+                string paramValue = m_extractOriginalPSet.Integrate ? Properties.Resources.Radio_Checked : Properties.Resources.Radio_Unchecked;
+                string message = Properties.Resources.ErrorMessage + paramValue;
                 m_ChangeProvider.SetError(m_checkBoxIntegrate, message);
                 UIControlUtilities.SetToolTip(m_ToolTip, m_checkBoxIntegrate, message);
             }
@@ -1032,7 +1032,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
 
                 string message = String.Format(CultureInfo.CurrentUICulture,
-                                Resources.ValueChangedOriginalValue_0, strOrigChromType);
+                                Properties.Resources.ValueChangedOriginalValue_0, strOrigChromType);
                 m_ChangeProvider.SetError(m_comboBoxChromatogram, message);
                 UIControlUtilities.SetToolTip(m_ToolTip, m_comboBoxChromatogram, message);
             }
@@ -1048,8 +1048,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // An original with no signal name shows an empty original value rather than a
                 // "Signal" label with nothing after it.
                 string message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, string.IsNullOrEmpty(m_extractOriginalPSet.SignalName)
-                    ? String.Empty : string.Format(Resources.Signal_0, m_extractOriginalPSet.SignalName));
+                                Properties.Resources.ValueChangedOriginalValue_0, string.IsNullOrEmpty(m_extractOriginalPSet.SignalName)
+                    ? String.Empty : string.Format(Properties.Resources.Signal_0, m_extractOriginalPSet.SignalName));
                 m_ChangeProvider.SetError(m_comboBoxSignal, message);
                 UIControlUtilities.SetToolTip(m_ToolTip, m_comboBoxSignal, message);
             }
@@ -1065,7 +1065,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 string strOriginaltIntegratorAlgorithm = BaseUtilities.GetEnumString(m_IntSelOriginalPSet.IntegratorAlgorithm, true);
                 string message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, strOriginaltIntegratorAlgorithm);
+                                Properties.Resources.ValueChangedOriginalValue_0, strOriginaltIntegratorAlgorithm);
                 m_ChangeProvider.SetError(m_cmbIntegrator, message);
                 UIControlUtilities.SetToolTip(m_ToolTip, m_cmbIntegrator, message);
             }
@@ -1093,7 +1093,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (ms1Cur.RTValueString() != ms1Orig.RTValueString())
                 {
                     message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, ms1Orig.RTValueString());
+                                Properties.Resources.ValueChangedOriginalValue_0, ms1Orig.RTValueString());
                     m_ChangeProvider.SetError(m_textBoxMSRT, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxMSRT, message);
                 }
@@ -1105,14 +1105,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // UV RT value.
                 if (dev1Orig == null)
                 {
-                    message = Resources.msg_NewDetector;
+                    message = Properties.Resources.msg_NewDetector;
                     m_ChangeProvider.SetError(m_textBoxUVRT, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxUVRT, message);
                 }
                 else if (dev1Cur.RTValueString() != dev1Orig.RTValueString())
                 {
                     message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, dev1Orig.RTValueString());
+                                Properties.Resources.ValueChangedOriginalValue_0, dev1Orig.RTValueString());
                     m_ChangeProvider.SetError(m_textBoxUVRT, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxUVRT, message);
                 }
@@ -1126,7 +1126,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (ms1Cur.DelayValueString() != ms1Orig.DelayValueString())
                 {
                     message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, ms1Orig.DelayValueString());
+                                Properties.Resources.ValueChangedOriginalValue_0, ms1Orig.DelayValueString());
                     m_ChangeProvider.SetError(m_textBoxMSDelay, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxMSDelay, message);
                 }
@@ -1138,14 +1138,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // UV Delay value
                 if (dev1Orig == null)
                 {
-                    message = Resources.msg_NewDetector;
+                    message = Properties.Resources.msg_NewDetector;
                     m_ChangeProvider.SetError(m_textBoxUVDelay, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxUVDelay, message);                    
                 }
                 else if (dev1Cur.DelayValueString() != dev1Orig.DelayValueString())
                 {
                     message = String.Format(CultureInfo.CurrentUICulture, 
-                                Resources.ValueChangedOriginalValue_0, dev1Orig.DelayValueString());
+                                Properties.Resources.ValueChangedOriginalValue_0, dev1Orig.DelayValueString());
                     m_ChangeProvider.SetError(m_textBoxUVDelay, message);
                     UIControlUtilities.SetToolTip(m_ToolTip, m_textBoxUVDelay, message);
                 }
@@ -1429,7 +1429,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((!Double.TryParse(m_textBoxMSRT.Text, out newValue))
                     || (newValue < 0))
                 {
-                    string message = string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value,
+                    string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value,
                                     m_textBoxMSRT.Text);
                     UIControlUtilities.UpdateControlStateOnException(m_textBoxMSRT, message,
                         m_ChangeProvider, m_ErrorProvider, m_WarningProvider, message);
@@ -1453,7 +1453,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         string detectorUv1 = m_extractCurrentPSet.DeviceName + DefaultOrdinal;
 
                         string message = string.Format(CultureInfo.CurrentUICulture,
-                                                       Resources.ErrorRetentionTime_0, detectorUv1);
+                                                       Properties.Resources.ErrorRetentionTime_0, detectorUv1);
 
                         UIControlUtilities.UpdateControlStateOnException(m_textBoxMSRT, message,
                             m_ChangeProvider, m_ErrorProvider,
@@ -1510,7 +1510,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((!Double.TryParse(m_textBoxUVRT.Text, out newValue))
                     || (newValue < 0))
                 {
-                    string message = string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value,
+                    string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value,
                                     m_textBoxUVRT.Text);
                     UIControlUtilities.UpdateControlStateOnException(m_textBoxUVRT, message,
                         m_ChangeProvider, m_ErrorProvider, m_WarningProvider, message);
@@ -1534,7 +1534,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         string detectorUv1 = m_extractCurrentPSet.DeviceName + DefaultOrdinal;
 
                         string message = string.Format(CultureInfo.CurrentUICulture,
-                                                       Resources.ErrorRetentionTime_0, detectorUv1);
+                                                       Properties.Resources.ErrorRetentionTime_0, detectorUv1);
 
                         UIControlUtilities.UpdateControlStateOnException(m_textBoxUVRT, message,
                             m_ChangeProvider, m_ErrorProvider,
@@ -1615,7 +1615,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((!Double.TryParse(m_textBoxMSDelay.Text, out newValue))
                     || (newValue < 0))
                 {
-                    string message = string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value,
+                    string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value,
                                     m_textBoxMSDelay.Text);
                     UIControlUtilities.UpdateControlStateOnException(m_textBoxMSDelay, message,
                                       m_ChangeProvider, m_ErrorProvider, m_WarningProvider, message);
@@ -1666,7 +1666,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((!Double.TryParse(m_textBoxUVDelay.Text, out newValue))
                     || (newValue < 0))
                 {
-                    string message = string.Format(CultureInfo.CurrentUICulture, Resources.Is_not_a_valid_value,
+                    string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.Is_not_a_valid_value,
                                     m_textBoxUVDelay.Text);
                     UIControlUtilities.UpdateControlStateOnException(m_textBoxUVDelay, message,
                         m_ChangeProvider, m_ErrorProvider, m_WarningProvider, message);
@@ -1762,7 +1762,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             foreach (DataRow row in signals.Rows)
             {
                 string signalName = row["SignalName"].ToString();
-                int itemAdded = m_comboBoxSignal.Items.Add(string.Format(Resources.Signal_0, signalName));
+                int itemAdded = m_comboBoxSignal.Items.Add(string.Format(Properties.Resources.Signal_0, signalName));
 
                 if (signalName == signalToSelect)
                 {

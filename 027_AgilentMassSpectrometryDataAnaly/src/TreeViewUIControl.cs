@@ -330,7 +330,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // built once and later nodes with that colour share the same Bitmap instance.
                     if (!m_SpecTable.ContainsKey(preferences.PrimaryColor))
                     {
-                        Bitmap tempImageFromResource = Resources.spectrumSimplified;
+                        Bitmap tempImageFromResource = Properties.Resources.spectrumSimplified;
                         // The recolour is done on a copy so that the shared resource bitmap keeps
                         // its original colours for later lookups.
                         tempImageForNode = new Bitmap(tempImageFromResource);
@@ -365,7 +365,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // share an icon.
                     if (!m_ChromTable.ContainsKey(preferences.PrimaryColor))
                     {
-                        Bitmap tempImageFromResource = Resources.chromatogramSimplified;
+                        Bitmap tempImageFromResource = Properties.Resources.chromatogramSimplified;
                         tempImageForNode = new Bitmap(tempImageFromResource);
                         // The center color i.e. black needs to set as color for trace selected by the user
                         for (int i = 0; i < tempImageFromResource.Height; i++)
@@ -391,11 +391,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Add Method and Edit Data ICON For Node
                 if (dataItem.ItemType == ItemType.AppSettingsImage && dataItem.ItemGroup == ItemGroup.EditData)
                 {
-                    treeNode.LeftImages.Add(Resources.appsettingNode);
+                    treeNode.LeftImages.Add(Properties.Resources.appsettingNode);
                 }
                 else if (dataItem.ItemType == ItemType.AppSettingsImage && dataItem.ItemGroup == ItemGroup.Method)
                 {
-                    treeNode.LeftImages.Add(Resources.methodNode);
+                    treeNode.LeftImages.Add(Properties.Resources.methodNode);
                 }
             }
             finally

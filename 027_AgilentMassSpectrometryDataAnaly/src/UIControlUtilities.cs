@@ -768,7 +768,7 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
             {
                 // Blank or whitespace-only text gets the fixed "must not be blank" message in
                 // place of the echoed text.
-                toolTipText = control.Text + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotAValidValue) + exceptionMsg;
+                toolTipText = control.Text + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotAValidValue) + exceptionMsg;
             }
             else
             {
@@ -806,11 +806,11 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
                 //Bug Fix: 32987
                 ClearIcons(control, errorProvider, changeProvider, warningProvider, toolTip);
                 changeProvider.SetError(control, string.Format(CultureInfo.CurrentUICulture,
-                    Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
+                    Properties.Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
                 //Modified for MassHunter 4.0 
                 //TFS Item # 40267. 
                 SetToolTip(toolTip, control, string.Format(CultureInfo.CurrentUICulture,
-                    Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
+                    Properties.Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
             }
             else
             {
@@ -923,11 +923,11 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
                 {
                     ClearIcons(radioBtns[index], errorProvider, changeProvider, warningProvider, toolTip);
                     changeProvider.SetError(radioBtns[index], String.Format(CultureInfo.CurrentUICulture,
-                        Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
+                        Properties.Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
                     //Modified for MassHunter 4.0 
                     //TFS Item # 40267. 
                     SetToolTip(toolTip, radioBtns[index], String.Format(CultureInfo.CurrentUICulture,
-                        Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
+                        Properties.Resources.ValueChangedOriginalValue_0, new object[] { originalStr }));
                 }
             }
         }
@@ -1108,11 +1108,11 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
                             // replaces the control's text.
                             if (tmp.Trim().Length != 0)
                             {
-                                toolTipText = tmp + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValMustBe) + unitSpecificError;
+                                toolTipText = tmp + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValMustBe) + unitSpecificError;
                             }
                             else
                             {
-                                toolTipText = strEmptyValMsg + string.Format(CultureInfo.CurrentUICulture, Resources.ValueMustBe) + unitSpecificError;
+                                toolTipText = strEmptyValMsg + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ValueMustBe) + unitSpecificError;
                             }
                             UpdateControlStateOnException(TextBoxControl, toolTipText, changeProvider, errorProvider, warningProvider, errorString);
                             //Modified for MassHunter 4.0 
@@ -1122,19 +1122,19 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
                         catch (ArgumentException argExp)
                         {
                             UpdateParameterOnException(TextBoxControl.Tag.ToString(), param, TextBoxControl, e, pSet, timer);
-                            UpdateControlStateOnException(TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotAValidValue) + argExp.Message, changeProvider, errorProvider, warningProvider, errorString);
+                            UpdateControlStateOnException(TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotAValidValue) + argExp.Message, changeProvider, errorProvider, warningProvider, errorString);
                             //Modified for MassHunter 4.0 
                             //TFS Item # 40267. 
-                            UIControlUtilities.SetToolTip(toolTip, TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotAValidValue) + argExp.Message);
+                            UIControlUtilities.SetToolTip(toolTip, TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotAValidValue) + argExp.Message);
                         }
                         catch (OverflowException)
                         {
                             UpdateParameterOnException(TextBoxControl.Tag.ToString(), param, TextBoxControl, e, pSet, timer);
                             string unitSpecificError = param.LimitString(true);
-                            UpdateControlStateOnException(TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValMustBe) + unitSpecificError, changeProvider, errorProvider, warningProvider, errorString);
+                            UpdateControlStateOnException(TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValMustBe) + unitSpecificError, changeProvider, errorProvider, warningProvider, errorString);
                             //Modified for MassHunter 4.0 
                             //TFS Item # 40267. 
-                            UIControlUtilities.SetToolTip(toolTip, TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Resources.IsNotValidValMustBe) + unitSpecificError);
+                            UIControlUtilities.SetToolTip(toolTip, TextBoxControl, tmp + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValMustBe) + unitSpecificError);
                         }
                     }
                 }
@@ -1287,7 +1287,7 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
         }
 
         /// <remarks>TFS 50480, Updated Error messages to a constant string for all UIControls </remarks>
-        public static readonly string strEmptyValMsg = Resources.FieldNotBlank;
+        public static readonly string strEmptyValMsg = Properties.Resources.FieldNotBlank;
 
 
     }

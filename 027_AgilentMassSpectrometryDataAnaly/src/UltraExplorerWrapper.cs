@@ -463,14 +463,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         if (error)
         {
-          System.Drawing.Icon errorIcon = Resources.erroricon;
+          System.Drawing.Icon errorIcon = Properties.Resources.erroricon;
           group.Settings.AppearancesSmall.HeaderAppearance.Image = errorIcon.ToBitmap();
         }
         else
         {
           // Know you determine if there was an error from the above evaluation "error"
           bool warn = false;
-          System.Drawing.Icon warnIcon = Resources.changeicon;
+          System.Drawing.Icon warnIcon = Properties.Resources.changeicon;
           Bitmap bitMap = warnIcon.ToBitmap();
           for (int itemIdx = 0; itemIdx < group.Items.Count; itemIdx++)
           {

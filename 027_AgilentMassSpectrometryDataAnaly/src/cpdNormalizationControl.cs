@@ -336,9 +336,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       m_lblNormStdRT.Text = m_CurrentPSetCpdCorrelation[PSetCpdCorrelation.KeyNormStdRT].DisplayName;
 
       // Resource strings replace the designer texts "AbundanceNormalisation", "DA" and "min".
-      m_grpBoxAbundanceNormalisation.Text = Resources.AbundanceNormalisation;
-      m_lblDA.Text = Resources.Da;
-      m_lblMin1.Text = Resources.min;
+      m_grpBoxAbundanceNormalisation.Text = Properties.Resources.AbundanceNormalisation;
+      m_lblDA.Text = Properties.Resources.Da;
+      m_lblMin1.Text = Properties.Resources.min;
 
 
     }

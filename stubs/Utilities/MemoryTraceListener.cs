@@ -1,11 +1,12 @@
 // Stand-in for the outside utilities library: a trace listener that keeps the latest trace lines
-// in memory and writes them to a log file on demand. It is active once an instance has been added
+// in memory and writes them to a log file (or a zip archive of it) on demand. It is active once an instance has been added
 // to the trace listeners (in code, or in the <system.diagnostics> section of a program's config).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
 
 namespace Agilent.MassSpectrometry.Utilities
@@ -19,6 +20,7 @@ namespace Agilent.MassSpectrometry.Utilities
 
         private static readonly object s_lock = new object();
         private static string s_lastWrittenLogFile = string.Empty;
+        private static string s_lastWrittenCompressedLogFile = string.Empty;
 
         private readonly Queue<string> m_lines = new Queue<string>();
         private readonly StringBuilder m_current = new StringBuilder();
@@ -62,6 +64,40 @@ namespace Agilent.MassSpectrometry.Utilities
                     }
                 }
                 s_lastWrittenLogFile = path;
+            }
+        }
+
+        /// <summary>The compressed file the last DumpCompressedLog wrote (empty before the first).</summary>
+        public static string LastWrittenCompressedLogFile
+        {
+            get { return s_lastWrittenCompressedLogFile; }
+        }
+
+        /// <summary>
+        /// Writes the lines held by the active listener (as DumpLog does) and packs the file into
+        /// a zip archive beside it; does nothing when no listener is active.
+        /// </summary>
+        public static void DumpCompressedLog()
+        {
+            if (Active == null)
+            {
+                return;
+            }
+            DumpLog();
+            lock (s_lock)
+            {
+                string zipPath = Path.ChangeExtension(s_lastWrittenLogFile, ".zip");
+                using (FileStream stream = new FileStream(zipPath, FileMode.Create))
+                using (ZipArchive archive = new ZipArchive(stream, ZipArchiveMode.Create))
+                {
+                    ZipArchiveEntry entry = archive.CreateEntry(Path.GetFileName(s_lastWrittenLogFile));
+                    using (Stream entryStream = entry.Open())
+                    using (FileStream log = File.OpenRead(s_lastWrittenLogFile))
+                    {
+                        log.CopyTo(entryStream);
+                    }
+                }
+                s_lastWrittenCompressedLogFile = zipPath;
             }
         }
 
