@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.Serialization;
-using SequenceType = Agilent.ProteinTools.DataDictionary_Sequence.ProteinSequenceType;
+using SequenceType = Agilent.MassSpectrometry.DataAnalysis.SequenceType;
 using Agilent.MassSpectrometry.PSetDataAnalysis;
 
 

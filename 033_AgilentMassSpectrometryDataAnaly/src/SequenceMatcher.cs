@@ -204,7 +204,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 // The window value is taken from the ppm or Da setting that matches the window
                 // type.
-                if (matchParam.WindowType == Agilent.ProteinTools.DataDictionary_Sequence.E_MASSWINDOWTYPE.PPM)
+                if (matchParam.WindowType == E_MASSWINDOWTYPE.PPM)
                 {
                     matchParam.Window = psetSeqMatch.DeltaWindowSizePpm;
                 }
@@ -218,7 +218,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 matchParam.WindowTypeMSMS = psetSeqMatch.MSMSDeltaWindowType;
 
-                if (matchParam.WindowTypeMSMS == Agilent.ProteinTools.DataDictionary_Sequence.E_MASSWINDOWTYPE.PPM)
+                if (matchParam.WindowTypeMSMS == E_MASSWINDOWTYPE.PPM)
                 {
                     matchParam.WindowMSMS = psetSeqMatch.MSMSDeltaWindowSizePpm;
                 }
@@ -1018,7 +1018,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 bioMatchHit.PredictedModifications = matchInfo.PredictedModification;
 
 
-                Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[] enumArr = new Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[1];
+                E_MATCH_MASS_SETS[] enumArr = new E_MATCH_MASS_SETS[1];
                 enumArr[0] = matchInfo.Description;
                 // Description set to 1 or 2 - display as SE
                 bioMatchHit.Description = enumArr[0];
@@ -1198,7 +1198,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 bioMatchHit.DeltaPPM = deltaPpm;
                 bioMatchHit.PredictedModifications = matchInfo.PredictedModification;
 
-                Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[] enumArr = new Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[1];
+                E_MATCH_MASS_SETS[] enumArr = new E_MATCH_MASS_SETS[1];
                 enumArr[0] = matchInfo.Description;
                 bioMatchHit.Description = enumArr[0];
                 bioMatchHit.DescriptionString = BaseUtilities.GetEnumString(enumArr[0], true);
@@ -1347,7 +1347,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 bioMatchHit.DeltaPPM = deltaPpm;
                 bioMatchHit.PredictedModifications = matchInfo.PredictedModification;
 
-                Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[] enumArr = new Agilent.ProteinTools.DataDictionary_Sequence.E_MATCH_MASS_SETS[1];
+                E_MATCH_MASS_SETS[] enumArr = new E_MATCH_MASS_SETS[1];
                 enumArr[0] = matchInfo.Description;
                 bioMatchHit.Description = enumArr[0];
                 bioMatchHit.DescriptionString = BaseUtilities.GetEnumString(enumArr[0], true);

@@ -5,7 +5,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 	/// <summary>
 	/// MS/MS details of a matched precursor.
 	/// </summary>
-	public interface IBioMatchMsMsDetails
+	public interface IBioMatchMsMsDetails : IResultAttributes
 	{
 		double PrecursorMZ { get; set; }
 
@@ -37,7 +37,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 	/// <summary>
 	/// A matched product ion.
 	/// </summary>
-	public interface IBioMatchProductIon
+	public interface IBioMatchProductIon : IResultAttributes
 	{
 		double ProductIonMeasuredMZ { get; set; }
 

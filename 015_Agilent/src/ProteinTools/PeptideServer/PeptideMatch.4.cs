@@ -92,7 +92,7 @@ namespace Agilent.ProteinTools.PeptideServer
 								// throwing. Callers get a partial result.
 								if (cancellIndicator_ != null && cancellIndicator_.Cancel == true) return retval;
 								mixModeModsEnumerator.CancelIndicator = this.CancelIndicator;
-								mixModeModsEnumerator.ProgressEvent += s;
+								mixModeModsEnumerator.ProgressEvent += _progressEvent;
 								arrIntactPtmSequencesSoFar = mixModeModsEnumerator.GetEnumeration();
 							}
 							else
