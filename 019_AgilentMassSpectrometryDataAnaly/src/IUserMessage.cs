@@ -183,5 +183,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Sequence and mass matching (bio-confirm) module
+        /// </summary>
+        BioConfirm,
     }
 }

@@ -32,7 +32,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       // The display name is looked up from a resource key built from the class name and the
       // parameter key.
-      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, formatString, KeyLinkName);
+      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, formatString, KeyLinkName);
       p_linkName.DisplayName = BaseUtilities.GetResourceString(resourceFormatString, true);
       
 
@@ -42,7 +42,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       p_startPosition.Value = string.Empty;
       p_startPosition.DefaultValue = string.Empty;
 
-      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, formatString, KeyStartPosition);
+      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, formatString, KeyStartPosition);
       p_startPosition.DisplayName = BaseUtilities.GetResourceString(resourceFormatString, true);
 
       StringParameter p_endPosition = new StringParameter();
@@ -51,7 +51,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       p_endPosition.Value = string.Empty;
       p_endPosition.DefaultValue = string.Empty;
 
-      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, formatString, KeyEndPosition);
+      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, formatString, KeyEndPosition);
       p_endPosition.DisplayName = BaseUtilities.GetResourceString(resourceFormatString, true);
 
       this.UpdateReportableFlags();

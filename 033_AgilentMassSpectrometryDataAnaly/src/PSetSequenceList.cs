@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       CollectionParameter<PSetSequenceDefinition> p_seqDefList = new CollectionParameter<PSetSequenceDefinition>();
       this.SetParameter(PSetSequenceList.KeySequenceList, p_seqDefList);
       p_seqDefList = this.GetParameter(PSetSequenceList.KeySequenceList) as CollectionParameter<PSetSequenceDefinition>;
-      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, formatString, KeySequenceList);
+      resourceFormatString = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, formatString, KeySequenceList);
       p_seqDefList.DisplayName = BaseUtilities.GetResourceString(resourceFormatString, true);
     }
 
@@ -166,7 +166,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       // Each call uses the index and then advances it, so "name1", "name2" and so on are never
       // handed out twice by one instance.
-      string resourceString = Resource.DefaultSequenceName + sequenceIndex.ToString(CultureInfo.CurrentUICulture);
+      string resourceString = Properties.Resource.DefaultSequenceName + sequenceIndex.ToString(CultureInfo.CurrentUICulture);
       sequenceIndex++;
       return resourceString;
     }

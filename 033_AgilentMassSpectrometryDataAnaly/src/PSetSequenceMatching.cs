@@ -78,8 +78,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpEnumParameter.Value = MassWindowType.PPM;
       tmpEnumParameter.DefaultValue = MassWindowType.PPM;
       // Display names are looked up as resources under a "class name + key" identifier built from
-      // Resource.StringFormat_0_1.
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyMassWindow);
+      // Properties.Resource.StringFormat_0_1.
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyMassWindow);
       tmpEnumParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
 
       // The first two arguments are the value and the default, both 5.0 ppm.
@@ -92,7 +92,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // set.
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, PSetSequenceMatching.m_deltaWindowSizePpmLimit, LimitType.HardLowerOnly, LimitType.None);
       tmpParameter.SetLimits(tmpParameterLimit);
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyDeltaWindowSizePpm);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyDeltaWindowSizePpm);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
 
       tmpParameter = new DoubleParameter(PSetSequenceMatching.m_deltaWindowSizeDaDefaultValue, PSetSequenceMatching.m_deltaWindowSizeDaDefaultValue,
@@ -102,7 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter = this.GetParameter(KeyDeltaWindowSizeDa) as DoubleParameter;
       tmpParameterLimit = new DoubleParameterLimit(0, PSetSequenceMatching.m_deltaWindowSizeDaLimit, LimitType.HardLowerOnly, LimitType.None);
       tmpParameter.SetLimits(tmpParameterLimit);
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyDeltaWindowSizeDa);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyDeltaWindowSizeDa);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
 
       // Must stay ahead of UpdateReportableFlags, which indexes the MS/MS window keys.
@@ -367,7 +367,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter = this.GetParameter(KeyMSMSDeltaWindowSizeDa) as DoubleParameter;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, PSetSequenceMatching.m_deltaWindowSizeDaLimit, LimitType.HardLowerOnly, LimitType.None);
       tmpParameter.SetLimits(tmpParameterLimit);
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyMSMSDeltaWindowSizeDa);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyMSMSDeltaWindowSizeDa);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
     }
 
@@ -382,7 +382,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter = this.GetParameter(KeyMSMSDeltaWindowSizePpm) as DoubleParameter;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, PSetSequenceMatching.m_deltaWindowSizePpmLimit, LimitType.HardLowerOnly, LimitType.None);
       tmpParameter.SetLimits(tmpParameterLimit);
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyMSMSDeltaWindowSizePpm);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyMSMSDeltaWindowSizePpm);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
     }
 
@@ -395,7 +395,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpEnumParameter = this.GetParameter(KeyMSMSMassWindow) as EnumParameter<MassWindowType>;
       tmpEnumParameter.Value = MassWindowType.PPM;
       tmpEnumParameter.DefaultValue = MassWindowType.PPM;
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyMSMSMassWindow);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyMSMSMassWindow);
       tmpEnumParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
     }
 
@@ -416,7 +416,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // Score settings are bounded to the range 0 to 100, with hard limits on both sides.
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, 100, LimitType.HardLowerHardUpper, LimitType.HardLowerHardUpper);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_MSScore;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_MSScore;
     }
 
     private void CreateMSMSScoreParameter()
@@ -428,7 +428,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.ConversionSupport = ConversionSupport.None;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, 100, LimitType.HardLowerHardUpper, LimitType.HardLowerHardUpper);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_MSMSScore;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_MSMSScore;
     }
 
     private void CreateMSMSScoredPeakIntensityParameter()
@@ -440,7 +440,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.ConversionSupport = ConversionSupport.None;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, 100, LimitType.HardLowerHardUpper, LimitType.HardLowerHardUpper);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_MSMSScoredPeakIntensity;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_MSMSScoredPeakIntensity;
     }
 
     private void CreateMSMSMatchedIonScoreParameter()
@@ -452,7 +452,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.ConversionSupport = ConversionSupport.None;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, 100, LimitType.HardLowerHardUpper, LimitType.HardLowerHardUpper);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_MSMSMatchedIonScore;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_MSMSMatchedIonScore;
     }
 
     private void CreateUseTopPeakParameter()
@@ -465,7 +465,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // The allowed range is 1 to 100, and the default is 25.
       LongParameterLimit tmpParameterLimit = new LongParameterLimit(1, 100, LimitType.HardLowerHardUpper, LimitType.None);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_UseTopPeak;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_UseTopPeak;
     }
 
     private void CreateMSMSScoreThresholdParameter()
@@ -477,7 +477,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.ConversionSupport = ConversionSupport.None;
       DoubleParameterLimit tmpParameterLimit = new DoubleParameterLimit(0, 100, LimitType.HardLowerHardUpper, LimitType.HardLowerHardUpper);
       tmpParameter.SetLimits(tmpParameterLimit);
-      tmpParameter.DisplayName = Resource.PSetMsScore_MSMSScoreThreshold;
+      tmpParameter.DisplayName = Properties.Resource.PSetMsScore_MSMSScoreThreshold;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.DefaultValue = string.Empty;
       this.SetParameter(KeyModificationName, tmpParameter);
       tmpParameter = this.GetParameter(KeyModificationName) as StringParameter;
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyModificationName);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyModificationName);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
 
       tmpParameter = new StringParameter();
@@ -36,7 +36,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       tmpParameter.DefaultValue = string.Empty;
       this.SetParameter(KeyPosition, tmpParameter);
       tmpParameter = this.GetParameter(KeyPosition) as StringParameter;
-      exceptionText = string.Format(CultureInfo.InvariantCulture, Resource.StringFormat_0_1, thisClassName, KeyPosition);
+      exceptionText = string.Format(CultureInfo.InvariantCulture, Properties.Resource.StringFormat_0_1, thisClassName, KeyPosition);
       tmpParameter.DisplayName = BaseUtilities.GetResourceString(exceptionText);
 
       // The variable flag is also created lazily in VGetParameter. Sets that lack it get the
@@ -115,7 +115,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         result = false;
         this[KeyModificationName].IsValid = false;
-        this[KeyModificationName].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resource.Err_ModificationNameEmpty, Position);
+        this[KeyModificationName].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.Err_ModificationNameEmpty, Position);
       }
       else
       {
@@ -125,7 +125,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           this[KeyPosition].IsValid = false;
           // The message for a missing position goes to the name parameter, while the invalid flag
           // is set on the position parameter.
-          this[KeyModificationName].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resource.Err_ModificationPosEmpty, name);
+          this[KeyModificationName].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.Err_ModificationPosEmpty, name);
         }
         else
         {

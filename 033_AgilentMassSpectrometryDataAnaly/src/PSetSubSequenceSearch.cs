@@ -318,7 +318,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             isValid = false;
                             this[KeySubSequenceToSearch].IsValid = false;
-                            this[KeySubSequenceToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resource.PsetSubsequencesearch_SubsequenceEmpty);
+                            this[KeySubSequenceToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.PsetSubsequencesearch_SubsequenceEmpty);
                         }
 
                         // For an empty string this loop does nothing, so the empty-sequence
@@ -332,7 +332,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             {
                                 isValid = false;
                                 this[KeySubSequenceToSearch].IsValid = false;
-                                this[KeySubSequenceToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resource.PsetSubSequence_InvalidSeq);
+                                this[KeySubSequenceToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.PsetSubSequence_InvalidSeq);
                                 break;
                             }
                         }
@@ -346,7 +346,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             isValid = false;
                             this[KeyMassToSearch].IsValid = false;
-                            this[KeyMassToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resource.PsetSubsequencesearch_MassEmpty);
+                            this[KeyMassToSearch].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.PsetSubsequencesearch_MassEmpty);
                             // The sequence parameter is cleared here so that a failure left over
                             // from sequence mode does not remain after switching to mass mode.
                             this[KeySubSequenceToSearch].IsValid = true;

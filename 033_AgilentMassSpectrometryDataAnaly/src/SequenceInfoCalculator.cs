@@ -55,9 +55,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     SequenceInformation seqInfo = SequenceMatcher.ConvertPSetSeqDefToSeqInfo(seqDef);
 
                     PeptideMatch psm = new PeptideMatch();
-                    // The formula and all three masses come from PeptideMatch through the ref
+                    // The formula and all three masses come from PeptideMatch through the out
                     // arguments.
-                    psm.ComputeAllSequenceInfo(seqInfo, ref strFormula, ref dMonoMass, ref dAvgMass, ref dApexMass);
+                    psm.ComputeAllSequenceInfo(seqInfo, out strFormula, out dMonoMass, out dAvgMass, out dApexMass);
                 }
             }
             catch (Exception ex)

@@ -355,7 +355,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     }
                                     int charge = cpdInfo.cpdMSMSSpectra[j].Description.MSDetails.ChargeState;
                                     double dotPlotCE = cpdInfo.cpdMSMSSpectra[j].Description.MSDetails.CollisionEnergy;
-                                    int dotPlotFragmentor = cpdInfo.cpdMSMSSpectra[j].Description.MSDetails.FragmentorVoltage;
+                                    double dotPlotFragmentor = cpdInfo.cpdMSMSSpectra[j].Description.MSDetails.FragmentorVoltage;
                                 }
                             }
                         }

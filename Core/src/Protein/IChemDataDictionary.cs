@@ -165,9 +165,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public static class ChemDataDictionaryStore
     {
         private static readonly object s_lock = new object();
-        private static IChemDataDictionary s_dictionary;
+        private static ChemDataDictionary s_dictionary;
 
-        public static IChemDataDictionary Dictionary
+        public static ChemDataDictionary Dictionary
         {
             get
             {

@@ -72,10 +72,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Collections
 {
 }
 
-namespace Agilent.MassSpectrometry.DataAnalysis.Control
-{
-}
-
 namespace Agilent.MassSpectrometry.DataAnalysis.DataImport
 {
 }
@@ -141,10 +137,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.TableUtilities
 }
 
 namespace Agilent.MassSpectrometry.DataAnalysis.TargetedMassList
-{
-}
-
-namespace Agilent.MassSpectrometry.DataAnalysis.Utilities.Types
 {
 }
 

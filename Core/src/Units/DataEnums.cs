@@ -387,6 +387,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MASSWINDOW_DALTONS = DA,
         E_DA = DA,
         DaltonAmu = DA,
+        MassUnits = DA,
     }
 
 }

@@ -1,12 +1,14 @@
 namespace Agilent.ProteinTools.DataDictionary_Sequence 
 {
     /// <summary>
-    /// Chooses whether matching uses average or monoisotopic masses.
+    /// Chooses whether matching uses average or monoisotopic masses. Members that callers spell
+    /// several ways are members of the same value.
     /// </summary>
     public enum E_MASSTYPE 
 	{
 		ITEM_AVERAGE,
 		ITEM_MONO,
+		Monoisotopic = ITEM_MONO,
 	};
 
     public enum E_POLARITY 
