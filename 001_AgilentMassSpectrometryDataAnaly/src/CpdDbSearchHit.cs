@@ -515,6 +515,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       return true;
       }
 
+    /// <summary>The largest measured height of the hit's isotope peaks (0 with none).</summary>
+    public double MaxObservedHeight
+      {
+      get { return MaxHeight(ResultAttribute.Height); }
+      }
+
+    /// <summary>The largest calculated height of the hit's isotope peaks (0 with none).</summary>
+    public double MaxCalculatedHeight
+      {
+      get { return MaxHeight(ResultAttribute.CalculatedHeight); }
+      }
+
+    private double MaxHeight(ResultAttribute attribute)
+      {
+      double max = 0.0;
+      foreach (IFormulaMsDetail item in (IList<IFormulaMsDetail>)this)
+        {
+        IResultAttributes values = item as IResultAttributes;
+        if (values != null && values.HasValue(attribute))
+          max = Math.Max(max, Convert.ToDouble(values.Value(attribute), System.Globalization.CultureInfo.InvariantCulture));
+        }
+      return max;
+      }
+
     #region ICpdDbSearchHit members
 
     /// <summary>

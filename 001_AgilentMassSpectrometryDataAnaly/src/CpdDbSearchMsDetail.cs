@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
    /// <summary>The CpdDbSearchMsDetail class supports access to the attributes of
    /// a raw data peak.</summary>
    [Serializable]
-   public class CpdDbSearchMsDetail : ConsistencyBase, ICpdDbSearchMsDetail, IConsistency,
+   public class FormulaMsDetail : ConsistencyBase, ICpdDbSearchMsDetail, IFormulaMsDetail, IConsistency,
       IChangeNotify, IConvertibleValueContainer, IResultAttributeDefinitions, ICloneable,
       IResultAttributes, ISerializable
    {
@@ -114,7 +114,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
        }
 
       // This constructor is put in place to support serialization.
-      protected CpdDbSearchMsDetail(SerializationInfo info, StreamingContext context)
+      protected FormulaMsDetail(SerializationInfo info, StreamingContext context)
       {
          string prefix = "CpdDbSearchMsDetail+";
          try
@@ -172,7 +172,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       }
 
       /// <summary>The constructor for the CpdDbSearchMsDetail class.</summary>
-      public CpdDbSearchMsDetail()
+      public FormulaMsDetail()
       {
          /*
           * Initialize booleans
@@ -211,7 +211,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       /// <summary>The CpdDbSearchMsDetail class copy constructor.</summary>
       /// <param name="source">The source CpdDbSearchMsDetail instance to copy.</param>
-      public CpdDbSearchMsDetail(CpdDbSearchMsDetail source)
+      public FormulaMsDetail(FormulaMsDetail source)
       {
 
          // When the source is null, the flags and unit dictionary stay null, and any later access
@@ -497,9 +497,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
          get
          {
-            // Only a Formula parent carries the maximum height used as the 100 percent reference;
+            // Only a CpdDbSearchHit parent carries the maximum height used as the 100 percent reference;
             // any other parent type makes this getter throw.
-            Formula f = m_parentList as Formula;
+            CpdDbSearchHit f = m_parentList as CpdDbSearchHit;
 
             if (f == null
                 || !((IResultAttributes)this).HasValue(
@@ -573,7 +573,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
          get
          {
-            Formula f = m_parentList as Formula;
+            CpdDbSearchHit f = m_parentList as CpdDbSearchHit;
 
             if (f == null || !((IResultAttributes)this).HasValue(
                  ResultAttribute.HEIGHTPERCENT))
@@ -646,7 +646,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       ICpdDbSearchMsDetail ICpdDbSearchMsDetail.Clone()
       {
-         return (new CpdDbSearchMsDetail(this));
+         return (new FormulaMsDetail(this));
       }
 
       IResultAttributeDefinitions ICpdDbSearchMsDetail.ListAttributeDefinitions
@@ -805,7 +805,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       object ICloneable.Clone()
       {
-         return (new CpdDbSearchMsDetail(this));
+         return (new FormulaMsDetail(this));
       }
 		
       string IResultAttributeDefinitions.AbbreviatedName(ResultAttribute attribute)
@@ -944,7 +944,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
          else if (attribute == ResultAttribute.HEIGHTPERCENT)
          {
             // The percent heights need a parent list and the matching raw height; the parent must
-            // also be a Formula, which the getters check separately before dividing.
+            // also be a CpdDbSearchHit, which the getters check separately before dividing.
             return ((m_parentList != null)
                      && m_hasValues[ResultAttribute.HEIGHT]);
          }    

@@ -173,8 +173,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (!Convert.IsDBNull(temp))
                     item.PrecursorIon = Convert.ToDouble(temp, System.Globalization.CultureInfo.InvariantCulture);
                 // This uses SpectrumId read above. If SpectrumID was DBNull, item.SpectrumId keeps
-                // its default value. The arrays are filled through ref into the item's fields.
-                m_cdbLib.GetSpectralPoints(Id, item.SpectrumId, ref item.XValues, ref item.YValues);
+                // its default value. The arrays are filled through out into the item's fields.
+                m_cdbLib.GetSpectralPoints(Id, item.SpectrumId, out item.XValues, out item.YValues);
                 info_list.Add(item);
             }
             return info_list;

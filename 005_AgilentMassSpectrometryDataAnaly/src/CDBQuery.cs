@@ -54,7 +54,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             SpecLastEditDateTime,
             Species,
 
-
+            // The names other versions of the callers give the same fields (007, 002).
+            CpdId = CompoundID,
+            SpecId = SpectrumID,
+            PrecursorMass = SelectedMz,
+            COMPOUND_ID = CompoundID,
+            SPECTRUM_COMPOUND_ID = CompoundSpecID,
+            SPECTRUM_ID = SpectrumID,
+            CPD_NAME = CompoundName,
+            FORMULA = Formula,
+            MW = Mass,
+            RT = RetentionTime,
+            CAS_ID = CASNumber,
+            MOL_FILE = MolFile,
+            COMPOUND_NOTES = Description,
+            SELECTED_MZ = SelectedMz,
+            COLLISION_ENERGY = CollisionEnergy,
+            FRAGMENTOR_VOLTAGE = Fragmentor,
+            INSTRUMENT_TYPE = InstrumentType,
+            ION_POLARITY = IonPolarity,
+            IONIZATION_MODE = IonMode,
+            SCAN_TYPE = ScanType,
         }
 
         /// <summary>
@@ -69,6 +89,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             LessThan = 4,
             GreaterThan = 8,
             Not = 16,
+
+            // The names other versions of the callers give the same comparisons (007, 002).
+            Equal = Equals,
+            equal = Equals,
+            NotEqual = Not,
+            greater_equal = GreaterThan | Equals,
+            less_or_equal = LessThan | Equals,
         }
 
         public class CDBQueryPart

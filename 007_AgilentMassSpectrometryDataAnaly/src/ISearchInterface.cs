@@ -35,7 +35,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
     {
         Forward,
         Reverse,
-        Both
+        Both,
+        /// <summary>The accurate-mass MS/MS target search: the same scoring as Both.</summary>
+        AsmsTargetMsms = Both
     };
 
     /// <summary>

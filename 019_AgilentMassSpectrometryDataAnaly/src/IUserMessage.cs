@@ -183,5 +183,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Spectral library search (the name library search messages use)
+        /// </summary>
+        MassSpectralSearch = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// Common utilities (the name library search messages use)
+        /// </summary>
+        Utilities = BaseCommon,
+
+        /// <summary>
+        /// Reading of data and database files (the name the CSV database reader uses)
+        /// </summary>
+        VendorFileDataAccess = BaseDataAccess,
     }
 }

@@ -524,6 +524,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return value.ToString(CultureInfo.CurrentCulture);
         }
 
+        /// <summary>As above, for a count of digits kept as a long.</summary>
+        public static string FormatDouble(double value, DisplayPrecisionType precisionType, long digits)
+        {
+            return FormatDouble(value, precisionType, (int)digits);
+        }
+
+        /// <summary>As above, for a count of digits kept as a long.</summary>
+        public static string FormatLong(long value, DisplayPrecisionType precisionType, long digits)
+        {
+            return FormatLong(value, precisionType, (int)digits);
+        }
+
         /// <summary>
         /// Keeps the peaks (x, y pairs) at or above an absolute height and at or above a percent of
         /// the highest peak, and, when limited, only the highest <paramref name="dimensionMaximum"/>
