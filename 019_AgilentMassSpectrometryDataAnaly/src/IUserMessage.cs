@@ -26,6 +26,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Information. For example operation canceled.
         /// </summary>
         Information,
+        Info = Information,
 
         // The spellings of the export program (032).
         ERROR = Error,
@@ -188,5 +189,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Sequence and mass matching (bio-confirm) module
+        /// </summary>
+        BioConfirm,
+
+        /// <summary>
+        /// Spectral library search (the name library search messages use)
+        /// </summary>
+        MassSpectralSearch = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// Common utilities (the name library search messages use)
+        /// </summary>
+        Utilities = BaseCommon,
+
+        /// <summary>
+        /// Reading of data and database files (the name the CSV database reader uses)
+        /// </summary>
+        VendorFileDataAccess = BaseDataAccess,
     }
 }
