@@ -687,6 +687,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 //m_PsetMSPeakFilter is set deuring param entry (CheckBoxClick event handler).
                 m_Export.PsetMSPeakFilter        = m_PsetMSPeakFilter;
                 m_Export.PsetTofPeakFinder       = m_PsetTofPeakFinder;
+                // The tool exports the whole data file (the content set's default).
+                m_Export.PsetExportContent       = new Qualitative.PSetExportContent();
                 m_Export.DataAccess              = m_DataAccess;
 
                 // The event starts unsignalled, and only the worker's finally block sets it. It

@@ -1,7 +1,6 @@
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
   using Agilent.MassSpectrometry.DataAnalysis;
-  using Resources = Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualDefinitions.Resources;
   using Agilent.MassSpectrometry.DataAnalysis.BioCommon;
   using System;
   using System.Xml;

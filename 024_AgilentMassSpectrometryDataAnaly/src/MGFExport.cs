@@ -205,7 +205,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 IFXArrayStore fxArrStore = ((IFXData)chrom).XYStore as IFXArrayStore;
                 double[] retentionTimes = fxArrStore.GetXArray();
                 IUnitsAndPrecision kUnits = ((IXYData)chrom).XUnitsAndPrecision;
-                MSScanFileInformation msInfo = m_dataAccess.FileInformation.MSScanFileInformation;
+                IBDAMSScanFileInformation msInfo = m_dataAccess.FileInformation.MSScanFileInformation;
  
                 //Pset to extract Mass spectrum at given Retention time   
                 PSetExtractSpectrum psetExtract = new PSetExtractSpectrum();
@@ -432,7 +432,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 rgn = tmpRgn;
                 // Several precursor ranges are joined with a space between each, and a space
                 // follows the last one. For example, two values give "v1 v2 ".
-                strPrecursorMass += rgn.ExtendedValueString(false, ref precursorType); 
+                strPrecursorMass += rgn.ExtendedValueString(false, out precursorType); 
                 strPrecursorMass += SPACE;
             }
             
@@ -506,12 +506,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 DataItemQueryBuilder query = new DataItemQueryBuilder();
                 query.ClearConditions();
-                query.AddCondition(DataItemXMLAttrs.DataItemType, Qualitative.CompareOptions.Equal, ItemType.Spectra);
+                query.AddCondition(DataItemXMLAttrs.DI_ATTR_TYPE, Qualitative.CompareOptions.Equal, ItemType.Spectra);
                 // Without this condition every spectrum item is exported, not just the marked
                 // ones.
                 if (m_psetExportContent.ExportOnlyHighlighted)
                 {
-                    query.AddCondition(DataItemXMLAttrs.IsMarked, Qualitative.CompareOptions.Equal, true);
+                    query.AddCondition(DataItemXMLAttrs.DI_ATTR_IS_HIGHLIGHTED, Qualitative.CompareOptions.Equal, true);
                 }
 
                 IDataItem[] qualItems = m_appState.QueryForDataItems(query);

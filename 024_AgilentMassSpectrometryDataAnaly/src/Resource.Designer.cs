@@ -68,6 +68,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
         /// <summary>
         ///    Exporting Spectrum Information ....
         /// </summary>
+        internal static System.Drawing.Icon erroricon {
+            get {
+                object obj = ResourceManager.GetObject("erroricon", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
         internal static string ExportingSpectrumInfo {
             get {
                 return ResourceManager.GetString("ExportingSpectrumInfo", resourceCulture);

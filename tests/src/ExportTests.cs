@@ -145,5 +145,24 @@ namespace Tests
             Assert.Equal(new double[] { 1100, 5200, 2600 }, Decode(arrays[1].InnerText, 4, false));
             Assert.Equal("300.125", ((XmlElement)spectra[1].SelectSingleNode("m:precursorList//m:cvParam[@accession='MS:1000744']", ns)).GetAttribute("value"));
         }
+
+        [Fact]
+        public void MgfExportWritesTheMsMsSpectraBesideTheDataFile()
+        {
+            string data = WriteDataFolder("Run5.d");
+            MGFExport export = new MGFExport();
+            export.InputFileName = data;
+            export.DataAccess = new DataAccess();
+            export.PsetChargeStateAssignment = new PSetChargeStateAssignment();
+            export.PsetMSPeakFilter = new PSetMSPeakFilter();
+            export.PsetTofPeakFinder = new PSetTofPeakFinder();
+            export.PsetExportContent = new Agilent.MassSpectrometry.DataAnalysis.Qualitative.PSetExportContent();
+
+            export.ExportToMGF();
+
+            string[] lines = File.ReadAllLines(Path.Combine(m_root, "Run5.mgf"));
+            Assert.Equal(new[] { "BEGIN IONS", "PEPMASS=300.125 ", "CHARGE=2+" }, lines.Take(3).ToArray());
+            Assert.Equal(new[] { "120.0625\t800", "180.5\t400", "END IONS" }, lines.Skip(lines.Length - 3).ToArray());
+        }
     }
 }

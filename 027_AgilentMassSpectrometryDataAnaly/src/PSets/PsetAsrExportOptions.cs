@@ -3,14 +3,14 @@ using System;
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>Export of results to the ASR format.</summary>
-    public interface IPsetAsrExportOptions : IParameterSet
+    public interface IPSetAsrExportOptions : IParameterSet
     {
         double PeakWindow { get; set; }
     }
 
     /// <summary>Export of results to the ASR format.</summary>
     [Serializable]
-    public class PsetAsrExportOptions : ParameterSet, IPsetAsrExportOptions
+    public class PsetAsrExportOptions : ParameterSet, IPSetAsrExportOptions
     {
         public static readonly string KeyPeakWindow = "PeakWindow";
 

@@ -579,6 +579,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             xArray = newX;
             yArray = newY;
         }
+
+        /// <summary>FilterPeaks of a spectrum whose heights are floats.</summary>
+        public static void FilterPeaks(ref double[] xArray, ref float[] yArray, double heightThreshold, double percentThreshold, bool dimensionLimited, int dimensionMaximum)
+        {
+            if (yArray == null)
+            {
+                return;
+            }
+            double[] y = Array.ConvertAll(yArray, v => (double)v);
+            FilterPeaks(ref xArray, ref y, heightThreshold, percentThreshold, dimensionLimited, dimensionMaximum);
+            yArray = Array.ConvertAll(y, v => (float)v);
+        }
         #endregion
 
         #region Settings and paths
