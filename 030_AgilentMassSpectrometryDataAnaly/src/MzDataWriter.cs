@@ -410,7 +410,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 WriteCVParam("psi", "PSI:1000036", "ScanMode", ((MSScanType)msDetails.MSScanType).ToString());
                 WriteCVParam("psi", "PSI:1000037", "Polarity", ((SpectralPolarity)msDetails.IonPolarity).ToString());
                 int decimalPlaces = 0;
-                strTemp = specTimeRange.ValueString(false, ref decimalPlaces);
+                strTemp = specTimeRange.ValueString(false, out decimalPlaces);
                 WriteCVParam("psi", "PSI:1000038", "TimeInMinutes", strTemp);
                 this.m_MzDataWriter.WriteEndElement(); // spectrumInstrument end
                 this.m_MzDataWriter.WriteEndElement(); // spectrumSettings end
@@ -450,7 +450,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             this.m_MzDataWriter.WriteAttributeString("spectrumRef", strTemp);
                             this.m_MzDataWriter.WriteStartElement("ionSelection");
                             precursorMass = mzOfInterest[i];
-                            strTemp = precursorMass.ValueString(false, ref decimalPlaces);
+                            strTemp = precursorMass.ValueString(false, out decimalPlaces);
                             WriteCVParam("psi", "PSI:1000040", "MassToChargeRatio", strTemp);
                             // A charge state is written only when it is between 1 and 8. Any other
                             // value omits the ChargeState parameter.
@@ -614,7 +614,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 WriteCVParam("psi", "PSI:1000036", "ScanMode", ((MSScanType)msDetails.MSScanType).ToString());
                 WriteCVParam("psi", "PSI:1000037", "Polarity", ((SpectralPolarity)msDetails.IonPolarity).ToString());
                 int decimalPlaces = 0;
-                strTemp = specTimeRange.ValueString(false, ref decimalPlaces);
+                strTemp = specTimeRange.ValueString(false, out decimalPlaces);
                 WriteCVParam("psi", "PSI:1000038", "TimeInMinutes", strTemp);
                 this.m_MzDataWriter.WriteEndElement(); // spectrumInstrument end
                 this.m_MzDataWriter.WriteEndElement(); // spectrumSettings end
@@ -650,7 +650,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             this.m_MzDataWriter.WriteAttributeString("spectrumRef", strTemp);
                             this.m_MzDataWriter.WriteStartElement("ionSelection");
                             precursorMass = mzOfInterest[i];
-                            strTemp = precursorMass.ValueString(false, ref decimalPlaces);
+                            strTemp = precursorMass.ValueString(false, out decimalPlaces);
                             WriteCVParam("psi", "PSI:1000040", "MassToChargeRatio", strTemp);
                             if (msDetails.ChargeState > 0 && msDetails.ChargeState < 9)
                             {

@@ -32,7 +32,8 @@
 // Signal keys: Device (a DeviceType name, default DAD), Name (required), Description, Unit,
 // Ordinal (device number; default 1).
 //
-// Sample.txt holds one "Name = Value" per line (the name is both internal and display name),
+// Sample.txt holds one "Name = Value" per line (the name is both internal and display name; a value
+// written yyyy-MM-ddTHH:mm:ss, e.g. AcqTime = 2024-05-01T10:30:00, is a date and time),
 // optionally grouped under category lines "[Acquisition]", "[Analysis]", "[InformationText]"
 // (default category: Default).
 using System;

@@ -6,6 +6,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public interface IPSetMzDataExportOptions : IParameterSet
     {
         bool ComputeDeisotope { get; set; }
+
+        /// <summary>The MS level of the spectra exported.</summary>
+        MSLevel MSLevelType { get; set; }
+
+        /// <summary>Export as profile or as peaks.</summary>
+        MSStorageMode MSStorageModeToUse { get; set; }
     }
 
     /// <summary>Export of spectra to mzData.</summary>
@@ -13,10 +19,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class PSetMzDataExportOptions : ParameterSet, IPSetMzDataExportOptions
     {
         public static readonly string KeyComputeDeisotope = "ComputeDeisotope";
+        public static readonly string KeyMSLevelType = "MSLevelType";
+        public static readonly string KeyMSStorageModeToUse = "MSStorageModeToUse";
 
         public PSetMzDataExportOptions()
         {
             PSetParameters.Put(this, KeyComputeDeisotope, PSetParameters.Bool(false), "Deisotope");
+            PSetParameters.Put(this, KeyMSLevelType, PSetParameters.Enum(MSLevel.All), "MS level");
+            PSetParameters.Put(this, KeyMSStorageModeToUse, PSetParameters.Enum(MSStorageMode.PeakSpectrum), "Storage mode");
         }
 
         public PSetMzDataExportOptions(PSetMzDataExportOptions source)
@@ -33,6 +43,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return PSetParameters.Get<bool>(this, KeyComputeDeisotope); }
             set { PSetParameters.Set<bool>(this, KeyComputeDeisotope, value); }
+        }
+
+        public MSLevel MSLevelType
+        {
+            get { return PSetParameters.Get<MSLevel>(this, KeyMSLevelType); }
+            set { PSetParameters.Set<MSLevel>(this, KeyMSLevelType, value); }
+        }
+
+        public MSStorageMode MSStorageModeToUse
+        {
+            get { return PSetParameters.Get<MSStorageMode>(this, KeyMSStorageModeToUse); }
+            set { PSetParameters.Set<MSStorageMode>(this, KeyMSStorageModeToUse, value); }
         }
     }
 }

@@ -1418,14 +1418,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             DataTable table = dataSet.Tables.Add("Field");
             table.Columns.Add("InternalName", typeof(string));
             table.Columns.Add("DisplayName", typeof(string));
-            table.Columns.Add("DataValue", typeof(string));
+            table.Columns.Add("DataValue", typeof(object));
             table.Columns.Add("DisplayValue", typeof(string));
             table.Columns.Add("Category", typeof(string));
             foreach (SampleItem item in folder.SampleItems)
             {
                 if (category == SampleCategory.Default || item.Category == category)
                 {
-                    table.Rows.Add(item.Name, item.Name, item.Value, item.Value, item.Category.ToString());
+                    // A date and time (e.g. AcqTime = 2024-05-01T10:30:00) is held as a DateTime.
+                    DateTime time;
+                    object value = DateTime.TryParseExact(item.Value, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out time) ? (object)time : item.Value;
+                    table.Rows.Add(item.Name, item.Name, value, item.Value, item.Category.ToString());
                 }
             }
             return dataSet;
