@@ -112,28 +112,83 @@ public enum QualAppAction
 {
     /// <summary>
     /// Members are raised as actions for handlers registered per value; a handler acts only on the
-    /// members it checks for.
+    /// members it checks for. The names the application logic, its undo and the windows use for
+    /// one action are one value.
     /// </summary>
     CloseAll,
+    Clear = CloseAll,
     SwitchedToAnalysisCentricView,
+    DataViewChanged = SwitchedToAnalysisCentricView,
+    AnalsysesViewSwitch = SwitchedToAnalysisCentricView,
+    ChangeActiveView = SwitchedToAnalysisCentricView,
+    ChangeLayout = SwitchedToAnalysisCentricView,
     SwitchedToDataCentricView,
+    DataViewReset = SwitchedToDataCentricView,
+    MethodViewSwitch = SwitchedToDataCentricView,
+    ChangeSelectedData = SwitchedToDataCentricView,
+    ChangeLayoutDuringLoad = SwitchedToDataCentricView,
     AdjustedExtractionRanges,
+    AdjustedRange = AdjustedExtractionRanges,
+    MarkPeaksToIntegrate = AdjustedExtractionRanges,
+    AdjustDisplayedRanges = AdjustedExtractionRanges,
+    ExtractionRangesChanged = AdjustedExtractionRanges,
     OpenedAnalysis,
     ClosedAnalysis,
     OpenedMethod,
     SavedMethod,
     ChangedNavigationMode,
+    ToggledNavigationModeChanged = ChangedNavigationMode,
+    ChangeNavigationMode = ChangedNavigationMode,
     ChangedColorMode,
+    ColorModeChanged = ChangedColorMode,
+    ChangeAppColorMode = ChangedColorMode,
+    ColorModeUpdate = ChangedColorMode,
 
     ChangedAppMode,
+    ToggledAppModeChanged = ChangedAppMode,
+    ChangeAppMode = ChangedAppMode,
     ChangedMethodPSet,
+    ChangeParameters = ChangedMethodPSet,
+    LoadNewParameterSets = ChangedMethodPSet,
+    ChangeTableText = ChangedMethodPSet,
     ChangedChromNormalizationMode,
+    ChromNormalizationModeChanged = ChangedChromNormalizationMode,
+    ChangeNormalizationForXIC = ChangedChromNormalizationMode,
+    ChangeChromNormalize = ChangedChromNormalizationMode,
     ChangedSpectrumNormalizationMode,
+    SpectrumNormalizationModeChanged = ChangedSpectrumNormalizationMode,
+    ChangeNormalizationForSpectra = ChangedSpectrumNormalizationMode,
+    ChangeSpectraNormalize = ChangedSpectrumNormalizationMode,
     ChangedAnalysisColorCycle,
+    AnalysisColorCycleChanged = ChangedAnalysisColorCycle,
+    ChangeSpectraColorCycle = ChangedAnalysisColorCycle,
     ChangedAnalysisColor,
+    AnalysisColorChanged = ChangedAnalysisColor,
+    ChangeColor = ChangedAnalysisColor,
     ChangedAnalysisViewSpectraIdAdded,
+    AnalysisViewIdAdded = ChangedAnalysisViewSpectraIdAdded,
+    SpectraViewMultiple = ChangedAnalysisViewSpectraIdAdded,
     ChangedAnalysisViewSpectraIdRemoved,
-    ChangedDeconSpectrumNormalizationMode
+    AnalysisViewIdRemoved = ChangedAnalysisViewSpectraIdRemoved,
+    SpectrumRemoveFromView = ChangedAnalysisViewSpectraIdRemoved,
+    ChangedDeconSpectrumNormalizationMode,
+    DeconSpectrumNormalizationModeChanged = ChangedDeconSpectrumNormalizationMode,
+    ChangeNormalizationForXICPeaks = ChangedDeconSpectrumNormalizationMode,
+
+    // Actions that cannot be undone.
+    CallScriptCommand,
+    AddScriptElement,
+    UpdateMethod,
+    NormalizeFeaturesByPercentDisplayed,
+    SetDefaultVisibilityForAllData,
+
+    // Requests the windows act on.
+    Invalidate,
+    Reorder,
+    Reorder_CurrentSelection,
+    SortNameAscending,
+    SortFullNameAscending,
+    DisplayWizard
 }
 #endregion QualAppAction
 
@@ -159,13 +214,18 @@ public enum QualFunctionality
 #region Auto Mode
 
 /// <summary>
-/// Three ways of handling MS actuals: skip extraction, extract at once, or extract later.
+/// Ways of handling MS actuals: skip extraction, extract at once, extract later, or extract for
+/// the current spectrum only. The names callers use for one way are one value.
 /// </summary>
 public enum MsActualsExtractionMode
 {
     DoNotExtract,
+    None = DoNotExtract,
+    Off = DoNotExtract,
     ImmediateExtract,
-    DelayedExtract
+    DelayedExtract,
+    CurrentSpectrumOnly,
+    Caret = CurrentSpectrumOnly
 }
 #endregion Auto Mode
 #endregion DataTypes

@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public CmdRunScript(AppManager appManager,
                             QualScripts scriptOption,
                             QualScriptParameters scriptParameters,
-                            string[] userSpecifiedScripts)
+                            params string[] userSpecifiedScripts)
             : base(appManager)
         {
             m_scriptOption = scriptOption;

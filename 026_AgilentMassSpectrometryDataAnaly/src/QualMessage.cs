@@ -347,20 +347,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Run on Analysis Load
         /// </summary>
         AnalysisLoadScripts = 0,
+        Load = AnalysisLoadScripts,
         /// <summary>
-        /// Executed on application startup
+        /// Executed on application startup (also the method's scripts run from the Scripts menu,
+        /// and by the headless runner when it is given no script)
         /// </summary>
         AutomationScripts = 1,
+        Automation = AutomationScripts,
+        Default = AutomationScripts,
+        Settings = AutomationScripts,
+        RunScriptCombineNoIdentification = AutomationScripts,
 
         /// <summary>
-        /// Executed via results toolbar
+        /// Executed via results toolbar (scripts of the script store, by id)
         /// </summary>
         UserSpecifiedScripts = 2,
+        RunScriptBioConfirm = UserSpecifiedScripts,
 
         /// <summary>
-        /// Executed any script via DataAnalysis > Tool > Execute Script
+        /// Executed any script via DataAnalysis > Tool > Execute Script (also a script file given
+        /// on the command line)
         /// </summary>
         ScriptFile = 3,
+        Others = ScriptFile,
+        RunSpace = ScriptFile,
     }
     #endregion
 
