@@ -98,7 +98,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Plot index color mode. It allows each plot to be a different color. The analysis will depend on mass hunter config file selection.
         /// </summary>
-        CycleByPlot
+        CycleByPlot,
+
+        // The names the logic and the main window use for these modes.
+        Datafile = ColorByAnalysis,
+        Analysis = ColorByAnalysis,
+        ByAnalysis = ColorByAnalysis,
+        File = ColorByAnalysis,
+        None = CycleColors,
+        ByCycle = CycleColors,
+        Compounds = CycleByPlot,
+        Bio = CycleByPlot,
+        COMBI = CycleByPlot,
+        Mixed = CycleByPlot,
+
+        /// <summary>
+        /// Colour schemes of the plot background the main window offers.
+        /// </summary>
+        White,
+        Gold,
+        WhiteOnBlack,
+        BlackBackground = WhiteOnBlack
     }
 
     /// <summary>
@@ -110,26 +130,51 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Normal 
         /// </summary>
         Default, 
+        Report = Default,
+        Standard = Default,
+        NormalAnalysis = Default,
 
         /// <summary>
         /// Subtract normal non-deconvoluted spectrum from one spectrum to another, used by spectral data subtraction.
         /// </summary>
         SubtractSpectrumMode,
+        Subtract = SubtractSpectrumMode,
+        SubtractSpectrum = SubtractSpectrumMode,
+        SubtractAnySpectrum = SubtractSpectrumMode,
+        GraphicalBackgroundForSpectrum = SubtractSpectrumMode,
 
         /// <summary>
         /// Add normal non-deconvoluted spectrum from one spectrum to another, used by spectral data addition.
         /// </summary>
         AddSpectrumMode,
+        Add = AddSpectrumMode,
+        AddSpectrum = AddSpectrumMode,
+        AddAnySpectrum = AddSpectrumMode,
 
         /// <summary>
         /// Subtract a chromatrogram from one chromatrogram to another, used by CPN generator
         /// </summary>
         SubtractChromatogramMode,
+        SubtractBackground = SubtractChromatogramMode,
+        SubtractChrom = SubtractChromatogramMode,
+        SubtractAnyChromatogram = SubtractChromatogramMode,
+        GraphicalBackgroundForChromatogram = SubtractChromatogramMode,
+        SubtractRawData = SubtractChromatogramMode,
 
         /// <summary>
         /// Subtract a deconvoluted spectrum from one spectrum to another, used by CPN generator
         /// </summary>
-        SubtractDeconvolutedSpectrumMode
+        SubtractDeconvolutedSpectrumMode,
+        SubtractDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        SubtractSpectrumDecon = SubtractDeconvolutedSpectrumMode,
+        SubtractAnyDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        GraphicalSubtractDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        MultipleSpecSubtract = SubtractDeconvolutedSpectrumMode,
+
+        /// <summary>
+        /// Add a chromatogram to another (the main window offers it; the logic has no such mode).
+        /// </summary>
+        GraphicalAddChromatogram
     }
 
     /// <summary>
@@ -139,7 +184,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     {
         Default,
         NavigateByAssociation,
-        NavigateByCompoundList
+        NavigateByCompoundList,
+
+        // The names the logic, the main window and the compare viewer use for these modes.
+        Standard = Default,
+        NAVIGATION_MODE_CHROMS_AND_SPECTRA = Default,
+        Independent = Default,
+        Simple = Default,
+        Targeted = NavigateByAssociation,
+        NAVIGATION_MODE_COMPOUNDS = NavigateByAssociation,
+        Dependent = NavigateByAssociation,
+        Association = NavigateByAssociation,
+        Automatic = NavigateByAssociation,
+        SmartView = NavigateByCompoundList,
+        NAVIGATION_MODE_SAMPLE_ANALYSIS = NavigateByCompoundList,
+        Details = NavigateByCompoundList,
+        Compare = NavigateByCompoundList
     }
 
     #region AppOperations
