@@ -758,6 +758,45 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         SendToPCDL,
 
+        // The names the logic (026), the main window (021) and the result tables (010) use for
+        // these operations.
+        APPLY_DELAY_TIMES_TO_DATA = ApplyDelayTimesToData,
+        CONVERT_TO_CENTROID = ConvertToCentroid,
+        CREATE_CENTROID_SUBNODE = CreateCentroidSubNode,
+        ExportCef = ExportCEF,
+        FINDPEAKSINSPECTRA = FindPeaksInSpectra,
+
+        // Operations of the logic's apply command, exports, compound finding and the main window's
+        // menus.
+        ASSIGNSPECCHARGESTATE, Automated, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
+        CHEMSTATION_COMPOUNDS, CHEMSTATION_SPECTRUM, COMPLETE_QUAL_REPORT,
+        COMPLETE_QUAL_REPORTAPPEND, COMPOUNDWORKFLOWAPPLY, COMPOUND_REPORT, COMPOUND_REPORTAPPEND,
+        Cel, CheckCalibration, CheckMassCalibration, CompareChromatograms, CompareSpectra,
+        CorrelateChromatograms, CorrelateSpectra, DB_SEARCH_CHEMICALS, DB_SEARCH_PEPTIDES,
+        DECONVOLUTE_PROTEINS, DifferenceAnalysis, EXPORTR, EXPORTSPEC_BSML, EXPORTSPEC_HTML,
+        EXPORTSPEC_SDF, EXPORTSPEC_SVG, EXPORTSPEC_UIML, EXPORTSPEC_WITH_THRESHOLD, EXTRACTCHROM,
+        EXTRACTSPEC_FROM_UVPEAKS, EXTRACT_PEAKSPEC_ACROSSCHROM, ExportBmReport, ExportExcel,
+        ExportMzData, ExportReportTxt, ExtractAllCurves, ExtractAllSignals, ExtractChrom,
+        ExtractCompound, ExtractCompoundByIntegration, ExtractCompoundsAutoMSMS,
+        ExtractCompoundsByAMDISDeconv, ExtractCompoundsByDeconvolution, ExtractCompoundsByFormula,
+        ExtractCompoundsManualMSMS, ExtractCompoundsMassHunterMSMS, ExtractMSMS, FINDCMPD,
+        FINDCMPDEXT, FINDCMPD_FBF, FIND_FEATURES, FindByAutoMsMs, FindByFormula, FindByIntegration,
+        FindByIonFormula, FindByMolecularFeature, FindByTargetedMsMs, FindCompounds,
+        FindCpdsByCompoundWorkflow, FindCpdsByDeconvolution, FindCpdsByDifferential,
+        FindCpdsByFindMF, FindCpdsByFindPeaksAutosummary, FindCpdsByMetlin, FindCpdsByMolculePesq,
+        FindCpdsByPrisma, FindMetaboliteByCompoundCorrelation, FormulaCalculator,
+        FormulaExtractedManual, FormulaManual, GenerateFragmentationReport, IMPORT_FX_DATA_FILE,
+        INTEGRATECH, INTEGRATESPEC, Integrate, IntegrateSecondary, Integrator, IonCorrelation,
+        LAUNCH_NIST, LcChromDeconv, LibraryReport, ListMasses, ListPeaks, ManualCompoundAverageMass,
+        ManualCompoundMaxIntensity, ManualCpdbyMassRange, ManualCpdbyPeak,
+        ManualFbFCompoundExtraction, MaxEntropy, MethodReport, MrmFramework, MsMsManual,
+        MultiExtractSpectrum, NORMALIZEDINTEGRATECHPEACKS, NoOperation, PROTEINFINDER_CHROM,
+        PROTEINFINDER_SPEC, ProtIdCombineIDResults, Quan, Quantify, REFRESH_ACQ_OUTPUT_FILES,
+        RESOLVE_ISO_DECON, RUNANALYSISVBSCRIPTS, RUNAUTOMATIONVBSCRIPTS, ReportCompoundDetails,
+        SCRIPTINGAPP_RUNLIB, SMOOTHCHROM, SMOOTHSPEC, SN_CHROM, SN_SPEC,
+        SPECTRAL_LIBRARY_SEARCH_CHEMICAL, SPECTRAL_LIBRARY_SEARCH_SPECTRUM, SubtractBackground,
+        SubtractChromatograms, SubtractSpectra, UNIVARIATEBATCHSTATS, UNIVARIATE_FEATURE_FINDING,
+        UNKNOWNFINDER, WAVELETAREACALIBFITCH,
     }
 
     #endregion
