@@ -79,35 +79,34 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         stringBuilder = new StringBuilder("//" + sDATA_ITEM + "[@" + DataItemXMLAttrs.DI_ATTR_ID + "=" + ToXPathLiteral(m_values[parentItemValueIndex].ToString()) + "]" + sbuilder_right_side);
         }
 
-      int actualConditionsCount = 0; // we might not include e.g. Parent_Item_Id from the left side, so we need a separate counter
+      // Conditions flagged Or form one group joined by "or"; the group counts as one condition
+      // among the others.
+      System.Collections.Generic.List<string> conditions = new System.Collections.Generic.List<string>();
+      System.Collections.Generic.List<string> orConditions = new System.Collections.Generic.List<string>();
       for (int i = 0; i < m_numOfConditionsSet; i++)
         {
         if (i == parentItemValueIndex)
           continue; // don't generate conditions for Parent_Item_Id		
-        actualConditionsCount++;
 
-        // The connector goes before every condition but the first that is written, since the
-        // skipped parent condition may have been first.
-        if (actualConditionsCount > 1)
+        string condition;
+        if ((m_compareOptions[i] & ~CompareOptions.Or) == CompareOptions.Substring)
           {
-          if (m_OrConditions)
-            {
-            stringBuilder.Append(" or ");
-            }
-          else
-            {
-            stringBuilder.Append(" and ");
-            }
-          }
-        if (m_compareOptions[i] == CompareOptions.Substring)
-          {
-          stringBuilder.Append("contains(@" + m_attrs[i] + "," + ToXPathLiteral(m_values[i].ToString()) + ")");
+          condition = "contains(@" + m_attrs[i] + "," + ToXPathLiteral(m_values[i].ToString()) + ")";
           }
         else
           {
-          stringBuilder.Append("@" + m_attrs[i] + GetCompareOptionsXMLString(m_compareOptions[i]) + ToXPathLiteral(m_values[i].ToString()));
+          condition = "@" + m_attrs[i] + GetCompareOptionsXMLString(m_compareOptions[i]) + ToXPathLiteral(m_values[i].ToString());
           }
+        if ((m_compareOptions[i] & CompareOptions.Or) != 0)
+          orConditions.Add(condition);
+        else
+          conditions.Add(condition);
         }
+      if (orConditions.Count > 0)
+        {
+        conditions.Add("(" + string.Join(" or ", orConditions.ToArray()) + ")");
+        }
+      stringBuilder.Append(string.Join(m_OrConditions ? " or " : " and ", conditions.ToArray()));
 
       // With no other conditions the query ends in an empty predicate "[]".
       stringBuilder.Append("]");
