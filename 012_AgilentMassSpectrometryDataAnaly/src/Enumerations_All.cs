@@ -82,7 +82,43 @@ public enum ProgressCategory
     /// values are read back.
     /// </summary>
     Analyses,
-    Task
+    Task,
+
+    // The names callers report progress under: the work on data files, and every other task.
+    Analysis = Analyses,
+    AnalysisOpen = Analyses,
+    SingleDataFile = Analyses,
+    LoadingDataFile = Analyses,
+    FileProcessed = Analyses,
+    Batch = Analyses,
+    Algorithm = Task,
+    COARSE = Task,
+    ChemStationCommandCategory = Task,
+    Command = Task,
+    CommandCalculateAndUpdate = Task,
+    Completion = Task,
+    DeclareProgress = Task,
+    Default = Task,
+    Execute = Task,
+    Execution = Task,
+    ExtractChromatogram = Task,
+    Full = Task,
+    Generation = Task,
+    GenericCategory = Task,
+    Identification = Task,
+    LibraryProgress = Task,
+    NonCritical = Task,
+    Normal = Task,
+    OperatorCommand = Task,
+    PeakDetection = Task,
+    PerformData = Task,
+    QualAlgorithm = Task,
+    QueryAndCreateNewDataItems = Task,
+    Saving = Task,
+    Shared = Task,
+    Subcomponent = Task,
+    System = Task,
+    User = Task
 }
 #endregion ProgressCategory
 
@@ -100,7 +136,25 @@ public enum QualDataType
     MS,
     MSMS,
     UV,
-    Other
+    Other,
+
+    // The names callers use for these data types.
+    None = Unknown,
+    Ms = MS,
+    ms = MS,
+    MSProfile = MS,
+    MsTic = MS,
+    TIC = MS,
+    tic = MS,
+    EIC_XIC = MS,
+    Spectrum = MS,
+    PeakSpectrum = MS,
+    Msms = MSMS,
+    MSMSData = MSMS,
+    MSMSProfile = MSMS,
+    Uv = UV,
+    UVProfile = UV,
+    UVChromatogram = UV
 }
 #endregion QualDataType
 
@@ -206,7 +260,23 @@ public enum QualFunctionality
     SpectrumPeakFilters,
     SpectrumPeakFinder,
     ChargeStateAssignment,
-    GenieIntegration
+    GenieIntegration,
+
+    // The names callers use for these functions.
+    IntegratorSelection = ChromIntegrationSelection,
+    Integration = ChromGeneralIntegration,
+    ChemStationIntegrator = ChromChemStationIntegration,
+    LayeredIntegrator = GenieIntegration,
+    ChromFindPeaks = ChromPeakFilters,
+    PeakSpectrumExtraction = PeakSpectrumExtract,
+    MsPeakFilters = SpectrumPeakFilters,
+    SpectrumFindPeaks = SpectrumPeakFinder,
+    PeakFinding = SpectrumPeakFinder,
+    TofPeakFind = SpectrumPeakFinder,
+    MolecularFormulaGeneration = SpectrumPeakFinder,
+    ChargeState = ChargeStateAssignment,
+    MsChargeStateDeconvolution = ChargeStateAssignment,
+    Algorithm = ChargeStateAssignment
 }
 #endregion QualFunctionality
 

@@ -39,7 +39,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// <summary>
 		/// OnlyHighlighted
 		/// </summary>
-		OnlyHighlighted = 2
+		OnlyHighlighted = 2,
+
+		// The names callers use for these options.
+		AllCompounds = All,
+		UnIdentifiedCompounds = OnlyUnidentified,
+		SelectedCompounds = OnlyHighlighted
 	}
 
 	/// <summary>
@@ -62,6 +67,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// <summary>
 		/// Analysis method
 		/// </summary>
-		AnalysisMethod
+		AnalysisMethod,
+
+		// The names callers use for a method that came from a data file.
+		Analysis = AnalysisMethod,
+		AnalysisFile = AnalysisMethod,
+		DataAnalysisMethod = AnalysisMethod
 	}
 }

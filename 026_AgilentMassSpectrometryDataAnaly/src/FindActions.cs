@@ -15,6 +15,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         ShowResultSubtree,
         ShowOnlyResults,
-        ShowAll
+        ShowAll,
+
+        // The names callers use for these ways.
+        ShowResults = ShowResultSubtree,
+        SelectQuery = ShowResultSubtree,
+        ShowQuery = ShowOnlyResults
     }
 }

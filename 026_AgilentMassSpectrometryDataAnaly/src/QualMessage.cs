@@ -333,7 +333,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// This is the last member and is numbered 229, counting on from the fixed 162. A new entry
         /// appended here becomes 230 and leaves the existing numbers unchanged.
         /// </summary>
-        FragConfirmNotSupportSource
+        FragConfirmNotSupportSource,
+        NoCompoundsToSendToQuant,
+        NoQualifiedCpdsToSendToQuant
     }
     #endregion
 
