@@ -201,5 +201,108 @@ namespace Tests
                 Assert.Equal(2, peak.ChargeState);
             }
         }
+
+        private static MassSpectrum ProfileSpectrum(double[] centers, double[] heights, double sigma, double from, double to, double step)
+        {
+            List<double> x = new List<double>();
+            List<float> y = new List<float>();
+            for (double mz = from; mz <= to; mz += step)
+            {
+                double v = 0;
+                for (int k = 0; k < centers.Length; k++)
+                {
+                    v += Gauss(mz, centers[k], sigma, heights[k]);
+                }
+                x.Add(mz);
+                y.Add((float)v);
+            }
+            MassSpectrum spectrum = new MassSpectrum();
+            spectrum.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.MassToChargeRatio, DataUnit.Mz, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            return spectrum;
+        }
+
+        [Fact]
+        public void SubtractingTheBackgroundSpectrumLeavesThePeaksOwnMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Background.d", true));
+            PSetExtractSpectrum peak = new PSetExtractSpectrum();
+            peak.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            PSetExtractSpectrum background = new PSetExtractSpectrum();
+            background.ScanRange.Add(new MinMaxRange(2.6, 2.8));
+            ISpectrum a = dataAccess.ReadSpectrum(peak)[0];
+            ISpectrum b = dataAccess.ReadSpectrum(background)[0];
+
+            IObjectMath2D math = new ObjMath2D();
+            ISpectrum difference = (ISpectrum)math.Subtract(a, b, true);
+
+            IFXArrayStore store = (IFXArrayStore)difference.XYStore;
+            Assert.Equal(0.0, store.GetY(store.IndexAtX(150.0)), 3);
+            Assert.True(store.GetY(store.IndexAtX(300.2)) > 1000);
+            Assert.Equal("Subtract", difference.XYProcessingHistory.AlgorithmInfo.Name);
+        }
+
+        [Fact]
+        public void SignalToNoiseRelatesThePeakHeightToTheNoise()
+        {
+            // A Gaussian peak of height 5000 on a baseline of 100 with +-10 alternating noise
+            // (RMS 10): the ratio is about 500.
+            List<double> x = new List<double>();
+            List<float> y = new List<float>();
+            for (int i = 0; i <= 600; i++)
+            {
+                double t = i * 0.01;
+                x.Add(t);
+                y.Add((float)(100 + (i % 2 == 0 ? 10 : -10) + Gauss(t, 3.0, 0.05, 5000)));
+            }
+            Chromatogram chrom = new Chromatogram();
+            chrom.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.RetentionTime, DataUnit.Minutes, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            PSetSignalToNoise parameters = new PSetSignalToNoise();
+            parameters.NoiseTypeDefinition = NoiseType.PeakRegionRMS;
+
+            new SignalToNoise().CalculateSignalToNoise(chrom, parameters, new FindPeaksChemStationIntegrator(), null);
+
+            Assert.Equal(1, chrom.PeakList.Count);
+            Assert.InRange(chrom.PeakList.NoiseResults.NoiseValue, 9.0, 11.0);
+            IChromPeak peak = (IChromPeak)chrom.PeakList[0];
+            Assert.InRange(peak.SignalToNoise, 450, 550);
+        }
+
+        [Fact]
+        public void ResolvedIsotopeDeconvolutionGivesTheNeutralMass()
+        {
+            MassSpectrum spectrum = ProfileSpectrum(new double[] { 500.0, 500.5017, 501.0034 }, new double[] { 10000, 6000, 2000 }, 0.01, 499.8, 501.2, 0.001);
+
+            new MsMath2D().RiDeconvolute(spectrum, new PSetRiDeconvolution(), null);
+
+            IFXArrayStore store = (IFXArrayStore)spectrum.XYStore;
+            Assert.Equal(3, store.Count);
+            Assert.InRange(store.GetX(0), (500.0 - 1.00728) * 2 - 0.002, (500.0 - 1.00728) * 2 + 0.002);
+            Assert.Equal(DataUnit.Daltons, store.DataUnits.XUnit);
+            Assert.Equal(SpecType.Deconvoluted, spectrum.Description.SpecType);
+        }
+
+        [Fact]
+        public void MaximumEntropyStandInPlacesAChargeSeriesAtItsNeutralMass()
+        {
+            // A protein of 12000 Da at charges 8 to 14.
+            List<double> centers = new List<double>();
+            List<double> heights = new List<double>();
+            for (int z = 8; z <= 14; z++)
+            {
+                centers.Add(12000.0 / z + 1.00728);
+                heights.Add(1000 + 500 * (z % 3));
+            }
+            MassSpectrum spectrum = ProfileSpectrum(centers.ToArray(), heights.ToArray(), 0.05, 800, 1600, 0.01);
+            PSetDeconvolution parameters = new PSetDeconvolution();
+            parameters.MassRange = new MinMaxRange(5000, 20000);
+            List<ProteinCpdInfo> ionSets = new List<ProteinCpdInfo>();
+
+            ISpectrum result = new DeconvoluteMaxEnt().Deconvolute(parameters, null, null, spectrum, null, ionSets);
+
+            Assert.Equal(1, result.PeakList.Count);
+            Assert.InRange(result.PeakList[0].CenterX, 11999.0, 12001.0);
+            Assert.Single(ionSets);
+            Assert.Equal(7, ionSets[0].ionSetList.Count);
+        }
 }
 }

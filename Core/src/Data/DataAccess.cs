@@ -868,12 +868,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (chromatogram != null && chromatogram.XYStore is IFXArrayStore)
             {
                 IFXArrayStore store = (IFXArrayStore)chromatogram.XYStore;
-                double[] x = store.GetXArray();
+                double[] x = (double[])store.GetXArray().Clone();
                 for (int i = 0; i < x.Length; i++)
                 {
                     x[i] += delay;
                 }
-                chromData = new BDAChromData(x, store.GetYArray(), null, null, DeviceType.Mass, MSScanType.None, IonPolarity.Mixed);
+                chromData = new BDAChromData(x, (float[])store.GetYArray().Clone(), null, null, DeviceType.Mass, MSScanType.None, IonPolarity.Mixed);
                 IMSChromDescription msDescription = chromatogram.Description as IMSChromDescription;
                 if (msDescription != null && parameters.IonPolarityFilter == IonPolarity.Mixed)
                 {

@@ -308,8 +308,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         double NoiseValue { get; set; }
 
-        /// <summary>The peak value the signal-to-noise ratio relates (e.g. height).</summary>
-        ResultAttribute SignalType { get; set; }
+        /// <summary>How the noise was measured (RMS, peak to peak...; None: not measured).</summary>
+        NoiseType SignalType { get; set; }
+
+        /// <summary>The peak value the signal-to-noise ratios relate (e.g. height).</summary>
+        ResultAttribute SignalAttribute { get; set; }
     }
 
     /// <summary>Scan times and base peaks of the scans behind a data object; converts time units.</summary>

@@ -284,7 +284,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public NoiseResult()
         {
-            SignalType = ResultAttribute.Height;
+            SignalAttribute = ResultAttribute.Height;
         }
 
         public RangeCollection NoiseRegions
@@ -295,7 +295,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public double NoiseValue { get; set; }
 
-        public ResultAttribute SignalType { get; set; }
+        public NoiseType SignalType { get; set; }
+
+        public ResultAttribute SignalAttribute { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            NoiseResult other = obj as NoiseResult;
+            return other != null && other.SignalType == SignalType && other.SignalAttribute == SignalAttribute
+                && other.NoiseValue == NoiseValue && other.m_noiseRegions.Count == m_noiseRegions.Count;
+        }
+
+        public override int GetHashCode()
+        {
+            return NoiseValue.GetHashCode() ^ (int)SignalType;
+        }
 
         public void SynchronizeCompoundResultAttributes(ICompound compound)
         {

@@ -173,14 +173,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return m_x.Length; }
         }
 
+        /// <summary>The extent of the data (computed on each call: the arrays may have been changed in place).</summary>
         public IFXLimits Limits
         {
             get
             {
-                if (m_limits == null)
-                {
-                    m_limits = new FXLimits(m_x, m_y, m_x.Length, m_measuredMin, m_measuredMax);
-                }
+                m_limits = new FXLimits(m_x, m_y, m_x.Length, m_measuredMin, m_measuredMax);
                 return m_limits;
             }
         }
@@ -192,14 +190,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { m_accumulationTimes = value; }
         }
 
+        /// <summary>The store's own X values (changes to the array change the data).</summary>
         public double[] GetXArray()
         {
-            return (double[])m_x.Clone();
+            return m_x;
         }
 
+        /// <summary>The store's own Y values (changes to the array change the data, e.g. an offset added in place).</summary>
         public float[] GetYArray()
         {
-            return (float[])m_y.Clone();
+            return m_y;
         }
 
         public void SetData(double[] x, float[] y, int count, IMinMaxRange measuredRange)
