@@ -27,6 +27,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         Information,
         Info = Information,
+
+        /// <summary>
+        /// Internal error: a fault of the program rather than of the user's data.
+        /// </summary>
+        InternalError,
     }
 
     /// <summary>
@@ -184,5 +189,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Data analysis core UI module
+        /// </summary>
+        DACore,
     }
 }
