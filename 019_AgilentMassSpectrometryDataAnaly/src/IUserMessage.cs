@@ -194,5 +194,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Data analysis core UI module
         /// </summary>
         DACore,
+
+        /// <summary>
+        /// Sequence and mass matching (bio-confirm) module
+        /// </summary>
+        BioConfirm,
+
+        /// <summary>
+        /// Spectral library search (the name library search messages use)
+        /// </summary>
+        MassSpectralSearch = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// Common utilities (the name library search messages use)
+        /// </summary>
+        Utilities = BaseCommon,
+
+        /// <summary>
+        /// Reading of data and database files (the name the CSV database reader uses)
+        /// </summary>
+        VendorFileDataAccess = BaseDataAccess,
     }
 }
