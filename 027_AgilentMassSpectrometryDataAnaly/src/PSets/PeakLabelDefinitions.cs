@@ -58,17 +58,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly ResultAttribute DefaultLabel = ResultAttribute.Centroid;
     }
 
-    /// <summary>An MS spectrum peak (here: the default label of its peak attributes).</summary>
-    public partial class MsPeak
-    {
-        /// <summary>Peak attribute definitions.</summary>
-        public static class PeakAttributeDefs
-        {
-            /// <summary>The default label of MS spectrum peaks.</summary>
-            public static readonly ResultAttribute DefaultLabel = ResultAttribute.Centroid;
-        }
-    }
-
     /// <summary>Labels of MS/MS spectrum peaks and the b/y ions shown.</summary>
     public interface IPSetMSMSPeakLabel : IParameterSet
     {
