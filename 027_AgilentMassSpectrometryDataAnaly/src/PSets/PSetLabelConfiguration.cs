@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -9,7 +10,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         bool IncludeItemID { get; set; }
 
-        ICoreList<string> SelectedLabels { get; set; }
+        List<ResultAttribute> SelectedLabels { get; }
+
+        void Append(ResultAttribute label);
+
+        bool RemoveByIndex(int index);
+
+        void ClearList();
+
+        void MoveUp(int index);
+
+        void MoveDown(int index);
     }
 
     /// <summary>The labels a compound list shows.</summary>
@@ -49,10 +60,73 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { PSetParameters.Set<bool>(this, KeyIncludeItemID, value); }
         }
 
-        public ICoreList<string> SelectedLabels
+        /// <summary>The labels selected, in order (a copy).</summary>
+        public List<ResultAttribute> SelectedLabels
+        {
+            get
+            {
+                List<ResultAttribute> labels = new List<ResultAttribute>();
+                foreach (string name in Names)
+                {
+                    labels.Add((ResultAttribute)Enum.Parse(typeof(ResultAttribute), name));
+                }
+                return labels;
+            }
+        }
+
+        /// <summary>Adds a label at the end.</summary>
+        public void Append(ResultAttribute label)
+        {
+            Names.Add(label.ToString());
+            RaiseValueChangeEvent();
+        }
+
+        /// <summary>Removes the label at a position; false when there is none.</summary>
+        public bool RemoveByIndex(int index)
+        {
+            if (index < 0 || index >= Names.Count)
+            {
+                return false;
+            }
+            Names.RemoveAt(index);
+            RaiseValueChangeEvent();
+            return true;
+        }
+
+        public void ClearList()
+        {
+            Names.Clear();
+            RaiseValueChangeEvent();
+        }
+
+        /// <summary>Moves the label at a position one place up.</summary>
+        public void MoveUp(int index)
+        {
+            Swap(index, index - 1);
+        }
+
+        /// <summary>Moves the label at a position one place down.</summary>
+        public void MoveDown(int index)
+        {
+            Swap(index, index + 1);
+        }
+
+        private void Swap(int index, int other)
+        {
+            ICoreList<string> names = Names;
+            if (index < 0 || other < 0 || index >= names.Count || other >= names.Count)
+            {
+                return;
+            }
+            string name = names[index];
+            names[index] = names[other];
+            names[other] = name;
+            RaiseValueChangeEvent();
+        }
+
+        private ICoreList<string> Names
         {
             get { return PSetParameters.Get<ICoreList<string>>(this, KeySelectedLabels); }
-            set { PSetParameters.Set<ICoreList<string>>(this, KeySelectedLabels, value); }
         }
     }
 }
