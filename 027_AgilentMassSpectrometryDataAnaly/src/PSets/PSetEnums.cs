@@ -142,4 +142,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Uncertainty,
         Absolute,
     }
+
+    /// <summary>How formula generation treats the nitrogen rule (odd nominal mass means odd nitrogen count).</summary>
+    public enum NitrogenRule
+    {
+        Ignore,
+        Encourage,
+        Discourage,
+        Strict,
+    }
 }
