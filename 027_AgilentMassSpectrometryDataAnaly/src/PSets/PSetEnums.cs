@@ -151,4 +151,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Discourage,
         Strict,
     }
+
+    /// <summary>What sending a compound to a library does with a spectrum the library already holds.</summary>
+    public enum SendToPCDLConflictResolution
+    {
+        Overwrite,
+        Skip,
+    }
 }
