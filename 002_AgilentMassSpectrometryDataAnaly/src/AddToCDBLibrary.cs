@@ -176,11 +176,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 cdbDataSet = GetSingleSearchResults(query);
                 if (cdbDataSet.Tables[0].Rows.Count > 0)
                 {
-                    ds.Tables[0].Rows[i][ISDUPLICATE] = Resources.Duplicate_Yes;
+                    ds.Tables[0].Rows[i][ISDUPLICATE] = Properties.Resources.Duplicate_Yes;
                 }
                 else
                 {
-                    ds.Tables[0].Rows[i][ISDUPLICATE] = Resources.Duplicate_No;
+                    ds.Tables[0].Rows[i][ISDUPLICATE] = Properties.Resources.Duplicate_No;
                 }
             }
             return ds;

@@ -34,7 +34,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			spectralLibraryPath.DefaultValue = string.Empty;
 			spectralLibraryPath.Value = string.Empty;
-			spectralLibraryPath.DisplayName = Resources.PSetLibrarySearch_SpectralLibraryPath;
+			spectralLibraryPath.DisplayName = Properties.Resources.PSetLibrarySearch_SpectralLibraryPath;
 
 			DoubleParameter minMz = new DoubleParameter(30.0, 30.0, DataValueType.Double, DataUnit.None, 
 				DisplayPrecisionType.DecimalPlaces, 2);
@@ -47,7 +47,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.None);
 			minMz.ConversionSupport = ConversionSupport.None;
 			minMz.SetLimits(minMzLimit);
-			minMz.DisplayName = Resources.PSetLibrarySearch_MinMZ;
+			minMz.DisplayName = Properties.Resources.PSetLibrarySearch_MinMZ;
 
 			DoubleParameter minMatchScore = new DoubleParameter(50.0, 50.0, DataValueType.Double, DataUnit.None, 
 				DisplayPrecisionType.DecimalPlaces, 2);
@@ -60,7 +60,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.HardAccept);
 			minMatchScore.ConversionSupport = ConversionSupport.None;
 			minMatchScore.SetLimits(minMatchScoreLimit);
-			minMatchScore.DisplayName = Resources.PSetLibrarySearch_MinMatchScore;
+			minMatchScore.DisplayName = Properties.Resources.PSetLibrarySearch_MinMatchScore;
 
 			CreateMaxHitCount(null);
 
@@ -74,7 +74,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			rtMatchPenalty.Value = RTMatchPenalty.Constant;
 			rtMatchPenalty.DefaultValue = RTMatchPenalty.Constant;
 
-			rtMatchPenalty.DisplayName = Resources.PSetLibrarySearch_RTMatchPenalty;
+			rtMatchPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTMatchPenalty;
 
 			DoubleParameter stdDev = new DoubleParameter(0.1, 0.1, DataValueType.Double, DataUnit.None, 
 				DisplayPrecisionType.DecimalPlaces, 2);
@@ -86,7 +86,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.None);
 			stdDev.ConversionSupport = ConversionSupport.None;
 			stdDev.SetLimits(stdDevLimit);
-			stdDev.DisplayName = Resources.PSetLibrarySearch_StandardDeviation;
+			stdDev.DisplayName = Properties.Resources.PSetLibrarySearch_StandardDeviation;
 
 			DoubleParameter rtRangeNoPenalty = new DoubleParameter(0.0, 0.0, DataValueType.Double, DataUnit.None, 
 				DisplayPrecisionType.DecimalPlaces, 2);
@@ -98,7 +98,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.None);
 			rtRangeNoPenalty.ConversionSupport = ConversionSupport.None;
 			rtRangeNoPenalty.SetLimits(rtRangeNoPenaltyLimit);
-			rtRangeNoPenalty.DisplayName = Resources.PSetLibrarySearch_RTRangeNoPenalty;
+			rtRangeNoPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTRangeNoPenalty;
 
 			DoubleParameter rtRange = new DoubleParameter(0.1, 0.1, DataValueType.Double, DataUnit.None, 
 				DisplayPrecisionType.DecimalPlaces, 2);
@@ -110,7 +110,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.None);
 			rtRange.ConversionSupport = ConversionSupport.None;
 			rtRange.SetLimits(rtRangeLimit);
-			rtRange.DisplayName = Resources.PSetLibrarySearch_RTRange;
+			rtRange.DisplayName = Properties.Resources.PSetLibrarySearch_RTRange;
 			#endregion
 
 			CreateRTMatch(null);
@@ -122,7 +122,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			useMaxHitCount.DefaultValue = true;
 			useMaxHitCount.Value = true;
-			useMaxHitCount.DisplayName = Resources.PSetLibrarySearch_UseMaxHitCount;
+			useMaxHitCount.DisplayName = Properties.Resources.PSetLibrarySearch_UseMaxHitCount;
 
 			StringParameter rtCalibrationFile = new StringParameter();
 			SetParameter(KeyRTCalibrationFile, rtCalibrationFile);
@@ -131,7 +131,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			rtCalibrationFile.DefaultValue = string.Empty;
 			rtCalibrationFile.Value = string.Empty;
-			rtCalibrationFile.DisplayName = Resources.PSetLibrarySearch_RTCalibrationFile;
+			rtCalibrationFile.DisplayName = Properties.Resources.PSetLibrarySearch_RTCalibrationFile;
 
 			CreateRTPenaltyType(null);
 
@@ -145,7 +145,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			  LimitType.HardAccept, LimitType.None);
 			maxRTPenalty.ConversionSupport = ConversionSupport.None;
 			maxRTPenalty.SetLimits(maxRTPenaltyLimit);
-			maxRTPenalty.DisplayName = Resources.PSetLibrarySearch_MaxRTPenalty;
+			maxRTPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_MaxRTPenalty;
 
 			CreateSingleMzExpansionModeParam(null);
 
@@ -155,7 +155,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			SetParameter(KeySingleMzWidth, singleMzWidth);
 
 			singleMzWidth = GetParameter(KeySingleMzWidth) as DoubleParameter;
-			singleMzWidth.DisplayName = Resources.PSetLibrarySearch_SingleMzWidth;
+			singleMzWidth.DisplayName = Properties.Resources.PSetLibrarySearch_SingleMzWidth;
 
 			// Both bounds are 0, but only the lower bound is enforced, so any non-negative width
 			// is accepted.
@@ -171,7 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			asymmetricMzWidthLow = GetParameter(KeyAsymmetricMzWidthLow) as DoubleParameter;
 			asymmetricMzWidthLow.ConversionSupport = ConversionSupport.GridReport;
-			asymmetricMzWidthLow.DisplayName = Resources.PSetLibrarySearch_AsymWidthLow;
+			asymmetricMzWidthLow.DisplayName = Properties.Resources.PSetLibrarySearch_AsymWidthLow;
 
 			// Both asymmetric widths are held to 0 to 10 in milli mass units. No check ties low to
 			// high.
@@ -185,7 +185,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			asymmetricMzWidthHigh = GetParameter(KeyAsymmetricMzWidthHigh) as DoubleParameter;
 			asymmetricMzWidthHigh.ConversionSupport = ConversionSupport.GridReport;
-			asymmetricMzWidthHigh.DisplayName = Resources.PSetLibrarySearch_AsymWidthHigh;
+			asymmetricMzWidthHigh.DisplayName = Properties.Resources.PSetLibrarySearch_AsymWidthHigh;
 
 			DoubleParameterLimit asymmetricMzWidthHighLimit = new DoubleParameterLimit(0, 10,
 				LimitType.HardAccept, LimitType.HardAccept);
@@ -649,7 +649,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				// Re-fetched after SetParameter, so the settings that follow go to the instance
 				// the set actually holds.
 				singlePpmWidth = GetParameter(KeySinglePpmWidth) as DoubleParameter;
-				singlePpmWidth.DisplayName = Resources.PSetLibrarySearch_SinglePpmWidth;
+				singlePpmWidth.DisplayName = Properties.Resources.PSetLibrarySearch_SinglePpmWidth;
 			}
 			// Applied on both paths, so a stored ppm width is still held to 0.01 to 1000.
 			DoubleParameterLimit singlePpmWidthLimit = new DoubleParameterLimit(0.01, 1000, LimitType.HardAccept, LimitType.HardAccept);
@@ -670,7 +670,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// its display name.
 			LongParameterLimit maxHitCountLimit = new LongParameterLimit(0, 100, LimitType.HardAccept, LimitType.HardAccept);
 			maxHitCount.SetLimits(maxHitCountLimit);
-			maxHitCount.DisplayName = Resources.PSetLibrarySearch_MaxHitCount;
+			maxHitCount.DisplayName = Properties.Resources.PSetLibrarySearch_MaxHitCount;
 		}
 
 		private void CreateRTMatch(BoolParameter useRTMatch)
@@ -682,7 +682,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 				useRTMatch = GetParameter(KeyUseRTMatch) as BoolParameter;
 				useRTMatch.Value = false;
-				useRTMatch.DisplayName = Resources.PSetLibrarySearch_UseRTMatch;
+				useRTMatch.DisplayName = Properties.Resources.PSetLibrarySearch_UseRTMatch;
 			}
 			// Only the default is reset on a stored parameter. Its current value is kept.
 			useRTMatch.DefaultValue = false;
@@ -699,7 +699,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				enablePrefiltering.Value = false;
 			}
 			enablePrefiltering.DefaultValue = false;
-			enablePrefiltering.DisplayName = Resources.PSetLibrarySearch_EnablePrefiltering;
+			enablePrefiltering.DisplayName = Properties.Resources.PSetLibrarySearch_EnablePrefiltering;
 		}
 
 		/// <summary>
@@ -719,7 +719,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				NISTCompatibility = GetParameter(KeyNISTCompatibility) as BoolParameter;
 				NISTCompatibility.Value = true;
 				NISTCompatibility.DefaultValue = true;
-				NISTCompatibility.DisplayName = Resources.PSetLibrarySearch_NISTCompatibility;
+				NISTCompatibility.DisplayName = Properties.Resources.PSetLibrarySearch_NISTCompatibility;
 			}
 		}
 
@@ -733,7 +733,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				rtPenalty = GetParameter(KeyRTPenalty) as EnumParameter<RTPenalty>;
 				rtPenalty.ValueChoices = new RTPenalty[] { RTPenalty.Constant, RTPenalty.Adaptive };
 				rtPenalty.Value = RTPenalty.Adaptive;
-				rtPenalty.DisplayName = Resources.PSetLibrarySearch_RTPenaltyType;
+				rtPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTPenaltyType;
 			}
 			// A new RTPenalty parameter starts as Adaptive, and the default is reset to Adaptive
 			// on the repair path too.
@@ -750,7 +750,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				singleMzExpansionMode = GetParameter(KeySingleMzExpansionMode) as EnumParameter<SingleMzExpansionMode>;
 				singleMzExpansionMode.ValueChoices = new SingleMzExpansionMode[] { SingleMzExpansionMode.ConstantMassUnit, SingleMzExpansionMode.ConstantPpmUnit, SingleMzExpansionMode.Asymmetric };
 				singleMzExpansionMode.Value = SingleMzExpansionMode.Asymmetric;
-				singleMzExpansionMode.DisplayName = Resources.PSetLibrarySearch_SingleMzExp;
+				singleMzExpansionMode.DisplayName = Properties.Resources.PSetLibrarySearch_SingleMzExp;
 			}
 			singleMzExpansionMode.DefaultValue = SingleMzExpansionMode.Asymmetric;
 		}
@@ -779,7 +779,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				DoubleParameterLimit ratioPercentLimits = new DoubleParameterLimit(0, 100, LimitType.HardAccept, LimitType.HardAccept);
 				ratioPercentUncertainty.SetLimits(ratioPercentLimits);
 			}
-			ratioPercentUncertainty.DisplayName = Resources.PSetLibrarySearch_RatioPercentUncertainty;
+			ratioPercentUncertainty.DisplayName = Properties.Resources.PSetLibrarySearch_RatioPercentUncertainty;
 		}
 
 		private void CreateMultipleLibrarySearchType(EnumParameter<MultipleLibrarySearchType> multipleLibSrchType)
@@ -800,7 +800,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// Default and display name are reapplied on both paths. ValueChoices are set only on
 			// creation.
 			multipleLibSrchType.DefaultValue = MultipleLibrarySearchType.Simple;
-			multipleLibSrchType.DisplayName = Resources.PSetLibrarySearch_MultiLibrarySearchType;
+			multipleLibSrchType.DisplayName = Properties.Resources.PSetLibrarySearch_MultiLibrarySearchType;
 		}
 
 		private void CreateMaxMZ(DoubleParameter maxMZ)
@@ -813,7 +813,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 				maxMZ = GetParameter(KeyMaxMZ) as DoubleParameter;
 			}
-			maxMZ.DisplayName = Resources.PSetLibrarySearch_MaxMz;
+			maxMZ.DisplayName = Properties.Resources.PSetLibrarySearch_MaxMz;
 		}
 
 		private void CreateIsAdvancedSelected(BoolParameter advSelected)
@@ -870,14 +870,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								isValid = false;
 								calFile.IsValid = false;
 								calFile.ValidationMessage = string.Format(CultureInfo.CurrentUICulture,
-									Resources.InvalidCalFile, calFile.Value);
+									Properties.Resources.InvalidCalFile, calFile.Value);
 							}
 							else if (!File.Exists(calFile.Value))
 							{
 								isValid = false;
 								calFile.IsValid = false;
 								calFile.ValidationMessage = string.Format(
-									CultureInfo.CurrentUICulture, Resources.LibDoesntExist, calFile.Value);
+									CultureInfo.CurrentUICulture, Properties.Resources.LibDoesntExist, calFile.Value);
 							}
 							else
 							{
@@ -893,7 +893,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 									isValid = false;
 									calFile.IsValid = false;
 									calFile.ValidationMessage = string.Format(
-										CultureInfo.CurrentUICulture, Resources.InvalidCalFile, calFile.Value);
+										CultureInfo.CurrentUICulture, Properties.Resources.InvalidCalFile, calFile.Value);
 								}
 							}
 						}
@@ -919,7 +919,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							{
 								var validationMessage = new StringBuilder();
 								validationMessage.Append(
-									Resources.PSetLibrarySearch_InvalidRTRangeNoPenalty);
+									Properties.Resources.PSetLibrarySearch_InvalidRTRangeNoPenalty);
 								this[KeyRTRangeNoPenalty].IsValid = false;
 								this[KeyRTRangeNoPenalty].ValidationMessage = validationMessage.ToString();
 								isValid = false;

@@ -34,7 +34,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			rtMatchPenalty.ValueChoices = new RTMatchPenalty[] { RTMatchPenalty.Soft, RTMatchPenalty.Hard };
 			rtMatchPenalty.Value = RTMatchPenalty.Soft;
 			rtMatchPenalty.DefaultValue = RTMatchPenalty.Soft;
-			rtMatchPenalty.DisplayName = Resources.PSetLibrarySearch_RTMatchPenalty;
+			rtMatchPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTMatchPenalty;
 
 			//StandardDev
 			DoubleParameter standardDev = new DoubleParameter(0.1, 0.1, DataValueType.None, DataUnit.None, DisplayPrecisionType.None, 2);
@@ -46,7 +46,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// deviation may be 0 but not MaxValue.
 			DoubleParameterLimit standardDevLimit = new DoubleParameterLimit(0.0, double.MaxValue, LimitType.Inclusive, LimitType.Exclusive);
 			standardDev.SetLimits(standardDevLimit);
-			standardDev.DisplayName = Resources.PSetLibrarySearch_StandardDeviation;
+			standardDev.DisplayName = Properties.Resources.PSetLibrarySearch_StandardDeviation;
 
 			//RTRangeNoPenalty
 			DoubleParameter rtRangeNoPenalty = new DoubleParameter(0.0, 0.0, DataValueType.None, DataUnit.None, DisplayPrecisionType.None, 2);
@@ -55,7 +55,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			rtRangeNoPenalty.ConversionSupport = ConversionSupport.None;
 			DoubleParameterLimit rtNoPenLimit = new DoubleParameterLimit(0.0, double.MaxValue, LimitType.Inclusive, LimitType.Exclusive);
 			rtRangeNoPenalty.SetLimits(rtNoPenLimit);
-			rtRangeNoPenalty.DisplayName = Resources.PSetLibrarySearch_RTRangeNoPenalty;
+			rtRangeNoPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTRangeNoPenalty;
 
 			//RTRange
 			DoubleParameter rtRange = new DoubleParameter(0.1, 0.1, DataValueType.None, DataUnit.None, DisplayPrecisionType.None, 2);
@@ -64,7 +64,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			rtRange.ConversionSupport = ConversionSupport.None;
 			DoubleParameterLimit rtRangeLimit = new DoubleParameterLimit(0.0, double.MaxValue, LimitType.Inclusive, LimitType.Exclusive);
 			rtRange.SetLimits(rtRangeLimit);
-			rtRange.DisplayName = Resources.PSetLibrarySearch_RTRange;
+			rtRange.DisplayName = Properties.Resources.PSetLibrarySearch_RTRange;
 
 			//UseRTMatch
 			this.CreateRTMatch(null);
@@ -77,7 +77,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// existence.
 			rtCalFile.DefaultValue = string.Empty;
 			rtCalFile.Value = string.Empty;
-			rtCalFile.DisplayName = Resources.PSetLibrarySearch_RTCalibrationFile;
+			rtCalFile.DisplayName = Properties.Resources.PSetLibrarySearch_RTCalibrationFile;
 
 			//RTPenaltyType
 			this.CreateRTPenaltyType(null);
@@ -89,7 +89,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			maxRTPenalty.ConversionSupport = ConversionSupport.None;
 			DoubleParameterLimit maxRTPenaltyLimit = new DoubleParameterLimit(0.0, double.MaxValue, LimitType.Inclusive, LimitType.Exclusive);
 			maxRTPenalty.SetLimits(maxRTPenaltyLimit);
-			maxRTPenalty.DisplayName = Resources.PSetLibrarySearch_MaxRTPenalty;
+			maxRTPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_MaxRTPenalty;
 		
 			//SingleMzExpansionMode
 			this.CreateSingleMzExpansionModeParam(null);
@@ -99,7 +99,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			singleMzWidth.ConversionSupport = ConversionSupport.MassWindowConversion;
 			this.SetParameter(PSetLibrarySearchParameters.KeySingleMzWidth, singleMzWidth);
 			singleMzWidth = this.GetParameter(KeySingleMzWidth) as DoubleParameter;
-			singleMzWidth.DisplayName = Resources.PSetLibrarySearch_SingleMzWidth;
+			singleMzWidth.DisplayName = Properties.Resources.PSetLibrarySearch_SingleMzWidth;
 			DoubleParameterLimit singleWidthLimit = new DoubleParameterLimit(0, 0, LimitType.Inclusive, LimitType.Exclusive);
 			singleMzWidth.SetLimits(singleWidthLimit);
 
@@ -108,7 +108,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			singlePpmWidth.ConversionSupport = ConversionSupport.None;
 			this.SetParameter(PSetLibrarySearchParameters.KeySinglePpmWidth, singlePpmWidth);
 			singlePpmWidth = this.GetParameter(KeySinglePpmWidth) as DoubleParameter;
-			singlePpmWidth.DisplayName = Resources.PSetLibrarySearch_SinglePpmWidth;
+			singlePpmWidth.DisplayName = Properties.Resources.PSetLibrarySearch_SinglePpmWidth;
 			// The ppm width must lie between 10 and 1000 inclusive. For example, 5 or 1500 would
 			// fail the limit.
 			DoubleParameterLimit singlePpmWidthLimit = new DoubleParameterLimit(10, 1000, LimitType.Inclusive, LimitType.Inclusive);
@@ -119,7 +119,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			asymmetricMzWidthLow.ConversionSupport = ConversionSupport.MassWindowConversion;
 			this.SetParameter(PSetLibrarySearchParameters.KeyAsymmetricMzWidthLow, asymmetricMzWidthLow);
 			asymmetricMzWidthLow = this.GetParameter(KeyAsymmetricMzWidthLow) as DoubleParameter;
-			asymmetricMzWidthLow.DisplayName = Resources.PSetLibrarySearch_AsymWidthLow;
+			asymmetricMzWidthLow.DisplayName = Properties.Resources.PSetLibrarySearch_AsymWidthLow;
 			// The lower and upper asymmetric widths each lie in [0, 10] inclusive. Their defaults
 			// are 0.3 below and 0.7 above.
 			DoubleParameterLimit lowerLimit = new DoubleParameterLimit(0, 10, LimitType.Inclusive, LimitType.Inclusive);
@@ -130,7 +130,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			asymmetricMzWidthHigh.ConversionSupport = ConversionSupport.MassWindowConversion;
 			this.SetParameter(PSetLibrarySearchParameters.KeyAsymmetricMzWidthHigh, asymmetricMzWidthHigh);
 			asymmetricMzWidthHigh = this.GetParameter(KeyAsymmetricMzWidthHigh) as DoubleParameter;
-			asymmetricMzWidthHigh.DisplayName = Resources.PSetLibrarySearch_AsymWidthHigh;
+			asymmetricMzWidthHigh.DisplayName = Properties.Resources.PSetLibrarySearch_AsymWidthHigh;
 			DoubleParameterLimit upperLimit = new DoubleParameterLimit(0, 10, LimitType.Inclusive, LimitType.Inclusive);
 			asymmetricMzWidthHigh.SetLimits(upperLimit);
 
@@ -526,7 +526,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				// settings land on whatever the set stores under the key.
 				useRTMatch = this.GetParameter(KeyUseRTMatch) as BoolParameter;
 				useRTMatch.Value = false;
-				useRTMatch.DisplayName = Resources.PSetLibrarySearch_UseRTMatch;
+				useRTMatch.DisplayName = Properties.Resources.PSetLibrarySearch_UseRTMatch;
 			}
 
 			useRTMatch.DefaultValue = false;
@@ -551,7 +551,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			}
 
 			enablePrefiltering.DefaultValue = false;
-			enablePrefiltering.DisplayName = Resources.PSetLibrarySearch_EnablePrefiltering;
+			enablePrefiltering.DisplayName = Properties.Resources.PSetLibrarySearch_EnablePrefiltering;
 		}
 
 		/// <summary>
@@ -571,7 +571,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				nistCompatibility = this.GetParameter(KeyNISTCompatibility) as BoolParameter;
 				nistCompatibility.Value = true;
 				nistCompatibility.DefaultValue = true;
-				nistCompatibility.DisplayName = Resources.PSetLibrarySearch_NISTCompatibility;
+				nistCompatibility.DisplayName = Properties.Resources.PSetLibrarySearch_NISTCompatibility;
 			}
 		}
 
@@ -597,7 +597,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					                        	RTPenalty.Heteroscedastic
 				                         	};
 				rtPenalty.Value = RTPenalty.Heteroscedastic;
-				rtPenalty.DisplayName = Resources.PSetLibrarySearch_RTPenaltyType;
+				rtPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_RTPenaltyType;
 			}
 
 			rtPenalty.DefaultValue = RTPenalty.Heteroscedastic;
@@ -625,7 +625,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				                                     		SingleMzExpansionMode.AsymmetricMzRange
 				                                     	};
 				singleMzExpansionMode.Value = SingleMzExpansionMode.AsymmetricMzRange;
-				singleMzExpansionMode.DisplayName = Resources.PSetLibrarySearch_SingleMzExp;
+				singleMzExpansionMode.DisplayName = Properties.Resources.PSetLibrarySearch_SingleMzExp;
 			}
 
 			singleMzExpansionMode.DefaultValue = SingleMzExpansionMode.AsymmetricMzRange;
@@ -645,7 +645,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			searchMethodParam.ValueChoices = new SearchMethod[] { SearchMethod.Forward, SearchMethod.ForwardAndReverse, SearchMethod.Reverse };
 			searchMethodParam.Value = SearchMethod.ForwardAndReverse;
 			searchMethodParam.DefaultValue = SearchMethod.ForwardAndReverse;
-			searchMethodParam.DisplayName = Resources.PSetLibrarySearchLC_SearchMethod;
+			searchMethodParam.DisplayName = Properties.Resources.PSetLibrarySearchLC_SearchMethod;
 		}
 
 		/// <summary>
@@ -660,7 +660,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			minForwardMatchScore.ConversionSupport = ConversionSupport.None;
 			DoubleParameterLimit minForwardMatchScoreLimit = new DoubleParameterLimit(0, 100, LimitType.Inclusive, LimitType.Inclusive);
 			minForwardMatchScore.SetLimits(minForwardMatchScoreLimit);
-			minForwardMatchScore.DisplayName = Resources.PSetLibrarySearchLC_MinForwardMatchScore;
+			minForwardMatchScore.DisplayName = Properties.Resources.PSetLibrarySearchLC_MinForwardMatchScore;
 			// The value and default are set again after the limits are attached, so the stored
 			// value is known to sit inside [0, 100].
 			minForwardMatchScore.Value = 25;
@@ -679,7 +679,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			minReverseMatchScore.ConversionSupport = ConversionSupport.None;
 			DoubleParameterLimit minReverseMatchScoreLimit = new DoubleParameterLimit(0, 100, LimitType.Inclusive, LimitType.Inclusive);
 			minReverseMatchScore.SetLimits(minReverseMatchScoreLimit);
-			minReverseMatchScore.DisplayName = Resources.PSetLibrarySearchLC_MinReverseMatchScore;
+			minReverseMatchScore.DisplayName = Properties.Resources.PSetLibrarySearchLC_MinReverseMatchScore;
 			minReverseMatchScore.Value = 80;
 			minReverseMatchScore.DefaultValue = 80;
 		}
@@ -746,13 +746,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							{
 								isValid = false;
 								parameter.IsValid = false;
-								parameter.ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resources.InvalidCalFile, parameter.Value);
+								parameter.ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.InvalidCalFile, parameter.Value);
 							}
 							else if (!File.Exists(parameter.Value))////if the file doesnt exist at the specified path
 							{
 								isValid = false;
 								parameter.IsValid = false;
-								parameter.ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Resources.LibDoesntExist, parameter.Value);
+								parameter.ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.LibDoesntExist, parameter.Value);
 							}
 						}
 					}
@@ -766,7 +766,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							if (this.RTRangeNoPenalty > this.RTRange)
 							{
 								StringBuilder msg = new StringBuilder();
-								msg.Append(Resources.PSetLibrarySearch_InvalidRTRangeNoPenalty);
+								msg.Append(Properties.Resources.PSetLibrarySearch_InvalidRTRangeNoPenalty);
 								this[KeyRTRangeNoPenalty].IsValid = false;
 								this[KeyRTRangeNoPenalty].ValidationMessage = msg.ToString();
 								isValid = false;

@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 pathParam.Value = string.Empty;
             }
-            pathParam.DisplayName = Resources.PSetLibrarySearchLC_SpectralLibraryPath;
+            pathParam.DisplayName = Properties.Resources.PSetLibrarySearchLC_SpectralLibraryPath;
 
             // Same pattern as the path parameter: register first, then configure the instance the
             // set holds.
@@ -66,7 +66,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             SetParameter(KeyApplyToSearchDb, applyToSearchDbParam);
             applyToSearchDbParam = GetParameter( KeyApplyToSearchDb ) as BoolParameter;
             applyToSearchDbParam.DefaultValue = false;
-            applyToSearchDbParam.DisplayName = Resources.PSetLibrarySearchLC_ApplyToSearchDb;
+            applyToSearchDbParam.DisplayName = Properties.Resources.PSetLibrarySearchLC_ApplyToSearchDb;
 
             // Both parameters are marked reportable so they show up in reports of this set.
             UpdateReportableFlags();
@@ -160,7 +160,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         bIsValid = false;
                         libraryPath.IsValid = false;
-                        libraryPath.ValidationMessage = string.Format( CultureInfo.CurrentUICulture, Resources.InvalidLibrary, libraryPath.Value );
+                        libraryPath.ValidationMessage = string.Format( CultureInfo.CurrentUICulture, Properties.Resources.InvalidLibrary, libraryPath.Value );
                     }
                     else
                     {
@@ -181,7 +181,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             bIsValid = false;
                             libraryPath.IsValid = false;
-                            libraryPath.ValidationMessage = string.Format( CultureInfo.CurrentUICulture, Resources.LibDoesntExist, libraryPath.Value );
+                            libraryPath.ValidationMessage = string.Format( CultureInfo.CurrentUICulture, Properties.Resources.LibDoesntExist, libraryPath.Value );
                         }
                     }
 

@@ -320,6 +320,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return true;
         }
 
+        /// <summary>Shifts the retention times of every hit.</summary>
+        void IAdjustDelayTime.AdjustDelayTime(double oldDelay, double newDelay)
+        {
+            foreach (ISpectralLibrarySearchHit item in this)
+            {
+                IAdjustDelayTime hit = item as IAdjustDelayTime;
+                if (hit != null)
+                {
+                    hit.AdjustDelayTime(oldDelay, newDelay);
+                }
+            }
+        }
+
         void IResult.SynchronizeCompoundResultAttributes(ICompound iCpd)
         {
         }

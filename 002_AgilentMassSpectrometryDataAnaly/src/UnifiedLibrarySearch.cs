@@ -546,7 +546,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // score of at least 100 is taken to be the precursor alone. It is flagged and
                 // scored 0.
                 if (h.NumMatchedIons == 1 && excludePrecursorFromReverseSearch != false && h.ReverseScore >= 100.0) { // exclude precursor
-                    libSearchHit.HitFlags = Resources.HitFlags_PrecursorIonOnlyMatch;
+                    libSearchHit.HitFlags = Properties.Resources.HitFlags_PrecursorIonOnlyMatch;
                     libSearchHit.MatchFactor = 0;
                 }
                 else {
@@ -558,7 +558,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // When only the precursor matched, the reverse score is left unset and the forward
                 // score is used as the match factor.
                 if (h.PrecursorIonMatchOnly) {
-                    libSearchHit.HitFlags = Resources.HitFlags_PrecursorIonOnlyMatch;
+                    libSearchHit.HitFlags = Properties.Resources.HitFlags_PrecursorIonOnlyMatch;
                     libSearchHit.MatchFactor = h.ForwardScore;
                 }
                 else {

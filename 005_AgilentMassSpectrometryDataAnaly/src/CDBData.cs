@@ -1144,11 +1144,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
 
 
         /// <summary>
-        /// The comparison is exact and case-sensitive against the lower-case long name of each
-        /// value. Any other text throws NotSupportedException.
+        /// The text, in lower case, is compared with the lower-case long name of each value (the
+        /// spectra being added carry the display names). Any other text throws
+        /// NotSupportedException.
         /// </summary>
         public IonPolarity GetPolarityEnumFromString(string polarity)
         {
+            polarity = BaseUtilities.ApplyCasing(polarity, StringCasing.Lower);
             if (polarity == BaseUtilities.GetEnumString(IonPolarity.Negative,
                     DataValueType.Default,
                     StringType.Long,
@@ -1188,11 +1190,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
         }
 
         /// <summary>
-        /// Same exact lower-case long-name matching as GetPolarityEnumFromString; unmatched text
+        /// Same lower-case long-name matching as GetPolarityEnumFromString; unmatched text
         /// throws.
         /// </summary>
         public IonizationMode GetIonModeEnumFromString(string ionMode)
         {
+            ionMode = BaseUtilities.ApplyCasing(ionMode, StringCasing.Lower);
             if (ionMode == BaseUtilities.GetEnumString(IonizationMode.CI,
                     DataValueType.Default,
                     StringType.Long,
@@ -1296,10 +1299,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
         }
 
         /// <summary>
-        /// Same exact lower-case long-name matching; unmatched text throws.
+        /// Same lower-case long-name matching; unmatched text throws.
         /// </summary>
         public DeviceType GetInstrumentTypeEnumFromString(string instrumentType)
         {
+            instrumentType = BaseUtilities.ApplyCasing(instrumentType, StringCasing.Lower);
             if (instrumentType == BaseUtilities.GetEnumString(DeviceType.ICR,
                 DataValueType.Default,
                 StringType.Long,
@@ -1358,10 +1362,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
         }
 
         /// <summary>
-        /// Same exact lower-case long-name matching; unmatched text throws.
+        /// Same lower-case long-name matching; unmatched text throws.
         /// </summary>
         public MSScanType GetScanTypeEnumFromString(string scanType)
         {
+            scanType = BaseUtilities.ApplyCasing(scanType, StringCasing.Lower);
             if (scanType == BaseUtilities.GetEnumString(MSScanType.AnalogScan,
                 DataValueType.Default,
                 StringType.Long,
@@ -2155,7 +2160,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             string returnVal = "SELECT * FROM ";
             // One string is collected for each query part. Parts that only select a table leave an
             // empty string, which is skipped when the WHERE clause is assembled.
-            string[] conditionStrings = new string[query.m_queryParts.Count];
+            string[] conditionStrings = new string[query.m_queryParts.Count + 1];
             string conditionPart = "";
 
             // numeric carries over from the previous part for table-selector parts, but those
@@ -2406,6 +2411,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
                             conditionPart += " LIKE '" + EscapeSqlString(part.value.ToString()) + "%'";
                         }
                     }
+                    else if ((part.condition & CDBQuery.CDBCompare.Not) != 0 && part.value == null)
+                    {
+                        // A field that must differ from no value is one that holds a value.
+                        conditionPart += " IS NOT NULL";
+                    }
                     else if ((part.condition & CDBQuery.CDBCompare.Not) != 0)
                     {
                         if (numeric)
@@ -2430,6 +2440,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             if (include0 && include1 != false)  // Both tables - must do a join
             {
                 returnVal += " Compounds,Spectra ";
+                conditionStrings[targetCount++] = "Compounds.CompoundID = Spectra.CompoundID";
             }
             else if (include0)
             {
@@ -2448,7 +2459,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             int hasChanged = 0;
             foreach (string output in conditionStrings)
             {
-                if (output.Length > 0)
+                if (output != null && output.Length > 0)
                 {
                     if (hasChanged == 0)
                     {
@@ -2480,8 +2491,38 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
 
             string queryString = BuildQueryString(cdbQuery);
             results = QueryDatabase(queryString);
+            foreach (DataTable table in results.Tables)
+            {
+                AddFieldNameColumns(table);
+            }
 
             return results;
+        }
+
+        /// <summary>
+        /// Callers read the result columns by CDBQuery.CDBField name, and a field has several
+        /// names: each name that is no column gets a column showing the column of another name of
+        /// the same field.
+        /// </summary>
+        private static void AddFieldNameColumns(DataTable table)
+        {
+            foreach (string name in Enum.GetNames(typeof(CDBQuery.CDBField)))
+            {
+                if (table.Columns.Contains(name))
+                {
+                    continue;
+                }
+                object field = Enum.Parse(typeof(CDBQuery.CDBField), name);
+                foreach (string other in Enum.GetNames(typeof(CDBQuery.CDBField)))
+                {
+                    DataColumn column = table.Columns[other];
+                    if (column != null && column.Expression.Length == 0 && Enum.Parse(typeof(CDBQuery.CDBField), other).Equals(field))
+                    {
+                        table.Columns.Add(name, column.DataType, "[" + column.ColumnName + "]");
+                        break;
+                    }
+                }
+            }
         }
 
 

@@ -92,8 +92,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
             // all-zero intensity array divides by zero and gives NaN.
             Normalize(xvals, yvals);
 
-            // Limit scope to valid hits
+            // Limit scope to valid hits: library spectra of named compounds
 
+            filter.AddCondition(CDBQuery.CDBField.IncludeSpectra, CDBQuery.CDBCompare.Equals, null);
             filter.AddCondition(CDBQuery.CDBField.CompoundName, CDBQuery.CDBCompare.NotEqual, null);
 
             // Execute the query
@@ -198,8 +199,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
             ValidateInput(xvals, yvals);
             Normalize(xvals, yvals);
 
-            // Limit scope to valid hits
+            // Limit scope to valid hits: library spectra of named compounds
 
+            filter.AddCondition(CDBQuery.CDBField.IncludeSpectra, CDBQuery.CDBCompare.Equals, null);
             filter.AddCondition(CDBQuery.CDBField.CompoundName, CDBQuery.CDBCompare.NotEqual, null);
 
             // Execute the query

@@ -73,7 +73,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CAF = 0x0800,
         MBMS = 0x1000,
         Fragmentor = 0x2000,
-        MS_MS_ABU = 0x4000,
+        MS_MS_ABU = ProductIon,
         MSQuantitation = 0x8000,
         /// <summary>Every MS1 scan type.</summary>
         AllMS = Scan | SIM,
