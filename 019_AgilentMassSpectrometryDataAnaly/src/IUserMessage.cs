@@ -26,6 +26,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Information. For example operation canceled.
         /// </summary>
         Information,
+        Info = Information,
     }
 
     /// <summary>
@@ -183,6 +184,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Sequence and mass matching (bio-confirm) module
+        /// </summary>
+        BioConfirm,
 
         /// <summary>
         /// Spectral library search (the name library search messages use)
