@@ -128,6 +128,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         IUnitsAndPrecision UnitsAndPrecision(DataValueType dvType);
     }
 
+    /// <summary>The calculated (predicted) m/z and height of an isotope peak.</summary>
+    public interface ICalculatedMs
+    {
+        double CalculatedMz { get; }
+        double CalculatedHeight { get; }
+    }
+
+    /// <summary>The measured m/z of an isotope peak.</summary>
+    public interface IFilteredCountsMsDetail
+    {
+        double Mz { get; }
+    }
+
     /// <summary>
     /// One isotope peak of a formula (database or formula generation) hit.
     /// </summary>

@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
    /// <summary>The CpdDbSearchMsDetail class supports access to the attributes of
    /// a raw data peak.</summary>
    [Serializable]
-   public class FormulaMsDetail : ConsistencyBase, ICpdDbSearchMsDetail, IFormulaMsDetail, IConsistency,
+   public class FormulaMsDetail : ConsistencyBase, ICpdDbSearchMsDetail, IFormulaMsDetail, ICalculatedMs, IFilteredCountsMsDetail, IConsistency,
       IChangeNotify, IConvertibleValueContainer, IResultAttributeDefinitions, ICloneable,
       IResultAttributes, ISerializable
    {
@@ -642,6 +642,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // before dividing.
             return 1.0e6 * diff / m_mz;
          }
+      }
+
+      double ICalculatedMs.CalculatedMz
+      {
+         get { return ((ICpdDbSearchMsDetail)this).CalculatedMz; }
+      }
+
+      double ICalculatedMs.CalculatedHeight
+      {
+         get { return ((ICpdDbSearchMsDetail)this).CalculatedHeight; }
+      }
+
+      double IFilteredCountsMsDetail.Mz
+      {
+         get { return ((ICpdDbSearchMsDetail)this).Mz; }
       }
 
       ICpdDbSearchMsDetail ICpdDbSearchMsDetail.Clone()
