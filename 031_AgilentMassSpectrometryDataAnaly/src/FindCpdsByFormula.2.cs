@@ -142,10 +142,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_fbfp.RtDisplayDigits = prec.Digits;
 
 			// ScoreUsingRt is true when either RT field is searched. RtIsOptional depends only on
-			// RetentionTime, not on ExpectedRtRange.
-			m_fbfp.ScoreUsingRt = ((m_fbfp.CpdDbSearchFields & FormulaSourceFields.RetentionTime) > 0) || 
-				((m_fbfp.CpdDbSearchFields & FormulaSourceFields.ExpectedRtRange) > 0);
-			m_fbfp.RtIsOptional = (m_fbfp.CpdDbSearchFields & FormulaSourceFields.RetentionTime) > 0;
+			// RetentionTimeOptional, not on RetentionTimeRequired.
+			m_fbfp.ScoreUsingRt = ((m_fbfp.CpdDbSearchFields & CpdDbSearchFields.RetentionTimeOptional) > 0) || 
+				((m_fbfp.CpdDbSearchFields & CpdDbSearchFields.RetentionTimeRequired) > 0);
+			m_fbfp.RtIsOptional = (m_fbfp.CpdDbSearchFields & CpdDbSearchFields.RetentionTimeOptional) > 0;
 			// Only these three target sources keep RT scoring. Every other source turns it off
 			// here, whatever search fields were chosen.
 			if (m_fbfp.TargetSource != FormulaSource.LocalCompoundDatabaseASCII &&
@@ -208,9 +208,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// value can change later without losing the setting.
 			m_fbfp.LimitEicExtractionRange = m_fbfp.LimitEicExtractionRange_User;
 			m_fbfp.RtExpansionWidth = fcParams.RetentionTimeExpansionWidth;
-			m_fbfp.RtExpansionMode = fcParams.ExtractedRtExpansionMode;
-			m_fbfp.AsymRtHigh = fcParams.AsymmetricRtExpansionHigh;
-			m_fbfp.AsymRtLow = fcParams.AsymmetricRtExpansionLow;
+			// The parameter set holds one width for both sides of the retention time.
+			m_fbfp.RtExpansionMode = RtExpansionMode.Symmetric;
+			m_fbfp.AsymRtHigh = fcParams.RetentionTimeExpansionWidth;
+			m_fbfp.AsymRtLow = fcParams.RetentionTimeExpansionWidth;
 
 			m_fbfp.PsetProbSpeciesPos = parms.PositiveProbableSpecies;
 			m_fbfp.PsetProbSpeciesNeg = parms.NegativeProbableSpecies;
@@ -517,7 +518,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			//CE based get MS1 scan. 
 			GetMS1ScanTypeForAllIons(); //has the ms1 scan (1,2,4,8)
 
-			IPSetFragConfirmFindCpds psetFragIonConfirm = algoParms.PSetFragIonConfirmation;
+			IPSetFragIonConfirmation psetFragIonConfirm = algoParms.PSetFragIonConfirmation;
 
 			m_fbfp.bConfirmBasedOnAbsNum = psetFragIonConfirm.bConfirmBasedOnAbsNum; 
 			m_fbfp.bLibraryAsIonSource = psetFragIonConfirm.bLibraryAsIonSource;

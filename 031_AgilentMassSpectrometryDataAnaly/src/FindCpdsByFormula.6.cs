@@ -5,7 +5,7 @@ using DataStructure;
 using System.Xml.Serialization;
 using System.Data;
 using Agilent.TofMIDAC;
-using ms = Agilent.MassSpectrometry;
+using ms = Agilent.MassSpectrometry.DataAnalysis;
 using dc = Agilent.MassSpectrometry.DataClasses;
 using Helpers = Agilent.MassSpectrometry.DataAnalysis.Helpers;
 using CpdNetworkClasses = Agilent.MassSpectrometry.CpdNetwork.Classes;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Agilent.MassSpectrometry.DataAnalysis.Compound;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Csv;
 using Agilent.MassSpectrometry.DataAnalysis.FormulaToolsLib;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
 
-using Agilent.MassSpectrometry.DataAnalysis.GenieFindPeaks;
 using Agilent.MassSpectrometry.SpectralComparisons;
 using Agilent.MassSpectrometry.DataAnalysis.AgileIntegratorWrapper;
 
