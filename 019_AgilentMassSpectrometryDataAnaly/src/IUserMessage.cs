@@ -32,6 +32,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Internal error: a fault of the program rather than of the user's data.
         /// </summary>
         InternalError,
+
+        // The spellings of the export program (032).
+        ERROR = Error,
+        WARNING = Warning,
+        INFORMATION = Information,
     }
 
     /// <summary>
