@@ -27,6 +27,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         Information,
         Info = Information,
+
+        /// <summary>
+        /// Internal error: a fault of the program rather than of the user's data.
+        /// </summary>
+        InternalError,
+
+        // The spellings of the export program (032).
+        ERROR = Error,
+        WARNING = Warning,
+        INFORMATION = Information,
     }
 
     /// <summary>
@@ -184,6 +194,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Data analysis core UI module
+        /// </summary>
+        DACore,
 
         /// <summary>
         /// Sequence and mass matching (bio-confirm) module
