@@ -8,6 +8,7 @@
 //   Name.d/AcqData/MSScan.txt    the scans (the scan file; required)
 //   Name.d/AcqData/Signals.txt   non-MS signals, e.g. UV traces (optional)
 //   Name.d/AcqData/Sample.txt    sample information (optional)
+//   Name.d/AcqData/Devices.txt   the instrument's device configuration (optional)
 //
 // In every file, text after '#' is a comment and blank lines are ignored; numbers use '.' as
 // decimal point; key=value pairs are separated by blanks (quote values that hold blanks).
@@ -35,6 +36,14 @@
 // Sample.txt holds one "Name = Value" per line (the name is both internal and display name),
 // optionally grouped under category lines "[Acquisition]", "[Analysis]", "[InformationText]"
 // (default category: Default).
+//
+// Devices.txt holds device blocks, a header line followed by one "Parameter = Value" per line,
+// the value's unit (if any) in square brackets at its end:
+//   Device ID=G1315D Name="DAD"
+//   Wavelength A = 254 [nm]
+// Device keys: ID (the module's id, required), Name (display name; default the id). Without
+// the file, the configuration lists the devices the folder's data comes from (MS, signals)
+// without parameters.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -109,6 +118,32 @@ namespace Agilent.MassSpectrometry.DataAccess
         public double[] Times { get; internal set; }
 
         public float[] Values { get; internal set; }
+    }
+
+    /// <summary>One device of the instrument's configuration, with its settings.</summary>
+    public sealed class DeviceConfig
+    {
+        private readonly List<DeviceSetting> m_settings = new List<DeviceSetting>();
+
+        public string Id { get; internal set; }
+
+        public string Name { get; internal set; }
+
+        public IList<DeviceSetting> Settings
+        {
+            get { return m_settings; }
+        }
+    }
+
+    /// <summary>One setting of a device.</summary>
+    public sealed class DeviceSetting
+    {
+        public string Name { get; internal set; }
+
+        public string Value { get; internal set; }
+
+        /// <summary>The value's unit (empty when none).</summary>
+        public string Unit { get; internal set; }
     }
 
     /// <summary>One sample information item.</summary>
@@ -220,6 +255,7 @@ namespace Agilent.MassSpectrometry.DataAccess
         public const string ScanFileName = "AcqData/MSScan.txt";
         public const string SignalFileName = "AcqData/Signals.txt";
         public const string SampleFileName = "AcqData/Sample.txt";
+        public const string DeviceFileName = "AcqData/Devices.txt";
 
         private readonly List<ScanRecord> m_scans = new List<ScanRecord>();
         private readonly List<SignalTrace> m_signals = new List<SignalTrace>();
@@ -601,6 +637,92 @@ namespace Agilent.MassSpectrometry.DataAccess
             Array.Sort(signal.Times, signal.Values);
             times.Clear();
             values.Clear();
+        }
+
+        /// <summary>
+        /// The device configuration of a data folder (Devices.txt); without that file, the
+        /// devices its data comes from. A folder that does not exist has none.
+        /// </summary>
+        public static List<DeviceConfig> ReadDevices(string path)
+        {
+            List<DeviceConfig> devices = new List<DeviceConfig>();
+            if (string.IsNullOrEmpty(path))
+            {
+                return devices;
+            }
+            string full = System.IO.Path.GetFullPath(path.Replace('\\', '/').TrimEnd('/'));
+            string file = System.IO.Path.Combine(full, DeviceFileName);
+            if (File.Exists(file))
+            {
+                string[] lines = File.ReadAllLines(file);
+                DeviceConfig current = null;
+                for (int n = 0; n < lines.Length; n++)
+                {
+                    string line = StripComment(lines[n]);
+                    if (line.Length == 0)
+                    {
+                        continue;
+                    }
+                    if (StartsWithWord(line, "Device"))
+                    {
+                        Dictionary<string, string> keys = ParseKeys(line.Substring("Device".Length), file, n + 1);
+                        current = new DeviceConfig();
+                        string id;
+                        if (!keys.TryGetValue("ID", out id) || id.Length == 0)
+                        {
+                            throw Malformed(file, n + 1, "Device ID= expected");
+                        }
+                        current.Id = id;
+                        string name;
+                        current.Name = keys.TryGetValue("Name", out name) && name.Length > 0 ? name : id;
+                        devices.Add(current);
+                        continue;
+                    }
+                    int eq = line.IndexOf('=');
+                    if (current == null || eq <= 0)
+                    {
+                        throw Malformed(file, n + 1, current == null ? "Device line expected first" : "Parameter = Value expected");
+                    }
+                    DeviceSetting setting = new DeviceSetting();
+                    setting.Name = line.Substring(0, eq).Trim();
+                    string value = line.Substring(eq + 1).Trim();
+                    setting.Unit = string.Empty;
+                    if (value.EndsWith("]") && value.LastIndexOf('[') >= 0)
+                    {
+                        int open = value.LastIndexOf('[');
+                        setting.Unit = value.Substring(open + 1, value.Length - open - 2).Trim();
+                        value = value.Substring(0, open).Trim();
+                    }
+                    setting.Value = value;
+                    current.Settings.Add(setting);
+                }
+                return devices;
+            }
+            if (!Directory.Exists(full))
+            {
+                return devices;
+            }
+            if (File.Exists(System.IO.Path.Combine(full, ScanFileName)))
+            {
+                DataFolder folder = Open(full);
+                DeviceConfig ms = new DeviceConfig();
+                ms.Id = folder.Instrument.ToString();
+                ms.Name = "MS";
+                devices.Add(ms);
+                List<string> seen = new List<string>();
+                foreach (SignalTrace signal in folder.Signals)
+                {
+                    if (!seen.Contains(signal.DeviceName))
+                    {
+                        seen.Add(signal.DeviceName);
+                        DeviceConfig device = new DeviceConfig();
+                        device.Id = signal.DeviceType.ToString();
+                        device.Name = signal.DeviceName;
+                        devices.Add(device);
+                    }
+                }
+            }
+            return devices;
         }
 
         /// <summary>The short name the program shows for a device type.</summary>

@@ -304,5 +304,57 @@ namespace Tests
             Assert.Single(ionSets);
             Assert.Equal(7, ionSets[0].ionSetList.Count);
         }
+
+        [Fact]
+        public void LightWeightIntegratorAndPeakFinderWorkOnDeviceData()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Lw.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(300.2, 300.2));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IFXArrayStore store = (IFXArrayStore)chrom.XYStore;
+            IBDAChromData data = new BDAChromData(store.GetXArray(), store.GetYArray(), null, null,
+                DeviceType.QTOF, MSScanType.Scan,
+                IonPolarity.Positive);
+
+            ILwChromPeakList peaks = new LwIntegratorGeneral().FindChromPeaks(null, data);
+
+            Assert.Equal(1, peaks.Count);
+            Assert.InRange(peaks[0].CenterX, 1.995, 2.005);
+            double expected = HeightB * SigmaB * 60.0 * Math.Sqrt(2 * Math.PI);
+            Assert.InRange(peaks[0].Area, expected * 0.97, expected * 1.03);
+
+            MassSpectrum spectrum = ProfileSpectrum(new double[] { 500.0, 500.5017, 501.0034 }, new double[] { 10000, 6000, 2000 }, 0.01, 499.8, 501.2, 0.001);
+            IFXArrayStore specStore = (IFXArrayStore)spectrum.XYStore;
+            BDASpecData spec = new BDASpecData(specStore.GetXArray(), specStore.GetYArray(), null,
+                IonPolarity.Positive, MSStorageMode.ProfileSpectrum, new IRange[0]);
+            LwMsPeakFinderParameters parameters = LwMsPeakFinderParameters.LwTofPfParameters(new PSetTofPeakFinder(), null, new PSetChargeStateAssignment());
+
+            ILwMsPeakList msPeaks = new LwMsPeakFinder().FindMsPeaks(parameters, spec);
+
+            Assert.Equal(3, msPeaks.Count);
+            Assert.InRange(msPeaks[0].CenterX, 499.9995, 500.0005);
+            Assert.Equal((short)2, msPeaks[0].Z);
+        }
+
+        [Fact]
+        public void DeviceConfigurationIsReadFromTheDataFolder()
+        {
+            string folder = WriteDataFolder("Devices.d", true);
+            File.WriteAllText(Path.Combine(folder, "AcqData", "Devices.txt"),
+                "Device ID=G1315D Name=DAD\nWavelength A = 254 [nm]\nDevice ID=G6530A Name=\"Q-TOF\"\nGas Temp = 325 [C]\n");
+
+            DeviceConfigInformation config = new DeviceConfigInformation();
+            config.ReadDeviceConfig(folder);
+
+            Assert.Equal(2, config.Device.Rows.Count);
+            DeviceConfigInformation.DeviceRow dad = (DeviceConfigInformation.DeviceRow)config.Device.Rows[0];
+            Assert.Equal("DAD", dad.DisplayName);
+            DeviceConfigInformation.ParameterRow[] parameters = dad.GetParameterRows();
+            Assert.Single(parameters);
+            Assert.Equal("254", parameters[0].Value);
+            Assert.Equal("nm", parameters[0].Units);
+        }
 }
 }

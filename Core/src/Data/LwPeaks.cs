@@ -49,7 +49,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>A light-weight chromatogram peak.</summary>
-    public interface ILwChromPeak
+    public interface ILwChromPeak : ICloneable
     {
         bool HasValue(LwPeakAttribute attribute);
 
@@ -117,7 +117,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>A light-weight mass spectrum peak.</summary>
-    public interface ILwMsPeak
+    public interface ILwMsPeak : ICloneable
     {
         bool HasValue(LwPeakAttribute attribute);
 
@@ -176,7 +176,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     [Serializable]
     public abstract class LwPeakBase
     {
-        private readonly HashSet<LwPeakAttribute> m_set = new HashSet<LwPeakAttribute>();
+        private HashSet<LwPeakAttribute> m_set = new HashSet<LwPeakAttribute>();
         private double m_centerX, m_height, m_area, m_fwhm;
         private float m_apexY;
         private int m_startIndex = -1, m_endIndex = -1;
@@ -189,6 +189,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         protected void Mark(LwPeakAttribute attribute)
         {
             m_set.Add(attribute);
+        }
+
+        /// <summary>A copy of the peak (its own record of the values set).</summary>
+        public object Clone()
+        {
+            LwPeakBase copy = (LwPeakBase)MemberwiseClone();
+            copy.m_set = new HashSet<LwPeakAttribute>(m_set);
+            return copy;
         }
 
         public double CenterX

@@ -98,6 +98,29 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             UnitConverterDelayChange(ref converter, (double)newDelay);
         }
 
+        /// <summary>
+        /// Gives a data object a new description (of its own kind) and records the change as a
+        /// processing step of the algorithm named.
+        /// </summary>
+        public static void UpdateFxDataDescription(IFXData data, IDescription description, string algorithmName, string variationName,
+            string version, string author)
+        {
+            FXDataBase target = data as FXDataBase;
+            if (target == null || description == null)
+            {
+                return;
+            }
+            if (!target.CheckDescriptionType(description))
+            {
+                throw new ArgumentException("The description does not fit the data.");
+            }
+            target.SetDescription(description);
+            List<IFXData> inputs = new List<IFXData>();
+            inputs.Add(data);
+            DataAnalysis.XYProcessingHistory.CreateAndFillProcessingHistory(new AlgorithmInfo(algorithmName, variationName, version, author, new List<IParameterSet>()),
+                inputs, data);
+        }
+
         /// <summary>Gives a converter back the delay <see cref="UnitConverterDelayChange(ref IUnitsConverter, double)"/> returned.</summary>
         public static void UnitConverterDelayRestore(IUnitsConverter converter, double savedDelay)
         {
