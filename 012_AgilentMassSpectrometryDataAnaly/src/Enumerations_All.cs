@@ -165,7 +165,13 @@ public enum MsActualsExtractionMode
 {
     DoNotExtract,
     ImmediateExtract,
-    DelayedExtract
+    DelayedExtract,
+    // The names the commands and the main window use for the same three modes: off, the
+    // actuals of the current spectrum at once, those at the caret as it moves.
+    None = DoNotExtract,
+    Off = DoNotExtract,
+    CurrentSpectrumOnly = ImmediateExtract,
+    Caret = DelayedExtract,
 }
 #endregion Auto Mode
 #endregion DataTypes

@@ -456,15 +456,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SignificantObserved,
     }
 
-    /// <summary>Which MS actuals go with extracted spectra.</summary>
-    public enum MsActualsExtractionMode
-    {
-        None = 0,
-        Off = None,
-        CurrentSpectrumOnly = 1,
-        Caret = 2,
-    }
-
     /// <summary>Sort direction of light-weight peak lists.</summary>
     public enum SortDirection
     {

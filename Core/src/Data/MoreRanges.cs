@@ -179,3 +179,45 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
     }
 }
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>How an MS spectrum of the ion mobility exchange format was extracted.</summary>
+    public interface IExtractDetailsMsSpec
+    {
+        /// <summary>Acquisition time ranges (minutes) the spectrum was summed over.</summary>
+        IDoubleRange[] AcqTimeRanges { get; }
+
+        /// <summary>Drift time ranges (ms) the spectrum was summed over (null or empty: all).</summary>
+        IDoubleRange[] DriftTimeRanges { get; }
+
+        IonPolarity IonPolarity { get; }
+
+        MSLevel MsLevel { get; }
+
+        MSScanType MsScanType { get; }
+
+        MSStorageMode MsStorageMode { get; }
+
+        int NumCombinedSpectra { get; }
+
+        /// <summary>Width of a time-of-flight bin (ns).</summary>
+        double TofBinWidth { get; }
+
+        /// <summary>The mass calibration of the spectrum (the exchange format's own calibration object).</summary>
+        object TofMassCalibration { get; }
+    }
+
+    /// <summary>How an MS chromatogram of the ion mobility exchange format was extracted.</summary>
+    public interface IExtractDetailsMsChrom
+    {
+        IDoubleRange[] DriftTimeRanges { get; }
+
+        /// <summary>m/z ranges left out (null: none).</summary>
+        IDoubleRange[] MzExclusionRanges { get; }
+
+        IonPolarity IonPolarity { get; }
+
+        MSStorageMode MsStorageMode { get; }
+    }
+}

@@ -101,6 +101,39 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>The program's chromatogram peaks of light-weight peaks (times in minutes).</summary>
+        public static IChromPeakList ConvertToHwChromPeakList(ILwChromPeakList peaks)
+        {
+            List<IUnitsAndPrecision> units = new List<IUnitsAndPrecision>();
+            units.Add(new DvTypeAndUnits(DataValueType.RetentionTime, DataUnit.Minutes));
+            units.Add(new DvTypeAndUnits(DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            ChromPeakList<ChromPeak> list = new ChromPeakList<ChromPeak>(units);
+            if (peaks == null)
+            {
+                return list;
+            }
+            foreach (ILwChromPeak lw in peaks.Peaks)
+            {
+                ChromPeak peak = new ChromPeak(units);
+                peak.CenterX = lw.CenterX;
+                peak.Height = lw.Height;
+                peak.Area = lw.Area;
+                peak.MaxY = lw.ApexY;
+                peak.StartX = lw.StartX;
+                peak.EndX = lw.EndX;
+                peak.StartY = lw.BaseStartY;
+                peak.EndY = lw.BaseEndY;
+                peak.StartIndex = lw.StartIndex;
+                peak.EndIndex = lw.EndIndex;
+                if (lw.HasValue(LwPeakAttribute.Fwhm))
+                {
+                    peak.Width = lw.Fwhm;
+                }
+                list.Add(peak);
+            }
+            return list;
+        }
+
         /// <summary>The light-weight form of a chromatogram peak (signal values at its ends and apex from the data).</summary>
         internal static ILwChromPeak ToLw(ILwXyData data, IChromPeak peak)
         {
