@@ -7,7 +7,6 @@ using System.Text;
 using System.Linq;
 
 using Agilent.MassSpectrometry.DataAnalysis.ParameterValidation;
-using Agilent.MassSpectrometry.DataAnalysis.Control;
 using Agilent.MassSpectrometry.DataAnalysis.Collections;
 using Agilent.MassSpectrometry.DataAnalysis.EntityData.Description;
 using Agilent.MassSpectrometry.DataAnalysis.EntityData.PredefinedConstants;
@@ -399,6 +398,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
             return base.AreCurrentSetsValid();
+        }
+
+        /// <summary>
+        /// Parameter sets are supplied only through ParameterSets.
+        /// </summary>
+        IParameterSet IParamControl.CurrentParameterSet
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
+        /// <summary>
+        /// Parameter sets are supplied only through ParameterSets.
+        /// </summary>
+        IParameterSet IParamControl.OriginalParameterSet
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
         }
 
         public PSetReferences[ ] ParameterSets

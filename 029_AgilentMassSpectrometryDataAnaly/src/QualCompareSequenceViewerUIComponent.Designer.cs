@@ -9,12 +9,11 @@ using Infragistics.Win.UltraWinListView;
 
 using Agilent.MassSpectrometry.DataAnalysis.BioConfirm.AccessData;
 using Agilent.MassSpectrometry.DataAnalysis.BioConfirm.Types;
-using Agilent.MassSpectrometry.DataAnalysis.Utilities.Types;
 
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
-    public class QualCompareSequenceViewerUIComponent : QualUI.SequenceViewer, IUIUpdateDisplay, IUICompareSequenceDisplay
+    public class QualCompareSequenceViewerUIComponent : SequenceViewer, IUIUpdateDisplay, IUICompareSequenceDisplay
     {
 
         #region Members

@@ -81,7 +81,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         string CurrentSequence { get; set; }
 
-        IParameterSet CurrentSequenceDefinition { get; set; }
+        IParameterSet CurrentSequenceDefinition { get; }
 
         int CurrentChain { get; set; }
 

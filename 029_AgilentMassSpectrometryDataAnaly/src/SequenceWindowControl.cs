@@ -1949,7 +1949,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void FormatSequence()
         {
-            if (m_sequenceData.ProteinSequenceType == BaseEnum.SequenceType.OLIGO)
+            if (m_sequenceData.ProteinSequenceType == SequenceType.OLIGO)
             {
                 // Oligo labels are padded to the same 11 and 10 characters as the protein labels,
                 // so the layout arithmetic is the same for both.

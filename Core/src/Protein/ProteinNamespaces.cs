@@ -211,3 +211,15 @@ namespace CoreTypes
 namespace CoreUI
 {
 }
+
+namespace Agilent.MassSpectrometry.DataAnalysis.DataFileManagement
+{
+}
+
+namespace AutoScreenerR2
+{
+}
+
+namespace BiomarkerPrefiltersR2
+{
+}
