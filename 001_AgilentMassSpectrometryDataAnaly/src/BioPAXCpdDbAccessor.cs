@@ -45,7 +45,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             // The column type comes from the CLR type given here, so this ID column is an int
             // column.
-            m_attrDict.Add(ResultAttribute.METLIN_ID, typeof (int), DataValueType.String, false, false);
+            m_attrDict.Add(ResultAttribute.CompoundId, typeof (int), DataValueType.String, false, false);
             m_attrDict.Add(ResultAttribute.EXACT_MASS, typeof (double), DataValueType.Float64, false, false);
             m_attrDict.Add(ResultAttribute.PROTEIN_NAME, typeof (string) /*string*/, DataValueType.String, false, false);
             m_attrDict.Add(ResultAttribute.FORMULA, typeof (string), DataValueType.String, false, false);
@@ -151,7 +151,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // Categorize the attribute
                     var attribute = kv.Key;
 
-                    if (attribute == ResultAttribute.METLIN_ID)
+                    if (attribute == ResultAttribute.CompoundId)
                         {
                         // The ID is always written, since every listed compound was given one.
                         dataRow[cn] = serializer.ID;

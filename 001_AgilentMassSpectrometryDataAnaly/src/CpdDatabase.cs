@@ -2700,6 +2700,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			return results;
 		}
 
+		/// <summary>
+		/// The hit attribute of a database column the accessors name otherwise (the compound's
+		/// id, reference mass, name, formula, retention time and notes).
+		/// </summary>
+		private static readonly Dictionary<ResultAttribute, ResultAttribute> s_databaseColumnAttributes = new Dictionary<ResultAttribute, ResultAttribute>
+		{
+			{ ResultAttribute.Id, ResultAttribute.CompoundId },
+			{ ResultAttribute.AccurateMass, ResultAttribute.ReferenceMass },
+			{ ResultAttribute.ExactMass, ResultAttribute.ReferenceMass },
+			{ ResultAttribute.MolWeight, ResultAttribute.ReferenceMass },
+			{ ResultAttribute.DisplayName, ResultAttribute.CompoundName },
+			{ ResultAttribute.ProteinName, ResultAttribute.CompoundName },
+			{ ResultAttribute.Formula, ResultAttribute.FormulaOfM },
+			{ ResultAttribute.ReferenceMolecularFormula, ResultAttribute.FormulaOfM },
+			{ ResultAttribute.RetentionTime, ResultAttribute.ReferenceRetentionTime },
+			{ ResultAttribute.Rt, ResultAttribute.ReferenceRetentionTime },
+			{ ResultAttribute.Description, ResultAttribute.Notes },
+		};
+
 		private List<SearchResult> ResultsFromDataSet(SearchSpecies species, double retentionTime, DataSet ds)
 		{
 			List<SearchResult> resultsForSpecies = new List<SearchResult>();
@@ -2716,6 +2735,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					// Every column name must parse as a ResultAttribute value, or Enum.Parse
 					// throws; unsupported attributes are skipped.
 					ResultAttribute ra = (ResultAttribute)Enum.Parse(typeof(ResultAttribute), columnName);
+					ResultAttribute hitAttribute;
+					if (s_databaseColumnAttributes.TryGetValue(ra, out hitAttribute))
+					{
+						ra = hitAttribute;
+					}
 					if (iraDefinitions.IsSupported(ra))
 					{
 						object o = row[columnName];
@@ -3171,7 +3195,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				sortPk.Sort(ResultAttribute.Abundance);
 				cluster.ChargeState = clusterDict[bestIon].ChargeState;
 				cluster.IonPolarity = clusterDict[bestIon].IonPolarity;
-				foreach (IMfeMsPeak pk in pkList)
+				foreach (IMsPeak pk in pkList)
 				{
 					IResultAttributes ira = pk as IResultAttributes;
 					if (ira.HasValue(ResultAttribute.TargetCpdIonSpecies))

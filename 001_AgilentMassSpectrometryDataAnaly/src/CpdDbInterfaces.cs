@@ -61,7 +61,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// One database compound matching a searched mass (or formula), with its scores.
     /// </summary>
-    public interface ICpdDbSearchHit : ICoreList<IFormulaMsDetail>
+    public interface ICpdDbSearchHit : ICoreList<IFormulaMsDetail>, IConvertibleValueContainer
     {
         int ID { get; set; }
         bool Best { get; set; }

@@ -524,7 +524,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>The largest calculated height of the hit's isotope peaks (0 with none).</summary>
     public double MaxCalculatedHeight
       {
-      get { return MaxHeight(ResultAttribute.CalculatedHeight); }
+      get { return MaxHeight(ResultAttribute.CALCULATEDHEIGHT); }
       }
 
     private double MaxHeight(ResultAttribute attribute)
@@ -550,7 +550,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.ID])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_ID);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_ID);
         return m_id;
         }
       set
@@ -570,7 +570,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Highlighted])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Best);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Best);
         return m_best;
         }
       set
@@ -586,7 +586,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.CompoundId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_CompoundId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_CompoundId);
         return m_compoundId;
         }
       set
@@ -602,7 +602,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.CompoundName])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_CompoundName);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_CompoundName);
         return m_dbName;
         }
       set
@@ -618,7 +618,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.CasId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_CasId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_CasId);
         return m_dbCasId;
         }
       set
@@ -634,7 +634,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.ReferenceMass])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_ReferenceMass);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_ReferenceMass);
         return m_dbMass;
         }
       set
@@ -650,7 +650,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.FormulaOfM])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_FormulaOfM);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_FormulaOfM);
         return m_dbMolecularFormula;
         }
       set
@@ -668,7 +668,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.HmpId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_HmpId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_HmpId);
         return m_dbHmpId;
         }
       set
@@ -684,7 +684,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.SwissProtId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_SwissProtId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_SwissProtId);
         return m_dbSwissProtId;
         }
       set
@@ -700,7 +700,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.IonSpecies])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_IonSpecies);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_IonSpecies);
         return m_ionSpecies;
         }
       set
@@ -716,7 +716,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.KeggId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_KeggId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_KeggId);
         return m_dbKeggId;
         }
       set
@@ -732,7 +732,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.LipidId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_LipidId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_LipidId);
         return m_dbLipidId;
         }
       set
@@ -748,7 +748,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.AgilentId])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_AgilentId);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_AgilentId);
         return m_dbAgilentId;
         }
       set
@@ -764,7 +764,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.MetlinId])
-          throw new InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_MetlinId);
+          throw new InvalidOperationException(Resources.Cannot_Return_Value_For_MetlinId);
         return m_dbMetlinId;
         }
       set
@@ -780,7 +780,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Notes])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Notes);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Notes);
         return m_dbNotes;
         }
       set
@@ -796,7 +796,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.ReferenceRetentionTime])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_ReferenceRetentionTime);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_ReferenceRetentionTime);
         return m_dbRetentionTime;
         }
       set
@@ -812,7 +812,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.ReferenceRetentionTimeAvailable])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_ReferenceRetentionTimeAvailable);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_ReferenceRetentionTimeAvailable);
         return m_dbRetentionTimeAvailable;
         }
       set
@@ -828,7 +828,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.NumSpectra])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_NumSpectra);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_NumSpectra);
         return m_dbNumSpectra;
         }
       set
@@ -845,7 +845,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         if (!m_hasValues[ResultAttribute.Structure])
           { 
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Structure); 
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Structure); 
           }
         return m_dbStructure;
         }
@@ -862,7 +862,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.IsotopeAbundanceMatch])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_IsotopeAbundanceMatch);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_IsotopeAbundanceMatch);
         return m_isotopeAbundanceMatch;
         }
       set
@@ -878,7 +878,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.IsotopeSpacingMatch])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_IsotopeSpacingMatch);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_IsotopeSpacingMatch);
         return m_isotopeSpacingMatch;
         }
       set
@@ -894,7 +894,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.MassMatch])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_MassMatch);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_MassMatch);
         return m_massMatch;
         }
       set
@@ -910,7 +910,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.MatchScore])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_MatchScore);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_MatchScore);
         return m_matchScore;
         }
       set
@@ -963,7 +963,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         if (m_hasValues[ResultAttribute.Mass])
           return m_mass; // mass will be the most accurate we have
         
-        throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Mass);
+        throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Mass);
         }
       } // end AverageMass
 
@@ -1023,7 +1023,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         // Availability comes from HasValue, which requires both Mass and ReferenceMass to be set.
         if (!((IResultAttributes)this).HasValue(ResultAttribute.MassDifference))
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_MassDifference + "  " + Agilent.MassSpectrometry.CoreDataAccess.Resources.NoValue_Set_For_ReferenceMass);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_MassDifference + "  " + Resources.NoValue_Set_For_ReferenceMass);
         // Result in mmu: reference 300.1000 and mass 300.0985 give (300.1000 - 300.0985) * 1000 =
         // 1.5.
         return (m_dbMass - ((ICpdDbSearchHit)this).Mass)*1000.0;
@@ -1039,7 +1039,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!((IResultAttributes)this).HasValue(ResultAttribute.MassDifference))
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_MassDifference + "  " + Agilent.MassSpectrometry.CoreDataAccess.Resources.NoValue_Set_For_ReferenceMass);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_MassDifference + "  " + Resources.NoValue_Set_For_ReferenceMass);
         // Result in ppm. The numerator uses the stored m_mass, and the divisor uses the Mass
         // getter, which may apply the ion shift. Example: (300.1000 - 300.0985) / 300.0985 * 1e6 ≈
         // 5.0.
@@ -1052,7 +1052,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.RetentionTime])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_RetentionTime);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_RetentionTime);
         return m_retentionTime;
         }
       set
@@ -1080,7 +1080,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.RetentionTimeMatch])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_RetentionTimeMatch);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_RetentionTimeMatch);
         return m_rtMatch;
         }
       set
@@ -1114,7 +1114,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Location])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Location);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Location);
         return m_Location;
         }
       set
@@ -1130,7 +1130,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Sequence])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Sequence);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Sequence);
         return m_Sequence;
         }
       set
@@ -1146,7 +1146,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.SequenceName])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_SequenceName);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_SequenceName);
         return m_SequenceName;
         }
       set
@@ -1162,7 +1162,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.SequenceType])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_SequenceType);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_SequenceType);
         return m_SequenceType;
         }
       set
@@ -1178,7 +1178,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Modifications])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Modifications);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Modifications);
         return m_Modifications;
         }
       set
@@ -1194,7 +1194,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.Links])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Links);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Links);
         return m_Links;
         }
       set
@@ -1210,7 +1210,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.DigestEnzyme])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_Reagent);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_Reagent);
         return m_digestEnzyme;
         }
       set
@@ -1226,7 +1226,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       get
         {
         if (!m_hasValues[ResultAttribute.PredictedModifications])
-          throw new System.InvalidOperationException(Agilent.MassSpectrometry.CoreDataAccess.Resources.Cannot_Return_Value_For_PredictedModifications);
+          throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_PredictedModifications);
         return m_PredictedModifications;
         }
       set
@@ -1482,7 +1482,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       IPrecisionInfo precisionInfo = PrecisionLibrary.GetPrecision(dvType, retVal.DataUnit);
       if (precisionInfo == null)
         {
-        retVal.PrecisionDigits = 1L;
+        retVal.PrecisionDigits = 1;
         retVal.PrecisionType = DisplayPrecisionType.DecimalPlaces;
         }
       else

@@ -204,5 +204,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Reading of data and database files (the name the CSV database reader uses)
         /// </summary>
         VendorFileDataAccess = BaseDataAccess,
+
+        /// <summary>
+        /// No module named (the database search's own messages)
+        /// </summary>
+        NotSet = -1,
     }
 }

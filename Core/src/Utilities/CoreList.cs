@@ -60,6 +60,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>Marks this object changed whenever the item (when it tells of its changes) changes.</summary>
+        protected void RegisterItemForChangeNotification(object item)
+        {
+            IChangeNotify notify = item as IChangeNotify;
+            if (notify != null)
+            {
+                notify.AddDelegate(ItemChanged);
+            }
+        }
+
+        private void ItemChanged(object changedObject)
+        {
+            MarkAsChanged();
+        }
+
         public bool HasChanged
         {
             get { return m_hasChanged; }
