@@ -422,6 +422,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public int NumOfConfirmedFragments;
         /// <summary>
+        /// Fragment EIC peaks at or below this height are not taken as the fragment's peak.
+        /// </summary>
+        public double AbundanceCutoff;
+        /// <summary>
         /// If 0, default specified is to be used. 
         /// </summary>
         public double minFragScoreThreshold;

@@ -119,6 +119,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Sets the template spectrum and the data access used to convert spectra.</summary>
+        public void SetTemplateSpectrum(IBDASpecData templateSpectrum, IDataAccess dataAccess)
+        {
+            m_templateSpectrum = templateSpectrum;
+            m_dataAccess = dataAccess;
+        }
+
+        /// <summary>
         /// Provides access to the data source created from the template spectrum.</summary>
         public IDataSource DataSource(IDataAccess dataAccess)
         {

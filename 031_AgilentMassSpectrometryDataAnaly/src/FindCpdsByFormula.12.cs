@@ -330,6 +330,69 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return multiEicParameters;
         }
 
+        /// <summary>
+        /// Extracts again the EIC of a compound found earlier, for one polarity: the sum over the
+        /// m/z values its details keep (negative-polarity values are kept negated), widened as
+        /// when it was found, within its retention time window when it had one. Null when the
+        /// details keep no m/z value of that polarity.
+        /// </summary>
+        private IBDAChromData ReextractEIC(IDataAccess dataAccess, CpdDetailsFindByFormula cpdDetails, IonPolarity polarity)
+        {
+            if (dataAccess == null || cpdDetails == null || cpdDetails.MzRangeCollection == null)
+            {
+                return null;
+            }
+            IEicRtMzRanges eicRanges = new EicRtMzRanges();
+            eicRanges.MzList = new List<double>();
+            foreach (IRange mzRange in cpdDetails.MzRangeCollection)
+            {
+                double center = (mzRange.Start + mzRange.End) / 2.0;
+                if (polarity == IonPolarity.Negative && center < 0)
+                {
+                    eicRanges.MzList.Add(-center);
+                }
+                else if (polarity == IonPolarity.Positive && center > 0)
+                {
+                    eicRanges.MzList.Add(center);
+                }
+            }
+            if (eicRanges.MzList.Count == 0)
+            {
+                return null;
+            }
+            eicRanges.RtMin = double.NaN;
+            eicRanges.RtMax = double.NaN;
+            if (cpdDetails.RTExpansionWidth != null)
+            {
+                eicRanges.RtMin = cpdDetails.RTExpansionWidth.Start;
+                eicRanges.RtMax = cpdDetails.RTExpansionWidth.End;
+            }
+
+            IBDAMultiEicParameters multiEicParameters = CreateMultiEicParameters();
+            multiEicParameters.ChromFilter.IonPolarityFilter = polarity;
+            multiEicParameters.MzExpansionMode = cpdDetails.MZExpansionMode;
+            switch (cpdDetails.MZExpansionMode)
+            {
+                case SingleMzExpansionMode.Da_Asymmetrical:
+                    multiEicParameters.AsymmetricMzWidthLow = cpdDetails.MZWidthLow;
+                    multiEicParameters.AsymmetricMzWidthHigh = cpdDetails.MZWidthHigh;
+                    break;
+                case SingleMzExpansionMode.Da_Symmetrical:
+                    multiEicParameters.SingleMzExpansionWidth = cpdDetails.MZWidthLow;
+                    break;
+                case SingleMzExpansionMode.Ppm_Symmetrical:
+                    multiEicParameters.SinglePpmExpansionWidth = cpdDetails.MZWidthLow;
+                    break;
+            }
+            multiEicParameters.EicRtMzList = new List<IEicRtMzRanges>() { eicRanges };
+            IBDAChromData[] eics = dataAccess.BaseDataAccess.GetMultipleEicChromatograms(multiEicParameters);
+            if (eics == null || eics.Length == 0)
+            {
+                return null;
+            }
+            return eics[0];
+        }
+
         private IPSetExtractChrom CreateEicPSet(CpdDetailsFindByFormula cpdDetails)
         {
             // The per-compound variant leaves storage unspecified and sums all masses into a

@@ -964,6 +964,89 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Looks for each ion species of the target in the spectrum: its key peak near the
+        /// species' base m/z (with the wide tolerance when useAllowed is set), the isotope cluster
+        /// around it, aligned to the predicted isotopes, and the mass, abundance and spacing
+        /// scores of the cluster. A species with a single measured ion is flagged by the abundance
+        /// its second isotope should have had. bestIonScore is the best MS score of the species
+        /// found (-1 when none is found).
+        /// </summary>
+        private List<IonSpeciesEvidence> GetIonEvidence(bool useAllowed, IBDASpecData specData, FbfTarget tgt,
+            List<IonSpeciesTarget> ionTgtList, LwMsUtilities msLwUtils, ref ILwMsPeakFinder pkFinder,
+            out double bestIonScore, out bool atLeastOneHitFound)
+        {
+            List<IonSpeciesEvidence> evidenceList = new List<IonSpeciesEvidence>();
+            bestIonScore = -1;
+            atLeastOneHitFound = false;
+            if (specData == null || ionTgtList == null)
+            {
+                return evidenceList;
+            }
+            foreach (IonSpeciesTarget ionTgt in ionTgtList)
+            {
+                ionTgt.Flags = FbfErrorFlag.NoFlags;
+                ILwMsPeak keyPeak = GetKeyPeakForSpecies(specData, ionTgt, useAllowed, ref pkFinder);
+                if (keyPeak == null)
+                {
+                    ionTgt.Flags |= FbfErrorFlag.ErrMsNoPeaks;
+                    continue;
+                }
+                ILwMsPeakList cluster = GetClusterForKeyPeak(specData, keyPeak, ionTgt.SpeciesString,
+                    tgt.Formula, tgt.NeutralMass, msLwUtils);
+                if (cluster == null || cluster.Count == 0 || !ClusterHasNonNullValues(cluster))
+                {
+                    ionTgt.Flags |= FbfErrorFlag.ErrMsEmptyCluster;
+                    continue;
+                }
+                ILwMsPeakList aligned = PadWithMissingPredictedPeaks(cluster, ionTgt.PredictedPeaks);
+                if (!ClusterHasNonNullValues(aligned))
+                {
+                    ionTgt.Flags |= FbfErrorFlag.ErrMsEmptyCluster;
+                    continue;
+                }
+
+                LwMsPeakList observed = new LwMsPeakList();
+                for (int i = 0; i < aligned.Count; i++)
+                {
+                    if (aligned[i] != null)
+                    {
+                        observed.Add(aligned[i]);
+                    }
+                }
+                if (observed.Count == 1)
+                {
+                    double secondIonAbundance = ScaledSecondIonAbundance(observed, ionTgt.PredictedPeaks);
+                    if (secondIonAbundance > m_fbfp.SingleIonRejectThreshold)
+                    {
+                        ionTgt.Flags |= FbfErrorFlag.ErrMsSingleIon;
+                    }
+                    else if (secondIonAbundance > m_fbfp.SingleIonWarnThreshold)
+                    {
+                        ionTgt.Flags |= FbfErrorFlag.WarnMsSingleIon;
+                    }
+                    else if (m_fbfp.flagSingleIons)
+                    {
+                        ionTgt.Flags |= FbfErrorFlag.InfoIonCountExcused;
+                    }
+                }
+
+                IonSpeciesEvidence evidence = ConvertToIonSpeciesEvidence(ionTgt, aligned, keyPeak);
+                ComputeIonScores(tgt, ionTgt, evidence.EvidencePeakList, ref evidence);
+                double msScore;
+                double overallScore;
+                OverallScore(evidence, double.NaN, out msScore, out overallScore);
+                evidence.MsScore = msScore;
+                evidenceList.Add(evidence);
+                atLeastOneHitFound = true;
+                if (msScore > bestIonScore)
+                {
+                    bestIonScore = msScore;
+                }
+            }
+            return evidenceList;
+        }
+
+        /// <summary>
         /// Searches allowed ion species first. Only for manual extraction, if nothing is found, it
         /// searches again including non-allowed species. The flags of all species are merged into
         /// hitFlags only when nothing is found, and in that case the single-ion warning is cleared.

@@ -1010,6 +1010,100 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// The evidence peaks of the hit as a core peak list in m/z order, each with its ion
+        /// species, charge and the predicted m/z of its species nearest to it. With excessPeaks,
+        /// the local maxima of the hit's spectrum that lie away from every evidence peak are added
+        /// as peaks too.
+        /// </summary>
+        public IMsPeakList MsPeakList(bool excessPeaks)
+        {
+            List<IMsPeak> peaks = new List<IMsPeak>();
+            if (null != m_ionEvidence)
+            {
+                foreach (IonSpeciesEvidence evidence in m_ionEvidence)
+                {
+                    for (int ii = 0; ii < evidence.EvidencePeakList.Count; ++ii)
+                    {
+                        ILwMsPeak lwPeak = evidence.EvidencePeakList[ii];
+                        IMsPeak peak = new MsPeak();
+                        peak.CenterX = lwPeak.CenterX;
+                        peak.Height = lwPeak.Height;
+                        peak.MaxY = lwPeak.HasValue(LwPeakAttribute.ApexY) ? lwPeak.ApexY : lwPeak.Height;
+                        if (lwPeak.HasValue(LwPeakAttribute.Area))
+                        {
+                            peak.Area = lwPeak.Area;
+                        }
+                        if (lwPeak.HasValue(LwPeakAttribute.StartIndex))
+                        {
+                            peak.StartIndex = lwPeak.StartIndex;
+                        }
+                        if (lwPeak.HasValue(LwPeakAttribute.EndIndex))
+                        {
+                            peak.EndIndex = lwPeak.EndIndex;
+                        }
+                        if (lwPeak.HasValue(LwPeakAttribute.Warning))
+                        {
+                            peak.SaturationWarning = ((int)lwPeak.Warning & (int)LwPeakWarning.Saturated) != 0;
+                        }
+                        int z = lwPeak.HasValue(LwPeakAttribute.Z) ? lwPeak.Z : evidence.IonSpeciesTarget.Z;
+                        peak.ChargeState = z;
+                        peak.IonSpecies = evidence.IonSpeciesTarget.SpeciesString;
+                        double calculatedMz = ClosestMatchingMz(lwPeak.CenterX, z, evidence.IonSpeciesTarget.PredictedPeaks);
+                        if (double.IsNaN(calculatedMz))
+                        {
+                            calculatedMz = CalcMzForMz(lwPeak.CenterX, evidence.IonSpeciesTarget);
+                        }
+                        if (!double.IsNaN(calculatedMz))
+                        {
+                            peak.CalculatedMz = calculatedMz;
+                        }
+                        peaks.Add(peak);
+                    }
+                }
+            }
+            if (excessPeaks && m_spectrum != null)
+            {
+                double[] xArray = m_spectrum.XArray;
+                float[] yArray = m_spectrum.YArray;
+                bool centroid = m_spectrum.MSStorageMode == MSStorageMode.PeakDetectedSpectrum;
+                for (int i = 0; i < xArray.Length && i < yArray.Length; i++)
+                {
+                    bool isMaximum = yArray[i] > 0
+                        && (centroid || ((i == 0 || yArray[i] > yArray[i - 1]) && (i == yArray.Length - 1 || yArray[i] >= yArray[i + 1])));
+                    if (!isMaximum)
+                    {
+                        continue;
+                    }
+                    bool nearEvidence = false;
+                    foreach (IMsPeak evidencePeak in peaks)
+                    {
+                        if (!string.IsNullOrEmpty(evidencePeak.IonSpecies)
+                            && Math.Abs(evidencePeak.CenterX - xArray[i]) <= 0.5 / Math.Max(1, Math.Abs(evidencePeak.ChargeState)))
+                        {
+                            nearEvidence = true;
+                            break;
+                        }
+                    }
+                    if (!nearEvidence)
+                    {
+                        IMsPeak peak = new MsPeak();
+                        peak.CenterX = xArray[i];
+                        peak.Height = yArray[i];
+                        peak.MaxY = yArray[i];
+                        peaks.Add(peak);
+                    }
+                }
+            }
+            peaks.Sort(delegate(IMsPeak a, IMsPeak b) { return a.CenterX.CompareTo(b.CenterX); });
+            IMsPeakList peakList = new MsPeakList<MsPeak>();
+            foreach (IMsPeak peak in peaks)
+            {
+                peakList.Add(peak);
+            }
+            return peakList;
+        }
+
+        /// <summary>
         /// Returns the predicted centroid m/z closest to mz, or NaN if the target has no predicted
         /// peaks.
         /// </summary>

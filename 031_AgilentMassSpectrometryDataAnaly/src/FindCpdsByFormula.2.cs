@@ -647,6 +647,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		}
 
 		/// <summary>
+		/// The handlers of ProgressEvent.
+		/// </summary>
+		private ProgressEventHandler am;
+
+		/// <summary>
 		/// Event used for notification of progress for this IInterruptAlgorithm
 		/// </summary>
 		public event ProgressEventHandler ProgressEvent

@@ -736,10 +736,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     // on the peak list carrying the same m/z values as the
                                     // fragment list. The clustered peaks are tried first, then the
                                     // full pooled list.
-                                    var maxHits = pks.Where(item => item.mzAndGroup.mz == consolidatedfragIonList[j].mz).ToList();
+                                    var maxHits = pks.Where(item => item.mz == consolidatedfragIonList[j].mz).ToList();
                                     if (maxHits == null || maxHits.Count() == 0)
                                         {
-                                        maxHits = pkList.Where(item => item.mzAndGroup.mz == consolidatedfragIonList[j].mz).ToList();
+                                        maxHits = pkList.Where(item => item.mz == consolidatedfragIonList[j].mz).ToList();
                                         if (maxHits == null || maxHits.Count() == 0)
                                             {
                                             continue;

@@ -301,6 +301,43 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// The collision energy (or fragmentor voltage) of the spectrum in which the fragment m/z
+        /// is most abundant, its abundance the largest point within three m/z tolerances of the
+        /// m/z. NaN when no spectrum holds a point there.
+        /// </summary>
+        private double FindOptimalEnergyForFragIon(double mz, ISpectrum[] spectra, bool collisionEnergy)
+        {
+            double optimalEnergy = double.NaN;
+            if (spectra == null)
+            {
+                return optimalEnergy;
+            }
+            double tolerance = 3.0 * GetAbsoluteMassTolerance(mz, 1.0);
+            double bestAbundance = 0.0;
+            foreach (ISpectrum spectrum in spectra)
+            {
+                IMassSpectrum massSpectrum = spectrum as IMassSpectrum;
+                IFXArrayStore store = spectrum == null ? null : spectrum.XYStore as IFXArrayStore;
+                if (massSpectrum == null || store == null)
+                {
+                    continue;
+                }
+                double[] xArray = store.GetXArray();
+                float[] yArray = store.GetYArray();
+                for (int i = 0; i < xArray.Length && i < yArray.Length; i++)
+                {
+                    if (Math.Abs(xArray[i] - mz) <= tolerance && yArray[i] > bestAbundance)
+                    {
+                        bestAbundance = yArray[i];
+                        IMSDetails details = massSpectrum.Description.MSDetails;
+                        optimalEnergy = collisionEnergy ? details.CollisionEnergy : details.FragmentorVoltage;
+                    }
+                }
+            }
+            return optimalEnergy;
+        }
+
+        /// <summary>
         /// Joins flags with ';'. For example, existing "A" plus "B" gives "A;B", and an empty or
         /// null flag string just becomes "B".
         /// </summary>

@@ -244,6 +244,71 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// The fragment ions the library expects for a hit: the library spectra of the database
+        /// compound, kept to the collision energies acquired (when they must be), to the hit's
+        /// polarity and, where any match, to the hit's ion species; each scaled by its species'
+        /// share of the hit and summed; the most abundant ions of the sum that are not precursors.
+        /// candidates are the m/z values of every spectrum kept; dbTargetRT is the hit's database
+        /// retention time (0 when it has none). Null when the library holds no spectrum for it.
+        /// </summary>
+        private List<double> GetExpectedFragIonsForHitFromLibrary(ICpdDbAccessor dbAccessor, IonPolarity ionPolarity,
+            int dbCompoundId, IFbfResult fbfHit, out List<double> candidates, out double dbTargetRT)
+        {
+            candidates = new List<double>();
+            dbTargetRT = 0;
+            if (fbfHit != null && !double.IsNaN(fbfHit.DbRT))
+            {
+                dbTargetRT = fbfHit.DbRT;
+            }
+            if (dbAccessor == null)
+            {
+                return null;
+            }
+            List<LibSpectrumInfo> spectra = dbAccessor.SearchSpectrumByID(dbCompoundId);
+            if (spectra == null || spectra.Count == 0)
+            {
+                return null;
+            }
+            if (NeedToFilterLibSpectraWithCE())
+            {
+                spectra = FindSpectraWithCloselyMatchedCEs(spectra);
+                if (spectra == null || spectra.Count == 0)
+                {
+                    return null;
+                }
+            }
+            spectra = FilterWithPolarity(spectra, ionPolarity);
+            Dictionary<string, double> speciesScaling = FindSpeciesAndMaxIntensity(fbfHit);
+            List<LibSpectrumInfo> speciesSpectra = FilterWithIonSpecies(spectra, new List<string>(speciesScaling.Keys));
+            if (speciesSpectra.Count > 0)
+            {
+                spectra = speciesSpectra;
+            }
+            if (spectra.Count == 0)
+            {
+                return null;
+            }
+            foreach (LibSpectrumInfo spectrum in spectra)
+            {
+                if (spectrum.XValues != null)
+                {
+                    candidates.AddRange(spectrum.XValues);
+                }
+            }
+
+            double[] sumXValues;
+            float[] sumYValues;
+            List<double> precursorIons;
+            UncertaintyType uncertaintyType;
+            AddUpSpectraXYvalues(spectra, new XYMath(), speciesScaling, out sumXValues, out sumYValues, out precursorIons, out uncertaintyType);
+            if (sumXValues == null || sumYValues == null)
+            {
+                return null;
+            }
+            return FindNMostAbundantIons(sumXValues, sumYValues, precursorIons, ionPolarity, 0.0, true);
+        }
+
+        /// <summary>
         /// Returns each ion species of the hit scaled to the largest per-species maximum
         /// CalculatedAbundance. Example: [M+H]+ at 800 and [M+Na]+ at 200 give 1.0 and 0.25.
         /// Returns empty for a null hit, a hit that is not an IList&lt;IMsPeakInfo&gt;, a hit with
@@ -468,6 +533,51 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
             }
         }
+        /// <summary>
+        /// A spectrum of the confirmed fragment ions alone: for each confirmed fragment the peak
+        /// of the high energy spectrum nearest its m/z, with the spectrum's source and times.
+        /// Null without a spectrum or when no fragment found its peak.
+        /// </summary>
+        private IMassSpectrum ExtractCleanHighESpectrum(IMassSpectrum heSpectrum, ICompound cpd,
+            IonPolarity ionPolarity, List<FragIonProcessInfo> fragIons)
+        {
+            if (heSpectrum == null || heSpectrum.PeakList == null || fragIons == null)
+            {
+                return null;
+            }
+            IMsPeakList hePeaks = heSpectrum.PeakList as IMsPeakList;
+            if (hePeaks == null || hePeaks.Count == 0)
+            {
+                return null;
+            }
+            List<int> usedIndexes = new List<int>();
+            foreach (FragIonProcessInfo fragIon in fragIons)
+            {
+                if (!fragIon.ionConfirmed)
+                {
+                    continue;
+                }
+                int pkIndex = hePeaks.NearestPeak(ResultAttribute.Mass, fragIon.mz, ClosestType.Closest);
+                if (pkIndex >= 0 && !usedIndexes.Contains(pkIndex))
+                {
+                    usedIndexes.Add(pkIndex);
+                }
+            }
+            if (usedIndexes.Count == 0)
+            {
+                return null;
+            }
+            usedIndexes.Sort();
+            IMsPeakList cleanPeaks = new MsPeakList<MsPeak>();
+            foreach (int pkIndex in usedIndexes)
+            {
+                cleanPeaks.Add(((IMsPeak)hePeaks[pkIndex]).Clone());
+            }
+            IMassSpecDescription heDescription = heSpectrum.Description;
+            return CreateCleanedSpectrum(cleanPeaks, heDescription.DataSource, ionPolarity,
+                heDescription.AcqTimeRanges, null, cpd.CompoundNumber, SpecType.MassSpectrum);
+        }
+
         /// <summary>
         /// Joins the m/z values with ';' at ImportantIonMass precision. An empty input gives an
         /// empty string.

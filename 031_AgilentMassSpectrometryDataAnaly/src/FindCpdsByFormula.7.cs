@@ -9,6 +9,60 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 {
 	public partial class FindCpdsByFormula : IFindCompounds, IInterruptAlgorithm
 	{
+		/// <summary>
+		/// Puts the compound's evidence peaks into the peak list found in its spectrum: a found
+		/// peak within half an isotope spacing (by the evidence peak's charge) of an evidence peak
+		/// takes the evidence peak's ion species, charge and calculated m/z; an evidence peak
+		/// without such a peak is added. The list is then in m/z order.
+		/// </summary>
+		private static void MergeEvidencePeaks(ref IMsPeakList peakList, IMsPeakList evidencePeaks)
+		{
+			if (evidencePeaks == null || evidencePeaks.Count == 0)
+			{
+				return;
+			}
+			List<IMsPeak> merged = new List<IMsPeak>();
+			if (peakList != null)
+			{
+				foreach (IPeak peak in peakList)
+				{
+					merged.Add((IMsPeak)peak);
+				}
+			}
+			foreach (IPeak evidence in evidencePeaks)
+			{
+				IMsPeak evidencePeak = (IMsPeak)evidence;
+				double window = 0.5 / Math.Max(1, Math.Abs(evidencePeak.ChargeState));
+				IMsPeak nearest = null;
+				foreach (IMsPeak peak in merged)
+				{
+					if (Math.Abs(peak.CenterX - evidencePeak.CenterX) <= window
+						&& (nearest == null || Math.Abs(peak.CenterX - evidencePeak.CenterX) < Math.Abs(nearest.CenterX - evidencePeak.CenterX)))
+					{
+						nearest = peak;
+					}
+				}
+				if (nearest == null)
+				{
+					merged.Add(evidencePeak.Clone());
+					continue;
+				}
+				nearest.IonSpecies = evidencePeak.IonSpecies;
+				nearest.ChargeState = evidencePeak.ChargeState;
+				if (evidencePeak.HasValue(ResultAttribute.CalculatedMz))
+				{
+					nearest.CalculatedMz = evidencePeak.CalculatedMz;
+				}
+			}
+			merged.Sort(delegate(IMsPeak a, IMsPeak b) { return a.CenterX.CompareTo(b.CenterX); });
+			IMsPeakList result = new MsPeakList<MsPeak>();
+			foreach (IMsPeak peak in merged)
+			{
+				result.Add(peak);
+			}
+			peakList = result;
+		}
+
 		List<IFXData> IFindCompounds.GetCpdDataObjects(ICompound compound, ICpdDetails details, CpdDataObjectType type,
 			IDataAccess dataAccess, IParameterSet resultOptions)
 		{
