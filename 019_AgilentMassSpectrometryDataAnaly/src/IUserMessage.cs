@@ -26,6 +26,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Information. For example operation canceled.
         /// </summary>
         Information,
+        Info = Information,
+
+        /// <summary>
+        /// Internal error: a fault of the program rather than of the user's data.
+        /// </summary>
+        InternalError,
+
+        // The spellings of the export program (032).
+        ERROR = Error,
+        WARNING = Warning,
+        INFORMATION = Information,
     }
 
     /// <summary>
@@ -183,5 +194,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Application module
         /// </summary>
         Application,
+
+        /// <summary>
+        /// Data analysis core UI module
+        /// </summary>
+        DACore,
+
+        /// <summary>
+        /// Sequence and mass matching (bio-confirm) module
+        /// </summary>
+        BioConfirm,
+
+        /// <summary>
+        /// Spectral library search (the name library search messages use)
+        /// </summary>
+        MassSpectralSearch = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// Common utilities (the name library search messages use)
+        /// </summary>
+        Utilities = BaseCommon,
+
+        /// <summary>
+        /// Reading of data and database files (the name the CSV database reader uses)
+        /// </summary>
+        VendorFileDataAccess = BaseDataAccess,
     }
 }
