@@ -192,5 +192,19 @@ namespace Tests
             Assert.Equal(new double[] { 120.0625, 180.5 }, Decode(spectra[1].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
             Assert.Equal(new double[] { 150.5, 200.25, 300.125 }, Decode(spectra[2].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
         }
+
+        [Fact]
+        public void ExportToAFolderThatCannotBeWrittenFailsNamingTheOutputFile()
+        {
+            string data = WriteDataFolder("Run7.d");
+            string notAFolder = Path.Combine(m_root, "notes.txt");
+            File.WriteAllText(notAFolder, "a file, not a folder");
+            ExportParams p = Params(data, ExportFileTypes.CSV, "Run7.csv");
+            p.DestinationPath = notAFolder;
+
+            IOException error = Assert.ThrowsAny<IOException>(() => new CSVExport().DoExportDataFile(p));
+
+            Assert.Contains(Path.Combine(notAFolder, "Run7.csv"), error.Message);
+        }
     }
 }
