@@ -18,7 +18,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 [ClassInterface( ClassInterfaceType.None ),
 ComVisible(true),
 Guid("D32A51E9-3CD8-46aa-AEA1-37EEC37F73B5")]
-public class MzDataExport : IMzDataExport, IInterruptAlgorithm
+public partial class MzDataExport : IMzDataExport, IInterruptAlgorithm
 {
     internal const string ClassId = "00A9F57D-691C-4d4c-B69D-90C6148B2147";
 

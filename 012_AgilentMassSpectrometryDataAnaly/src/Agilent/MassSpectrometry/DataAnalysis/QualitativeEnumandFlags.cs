@@ -52,7 +52,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// mzMine Inclusion List format (.csv)
         /// </summary>
         [DisplayTextResourceAttribute("ExportFormat_ExportInclusionList")]
-        ExportInclusionList = 0x0020
+        ExportInclusionList = 0x0020,
+
+        // The spellings of the export manager (003).
+        AnalysisResults = Asr,
+        MzCef = CompoundExchange,
+        CompoundsCsv = CompoundSummaryCsv,
+        MascotGeneric = Mgf
     }
 
     /// <summary>
