@@ -168,6 +168,13 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 UltraGridBand band0 = new UltraGridBand(m_layout, ListName(list, m_dataSource), 0, null);
                 AddBand(band0, ListBindingHelper.GetListItemProperties(list), oldBands, hideNewColumns, 0);
+                // A DataTable's column captions head its columns (unless a caption was set).
+                DataView view = list as DataView;
+                foreach (UltraGridColumn c in band0.Columns)
+                {
+                    DataColumn dc = view == null || !view.Table.Columns.Contains(c.Key) ? null : view.Table.Columns[c.Key];
+                    if (dc != null && c.Header.Caption == c.Key && dc.Caption != dc.ColumnName) c.Header.Caption = dc.Caption;
+                }
             }
             UltraGridBand top = m_layout.Bands.Count > 0 ? m_layout.Bands[0] : null;
             m_rows = new RowsCollection(this, top, null, list);
