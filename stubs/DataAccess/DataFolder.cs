@@ -9,6 +9,7 @@
 //   Name.d/AcqData/Signals.txt   non-MS signals, e.g. UV traces (optional)
 //   Name.d/AcqData/Sample.txt    sample information (optional)
 //   Name.d/AcqData/Devices.txt   the instrument's device configuration (optional)
+//   Name.d/AcqData/UserCalibration.txt   a mass recalibration the program saved (optional)
 //
 // In every file, text after '#' is a comment and blank lines are ignored; numbers use '.' as
 // decimal point; key=value pairs are separated by blanks (quote values that hold blanks).
@@ -44,6 +45,13 @@
 // Device keys: ID (the module's id, required), Name (display name; default the id). Without
 // the file, the configuration lists the devices the folder's data comes from (MS, signals)
 // without parameters.
+//
+// UserCalibration.txt holds one line per calibration the program saved (recalibration):
+//   Calibration A=0.99998 T0=0.00012 Polarity=+ From=1.2 To=1.4
+// The scans' m/z values are read as flight times of the acquisition calibration (t = sqrt(m/z))
+// and converted with the traditional TOF formula m/z = (A (t - T0))^2. Polarity (+, - or
+// both when left out) and From/To (retention time range in minutes; all scans when left out)
+// choose the scans a line applies to; the first line that fits a scan applies.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -118,6 +126,46 @@ namespace Agilent.MassSpectrometry.DataAccess
         public double[] Times { get; internal set; }
 
         public float[] Values { get; internal set; }
+    }
+
+    /// <summary>A mass recalibration of (some of) the scans: m/z = (A (sqrt(m/z acquired) - T0))^2.</summary>
+    public sealed class UserCalibration
+    {
+        public UserCalibration()
+        {
+            A = 1.0;
+            Polarity = IonPolarity.Mixed;
+            From = double.NaN;
+            To = double.NaN;
+        }
+
+        public double A { get; set; }
+
+        public double T0 { get; set; }
+
+        /// <summary>The scans' polarity it applies to (Mixed: both).</summary>
+        public IonPolarity Polarity { get; set; }
+
+        /// <summary>Retention time range (minutes) of the scans it applies to (NaN: all).</summary>
+        public double From { get; set; }
+
+        public double To { get; set; }
+
+        public bool Applies(ScanRecord scan)
+        {
+            if ((Polarity == IonPolarity.Positive || Polarity == IonPolarity.Negative) && scan.Polarity != Polarity)
+            {
+                return false;
+            }
+            return double.IsNaN(From) || double.IsNaN(To) || (scan.RetentionTime >= From - 1e-9 && scan.RetentionTime <= To + 1e-9);
+        }
+
+        /// <summary>The recalibrated m/z of an acquired m/z.</summary>
+        public double Convert(double mz)
+        {
+            double root = A * (Math.Sqrt(Math.Max(0, mz)) - T0);
+            return root * root;
+        }
     }
 
     /// <summary>One device of the instrument's configuration, with its settings.</summary>
@@ -256,6 +304,7 @@ namespace Agilent.MassSpectrometry.DataAccess
         public const string SignalFileName = "AcqData/Signals.txt";
         public const string SampleFileName = "AcqData/Sample.txt";
         public const string DeviceFileName = "AcqData/Devices.txt";
+        public const string UserCalibrationFileName = "AcqData/UserCalibration.txt";
 
         private readonly List<ScanRecord> m_scans = new List<ScanRecord>();
         private readonly List<SignalTrace> m_signals = new List<SignalTrace>();
@@ -333,8 +382,120 @@ namespace Agilent.MassSpectrometry.DataAccess
             {
                 folder.ReadSample(sampleFile);
             }
+            folder.m_calibrations.AddRange(ReadUserCalibrations(full));
+            folder.ApplyUserCalibrations();
             return folder;
         }
+
+        #region User calibration
+        private readonly List<UserCalibration> m_calibrations = new List<UserCalibration>();
+
+        /// <summary>The mass recalibrations applied to the scans (none: the acquisition's calibration).</summary>
+        public IList<UserCalibration> UserCalibrations
+        {
+            get { return m_calibrations.AsReadOnly(); }
+        }
+
+        /// <summary>The recalibrations saved in a data folder.</summary>
+        public static List<UserCalibration> ReadUserCalibrations(string path)
+        {
+            List<UserCalibration> result = new List<UserCalibration>();
+            string file = System.IO.Path.Combine(path, UserCalibrationFileName);
+            if (!File.Exists(file))
+            {
+                return result;
+            }
+            string[] lines = File.ReadAllLines(file);
+            for (int n = 0; n < lines.Length; n++)
+            {
+                string line = StripComment(lines[n]);
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                if (!StartsWithWord(line, "Calibration"))
+                {
+                    throw Malformed(file, n + 1, "Calibration line expected");
+                }
+                Dictionary<string, string> keys = ParseKeys(line.Substring("Calibration".Length), file, n + 1);
+                UserCalibration calibration = new UserCalibration();
+                string value;
+                if (!keys.TryGetValue("A", out value))
+                {
+                    throw Malformed(file, n + 1, "A= expected");
+                }
+                calibration.A = Number(value, file, n + 1);
+                calibration.T0 = keys.TryGetValue("T0", out value) ? Number(value, file, n + 1) : 0.0;
+                calibration.Polarity = IonPolarity.Mixed;
+                if (keys.TryGetValue("Polarity", out value))
+                {
+                    calibration.Polarity = value == "-" ? IonPolarity.Negative : value == "+" ? IonPolarity.Positive : IonPolarity.Mixed;
+                }
+                calibration.From = keys.TryGetValue("From", out value) ? Number(value, file, n + 1) : double.NaN;
+                calibration.To = keys.TryGetValue("To", out value) ? Number(value, file, n + 1) : double.NaN;
+                result.Add(calibration);
+            }
+            return result;
+        }
+
+        /// <summary>Saves recalibrations into a data folder (replacing those it had); none removes the file.</summary>
+        public static void WriteUserCalibrations(string path, IList<UserCalibration> calibrations)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetFullPath(path), UserCalibrationFileName);
+            if (calibrations == null || calibrations.Count == 0)
+            {
+                if (File.Exists(file))
+                {
+                    File.Delete(file);
+                }
+                return;
+            }
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("# Mass recalibrations saved by the program");
+            foreach (UserCalibration c in calibrations)
+            {
+                sb.Append("Calibration A=").Append(c.A.ToString("R", CultureInfo.InvariantCulture));
+                sb.Append(" T0=").Append(c.T0.ToString("R", CultureInfo.InvariantCulture));
+                if (c.Polarity == IonPolarity.Positive || c.Polarity == IonPolarity.Negative)
+                {
+                    sb.Append(" Polarity=").Append(c.Polarity == IonPolarity.Positive ? "+" : "-");
+                }
+                if (!double.IsNaN(c.From) && !double.IsNaN(c.To))
+                {
+                    sb.Append(" From=").Append(c.From.ToString("R", CultureInfo.InvariantCulture));
+                    sb.Append(" To=").Append(c.To.ToString("R", CultureInfo.InvariantCulture));
+                }
+                sb.AppendLine();
+            }
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            File.WriteAllText(file, sb.ToString());
+        }
+
+        private void ApplyUserCalibrations()
+        {
+            if (m_calibrations.Count == 0)
+            {
+                return;
+            }
+            foreach (ScanRecord scan in m_scans)
+            {
+                UserCalibration calibration = m_calibrations.Find(delegate(UserCalibration c) { return c.Applies(scan); });
+                if (calibration == null)
+                {
+                    continue;
+                }
+                double[] mz = scan.Mz;
+                for (int i = 0; i < mz.Length; i++)
+                {
+                    mz[i] = calibration.Convert(mz[i]);
+                }
+                if (scan.BasePeakMz > 0)
+                {
+                    scan.BasePeakMz = calibration.Convert(scan.BasePeakMz);
+                }
+            }
+        }
+        #endregion
 
         #region Reading
         private static string StripComment(string line)

@@ -356,5 +356,30 @@ namespace Tests
             Assert.Equal("254", parameters[0].Value);
             Assert.Equal("nm", parameters[0].Units);
         }
+
+        [Fact]
+        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            // The reference mass 300.2 is found at 300.25 after recalibration.
+            PSetTofCalibration calibration = new PSetTofCalibration();
+            calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
+
+            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+
+            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
+            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            Assert.Equal(300.25, mz[1], 6);
+            Assert.InRange(mz[0], 150.0, 150.05);
+
+            ((IUserCalibration)dataAccess).ClearUserCalibration();
+
+            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+        }
 }
 }

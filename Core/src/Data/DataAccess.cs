@@ -122,7 +122,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// and makes chromatograms and spectra with their descriptions, processing histories, units
     /// and the device delay applied.
     /// </summary>
-    public class DataAccess : IDataAccess, IBDAConversion, ISample
+    public partial class DataAccess : IDataAccess, IBDAConversion, ISample
     {
         private const string Author = "Agilent Technologies, Inc.";
         private BDADataAccess m_bda;
@@ -626,9 +626,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (deviceType == DeviceType.TimeOfFlight || deviceType == DeviceType.QuadrupoleTimeOfFlight)
             {
                 TofSpectrum tof = new TofSpectrum(description);
-                PSetTofCalibration calibration = new PSetTofCalibration();
-                calibration.IonPolarity = description.MSDetails.IonPolarity;
-                tof.Calibration = calibration;
+                double acquired = specData.AcquiredTimeRange != null && specData.AcquiredTimeRange.Length > 0 ? specData.AcquiredTimeRange[0].Min : 0.0;
+                tof.Calibration = CalibrationAt(description.MSDetails.IonPolarity, acquired);
                 spectrum = tof;
             }
             else
