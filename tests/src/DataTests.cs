@@ -381,5 +381,56 @@ namespace Tests
             Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
             Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
         }
+
+        private static T RoundTrip<T>(T value)
+        {
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void DataObjectsWithPeaksAndHistoriesSurviveBinarySerialization()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Serialize.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IPeakList peaks = null;
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+            chrom.PeakList = peaks;
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(0.95, 1.05));
+            ISpectrum spectrum = dataAccess.ReadSpectrum(request)[0];
+            IPeakList msPeaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, null, ref msPeaks);
+            spectrum.PeakList = msPeaks;
+            Compound compound = new Compound();
+            compound.CompoundNumber = 3;
+            compound.RetentionTime = 1.0;
+            compound.Mass = 199.09;
+
+            IChromatogram chromCopy = RoundTrip(chrom);
+            ISpectrum specCopy = RoundTrip(spectrum);
+            Compound cpdCopy = RoundTrip(compound);
+
+            Assert.Equal(chrom.Title, chromCopy.Title);
+            Assert.Equal(chrom.XYStore.Count, chromCopy.XYStore.Count);
+            Assert.Equal(1, chromCopy.PeakList.Count);
+            Assert.Equal(((IChromPeak)chrom.PeakList[0]).Area, ((IChromPeak)chromCopy.PeakList[0]).Area, 6);
+            Assert.Equal(chrom.XYProcessingHistory.AlgorithmInfo.Name, chromCopy.XYProcessingHistory.AlgorithmInfo.Name);
+            Assert.Equal(ChromType.EIC, chromCopy.Description.ChromType);
+            Assert.Equal(spectrum.PeakList.Count, specCopy.PeakList.Count);
+            Assert.Equal(spectrum.PeakList[0].CenterX, specCopy.PeakList[0].CenterX, 9);
+            Assert.IsAssignableFrom<ITofSpectrum>(specCopy);
+            Assert.Equal(3, cpdCopy.CompoundNumber);
+            Assert.Equal(199.09, cpdCopy.Mass, 9);
+            Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
+        }
 }
 }
