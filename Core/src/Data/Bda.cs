@@ -371,6 +371,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IBDASpecFilter specFilter,
             IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex);
+
+        /// <summary>The peak spectrum filter of the settings for spectra of a kind (profile or peak) and MS level.</summary>
+        IBDAPeakSpecFilter ToBdaPeakSpecFilter(IPSetPeakSpectrumExtraction parameters, SpecType specType, MSLevel level);
+
+        /// <summary>As above, the spectra asked for by a spectrum request.</summary>
+        IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IPSetExtractSpectrum specRequest,
+            IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex);
     }
     #endregion
 

@@ -662,6 +662,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return filter;
         }
 
+        public IBDAPeakSpecFilter ToBdaPeakSpecFilter(IPSetPeakSpectrumExtraction parameters, SpecType specType, MSLevel level)
+        {
+            return ToBdaPeakSpecFilter(parameters, (IPSetExtractSpectrum)null, level);
+        }
+
+        public IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IPSetExtractSpectrum specRequest,
+            IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex)
+        {
+            return ToBdaPeakSpectrumParameters(peakFilter, specRequest == null ? null : ToSpecFilter(specRequest), chromatogram, peaks, peakIndex);
+        }
+
         public IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IBDASpecFilter specFilter,
             IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex)
         {

@@ -187,6 +187,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>True when the spectrum was read for one collision energy (the request filtered on it).</summary>
         bool FilteredOnCollisionEnergy { get; set; }
 
+        new IMSDetails Clone();
+
         /// <summary>Number of scans a spectrum was made of.</summary>
         int NumScanForExtractSpectrum { get; set; }
     }
@@ -277,7 +279,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         IXYProcessingHistory SecondOperandProcessingHistory { get; }
 
         /// <summary>A step that adds information (e.g. peaks) without changing the points.</summary>
-        bool InfoOnly { get; }
+        bool InfoOnly { get; set; }
 
         /// <summary>Adds the info-only step infoNode on top of target (a history of the same data).</summary>
         void CopyInfoNode(IXYProcessingHistory infoNode, IXYProcessingHistory target);

@@ -24,6 +24,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return unit == DataUnit.Seconds ? minutes * 60.0 : minutes;
         }
 
+        /// <summary>A time in minutes moved from one delay to another.</summary>
+        public static double Adjust(double oldDelay, double newDelay, double minutes)
+        {
+            return minutes + (oldDelay - newDelay);
+        }
+
         public static double Adjust(double oldDelay, double newDelay, DataUnit unit, double value)
         {
             return value + Shift(oldDelay, newDelay, unit);
@@ -61,6 +67,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     range.Max = max;
                 }
             }
+        }
+
+        /// <summary>Shifts one range (in the unit given).</summary>
+        public static void Adjust(double oldDelay, double newDelay, DataUnit unit, IRange range)
+        {
+            if (range == null || range.IsEmpty())
+            {
+                return;
+            }
+            RangeCollection one = new RangeCollection();
+            one.Add(range);
+            Adjust(oldDelay, newDelay, unit, one);
         }
 
         /// <summary>Shifts every range of the collection (minutes).</summary>

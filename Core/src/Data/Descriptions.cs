@@ -117,11 +117,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>True when the data was taken at one collision energy out of several.</summary>
         public bool FilteredOnCollisionEnergy { get; set; }
 
-        public object Clone()
+        public IMSDetails Clone()
         {
             MSDetails clone = (MSDetails)MemberwiseClone();
             clone.m_mzOfInterest = m_mzOfInterest.Clone();
             return clone;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
         }
 
         /// <summary>Text such as "+ESI Scan" or "+ESI Product Ion (301.14) CE=20".</summary>

@@ -123,6 +123,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public bool InfoOnly
         {
             get { return m_infoOnly; }
+            set { m_infoOnly = value; }
         }
 
         /// <summary>

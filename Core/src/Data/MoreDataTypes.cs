@@ -290,11 +290,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private static readonly AttributeDefinitions s_profileDefinitions = MakeProfileDefinitions();
 
         public ProfileMsPeak()
-            : this((List<IUnitsAndPrecision>)null)
+            : this((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public ProfileMsPeak(List<IUnitsAndPrecision> units)
+        public ProfileMsPeak(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }
@@ -376,7 +376,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         }
 
-        public DeconvolutedMsPeak(List<IUnitsAndPrecision> units)
+        public DeconvolutedMsPeak(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }

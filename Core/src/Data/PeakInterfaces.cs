@@ -70,6 +70,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         bool IsSpecial { get; set; }
 
         IResultAttributeDefinitions ResultAttributeDefinitions { get; }
+
+        /// <summary>A copy of the peak.</summary>
+        new IPeak Clone();
     }
 
     /// <summary>A chromatogram peak.</summary>

@@ -45,9 +45,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private int m_startIndex = -1;
         private int m_endIndex = -1;
 
-        protected PeakBase(List<IUnitsAndPrecision> units)
+        protected PeakBase(IList<IUnitsAndPrecision> units)
         {
-            m_units = units ?? new List<IUnitsAndPrecision>();
+            m_units = units == null ? new List<IUnitsAndPrecision>() : units as List<IUnitsAndPrecision> ?? new List<IUnitsAndPrecision>(units);
             m_values = new ResultAttributeValueDictionary(Definitions);
             m_values.OwningClass = GetType().Name;
         }
@@ -249,6 +249,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public abstract object Clone();
 
+        IPeak IPeak.Clone()
+        {
+            return (IPeak)Clone();
+        }
+
         public override string ToString()
         {
             return CenterX.ToString("0.####", System.Globalization.CultureInfo.InvariantCulture);
@@ -271,11 +276,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private PeakFlags m_peakType;
 
         public ChromPeak()
-            : this((List<IUnitsAndPrecision>)null)
+            : this((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public ChromPeak(List<IUnitsAndPrecision> units)
+        public ChromPeak(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }
@@ -429,11 +434,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private static readonly AttributeDefinitions s_msDefinitions = MakeMsDefinitions();
 
         public MsChromPeak()
-            : this((List<IUnitsAndPrecision>)null)
+            : this((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public MsChromPeak(List<IUnitsAndPrecision> units)
+        public MsChromPeak(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }
@@ -489,11 +494,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private string m_referenceIonSpecies = string.Empty;
 
         public MsPeak()
-            : this((List<IUnitsAndPrecision>)null)
+            : this((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public MsPeak(List<IUnitsAndPrecision> units)
+        public MsPeak(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }
@@ -656,9 +661,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private bool m_isReportable = true;
         private INoiseResult m_noise;
 
-        protected PeakListBase(List<IUnitsAndPrecision> units)
+        protected PeakListBase(IList<IUnitsAndPrecision> units)
         {
-            m_units = units ?? new List<IUnitsAndPrecision>();
+            m_units = units == null ? new List<IUnitsAndPrecision>() : units as List<IUnitsAndPrecision> ?? new List<IUnitsAndPrecision>(units);
         }
 
         protected PeakListBase(PeakListBase<T> source)
@@ -1079,11 +1084,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class ChromPeakList<T> : PeakListBase<T>, IChromPeakList where T : class, IChromPeak
     {
         public ChromPeakList()
-            : base((List<IUnitsAndPrecision>)null)
+            : base((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public ChromPeakList(List<IUnitsAndPrecision> units)
+        public ChromPeakList(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }
@@ -1122,11 +1127,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class MsPeakList<T> : PeakListBase<T>, IMsPeakList where T : class, IMsPeak
     {
         public MsPeakList()
-            : base((List<IUnitsAndPrecision>)null)
+            : base((IList<IUnitsAndPrecision>)null)
         {
         }
 
-        public MsPeakList(List<IUnitsAndPrecision> units)
+        public MsPeakList(IList<IUnitsAndPrecision> units)
             : base(units)
         {
         }

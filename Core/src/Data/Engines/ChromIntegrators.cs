@@ -475,11 +475,29 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 settings.RelativeThreshold = agile.PeakThreshold;
                 settings.SmoothingPoints = (int)agile.SmoothFunctionWidth;
-                settings.Segments = agile.TimeSegments;
+                settings.Segments = SegmentRanges(agile.TimeSegments);
             }
             // The second version also separates shoulders.
             settings.Shoulders = m_version == AgileIntegratorVersion.CoreAgileIntegrator2;
             return settings;
+        }
+
+        /// <summary>The segments between successive start times (the last one open-ended); null for none.</summary>
+        private static RangeCollection SegmentRanges(ICoreList<double> starts)
+        {
+            if (starts == null || starts.Count < 2)
+            {
+                return null;
+            }
+            List<double> sorted = new List<double>(starts);
+            sorted.Sort();
+            RangeCollection ranges = new RangeCollection();
+            for (int i = 0; i < sorted.Count; i++)
+            {
+                double end = i + 1 < sorted.Count ? sorted[i + 1] - 1e-9 : double.MaxValue;
+                ranges.Add(new MinMaxRange(sorted[i], end));
+            }
+            return ranges;
         }
     }
 

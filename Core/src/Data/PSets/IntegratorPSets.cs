@@ -50,7 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>The layered (Genie) integrator's own settings (made from the method's settings).</summary>
-    public interface IPSetGenieIntegrator : IParameterSet
+    public interface IPSetGenieIntegrator : IPSetPeakFind
     {
         /// <summary>Detection threshold (signal units; 0: estimated from the noise).</summary>
         double InitialThreshold { get; set; }
@@ -148,8 +148,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>Points the chromatogram was smoothed over (0: not smoothed).</summary>
         long SmoothFunctionWidth { get; set; }
 
-        /// <summary>The acquisition's time segments (peaks do not cross them).</summary>
-        RangeCollection TimeSegments { get; set; }
+        /// <summary>Start times (minutes) of the acquisition's time segments (peaks do not cross their boundaries).</summary>
+        ICoreList<double> TimeSegments { get; set; }
 
         /// <summary>Relative threshold of peak detection (percent of the largest peak).</summary>
         double PeakThreshold { get; set; }
@@ -166,7 +166,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetCoreAgile()
         {
             Put(KeySmoothFunctionWidth, Whole(0, 0, 999), "Smoothing width (points)");
-            Put(KeyTimeSegments, Ranges(DataValueType.RetentionTime, DataUnit.Minutes, 3), "Time segments");
+            Put(KeyTimeSegments, new DoubleListParameter(new CoreList<double>(), new CoreList<double>(), DataValueType.RetentionTime, DataUnit.Minutes,
+                DisplayPrecisionType.DecimalPlaces, 3), "Time segment starts");
             Put(KeyPeakThreshold, Number(0.1, DataValueType.Percent, DataUnit.Percent, 2, 0, 100), "Peak threshold (% of largest)");
         }
 
@@ -186,10 +187,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { Set(KeySmoothFunctionWidth, value); }
         }
 
-        public RangeCollection TimeSegments
+        public ICoreList<double> TimeSegments
         {
-            get { return Get<RangeCollection>(KeyTimeSegments); }
-            set { Set(KeyTimeSegments, value ?? EmptyRanges(DataValueType.RetentionTime, DataUnit.Minutes, 3)); }
+            get { return Get<ICoreList<double>>(KeyTimeSegments); }
+            set { Set(KeyTimeSegments, value ?? new CoreList<double>()); }
         }
 
         public double PeakThreshold
