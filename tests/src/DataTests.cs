@@ -356,5 +356,81 @@ namespace Tests
             Assert.Equal("254", parameters[0].Value);
             Assert.Equal("nm", parameters[0].Units);
         }
+
+        [Fact]
+        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            // The reference mass 300.2 is found at 300.25 after recalibration.
+            PSetTofCalibration calibration = new PSetTofCalibration();
+            calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
+
+            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+
+            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
+            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            Assert.Equal(300.25, mz[1], 6);
+            Assert.InRange(mz[0], 150.0, 150.05);
+
+            ((IUserCalibration)dataAccess).ClearUserCalibration();
+
+            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+        }
+
+        private static T RoundTrip<T>(T value)
+        {
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void DataObjectsWithPeaksAndHistoriesSurviveBinarySerialization()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Serialize.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IPeakList peaks = null;
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+            chrom.PeakList = peaks;
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(0.95, 1.05));
+            ISpectrum spectrum = dataAccess.ReadSpectrum(request)[0];
+            IPeakList msPeaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, null, ref msPeaks);
+            spectrum.PeakList = msPeaks;
+            Compound compound = new Compound();
+            compound.CompoundNumber = 3;
+            compound.RetentionTime = 1.0;
+            compound.Mass = 199.09;
+
+            IChromatogram chromCopy = RoundTrip(chrom);
+            ISpectrum specCopy = RoundTrip(spectrum);
+            Compound cpdCopy = RoundTrip(compound);
+
+            Assert.Equal(chrom.Title, chromCopy.Title);
+            Assert.Equal(chrom.XYStore.Count, chromCopy.XYStore.Count);
+            Assert.Equal(1, chromCopy.PeakList.Count);
+            Assert.Equal(((IChromPeak)chrom.PeakList[0]).Area, ((IChromPeak)chromCopy.PeakList[0]).Area, 6);
+            Assert.Equal(chrom.XYProcessingHistory.AlgorithmInfo.Name, chromCopy.XYProcessingHistory.AlgorithmInfo.Name);
+            Assert.Equal(ChromType.EIC, chromCopy.Description.ChromType);
+            Assert.Equal(spectrum.PeakList.Count, specCopy.PeakList.Count);
+            Assert.Equal(spectrum.PeakList[0].CenterX, specCopy.PeakList[0].CenterX, 9);
+            Assert.IsAssignableFrom<ITofSpectrum>(specCopy);
+            Assert.Equal(3, cpdCopy.CompoundNumber);
+            Assert.Equal(199.09, cpdCopy.Mass, 9);
+            Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
+        }
 }
 }
