@@ -134,6 +134,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     /// <value>The X data unit.</value>
     public DataUnit XDataUnit { get => m_xDataUnit ; set => m_xDataUnit = value ; }
+
+    /// <summary>
+    /// The panel's error (empty when its values are valid): the message its error icons show.
+    /// </summary>
+    public string ErrorMessage => ((IIndicatorIcon)this).ErrorMessage;
     #endregion
 
     /// <summary>
