@@ -206,8 +206,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								m_CurrentSeqDef = currentObj;
 								// This writes into the single slot created by the constructor, so
 								// ParameterSets returns this same pair.
-								m_PSets[0].OriginalPSet = (IPSetParameter)m_OriginalSeqDef;
-								m_PSets[0].CurrentPSet = (IPSetParameter)m_CurrentSeqDef;
+								m_PSets[0].OriginalPSet = (IParameterSet)m_OriginalSeqDef;
+								m_PSets[0].CurrentPSet = (IParameterSet)m_CurrentSeqDef;
 
 								PopulateUIControl(m_CurrentSeqDef);
 								CheckForChangesAndSetIcon();

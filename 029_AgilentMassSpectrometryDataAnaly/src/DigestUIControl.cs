@@ -465,6 +465,34 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_listBoxSelected.SelectedIndex = 0;
         }
         
+        /// <summary>
+        /// Shows the missed cleavages and the reagents of the parameter set.
+        /// </summary>
+        private void PopulateUIControl(PSetSequenceDefinition paramSet)
+        {
+            DisableEventHandlers();
+            m_textMissedCleavages.Text = paramSet[PSetSequenceDefinition.KeyMissedCleavage].ValueString;
+            PopulateReagents();
+            EnableDisableBtns();
+            EnableEventHandlers();
+        }
+
+        /// <summary>
+        /// Marks the missed cleavages and the selected reagents with the change icon when they differ
+        /// from the original set, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in new Control[] { m_textMissedCleavages, m_listBoxSelected })
+            {
+                string key = control.Tag as string;
+                if (key != null)
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentSeqDef, m_OriginalSeqDef, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalSeqDef[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
         private void ValidateCurrentParameterSet()
         {
             // On success the error and warning markers are set for the missed-cleavage control
@@ -476,7 +504,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                UIControlUtilities.ProcessInvalidParameter(m_CurrentSeqDef, m_textMissedCleavages, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, out m_ErrorInfo, m_ToolTip);
+                UIControlUtilities.ProcessInvalidParameter(m_CurrentSeqDef, m_textMissedCleavages, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
             }
         }
 

@@ -358,7 +358,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     if (nPosition + 2 > sequence.Length || ((sequence[nPosition + 1] != 'S') && (sequence[nPosition + 1] != 'T')))
                     {
                         success = false;
-                        MessageBox.Show(Resources.Modification_NGlycanNotApplicable, "", MessageBoxButtons.OK);
+                        MessageBox.Show(Properties.Resources.Modification_NGlycanNotApplicable, "", MessageBoxButtons.OK);
                     }
                 }
 
@@ -382,7 +382,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 if( m_CurrentSeqDef.ProteinSequenceType != SequenceType.GNTrace )
                                 {
                                     StringBuilder sb = new StringBuilder();
-                                    sb.AppendFormat(Resources.Warning_OverwriteModification, modification.ModificationName, position);
+                                    sb.AppendFormat(Properties.Resources.Warning_OverwriteModification, modification.ModificationName, position);
                                     DialogResult dialogResult = MessageBox.Show(sb.ToString(), "", MessageBoxButtons.YesNo);
                                     
                                     if (dialogResult == DialogResult.Yes)
@@ -426,7 +426,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             {
                                 StringBuilder sb = new StringBuilder();
 
-                                sb.AppendFormat(Resources.Warning_OverwriteLink, link.LinkName, position);
+                                sb.AppendFormat(Properties.Resources.Warning_OverwriteLink, link.LinkName, position);
                                 
                                 DialogResult dialogResult = MessageBox.Show(sb.ToString(), "", MessageBoxButtons.YesNo);
 
@@ -642,7 +642,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void SetErrorIcon()
         {
-            m_ErrorProvider.SetError(m_txtPosition, Resources.Error_InvalidPosition);
+            m_ErrorProvider.SetError(m_txtPosition, Properties.Resources.Error_InvalidPosition);
             m_btnApply.Enabled = false;
             m_checkBxVarModification.Enabled = false;
             m_checkBxVarModification.Checked = false;

@@ -391,6 +391,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>
+    /// Marks each control whose parameter (named by the control's tag) differs from the original
+    /// set with the change icon, showing the original value.
+    /// </summary>
+    private void CheckForChangesAndSetIcon()
+    {
+        foreach (Control control in m_ListOfControls)
+        {
+            string key = control.Tag as string;
+            if (key != null && m_CurrentParamSet.ContainsKey(key))
+            {
+                UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalParamSet[key].ValueString, m_ToolTip);
+            }
+        }
+    }
+
+    /// <summary>
     /// Validates all the parameters in the current set, but does not validate the UI values.
     /// This method is called when the controls are loaded the first time around.
     /// It pops up an Error provider for each parameter controls that failed validation.

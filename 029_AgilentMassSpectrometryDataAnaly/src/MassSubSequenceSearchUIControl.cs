@@ -535,6 +535,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_lblChargeState.Text = DataAnalysis.Properties.Resources.ChargeState;
         }
         /// <summary>
+        /// Marks each control whose parameter (named by the control's tag) differs from the original
+        /// set with the change icon, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in m_ListOfControls)
+            {
+                string key = control.Tag as string;
+                if (key != null && m_CurrentPSetSubSequenceSearch.ContainsKey(key))
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetSubSequenceSearch, m_OriginalPSetSubSequenceSearch, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalPSetSubSequenceSearch[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
+        /// <summary>
         /// Reports any invalid parameters
         /// </summary>
         private void ValidateCurrentParameterSet()

@@ -344,6 +344,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Marks each control whose parameter (named by the control's tag) differs from the original
+        /// set with the change icon, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in m_ListOfControls)
+            {
+                string key = control.Tag as string;
+                if (key != null && m_CurrentParamSet.ContainsKey(key))
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalParamSet[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the error of the control's parameter, if it has one.
+        /// </summary>
+        private void ProcessInvalidParameter(IParameterSet currentPSet, Control control)
+        {
+            UIControlUtilities.ProcessInvalidParameter(currentPSet, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
+        }
+
+        /// <summary>
         /// Validate the current parameter sets
         /// Set the error provider icon accordingly 
         /// </summary>

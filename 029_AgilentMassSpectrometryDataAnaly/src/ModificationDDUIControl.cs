@@ -2094,9 +2094,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         
 						// Composition
 						var formula = modRow["Formula"].ToString();
-                        // The masses are written into shared ref locals, so each row's values must
+                        // The masses are written into shared locals, so each row's values must
                         // be read before the next row overwrites them.
-                        m_currentDD.ComputeDeltaMass(string.Empty, formula, ref monoMass, ref avgMass, ref nominal);
+                        m_currentDD.ComputeDeltaMass(string.Empty, formula, out monoMass, out avgMass, out nominal);
 
 						// Specificity
 						var specificity = (m_currentCategoryDisplayOrder == NLinkedGlycoDisplayOrder) ? "N" : "ST";

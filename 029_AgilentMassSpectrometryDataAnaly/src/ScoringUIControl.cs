@@ -347,32 +347,48 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_lblMSMSScoreThreshold.Text = m_CurrentPSetSequenceMatching[ PSetSequenceMatching.KeyMSMSScoreThreshold ].DisplayName;
         }
 
+        /// <summary>
+        /// Marks each control whose parameter (named by the control's tag) differs from the original
+        /// set with the change icon, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in m_ListOfControls)
+            {
+                string key = control.Tag as string;
+                if (key != null && m_CurrentPSetSequenceMatching.ContainsKey(key))
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetSequenceMatching, m_OriginalPSetSequenceMatching, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalPSetSequenceMatching[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
         private void ValidateCurrentParameterSet()
         {
             if ( m_CurrentPSetSequenceMatching.Validate() )
             {
                 // When the whole set is valid, the providers are set for every key and control
                 // pair in one pass.
-                this.UIControlUtilities.SetErrorAndWarningProviderForControls( m_ListOfKeys, m_ListOfControls, this.m_ErrorProvider, this.m_WarningProvider );
+                UIControlUtilities.SetErrorAndWarningProviderForControls( m_ListOfKeys, m_ListOfControls, this.m_ErrorProvider, this.m_WarningProvider );
             }
             else
             {
                 // When the set is invalid, each text box is processed in turn. m_ErrorInfo is
                 // passed by reference, so every call can update the message that ErrorMessage
                 // returns.
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScoredPeakIntensity, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSMatchedIonScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtUseTopPeak, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
-                this.UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScoreTreshold, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScoredPeakIntensity, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSMatchedIonScore, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtUseTopPeak, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
+                UIControlUtilities.ProcessInvalidParameter( m_CurrentPSetSequenceMatching, m_txtMSMSScoreTreshold, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, this.m_ToolTip );
             
             }
         }
 
         private void ResetErrorState()
         {
-            this.UIControlUtilities.ResetErrorState( this.m_ListOfControls.ToArray(), this.m_ErrorProvider );
+            UIControlUtilities.ResetErrorState( this.m_ListOfControls.ToArray(), this.m_ErrorProvider );
         }
 
         /// <summary>
@@ -418,7 +434,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void ClearIcons( Control control )
         {
-            this.UIControlUtilities.ClearIcons( control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip );
+            UIControlUtilities.ClearIcons( control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip );
         }
 
         private void OnMouseDownOnGroupBox( object sender, MouseEventArgs e )

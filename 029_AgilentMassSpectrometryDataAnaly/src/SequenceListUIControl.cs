@@ -320,8 +320,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     private void DisplayLabels()
     {
-      this.label1.Text = Resources.Label_Sequences;
-      this.label2.Text = Resources.Label_Seq_Description;
+      this.label1.Text = Properties.Resources.Label_Sequences;
+      this.label2.Text = Properties.Resources.Label_Seq_Description;
       this.m_btnNew.Text = BaseUtilities.GetResourceString("New");
       this.m_btnEdit.Text = BaseUtilities.GetResourceString("EditBtn");
       this.m_btnImport.Text = BaseUtilities.GetResourceString("Import");
@@ -367,7 +367,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           {
             m_SequenceList.Rows[index].Cells[1].Style.ForeColor = m_EnabledTextColor;
           }
-          m_SequenceList.Rows[index].Cells[2].Value = Resources.blank;
+          m_SequenceList.Rows[index].Cells[2].Value = Properties.Resources.blank;
           index++;
         }
         // m_IsDeleted stays true until Edit, Import or New clears it, so every repopulation after
@@ -437,7 +437,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
           if (!seqDefList[i].Validate())
           {
-            m_SequenceList.Rows[i].Cells[2].Value = Resources.erroricon;
+            m_SequenceList.Rows[i].Cells[2].Value = Properties.Resources.erroricon;
           }
         }
       }
@@ -490,11 +490,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           int itemAtIndex = usageKeyList.IndexOf(curSeqDefList[index].UsageKey);
           if (!origSeqDefList[itemAtIndex].Equals(curSeqDefList[index] as IPSetSequenceDefinition))
           {
-            m_SequenceList.Rows[index].Cells[2].Value = Resources.changeicon;
+            m_SequenceList.Rows[index].Cells[2].Value = Properties.Resources.changeicon;
           }
           else
           {
-            m_SequenceList.Rows[index].Cells[2].Value = Resources.blank;
+            m_SequenceList.Rows[index].Cells[2].Value = Properties.Resources.blank;
           }
         }
         else
@@ -509,9 +509,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           if (index == m_SequenceList.Rows.Count)
             m_SequenceList.Rows.Add(new DataGridViewRow());
           if (!emptySeqDef.Equals(curSeqDefList[index] as IPSetSequenceDefinition))
-            m_SequenceList.Rows[index].Cells[2].Value = Resources.changeicon;
+            m_SequenceList.Rows[index].Cells[2].Value = Properties.Resources.changeicon;
           else
-            m_SequenceList.Rows[index].Cells[2].Value = Resources.blank;
+            m_SequenceList.Rows[index].Cells[2].Value = Properties.Resources.blank;
         }
       }
     }
@@ -916,7 +916,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       m_SequenceList.Rows[noOfRows - 1].Cells[1].Value = newPSetSeqDef.CombinedName;
 
       // blank
-      m_SequenceList.Rows[noOfRows - 1].Cells[2].Value = Resources.blank;
+      m_SequenceList.Rows[noOfRows - 1].Cells[2].Value = Properties.Resources.blank;
       EnableEventHandlers();
     }
 

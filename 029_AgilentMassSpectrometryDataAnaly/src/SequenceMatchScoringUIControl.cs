@@ -365,6 +365,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         
+        /// <summary>
+        /// Marks each control whose parameter (named by the control's tag) differs from the original
+        /// set with the change icon, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in m_ListOfControls)
+            {
+                string key = control.Tag as string;
+                if (key != null && m_CurrentPSetSequenceMatchScoring.ContainsKey(key))
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetSequenceMatchScoring, m_OriginalPSetSequenceMatchScoring, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalPSetSequenceMatchScoring[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
         private void ValidateCurrentParameterSet()
         {
             // Validate runs on the whole current set; the four textboxes are then checked one by

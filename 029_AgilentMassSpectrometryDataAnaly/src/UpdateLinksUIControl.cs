@@ -588,7 +588,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						if ( ! link.LinkName.Equals( strLink ) )
 						{
 							StringBuilder sb = new StringBuilder( );
-							sb.AppendFormat( Resources.Warning_LinkExist,
+							sb.AppendFormat( Properties.Resources.Warning_LinkExist,
 								strLink, startPosition, endPosition,
 								link.LinkName, link.StartPosition, link.EndPosition );
 
@@ -618,7 +618,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							link.EndPosition.Equals( endPosition ) )
 					{
 						StringBuilder sb = new StringBuilder( );
-						sb.AppendFormat( Resources.Warning_LinkExist,
+						sb.AppendFormat( Properties.Resources.Warning_LinkExist,
 							strLink, startPosition, endPosition,
 							link.LinkName, link.StartPosition, link.EndPosition );
 
@@ -661,20 +661,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					strModPositionsInModMessage.Append( ", " );
 					strModPositionsInModMessage.Append( modifications[ foundEndPosInModList ].Position );
 
-					modMessage.AppendFormat( Resources.Warning_OverwriteModification,
+					modMessage.AppendFormat( Properties.Resources.Warning_OverwriteModification,
 						strModNamesInModMessage.ToString( ), strModPositionsInModMessage.ToString( ) );
 
 				}
 				else if ( foundStartPosInModList == -1 && foundEndPosInModList > -1 )
 				{
 					modMessage = new StringBuilder( );
-					modMessage.AppendFormat( Resources.Warning_OverwriteModification,
+					modMessage.AppendFormat( Properties.Resources.Warning_OverwriteModification,
 						modifications[ foundEndPosInModList ].ModificationName, modifications[ foundEndPosInModList ].Position );
 				}
 				else if ( foundStartPosInModList > -1 && foundEndPosInModList == -1 )
 				{
 					modMessage = new StringBuilder( );
-					modMessage.AppendFormat( Resources.Warning_OverwriteModification,
+					modMessage.AppendFormat( Properties.Resources.Warning_OverwriteModification,
 						modifications[ foundStartPosInModList ].ModificationName, modifications[ foundStartPosInModList ].Position );
 				}
 				if ( foundStartPosInModList > -1 || foundEndPosInModList > -1 )
@@ -787,11 +787,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		{
 			if ( where.Equals( "From" ) )
 			{
-				m_ErrorProvider.SetError( m_txtFromIndex, Resources.Error_InvalidPosition );
+				m_ErrorProvider.SetError( m_txtFromIndex, Properties.Resources.Error_InvalidPosition );
 			}
 			else if ( where.Equals( "To" ) )
 			{
-				m_ErrorProvider.SetError( m_txtToIndex, Resources.Error_InvalidPosition );
+				m_ErrorProvider.SetError( m_txtToIndex, Properties.Resources.Error_InvalidPosition );
 			}
 
 			m_btnApply.Enabled = false;

@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// call throws; arrInvalidElement is filled only when the dictionary reports the formula
     /// invalid.
     /// </summary>
-    public static bool ValidateSequenceFormula(string strSeqFormula, out C.ArrayList arrInvalidElement)
+    public static bool ValidateSequenceFormula(string strSeqFormula, ref C.ArrayList arrInvalidElement)
     {
       Trace.WriteLine("ValidateSequenceFormula");
       bool blnValidity = true;

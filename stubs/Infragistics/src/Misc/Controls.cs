@@ -296,7 +296,7 @@ namespace Infragistics.Win.UltraWinListView
     }
 
     /// <summary>The selected items.</summary>
-    public class UltraListViewSelectedItemsCollection : IEnumerable
+    public class UltraListViewSelectedItemsCollection : IEnumerable<UltraListViewItem>
     {
         private readonly UltraListView m_list;
         internal UltraListViewSelectedItemsCollection(UltraListView list) { m_list = list; }
@@ -315,7 +315,8 @@ namespace Infragistics.Win.UltraWinListView
         /// <summary>Unselects every item.</summary>
         public void Clear() { m_list.View_.SelectedItems.Clear(); }
         /// <summary>Enumerates the selected items.</summary>
-        public IEnumerator GetEnumerator() { return Items().GetEnumerator(); }
+        public IEnumerator<UltraListViewItem> GetEnumerator() { return Items().GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     /// <summary>Settings of items.</summary>

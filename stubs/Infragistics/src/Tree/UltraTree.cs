@@ -404,6 +404,19 @@ namespace Infragistics.Win.UltraWinTree
 
         internal List<UltraTreeNode> List { get { return m_nodes; } }
 
+        /// <summary>Puts the nodes at a depth below this collection (0: its own) back in sort order.</summary>
+        internal void RefreshSort(int level)
+        {
+            UltraTreeNode[] nodes = m_nodes.ToArray();
+            if (level > 0)
+            {
+                foreach (UltraTreeNode n in nodes) n.Nodes.RefreshSort(level - 1);
+                return;
+            }
+            foreach (UltraTreeNode n in nodes) Remove(n);
+            foreach (UltraTreeNode n in nodes) Add(n);
+        }
+
         private int SortedIndex(UltraTreeNode node)
         {
             UltraTree tree = Tree;
@@ -643,6 +656,9 @@ namespace Infragistics.Win.UltraWinTree
 
         /// <summary>The root nodes.</summary>
         public TreeNodesCollection Nodes { get { return m_nodes; } }
+
+        /// <summary>Puts the nodes at a depth (0: the root nodes) back in sort order.</summary>
+        public void RefreshSort(int level) { m_nodes.RefreshSort(level); }
         /// <summary>Settings of every node.</summary>
         public Override Override
         {

@@ -1,0 +1,17 @@
+using System;
+
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// The display text of an enum member called on the member itself (010, 029 write
+    /// <c>MassWindowType.Daltons.GetEnumString()</c>).
+    /// </summary>
+    public static class EnumExtensions
+    {
+        /// <summary>The member's localized display text (<see cref="BaseUtilities.GetEnumString(object)"/>).</summary>
+        public static string GetEnumString(this Enum enumValue)
+        {
+            return BaseUtilities.GetEnumString(enumValue, true);
+        }
+    }
+}
