@@ -904,9 +904,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // follows the MSLevel declaration, which the index-based selections in
             // OnExportFileTypeChanged depend on.
             m_MSLevelCombo.Items.Clear();
-            foreach (string value in Enum.GetNames(typeof(MSLevel)))
+            foreach (MSLevel value in Enum.GetValues(typeof(MSLevel)))
             {
-                m_MSLevelCombo.Items.Add(value);
+                // MSLevel has several names for one level: each level is listed once, by the name
+                // the selection code (Enum.GetName) uses.
+                string name = Enum.GetName(typeof(MSLevel), value);
+                if (!m_MSLevelCombo.Items.Contains(name))
+                {
+                    m_MSLevelCombo.Items.Add(name);
+                }
             }
         }
 
