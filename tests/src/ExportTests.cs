@@ -206,5 +206,30 @@ namespace Tests
 
             Assert.Contains(Path.Combine(notAFolder, "Run7.csv"), error.Message);
         }
+
+        [Fact]
+        public void ProfileDataExportedAsPeaksHoldsTheCentroidOfEachProfilePeak()
+        {
+            // One profile scan: a Gaussian of height 10000 and sigma 0.01 at m/z 300.0, sampled every 0.002.
+            string folder = Path.Combine(m_root, "Profile.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            System.Text.StringBuilder scan = new System.Text.StringBuilder("Storage = Profile\nScan RT=1.0 Level=1 Polarity=+\n");
+            for (int i = -50; i <= 50; i++)
+            {
+                double mz = 300.0 + i * 0.002;
+                scan.AppendLine(mz.ToString("R", CultureInfo.InvariantCulture) + " "
+                    + (10000 * Math.Exp(-0.5 * Math.Pow((mz - 300.0) / 0.01, 2))).ToString("R", CultureInfo.InvariantCulture));
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), scan.ToString());
+            ExportParams p = Params(folder, ExportFileTypes.CSV, "Profile.csv");
+            p.PeakDetectProfileData = true;
+
+            new CSVExport().DoExportDataFile(p);
+
+            string line = File.ReadAllLines(Path.Combine(m_root, "Profile.csv")).Single(l => l.StartsWith("1,"));
+            string[] values = line.Split(',');
+            Assert.Equal("1", values[12]);
+            Assert.Equal(300.0, double.Parse(values[13], CultureInfo.InvariantCulture), 3);
+        }
     }
 }
