@@ -157,6 +157,8 @@ namespace Infragistics.Win.UltraWinTree
             m_leftImages = new ImagesCollection(this);
             m_rightImages = new ImagesCollection(this);
             m_override.NodeAppearance = new Appearance();
+            // A change of the node's own colors shows at once (a control marks nodes that way).
+            m_override.NodeAppearance.Changed += delegate { UpdateView(); };
         }
 
         /// <summary>The key (unique in the tree).</summary>
