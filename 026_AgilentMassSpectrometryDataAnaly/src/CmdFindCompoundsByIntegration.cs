@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Ts = Agilent.MassSpectrometry.DataAnalysis.Ts;
+using Ts = Agilent.MassSpectrometry.DataAnalysis.Qualitative.Ts;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

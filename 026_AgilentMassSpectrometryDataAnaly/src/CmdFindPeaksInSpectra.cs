@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Ts = Agilent.MassSpectrometry.DataAnalysis.Ts;
+using Ts = Agilent.MassSpectrometry.DataAnalysis.Qualitative.Ts;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

@@ -17,7 +17,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 	using Agilent.MassSpectrometry.UI.Qualitative.DetailedView;
 	using Agilent.MassSpectrometry.CombinedIdentificationPlus;
     using Agilent.MassSpectrometry.UI.Enzyme;
-    using GenieFindPeaks;
 	using Agilent.MassSpectrometry.UI.Qualitative.CIMService;
     using System.Windows.Forms;
     using Agilent.MassSpectrometry.MSTools.Controls;
