@@ -304,5 +304,133 @@ namespace Tests
             Assert.Single(ionSets);
             Assert.Equal(7, ionSets[0].ionSetList.Count);
         }
+
+        [Fact]
+        public void LightWeightIntegratorAndPeakFinderWorkOnDeviceData()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Lw.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(300.2, 300.2));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IFXArrayStore store = (IFXArrayStore)chrom.XYStore;
+            IBDAChromData data = new BDAChromData(store.GetXArray(), store.GetYArray(), null, null,
+                DeviceType.QTOF, MSScanType.Scan,
+                IonPolarity.Positive);
+
+            ILwChromPeakList peaks = new LwIntegratorGeneral().FindChromPeaks(null, data);
+
+            Assert.Equal(1, peaks.Count);
+            Assert.InRange(peaks[0].CenterX, 1.995, 2.005);
+            double expected = HeightB * SigmaB * 60.0 * Math.Sqrt(2 * Math.PI);
+            Assert.InRange(peaks[0].Area, expected * 0.97, expected * 1.03);
+
+            MassSpectrum spectrum = ProfileSpectrum(new double[] { 500.0, 500.5017, 501.0034 }, new double[] { 10000, 6000, 2000 }, 0.01, 499.8, 501.2, 0.001);
+            IFXArrayStore specStore = (IFXArrayStore)spectrum.XYStore;
+            BDASpecData spec = new BDASpecData(specStore.GetXArray(), specStore.GetYArray(), null,
+                IonPolarity.Positive, MSStorageMode.ProfileSpectrum, new IRange[0]);
+            LwMsPeakFinderParameters parameters = LwMsPeakFinderParameters.LwTofPfParameters(new PSetTofPeakFinder(), null, new PSetChargeStateAssignment());
+
+            ILwMsPeakList msPeaks = new LwMsPeakFinder().FindMsPeaks(parameters, spec);
+
+            Assert.Equal(3, msPeaks.Count);
+            Assert.InRange(msPeaks[0].CenterX, 499.9995, 500.0005);
+            Assert.Equal((short)2, msPeaks[0].Z);
+        }
+
+        [Fact]
+        public void DeviceConfigurationIsReadFromTheDataFolder()
+        {
+            string folder = WriteDataFolder("Devices.d", true);
+            File.WriteAllText(Path.Combine(folder, "AcqData", "Devices.txt"),
+                "Device ID=G1315D Name=DAD\nWavelength A = 254 [nm]\nDevice ID=G6530A Name=\"Q-TOF\"\nGas Temp = 325 [C]\n");
+
+            DeviceConfigInformation config = new DeviceConfigInformation();
+            config.ReadDeviceConfig(folder);
+
+            Assert.Equal(2, config.Device.Rows.Count);
+            DeviceConfigInformation.DeviceRow dad = (DeviceConfigInformation.DeviceRow)config.Device.Rows[0];
+            Assert.Equal("DAD", dad.DisplayName);
+            DeviceConfigInformation.ParameterRow[] parameters = dad.GetParameterRows();
+            Assert.Single(parameters);
+            Assert.Equal("254", parameters[0].Value);
+            Assert.Equal("nm", parameters[0].Units);
+        }
+
+        [Fact]
+        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            // The reference mass 300.2 is found at 300.25 after recalibration.
+            PSetTofCalibration calibration = new PSetTofCalibration();
+            calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
+
+            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+
+            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
+            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            Assert.Equal(300.25, mz[1], 6);
+            Assert.InRange(mz[0], 150.0, 150.05);
+
+            ((IUserCalibration)dataAccess).ClearUserCalibration();
+
+            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+        }
+
+        private static T RoundTrip<T>(T value)
+        {
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void DataObjectsWithPeaksAndHistoriesSurviveBinarySerialization()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Serialize.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IPeakList peaks = null;
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+            chrom.PeakList = peaks;
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(0.95, 1.05));
+            ISpectrum spectrum = dataAccess.ReadSpectrum(request)[0];
+            IPeakList msPeaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, null, ref msPeaks);
+            spectrum.PeakList = msPeaks;
+            Compound compound = new Compound();
+            compound.CompoundNumber = 3;
+            compound.RetentionTime = 1.0;
+            compound.Mass = 199.09;
+
+            IChromatogram chromCopy = RoundTrip(chrom);
+            ISpectrum specCopy = RoundTrip(spectrum);
+            Compound cpdCopy = RoundTrip(compound);
+
+            Assert.Equal(chrom.Title, chromCopy.Title);
+            Assert.Equal(chrom.XYStore.Count, chromCopy.XYStore.Count);
+            Assert.Equal(1, chromCopy.PeakList.Count);
+            Assert.Equal(((IChromPeak)chrom.PeakList[0]).Area, ((IChromPeak)chromCopy.PeakList[0]).Area, 6);
+            Assert.Equal(chrom.XYProcessingHistory.AlgorithmInfo.Name, chromCopy.XYProcessingHistory.AlgorithmInfo.Name);
+            Assert.Equal(ChromType.EIC, chromCopy.Description.ChromType);
+            Assert.Equal(spectrum.PeakList.Count, specCopy.PeakList.Count);
+            Assert.Equal(spectrum.PeakList[0].CenterX, specCopy.PeakList[0].CenterX, 9);
+            Assert.IsAssignableFrom<ITofSpectrum>(specCopy);
+            Assert.Equal(3, cpdCopy.CompoundNumber);
+            Assert.Equal(199.09, cpdCopy.Mass, 9);
+            Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
+        }
 }
 }
