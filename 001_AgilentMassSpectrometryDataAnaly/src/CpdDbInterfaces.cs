@@ -61,7 +61,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// One database compound matching a searched mass (or formula), with its scores.
     /// </summary>
-    public interface ICpdDbSearchHit : ICoreList<IFormulaMsDetail>
+    public interface ICpdDbSearchHit : ICoreList<IFormulaMsDetail>, IConvertibleValueContainer
     {
         int ID { get; set; }
         bool Best { get; set; }
@@ -126,6 +126,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         IResultAttributeDefinitions ListAttributeDefinitions { get; }
         ICpdDbSearchMsDetail Clone();
         IUnitsAndPrecision UnitsAndPrecision(DataValueType dvType);
+    }
+
+    /// <summary>The calculated (predicted) m/z and height of an isotope peak.</summary>
+    public interface ICalculatedMs
+    {
+        double CalculatedMz { get; }
+        double CalculatedHeight { get; }
+    }
+
+    /// <summary>The measured m/z of an isotope peak.</summary>
+    public interface IFilteredCountsMsDetail
+    {
+        double Mz { get; }
     }
 
     /// <summary>

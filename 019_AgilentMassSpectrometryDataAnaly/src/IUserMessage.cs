@@ -27,6 +27,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         Information,
         Info = Information,
+
+        /// <summary>
+        /// Internal error: a fault of the program rather than of the user's data.
+        /// </summary>
+        InternalError,
+
+        // The spellings of the export program (032).
+        ERROR = Error,
+        WARNING = Warning,
+        INFORMATION = Information,
     }
 
     /// <summary>
@@ -186,6 +196,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Application,
 
         /// <summary>
+        /// Data analysis core UI module
+        /// </summary>
+        DACore,
+
+        /// <summary>
         /// Sequence and mass matching (bio-confirm) module
         /// </summary>
         BioConfirm,
@@ -204,5 +219,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Reading of data and database files (the name the CSV database reader uses)
         /// </summary>
         VendorFileDataAccess = BaseDataAccess,
+
+        /// <summary>
+        /// No module named (the database search's own messages)
+        /// </summary>
+        NotSet = -1,
     }
 }

@@ -145,5 +145,66 @@ namespace Tests
             Assert.Equal(new double[] { 1100, 5200, 2600 }, Decode(arrays[1].InnerText, 4, false));
             Assert.Equal("300.125", ((XmlElement)spectra[1].SelectSingleNode("m:precursorList//m:cvParam[@accession='MS:1000744']", ns)).GetAttribute("value"));
         }
+
+        [Fact]
+        public void MgfExportWritesTheMsMsSpectraBesideTheDataFile()
+        {
+            string data = WriteDataFolder("Run5.d");
+            MGFExport export = new MGFExport();
+            export.InputFileName = data;
+            export.DataAccess = new DataAccess();
+            export.PsetChargeStateAssignment = new PSetChargeStateAssignment();
+            export.PsetMSPeakFilter = new PSetMSPeakFilter();
+            export.PsetTofPeakFinder = new PSetTofPeakFinder();
+            export.PsetExportContent = new Agilent.MassSpectrometry.DataAnalysis.Qualitative.PSetExportContent();
+
+            export.ExportToMGF();
+
+            string[] lines = File.ReadAllLines(Path.Combine(m_root, "Run5.mgf"));
+            Assert.Equal(new[] { "BEGIN IONS", "PEPMASS=300.125 ", "CHARGE=2+" }, lines.Take(3).ToArray());
+            Assert.Equal(new[] { "120.0625\t800", "180.5\t400", "END IONS" }, lines.Skip(lines.Length - 3).ToArray());
+        }
+
+        [Fact]
+        public void MzDataExportIsValidAgainstItsSchemaAndHoldsEachScansMzValues()
+        {
+            string data = WriteDataFolder("Run6.d");
+            IDataAccess dataAccess = new DataAccess();
+            dataAccess.OpenDataFile(data);
+            MzDataExportParameter p = new MzDataExportParameter();
+            p.MsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsMsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsPeakFilters = new PSetMSPeakFilter();
+            p.MsMsPeakFilters = new PSetMSPeakFilter();
+            p.MsPeakFilters.PeakFilter = PeakFilterType.None;
+            p.MsMsPeakFilters.PeakFilter = PeakFilterType.None;
+            p.MzDataExportOptions = new PSetMzDataExportOptions();
+            p.TofPeakFindParameters = new PSetTofPeakFinder();
+
+            ((IMzDataExport)new MzDataExport()).ExportToMzData(dataAccess, p);
+
+            string file = Path.Combine(m_root, "Run6.mzdata.xml");
+            new MzDataWriter().ValidateFile(file);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            XmlNodeList spectra = doc.SelectNodes("/mzData/spectrumList/spectrum");
+            Assert.Equal(3, spectra.Count);
+            Assert.Equal(new double[] { 120.0625, 180.5 }, Decode(spectra[1].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
+            Assert.Equal(new double[] { 150.5, 200.25, 300.125 }, Decode(spectra[2].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
+        }
+
+        [Fact]
+        public void ExportToAFolderThatCannotBeWrittenFailsNamingTheOutputFile()
+        {
+            string data = WriteDataFolder("Run7.d");
+            string notAFolder = Path.Combine(m_root, "notes.txt");
+            File.WriteAllText(notAFolder, "a file, not a folder");
+            ExportParams p = Params(data, ExportFileTypes.CSV, "Run7.csv");
+            p.DestinationPath = notAFolder;
+
+            IOException error = Assert.ThrowsAny<IOException>(() => new CSVExport().DoExportDataFile(p));
+
+            Assert.Contains(Path.Combine(notAFolder, "Run7.csv"), error.Message);
+        }
     }
 }

@@ -142,4 +142,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Uncertainty,
         Absolute,
     }
+
+    /// <summary>How formula generation treats the nitrogen rule (odd nominal mass means odd nitrogen count).</summary>
+    public enum NitrogenRule
+    {
+        Ignore,
+        Encourage,
+        Discourage,
+        Strict,
+    }
+
+    /// <summary>What sending a compound to a library does with a spectrum the library already holds.</summary>
+    public enum SendToPCDLConflictResolution
+    {
+        Overwrite,
+        Skip,
+    }
 }
