@@ -323,6 +323,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         }
 
+        /// <summary>The delays of one device (its delay used).</summary>
+        public PSetDeviceDelayInfo(DeviceType deviceType, int ordinalNumber, double delay)
+        {
+            Add(deviceType, ordinalNumber);
+            IDeviceDelayInfoParameter p = GetParameter(KeyOf(deviceType, ordinalNumber)) as IDeviceDelayInfoParameter;
+            if (p != null)
+            {
+                p.Delay = delay;
+                p.Used = true;
+            }
+        }
+
         public PSetDeviceDelayInfo(PSetDeviceDelayInfo source)
             : base(source)
         {

@@ -230,6 +230,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public ChromSubType ChromSubType { get; set; }
 
+        /// <summary>True for a chromatogram of a UV detector signal (false for none).</summary>
+        public static bool IsUVChromatogram(IChromDescription description)
+        {
+            return description != null && description.IsUVChromatogram();
+        }
+
         /// <summary>True for a chromatogram of a UV detector signal.</summary>
         public bool IsUVChromatogram()
         {
