@@ -432,5 +432,31 @@ namespace Tests
             Assert.Equal(199.09, cpdCopy.Mass, 9);
             Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
         }
+
+        [Fact]
+        public void EveryChromatogramIntegratorFindsTheTwoPeaksOfTheTic()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Integrators.d", true));
+            PSetExtractChrom tic = new PSetExtractChrom();
+            tic.ChromatogramType = ChromType.TIC;
+            IChromatogram chrom = dataAccess.ReadChromatogram(tic)[0];
+            IFindPeaks[] integrators =
+            {
+                new FindPeaksChemStationIntegrator(), new FindPeaksGeneralChrom(), new GenieFindPeaks(),
+                new CoreAgileIntegratorWrapper(AgileIntegratorVersion.CoreAgileIntegrator), new CoreAgileIntegratorWrapper(AgileIntegratorVersion.CoreAgileIntegrator2),
+                new OriginalMsMsInt(), new LcMsMsIntFlatBase(), new LcMsMsIntCurvedBase(), new GcMsIntFlatBase(), new GcMsIntCurvedBase(),
+            };
+            foreach (IFindPeaks integrator in integrators)
+            {
+                IPeakList peaks = null;
+                integrator.FindPeaks(chrom.Clone(), null, ref peaks);
+
+                Assert.True(peaks.Count == 2, integrator.GetType().Name + " found " + peaks.Count + " peaks");
+                Assert.InRange(peaks[0].CenterX, 0.99, 1.01);
+                Assert.InRange(peaks[1].CenterX, 1.99, 2.01);
+                // Above the baseline of 100: the heights of the two compounds' ions.
+                Assert.InRange(peaks[1].Height, 0.95 * 1.3 * HeightB, 1.05 * 1.3 * HeightB);
+            }
+        }
 }
 }
