@@ -98,7 +98,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Plot index color mode. It allows each plot to be a different color. The analysis will depend on mass hunter config file selection.
         /// </summary>
-        CycleByPlot
+        CycleByPlot,
+
+        // The names the logic and the main window use for these modes.
+        Datafile = ColorByAnalysis,
+        Analysis = ColorByAnalysis,
+        ByAnalysis = ColorByAnalysis,
+        File = ColorByAnalysis,
+        None = CycleColors,
+        ByCycle = CycleColors,
+        Compounds = CycleByPlot,
+        Bio = CycleByPlot,
+        COMBI = CycleByPlot,
+        Mixed = CycleByPlot,
+
+        /// <summary>
+        /// Colour schemes of the plot background the main window offers.
+        /// </summary>
+        White,
+        Gold,
+        WhiteOnBlack,
+        BlackBackground = WhiteOnBlack
     }
 
     /// <summary>
@@ -110,26 +130,51 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Normal 
         /// </summary>
         Default, 
+        Report = Default,
+        Standard = Default,
+        NormalAnalysis = Default,
 
         /// <summary>
         /// Subtract normal non-deconvoluted spectrum from one spectrum to another, used by spectral data subtraction.
         /// </summary>
         SubtractSpectrumMode,
+        Subtract = SubtractSpectrumMode,
+        SubtractSpectrum = SubtractSpectrumMode,
+        SubtractAnySpectrum = SubtractSpectrumMode,
+        GraphicalBackgroundForSpectrum = SubtractSpectrumMode,
 
         /// <summary>
         /// Add normal non-deconvoluted spectrum from one spectrum to another, used by spectral data addition.
         /// </summary>
         AddSpectrumMode,
+        Add = AddSpectrumMode,
+        AddSpectrum = AddSpectrumMode,
+        AddAnySpectrum = AddSpectrumMode,
 
         /// <summary>
         /// Subtract a chromatrogram from one chromatrogram to another, used by CPN generator
         /// </summary>
         SubtractChromatogramMode,
+        SubtractBackground = SubtractChromatogramMode,
+        SubtractChrom = SubtractChromatogramMode,
+        SubtractAnyChromatogram = SubtractChromatogramMode,
+        GraphicalBackgroundForChromatogram = SubtractChromatogramMode,
+        SubtractRawData = SubtractChromatogramMode,
 
         /// <summary>
         /// Subtract a deconvoluted spectrum from one spectrum to another, used by CPN generator
         /// </summary>
-        SubtractDeconvolutedSpectrumMode
+        SubtractDeconvolutedSpectrumMode,
+        SubtractDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        SubtractSpectrumDecon = SubtractDeconvolutedSpectrumMode,
+        SubtractAnyDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        GraphicalSubtractDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
+        MultipleSpecSubtract = SubtractDeconvolutedSpectrumMode,
+
+        /// <summary>
+        /// Add a chromatogram to another (the main window offers it; the logic has no such mode).
+        /// </summary>
+        GraphicalAddChromatogram
     }
 
     /// <summary>
@@ -139,7 +184,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     {
         Default,
         NavigateByAssociation,
-        NavigateByCompoundList
+        NavigateByCompoundList,
+
+        // The names the logic, the main window and the compare viewer use for these modes.
+        Standard = Default,
+        NAVIGATION_MODE_CHROMS_AND_SPECTRA = Default,
+        Independent = Default,
+        Simple = Default,
+        Targeted = NavigateByAssociation,
+        NAVIGATION_MODE_COMPOUNDS = NavigateByAssociation,
+        Dependent = NavigateByAssociation,
+        Association = NavigateByAssociation,
+        Automatic = NavigateByAssociation,
+        SmartView = NavigateByCompoundList,
+        NAVIGATION_MODE_SAMPLE_ANALYSIS = NavigateByCompoundList,
+        Details = NavigateByCompoundList,
+        Compare = NavigateByCompoundList
     }
 
     #region AppOperations
@@ -698,6 +758,45 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         SendToPCDL,
 
+        // The names the logic (026), the main window (021) and the result tables (010) use for
+        // these operations.
+        APPLY_DELAY_TIMES_TO_DATA = ApplyDelayTimesToData,
+        CONVERT_TO_CENTROID = ConvertToCentroid,
+        CREATE_CENTROID_SUBNODE = CreateCentroidSubNode,
+        ExportCef = ExportCEF,
+        FINDPEAKSINSPECTRA = FindPeaksInSpectra,
+
+        // Operations of the logic's apply command, exports, compound finding and the main window's
+        // menus.
+        ASSIGNSPECCHARGESTATE, Automated, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
+        CHEMSTATION_COMPOUNDS, CHEMSTATION_SPECTRUM, COMPLETE_QUAL_REPORT,
+        COMPLETE_QUAL_REPORTAPPEND, COMPOUNDWORKFLOWAPPLY, COMPOUND_REPORT, COMPOUND_REPORTAPPEND,
+        Cel, CheckCalibration, CheckMassCalibration, CompareChromatograms, CompareSpectra,
+        CorrelateChromatograms, CorrelateSpectra, DB_SEARCH_CHEMICALS, DB_SEARCH_PEPTIDES,
+        DECONVOLUTE_PROTEINS, DifferenceAnalysis, EXPORTR, EXPORTSPEC_BSML, EXPORTSPEC_HTML,
+        EXPORTSPEC_SDF, EXPORTSPEC_SVG, EXPORTSPEC_UIML, EXPORTSPEC_WITH_THRESHOLD, EXTRACTCHROM,
+        EXTRACTSPEC_FROM_UVPEAKS, EXTRACT_PEAKSPEC_ACROSSCHROM, ExportBmReport, ExportExcel,
+        ExportMzData, ExportReportTxt, ExtractAllCurves, ExtractAllSignals, ExtractChrom,
+        ExtractCompound, ExtractCompoundByIntegration, ExtractCompoundsAutoMSMS,
+        ExtractCompoundsByAMDISDeconv, ExtractCompoundsByDeconvolution, ExtractCompoundsByFormula,
+        ExtractCompoundsManualMSMS, ExtractCompoundsMassHunterMSMS, ExtractMSMS, FINDCMPD,
+        FINDCMPDEXT, FINDCMPD_FBF, FIND_FEATURES, FindByAutoMsMs, FindByFormula, FindByIntegration,
+        FindByIonFormula, FindByMolecularFeature, FindByTargetedMsMs, FindCompounds,
+        FindCpdsByCompoundWorkflow, FindCpdsByDeconvolution, FindCpdsByDifferential,
+        FindCpdsByFindMF, FindCpdsByFindPeaksAutosummary, FindCpdsByMetlin, FindCpdsByMolculePesq,
+        FindCpdsByPrisma, FindMetaboliteByCompoundCorrelation, FormulaCalculator,
+        FormulaExtractedManual, FormulaManual, GenerateFragmentationReport, IMPORT_FX_DATA_FILE,
+        INTEGRATECH, INTEGRATESPEC, Integrate, IntegrateSecondary, Integrator, IonCorrelation,
+        LAUNCH_NIST, LcChromDeconv, LibraryReport, ListMasses, ListPeaks, ManualCompoundAverageMass,
+        ManualCompoundMaxIntensity, ManualCpdbyMassRange, ManualCpdbyPeak,
+        ManualFbFCompoundExtraction, MaxEntropy, MethodReport, MrmFramework, MsMsManual,
+        MultiExtractSpectrum, NORMALIZEDINTEGRATECHPEACKS, NoOperation, PROTEINFINDER_CHROM,
+        PROTEINFINDER_SPEC, ProtIdCombineIDResults, Quan, Quantify, REFRESH_ACQ_OUTPUT_FILES,
+        RESOLVE_ISO_DECON, RUNANALYSISVBSCRIPTS, RUNAUTOMATIONVBSCRIPTS, ReportCompoundDetails,
+        SCRIPTINGAPP_RUNLIB, SMOOTHCHROM, SMOOTHSPEC, SN_CHROM, SN_SPEC,
+        SPECTRAL_LIBRARY_SEARCH_CHEMICAL, SPECTRAL_LIBRARY_SEARCH_SPECTRUM, SubtractBackground,
+        SubtractChromatograms, SubtractSpectra, UNIVARIATEBATCHSTATS, UNIVARIATE_FEATURE_FINDING,
+        UNKNOWNFINDER, WAVELETAREACALIBFITCH,
     }
 
     #endregion
@@ -750,7 +849,38 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// If present, the comparison is done on whether something contains something else. What different types mean for 'contains' may vary, so check in the code.
         /// If compare is not single-valued (not generic), or if the 'GreaterThan' or 'LessThan' flags are also present, this option is ignored.
         /// </summary>
-        Substring = 16
+        Substring = 16,
+
+        /// <summary>
+        /// The condition is one of a group joined by "or" (the group is joined to the other
+        /// conditions by "and").
+        /// </summary>
+        Or = 32,
+
+        // The names callers use for these comparisons.
+        EqualTo = Equal,
+        IsEqual = Equal,
+        EQ = Equal,
+        Eq = Equal,
+        EQUALS = Equal,
+        equals = Equal,
+        Equals = Equal,
+        OpEquals = Equal,
+        CompareEqual = Equal,
+        EqualCaseSensitive = Equal,
+        Matches = Equal,
+        CompareBitwiseAnd = Equal,
+        NotEqual = Not | Equal,
+        NotEquals = Not | Equal,
+        NotEqualTo = Not | Equal,
+        IsNotEqual = Not | Equal,
+        Inequal = Not | Equal,
+        NOT_EQUALS = Not | Equal,
+        notequals = Not | Equal,
+        OpNotEquals = Not | Equal,
+        NotEqualCaseSensitive = Not | Equal,
+        Contains = Substring,
+        OrEqual = Or | Equal
     }
     
     /// <summary>
@@ -852,7 +982,109 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Links the current data item to its parent, it is used to
         /// identify peaks in the chror/spec plots
         /// </summary>
-        DI_ATTR_PARENT_ITEM_ID
+        DI_ATTR_PARENT_ITEM_ID,
+
+        // The names callers use for these attributes (an attribute is named by its value).
+        ITEM_ID = DI_ATTR_ID,
+        ItemId = DI_ATTR_ID,
+        Id = DI_ATTR_ID,
+        DataItemID = DI_ATTR_ID,
+        ObjID = DI_ATTR_ID,
+        LEAF_NODE = DI_ATTR_IS_LEAF,
+        IsLeaf = DI_ATTR_IS_LEAF,
+        HIGHLIGHTED = DI_ATTR_IS_HIGHLIGHTED,
+        ISHIGHLIGHTED = DI_ATTR_IS_HIGHLIGHTED,
+        IsHighlighted = DI_ATTR_IS_HIGHLIGHTED,
+        Highlighted = DI_ATTR_IS_HIGHLIGHTED,
+        Highlight = DI_ATTR_IS_HIGHLIGHTED,
+        ISSELECTED = DI_ATTR_IS_HIGHLIGHTED,
+        IsSelected = DI_ATTR_IS_HIGHLIGHTED,
+        Selected = DI_ATTR_IS_HIGHLIGHTED,
+        selected = DI_ATTR_IS_HIGHLIGHTED,
+        isSelected = DI_ATTR_IS_HIGHLIGHTED,
+        FlagStateIsSelected = DI_ATTR_IS_HIGHLIGHTED,
+        SelectionState = DI_ATTR_IS_HIGHLIGHTED,
+        isLeftSelected = DI_ATTR_IS_HIGHLIGHTED,
+        ATTR_ENABLED = DI_ATTR_IS_HIGHLIGHTED,
+        IsEnabled = DI_ATTR_IS_HIGHLIGHTED,
+        IsActive = DI_ATTR_IS_HIGHLIGHTED,
+        IsInUse = DI_ATTR_IS_HIGHLIGHTED,
+        ITEM_GROUP = DI_ATTR_GROUP,
+        ItemGroup = DI_ATTR_GROUP,
+        Group = DI_ATTR_GROUP,
+        group = DI_ATTR_GROUP,
+        GroupID = DI_ATTR_GROUP,
+        ATTR_ITEM_GRP = DI_ATTR_GROUP,
+        ItemCategory = DI_ATTR_GROUP,
+        BaseItemGroup = DI_ATTR_GROUP,
+        ITEM_TYPE = DI_ATTR_TYPE,
+        ITEMTYPE = DI_ATTR_TYPE,
+        ItemType = DI_ATTR_TYPE,
+        Type = DI_ATTR_TYPE,
+        itemType = DI_ATTR_TYPE,
+        ATTR_ITEM_TYPE = DI_ATTR_TYPE,
+        ItemTypeStr = DI_ATTR_TYPE,
+        TreeItemType = DI_ATTR_TYPE,
+        ObjType = DI_ATTR_TYPE,
+        DataItemType = DI_ATTR_TYPE,
+        SelectedType = DI_ATTR_TYPE,
+        TopLevelDataItemType = DI_ATTR_TYPE,
+        EXHIBIT = DI_ATTR_IS_EXHIBIT_ON,
+        DisplayVisible = DI_ATTR_IS_EXHIBIT_ON,
+        inViewed = DI_ATTR_IS_EXHIBIT_ON,
+        DATASOURCE_ID = DI_ATTR_DATA_SOURCE_ID,
+        DataSourceID = DI_ATTR_DATA_SOURCE_ID,
+        DataSourceId = DI_ATTR_DATA_SOURCE_ID,
+        SourceId = DI_ATTR_DATA_SOURCE_ID,
+        AnalysisID = DI_ATTR_DATA_SOURCE_ID,
+        analysisId = DI_ATTR_DATA_SOURCE_ID,
+        DataAnalysisSourceID = DI_ATTR_DATA_SOURCE_ID,
+        RootDataSourceId = DI_ATTR_DATA_SOURCE_ID,
+        SAVE_NEEDED_FLAG = DI_ATTR_SAVE_NEEDED,
+        IsDirty = DI_ATTR_SAVE_NEEDED,
+        CommandDirty = DI_ATTR_SAVE_NEEDED,
+        IS_PROFILE = DI_ATTR_PROFILE_MASS_SPECTRUM,
+        IsProfile = DI_ATTR_PROFILE_MASS_SPECTRUM,
+        PSET_USAGE = DI_ATTR_USAGE_KEYS,
+        SettingsUsageKey = DI_ATTR_USAGE_KEYS,
+        Name = DI_ATTR_USAGE_KEYS,
+        CHECKMARK_STATUS = DI_ATTR_CHECK_MARK_STATE,
+        CheckMarkState = DI_ATTR_CHECK_MARK_STATE,
+        CheckMarkStatus = DI_ATTR_CHECK_MARK_STATE,
+        SOURCE_ITEM_ID = DI_ATTR_SOURCE_ITEM_ID,
+        SourceItemId = DI_ATTR_SOURCE_ITEM_ID,
+        SourceID = DI_ATTR_SOURCE_ITEM_ID,
+        SharedID = DI_ATTR_SOURCE_ITEM_ID,
+        parentSpectrumID = DI_ATTR_SOURCE_ITEM_ID,
+        SOURCE_SUB_ID = DI_ATTR_SOURCE_SUB_ID,
+        SubId = DI_ATTR_SOURCE_SUB_ID,
+        PEAKS_HIGHLIGHTED = DI_ATTR_PEAKS_HIGHLIGHTED,
+        PeaksHighlighted = DI_ATTR_PEAKS_HIGHLIGHTED,
+        FILE_PATH = DI_ATTR_ANALYSIS_PATH,
+        ANCHORED = DI_ATTR_PLOT_ANCHORED,
+        AnchorFlag = DI_ATTR_PLOT_ANCHORED,
+        FIND_COMPOUND_RESULT = DI_ATTR_FindCompoundsResult,
+        ExtractedByCmpd = DI_ATTR_FindCompoundsResult,
+        VALIDATION_STATUS = ValidationStatus,
+        ORICALC = ManufacturedPlot,
+        IsManufactured = ManufacturedPlot,
+        SPEC_TYPE = SpecType,
+        ATTR_SPEC_TYPE = SpecType,
+        SpectrumType = SpecType,
+        specType = SpecType,
+        NonPersistedSpecType = SpecType,
+        SUPPORTS_SPECTRUM_EXTRACTION = SupportsSpectrumExtraction,
+        Parent = DI_ATTR_PARENT_ITEM_ID,
+        ParentID = DI_ATTR_PARENT_ITEM_ID,
+        ParentDataItemID = DI_ATTR_PARENT_ITEM_ID,
+        ParentItemId = DI_ATTR_PARENT_ITEM_ID,
+
+        /// <summary>Attributes written for some kinds of data items only, or asked for by queries.</summary>
+        DISPLAY_DEPENDENT, MS_CHROMTYPE, SPEC_ISCOMPOUND, IS_CHECKED, IsChecked, Checked,
+        HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
+        BPCChrom, IS_CMPD_CHROM, IS_SIGNAL_CHROM, TargetedFeatureChrom, IsFeature,
+        IsIonPolarityNegative, IsMSSimFullScan, DataAnalysisMSDType, ATTR_ES_IS_TOF_DATA,
+        PointsDataOverwritten, FlagStateCanBeDeleted, FlagStateIsSecondaryResultNode, ms, IsMarked,
     }
 
     /// <summary>
