@@ -328,7 +328,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         void SetAsBest(long bioMatchResultID, long bioMatchHitID);
 
-        void SuggestBest(out IPSetSequenceDefinition sequence, out double mass);
+        void SuggestBest(ref IPSetSequenceDefinition sequence, ref double mass);
 
         IResultAttributeDefinitions ItemAttributeDefinitions { get; }
     }

@@ -151,7 +151,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// the hit has a sequence string, or else the hit's theoretical mass. When there are no
         /// hits, sequence stays null and mass stays 0.
         /// </summary>
-        void IBioMatchResultList.SuggestBest(out IPSetSequenceDefinition sequence, out double mass)
+        void IBioMatchResultList.SuggestBest(ref IPSetSequenceDefinition sequence, ref double mass)
         {
           sequence = null;
           mass = 0;

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.SequenceAndModProfileSelection;
 using Agilent.ProteinTools.DataDictionary_Sequence;
 using Agilent.ProteinTools.PeptideServer;
+using Infragistics.Win.UltraWinTree;
 using Xunit;
 
 namespace Tests
@@ -45,6 +48,98 @@ namespace Tests
             Assert.True(ChemDataDictionaryStore.Dictionary.GetFormulaMass("C26H38N6O8", out mono, out avg, out apex));
             Assert.Equal(mono, twek.TargetMass, 4);
             Assert.Equal(562.2751, twek.TargetMass, 3);
+        }
+
+        static PSetSequenceDefinition DigestDefinition()
+        {
+            PSetSequenceDefinition definition = new PSetSequenceDefinition();
+            definition.Name = "Test protein";
+            definition.ProteinSequenceType = SequenceType.ProteinDigest;
+            definition.ChainSequences[0] = Protein;
+            definition.Reagents = new CoreList<string>(new[] { "Trypsin" });
+            definition.MissedCleavage = 0;
+            return definition;
+        }
+
+        static double PeptideMass(string peptide)
+        {
+            string formula;
+            double mono, avg, apex;
+            ChemDataDictionaryStore.Dictionary.GetSequenceFormula(SequenceType.Protein, new[] { peptide }, true, out formula);
+            ChemDataDictionaryStore.Dictionary.GetFormulaMass(formula, out mono, out avg, out apex);
+            return mono;
+        }
+
+        [Fact]
+        public void MatchingCompoundsOfTwoDigestPeptidesGivesTheirTwoMatches()
+        {
+            double[] masses = { PeptideMass("GASKPLLR"), PeptideMass("GGR"), 1234.5678 };
+            IMatchIOElement[] elements = masses.Select(mass =>
+            {
+                MatchIOElement element = new MatchIOElement();
+                element.CpdToMatch = new Compound();
+                element.CpdToMatch.Mass = mass;
+                return (IMatchIOElement)element;
+            }).ToArray();
+
+            SequenceMatcher matcher = new SequenceMatcher();
+            matcher.SeqMatchScoring = new PSetSequenceMatchScoring();
+            matcher.MatchSequence(DigestDefinition(), new PSetSequenceMatching(), ref elements);
+
+            Assert.Equal("GASKPLLR", elements[0].BioMatchHits.Single().SequenceString);
+            Assert.Equal("GGR", elements[1].BioMatchHits.Single().SequenceString);
+            Assert.Empty(elements[2].BioMatchHits);
+            Assert.All(elements, element => Assert.True(element.MatchComplete));
+        }
+
+        [Fact]
+        public void FastaFileWithTwoEntriesImportsTwoSequences()
+        {
+            string fasta = Path.Combine(Path.GetTempPath(), "ProteinTests.fasta");
+            File.WriteAllText(fasta, ">sp|P1|FIRST First protein\nMKWVTF\nISLLR*\n>sp|P2|SECOND Second protein\ngasKPLLRTWEK\n");
+            try
+            {
+                PSetSequenceList list = new PSetSequenceList();
+                foreach (string description in FastaParser.GetDescriptionLines(fasta))
+                {
+                    SequenceIdentifier identifier = new SequenceIdentifier();
+                    identifier.SetByFileNameAndDescriptionLine(fasta, description);
+                    PSetSequenceDefinition definition = new PSetSequenceDefinition();
+                    definition.ImportSequenceAndModProfile(identifier, new List<ModificationProfileIdentifier>());
+                    list.AddNewSequence(definition);
+                }
+
+                ICoreList<PSetSequenceDefinition> definitions = list.GetSequenceDefinitions<PSetSequenceDefinition>();
+                Assert.Equal(2, definitions.Count);
+                Assert.Equal("sp|P1|FIRST", definitions[0].Name);
+                Assert.Equal("MKWVTFISLLR", definitions[0].ChainSequences[0]);
+                Assert.Equal("sp|P2|SECOND", definitions[1].Name);
+                Assert.Equal("GASKPLLRTWEK", definitions[1].ChainSequences[0]);
+            }
+            finally
+            {
+                File.Delete(fasta);
+            }
+        }
+
+        [Fact]
+        public void ChemistryDictionaryEditorOpensWithItsTablesFilled()
+        {
+            using (EditChemDataDictionaryDialog dialog = new EditChemDataDictionaryDialog("", new[] { "", "", "", "", "" }))
+            {
+                dialog.Show();
+                Application.DoEvents();
+                UltraTree modifications = WindowDriver.Field<UltraTree>(WindowDriver.Field<object>(dialog, "m_modificationDDUIControl"), "m_ultraTreeMods");
+                ListView links = WindowDriver.Field<ListView>(WindowDriver.Field<object>(dialog, "m_linksDDUIControl"), "m_listViewLinks");
+                ListView reagents = WindowDriver.Field<ListView>(WindowDriver.Field<object>(dialog, "m_reagentsDDUIControl"), "m_listViewReagents");
+
+                // One folder per category and one for the user's own modifications.
+                UltraTreeNode artifacts = modifications.Nodes.Cast<UltraTreeNode>().Single(node => node.Text.StartsWith("Sample Artifacts"));
+                Assert.Contains(artifacts.Nodes.Cast<UltraTreeNode>(), node => node.Text == "Oxidation");
+                Assert.Equal("Disulfide", links.Items[0].Text);
+                Assert.Contains(reagents.Items.Cast<ListViewItem>(), item => item.Text == "Trypsin");
+                dialog.Close();
+            }
         }
 
         [Fact]

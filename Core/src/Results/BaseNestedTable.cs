@@ -27,6 +27,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [NonSerialized]
         private UnitDictionary m_units;
 
+        private ResultAttributeValueDictionary m_values;
+
         protected BaseNestedTable()
         {
         }
@@ -35,12 +37,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             : base(source)
         {
             m_lastID = source.m_lastID;
+            m_values = source.m_values == null ? null : new ResultAttributeValueDictionary(source.m_values);
         }
 
         protected BaseNestedTable(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
             m_lastID = info.GetInt32(Prefix + "m_lastID");
+            m_values = (ResultAttributeValueDictionary)info.GetValue(Prefix + "m_values", typeof(ResultAttributeValueDictionary));
         }
 
         /// <summary>The last number given to an added item.</summary>
@@ -60,6 +64,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             base.VGetObjectData(info, context);
             info.AddValue(Prefix + "m_lastID", m_lastID);
+            info.AddValue(Prefix + "m_values", m_values);
+        }
+
+        /// <summary>The list's own values (those of its attributes, its row in the parent table).</summary>
+        protected ResultAttributeValueDictionary ValueDictionary
+        {
+            get
+            {
+                if (m_values == null)
+                {
+                    m_values = new ResultAttributeValueDictionary((AttributeDefinitions)Definitions, Units);
+                }
+                return m_values;
+            }
         }
 
         /// <summary>The units the list's values are shown in.</summary>
