@@ -123,6 +123,35 @@ namespace Tests
         }
 
         [Fact]
+        public void SequenceWithModificationsExportedToPsqImportsBack()
+        {
+            string psq = Path.Combine(Path.GetTempPath(), "ProteinTests.psq");
+            try
+            {
+                PSetSequenceDefinition definition = DigestDefinition();
+                PSetSequenceModification modification = new PSetSequenceModification();
+                modification.ModificationName = "Carbamidomethyl";
+                modification.Position = "A5";
+                definition.SetSequenceModifications(new CoreList<PSetSequenceModification>(new[] { modification }));
+                definition.CalculateMassAndFormula();
+                definition.ExportToPSQ(psq);
+
+                PSetSequenceDefinition imported = new PSetSequenceDefinition();
+                imported.ImportFromPSQ(psq);
+                Assert.Equal(Protein, imported.ChainSequences[0]);
+                Assert.Equal(SequenceType.ProteinDigest, imported.ProteinSequenceType);
+                Assert.Equal("Trypsin", imported.Reagents.Single());
+                Assert.Equal("A5", imported.GetSequenceModifications<PSetSequenceModification>().Single().Position);
+                // The modification's mass is in the sequence's: residues, water and C2H3NO.
+                Assert.Equal(PeptideMass(Protein) + 57.02146, imported.MonoisotopicMass, 3);
+            }
+            finally
+            {
+                File.Delete(psq);
+            }
+        }
+
+        [Fact]
         public void ChemistryDictionaryEditorOpensWithItsTablesFilled()
         {
             using (EditChemDataDictionaryDialog dialog = new EditChemDataDictionaryDialog("", new[] { "", "", "", "", "" }))
