@@ -62,7 +62,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         public IonPolarity Polarity = IonPolarity.Unassigned;
         public MSScanType ScanMode = MSScanType.UNASSIGNED;
-        /// <summary>The selected (precursor) m/z a library spectrum must have; null for any.</summary>
+        /// <summary>The selected (precursor) m/z a library spectrum that has one must have; null for any.</summary>
         public IRange SelectedMzRange;
         /// <summary>The retention time (minutes) compared with the compounds' when scoring does.</summary>
         public double RetentionTime = double.NaN;
@@ -188,21 +188,39 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 return true;
             }
-            if (filter.Polarity != IonPolarity.Unassigned && !spectrum.IsIonPolarityNull()
-                && !string.Equals(spectrum.IonPolarity, filter.Polarity.ToString(), StringComparison.OrdinalIgnoreCase)
-                && !(filter.Polarity == IonPolarity.Positive && spectrum.IonPolarity == "+")
-                && !(filter.Polarity == IonPolarity.Negative && spectrum.IonPolarity == "-"))
+            if (filter.Polarity != IonPolarity.Unassigned && !spectrum.IsIonPolarityNull() && Polarity(spectrum.IonPolarity) != filter.Polarity)
             {
                 return false;
             }
             if (filter.SelectedMzRange != null && !filter.SelectedMzRange.IsEmpty())
             {
-                if (spectrum.IsSelectedMZNull() || !filter.SelectedMzRange.IsValueWithinRange(spectrum.SelectedMZ))
+                if (!spectrum.IsSelectedMZNull() && !filter.SelectedMzRange.IsValueWithinRange(spectrum.SelectedMZ))
                 {
                     return false;
                 }
             }
             return true;
+        }
+
+        /// <summary>The polarity a library names ("Positive", "+", ...); Unassigned when it names none.</summary>
+        private static IonPolarity Polarity(string text)
+        {
+            if (text == "+")
+            {
+                return IonPolarity.Positive;
+            }
+            if (text == "-")
+            {
+                return IonPolarity.Negative;
+            }
+            try
+            {
+                return (IonPolarity)Enum.Parse(typeof(IonPolarity), text, true);
+            }
+            catch (ArgumentException)
+            {
+                return IonPolarity.Unassigned;
+            }
         }
 
         /// <summary>

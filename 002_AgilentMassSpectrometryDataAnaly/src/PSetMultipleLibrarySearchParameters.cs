@@ -50,6 +50,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySearchParameters(PSetMultipleLibrarySearchParameters source)
             : base( source )
         {
+            // The order map and counters are copied as CopyFrom copies them.
+            VCopyFrom(source, false);
         }
 
         /// <summary>

@@ -52,6 +52,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySelection(PSetMultipleLibrarySelection source)
             : base(source)
         {
+            // The order map and counters are copied as CopyFrom copies them.
+            VCopyFrom(source, false);
         }
 
         /// <summary>

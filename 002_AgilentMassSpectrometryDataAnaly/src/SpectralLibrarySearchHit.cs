@@ -608,6 +608,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       defs.Add( ResultAttribute.FilePath, typeof( string ), DataValueType.Unknown, false, false, true );
       defs.Add( ResultAttribute.Adduct, typeof( string ), DataValueType.Unknown, false, false, true );
       defs.Add( ResultAttribute.FlagsCollection, typeof( string ), DataValueType.Unknown, false, false, true );
+      defs.Add( ResultAttribute.Notes, typeof( string ), DataValueType.Unknown, false, false );
       return defs;
     }
 

@@ -12,6 +12,7 @@ using Agilent.MassSpectrometry.DataAnalysis.CoreFindCompoundsLib;
 using Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch;
 using Agilent.MassSpectrometry.DataAnalysis.MultiLibrarySearch;
 using Agilent.MassSpectrometry.DataAnalysis.Properties;
+using LibrarySearchLCCriteria = Agilent.MassSpectrometry.DataAnalysis.SearchCriteria;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {

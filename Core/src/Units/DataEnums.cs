@@ -345,6 +345,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExternalScanRecord = 4,
         Mixed = 5,
         ProfileSummed = 6,
+        /// <summary>A scan's profile spectrum (the name library search gives it).</summary>
+        ScanMassSpectrum = Profile,
+        /// <summary>A profile spectrum extracted over scans (the name library search gives it).</summary>
+        XMassSpectrum = ProfileSummed,
     }
 
     /// <summary>
