@@ -1,0 +1,7 @@
+-- An empty compound library (.cdb): the tables and columns of the library layout (DsCompoundDB.xsd)
+-- that a library file holds, and its one Library row. Make one with
+--   sqlite3 MyLibrary.cdb < EmptyLibrary.sql
+CREATE TABLE Compounds (CompoundID INTEGER PRIMARY KEY AUTOINCREMENT, CompoundName nvarchar(255), Description ntext, Formula nvarchar(255), Mass float, RetentionTime float, Anion bit, Cation bit, CASNumber nvarchar(50), HMP_ID nvarchar(50), KEGG_ID nvarchar(50), LMP_ID nvarchar(50), METLIN_ID nvarchar(50), ChemSpider_ID nvarchar(50), Agilent_ID int, MolFile ntext, IUPACName ntext, CreationDateTime datetime, LastEditDateTime datetime, DBFilePath nvarchar(255));
+CREATE TABLE Spectra (SpectrumID INTEGER PRIMARY KEY AUTOINCREMENT, CompoundID int, MzValues ntext, AbundanceValues ntext, SelectedMz float, LowestMz float, HighestMz float, CollisionEnergy float, Fragmentor float, InstrumentType nvarchar(50), IonPolarity nvarchar(50), IonMode nvarchar(50), MSLevel int, ScanType nvarchar(50), CreationDateTime datetime, LastEditDateTime datetime, DBFilePath nvarchar(255));
+CREATE TABLE Library (LibraryID INTEGER PRIMARY KEY AUTOINCREMENT, LibraryName nvarchar(255), LibraryType nvarchar(50), Description ntext, LibrarySource nvarchar(255), LibrarySourceVersion nvarchar(50), LibraryVersionMajor int, LibraryVersionMinor int, Master bit, CreationDateTime datetime, LastEditDateTime datetime);
+INSERT INTO Library (LibraryName, LibraryType, LibraryVersionMajor, LibraryVersionMinor, Master) VALUES ('Library', 'Spectral', 4, 0, 0);
