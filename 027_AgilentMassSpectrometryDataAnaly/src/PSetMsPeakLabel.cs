@@ -3,7 +3,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// Class for MsPeak children's peak label parameter set.
     /// </summary>
-    public class PSetMsPeakLabel : ParameterSet
+    public class PSetMsPeakLabel : ParameterSet, IPSetPeakLabel
     {
         #region Constructor
         /// <summary>

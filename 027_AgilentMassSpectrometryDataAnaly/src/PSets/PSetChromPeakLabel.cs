@@ -3,7 +3,7 @@ using System;
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>The labels of chromatogram peaks.</summary>
-    public interface IPSetChromPeakLabel : IParameterSet
+    public interface IPSetChromPeakLabel : IPSetPeakLabel
     {
         ResultAttribute PrimaryPeakLabel { get; set; }
 
