@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
 
 namespace Tests
@@ -457,6 +458,86 @@ namespace Tests
                 // Above the baseline of 100: the heights of the two compounds' ions.
                 Assert.InRange(peaks[1].Height, 0.95 * 1.3 * HeightB, 1.05 * 1.3 * HeightB);
             }
+        }
+
+        // A method holding the data parameter sets, kept as the program keeps its own.
+        private class DataSetsMethod : DAMethod
+        {
+            public const string Group = "Data";
+            public static readonly Type[] Types =
+            {
+                typeof(PSetChargeStateAssignment), typeof(PSetChemStationIntegratorSettings), typeof(PSetChromPeakFilter), typeof(PSetCoreAgile),
+                typeof(PSetDeconvolution), typeof(PSetDeviceDelayInfo), typeof(PSetExcludeMass), typeof(PSetExtractChrom), typeof(PSetExtractSpectrum),
+                typeof(PSetGenieIntegrator), typeof(PSetIntegratorSelection), typeof(PSetMSPeakFilter), typeof(PSetManualIntegration),
+                typeof(PSetMsMsIntegrator), typeof(PSetPeakID), typeof(PSetPeakSpectrumExtraction), typeof(PSetRiDeconvolution),
+                typeof(PSetSamplePurity), typeof(PSetSignalToNoise), typeof(PSetSmoothing), typeof(PSetStoredDataOptions),
+                typeof(PSetSystemSuitability), typeof(PSetTimeRangeCollection), typeof(PSetTofCalibration), typeof(PSetTofPeakFinder),
+            };
+
+            public DataSetsMethod()
+            {
+                Dictionary<string, Type> group = new Dictionary<string, Type>();
+                foreach (Type type in Types)
+                {
+                    group.Add(type.Name, type);
+                }
+                AddMethodSubGroup(Group, group);
+            }
+
+            public DataSetsMethod(DataSetsMethod source) : base(source) { }
+
+            public override DAMethod CreateSubClassMethod() { return new DataSetsMethod(); }
+
+            public override void ReadSubClassMethod(string methodDirPath)
+            {
+                ReadFromXmlFile(Path.Combine(methodDirPath, "Qual", "data.xml"), true, Group);
+            }
+
+            public override void WriteSubClassMethod(string methodDirPath)
+            {
+                WriteToXmlFile(Path.Combine(methodDirPath, "Qual", "data.xml"), true, Group);
+            }
+
+            public override bool Persisted { get { return true; } }
+
+            public override object Clone() { return new DataSetsMethod(this); }
+        }
+
+        [Fact]
+        public void DataParameterSetsAreSavedInMethodsAndReadBack()
+        {
+            string folder = Path.Combine(m_root, "data.m");
+            DataSetsMethod method = new DataSetsMethod();
+            PSetExtractChrom eic = (PSetExtractChrom)method["PSetExtractChrom"].Clone();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new AsymmetricRange(301.14, 0.3, 0.7));
+            eic.IncludeMassRanges.Add(new CenterWidthPpmRange(455.2, 20));
+            method["PSetExtractChrom"] = eic;
+            PSetCoreAgile agile = (PSetCoreAgile)method["PSetCoreAgile"].Clone();
+            agile.TimeSegments = new CoreList<double>(new double[] { 0.0, 2.5 });
+            method["PSetCoreAgile"] = agile;
+            PSetDeviceDelayInfo delays = new PSetDeviceDelayInfo(DeviceType.DiodeArrayDetector, 1, 0.12);
+            method["PSetDeviceDelayInfo"] = delays;
+            PSetTofCalibration calibration = new PSetTofCalibration(1.0002, 0.0004);
+            method["PSetTofCalibration"] = calibration;
+            PSetSystemSuitability suitability = (PSetSystemSuitability)method["PSetSystemSuitability"].Clone();
+            suitability.PharmacopoeiaType = Pharmacopoeia.EP;
+            method["PSetSystemSuitability"] = suitability;
+
+            method.WriteMethod(folder);
+            DataSetsMethod read = new DataSetsMethod();
+            read.ReadMethod(folder);
+
+            foreach (Type type in DataSetsMethod.Types)
+            {
+                Assert.True(read[type.Name].Equals(method[type.Name]), type.Name + " differs after reading back");
+            }
+            RangeCollection ranges = ((PSetExtractChrom)read["PSetExtractChrom"]).IncludeMassRanges;
+            Assert.IsType<AsymmetricRange>(ranges[0]);
+            Assert.Equal(0.7, ((AsymmetricRange)ranges[0]).HighSpan, 9);
+            Assert.Equal(2.5, ((PSetCoreAgile)read["PSetCoreAgile"]).TimeSegments[1], 9);
+            Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
+            Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
 }
 }
