@@ -14,6 +14,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         private Dictionary<String, String> m_myDictionary = new Dictionary<string, string>();
 
+        /// <summary>
+        /// The controls this provider shows an error icon for. Mono's ErrorProvider adds an icon
+        /// control to a control's parent the first time it is asked about the control, even to
+        /// clear an error that was never set; panels that clear every child of a panel in a
+        /// foreach would meet those new icons and grow the list without end. A clear of a control
+        /// that shows no icon of this provider therefore does not reach the base provider.
+        /// </summary>
+        private HashSet<Control> m_marked = new HashSet<Control>();
+
         private event EventHandler m_messageChangeEvent;
 
         public CoreUIErrorProvider(ContainerControl parentControl)
@@ -29,6 +38,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void Clear()
         {
             base.Clear();
+            m_marked.Clear();
             
             if (m_myDictionary.Count > 0)
             {
@@ -72,7 +82,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 message = builder.ToString();
             }
 
-            base.SetError(control, message);
+            if (message.Length > 0 || m_marked.Contains(control))
+            {
+                base.SetError(control, message);
+                if (message.Length > 0)
+                {
+                    m_marked.Add(control);
+                }
+                else
+                {
+                    m_marked.Remove(control);
+                }
+            }
 
             // Controls with the same Name share one entry. An empty message removes the entry, and
             // empty text is never stored.
