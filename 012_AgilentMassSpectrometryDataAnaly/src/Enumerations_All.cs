@@ -82,7 +82,43 @@ public enum ProgressCategory
     /// values are read back.
     /// </summary>
     Analyses,
-    Task
+    Task,
+
+    // The names callers report progress under: the work on data files, and every other task.
+    Analysis = Analyses,
+    AnalysisOpen = Analyses,
+    SingleDataFile = Analyses,
+    LoadingDataFile = Analyses,
+    FileProcessed = Analyses,
+    Batch = Analyses,
+    Algorithm = Task,
+    COARSE = Task,
+    ChemStationCommandCategory = Task,
+    Command = Task,
+    CommandCalculateAndUpdate = Task,
+    Completion = Task,
+    DeclareProgress = Task,
+    Default = Task,
+    Execute = Task,
+    Execution = Task,
+    ExtractChromatogram = Task,
+    Full = Task,
+    Generation = Task,
+    GenericCategory = Task,
+    Identification = Task,
+    LibraryProgress = Task,
+    NonCritical = Task,
+    Normal = Task,
+    OperatorCommand = Task,
+    PeakDetection = Task,
+    PerformData = Task,
+    QualAlgorithm = Task,
+    QueryAndCreateNewDataItems = Task,
+    Saving = Task,
+    Shared = Task,
+    Subcomponent = Task,
+    System = Task,
+    User = Task
 }
 #endregion ProgressCategory
 
@@ -100,7 +136,25 @@ public enum QualDataType
     MS,
     MSMS,
     UV,
-    Other
+    Other,
+
+    // The names callers use for these data types.
+    None = Unknown,
+    Ms = MS,
+    ms = MS,
+    MSProfile = MS,
+    MsTic = MS,
+    TIC = MS,
+    tic = MS,
+    EIC_XIC = MS,
+    Spectrum = MS,
+    PeakSpectrum = MS,
+    Msms = MSMS,
+    MSMSData = MSMS,
+    MSMSProfile = MSMS,
+    Uv = UV,
+    UVProfile = UV,
+    UVChromatogram = UV
 }
 #endregion QualDataType
 
@@ -112,28 +166,83 @@ public enum QualAppAction
 {
     /// <summary>
     /// Members are raised as actions for handlers registered per value; a handler acts only on the
-    /// members it checks for.
+    /// members it checks for. The names the application logic, its undo and the windows use for
+    /// one action are one value.
     /// </summary>
     CloseAll,
+    Clear = CloseAll,
     SwitchedToAnalysisCentricView,
+    DataViewChanged = SwitchedToAnalysisCentricView,
+    AnalsysesViewSwitch = SwitchedToAnalysisCentricView,
+    ChangeActiveView = SwitchedToAnalysisCentricView,
+    ChangeLayout = SwitchedToAnalysisCentricView,
     SwitchedToDataCentricView,
+    DataViewReset = SwitchedToDataCentricView,
+    MethodViewSwitch = SwitchedToDataCentricView,
+    ChangeSelectedData = SwitchedToDataCentricView,
+    ChangeLayoutDuringLoad = SwitchedToDataCentricView,
     AdjustedExtractionRanges,
+    AdjustedRange = AdjustedExtractionRanges,
+    MarkPeaksToIntegrate = AdjustedExtractionRanges,
+    AdjustDisplayedRanges = AdjustedExtractionRanges,
+    ExtractionRangesChanged = AdjustedExtractionRanges,
     OpenedAnalysis,
     ClosedAnalysis,
     OpenedMethod,
     SavedMethod,
     ChangedNavigationMode,
+    ToggledNavigationModeChanged = ChangedNavigationMode,
+    ChangeNavigationMode = ChangedNavigationMode,
     ChangedColorMode,
+    ColorModeChanged = ChangedColorMode,
+    ChangeAppColorMode = ChangedColorMode,
+    ColorModeUpdate = ChangedColorMode,
 
     ChangedAppMode,
+    ToggledAppModeChanged = ChangedAppMode,
+    ChangeAppMode = ChangedAppMode,
     ChangedMethodPSet,
+    ChangeParameters = ChangedMethodPSet,
+    LoadNewParameterSets = ChangedMethodPSet,
+    ChangeTableText = ChangedMethodPSet,
     ChangedChromNormalizationMode,
+    ChromNormalizationModeChanged = ChangedChromNormalizationMode,
+    ChangeNormalizationForXIC = ChangedChromNormalizationMode,
+    ChangeChromNormalize = ChangedChromNormalizationMode,
     ChangedSpectrumNormalizationMode,
+    SpectrumNormalizationModeChanged = ChangedSpectrumNormalizationMode,
+    ChangeNormalizationForSpectra = ChangedSpectrumNormalizationMode,
+    ChangeSpectraNormalize = ChangedSpectrumNormalizationMode,
     ChangedAnalysisColorCycle,
+    AnalysisColorCycleChanged = ChangedAnalysisColorCycle,
+    ChangeSpectraColorCycle = ChangedAnalysisColorCycle,
     ChangedAnalysisColor,
+    AnalysisColorChanged = ChangedAnalysisColor,
+    ChangeColor = ChangedAnalysisColor,
     ChangedAnalysisViewSpectraIdAdded,
+    AnalysisViewIdAdded = ChangedAnalysisViewSpectraIdAdded,
+    SpectraViewMultiple = ChangedAnalysisViewSpectraIdAdded,
     ChangedAnalysisViewSpectraIdRemoved,
-    ChangedDeconSpectrumNormalizationMode
+    AnalysisViewIdRemoved = ChangedAnalysisViewSpectraIdRemoved,
+    SpectrumRemoveFromView = ChangedAnalysisViewSpectraIdRemoved,
+    ChangedDeconSpectrumNormalizationMode,
+    DeconSpectrumNormalizationModeChanged = ChangedDeconSpectrumNormalizationMode,
+    ChangeNormalizationForXICPeaks = ChangedDeconSpectrumNormalizationMode,
+
+    // Actions that cannot be undone.
+    CallScriptCommand,
+    AddScriptElement,
+    UpdateMethod,
+    NormalizeFeaturesByPercentDisplayed,
+    SetDefaultVisibilityForAllData,
+
+    // Requests the windows act on.
+    Invalidate,
+    Reorder,
+    Reorder_CurrentSelection,
+    SortNameAscending,
+    SortFullNameAscending,
+    DisplayWizard
 }
 #endregion QualAppAction
 
@@ -151,7 +260,23 @@ public enum QualFunctionality
     SpectrumPeakFilters,
     SpectrumPeakFinder,
     ChargeStateAssignment,
-    GenieIntegration
+    GenieIntegration,
+
+    // The names callers use for these functions.
+    IntegratorSelection = ChromIntegrationSelection,
+    Integration = ChromGeneralIntegration,
+    ChemStationIntegrator = ChromChemStationIntegration,
+    LayeredIntegrator = GenieIntegration,
+    ChromFindPeaks = ChromPeakFilters,
+    PeakSpectrumExtraction = PeakSpectrumExtract,
+    MsPeakFilters = SpectrumPeakFilters,
+    SpectrumFindPeaks = SpectrumPeakFinder,
+    PeakFinding = SpectrumPeakFinder,
+    TofPeakFind = SpectrumPeakFinder,
+    MolecularFormulaGeneration = SpectrumPeakFinder,
+    ChargeState = ChargeStateAssignment,
+    MsChargeStateDeconvolution = ChargeStateAssignment,
+    Algorithm = ChargeStateAssignment
 }
 #endregion QualFunctionality
 
@@ -159,13 +284,18 @@ public enum QualFunctionality
 #region Auto Mode
 
 /// <summary>
-/// Three ways of handling MS actuals: skip extraction, extract at once, or extract later.
+/// Ways of handling MS actuals: skip extraction, extract at once, extract later, or extract for
+/// the current spectrum only. The names callers use for one way are one value.
 /// </summary>
 public enum MsActualsExtractionMode
 {
     DoNotExtract,
+    None = DoNotExtract,
+    Off = DoNotExtract,
     ImmediateExtract,
-    DelayedExtract
+    DelayedExtract,
+    CurrentSpectrumOnly,
+    Caret = CurrentSpectrumOnly
 }
 #endregion Auto Mode
 #endregion DataTypes
