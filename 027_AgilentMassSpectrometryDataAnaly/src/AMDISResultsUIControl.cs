@@ -8,7 +8,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// It is used to contain the UI controls of any AMDIS related output that users want
     /// to view.
     /// </summary>
-    public class AMDISResultsUIControl : BaseUIParamControl, IParamControl
+    public partial class AMDISResultsUIControl : BaseUIParamControl, IParamControl
     {
         #region Constructor
 

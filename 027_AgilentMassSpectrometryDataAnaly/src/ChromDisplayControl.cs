@@ -1240,7 +1240,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="units">The units.</param>
         /// <param name="psetPrecision">The pset precision.</param>
         /// <returns>Precision type of currently selected units.</returns>
-        private Agilent.MassSpectrometry.DisplayPrecisionType GetPrecTypeofUnits(DataUnit units, PSetPrecision psetPrecision)
+        private DisplayPrecisionType GetPrecTypeofUnits(DataUnit units, PSetPrecision psetPrecision)
         {
             // Any unit other than minutes or seconds is treated as scan numbers.
             if (units == DataUnit.RetentionTimeMinutes)

@@ -15,7 +15,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       #region Private Members
 
-      private static TraceSwitch ts;
 
       #endregion
 

@@ -21,7 +21,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         #region Private data
 
-        private static TraceSwitch ts;
 
         #endregion
 

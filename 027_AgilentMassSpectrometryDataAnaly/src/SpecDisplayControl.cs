@@ -80,7 +80,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private ColorComboBox m_colorComboBoxStructure;
         private System.Windows.Forms.GroupBox groupBox7;
 
-        private static TraceSwitch ts;
         private bool m_ShowErrorProviderIcons = true;
 
         /// <summary>

@@ -128,3 +128,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Utility
 namespace Agilent.MassSpectrometry.DataAnalysis.Plotters
 {
 }
+
+namespace ErrorReporting
+{
+}
