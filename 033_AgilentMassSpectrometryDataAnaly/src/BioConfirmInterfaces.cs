@@ -11,15 +11,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// (against the found peaks), or the whole chains a worklist names. Members that callers spell
     /// several ways are members of the same value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resource")]
     public enum MatchSource
     {
         Peaks = 0,
         DAMethod = Peaks,
         AsDefined = Peaks,
+        [DisplayTextResource("MatchSource_SequenceView")]
         SequenceView = Peaks,
         WholeChain = 1,
         Worklist = WholeChain,
         WorklistDefined = WholeChain,
+        [DisplayTextResource("MatchSource_OtherWorklist")]
         OtherWorklist = WholeChain,
         Individual = WholeChain,
         SearchFromProteinColumn = WholeChain,

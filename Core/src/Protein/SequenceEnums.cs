@@ -7,9 +7,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// ways are members of the same value; the sequence file and formula readers' own spellings
     /// of the amino-acid kind stand with the intact protein.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resource")]
     public enum SequenceType
     {
         INTACTPROTEIN = 0,
+        [DisplayTextResource("SequenceType_Protein")]
         Protein = INTACTPROTEIN,
         protein = INTACTPROTEIN,
         PROTEIN = INTACTPROTEIN,
@@ -23,6 +25,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         INTACT_PROTEIN_WITH_DISULFIDE = 1,
         PROTEIN_WITH_DISULFIDES = INTACT_PROTEIN_WITH_DISULFIDE,
+        [DisplayTextResource("SequenceType_ProteinDigest")]
         ProteinDigest = INTACT_PROTEIN_WITH_DISULFIDE,
         DigestProtein = INTACT_PROTEIN_WITH_DISULFIDE,
         Digest = INTACT_PROTEIN_WITH_DISULFIDE,
@@ -32,12 +35,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Cyclic = INTACT_PROTEIN_WITH_DISULFIDE,
 
         SYNTHETIC_PEPTIDE = 2,
+        [DisplayTextResource("SequenceType_Peptide")]
         Peptide = SYNTHETIC_PEPTIDE,
         peptide = SYNTHETIC_PEPTIDE,
         Reagent = SYNTHETIC_PEPTIDE,
         Branched = SYNTHETIC_PEPTIDE,
 
         OLIGONUCLEOTIDE = 3,
+        [DisplayTextResource("SequenceType_Oligonucleotide")]
         Oligonucleotide = OLIGONUCLEOTIDE,
         OligoNucleotide = OLIGONUCLEOTIDE,
         OLIGO = OLIGONUCLEOTIDE,
@@ -132,12 +137,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// Which mass of a sequence fragment a subsequence search compares: monoisotopic or average.
     /// Members that callers spell several ways are members of the same value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resource")]
     public enum MassType
     {
         MonoisotopicMass = 0,
+        [DisplayTextResource("MassType_Monoisotopic")]
         Monoisotopic = MonoisotopicMass,
         MonoMass = MonoisotopicMass,
         AverageMass = 1,
+        [DisplayTextResource("MassType_Average")]
         Average = AverageMass,
     }
 
@@ -146,12 +154,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// given charge, neutral masses, or m/z of negative ions of the given charge. Members that
     /// callers spell several ways are members of the same value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resource")]
     public enum IonType
     {
+        [DisplayTextResource("IonType_PositiveMultipleCharge")]
         PositiveMultipleCharge = 0,
         Yion = PositiveMultipleCharge,
+        [DisplayTextResource("IonType_SinglePositive")]
         SinglePositive = 1,
         advance = SinglePositive,
+        [DisplayTextResource("IonType_NegativeMultipleCharge")]
         NegativeMultipleCharge = 2,
         Bion = NegativeMultipleCharge,
     }
