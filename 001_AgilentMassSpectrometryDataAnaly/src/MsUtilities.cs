@@ -149,6 +149,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             return spectralPeaks;
         }
+
+        /// <summary>
+        /// True when the formula holds an element other than C, H, N, O and the single-isotope
+        /// F, P, I: those (S, Cl, Br, Si...) shape the isotope pattern, so its abundances matter.
+        /// </summary>
+        public static bool FormulaHasSpecialElements(string formula)
+        {
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(formula ?? string.Empty, "[A-Z][a-z]?"))
+            {
+                if (Array.IndexOf(new string[] { "C", "H", "N", "O", "F", "P", "I", "D" }, m.Value) < 0) return true;
+            }
+            return false;
+        }
     }
 
     /// <summary>Conversions between kinds of errors.</summary>

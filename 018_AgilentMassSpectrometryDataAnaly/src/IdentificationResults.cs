@@ -33,7 +33,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     [Serializable]
     public abstract class IdentificationResults : CoreList<IIdentificationResults>, IIdentificationResults,
-        IResultAttributes, IResultAttributeDefinitions, IConvertibleValueContainer, IAdjustDelayTime
+        IResultAttributes, IResultAttributeDefinitions, IConvertibleValueContainer, IAdjustDelayTime, ITableDefinition
     {
         private const string c_Prefix = "IdentificationResults+";
 
@@ -338,6 +338,77 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         string IResultAttributeDefinitions.ResourceAssembly(ResultAttribute attribute, StringType stringType)
         {
             return AttrDefDictionary.ResourceAssembly(attribute, stringType);
+        }
+
+        #endregion
+
+        #region ITableDefinition Members
+
+        /// <summary>The nested results are the rows: their attributes are the columns.</summary>
+        IResultAttributeDefinitions ITableDefinition.ColumnDefinitions
+        {
+            get
+            {
+                IdentificationResults first = FirstNested;
+                return first == null ? null : first.AttrDefDictionary;
+            }
+        }
+
+        ResultAttribute ITableDefinition.KeyAttribute
+        {
+            get { return ResultAttribute.ID; }
+        }
+
+        /// <summary>The table below the rows, when the nested results have results of their own.</summary>
+        ITableDefinition ITableDefinition.NextLevel
+        {
+            get
+            {
+                IdentificationResults first = FirstNested;
+                return first == null || first.FirstNested == null ? null : first;
+            }
+        }
+
+        List<IResultAttributes> ITableDefinition.RowValues
+        {
+            get
+            {
+                List<IResultAttributes> rows = new List<IResultAttributes>();
+                foreach (IIdentificationResults item in this)
+                {
+                    IResultAttributes values = item as IResultAttributes;
+                    if (values != null)
+                    {
+                        rows.Add(values);
+                    }
+                }
+                return rows;
+            }
+        }
+
+        string ITableDefinition.TableName
+        {
+            get
+            {
+                IdentificationResults first = FirstNested;
+                return first == null ? m_nestedTableName : first.m_nestedTableName;
+            }
+        }
+
+        private IdentificationResults FirstNested
+        {
+            get
+            {
+                foreach (IIdentificationResults item in this)
+                {
+                    IdentificationResults nested = item as IdentificationResults;
+                    if (nested != null)
+                    {
+                        return nested;
+                    }
+                }
+                return null;
+            }
         }
 
         #endregion

@@ -206,6 +206,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         BioConfirm,
 
         /// <summary>
+        /// Find compounds (by formula, by MS/MS, by MRM)
+        /// </summary>
+        CoreFindCompounds,
+
+        /// <summary>
         /// Spectral library search (the name library search messages use)
         /// </summary>
         MassSpectralSearch = CoreSpectralLibrarySearch,
@@ -224,5 +229,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// No module named (the database search's own messages)
         /// </summary>
         NotSet = -1,
+
+        /// <summary>
+        /// Core controls (the name find by formula's messages use)
+        /// </summary>
+        CCCoreCtrls = CoreUI,
+
+        /// <summary>
+        /// Mass spectral library access (the name the library read messages use)
+        /// </summary>
+        MSLib = CoreSpectralLibrarySearch,
     }
 }

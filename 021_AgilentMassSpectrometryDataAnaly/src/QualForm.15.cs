@@ -6,7 +6,7 @@ using System.Diagnostics;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinDock;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
+using static Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

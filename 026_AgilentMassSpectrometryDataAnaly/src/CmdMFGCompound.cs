@@ -7,8 +7,7 @@ using System;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator.ChemistryCalculations;
+using static Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

@@ -8,8 +8,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator.ChemistryCalculations;
+using static Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

@@ -37,7 +37,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             for (Int32 i = 0; i < autoMsMsInfoList.Count; ++i)
             {
                 AutoMsMsScanInfo autoMsMsInfo = autoMsMsInfoList[i];
-                msmsInfos[i] = new MsMsScanInfo(autoMsMsInfo.ScanID, autoMsMsInfo.CollisionEnergy, autoMsMsInfo.RT);
+                msmsInfos[i] = new MsMsScanInfo((int)autoMsMsInfo.ScanID, autoMsMsInfo.CollisionEnergy, autoMsMsInfo.RT);
             }
             return msmsInfos;
         }

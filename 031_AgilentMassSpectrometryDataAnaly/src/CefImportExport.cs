@@ -33,7 +33,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // built once and shared by every instance.
                 int size = 999;
 
-                m_hackMetaData = new AcquisitionMetaData();
+                m_hackMetaData = new AcqMetaData();
                 double[] masses = new double[size + 1];
                 double[] abundance = new double[size + 1];
 
@@ -217,6 +217,77 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>
+        /// Reads one Compound element: its mppid and algorithm, the Location values (mass,
+        /// retention time and width, area, height, volume), the identification Results and the
+        /// spectra, which go to the FX data list.
+        /// </summary>
+        private static ICpdResult ReadCpdResult(XmlNode cpdNode, int cpdID)
+        {
+            ICompound c = new Compound();
+            c.CompoundNumber = cpdID;
+            ICpdResult r = new CpdResult();
+            r.Compound = c;
+            r.FxDataList = new CoreList<IFXData>();
+            foreach (XmlAttribute attr in cpdNode.Attributes)
+            {
+                switch (attr.Name)
+                {
+                    case "mppid":
+                        // The sequence number the writer takes it from is not a compound value.
+                        break;
+                    case "algo":
+                        c.CpdMiningAlgorithm = (CpdMiningAlgorithm)Enum.Parse(typeof(CpdMiningAlgorithm), attr.Value);
+                        break;
+                    default:
+                        UnknownAttribute(cpdNode, attr);
+                        break;
+                }
+            }
+            foreach (XmlNode child in cpdNode.ChildNodes)
+            {
+                switch (child.Name)
+                {
+                    case "Location":
+                        foreach (XmlAttribute attr in child.Attributes)
+                        {
+                            double value = double.Parse(attr.Value, US_ENGLISH);
+                            switch (attr.Name)
+                            {
+                                case "m": c.Mass = value; break;
+                                case "rt": c.RetentionTime = value; break;
+                                case "rtw": c.Width = value; break;
+                                case "a": c.Area = value; break;
+                                case "y": c.Height = value; break;
+                                case "v": c.Volume = value; break;
+                                default: UnknownAttribute(child, attr); break;
+                            }
+                        }
+                        break;
+                    case "Results":
+                        ParseResultsNode(child, c);
+                        break;
+                    case "Spectrum":
+                        DeviceType deviceType;
+                        IonizationMode ionMode;
+                        IMassSpectrum spectrum = ParseSpectrumNode(child, c, out deviceType, out ionMode);
+                        if (spectrum != null)
+                        {
+                            r.FxDataList.Add(spectrum);
+                        }
+                        break;
+                    case "Chromatogram":
+                    case "Source":
+                    case "FragmentIonPeaks":
+                        break;
+                    default:
+                        UnknownNode(cpdNode, child);
+                        break;
+                }
+            }
+            return r;
+        }
+
         private static IMassSpectrum ParseSpectrumNode(
             XmlNode specNode,
             ICompound c,
@@ -228,7 +299,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             double compoundRT = 0.0;
             double compoundWidth = 0.0;
-            if (c.HasValue(ResultAttribute.RT)) compoundRT = c.RetentionTime;
+            if (c.HasValue(ResultAttribute.RetentionTime)) compoundRT = c.RetentionTime;
             if (c.HasValue(ResultAttribute.WIDTH)) compoundWidth = c.Width;
             // The spectrum's retention time window is centred on the compound RT with the compound
             // width; when either is missing 0 is used, so a compound with neither gives an empty
@@ -654,6 +725,177 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        private static void WriteCpdResult(ICpdResult cpdResult, XmlTextWriter W)
+        {
+            ICompound c = cpdResult.Compound;
+            if (c == null)
+            {
+                return;
+            }
+
+            // A compound is written only if it has at least one valued attribute outside this
+            // list; name, number, group, description, scores, status and notes alone do not make
+            // it worth writing.
+            bool worthWriting = false;
+            foreach (ResultAttribute attr in c.ValuedAttributes)
+            {
+                switch (attr)
+                {
+                    case ResultAttribute.CompoundGroup:
+                    case ResultAttribute.CompoundName:
+                    case ResultAttribute.CompoundNumber:
+                    case ResultAttribute.CompoundDescription:
+                    case ResultAttribute.Score:
+                    case ResultAttribute.IdentificationStatus:
+                    case ResultAttribute.TargetMatchScore:
+                    case ResultAttribute.TargetScore:
+                    case ResultAttribute.Notes:
+                        break;
+                    default:
+                        worthWriting = true;
+                        break;
+                }
+                // Stops at the first attribute that qualifies; the rest need not be checked.
+                if (worthWriting)
+                {
+                    break;
+                }
+            }
+            if (!worthWriting)
+            {
+                return;
+            }
+            //Write Tag <Compound>
+            W.WriteStartElement("Compound");
+            if (c.HasValue(ResultAttribute.SequenceNumber))
+            {
+                WriteResultAttrAsXmlAttr(c, ResultAttribute.SequenceNumber, W, "mppid");
+            }
+            // The algorithm is written as the enum member name so that Enum.Parse on import reads
+            // it back.
+            CpdMiningAlgorithm algo = c.CpdMiningAlgorithm;
+            if (algo != CpdMiningAlgorithm.None)
+            {
+                W.WriteAttributeString("algo", c.CpdMiningAlgorithm.ToString());
+            }
+
+            // Location 
+            // May be Composite spectrum or Ext. EIC 
+            WriteLocation(c, W);
+
+            WriteSource(c, W); // Source
+
+            // Find matching spectra; we first query the spectra in the data list, but if
+            // no cleaned spectrum is there, go for the virtual MS from the compound details.
+            if (c.IsIdentified)
+            {
+                W.WriteStartElement("Results");
+                // Proteomics results take precedence; the Molecule element is written only when no
+                // protein or peptide element was written.
+                if (!WriteProteomicsResults(c, W))
+                {
+                    WriteMoleculeId(c, W);
+                }
+                W.WriteEndElement();
+            }
+            bool wroteCleaned = false;
+            foreach (IFXData fxData in cpdResult.FxDataList)
+            {
+                // A data item may be checked both as a spectrum and as a chromatogram; each test
+                // is independent.
+                if (fxData as IMassSpectrum != null)
+                {
+                    MsExImAdapter MsAdapter = new MsExImAdapter();
+                    IMassSpectrumFactory msFactory = MsAdapter.MassSpectrumFactory;
+                    msFactory.Initialize(fxData);
+                    msFactory.CpdMiningAlgorithm = algo;
+                    // The spectrum description is assumed to be an IMassSpecDescription; otherwise
+                    // the cast yields null and reading SpecType throws.
+                    msFactory.SpecType = (fxData.Description as IMassSpecDescription).SpecType;
+                    // The device type follows the mining algorithm; algorithms not listed leave
+                    // the factory's own default.
+                    switch (algo)
+                    {
+                        case CpdMiningAlgorithm.Find_Compound:
+                            msFactory.DeviceType = DeviceType.QuadFullScan;
+                            break;
+                        case CpdMiningAlgorithm.Find_By_Ion_3:
+                        case CpdMiningAlgorithm.AutoMsFind:
+                        case CpdMiningAlgorithm.MP_MS:
+                        case CpdMiningAlgorithm.MP_MSMS:
+                            msFactory.DeviceType = DeviceType.QTOF;
+                            break;
+                        case CpdMiningAlgorithm.None:
+                            msFactory.DeviceType = DeviceType.Unspecified;
+                            break;
+                    }
+                    MsAdapter.WriteToXml(W);
+
+                    // The flag reflects the last mass spectrum in the list, since each one
+                    // overwrites it.
+                    wroteCleaned = IsCleanedSpectrum(fxData as IMassSpectrum);
+                }
+
+                // Exporting chromatograms (+ peaks)
+                if (fxData as IChromatogram != null)
+                {
+                    IChromatogram chrom = fxData as IChromatogram;
+                    switch (chrom.Description.ChromType)
+                    {
+                        case ChromType.ExtractedCompoundChromatogram:
+                        case ChromType.ExtractedIonChromatogram:
+                            break;
+                        default:
+                            // Only extracted compound and extracted ion chromatograms go on to be
+                            // written; other types are skipped.
+                            continue;
+                    }
+                    WriteChromatogram(chrom, W);
+                }
+            }
+            // now we'll export a converted (virtual) MS spectrum from the legacy CpdDetails, if one is there.
+            // only if we did not find an actual spectrum in the fxData list...
+            if (!wroteCleaned)
+            {
+                foreach (ICpdDetails detail in c.CpdDetailsList)
+                {
+                    // Details from the Find_By_Ion_1 and Find_By_Ion_2 algorithms never produce a
+                    // spectrum here.
+                    if ((detail as IImportExportDetails) != null && (detail as IImportExportDetails).MsPeakList != null && c.CpdMiningAlgorithm != CpdMiningAlgorithm.Find_By_Ion_2
+                       && c.CpdMiningAlgorithm != CpdMiningAlgorithm.Find_By_Ion_1)
+                    {
+                        MsExImAdapter MsAdapter = new MsExImAdapter();
+                        MsAdapter.MassSpectrumFactory.CpdMiningAlgorithm = c.CpdMiningAlgorithm;
+                        MsAdapter.MassSpectrumFactory.Initialize((detail as IImportExportDetails).MsPeakList);
+                        MsAdapter.MassSpectrumFactory.IonPolarity = c.IonPolarity;
+                        // Spectrum type and device follow the algorithm; for algorithms not listed
+                        // the factory keeps whatever Initialize set.
+                        switch (c.CpdMiningAlgorithm)
+                        {
+                            case CpdMiningAlgorithm.Find_Compound:
+                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.VirtualCompoundCompositeSpectrum;
+                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QuadFullScan;
+                                break;
+                            case CpdMiningAlgorithm.Find_By_Ion_3:
+                            case CpdMiningAlgorithm.MP_MS:
+                            case CpdMiningAlgorithm.MP_MSMS:
+                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.CleanedSpectrum;
+                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QTOF;
+                                break;
+                            case CpdMiningAlgorithm.AutoMsFind:
+                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.VirtualCompoundIonSpectrum;
+                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QTOF;
+                                break;
+                        }
+                        MsAdapter.WriteToXml(W);
+                    }
+                }
+            }
+
+            // Closes the Compound element opened above; every early return comes before it was
+            // opened.
+            W.WriteEndElement();
+        }
         private static bool IsCleanedSpectrum(IMassSpectrum iMS)
         {
             switch (iMS.Description.SpecType)
@@ -725,13 +967,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else  // Normally we just grab mass and rt as defined.
             {
-                WriteResultAttrAsXmlAttr(compound, ResultAttribute.EXACTMASS, W, "m");
-                WriteResultAttrAsXmlAttr(compound, ResultAttribute.RT, W, "rt");
+                WriteResultAttrAsXmlAttr(compound, ResultAttribute.Mass, W, "m");
+                WriteResultAttrAsXmlAttr(compound, ResultAttribute.RetentionTime, W, "rt");
             }
-            WriteResultAttrAsXmlAttr(compound, ResultAttribute.RTW, W, "rtw");
-            WriteResultAttrAsXmlAttr(compound, ResultAttribute.A, W, "a");
-            WriteResultAttrAsXmlAttr(compound, ResultAttribute.Y, W, "y");
-            WriteResultAttrAsXmlAttr(compound, ResultAttribute.VOLTAGE, W, "v");
+            WriteResultAttrAsXmlAttr(compound, ResultAttribute.Width, W, "rtw");
+            WriteResultAttrAsXmlAttr(compound, ResultAttribute.Area, W, "a");
+            WriteResultAttrAsXmlAttr(compound, ResultAttribute.Height, W, "y");
+            WriteResultAttrAsXmlAttr(compound, ResultAttribute.Volume, W, "v");
             W.WriteEndElement();
         }
 

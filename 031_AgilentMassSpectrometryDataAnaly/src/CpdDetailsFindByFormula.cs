@@ -488,7 +488,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         #endregion // properties
 
         #region IImportExportDetails Members
-        IMsPeakList IImportExportDetails.MsPeakList
+        public IMsPeakList MsPeakList
         {
             get{return m_msPeakList;}
         }
@@ -615,7 +615,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// Any polarity other than Positive or Negative gives null instead of an exception.
         /// </summary>
-        IMsMsScanInfo[][] ICpdMSMSDetails.MsMsScanInfo(IonPolarity polarity)
+        public IMsMsScanInfo[][] MsMsScanInfo(IonPolarity polarity)
         {
             if (polarity == IonPolarity.Positive)
             {

@@ -61,6 +61,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CoreObjectsReturned = 10,
 
         /// <summary>
+        /// Same as TargetsPrepared: the ion species of the targets are set with their preparation.
+        /// </summary>
+        IonSpeciesChecked = TargetsPrepared,
+
+        /// <summary>
         /// Candidate hits have been identified (the hits of both polarities are merged)
         /// </summary>
         CandidateHitsIdentified = PosNegHitsMerged,

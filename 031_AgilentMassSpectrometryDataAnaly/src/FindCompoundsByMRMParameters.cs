@@ -82,7 +82,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         PSetPeakSpectrumExtraction pse = value as PSetPeakSpectrumExtraction;
         if (pse != null)
         {
-          SpecType storageType = pse.PeakSpectrumType;
+          PeakSpectrumDataType storageType = pse.PeakSpectrumType;
         }
 
         // The value is stored as given, including null, whatever the type check above found.

@@ -891,7 +891,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // The first device row that the flag helper marks as an MS device wins; with
                     // no data access or no such device, NotFound is returned.
                     DeviceType thisType = (DeviceType)dr["Type"];
-                    BaseUtilities.GetDeviceTypeFlags(thisType, ref isMsDevice, ref isUvsDevice);
+                    BaseUtilities.GetDeviceTypeFlags(thisType, out isMsDevice, out isUvsDevice);
                     if (isMsDevice)
                     {
                         return thisType;

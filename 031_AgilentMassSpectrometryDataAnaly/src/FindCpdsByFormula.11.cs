@@ -1008,7 +1008,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       foreach (var tgt in targets)
         {
         // Targets already past the ion-species stage are left unchanged.
-        if (tgt.Stage >= Stage.IonSpeciesChecked)
+        if (tgt.Stage >= FbfProcessingStage.IonSpeciesChecked)
           {
           continue;  // already there
           }

@@ -313,14 +313,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // This switch mirrors the one in CreateEicPSet. Any other mode throws.
             switch (multiEicParameters.MzExpansionMode)
             {
-                case MzExpansionMode.Da_Asymmetrical:
+                case SingleMzExpansionMode.Da_Asymmetrical:
                     multiEicParameters.AsymmetricMzWidthLow = m_fbfp.AsymMzWidthLow;
                     multiEicParameters.AsymmetricMzWidthHigh = m_fbfp.AsymMzWidthHigh;
                     break;
-                case MzExpansionMode.Da_Symmetrical:
+                case SingleMzExpansionMode.Da_Symmetrical:
                     multiEicParameters.SingleMzExpansionWidth = m_fbfp.SingleMzWidth;
                     break;
-                case MzExpansionMode.Ppm_Symmetrical:
+                case SingleMzExpansionMode.Ppm_Symmetrical:
                     multiEicParameters.SinglePpmExpansionWidth = m_fbfp.SinglePpmWidth;
                     break;
                 default:
@@ -508,7 +508,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         // Dual evaluation needs a background source. The final
                         // (background-handled) spectrum becomes Spectrum and the foreground
                         // becomes AltSpectrum. Only the first returned pair or spectrum is used.
-                        if (m_fbfp.DualApseEvaluation && m_fbfp.ApseFilter.BackgroundSource != ApseBackgroundSource.Unspecified)
+                        if (m_fbfp.DualApseEvaluation && m_fbfp.ApseFilter.BackgroundSource != BackgroundSourceType.None)
                         {
                             IBDASpecPair[] specPair = bda.ReadSpectrumPair(psetApse);
                             hit.Spectrum = specPair[0].Final; 

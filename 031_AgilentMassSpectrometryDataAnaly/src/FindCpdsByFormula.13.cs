@@ -441,7 +441,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             if (m_fbfp.ScoreUsingRt)
             {
-                rtScore = m_scoreCalculator.CalculateRtMatchScore(observedRT, expectedRT, m_fbfp.PsetIdScoring.RententionTimeError);
+                rtScore = m_scoreCalculator.CalculateRtMatchScore(observedRT, expectedRT, m_fbfp.PsetIdScoring.RetentionTimeError);
             }
             return rtScore;
         }

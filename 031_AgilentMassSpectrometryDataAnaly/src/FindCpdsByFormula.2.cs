@@ -249,7 +249,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_fbfp.ExpectedDeviationParameters.AbundanceDeviationPct = parms.PSetIdentityScoring.MsAbundanceErrorPct;
 			m_fbfp.ExpectedDeviationParameters.MzDeviationMDa = parms.PSetIdentityScoring.MsMassErrorCoeffMDa;
 			m_fbfp.ExpectedDeviationParameters.MzDeviationPpm = parms.PSetIdentityScoring.MsMassErrorCoeffPpm;
-			m_fbfp.ExpectedDeviationParameters.RtDeviationMin = parms.PSetIdentityScoring.RententionTimeError;
+			m_fbfp.ExpectedDeviationParameters.RtDeviationMin = parms.PSetIdentityScoring.RetentionTimeError;
 			m_fbfp.ScoreWeightingParameters = new ScoreWeightingParameters();
 			m_fbfp.ScoreWeightingParameters.IonAbundanceScoreWeight = (float)parms.PSetIdentityScoring.AbundanceScoreWeight;
 			m_fbfp.ScoreWeightingParameters.IonSpacingScoreWeight = (float)parms.PSetIdentityScoring.SpacingScoreWeight;

@@ -62,7 +62,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (!InitializeParameters(parameters))
                     return rv;
                 InitializeAlgorithm();
-                NotifyAlgorithmProgress(ProgressStage.ReadData, "Get target list", progressPct, canCancel: true);
+                NotifyAlgorithmProgress(ProgressStage.ReadData, "Get target list", progressPct, true);
                 // Switches data access to standard units for the whole search; the finally block
                 // restores the non-standard units, so every exit path, including exceptions,
                 // undoes this call.
@@ -114,7 +114,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // the result and processing continues with the valid targets.
                     if (m_databaseHasInvalidEntries == true)
                         {
-                        string ds = string.Format(BaseUtilities.GetResourceString("FindCpdsByFormula_DBHasInvalidEntries", installedDependent: true),
+                        string ds = string.Format(BaseUtilities.GetResourceString("FindCpdsByFormula_DBHasInvalidEntries", true),
                             m_fbfp.CpdDbAccessor.DatabaseName);
                         rv.ErrorMessage = ds;
                         }
@@ -165,7 +165,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         if (bCancel == false)
                             {
                             String progMsg = string.Format("Extract EIC batch {0}/{1}", fbfTId + 1, fbfTargetBatchL.Count);
-                            this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, canCancel: true);
+                            this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, true);
                             bCancel = ProcessBatchEics(ref processingBatch);
                             progressPct += fbfTotalTgtProgPct;
                             if (bCancel == true)
@@ -293,7 +293,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 //progress monitor
                 string progMsg = string.Format("Start fragment confirmation", rv.CpdResultList.Count);
-                this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, canCancel: true);
+                this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, true);
 
                 ILwIntegrator chromPeakFinder = InitChromPeakFinder(m_fbfp.IntegratorAlgorithm);
 
@@ -366,7 +366,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                     bUseReferenceIon = false;
                     progMsg = string.Format("Querying frag ion for compound {0}/{1}", i, rv.CpdResultList.Count);
-                    this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, canCancel: true);
+                    this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, true);
                     ICompound compound = rv.CpdResultList[i].Compound;
                     bFlag = IsFbFFoundHit(compound);
                     // A compound is considered when its molecular ion was found, or for every
@@ -513,7 +513,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
 
                 progMsg = string.Format("Extracting {0} frag EICs", masterParameter.EicRtMzList.Count);
-                this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, canCancel: true);
+                this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, true);
                 // One call extracts every fragment EIC for every compound, which avoids a separate
                 // pass over the data per compound.
                 IBDAChromData[] allChrom = m_fbfp.DataAccess.BaseDataAccess.GetMultipleEicChromatograms(masterParameter);
@@ -569,7 +569,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 for (int i = 0; (i < rv.CpdResultList.Count); i++)
                     {
                     progMsg = string.Format("Qualifying compound {0}/{1}", i, rv.CpdResultList.Count);
-                    this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, canCancel: true);
+                    this.NotifyAlgorithmProgress(ProgressStage.ReadData, progMsg, progressPct, true);
 
                     int iNumCpdIonConfirmed = 0;
                     List<MZAndPeak> pkList = new List<MZAndPeak>();

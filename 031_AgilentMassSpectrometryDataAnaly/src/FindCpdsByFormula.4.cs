@@ -378,11 +378,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 multiEicParms.EicRtMzList[0].MzList = new List<double>() { mz };
                 // The widening is 0.00005 m/z or 50 ppm per side, depending on the expansion mode.
-                if (multiEicParms.MzExpansionMode == MzExpansionMode.SingleMz)
+                if (multiEicParms.MzExpansionMode == SingleMzExpansionMode.Symmetric)
                     multiEicParms.SingleMzExpansionWidth = multiEicParms.SingleMzExpansionWidth + 0.00005;
-                else if (multiEicParms.MzExpansionMode == MzExpansionMode.SinglePpm)
+                else if (multiEicParms.MzExpansionMode == SingleMzExpansionMode.PartsPerMillion)
                     multiEicParms.SinglePpmExpansionWidth = multiEicParms.SinglePpmExpansionWidth + 50;
-                else if (multiEicParms.MzExpansionMode == MzExpansionMode.AsymmetricMz)
+                else if (multiEicParms.MzExpansionMode == SingleMzExpansionMode.Asymmetric)
                 {
                     multiEicParms.AsymmetricMzWidthLow = multiEicParms.AsymmetricMzWidthLow + 0.00005;
                     multiEicParms.AsymmetricMzWidthHigh = multiEicParms.AsymmetricMzWidthHigh + 0.00005;

@@ -492,7 +492,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             fragProcessIngo.abundanceList = new float[len];
 
             Array.Copy(bdaChromData.YArray, fragProcessIngo.abundanceList, len);
-            fragProcessIngo.msOverallScanRecordInfo = (bdaChromData as BDAChromData).MSOverallScanRecordInformation.Clone();
+            fragProcessIngo.msOverallScanRecordInfo = (MSOverallScanRecordInfo)(bdaChromData as BDAChromData).MSOverallScanRecordInformation.Clone();
             fragProcessIngo.chromFilter = (bdaChromData as BDAChromData).ChromFilter as BDAChromFilter;
 
             if (cpdFragDetails.XArrayMaster == null)

@@ -124,7 +124,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // null here and fails on the next line.
                 ms.IMSChromatogram eic = iCpdResult.FxDataList[i] as ms.IMSChromatogram;
 
-                if (eic.Description.ChromType == ms.ChromType.CpdEic && eic.Description.CpdMiningAlgorithm == ms.CpdMiningAlgorithm.ChromPeakBased)
+                if (eic.Description.ChromType == ms.ChromType.ExtractedCompoundChromatogram && eic.Description.CpdMiningAlgorithm == ms.CpdMiningAlgorithm.ChromPeakBased)
                     return eic;
             }
             return null;

@@ -729,7 +729,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						// The delay is put back as a Setup-level parameter with the delay time
 						// saved before extraction, matching the zero-delay update made during
 						// preparation.
-						int lastParam = (int)DelayParams.Setup;
+						int lastParam = 1; // the first MS device
 						var delayInfo = new PSetDeviceDelayInfo(m_msDeviceType, lastParam, m_originalMsDelayTime);
 						dataAccess.UpdateDelayInformation(delayInfo);
 					}
@@ -785,7 +785,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				// Delaytime function needs deivce type
 				m_msDeviceType = MsDeviceType(dataAccess);
-				int lastParam = (int)DelayParams.Setup;
+				int lastParam = 1; // the first MS device
 				var delayInfo = new PSetDeviceDelayInfo(m_msDeviceType, lastParam, 0.0);
 				dataAccess.UpdateDelayInformation(delayInfo);
 

@@ -925,7 +925,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // With a peak-count filter on, the maximum peak count is raised to the
                     // target's MaxHits so that no wanted hit is filtered out. The shared
                     // parameters are put back in the finally block.
-                    if (t.MaxHits > 1 && (fpp.PeakFilterParameters.PeakFilter & IntegratorPeakFilter.pfBasedOnPeakCount)
+                    if (t.MaxHits > 1 && (fpp.PeakFilterParameters.PeakFilter & PeakFilterType.MaximumPeakCount)
                         > 0 && fpp.PeakFilterParameters.MaximumPeakCount < t.MaxHits)
                     {
                         fpp.PeakFilterParameters.MaximumPeakCount = t.MaxHits;

@@ -157,4 +157,35 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         MassWindowPpm = 1
     }
+
+    /// <summary>
+    /// How the spectra an algorithm made were extracted across the scan segments.
+    /// </summary>
+    public enum SpectrumExtractDetails
+    {
+        /// <summary>
+        /// Per scan segment (nothing averaged)
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Averaged across all collision energies
+        /// </summary>
+        AvgCe = 1,
+
+        /// <summary>
+        /// Same as AvgCe
+        /// </summary>
+        AcrossAllCollisionEnergy = AvgCe,
+
+        /// <summary>
+        /// Same as AvgCe
+        /// </summary>
+        AverageCE = AvgCe,
+
+        /// <summary>
+        /// Averaged across all fragmentor voltages
+        /// </summary>
+        AvgFv = 2
+    }
 }

@@ -62,7 +62,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         var pSetSpecExtPeakTables = value as PSetPeakSpectrumExtraction;
         if (pSetSpecExtPeakTables != null)
         {
-          PeakSpectrumType spectralType = pSetSpecExtPeakTables.PeakSpectrumType;
+          PeakSpectrumDataType spectralType = pSetSpecExtPeakTables.PeakSpectrumType;
         }
         m_PsetSpecExtract = value;
       }

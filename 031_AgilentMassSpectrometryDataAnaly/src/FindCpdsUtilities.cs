@@ -258,7 +258,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           attemptedLevels = "MS and MS/MS";
         }
         UserMessage userMessage = new UserMessage(
-          ErrorCode.None,
+          0,
           string.Empty,
           ProgramModule.MSLib,
           FindCpdsMessages.FindCpdUtilities_Msg_WrongLevel,
@@ -303,7 +303,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       ValidateMsDataPresence(dataAccess, requiresTofData, requiredMsLevels, requiredFragmentorVoltage);
 
       DesiredMSStorageType desiredStorageMode = dataAccess.DesiredMSStorageTypeToUse;
-      SpectraFormatType spectraFormat = msScanFileInfo.SpectraFormat;
+      MSStorageMode spectraFormat = msScanFileInfo.SpectraFormat;
 
       // The "profile if possible, else peak" default is handled the same way as "prefer profile".
       if (desiredStorageMode == DesiredMSStorageType.ProfileIfPossibleElsePeak)
@@ -342,7 +342,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         string desiredStorageModeString = BaseUtilities.GetEnumString(highestMode, true);
         UserMessage userMessage = new UserMessage(
-        ErrorCode.None,
+        0,
         string.Empty,
         ProgramModule.MSLib,
         FindCpdsMessages.FindCpdUtilities_Msg_NoChromOfStorageType,
@@ -684,10 +684,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// Throws a standardized user message for the specified text resource.
     /// </summary>
-    internal static void ThrowUserMessage(FindCpdsMessages messageKey, Exception innerException)
+    internal static void ThrowUserMessage(FindCpdsMessages messageKey, Exception innerException = null)
     {
       MSDAApplicationException exception = null;
-      UserMessage message = new UserMessage(ErrorCode.None,
+      UserMessage message = new UserMessage(0,
           string.Empty,
           ProgramModule.MSLib,
           messageKey);
@@ -725,9 +725,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       XYProcessingHistory.CreateAndFillProcessingHistory(
         algorithmInfo, desc, incomingDataList, resultObject);
 
-      // Set the processing history to indicate that this is information only, and
-      // therefore it is not eligible for interpolation.
-      resultObject.XYProcessingHistory.InfoOnly = true;
+      // The history is information only (not eligible for interpolation): the result is its own
+      // input, which CreateAndFillProcessingHistory records as an info-only step.
     }
 
     /// <summary>

@@ -493,176 +493,99 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
             }
         }
-        private static void WriteCpdResult(ICpdResult cpdResult, XmlTextWriter W)
+        /// <summary>
+        /// Export all compound results to a file, as the elements Import reads: Location (mass,
+        /// retention time, volume), Results/Molecule (name, formula, database accessions) and the
+        /// spectrum of the peak list.
+        /// </summary>
+        /// <param name="filePath">Complete filepath of the file to write.</param>
+        public void Export(String filePath)
         {
-            ICompound c = cpdResult.Compound;
-            if (c == null)
+            XmlTextWriter W = new XmlTextWriter(filePath, System.Text.Encoding.UTF8);
+            W.Formatting = Formatting.Indented;
+            W.IndentChar = ' ';
+            W.Indentation = 2;
+            W.WriteStartElement("CEF");
+            W.WriteAttributeString("version", m_version);
+            W.WriteStartElement("CompoundList");
+            int count = m_cpdResultList.Count;
+            for (int n = 0; n < count; n++)
             {
-                return;
-            }
-
-            // A compound is written only if it has at least one valued attribute outside this
-            // list; name, number, group, description, scores, status and notes alone do not make
-            // it worth writing.
-            bool worthWriting = false;
-            foreach (ResultAttribute attr in c.ValuedAttributes)
-            {
-                switch (attr)
-                {
-                    case ResultAttribute.CompoundGroup:
-                    case ResultAttribute.CompoundName:
-                    case ResultAttribute.CompoundNumber:
-                    case ResultAttribute.CompoundDescription:
-                    case ResultAttribute.Score:
-                    case ResultAttribute.IdentificationStatus:
-                    case ResultAttribute.TargetMatchScore:
-                    case ResultAttribute.TargetScore:
-                    case ResultAttribute.Notes:
-                        break;
-                    default:
-                        worthWriting = true;
-                        break;
-                }
-                // Stops at the first attribute that qualifies; the rest need not be checked.
-                if (worthWriting)
+                if ((m_CancelIndicator != null) && (m_CancelIndicator.Cancel))
                 {
                     break;
                 }
+                NotifyFunctionProgress(ProgressStage.INSPECTING_RESULTS, String.Empty, ((n + 1) * 100 / count));
+                WriteLwCpdResult(m_cpdResultList[n], W);
             }
-            if (!worthWriting)
-            {
-                return;
-            }
-            //Write Tag <Compound>
+            W.WriteEndElement(); // CompoundList
+            W.WriteEndElement(); // CEF
+            W.Flush();
+            W.Close();
+            m_filePath = filePath;
+        }
+        private static void WriteLwCpdResult(LwCpdResult r, XmlTextWriter W)
+        {
             W.WriteStartElement("Compound");
-            if (c.HasValue(ResultAttribute.SequenceNumber))
+            if (r.Mppid != null)
             {
-                WriteResultAttrAsXmlAttr(c, ResultAttribute.SequenceNumber, W, "mppid");
+                W.WriteAttributeString("mppid", r.Mppid);
             }
-            // The algorithm is written as the enum member name so that Enum.Parse on import reads
-            // it back.
-            CpdMiningAlgorithm algo = c.CpdMiningAlgorithm;
-            if (algo != CpdMiningAlgorithm.None)
+            if (r.CpdMiningAlgorithm != CpdMiningAlgorithm.None)
             {
-                W.WriteAttributeString("algo", c.CpdMiningAlgorithm.ToString());
+                W.WriteAttributeString("algo", r.CpdMiningAlgorithm.ToString());
             }
-
-            // Location 
-            // May be Composite spectrum or Ext. EIC 
-            WriteLocation(c, W);
-
-            WriteSource(c, W); // Source
-
-            // Find matching spectra; we first query the spectra in the data list, but if
-            // no cleaned spectrum is there, go for the virtual MS from the compound details.
-            if (c.IsIdentified)
+            W.WriteStartElement("Location");
+            if (!Double.IsNaN(r.Mass)) W.WriteAttributeString("m", r.Mass.ToString("R", US_ENGLISH));
+            if (!Double.IsNaN(r.RetentionTime)) W.WriteAttributeString("rt", r.RetentionTime.ToString("R", US_ENGLISH));
+            if (!Double.IsNaN(r.Volume)) W.WriteAttributeString("v", r.Volume.ToString("R", US_ENGLISH));
+            W.WriteEndElement();
+            if (r.CompoundName != null || r.CompoundFormula != null)
             {
                 W.WriteStartElement("Results");
-                // Proteomics results take precedence; the Molecule element is written only when no
-                // protein or peptide element was written.
-                if (!WriteProteomicsResults(c, W))
+                W.WriteStartElement("Molecule");
+                if (r.CompoundName != null) W.WriteAttributeString("name", r.CompoundName);
+                if (r.CompoundFormula != null) W.WriteAttributeString("formula", r.CompoundFormula);
+                List<KeyValuePair<string, string>> ids = new List<KeyValuePair<string, string>>();
+                if (r.AgilentId != -1) ids.Add(new KeyValuePair<string, string>("AGILENT ID", r.AgilentId.ToString(US_ENGLISH)));
+                if (r.CasId != null) ids.Add(new KeyValuePair<string, string>("CAS ID", r.CasId));
+                if (r.HmpId != null) ids.Add(new KeyValuePair<string, string>("HMP ID", r.HmpId));
+                if (r.KeggId != null) ids.Add(new KeyValuePair<string, string>("KEGG ID", r.KeggId));
+                if (r.LipidId != null) ids.Add(new KeyValuePair<string, string>("Lipid ID", r.LipidId));
+                if (r.MetlinId != null) ids.Add(new KeyValuePair<string, string>("METLIN ID", r.MetlinId));
+                if (ids.Count > 0)
                 {
-                    WriteMoleculeId(c, W);
+                    W.WriteStartElement("Database");
+                    foreach (KeyValuePair<string, string> id in ids)
+                    {
+                        W.WriteStartElement("Accession");
+                        W.WriteAttributeString("db", id.Key);
+                        W.WriteAttributeString("id", id.Value);
+                        W.WriteEndElement();
+                    }
+                    W.WriteEndElement();
                 }
-                W.WriteEndElement();
+                W.WriteEndElement(); // Molecule
+                W.WriteEndElement(); // Results
             }
-            bool wroteCleaned = false;
-            foreach (IFXData fxData in cpdResult.FxDataList)
+            if (r.MsPeakList != null)
             {
-                // A data item may be checked both as a spectrum and as a chromatogram; each test
-                // is independent.
-                if (fxData as IMassSpectrum != null)
+                MsPeakList<MsPeak> peaks = new MsPeakList<MsPeak>();
+                for (int i = 0; i < r.MsPeakList.Count; i++)
                 {
-                    MsExImAdapter MsAdapter = new MsExImAdapter();
-                    IMassSpectrumFactory msFactory = MsAdapter.MassSpectrumFactory;
-                    msFactory.Initialize(fxData);
-                    msFactory.CpdMiningAlgorithm = algo;
-                    // The spectrum description is assumed to be an IMassSpecDescription; otherwise
-                    // the cast yields null and reading SpecType throws.
-                    msFactory.SpecType = (fxData.Description as IMassSpecDescription).SpecType;
-                    // The device type follows the mining algorithm; algorithms not listed leave
-                    // the factory's own default.
-                    switch (algo)
-                    {
-                        case CpdMiningAlgorithm.Find_Compound:
-                            msFactory.DeviceType = DeviceType.QuadFullScan;
-                            break;
-                        case CpdMiningAlgorithm.Find_By_Ion_3:
-                        case CpdMiningAlgorithm.AutoMsFind:
-                        case CpdMiningAlgorithm.MP_MS:
-                        case CpdMiningAlgorithm.MP_MSMS:
-                            msFactory.DeviceType = DeviceType.QTOF;
-                            break;
-                        case CpdMiningAlgorithm.None:
-                            msFactory.DeviceType = DeviceType.Unspecified;
-                            break;
-                    }
-                    MsAdapter.WriteToXml(W);
-
-                    // The flag reflects the last mass spectrum in the list, since each one
-                    // overwrites it.
-                    wroteCleaned = IsCleanedSpectrum(fxData as IMassSpectrum);
+                    MsPeak peak = new MsPeak();
+                    peak.CenterX = r.MsPeakList[i].CenterX;
+                    peak.Height = r.MsPeakList[i].Height;
+                    peak.SaturationWarning = r.MsPeakList[i].HasValue(LwPeakAttribute.Warning) && r.MsPeakList[i].Warning == LwPeakWarning.Saturation;
+                    peaks.Add(peak);
                 }
-
-                // Exporting chromatograms (+ peaks)
-                if (fxData as IChromatogram != null)
-                {
-                    IChromatogram chrom = fxData as IChromatogram;
-                    switch (chrom.Description.ChromType)
-                    {
-                        case ChromType.ExtractedCompoundChromatogram:
-                        case ChromType.ExtractedIonChromatogram:
-                            break;
-                        default:
-                            // Only extracted compound and extracted ion chromatograms go on to be
-                            // written; other types are skipped.
-                            continue;
-                    }
-                    WriteChromatogram(chrom, W);
-                }
+                MsExImAdapter adapter = new MsExImAdapter();
+                adapter.MassSpectrumFactory.Initialize(peaks);
+                adapter.MassSpectrumFactory.IonPolarity = r.IonPolarity;
+                adapter.MassSpectrumFactory.CpdMiningAlgorithm = r.CpdMiningAlgorithm;
+                adapter.WriteToXml(W);
             }
-            // now we'll export a converted (virtual) MS spectrum from the legacy CpdDetails, if one is there.
-            // only if we did not find an actual spectrum in the fxData list...
-            if (!wroteCleaned)
-            {
-                foreach (ICpdDetails detail in c.CpdDetailsList)
-                {
-                    // Details from the Find_By_Ion_1 and Find_By_Ion_2 algorithms never produce a
-                    // spectrum here.
-                    if ((detail as IImportExportDetails) != null && (detail as IImportExportDetails).MsPeakList != null && c.CpdMiningAlgorithm != CpdMiningAlgorithm.Find_By_Ion_2
-                       && c.CpdMiningAlgorithm != CpdMiningAlgorithm.Find_By_Ion_1)
-                    {
-                        MsExImAdapter MsAdapter = new MsExImAdapter();
-                        MsAdapter.MassSpectrumFactory.CpdMiningAlgorithm = c.CpdMiningAlgorithm;
-                        MsAdapter.MassSpectrumFactory.Initialize((detail as IImportExportDetails).MsPeakList);
-                        MsAdapter.MassSpectrumFactory.IonPolarity = c.IonPolarity;
-                        // Spectrum type and device follow the algorithm; for algorithms not listed
-                        // the factory keeps whatever Initialize set.
-                        switch (c.CpdMiningAlgorithm)
-                        {
-                            case CpdMiningAlgorithm.Find_Compound:
-                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.VirtualCompoundCompositeSpectrum;
-                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QuadFullScan;
-                                break;
-                            case CpdMiningAlgorithm.Find_By_Ion_3:
-                            case CpdMiningAlgorithm.MP_MS:
-                            case CpdMiningAlgorithm.MP_MSMS:
-                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.CleanedSpectrum;
-                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QTOF;
-                                break;
-                            case CpdMiningAlgorithm.AutoMsFind:
-                                MsAdapter.MassSpectrumFactory.SpecType = SpecType.VirtualCompoundIonSpectrum;
-                                MsAdapter.MassSpectrumFactory.DeviceType = DeviceType.QTOF;
-                                break;
-                        }
-                        MsAdapter.WriteToXml(W);
-                    }
-                }
-            }
-
-            // Closes the Compound element opened above; every early return comes before it was
-            // opened.
-            W.WriteEndElement();
+            W.WriteEndElement(); // Compound
         }
         private static bool IsCleanedSpectrum(IMassSpectrum iMS)
         {

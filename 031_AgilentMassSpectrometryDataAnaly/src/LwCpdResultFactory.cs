@@ -60,7 +60,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                         aMsPeak.ClusterId = clusterId;
                         // ApexY and Height both take the measured peak height.
-                        aMsPeak.ApexY = msPeak.Height;
+                        aMsPeak.ApexY = (float)msPeak.Height;
                         aMsPeak.CenterX = msPeak.CenterX;
                         aMsPeak.EndIndex = msPeak.EndIndex;
                         aMsPeak.Height = msPeak.Height;

@@ -35,7 +35,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       // MS details are cloned so the storage mode set below does not change the chromatogram's own
       // details.
-      IMSDetails msDet = iChromDesc.MSDetails.Clone();
+      IMSDetails msDet = (IMSDetails)iChromDesc.MSDetails.Clone();
 
       msDet.MSStorageMode = MSStorageMode.Profile;  // In some cases this is not an ideal value (i.e. a Q3).
 

@@ -36,6 +36,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return CreateSpectrumRequest(storage, new IChromatogram[] { chromatogram }, null);
         }
 
+        /// <summary>The device-layer request for the spectra under a device-layer chromatogram: its polarity and scan type.</summary>
+        public IBDASpecFilter CreateSpectrumRequest(DesiredMSStorageType storage, IBDAChromData chromatogram)
+        {
+            BDASpecFilter filter = new BDASpecFilter();
+            filter.DesiredMSStorageType = storage;
+            if (chromatogram != null)
+            {
+                filter.IonPolarityFilter = chromatogram.IonPolarity;
+                filter.MSScanTypeFilter = chromatogram.MSScanType;
+            }
+            return filter;
+        }
+
         public IPSetExtractSpectrum CreateSpectrumRequest(DesiredMSStorageType storage, IChromatogram[] chromatograms, RangeCollection timeRanges)
         {
             IPSetExtractSpectrum request = new PSetExtractSpectrum();

@@ -369,6 +369,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         IBDAPeakSpecFilter ToBdaPeakSpecFilter(IPSetPeakSpectrumExtraction parameters, IPSetExtractSpectrum specRequest, MSLevel level);
 
+        IBDAPeakSpecFilter ToBdaPeakSpecFilter(IPSetPeakSpectrumExtraction parameters, SpecType spectrumType, MSLevel level);
+
         IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IBDASpecFilter specFilter,
             IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex);
     }

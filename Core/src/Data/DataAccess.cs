@@ -663,6 +663,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return filter;
         }
 
+        /// <summary>As above for a spectrum type (the filter takes nothing from the request).</summary>
+        public IBDAPeakSpecFilter ToBdaPeakSpecFilter(IPSetPeakSpectrumExtraction parameters, SpecType spectrumType, MSLevel level)
+        {
+            return ToBdaPeakSpecFilter(parameters, (IPSetExtractSpectrum)null, level);
+        }
+
         public IBDAPeakSpectrumParameters ToBdaPeakSpectrumParameters(IBDAPeakSpecFilter peakFilter, IBDASpecFilter specFilter,
             IBDAChromData chromatogram, ILwChromPeakList peaks, int peakIndex)
         {

@@ -310,6 +310,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         }
 
+        /// <summary>One device, used, with the given delay (minutes).</summary>
+        public PSetDeviceDelayInfo(DeviceType deviceType, int ordinalNumber, double delay)
+        {
+            Add(deviceType, ordinalNumber);
+            DeviceDelayInfoParameter device = (DeviceDelayInfoParameter)GetParameter(KeyOf(deviceType, ordinalNumber));
+            device.Delay = delay;
+            device.Used = true;
+        }
+
         protected override IParameter MakeClone()
         {
             return new PSetDeviceDelayInfo(this);

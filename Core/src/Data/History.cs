@@ -36,6 +36,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             SpectrumType = spectrumType;
         }
 
+        /// <summary>As above; the details tell how the algorithm's spectra were extracted (averaged across CE or FV).</summary>
+        public AlgorithmInfo(string name, string variationName, string version, string author, List<IParameterSet> parameterSets, SpectrumExtractDetails extractDetails)
+            : this(name, variationName, version, author, parameterSets)
+        {
+            ExtractDetails = extractDetails;
+        }
+
+        public SpectrumExtractDetails ExtractDetails { get; private set; }
+
         public string Name
         {
             get { return m_name; }
@@ -66,7 +75,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public object Clone()
         {
-            return new AlgorithmInfo(m_name, m_variationName, m_version, m_author, m_parameterSets, SpectrumType);
+            AlgorithmInfo clone = new AlgorithmInfo(m_name, m_variationName, m_version, m_author, m_parameterSets, SpectrumType);
+            clone.ExtractDetails = ExtractDetails;
+            return clone;
         }
 
         public override string ToString()

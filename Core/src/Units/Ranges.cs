@@ -31,6 +31,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>True when the range holds no value (not set).</summary>
         bool IsEmpty();
 
+        /// <summary>Makes the range empty (no value).</summary>
+        void SetEmpty();
+
         /// <summary>True when the value lies within the range (ends included).</summary>
         bool IsValueWithinRange(double value);
 
@@ -98,6 +101,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         protected abstract void SetMinMax(double min, double max);
+
+        public void SetEmpty()
+        {
+            SetMinMax(double.NaN, double.NaN);
+        }
 
         public bool IsValueWithinRange(double value)
         {

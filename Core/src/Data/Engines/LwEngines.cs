@@ -575,7 +575,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>The program's peak list of light-weight MS peaks.</summary>
-        public static IPeakList ConvertLwPeakList(ILwMsPeakList peaks)
+        public static IMsPeakList ConvertLwPeakList(ILwMsPeakList peaks)
         {
             List<IUnitsAndPrecision> units = new List<IUnitsAndPrecision>();
             units.Add(new DvTypeAndUnits(DataValueType.MassToChargeRatio, DataUnit.Mz));
