@@ -62,7 +62,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         // SetRowCellColors calls this for every row.
         for (int i = m_TableGrid.DisplayLayout.Appearances.Count - 1; i >= 0; i--)
         {
-          Appearance appearance = m_TableGrid.DisplayLayout.Appearances[i];
+          Infragistics.Win.Appearance appearance = m_TableGrid.DisplayLayout.Appearances[i];
           // Returning here skips the property setup too, so a change to the colours below only
           // takes effect on a layout that did not already hold these keys.
           if (appearance.Key == APPEARANCE_CELL_MATCHED_BOTH) return;

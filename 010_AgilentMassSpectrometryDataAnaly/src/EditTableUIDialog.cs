@@ -11,19 +11,6 @@ using Agilent.MassSpectrometry.DataAnalysis;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
-    /// <summary>
-    /// Only PeakList has an explicit value, so inserting a member renumbers the ones after it.
-    /// </summary>
-    public enum EditedItemType
-    {
-        PeakList = 0,
-        PeakListCompound,
-        VariantList,
-        VariantListCompound,
-        FragmentList,
-        FragmentListCompound
-    }
-
     public partial class EditTableUIDialog : Form
     {
         private IDataItem m_dataItem = null;

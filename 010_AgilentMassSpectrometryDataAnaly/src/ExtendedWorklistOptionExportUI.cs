@@ -82,7 +82,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             m_Timer.Tick -= new EventHandler(OnTimerTick);
         }
 
-        override protected void ValidateCurrentParameterSet()
+        new protected void ValidateCurrentParameterSet()
         {
             base.ValidateCurrentParameterSet();
 
@@ -100,7 +100,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void PopulateUIControl()
+        new protected void PopulateUIControl()
         {
             if (m_CurrentParamSet != null && m_ExportContentsCurrentParamSet != null)
             {
@@ -116,7 +116,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void CheckForChangesAndSetIcon()
+        new protected void CheckForChangesAndSetIcon()
         {
             base.CheckForChangesAndSetIcon();
 
@@ -152,7 +152,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void ResetErrorState()
+        new protected void ResetErrorState()
         {
             base.ResetErrorState();
 

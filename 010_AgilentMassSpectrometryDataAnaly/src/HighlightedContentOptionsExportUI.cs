@@ -80,7 +80,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             m_Timer.Tick -= new EventHandler(OnTimerTick);
         }
 
-        override protected void ValidateCurrentParameterSet()
+        new protected void ValidateCurrentParameterSet()
         {
             base.ValidateCurrentParameterSet();
 
@@ -97,7 +97,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void PopulateUIControl()
+        new protected void PopulateUIControl()
         {
             if (m_CurrentParamSet != null && m_ExportContentsCurrentParamSet != null)
             {
@@ -113,7 +113,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void CheckForChangesAndSetIcon()
+        new protected void CheckForChangesAndSetIcon()
         {
             base.CheckForChangesAndSetIcon();
 
@@ -149,7 +149,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        override protected void ResetErrorState()
+        new protected void ResetErrorState()
         {
             base.ResetErrorState();
 

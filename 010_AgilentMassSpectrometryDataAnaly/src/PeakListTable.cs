@@ -609,7 +609,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         m_ScrollRegionSize = e.RowScrollRegion.VisibleRows.Count;
                         if (null != firstVisibleRow)
                         {
-                            UIElement rowUIElement = firstVisibleRow.GetUIElement(e.RowScrollRegion);
+                            Infragistics.Win.UIElement rowUIElement = firstVisibleRow.GetUIElement(e.RowScrollRegion);
                             // The position is recorded only for a row that has a UI element in
                             // this region.
                             if (null != rowUIElement)

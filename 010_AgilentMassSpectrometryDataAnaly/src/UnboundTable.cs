@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.DataAnalysis.CoreDATable;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative

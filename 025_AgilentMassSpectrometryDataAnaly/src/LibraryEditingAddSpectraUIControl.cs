@@ -21,7 +21,7 @@ using Agilent.MassSpectrometry.DataAnalysis.CommonUIs;
 using Agilent.MassSpectrometry.DataAnalysis.Compounds;
 using Agilent.MassSpectrometry.DataAnalysis.FileDialogControls;
 using Agilent.MassSpectrometry.DataAnalysis.SpectralLibSearch;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 
 
 namespace Agilent.MassSpectrometry.DataAnalysis
@@ -1502,7 +1502,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                                           initialLibraryFolder,
                                                           strFilesInitial);
 
-            IAgtFileSelectionDialog fileDlg;
+            ITallalorFileSelectionDialog fileDlg;
 
             fileDlg = QualFileDialogHelper.CreateFileDialogAndSetParameters(true,
                                                                             String.Empty,

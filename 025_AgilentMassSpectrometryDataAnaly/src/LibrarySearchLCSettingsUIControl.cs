@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 using Agilent.MassSpectrometry.DataAnalysis.Extensibility;
 using Agilent.MassSpectrometry.DataAnalysis.FileDialogControls;
 using System.Globalization;
@@ -691,7 +691,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             control.Initialize(Properties.Resource.LibraryFilesCDB,
                "*.cdb", fullPath, fileNames);
            
-            IAgtFileSelectionDialog fileDialog = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty,
+            ITallalorFileSelectionDialog fileDialog = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty,
                 string.Empty, Properties.Resource.DialogTitle,
                     DialogMode.AgtFileAndDirectorySelectionDialogModeOpen, fullPath, false,
                     control);

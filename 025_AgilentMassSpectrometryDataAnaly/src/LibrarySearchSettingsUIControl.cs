@@ -7,7 +7,6 @@ using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Properties;
 using Agilent.MassSpectrometry.CoreComponents.UI;
 using CoreUI;
-using Agilent.MassSpectrometry.SpectralLibrarySearch;
 using System.Globalization;
 
 

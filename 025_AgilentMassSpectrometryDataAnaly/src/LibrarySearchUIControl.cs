@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Globalization;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -860,12 +860,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             spectrumLibraryFileOpenControl.Initialize(Properties.Resource.LXMLFile, "*.xml,*.L", this.m_libraryPath, s);
             
             // The dialog is created by a helper.
-            Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog.IAgtFileSelectionDialog fileBrowser = null;
+            Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog.ITallalorFileSelectionDialog fileBrowser = null;
             // The dialog opens in the folder chosen above and uses the filter control set up
             // before it.
             fileBrowser = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty, string.Empty,
                                         Properties.Resource.DialogTitle,
-                                        Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog.DialogMode.Open,
+                                        Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog.DialogMode.Open,
                                         this.m_libraryPath, false, spectrumLibraryFileOpenControl);
 
             // Nothing is appended when the dialog is cancelled. The checks below still run.

@@ -7,7 +7,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Drawing;
 using Agilent.MassSpectrometry;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 using Agilent.MassSpectrometry.DataAnalysis.FileDialogControls;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
@@ -638,7 +638,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
          libraryFileDialogControl.Initialize(Properties.Resource.LXMLFile, "*.xml,*.L,*.cdb", m_libraryPath, prevFileNames);
 
          //Create a dialog box with specification and initial directory
-         IAgtFileSelectionDialog selFileDlg = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty, string.Empty, Properties.Resource.DialogTitle, DialogMode.LoadOne, m_libraryPath, false, libraryFileDialogControl);
+         ITallalorFileSelectionDialog selFileDlg = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty, string.Empty, Properties.Resource.DialogTitle, DialogMode.LoadOne, m_libraryPath, false, libraryFileDialogControl);
 
          bool networkFilelLibSelectedFailure = false;
 
