@@ -702,11 +702,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_radioBtnDuplicate.Text = BaseUtilities.GetEnumString(ConflictResolution.AsDuplicate, true);
             m_radioBtnReplace.Text = BaseUtilities.GetEnumString(ConflictResolution.Replace, true);
 
-            this.m_lblPlusMinus1.Text = Resource.PlusOrMinus;
-            this.m_lblPlusMinus2.Text = Resource.PlusOrMinus;
-            this.m_btnCheckForDuplicates.Text = Resource.CheckForDuplicates;
-            this.m_lblTimeUnit.Text = Resource.Minutes;
-            this.m_btnAddNewRow.Text = Resource.AddNewRow;
+            this.m_lblPlusMinus1.Text = Properties.Resource.PlusOrMinus;
+            this.m_lblPlusMinus2.Text = Properties.Resource.PlusOrMinus;
+            this.m_btnCheckForDuplicates.Text = Properties.Resource.CheckForDuplicates;
+            this.m_lblTimeUnit.Text = Properties.Resource.Minutes;
+            this.m_btnAddNewRow.Text = Properties.Resource.AddNewRow;
         }   // DisplayLabels ()
         /// <summary>
         /// Deals with showing error and warning provider, tool tip and other
@@ -914,7 +914,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                         string displayMessage = String.Format(
                             System.Globalization.CultureInfo.CurrentUICulture,
-                            Resource.Msg_DbFile_AccessDenied, dbFilename);
+                            Properties.Resource.Msg_DbFile_AccessDenied, dbFilename);
 
                         // Icons are cleared first so that only the warning for this path stays on
                         // the text box.
@@ -948,13 +948,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         // the invalid-file message with the path filled in.
                         if (dbFilename.Equals(string.Empty))
                         {
-                            displayMessage = Resource.Msg_EmptyFieldValue;
+                            displayMessage = Properties.Resource.Msg_EmptyFieldValue;
                         }
                         else
                         {
                             displayMessage = String.Format(
                                 System.Globalization.CultureInfo.CurrentUICulture,
-                                Resource.Msg_InvalidDbFile, dbFilename);
+                                Properties.Resource.Msg_InvalidDbFile, dbFilename);
                         }
 
                         ClearIcons(m_txtSpectralLibraryPath);
@@ -1312,7 +1312,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     true,
                                     String.Empty,
                                     String.Empty,
-                                    Resource.DialogTitle,
+                                    Properties.Resource.DialogTitle,
                                     DialogMode.Open,
                                     filepath,
                                     false,
@@ -2075,5 +2075,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public  readonly string m_databaseFolderName =
                         Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.libraries;
         #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetAddToLibraryCompoundLC, m_OriginalPSetAddToLibraryCompoundLC, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 }

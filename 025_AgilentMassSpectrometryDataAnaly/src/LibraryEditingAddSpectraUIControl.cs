@@ -876,7 +876,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_grpBoxgroupbox3.MouseDown += new MouseEventHandler(OnMouseDownOnGroupBox);
             m_grpBoxgroupbox4.MouseDown += new MouseEventHandler(OnMouseDownOnGroupBox);
             m_grpBoxgroupbox5.MouseDown += new MouseEventHandler(OnMouseDownOnGroupBox);
-            m_txtRetentionTolerance.Validating += new CancelEventHandler(m_TxtRetentionToleranceValidating);
             dataGridView1.CellClick += new DataGridViewCellEventHandler(dataGridView1_CellClick);
             m_btnAddNewRow.Click += new EventHandler(AddNewRowEvent);
             m_btnClear.Click += new EventHandler(ClearRowsEvent);
@@ -1793,6 +1792,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public readonly string m_databaseFolderName = Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.libraries;
 
         #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetAddToLibraryUserSpectraLC, m_OriginalPSetAddToLibraryUserSpectraLC, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 
 #endregion

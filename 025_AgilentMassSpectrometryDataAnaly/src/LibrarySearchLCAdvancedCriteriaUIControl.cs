@@ -39,8 +39,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_chkBoxIonisationMode.Text = BaseUtilities.GetEnumString(SearchCriteria.ByIonizationMode, true);
             m_chkBoxInstrumentType.Text = BaseUtilities.GetEnumString(SearchCriteria.ByInstrumentType, true);
 
-            m_LabelOp.Text = Resource.PlusOrMinus;
-            m_ceToleranceUnit.Text = Resource.Volt;
+            m_LabelOp.Text = Properties.Resource.PlusOrMinus;
+            m_ceToleranceUnit.Text = Properties.Resource.Volt;
             // The array holds a single reference pair. ParameterSets writes into slot 0, but the
             // PSetReferences in that slot is not created here.
             m_PSets = new PSetReferences[1];
@@ -299,12 +299,59 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             CheckForChangesAndSetIcon();
         }
         /// <summary>
+        /// This method shows the parameter set in the controls; the event handlers are detached
+        /// meanwhile so that showing the values writes nothing back.
+        /// </summary>
+        private void PopulateUIControl(PSetLibrarySearchLC paramSet)
+        {
+            DisableEventHandlers();
+            if (paramSet != null)
+            {
+                UpdateCheckBox(SearchCriteria.ByCollisionEnergy, m_chkBoxCollisonEnergy);
+                UpdateCheckBox(SearchCriteria.ByIonizationMode, m_chkBoxIonisationMode);
+                UpdateCheckBox(SearchCriteria.ByInstrumentType, m_chkBoxInstrumentType);
+                m_ceTolerance.Text = paramSet[PSetLibrarySearchLC.KeyCeTolerance].ValueString;
+            }
+            EnableEventHandlers();
+        }
+
+        /// <summary>
+        /// This method marks each criterion and the tolerance that differ from the original set
+        /// with the change icon.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons && m_OriginalPSetLibrarySearchLC != null)
+            {
+                CheckForChangesInEnum(SearchCriteria.ByCollisionEnergy, m_chkBoxCollisonEnergy);
+                CheckForChangesInEnum(SearchCriteria.ByIonizationMode, m_chkBoxIonisationMode);
+                CheckForChangesInEnum(SearchCriteria.ByInstrumentType, m_chkBoxInstrumentType);
+                UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentPSetLibrarySearchLC, m_OriginalPSetLibrarySearchLC, m_ceTolerance, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                    m_OriginalPSetLibrarySearchLC[PSetLibrarySearchLC.KeyCeTolerance].ValueString, m_ToolTip);
+            }
+        }
+
+        /// <summary>
+        /// This method assigns the collision energy tolerance typed and, when accepted, marks the
+        /// change and validates.
+        /// </summary>
+        private void m_ceTolerance_Validating(object sender, CancelEventArgs e)
+        {
+            if (m_CurrentPSetLibrarySearchLC != null && UIControlUtilities.AssignValueToParameter(sender, m_CurrentPSetLibrarySearchLC, m_WarningProvider, m_Timer,
+                m_ChangeProvider, m_ErrorProvider, m_ErrorInfo, e, m_ToolTip))
+            {
+                CheckForChangesAndSetIcon();
+                ValidateCurrentParameterSet();
+            }
+        }
+
+        /// <summary>
         /// This method displays all labels.
         /// </summary>
         private void DisplayLabels()
         {
-            m_lblSearchCriteria.Text = Resource.RestrictComparision;
-            m_grpBoxgroupbox1.Text = Resource.SearchFilter;
+            m_lblSearchCriteria.Text = Properties.Resource.RestrictComparision;
+            m_grpBoxgroupbox1.Text = Properties.Resource.SearchFilter;
         }
 
         /// <summary>
@@ -361,10 +408,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // reset would bring back.
                 m_ChangeProvider.SetError(valControl,
                                                     string.Format(CultureInfo.CurrentUICulture,
-                                                                           Resource.ValueChangedOriginalValue_0,
+                                                                           Properties.Resource.ValueChangedOriginalValue_0,
                                                                            orginalValue));
                 UIControlUtilities.SetToolTip(m_ToolTip, valControl,
-                                              string.Format(CultureInfo.CurrentUICulture, Resource.ValueChangedOriginalValue_0, orginalValue));
+                                              string.Format(CultureInfo.CurrentUICulture, Properties.Resource.ValueChangedOriginalValue_0, orginalValue));
             }
         }
 
@@ -409,11 +456,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // what the check box shows.
             if ((pSet.SearchCriteria & val) == val)
             {
-                return Resource.Checked;
+                return Properties.Resource.Checked;
             }
             else
             {
-                return Resource.Unchecked;
+                return Properties.Resource.Unchecked;
             }
         }
 

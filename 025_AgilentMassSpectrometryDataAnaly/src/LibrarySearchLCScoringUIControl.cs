@@ -438,5 +438,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         #endregion
 
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetLibrarySearchLC, m_OriginalPSetLibrarySearchLC, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 }

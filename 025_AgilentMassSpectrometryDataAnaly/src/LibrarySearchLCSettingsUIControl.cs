@@ -811,5 +811,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         #endregion 
         #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentParamSet, m_OriginalParamSet, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentLibrarySelection, m_OriginalLibrarySelection, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetSearchLibraryOption, m_OriginalPSetSearchLibraryOption, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 }

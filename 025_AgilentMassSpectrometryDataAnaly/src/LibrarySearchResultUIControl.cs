@@ -653,6 +653,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     private Label m_lblMinMZ;
     private ComboBox m_cmbBoxLibSearchType;
     #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentParamSet, m_OriginalParamSet, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 #endregion
   }

@@ -670,6 +670,90 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Assigns the value typed in a text box to its parameter (the Tag names it). The retention
+        /// time boxes show seconds and the set keeps minutes, so their value is divided by 60. A
+        /// value that is no number puts the previous one back and shows a warning.
+        /// </summary>
+        private void TextBox_Validating(object sender, CancelEventArgs e)
+        {
+            TextBox textBox = sender as TextBox;
+            if (m_CurrentParamSet == null || textBox == null)
+            {
+                return;
+            }
+            string key = textBox.Tag as string;
+            IDoubleParameter parameter = m_CurrentParamSet[key] as IDoubleParameter;
+            string userText = textBox.Text;
+            try
+            {
+                double value = Convert.ToDouble(userText, CultureInfo.CurrentUICulture);
+                parameter.Value = IsShownInSeconds(key) ? value / 60 : value;
+                this.CheckForChangesAndSetIcon();
+                this.ValidateCurrentParameterSet();
+            }
+            catch (SystemException exception)
+            {
+                textBox.Text = DisplayText(m_CurrentParamSet, key);
+                ClearIcons(textBox);
+                string reason = exception is FormatException
+                    ? string.Format(CultureInfo.CurrentUICulture, Properties.Resource.ValueMustBe, m_OriginalParamSet[key].LimitString(true))
+                    : exception.Message;
+                if (userText.Trim() == string.Empty)
+                {
+                    userText = Properties.Resource.Empty;
+                }
+                string message = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.NotValidVal, userText, reason);
+                m_WarningProvider.SetError(textBox, message);
+                UIControlUtilities.SetToolTip(m_ToolTip, textBox, message);
+                m_Timer.Enabled = true;
+                m_Timer.Start();
+                e.Cancel = true;
+            }
+        }
+
+        /// <summary>
+        /// Whether the parameter is a retention time tolerance, shown in seconds.
+        /// </summary>
+        private static bool IsShownInSeconds(string key)
+        {
+            return key == PSetLibrarySearchParameters.KeyStandardDeviation
+                || key == PSetLibrarySearchParameters.KeyRTRange
+                || key == PSetLibrarySearchParameters.KeyRTRangeNoPenalty;
+        }
+
+        /// <summary>
+        /// The text a parameter shows in its control (retention time tolerances in whole seconds).
+        /// </summary>
+        private static string DisplayText(PSetLibrarySearchParameters paramSet, string key)
+        {
+            if (IsShownInSeconds(key))
+            {
+                return Math.Round((paramSet[key] as IDoubleParameter).Value * 60).ToString();
+            }
+            return paramSet[key].ValueString;
+        }
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value; of the radio buttons only the checked one is marked.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            foreach (Control control in m_ListOfControls)
+            {
+                RadioButton radioButton = control as RadioButton;
+                if (radioButton != null && !radioButton.Checked)
+                {
+                    m_ChangeProvider.SetError(radioButton, string.Empty);
+                    continue;
+                }
+                string key = control.Tag as string;
+                UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                    DisplayText(m_OriginalParamSet, key), m_ToolTip);
+            }
+        }
+
+        /// <summary>
         /// Handles the Timer event
         /// </summary>
         /// <param name="sender">not used</param> 

@@ -71,12 +71,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             EnableEventHandlers();
 
-            m_grpboxSearchCriteria.Text = Resource.SearchCriteria;
-            m_GroupSingleMz.Text = Resource.MSMSsearch;
-            m_lblExplansion.Text = Resource.MZExpansion;
-            m_LabelOp.Text = Resource.Op;
-            m_LabelMinus.Text = Resource.Minus;
-            m_LabelPlus.Text = Resource.Plus;
+            m_grpboxSearchCriteria.Text = Properties.Resource.SearchCriteria;
+            m_GroupSingleMz.Text = Properties.Resource.MSMSsearch;
+            m_lblExplansion.Text = Properties.Resource.MZExpansion;
+            m_LabelOp.Text = Properties.Resource.Op;
+            m_LabelMinus.Text = Properties.Resource.Minus;
+            m_LabelPlus.Text = Properties.Resource.Plus;
 
             // Mouse-downs on the group boxes are passed to the base handler so that clicking empty
             // space moves focus off an edited field and triggers its validation.
@@ -557,7 +557,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // The allowed range is read from the original set's parameter, so the message
                     // shows the configured limits and not the ones from the value just rejected.
                     String limit = String.Format(CultureInfo.CurrentUICulture,
-                                                    Resource.ValueMustBe,
+                                                    Properties.Resource.ValueMustBe,
                                                     m_OriginalParamSet[this.m_ComboSingleWidth.Tag as String].LimitString(true));
 
                     if (m_ShowErrorProviderIcons == true)
@@ -566,19 +566,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         // placeholder is used instead.
                         if (oldValue.Trim() == String.Empty)
                         {
-                            oldValue = Resource.Empty;
+                            oldValue = Properties.Resource.Empty;
                         }
 
                         m_WarningProvider.SetError(m_ComboSingleWidth, 
                                                     string.Format(CultureInfo.CurrentUICulture, 
-                                                                    Resource.NotValidVal, 
+                                                                    Properties.Resource.NotValidVal, 
                                                                     oldValue, 
                                                                     limit));
 
                         UIControlUtilities.SetToolTip(m_ToolTip,
                                                       m_ComboSingleWidth,
                                                       string.Format(CultureInfo.CurrentUICulture,
-                                                                    Resource.NotValidVal,
+                                                                    Properties.Resource.NotValidVal,
                                                                     oldValue,
                                                                     limit));
 
@@ -605,14 +605,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         m_WarningProvider.SetError(m_ComboSingleWidth, 
                                                     string.Format(CultureInfo.CurrentUICulture,
-                                                                  Resource.NotValidVal,
+                                                                  Properties.Resource.NotValidVal,
                                                                   oldValue,
                                                                   exp.Message));
 
                         UIControlUtilities.SetToolTip(m_ToolTip,
                                                       m_ComboSingleWidth,
                                                       oldValue + string.Format(CultureInfo.CurrentUICulture,
-                                                                               Resource.NotValidVal,
+                                                                               Properties.Resource.NotValidVal,
                                                                                oldValue,
                                                                                exp.Message));
 
@@ -695,6 +695,120 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private void ClearIcons(Control control)
         {
             UIControlUtilities.ClearIcons(control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+        }
+
+        /// <summary>
+        /// To show the parameter set in the controls. The event handlers are detached meanwhile so
+        /// that showing the values writes nothing back into the set.
+        /// </summary>
+        private void PopulateUIControl(PSetLibrarySearchParameters paramSet)
+        {
+            DisableEventHandlers();
+            if (paramSet != null)
+            {
+                FillSingleMzExpansionModes();
+                m_ComboSingleMzExpMode.SelectedItem = BaseUtilities.GetEnumString(paramSet.SingleMzExpansionMode, true);
+                ShowSingleMzWidth(paramSet);
+
+                m_chkNISTCompatibility.Checked = paramSet.NISTCompatibility;
+                m_chkPrefiltering.Checked = paramSet.EnablePrefiltering;
+            }
+            EnableEventHandlers();
+        }
+
+        /// <summary>
+        /// To show the width of the expansion mode of the set: the width combo box for the m/z and
+        /// ppm modes (its Tag names the width parameter of the mode), the minus and plus widths for
+        /// the asymmetric mode.
+        /// </summary>
+        private void ShowSingleMzWidth(PSetLibrarySearchParameters paramSet)
+        {
+            FillSingleMzWidthValues(paramSet);
+            if (paramSet.SingleMzExpansionMode == SingleMzExpansionMode.MassToleranceMicro)
+            {
+                m_ComboSingleWidth.Tag = PSetLibrarySearchParameters.KeySinglePpmWidth;
+            }
+            else
+            {
+                m_ComboSingleWidth.Tag = PSetLibrarySearchParameters.KeySingleMzWidth;
+            }
+            m_ComboSingleWidth.Text = paramSet[m_ComboSingleWidth.Tag as String].ValueString;
+            m_TextWidthLow.Text = paramSet[PSetLibrarySearchParameters.KeyAsymmetricMzWidthLow].ValueString;
+            m_TextWidthHigh.Text = paramSet[PSetLibrarySearchParameters.KeyAsymmetricMzWidthHigh].ValueString;
+            ChangeVisible(paramSet.SingleMzExpansionMode == SingleMzExpansionMode.MassToleranceMilli);
+        }
+
+        /// <summary>
+        /// To set the expansion mode picked (in the order FillSingleMzExpansionModes adds them) and
+        /// show its width.
+        /// </summary>
+        private void m_ComboSingleMzExpMode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            switch (m_ComboSingleMzExpMode.SelectedIndex)
+            {
+                case 0:
+                    m_CurrentParamSet.SingleMzExpansionMode = SingleMzExpansionMode.MassToleranceType;
+                    break;
+                case 1:
+                    m_CurrentParamSet.SingleMzExpansionMode = SingleMzExpansionMode.MassToleranceMicro;
+                    break;
+                case 2:
+                    m_CurrentParamSet.SingleMzExpansionMode = SingleMzExpansionMode.MassToleranceMilli;
+                    break;
+            }
+            ShowSingleMzWidth(m_CurrentParamSet);
+
+            CheckForChangesAndSetIcon();
+
+            ValidateCurrentParameterSet();
+        }
+
+        /// <summary>
+        /// To validate the minus width of the asymmetric expansion.
+        /// </summary>
+        private void m_TextWidthLow_Validating(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            TextBox_Validating(sender, e);
+        }
+
+        /// <summary>
+        /// To validate the plus width of the asymmetric expansion.
+        /// </summary>
+        private void m_TextWidthHigh_Validating(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            TextBox_Validating(sender, e);
+        }
+
+        /// <summary>
+        /// To mark each control whose parameter differs from the original set with the change
+        /// icon, showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons == true)
+            {
+                UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_ComboSingleMzExpMode, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                                                                  BaseUtilities.GetEnumString(m_OriginalParamSet.SingleMzExpansionMode, true), m_ToolTip);
+
+                if (m_CurrentParamSet.SingleMzExpansionMode != SingleMzExpansionMode.MassToleranceMilli)
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_ComboSingleWidth, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                                                                      m_OriginalParamSet[m_ComboSingleWidth.Tag as String].ValueString, m_ToolTip);
+                }
+                else
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_TextWidthLow, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                                                                      m_OriginalParamSet[PSetLibrarySearchParameters.KeyAsymmetricMzWidthLow].ValueString, m_ToolTip);
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, m_TextWidthHigh, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                                                                      m_OriginalParamSet[PSetLibrarySearchParameters.KeyAsymmetricMzWidthHigh].ValueString, m_ToolTip);
+                }
+
+                foreach (Control control in m_ListOfControls)
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                                                                      m_OriginalParamSet[control.Tag as String].ValueString, m_ToolTip);
+                }
+            }
         }
 
         /// <summary>

@@ -388,6 +388,88 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Shows both parameter sets in the controls; the event handlers are detached meanwhile so
+        /// that showing the values writes nothing back. A set that was never supplied is skipped.
+        /// </summary>
+        private void PopulateUIControl(PSetLibrarySearchLC paramSetLC, PSetLibrarySearch paramSetLibrarySearch)
+        {
+            DisableEventHandlers();
+            if (paramSetLC != null)
+            {
+                m_txtPrecursorPpm.Text = paramSetLC[PSetLibrarySearchLC.KeyPrecursorIonPpm].ValueString;
+                m_txtPrecursorDa.Text = paramSetLC[PSetLibrarySearchLC.KeyPrecursorIonMz].ValueString;
+                m_txtProductPpm.Text = paramSetLC[PSetLibrarySearchLC.KeyProductIonPpm].ValueString;
+                m_txtProductDa.Text = paramSetLC[PSetLibrarySearchLC.KeyProductIonMz].ValueString;
+            }
+            if (paramSetLibrarySearch != null)
+            {
+                FillSingleMzExpansionModes(m_ComboSingleMzExpMode);
+                m_ComboSingleMzExpMode.SelectedItem = BaseUtilities.GetEnumString(paramSetLibrarySearch.SingleMzExpansionMode, true);
+                ShowSingleMzWidth(paramSetLibrarySearch);
+                m_txtMinMZ.Text = paramSetLibrarySearch[PSetLibrarySearch.KeyMinMZ].ValueString;
+                m_txtBoxRatioPercentUncertainty.Text = paramSetLibrarySearch[PSetLibrarySearch.KeyRatioPercentUncertainty].ValueString;
+            }
+            EnableEventHandlers();
+        }
+
+        /// <summary>
+        /// Shows the width of the set's expansion mode: the width combo box (its Tag names the
+        /// width parameter of the mode, m/z for Fixed, ppm for Linear) or the minus and plus
+        /// widths for Asymmetric.
+        /// </summary>
+        private void ShowSingleMzWidth(PSetLibrarySearch paramSet)
+        {
+            SingleMzExpansionMode mode = paramSet.SingleMzExpansionMode;
+            FillSingleMzWidthValues(m_ComboSingleWidth, mode);
+            m_ComboSingleWidth.Tag = (mode == SingleMzExpansionMode.Linear) ? PSetLibrarySearch.KeySinglePpmWidth : PSetLibrarySearch.KeySingleMzWidth;
+            m_ComboSingleWidth.Text = paramSet[m_ComboSingleWidth.Tag as string].ValueString;
+            m_TextWidthLow.Text = paramSet[PSetLibrarySearch.KeyAsymmetricMzWidthLow].ValueString;
+            m_TextWidthHigh.Text = paramSet[PSetLibrarySearch.KeyAsymmetricMzWidthHigh].ValueString;
+            ChangeVisible(mode == SingleMzExpansionMode.Asymmetric, mode == SingleMzExpansionMode.Fixed);
+        }
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original sets with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (!m_ShowErrorProviderIcons)
+            {
+                return;
+            }
+            if (m_CurrentParamSet != null && m_OriginalParamSet != null)
+            {
+                foreach (TextBox textBox in new TextBox[] { m_txtPrecursorPpm, m_txtPrecursorDa, m_txtProductPpm, m_txtProductDa })
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, textBox, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                        m_OriginalParamSet[textBox.Tag as string].ValueString, m_ToolTip);
+                }
+            }
+            if (m_CurrentLibrarySearch != null && m_OriginalLibrarySearch != null)
+            {
+                List<Control> controls = new List<Control> { m_ComboSingleMzExpMode, m_txtMinMZ, m_txtBoxRatioPercentUncertainty };
+                if (m_CurrentLibrarySearch.SingleMzExpansionMode == SingleMzExpansionMode.Asymmetric)
+                {
+                    controls.Add(m_TextWidthLow);
+                    controls.Add(m_TextWidthHigh);
+                }
+                else
+                {
+                    controls.Add(m_ComboSingleWidth);
+                }
+                foreach (Control control in controls)
+                {
+                    string original = (control == m_ComboSingleMzExpMode)
+                        ? BaseUtilities.GetEnumString(m_OriginalLibrarySearch.SingleMzExpansionMode, true)
+                        : m_OriginalLibrarySearch[control.Tag as string].ValueString;
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentLibrarySearch, m_OriginalLibrarySearch, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider,
+                        original, m_ToolTip);
+                }
+            }
+        }
+
+        /// <summary>
         /// Validates the current parameter set and sets error providers for all the UI controls accordingly.
         /// </summary>
         private void ValidateCurrentParameterSet()
@@ -693,6 +775,50 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_lblDA1.Visible = flag2;
             m_ComboSingleWidth.Visible = !flag;
             m_LabelOp.Visible = !flag;
+        }
+
+        /// <summary>
+        /// Sets the expansion mode picked (in the order FillSingleMzExpansionModes adds them) and
+        /// shows its width.
+        /// </summary>
+        private void m_ComboSingleMzExpMode_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            switch (m_ComboSingleMzExpMode.SelectedIndex)
+            {
+                case 0:
+                    m_CurrentLibrarySearch.SingleMzExpansionMode = SingleMzExpansionMode.Fixed;
+                    break;
+                case 1:
+                    m_CurrentLibrarySearch.SingleMzExpansionMode = SingleMzExpansionMode.Linear;
+                    break;
+                case 2:
+                    m_CurrentLibrarySearch.SingleMzExpansionMode = SingleMzExpansionMode.Asymmetric;
+                    break;
+            }
+            ShowSingleMzWidth(m_CurrentLibrarySearch);
+            CheckForChangesAndSetIcon();
+            ValidateCurrentParameterSet();
+        }
+
+        /// <summary>
+        /// Validating for the minus width of the asymmetric expansion (a library search parameter).
+        /// </summary>
+        private void m_TextWidthLow_Validating(object sender, CancelEventArgs e)
+        {
+            if (UIControlUtilities.AssignValueToParameter(sender, m_CurrentLibrarySearch, m_WarningProvider, m_Timer,
+                m_ChangeProvider, m_ErrorProvider, m_ErrorInfo, e, m_ToolTip))
+            {
+                CheckForChangesAndSetIcon();
+                ValidateCurrentParameterSet();
+            }
+        }
+
+        /// <summary>
+        /// Validating for the plus width of the asymmetric expansion (a library search parameter).
+        /// </summary>
+        private void m_TextWidthHigh_Validating(object sender, CancelEventArgs e)
+        {
+            m_TextWidthLow_Validating(sender, e);
         }
 
         /// <summary>

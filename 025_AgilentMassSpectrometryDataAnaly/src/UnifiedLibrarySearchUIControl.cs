@@ -929,6 +929,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
          }
       }
 
+      /// <summary>
+      /// Marks the grid when the library list or its per-library scores differ from the originals,
+      /// and each other control whose parameter differs from the original set, with the change
+      /// icon.
+      /// </summary>
+      private void CheckForChangesAndSetIcon()
+      {
+         if (!m_ShowErrorProviderIcons || m_CurrentPSetLibrarySearch == null || m_OriginalPSetLibrarySearch == null)
+         {
+            return;
+         }
+         if ((m_CurrentPSetMultiLibSelection != null && !m_CurrentPSetMultiLibSelection.Equals(m_OriginalPSetMultiLibSelection))
+             || !m_CurrentPSetLibrarySearch.PSetMultipleLibrarySearchParameters.Equals(m_OriginalPSetLibrarySearch.PSetMultipleLibrarySearchParameters))
+         {
+            UIControlUtilities.ClearIcons(m_GridLibSelection, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            m_ChangeProvider.SetError(m_GridLibSelection, Properties.Resource.mesg_ValueChange);
+         }
+         else
+         {
+            m_ChangeProvider.SetError(m_GridLibSelection, string.Empty);
+         }
+         ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetLibrarySearch, m_OriginalPSetLibrarySearch, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+      }
+
       private void OnTimerTick(object sender, EventArgs e)
       {
          ClearCellWarning();

@@ -319,8 +319,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         PLUSorMINUSdaInCenter = Symmetric,
         constant_mz = Symmetric,
         Window = Symmetric,
-        Linear = Symmetric,
-        MassToleranceMilli = Symmetric,
+        MassToleranceType = Symmetric,
         /// <summary>Plus or minus parts per million of the m/z.</summary>
         PartsPerMillion = 1,
         PPM = PartsPerMillion,
@@ -333,6 +332,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ConstantPpmUnit = PartsPerMillion,
         Relative = PartsPerMillion,
         MassToleranceMicro = PartsPerMillion,
+        Linear = PartsPerMillion,
         /// <summary>Minus a low width, plus a high width.</summary>
         Asymmetric = 2,
         asymmetric = Asymmetric,
@@ -341,8 +341,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Da_Asymmetrical = Asymmetric,
         MzWindowAsym = Asymmetric,
         PLUSorMINUSasymeteric = Asymmetric,
+        MassToleranceMilli = Asymmetric,
         DataPoints = 3,
-        MassToleranceType = 4,
     }
 
     /// <summary>Finer kinds of chromatograms.</summary>
