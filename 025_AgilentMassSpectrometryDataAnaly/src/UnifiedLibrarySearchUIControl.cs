@@ -7,7 +7,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Drawing;
 using Agilent.MassSpectrometry;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 using Agilent.MassSpectrometry.DataAnalysis.FileDialogControls;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
@@ -638,7 +638,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
          libraryFileDialogControl.Initialize(Properties.Resource.LXMLFile, "*.xml,*.L,*.cdb", m_libraryPath, prevFileNames);
 
          //Create a dialog box with specification and initial directory
-         IAgtFileSelectionDialog selFileDlg = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty, string.Empty, Properties.Resource.DialogTitle, DialogMode.LoadOne, m_libraryPath, false, libraryFileDialogControl);
+         ITallalorFileSelectionDialog selFileDlg = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty, string.Empty, Properties.Resource.DialogTitle, DialogMode.LoadOne, m_libraryPath, false, libraryFileDialogControl);
 
          bool networkFilelLibSelectedFailure = false;
 
@@ -927,6 +927,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                m_ChangeProvider.SetError(m_GridLibSelection, string.Empty);
             }
          }
+      }
+
+      /// <summary>
+      /// Marks the grid when the library list or its per-library scores differ from the originals,
+      /// and each other control whose parameter differs from the original set, with the change
+      /// icon.
+      /// </summary>
+      private void CheckForChangesAndSetIcon()
+      {
+         if (!m_ShowErrorProviderIcons || m_CurrentPSetLibrarySearch == null || m_OriginalPSetLibrarySearch == null)
+         {
+            return;
+         }
+         if ((m_CurrentPSetMultiLibSelection != null && !m_CurrentPSetMultiLibSelection.Equals(m_OriginalPSetMultiLibSelection))
+             || !m_CurrentPSetLibrarySearch.PSetMultipleLibrarySearchParameters.Equals(m_OriginalPSetLibrarySearch.PSetMultipleLibrarySearchParameters))
+         {
+            UIControlUtilities.ClearIcons(m_GridLibSelection, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            m_ChangeProvider.SetError(m_GridLibSelection, Properties.Resource.mesg_ValueChange);
+         }
+         else
+         {
+            m_ChangeProvider.SetError(m_GridLibSelection, string.Empty);
+         }
+         ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetLibrarySearch, m_OriginalPSetLibrarySearch, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
       }
 
       private void OnTimerTick(object sender, EventArgs e)
