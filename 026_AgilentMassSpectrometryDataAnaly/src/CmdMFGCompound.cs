@@ -7,8 +7,6 @@ using System;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator.ChemistryCalculations;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {

@@ -8,8 +8,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
-using Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator.ChemistryCalculations;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
