@@ -86,7 +86,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                        
             // The formula pattern is rebuilt after the removal is recorded, so it reflects only
             // the formulas that are left.
-            IBusinessManager busMgr = GetAnalysis(selSpecItem.DataSourceID).DataBusinessManager;
+            AppBusinessManager busMgr = GetAnalysis(selSpecItem.DataSourceID).DataBusinessManager;
             busMgr.SetupSpectrumPredicatedFormulaPattern(selSpecItem, GeneratedActions);            
             specData.ResultList.ItemHasChanged(resultLst);
 

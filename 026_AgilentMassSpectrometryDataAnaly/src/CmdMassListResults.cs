@@ -350,7 +350,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             IPeak peak = peakList.PeakWithID(largestPeakIds[i]);
                             IResultAttributes attProvider = peak as IResultAttributes;
-                            if (!attProvider.HasValue((ResultAttribute)QualResultAttribute.MolecularFormula))
+                            if (!attProvider.HasValue(ResultAttribute.DbSrchReferenceMolecularFormula))
                             {
                                 peakMassList.Add(peak.CenterX);
                             }

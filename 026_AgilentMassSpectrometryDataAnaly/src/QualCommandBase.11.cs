@@ -596,7 +596,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // with it.
                 if (!diChrom.Highlighted)
                 {
-                    this.SetHighlightState(diChrom, true, actions);
+                    SetHighlightState(diChrom, true, actions);
                 }
 
                 if (h.HighlightState)
@@ -604,12 +604,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // make the spectra selected if they are not
                     if (!new_mass_spec_di.Highlighted)
                     {
-                        this.SetHighlightState(new_mass_spec_di, true, actions);
+                        SetHighlightState(new_mass_spec_di, true, actions);
                     }
                 }
                 else
                 {
-                    this.SetHighlightState(new_mass_spec_di, false, actions);
+                    SetHighlightState(new_mass_spec_di, false, actions);
                 }
             }
 

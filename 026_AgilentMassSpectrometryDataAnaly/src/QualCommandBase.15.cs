@@ -268,18 +268,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // together with it.
                 if (generatedFromItem.Highlighted == false)
                 {
-                    this.SetHighlightState(generatedFromItem, true, actions);
+                    SetHighlightState(generatedFromItem, true, actions);
                 }
                 if (spectrumHelper.HighlightState)
                 {
                     if (newItem.Highlighted == false)
                     {
-                        this.SetHighlightState(newItem, true, actions);
+                        SetHighlightState(newItem, true, actions);
                     }
                 }
                 else
                 {
-                    this.SetHighlightState(newItem, false, actions);
+                    SetHighlightState(newItem, false, actions);
                 }
                 // This syncs the highlight of the source peak with its spectrum. When a peak
                 // yields several spectra, the same change is sent again for each one.
@@ -417,18 +417,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 DataItem generatedFromItem = this.m_DataHierarchy.GetDataItem(spectrumHelper.SourceItemId);
                 if (generatedFromItem.Highlighted == false)
                 {
-                    this.SetHighlightState(generatedFromItem, true, actions);
+                    SetHighlightState(generatedFromItem, true, actions);
                 }
                 if (spectrumHelper.HighlightState)
                 {
                     if (newItem.Highlighted == false)
                     {
-                        this.SetHighlightState(newItem, true, actions);
+                        SetHighlightState(newItem, true, actions);
                     }
                 }
                 else
                 {
-                    this.SetHighlightState(newItem, false, actions);
+                    SetHighlightState(newItem, false, actions);
                 }
                 ItemStateChange[] deltas = new ItemStateChange[1];
                 deltas[0].itemId = spectrumHelper.SourceSubId;

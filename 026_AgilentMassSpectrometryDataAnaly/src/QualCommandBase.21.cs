@@ -505,7 +505,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         protected void DoCpdLibrarySearch(DataItem[] selectedItems, LimitProgressTracker overallProgress)
         {
-            IPSet pset = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions];
+            IParameterSet pset = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions];
             IPSetMultipleLibrarySelection multiLibSelection = null;
 
             // Without a spectral library path, the method adds a user message and returns before

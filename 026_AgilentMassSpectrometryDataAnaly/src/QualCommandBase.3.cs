@@ -157,7 +157,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             // can later be named after the best hit.
                             if (cpd.CpdMiningAlgorithm == CpdMiningAlgorithm.ManualCpdMining)
                             {
-                                var childrenDataItems = this.m_DataHierarchy.GetChildDataItems(di.ItemID as ItemId, null);
+                                var childrenDataItems = this.m_DataHierarchy.GetChildDataItems(di.ItemID, null);
                                 foreach (var dichild in childrenDataItems)
                                 {
                                     if (dichild.ItemType == ItemType.Chromatogram)
@@ -247,7 +247,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                         // Every child item's peak list is refreshed, because the spectra and
                         // chromatograms under a compound show its best-hit labels.
-                        var chidrenDIs = this.m_DataHierarchy.GetChildDataItems(di.ItemID as ItemId, null);
+                        var chidrenDIs = this.m_DataHierarchy.GetChildDataItems(di.ItemID, null);
                         foreach (var chidrenDI in chidrenDIs)
                         {
                             UpdateSpectrumPeakList(chidrenDI, true);

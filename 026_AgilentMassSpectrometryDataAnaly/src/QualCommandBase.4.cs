@@ -16,7 +16,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// be used later per Differential Spectral Markup criteria. It returns a reference to the best merged hit
         /// for the caller and true if hits were found, otherwise false.
         /// </summary>
-        protected bool HasIdentification(DataItem item, out IMergedIDHitPlus retHit, bool isSpectrum)
+        protected static bool HasIdentification(DataItem item, out IMergedIDHitPlus retHit, bool isSpectrum)
         {
             retHit = null;
             if (item == null)

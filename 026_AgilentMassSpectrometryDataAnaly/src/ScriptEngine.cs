@@ -426,7 +426,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       }
 
       // collect methods
-      foreach (MethodInfo info in stubType.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public))
+      foreach (System.Reflection.MethodInfo info in stubType.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public))
       {
         GenerateCodeCustomStubMethod(typeClass, stubType, info);
       }
@@ -551,7 +551,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     private void GenerateCodeCustomStubMethod(
       CodeTypeDeclaration typeClass, 
       Type stubType,
-      MethodInfo methodInfo)
+      System.Reflection.MethodInfo methodInfo)
     {
       // Skip property setter & getters
       if (methodInfo.IsSpecialName)

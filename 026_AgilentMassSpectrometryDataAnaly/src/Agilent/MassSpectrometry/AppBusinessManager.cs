@@ -62,7 +62,7 @@ namespace Agilent.MassSpectrometry
 		/// <summary>
 		/// The m_ data access obj.
 		/// </summary>
-		private IDataAccess m_DataAccessObj = new DataAccess();
+		private IDataAccess m_DataAccessObj = new DataAnalysis.DataAccess();
 
 		// Cache of the background Spectrum for MassHunterSpectra Deconvolute so that we only have to compute it
 		// when the pset changes.  This should fix the performance problem with backgound spectra in the deconvoluted spectrum view.
@@ -846,7 +846,7 @@ namespace Agilent.MassSpectrometry
 
 				peakFinderParams = fpChemStationParam;
 			}
-			else if (peakFinder is GenieFindPeaks)
+			else if (peakFinder is DataAnalysis.GenieFindPeaks)
 			{
 				// Here the Genie filter uses the non-deconvolution key even when
 				// UseDeconvolutionIntegrationParameters is set, unlike the other branches.
@@ -1172,7 +1172,7 @@ namespace Agilent.MassSpectrometry
 					return new FindPeaksChemStationIntegrator();
 
 				case IntegratorAlgorithm.Layered:
-					return new GenieFindPeaks();
+					return new DataAnalysis.GenieFindPeaks();
 
 				case IntegratorAlgorithm.Agile:
 					return new CoreAgileIntegratorWrapper(AgileIntegratorVersion.CoreAgileIntegrator);
@@ -1720,12 +1720,11 @@ namespace Agilent.MassSpectrometry
 		/// </param>
 		public void AssignChargeState(ISpectrum spectrum)
 		{
-			var chargeAssign = new ChargeStateAssignment();
 			var chargeParams = GetAppropriateChargeStateParameters(spectrum);
 
 			// Works on the existing peak list; a spectrum whose peaks were never found passes a
 			// null list.
-			chargeAssign.AssignChargeStates(chargeParams, spectrum.PeakList);
+			ChargeStateAssignment.AssignChargeStates(chargeParams, spectrum.PeakList);
 		}
 
 		/// <summary>
