@@ -180,57 +180,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				if(loadedDiffAnalysis == null)
 					return;
 
-                var qualSettings = m_AppManager[QualDAMethod.ParamKeyQualSetting] as IPSetQualSetting;
-                if (qualSettings == null)
-                {
-                    LoadMethodAndUpdate(loadedDiffAnalysis.DAMethodFilePath, GeneratedActions);
-                    qualSettings = m_AppManager[QualDAMethod.ParamKeyQualSetting] as IPSetQualSetting;
-                }
-
 				try
 				{
-				    if (qualSettings == null)
-                        return;
-
-                    var linkedResultsParameter = m_AppManager[QualDAMethod.ParamKeyLinkedResults] as IPSetLinkedResults;
-
-				    if (linkedResultsParameter != null)
-				    {
-				        var sampflePath = loadedDiffAnalysis.SampleFilePath;
-				        var refFilePath = loadedDiffAnalysis.ReferenceFilePath;
-				        linkedResultsParameter.SampleDataFile = sampflePath;
-				        linkedResultsParameter.RefDataFile = refFilePath;
-				    }
-                    
-                    var rtSettings = m_AppManager[QualDAMethod.ParamKeyRetentionTimeSettings] as IPSetRetentionTimeSettings;
-                    if (rtSettings != null)
-                    {
-                        var sampleFilePath = loadedDiffAnalysis.SampleFilePath;
-                        if (m_DataHierarchy.IsAnalysisOpen(sampleFilePath))
-                        {
-                            var data = m_DataHierarchy.GetAnalysis(sampleFilePath);
-                            var ms = data.OpenMSScanFileEx(data.FilePath);
-                            if (ms != null)
-                            {
-                                var firstSpcIndex = ms.MinSpectrumIndex;
-                                var lastSpcIndex = ms.MaxSpectrumIndex;
-                                var firstFileScanSettings = ms.SpectralScanSettings[firstSpcIndex];
-
-                                double firstSpcRT = ms.GetRetentionTimeFromSpectrumId(firstFileScanSettings.SpectrumParameters.SpectrumID);
-                                rtSettings.SetFirstSpecTime(firstSpcRT);
-
-                                var lastFileScanSettings = ms.SpectralScanSettings[lastSpcIndex];
-                                double lastSpcRT = ms.GetRetentionTimeFromSpectrumId(lastFileScanSettings.SpectrumParameters.SpectrumID);
-                                rtSettings.SetLastSpecTime(lastSpcRT);
-                            }
-                        }                            
-                    }
-				    
-					qualSettings.EnableQualReport  = false;
-					qualSettings.GenerateReportInBatch = false;
-                    m_AppManager.SetParameterSet(linkedResultsParameter, suppressEvents: false, actions: GeneratedActions);
-                    m_AppManager.SetParameterSet(rtSettings, suppressEvents: false, actions: GeneratedActions);
-                    m_AppManager.SetParameterSet(qualSettings, suppressEvents: false, actions: GeneratedActions);
+                    // The method saved with the compare results becomes the current method (this
+                    // version's method has no linked-results, retention-time or report settings of
+                    // its own to fill in from the compared files).
+                    LoadMethodAndUpdate(loadedDiffAnalysis.DAMethodFilePath);
 				}
 				catch(Exception ex)
 				{

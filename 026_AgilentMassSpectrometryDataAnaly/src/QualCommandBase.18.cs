@@ -83,7 +83,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // we can only search by formula if we have a formula
             bool hasFormula = comp.HasSearchableFormula;
             // see if we're searching by formula
-            bool spectrumOnly = (ps.SearchFields & CpdDbSearchField.Formula) > 0;
+            bool spectrumOnly = (ps.SearchFields & CpdDbSearchFields.MolecularFormula) > 0;
 
             // Despite its name, spectrumOnly is true when the Formula search field is set. A
             // formula search with no searchable formula is reported to the caller and skipped.
