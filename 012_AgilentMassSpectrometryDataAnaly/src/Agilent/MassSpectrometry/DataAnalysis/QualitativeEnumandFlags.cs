@@ -1103,7 +1103,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         SpectrumPeakList,
 
-        ChromatogramPeakList
+        ChromatogramPeakList,
+
+        // The names the logic (026) and the main window (021) use for the two peak tables.
+        Spectrum = SpectrumPeakList,
+        MsPeak = SpectrumPeakList,
+        Chromatogram = ChromatogramPeakList,
+        IntegrationPeak = ChromatogramPeakList,
     } // EditedItemType
 
     /// <summary>
