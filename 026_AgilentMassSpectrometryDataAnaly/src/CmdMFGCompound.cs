@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.CommandModel;
+using static Agilent.MassSpectrometry.DataAnalysis.FormulaCalculator;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
