@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
   /// series and peak were hit and which edge is moving, GetRubberBandPoints previews the edge while
   /// dragging, and EndIntegration fires the new start/end pair.
   /// </summary>
-  internal class DAPlotManualPeakChange : Agilent.MassSpectrometry.GUI.Plot.IManualIntegration
+  internal class DAPlotManualPeakChange : Agilent.MassSpectrometry.GUI.Plot.IManualIntegration, IManualPeakChange
   {
 		// Trap size for the mouse to pickup a peak edge to modify
 		private const int TrapSize = 3;

@@ -2933,7 +2933,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                             for (int i = 0; i < plotdata.GetSeriesCount(); i++)
                             {
-                                if (plotdata.DisplaySeries(i))
+                                if (((IPlotData)plotdata).DisplaySeries(i))
                                 {
                                     item = plotdata.GetDataItem(i);
                                     if (item != null && item.IDataItem != null)

@@ -34,6 +34,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         FloatingProperties FloatingProperties { get; }
 
+        /// <summary>The normalization of the data the annotation is drawn over (set before each drawing).</summary>
+        INormalizationInfo NormalizationInformation { get; set; }
+
         /// <summary>Whether the point (control pixels) is on the annotation.</summary>
         bool IsHit(int xcc, int ycc, Pane pane);
 
