@@ -323,7 +323,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>The sequence and mass match results of a compound.</summary>
-    public interface IBioMatchResultList : IResult
+    public interface IBioMatchResultList : IResult, IList<IBioMatchResult>
     {
         DataSet GetDataSet();
 
