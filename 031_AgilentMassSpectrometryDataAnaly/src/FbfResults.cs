@@ -602,14 +602,61 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         #region IResult Members
 
         /// <summary>
-        /// The compound's values are set by the finder when it makes the compound.
+        /// Puts the best (else first) hit into the compound: its formula (target and summary
+        /// formula), the neutral mass measured (the target mass when none was measured), the
+        /// match score, and the database name and ids of a database target.
         /// </summary>
         void IResult.SynchronizeCompoundResultAttributes(ICompound compound)
         {
+            IFbfResult hit = BestOrFirstHit;
+            if (compound == null || hit == null)
+            {
+                return;
+            }
+            string formula = hit.BareFormula;
+            if (!string.IsNullOrEmpty(formula))
+            {
+                compound.TargetMolecularFormula = formula;
+                compound.SummaryMolecularFormula = formula;
+            }
+            double mass = hit.AverageObservedMass;
+            if (double.IsNaN(mass) || mass <= 0)
+            {
+                mass = hit.TargetMass;
+            }
+            if (!double.IsNaN(mass) && mass > 0)
+            {
+                compound.Mass = mass;
+            }
+            if (!double.IsNaN(hit.TargetMass) && !double.IsNaN(mass))
+            {
+                compound.TargetMassMatch = mass - hit.TargetMass;
+            }
+            if (!double.IsNaN(hit.MatchScore))
+            {
+                compound.TgtMatchScore = hit.MatchScore;
+            }
+            if (!string.IsNullOrEmpty(hit.BareCompoundName))
+            {
+                compound.CompoundName = hit.BareCompoundName;
+            }
+            if (!string.IsNullOrEmpty(hit.DbCasId)) compound.CasId = hit.DbCasId;
+            if (!string.IsNullOrEmpty(hit.DbHmpId)) compound.HmpId = hit.DbHmpId;
+            if (!string.IsNullOrEmpty(hit.DbKeggId)) compound.KeggId = hit.DbKeggId;
+            if (!string.IsNullOrEmpty(hit.DbLipidId)) compound.LipidId = hit.DbLipidId;
+            if (!string.IsNullOrEmpty(hit.DbMetlinId)) compound.MetlinId = hit.DbMetlinId;
+            if (!string.IsNullOrEmpty(hit.DbSwissProtId)) compound.SwissProtID = hit.DbSwissProtId;
         }
 
+        /// <summary>Removes the values SynchronizeCompoundResultAttributes puts in (the mass stays: it is measured).</summary>
         void IResult.ClearCompoundResultAttributes(ICompound compound)
         {
+            if (compound == null)
+            {
+                return;
+            }
+            compound.ClearValues(ResultAttribute.SummaryMolecularFormula);
+            compound.ClearValues(ResultAttribute.TgtMatchScore);
         }
 
         bool IResult.ContainIDResult()

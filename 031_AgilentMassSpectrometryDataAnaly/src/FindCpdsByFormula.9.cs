@@ -346,6 +346,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (fbfResults.Count > 0)
                 {
                     cpd.ResultList.Add(fbfResults);
+                    cpd.UpdateFromResults();
                 }
                 cpdResult.Compound = cpd;
 
@@ -353,8 +354,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Raw and product-ion spectra are attached only when the compound has both an
                 // improved mass and a molecular formula.
                 if (
-                       !((IResultAttributes)cpd).HasValue((ResultAttribute)ResultAttribute.ImprovedMass)
-                    || !((IResultAttributes)cpd).HasValue((ResultAttribute)ResultAttribute.MolecularFormula)
+                       !((IResultAttributes)cpd).HasValue((ResultAttribute)ResultAttribute.Mass)
+                    || !((IResultAttributes)cpd).HasValue((ResultAttribute)ResultAttribute.SummaryMolecularFormula)
                    )
                 {
                     hasProcessingHistory = false;
