@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
-using Agilent.MassSpectrometry.CommonControls.AgtFolderSelectionDialog;
+using Agilent.MassSpectrometry.CommonControls.TallalorFolderSelectionDialog;
 using Agilent.MassSpectrometry.DataAnalysis.Extensibility;
 using Agilent.MassSpectrometry.DataAnalysis.FileDialogControls;
 using System.Globalization;
@@ -691,7 +691,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             control.Initialize(Properties.Resource.LibraryFilesCDB,
                "*.cdb", fullPath, fileNames);
            
-            IAgtFileSelectionDialog fileDialog = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty,
+            ITallalorFileSelectionDialog fileDialog = QualFileDialogHelper.CreateFileDialogAndSetParameters(true, string.Empty,
                 string.Empty, Properties.Resource.DialogTitle,
                     DialogMode.AgtFileAndDirectorySelectionDialogModeOpen, fullPath, false,
                     control);
@@ -811,5 +811,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         #endregion 
         #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentParamSet, m_OriginalParamSet, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentLibrarySelection, m_OriginalLibrarySelection, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+                ParamChangeIcons.SetChangeIcons(this, m_CurrentPSetSearchLibraryOption, m_OriginalPSetSearchLibraryOption, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Text;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
 
 namespace Tests
@@ -355,6 +356,188 @@ namespace Tests
             Assert.Single(parameters);
             Assert.Equal("254", parameters[0].Value);
             Assert.Equal("nm", parameters[0].Units);
+        }
+
+        [Fact]
+        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            // The reference mass 300.2 is found at 300.25 after recalibration.
+            PSetTofCalibration calibration = new PSetTofCalibration();
+            calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
+
+            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+
+            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
+            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            Assert.Equal(300.25, mz[1], 6);
+            Assert.InRange(mz[0], 150.0, 150.05);
+
+            ((IUserCalibration)dataAccess).ClearUserCalibration();
+
+            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
+            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+        }
+
+        private static T RoundTrip<T>(T value)
+        {
+            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, value);
+                stream.Position = 0;
+                return (T)formatter.Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void DataObjectsWithPeaksAndHistoriesSurviveBinarySerialization()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Serialize.d", true));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            IPeakList peaks = null;
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+            chrom.PeakList = peaks;
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.ScanRange.Add(new MinMaxRange(0.95, 1.05));
+            ISpectrum spectrum = dataAccess.ReadSpectrum(request)[0];
+            IPeakList msPeaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, null, ref msPeaks);
+            spectrum.PeakList = msPeaks;
+            Compound compound = new Compound();
+            compound.CompoundNumber = 3;
+            compound.RetentionTime = 1.0;
+            compound.Mass = 199.09;
+
+            IChromatogram chromCopy = RoundTrip(chrom);
+            ISpectrum specCopy = RoundTrip(spectrum);
+            Compound cpdCopy = RoundTrip(compound);
+
+            Assert.Equal(chrom.Title, chromCopy.Title);
+            Assert.Equal(chrom.XYStore.Count, chromCopy.XYStore.Count);
+            Assert.Equal(1, chromCopy.PeakList.Count);
+            Assert.Equal(((IChromPeak)chrom.PeakList[0]).Area, ((IChromPeak)chromCopy.PeakList[0]).Area, 6);
+            Assert.Equal(chrom.XYProcessingHistory.AlgorithmInfo.Name, chromCopy.XYProcessingHistory.AlgorithmInfo.Name);
+            Assert.Equal(ChromType.EIC, chromCopy.Description.ChromType);
+            Assert.Equal(spectrum.PeakList.Count, specCopy.PeakList.Count);
+            Assert.Equal(spectrum.PeakList[0].CenterX, specCopy.PeakList[0].CenterX, 9);
+            Assert.IsAssignableFrom<ITofSpectrum>(specCopy);
+            Assert.Equal(3, cpdCopy.CompoundNumber);
+            Assert.Equal(199.09, cpdCopy.Mass, 9);
+            Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
+        }
+
+        [Fact]
+        public void EveryChromatogramIntegratorFindsTheTwoPeaksOfTheTic()
+        {
+            IDataAccess dataAccess = Open(WriteDataFolder("Integrators.d", true));
+            PSetExtractChrom tic = new PSetExtractChrom();
+            tic.ChromatogramType = ChromType.TIC;
+            IChromatogram chrom = dataAccess.ReadChromatogram(tic)[0];
+            IFindPeaks[] integrators =
+            {
+                new FindPeaksChemStationIntegrator(), new FindPeaksGeneralChrom(), new GenieFindPeaks(),
+                new CoreAgileIntegratorWrapper(AgileIntegratorVersion.CoreAgileIntegrator), new CoreAgileIntegratorWrapper(AgileIntegratorVersion.CoreAgileIntegrator2),
+                new OriginalMsMsInt(), new LcMsMsIntFlatBase(), new LcMsMsIntCurvedBase(), new GcMsIntFlatBase(), new GcMsIntCurvedBase(),
+            };
+            foreach (IFindPeaks integrator in integrators)
+            {
+                IPeakList peaks = null;
+                integrator.FindPeaks(chrom.Clone(), null, ref peaks);
+
+                Assert.True(peaks.Count == 2, integrator.GetType().Name + " found " + peaks.Count + " peaks");
+                Assert.InRange(peaks[0].CenterX, 0.99, 1.01);
+                Assert.InRange(peaks[1].CenterX, 1.99, 2.01);
+                // Above the baseline of 100: the heights of the two compounds' ions.
+                Assert.InRange(peaks[1].Height, 0.95 * 1.3 * HeightB, 1.05 * 1.3 * HeightB);
+            }
+        }
+
+        // A method holding the data parameter sets, kept as the program keeps its own.
+        private class DataSetsMethod : DAMethod
+        {
+            public const string Group = "Data";
+            public static readonly Type[] Types =
+            {
+                typeof(PSetChargeStateAssignment), typeof(PSetChemStationIntegratorSettings), typeof(PSetChromPeakFilter), typeof(PSetCoreAgile),
+                typeof(PSetDeconvolution), typeof(PSetDeviceDelayInfo), typeof(PSetExcludeMass), typeof(PSetExtractChrom), typeof(PSetExtractSpectrum),
+                typeof(PSetGenieIntegrator), typeof(PSetIntegratorSelection), typeof(PSetMSPeakFilter), typeof(PSetManualIntegration),
+                typeof(PSetMsMsIntegrator), typeof(PSetPeakID), typeof(PSetPeakSpectrumExtraction), typeof(PSetRiDeconvolution),
+                typeof(PSetSamplePurity), typeof(PSetSignalToNoise), typeof(PSetSmoothing), typeof(PSetStoredDataOptions),
+                typeof(PSetSystemSuitability), typeof(PSetTimeRangeCollection), typeof(PSetTofCalibration), typeof(PSetTofPeakFinder),
+            };
+
+            public DataSetsMethod()
+            {
+                Dictionary<string, Type> group = new Dictionary<string, Type>();
+                foreach (Type type in Types)
+                {
+                    group.Add(type.Name, type);
+                }
+                AddMethodSubGroup(Group, group);
+            }
+
+            public DataSetsMethod(DataSetsMethod source) : base(source) { }
+
+            public override DAMethod CreateSubClassMethod() { return new DataSetsMethod(); }
+
+            public override void ReadSubClassMethod(string methodDirPath)
+            {
+                ReadFromXmlFile(Path.Combine(methodDirPath, "Qual", "data.xml"), true, Group);
+            }
+
+            public override void WriteSubClassMethod(string methodDirPath)
+            {
+                WriteToXmlFile(Path.Combine(methodDirPath, "Qual", "data.xml"), true, Group);
+            }
+
+            public override bool Persisted { get { return true; } }
+
+            public override object Clone() { return new DataSetsMethod(this); }
+        }
+
+        [Fact]
+        public void DataParameterSetsAreSavedInMethodsAndReadBack()
+        {
+            string folder = Path.Combine(m_root, "data.m");
+            DataSetsMethod method = new DataSetsMethod();
+            PSetExtractChrom eic = (PSetExtractChrom)method["PSetExtractChrom"].Clone();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new AsymmetricRange(301.14, 0.3, 0.7));
+            eic.IncludeMassRanges.Add(new CenterWidthPpmRange(455.2, 20));
+            method["PSetExtractChrom"] = eic;
+            PSetCoreAgile agile = (PSetCoreAgile)method["PSetCoreAgile"].Clone();
+            agile.TimeSegments = new CoreList<double>(new double[] { 0.0, 2.5 });
+            method["PSetCoreAgile"] = agile;
+            PSetDeviceDelayInfo delays = new PSetDeviceDelayInfo(DeviceType.DiodeArrayDetector, 1, 0.12);
+            method["PSetDeviceDelayInfo"] = delays;
+            PSetTofCalibration calibration = new PSetTofCalibration(1.0002, 0.0004);
+            method["PSetTofCalibration"] = calibration;
+            PSetSystemSuitability suitability = (PSetSystemSuitability)method["PSetSystemSuitability"].Clone();
+            suitability.PharmacopoeiaType = Pharmacopoeia.EP;
+            method["PSetSystemSuitability"] = suitability;
+
+            method.WriteMethod(folder);
+            DataSetsMethod read = new DataSetsMethod();
+            read.ReadMethod(folder);
+
+            foreach (Type type in DataSetsMethod.Types)
+            {
+                Assert.True(read[type.Name].Equals(method[type.Name]), type.Name + " differs after reading back");
+            }
+            RangeCollection ranges = ((PSetExtractChrom)read["PSetExtractChrom"]).IncludeMassRanges;
+            Assert.IsType<AsymmetricRange>(ranges[0]);
+            Assert.Equal(0.7, ((AsymmetricRange)ranges[0]).HighSpan, 9);
+            Assert.Equal(2.5, ((PSetCoreAgile)read["PSetCoreAgile"]).TimeSegments[1], 9);
+            Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
+            Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
 }
 }

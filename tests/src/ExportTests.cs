@@ -164,5 +164,72 @@ namespace Tests
             Assert.Equal(new[] { "BEGIN IONS", "PEPMASS=300.125 ", "CHARGE=2+" }, lines.Take(3).ToArray());
             Assert.Equal(new[] { "120.0625\t800", "180.5\t400", "END IONS" }, lines.Skip(lines.Length - 3).ToArray());
         }
+
+        [Fact]
+        public void MzDataExportIsValidAgainstItsSchemaAndHoldsEachScansMzValues()
+        {
+            string data = WriteDataFolder("Run6.d");
+            IDataAccess dataAccess = new DataAccess();
+            dataAccess.OpenDataFile(data);
+            MzDataExportParameter p = new MzDataExportParameter();
+            p.MsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsMsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsPeakFilters = new PSetMSPeakFilter();
+            p.MsMsPeakFilters = new PSetMSPeakFilter();
+            p.MsPeakFilters.PeakFilter = PeakFilterType.None;
+            p.MsMsPeakFilters.PeakFilter = PeakFilterType.None;
+            p.MzDataExportOptions = new PSetMzDataExportOptions();
+            p.TofPeakFindParameters = new PSetTofPeakFinder();
+
+            ((IMzDataExport)new MzDataExport()).ExportToMzData(dataAccess, p);
+
+            string file = Path.Combine(m_root, "Run6.mzdata.xml");
+            new MzDataWriter().ValidateFile(file);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            XmlNodeList spectra = doc.SelectNodes("/mzData/spectrumList/spectrum");
+            Assert.Equal(3, spectra.Count);
+            Assert.Equal(new double[] { 120.0625, 180.5 }, Decode(spectra[1].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
+            Assert.Equal(new double[] { 150.5, 200.25, 300.125 }, Decode(spectra[2].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
+        }
+
+        [Fact]
+        public void ExportToAFolderThatCannotBeWrittenFailsNamingTheOutputFile()
+        {
+            string data = WriteDataFolder("Run7.d");
+            string notAFolder = Path.Combine(m_root, "notes.txt");
+            File.WriteAllText(notAFolder, "a file, not a folder");
+            ExportParams p = Params(data, ExportFileTypes.CSV, "Run7.csv");
+            p.DestinationPath = notAFolder;
+
+            IOException error = Assert.ThrowsAny<IOException>(() => new CSVExport().DoExportDataFile(p));
+
+            Assert.Contains(Path.Combine(notAFolder, "Run7.csv"), error.Message);
+        }
+
+        [Fact]
+        public void ProfileDataExportedAsPeaksHoldsTheCentroidOfEachProfilePeak()
+        {
+            // One profile scan: a Gaussian of height 10000 and sigma 0.01 at m/z 300.0, sampled every 0.002.
+            string folder = Path.Combine(m_root, "Profile.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            System.Text.StringBuilder scan = new System.Text.StringBuilder("Storage = Profile\nScan RT=1.0 Level=1 Polarity=+\n");
+            for (int i = -50; i <= 50; i++)
+            {
+                double mz = 300.0 + i * 0.002;
+                scan.AppendLine(mz.ToString("R", CultureInfo.InvariantCulture) + " "
+                    + (10000 * Math.Exp(-0.5 * Math.Pow((mz - 300.0) / 0.01, 2))).ToString("R", CultureInfo.InvariantCulture));
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), scan.ToString());
+            ExportParams p = Params(folder, ExportFileTypes.CSV, "Profile.csv");
+            p.PeakDetectProfileData = true;
+
+            new CSVExport().DoExportDataFile(p);
+
+            string line = File.ReadAllLines(Path.Combine(m_root, "Profile.csv")).Single(l => l.StartsWith("1,"));
+            string[] values = line.Split(',');
+            Assert.Equal("1", values[12]);
+            Assert.Equal(300.0, double.Parse(values[13], CultureInfo.InvariantCulture), 3);
+        }
     }
 }

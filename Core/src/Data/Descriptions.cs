@@ -117,11 +117,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>True when the data was taken at one collision energy out of several.</summary>
         public bool FilteredOnCollisionEnergy { get; set; }
 
-        public object Clone()
+        public IMSDetails Clone()
         {
             MSDetails clone = (MSDetails)MemberwiseClone();
             clone.m_mzOfInterest = m_mzOfInterest.Clone();
             return clone;
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
         }
 
         /// <summary>Text such as "+ESI Scan" or "+ESI Product Ion (301.14) CE=20".</summary>
@@ -224,6 +229,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public ChromType ChromType { get; set; }
 
         public ChromSubType ChromSubType { get; set; }
+
+        /// <summary>True for a chromatogram of a UV detector signal (false for none).</summary>
+        public static bool IsUVChromatogram(IChromDescription description)
+        {
+            return description != null && description.IsUVChromatogram();
+        }
 
         /// <summary>True for a chromatogram of a UV detector signal.</summary>
         public bool IsUVChromatogram()

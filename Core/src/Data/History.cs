@@ -134,6 +134,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public bool InfoOnly
         {
             get { return m_infoOnly; }
+            set { m_infoOnly = value; }
         }
 
         /// <summary>
