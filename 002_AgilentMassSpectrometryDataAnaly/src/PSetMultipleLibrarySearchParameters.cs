@@ -50,6 +50,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySearchParameters(PSetMultipleLibrarySearchParameters source)
             : base( source )
         {
+            // The order of the libraries (and the id counters) come along with the parameters.
+            VCopyFrom(source, false);
         }
 
         /// <summary>

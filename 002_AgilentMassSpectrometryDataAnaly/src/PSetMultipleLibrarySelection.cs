@@ -52,6 +52,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySelection(PSetMultipleLibrarySelection source)
             : base(source)
         {
+            // The order of the libraries (and the id counters) come along with the parameters.
+            VCopyFrom(source, false);
         }
 
         /// <summary>

@@ -1199,11 +1199,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             // The other marks are cleared first.
                             UIControlUtilities.ClearIcons(m_lstBoxLibrarySelection, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
-                            // The message takes no format arguments, so it is shown as stored in
-                            // the resources.
-                            m_ErrorProvider.SetError(m_lstBoxLibrarySelection, String.Format(System.Globalization.CultureInfo.CurrentUICulture, Properties.Resource.ErrorInDef, new object[] {}));
+                            // The message names the library that could not be loaded.
+                            m_ErrorProvider.SetError(m_lstBoxLibrarySelection, String.Format(System.Globalization.CultureInfo.CurrentUICulture, Properties.Resource.ErrorInDef, new object[] { m_CurrentPSetMultiLibSelection.GetPSetLibrarySelection(i).SpectralLibraryPath }));
                             // The tooltip repeats the error text for the list box.
-                            UIControlUtilities.SetToolTip(m_ToolTip, m_lstBoxLibrarySelection, String.Format(System.Globalization.CultureInfo.CurrentUICulture, Properties.Resource.ErrorInDef, new object[] { }));
+                            UIControlUtilities.SetToolTip(m_ToolTip, m_lstBoxLibrarySelection, String.Format(System.Globalization.CultureInfo.CurrentUICulture, Properties.Resource.ErrorInDef, new object[] { m_CurrentPSetMultiLibSelection.GetPSetLibrarySelection(i).SpectralLibraryPath }));
                         }
                     }
                 }
