@@ -50,7 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySearchParameters(PSetMultipleLibrarySearchParameters source)
             : base( source )
         {
-            // The order of the libraries (and the id counters) come along with the parameters.
+            // The order map and counters are copied as CopyFrom copies them.
             VCopyFrom(source, false);
         }
 

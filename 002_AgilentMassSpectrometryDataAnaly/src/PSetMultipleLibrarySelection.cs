@@ -52,7 +52,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public PSetMultipleLibrarySelection(PSetMultipleLibrarySelection source)
             : base(source)
         {
-            // The order of the libraries (and the id counters) come along with the parameters.
+            // The order map and counters are copied as CopyFrom copies them.
             VCopyFrom(source, false);
         }
 
