@@ -36,21 +36,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             useCurrentMethodParam.Value = true;
             // Display names come from resources, unlike PSetFileLocations which uses fixed
             // strings.
-            useCurrentMethodParam.DisplayName = Properties.Resources.PSetWorkflowConfiguration_UseCurrentMethod;
+            useCurrentMethodParam.DisplayName = Resources.PSetWorkflowConfiguration_UseCurrentMethod;
 
             var saveCurrentMethodParam = new BoolParameter();
             this.SetParameter(PSetWorkflowConfiguration.KeySaveCurrentMethod, saveCurrentMethodParam);
             saveCurrentMethodParam = this.GetParameter(PSetWorkflowConfiguration.KeySaveCurrentMethod) as BoolParameter;
             saveCurrentMethodParam.DefaultValue = true;
             saveCurrentMethodParam.Value = true;
-            saveCurrentMethodParam.DisplayName = Properties.Resources.PSetWorkflowConfiguration_SaveCurrentMethod;
+            saveCurrentMethodParam.DisplayName = Resources.PSetWorkflowConfiguration_SaveCurrentMethod;
 
             var useCurrentLayoutParam = new BoolParameter();
             this.SetParameter(PSetWorkflowConfiguration.KeyUseCurrentLayout, useCurrentLayoutParam);
             useCurrentLayoutParam = this.GetParameter(PSetWorkflowConfiguration.KeyUseCurrentLayout) as BoolParameter;
             useCurrentLayoutParam.DefaultValue = false;
             useCurrentLayoutParam.Value = false;
-            useCurrentLayoutParam.DisplayName = Properties.Resources.PSetWorkflowConfiguration_UseCurrentLayout;
+            useCurrentLayoutParam.DisplayName = Resources.PSetWorkflowConfiguration_UseCurrentLayout;
 
             // All three parameters must already exist here; the indexer lookups in
             // UpdateReportableFlags use their keys.

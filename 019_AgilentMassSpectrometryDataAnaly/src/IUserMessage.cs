@@ -196,6 +196,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Application,
 
         /// <summary>
+        /// Parameter editor (the name the presentation layer's messages use)
+        /// </summary>
+        ParameterEditor,
+
+        /// <summary>
         /// Data analysis core UI module
         /// </summary>
         DACore,

@@ -466,6 +466,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
     }
 
+    /// <summary>A number parameter (the name older parameter sets use for a real-number parameter).</summary>
+    [Serializable]
+    public class NumericParameter : DoubleParameter
+    {
+        public NumericParameter()
+        {
+        }
+
+        public NumericParameter(NumericParameter source)
+            : base(source)
+        {
+        }
+
+        protected override IParameter MakeClone()
+        {
+            return new NumericParameter(this);
+        }
+    }
+
     /// <summary>Texts of the framework's validation messages.</summary>
     internal static class ParameterMessages
     {

@@ -89,6 +89,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private bool m_isAKey;
         private bool m_suitableForTable;
         private bool m_isComputed;
+        private string m_configTag;
 
         public ResultAttributeInfo(Type type, DataValueType dataValueType, string category, bool suitableForObjectLabel, bool isAKey, bool suitableForTable)
         {
@@ -143,6 +144,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return m_isComputed; }
             set { m_isComputed = value; }
+        }
+
+        /// <summary>
+        /// The feature configuration expression (keys joined by "&amp;", "!" for not) under which
+        /// the attribute applies; null when it always applies.
+        /// </summary>
+        public string ConfigTag
+        {
+            get { return m_configTag; }
+            set { m_configTag = value; }
         }
 
         public ResultAttributeInfo Clone()
@@ -204,6 +215,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 throw new ArgumentException("Result attribute " + attribute + " is not supported by " + m_category + ".", "attribute");
             }
             return info;
+        }
+
+        /// <summary>Sets the feature configuration expression under which the attribute applies.</summary>
+        public void SetConfigTag(ResultAttribute attribute, string configTag)
+        {
+            Info(attribute).ConfigTag = configTag;
         }
 
         public bool IsSupported(ResultAttribute attribute)
