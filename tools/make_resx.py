@@ -242,6 +242,49 @@ def data_file_names():
     return names, images
 
 
+TOOLBAR_PANES = r'\s+-\s+(Chrom|chrom|Spectra|View|UV|Decon|DeconMirror|Difference|Settings|Recalib|FormulaCalc|MassCalc|Combined Compound|Compound Id|Spectrum Id)$'
+TOOLBAR_NAMES = {'SequenceMenuItem_Popup': 'Sequence', 'ConfigurationPopupMenu': 'Configuration', 'CDV_ViewPopUp': 'View',
+                 'WorkflowPopupMenu': 'Workflow', 'WizardsPopupMenu': 'Wizards', 'Refresh_coverage_map': 'Refresh Coverage Map',
+                 'ScriptLog': 'Script Log', 'Prev Plot Chrom': 'Previous Plot', 'Next Plot Chrom': 'Next Plot',
+                 'Print Analysis Method Method': 'Print Analysis Method', 'Save As Method': 'Save Method As',
+                 'Print Acquisition Parameters Method': 'Print Acquisition Parameters', 'CalcApply': 'Calculate and Apply'}
+
+
+def toolbar_texts():
+    """{resrc__menu_<base>_Caption/_Tooltip: text} for every tool key of the main window's QualToolbars.xml,
+    named as 017's QualToolbarManager looks them up; the text is the key without its pane suffix."""
+    out = {}
+    for path in glob.glob(os.path.join(ROOT, '021_*', 'QualToolbars.xml')):
+        for key in re.findall(r'<(?!Toolbar\b)\w+Tool\s+key="([^"]+)"', read(path)):
+            key = html.unescape(key)
+            base = re.sub(r'[ &\(\)/\\\-:]', '', key.strip()).replace('...', '')
+            text = TOOLBAR_NAMES.get(key)
+            if text is None:
+                text = re.sub(TOOLBAR_PANES, '', key)
+                for suffix, repl in ((' Range Popup', ''), (' Inclusive Popup', ''), (' PopupMenu', ''), (' State', '')):
+                    if text.endswith(suffix):
+                        text = text[:-len(suffix)] + repl
+                if text.endswith(' Entire Chromatogram'):
+                    text = 'Entire Chromatogram'
+                elif text.endswith(' Over Ranges'):
+                    text = 'Over Selected Ranges'
+                if ' ' not in text:
+                    text = name_text(text)
+            out['resrc__menu_%s_Caption' % base] = text
+            out['resrc__menu_%s_Tooltip' % base] = text
+    return out
+
+
+def bitmap_names(files):
+    """Image names the main window's LoadAllBitmaps hands AssignBitmap."""
+    names = []
+    for f in files:
+        for k in re.findall(r'AssignBitmap\([^;]*?,\s*"(\w+)"\s*\)', read(f)):
+            if k not in names:
+                names.append(k)
+    return names
+
+
 def main():
     core_files = part_files(CORE_PARTS)
     asm_files = {'Core': core_files}
@@ -287,6 +330,10 @@ def main():
                     continue
                 s['entries'][key] = add_placeholders(name_text(member, False), ar.get(member, 0))
 
+    # Captions and tooltips of the main window's tools (021's QualToolbars.xml).
+    qt = sets[('021_*', NS + '.Qualitative.Properties.QualToolbars.xml')]
+    qt['entries'].update(toolbar_texts())
+
     # DisplayTextResource keys go into the set their enum names.
     for setname, pairs in display_text_keys(core_files).items():
         s = sets[('Core', setname)]
@@ -327,6 +374,7 @@ def main():
         if key.lower() not in held:
             target['entries'][key] = name_text(key)
             held.add(key.lower())
+    images |= set(bitmap_names(asm_files['021_*']))
     for key in sorted(images):       # toolbar images (QualToolbarManager: image="...")
         if key.lower() not in held:
             target['entries'][key] = ('Bitmap', '')
