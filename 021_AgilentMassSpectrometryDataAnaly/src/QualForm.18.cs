@@ -17,12 +17,6 @@ using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinToolbars;
 using ProgressInformation = Agilent.MassSpectrometry.DataAnalysis.CommonUtilities.Controls.CustomProgressBarSupport.ProgressInformation;
-using getPLStateResults = System.Collections.Generic.Dictionary
-<
-    Agilent.MassSpectrometry.DataAnalysis.IPcdaCommand,
-    System.Collections.Generic.IEnumerable
-        <Agilent.MassSpectrometry.DataAnalysis.IParameterSet>
->;
 using QualAppLogic = Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualAppLogic;
 
 using Infragistics.Win.UltraWinDock;
