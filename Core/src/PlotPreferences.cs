@@ -106,7 +106,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private IRange m_xZoomRange;
         private IRange m_yZoomRange;
         private bool m_anchored;
-        private IAnnotationList m_annotationList;
+        private IAnnotationList m_annotationList = new AnnotationList();
         private Dictionary<string, List<IPlotSymbol>> m_plotSymbols = new Dictionary<string, List<IPlotSymbol>>();
         private DrawingMode m_drawingMode = DrawingMode.Line;
         private string m_xAxisLabel = string.Empty;

@@ -232,5 +232,89 @@ namespace Tests
             Assert.Single(messages);
             Assert.False(current.Validate());
         }
+            // ---- the plot control (027 on the plot library) ----
+
+        /// <summary>A plotted item as the program's data tree hands it to a display.</summary>
+        class PlotItem : IDataItem
+        {
+            private readonly int m_id;
+            private readonly object m_data;
+            private readonly DisplayPreferences m_preferences = new DisplayPreferences();
+
+            public PlotItem(int id, object data)
+            {
+                m_id = id;
+                m_data = data;
+                m_preferences.Exhibit = true;
+                m_preferences.Highlighted = true;
+            }
+
+            public int ItemID { get { return m_id; } }
+            public int ParentID { get { return 0; } }
+            public int DataSourceID { get { return 0; } }
+            public ItemType ItemType { get { return ItemType.Chromatogram; } }
+            public ItemGroup ItemGroup { get { return ItemGroup.None; } }
+            public object DataObj { get { return m_data; } }
+            public object InnerDataObject { get { return m_data; } }
+            public IDisplayPreferences DisplayPreferences { get { return m_preferences; } }
+            public Dictionary<string, IDisplayPreferences> DisplayPreferencesOverrides { get { return new Dictionary<string, IDisplayPreferences>(); } }
+            public ItemOrder Order(IDataItem op2) { return ItemOrder.Same; }
+        }
+
+        [Fact]
+        public void PlotPaneAutoscalesToItsDataAndMapsPointsBackToData()
+        {
+            double[] x = new double[101];
+            float[] y = new float[101];
+            for (int i = 0; i <= 100; i++)
+            {
+                x[i] = 2.0 + i * 0.05;
+                y[i] = i;
+            }
+            Chromatogram chromatogram = new Chromatogram();
+            chromatogram.XYStore = new FXArrayStore(x, y, new DataUnits(DataValueType.RetentionTime, DataUnit.Minutes, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(600, 400);
+                ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                Application.DoEvents();
+
+                plot.AddItem(new PlotItem(1, chromatogram), false);
+                Application.DoEvents();
+
+                Agilent.MassSpectrometry.GUI.Plot.Pane pane = plot.Panes[0, 0];
+                Assert.NotNull(pane);
+                Assert.Equal(1, pane.PlotData.GetSeriesCount());
+                Assert.Equal(101, pane.PlotData.GetPointCount(0));
+
+                pane.AxisX.AutoScale();
+                pane.AxisY.AutoScale();
+                // X spans the data; Y the data with room for titles and labels (a tenth on top,
+                // then a tenth of that range below).
+                Assert.Equal(2.0, pane.AxisX.MinValue, 6);
+                Assert.Equal(7.0, pane.AxisX.MaxValue, 6);
+                Assert.Equal(-11.0, pane.AxisY.MinValue, 6);
+                Assert.Equal(110.0, pane.AxisY.MaxValue, 6);
+
+                System.Drawing.Point point = pane.DataToPoint(4.5, 50.0);
+                double dataX, dataY;
+                pane.PointToData(point, out dataX, out dataY);
+                double pixelX = (pane.AxisX.MaxValue - pane.AxisX.MinValue) / pane.PlotArea.Bounds.Width;
+                double pixelY = (pane.AxisY.MaxValue - pane.AxisY.MinValue) / pane.PlotArea.Bounds.Height;
+                Assert.InRange(dataX, 4.5 - pixelX, 4.5 + pixelX);
+                Assert.InRange(dataY, 50.0 - pixelY, 50.0 + pixelY);
+
+                // The pane draws (series, title, markers) without failing.
+                using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(plot.Width, plot.Height))
+                {
+                    plot.DrawToBitmap(bitmap, new System.Drawing.Rectangle(0, 0, plot.Width, plot.Height));
+                }
+                form.Close();
+            }
+        }
     }
 }
