@@ -196,6 +196,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Application,
 
         /// <summary>
+        /// Parameter editor (the name the presentation layer's messages use)
+        /// </summary>
+        ParameterEditor,
+
+        /// <summary>
         /// Data analysis core UI module
         /// </summary>
         DACore,
@@ -204,6 +209,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Sequence and mass matching (bio-confirm) module
         /// </summary>
         BioConfirm,
+
+        /// <summary>
+        /// Find compounds (by formula, by MS/MS, by MRM)
+        /// </summary>
+        CoreFindCompounds,
 
         /// <summary>
         /// Spectral library search (the name library search messages use)
@@ -224,5 +234,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// No module named (the database search's own messages)
         /// </summary>
         NotSet = -1,
+
+        /// <summary>
+        /// Core controls (the name find by formula's messages use)
+        /// </summary>
+        CCCoreCtrls = CoreUI,
+
+        /// <summary>
+        /// Mass spectral library access (the name the library read messages use)
+        /// </summary>
+        MSLib = CoreSpectralLibrarySearch,
     }
 }
