@@ -1293,6 +1293,34 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
+        /// Shows the change icon on every control bound to a parameter (its Tag holds the key)
+        /// whose value differs from the original set, with the original value in the tip.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_CurrentParamSet == null || m_OriginalParamSet == null)
+            {
+                return;
+            }
+            System.Collections.Generic.Stack<Control> controls = new System.Collections.Generic.Stack<Control>();
+            controls.Push(this);
+            while (controls.Count > 0)
+            {
+                Control control = controls.Pop();
+                foreach (Control child in control.Controls)
+                {
+                    controls.Push(child);
+                }
+                string key = control.Tag as string;
+                if (control != this && key != null && m_CurrentParamSet[key] != null && m_OriginalParamSet[key] != null)
+                {
+                    UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentParamSet, m_OriginalParamSet, control,
+                        m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_OriginalParamSet[key].ValueString, m_ToolTip);
+                }
+            }
+        }
+
+        /// <summary>
         /// Making sure that the error provider, change provider and warning provider are cleared
         /// for the given control.
         /// </summary>

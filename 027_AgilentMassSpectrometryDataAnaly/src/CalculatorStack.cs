@@ -112,4 +112,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return internalID.StartsWith(EntryKeyPrefix, StringComparison.Ordinal) ? new TPSet() : null;
         }
     }
+
+    /// <summary>The results of the mass calculator: a table of masses whose columns the definitions describe.</summary>
+    public interface IMassCalculatorResults : ICalculatorResults
+    {
+        System.Data.DataSet DataSet { get; }
+
+        IResultAttributeDefinitions ItemAttributeDefinitions { get; }
+    }
 }

@@ -82,7 +82,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 message = builder.ToString();
             }
 
-            if (message.Length > 0 || m_marked.Contains(control))
+            if ((message.Length > 0 || m_marked.Contains(control)) && !(control is TabPage))
             {
                 base.SetError(control, message);
                 if (message.Length > 0)
@@ -121,6 +121,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_myDictionary.Add(control.Name, message);
                 FireMessageChangeEvent(new EventArgs());
             }            
+        }
+
+        /// <summary>
+        /// Mono's ErrorProvider puts a control's icon into the control's parent, and a tab page's
+        /// parent (a tab control) takes only tab pages: tab pages get no icon (their tab shows
+        /// the state instead); other controls are handled by the base provider.
+        /// </summary>
+        public new void SetIconAlignment(Control control, ErrorIconAlignment value)
+        {
+            if (!(control is TabPage))
+            {
+                base.SetIconAlignment(control, value);
+            }
+        }
+
+        /// <summary>See <see cref="SetIconAlignment"/>: tab pages get no icon.</summary>
+        public new void SetIconPadding(Control control, int padding)
+        {
+            if (!(control is TabPage))
+            {
+                base.SetIconPadding(control, padding);
+            }
         }
 
         public event EventHandler MessageChangeEvent

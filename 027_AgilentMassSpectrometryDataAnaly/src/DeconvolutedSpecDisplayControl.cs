@@ -858,7 +858,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 Int64 newPrec = Convert.ToInt64(m_UpDownPrecValue.Value.ToString(CultureInfo.CurrentUICulture), CultureInfo.CurrentUICulture);
                 // The precision info is changed and then written back with SetPrecisionInfo. Only
                 // the mass, default-unit entry of the set is touched.
-                iPrecInfo.Digits = newPrec;
+                iPrecInfo.Digits = (int)newPrec;
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, iPrecInfo);
                 // Markers are not refreshed when the stored digits equal the shown value and
                 // HandleWarnings returns false. Increment is set to 0 so the arrows do nothing
@@ -878,7 +878,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // show a warning and tooltip with the 0..20 rule. The timer is started so the
                 // warning state is later cleared by the tick handler. Assigning Value runs this
                 // handler again with the old digits.
-                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, oldPrec);
+                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, (int)oldPrec);
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, ipiTemp);
                 m_UpDownPrecValue.Value = oldPrec;
                 ClearIcons(m_UpDownPrecValue, m_ToolTipPrecValue);
@@ -892,7 +892,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             catch (SystemException se)
             {
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, se.Message);
-                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, oldPrec);
+                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, (int)oldPrec);
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, ipiTemp);
                 m_UpDownPrecValue.Value = oldPrec;
                 ClearIcons(m_UpDownPrecValue, m_ToolTipPrecValue);
@@ -928,7 +928,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     throw new System.ArgumentException();
                 }
-                iPrecInfo.Digits = precision;
+                iPrecInfo.Digits = (int)precision;
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, iPrecInfo);
                 // Validation is cancelled when the stored digits equal the typed text and
                 // HandleWarnings returns false. Otherwise the markers and validation are
@@ -947,7 +947,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // On failure the set gets a new DecimalPlaces precision with the old digits, and
                 // the text is restored. Cancel keeps focus in the spinner, and Increment 0 stops
                 // the arrows until the timer tick restores it.
-                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, oldPrec);
+                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, (int)oldPrec);
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, ipiTemp);
                 UIControlUtilities.UpdateControlStateOnException(m_UpDownPrecValue, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, m_PrecDigitLimitStr, m_ToolTipPrecValue); 
                 m_UpDownPrecValue.Text = oldPrec.ToString(CultureInfo.CurrentUICulture);
@@ -957,7 +957,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             catch (System.ArgumentException)
             {
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, string.Empty);
-                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, oldPrec);
+                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, (int)oldPrec);
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, ipiTemp);
                 UIControlUtilities.UpdateControlStateOnException(m_UpDownPrecValue, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, m_PrecDigitLimitStr, m_ToolTipPrecValue);
                 m_UpDownPrecValue.Text = oldPrec.ToString(CultureInfo.CurrentUICulture);
@@ -967,7 +967,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             catch (SystemException se)
             {
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, se.Message);
-                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, oldPrec);
+                IPrecisionInfo ipiTemp = new PrecisionInfo(DisplayPrecisionType.DecimalPlaces, (int)oldPrec);
                 ipsetPrec.SetPrecisionInfo(DataValueType.Mass, DataUnit.Default, ipiTemp);
                 UIControlUtilities.UpdateControlStateOnException(m_UpDownPrecValue, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_Timer, m_PrecDigitLimitStr, m_ToolTipPrecValue);
                 m_UpDownPrecValue.Text = oldPrec.ToString(CultureInfo.CurrentUICulture);

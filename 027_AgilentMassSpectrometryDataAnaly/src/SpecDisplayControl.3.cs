@@ -422,11 +422,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     ClearIcons(m_UpDownPrecMassValue, m_ToolTipPrecMassValue);
                 }
 
-                EventHelper.FireEventAsynchronously(gc, new object[] { this, EventArgs.Empty });
+                EventHelper.FireEventAsynchronously(PartialDataChangeEvent, new object[] { this, EventArgs.Empty });
             }
             else if (m_EventRaised == false)
             {
-                EventHelper.FireEventAsynchronously(gc, new object[] { this, EventArgs.Empty });
+                EventHelper.FireEventAsynchronously(PartialDataChangeEvent, new object[] { this, EventArgs.Empty });
                 m_EventRaised = true;
             }
             Trace.WriteLineIf(ts.TraceInfo, Tm.Finish);

@@ -31,13 +31,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_LabelPlotLines = new System.Windows.Forms.Label();
             this.m_ComboPlotLines = new System.Windows.Forms.ComboBox();
             this.groupBox4 = new System.Windows.Forms.GroupBox();
-            this.m_ColorCmbMSSelectedIon = new Agilent.MassSpectrometry.GUI.Common.GeneralForms.ColorComboBox();
+            this.m_ColorCmbMSSelectedIon = new ColorComboBox();
             this.m_chkBoxMSSelectedIon = new System.Windows.Forms.CheckBox();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.m_chkBoxMSMSPrecursorIon = new System.Windows.Forms.CheckBox();
             this.groupBox6 = new System.Windows.Forms.GroupBox();
-            this.m_ColorCmbMSMSPrecursorIon = new Agilent.MassSpectrometry.GUI.Common.GeneralForms.ColorComboBox();
+            this.m_ColorCmbMSMSPrecursorIon = new ColorComboBox();
             this.label3 = new System.Windows.Forms.Label();
             this.label4 = new System.Windows.Forms.Label();
             this.m_LabelPreview = new System.Windows.Forms.Label();
@@ -51,7 +51,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_chckBxShowStructure = new System.Windows.Forms.CheckBox();
             this.m_radioBtnStructureColor = new System.Windows.Forms.RadioButton();
             this.m_radioBtnCustomColor = new System.Windows.Forms.RadioButton();
-            this.m_colorComboBoxStructure = new Agilent.MassSpectrometry.GUI.Common.GeneralForms.ColorComboBox();
+            this.m_colorComboBoxStructure = new ColorComboBox();
             this.groupBox7 = new System.Windows.Forms.GroupBox();
             ((System.ComponentModel.ISupportInitialize)(this.m_ChangeProvider)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.m_ErrorProvider)).BeginInit();

@@ -262,13 +262,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     this.m_WarningProvider.GetError(cntrl) != "")
             {
                 ClearIcons(cntrl);
-                Agilent.MassSpectrometry.EventHelper.FireEventAsynchronously(this.PartialDataChangeEvent, this, EventArgs.Empty);
+                EventHelper.FireEventAsynchronously(this.PartialDataChangeEvent, this, EventArgs.Empty);
             }
             else
             {
                 if (!m_EventRaised)
                 {
-                    Agilent.MassSpectrometry.EventHelper.FireEventAsynchronously(this.PartialDataChangeEvent, this, EventArgs.Empty);
+                    EventHelper.FireEventAsynchronously(this.PartialDataChangeEvent, this, EventArgs.Empty);
                     m_EventRaised = true;
                 }
             }

@@ -1024,6 +1024,16 @@ CoreUIErrorProvider warningProvider, Timer timer, string exceptionMsg, object to
         }
 
         /// <summary>
+        /// The same for callers that hand the error text by reference (it is not changed here).
+        /// </summary>
+        public static bool AssignValueToParameter(object sender, IParameterSet pSet,
+            CoreUIErrorProvider warningProvider, Timer timer, CoreUIErrorProvider changeProvider, CoreUIErrorProvider errorProvider, ref string errorString,
+            System.ComponentModel.CancelEventArgs e, object toolTip)
+        {
+            return AssignValueToParameter(sender, pSet, warningProvider, timer, changeProvider, errorProvider, errorString, e, toolTip);
+        }
+
+        /// <summary>
         /// Sets Text on ToolTips in DataAnalysis list, for Infragistics tooltip tools. 
         /// </summary>
         /// <param name="toolTip"></param>

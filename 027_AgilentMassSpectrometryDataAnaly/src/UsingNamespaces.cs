@@ -132,3 +132,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Plotters
 namespace ErrorReporting
 {
 }
+
+// The recalibration control library RecalibrationUI imports; the window takes none of its types.
+namespace Agilent.MassSpectrometry.DataAnalysis.pspl_sources.RecalibrationUIControl
+{
+}

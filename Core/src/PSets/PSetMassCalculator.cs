@@ -27,7 +27,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>The results of the mass calculator window's last run: no rows until it runs.</summary>
-    public class MassCalculatorResults : ICalculatorResults
+    public class MassCalculatorResults : ICalculatorResults, IMassCalculatorResults
     {
         private DataSet m_dataSet = new DataSet("MassCalculatorResults");
         private AttributeDefinitions m_definitions = new AttributeDefinitions("MassCalculator");

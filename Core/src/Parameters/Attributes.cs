@@ -128,27 +128,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public struct PSetReferences
     {
-        private IParameterSet m_originalPSet;
-        private IParameterSet m_currentPSet;
+        /// <summary>The set as it was before editing.</summary>
+        public IParameterSet OriginalPSet;
+
+        /// <summary>
+        /// The set being edited. Both are fields, so a local declared without a value can be
+        /// filled member by member.
+        /// </summary>
+        public IParameterSet CurrentPSet;
 
         public PSetReferences(IParameterSet originalPSet, IParameterSet currentPSet)
         {
-            m_originalPSet = originalPSet;
-            m_currentPSet = currentPSet;
-        }
-
-        /// <summary>The set as it was before editing.</summary>
-        public IParameterSet OriginalPSet
-        {
-            get { return m_originalPSet; }
-            set { m_originalPSet = value; }
-        }
-
-        /// <summary>The set being edited.</summary>
-        public IParameterSet CurrentPSet
-        {
-            get { return m_currentPSet; }
-            set { m_currentPSet = value; }
+            OriginalPSet = originalPSet;
+            CurrentPSet = currentPSet;
         }
     }
 }

@@ -167,6 +167,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Twc = TWC,
         TotalWavelengthUVChrom = TWC,
         TotalWavelength = TWC,
+        DAD_TIC = TWC,
         Signal = 7,
         signal = Signal,
         Adc = Signal,

@@ -13,5 +13,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             return BaseUtilities.GetEnumString(enumValue, true);
         }
+
+        /// <summary>The member's display text of the kind, value type and casing given.</summary>
+        public static string GetEnumString(this Enum enumValue, DataValueType dataValueType, StringType stringType, StringCasing casing, bool localized)
+        {
+            return BaseUtilities.GetEnumString(enumValue, dataValueType, stringType, casing, localized);
+        }
     }
 }

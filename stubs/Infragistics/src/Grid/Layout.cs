@@ -671,7 +671,12 @@ namespace Infragistics.Win.UltraWinGrid
             if (headerCaption != null) m_header.Caption = headerCaption;
         }
 
-        internal void SetBand(UltraGridBand band) { m_band = band; }
+        internal void SetBand(UltraGridBand band)
+        {
+            m_band = band;
+            if (band != null && (m_sortIndicator == SortIndicator.Ascending || m_sortIndicator == SortIndicator.Descending))
+                band.SortedColumns.Include(this);
+        }
 
         internal UltraGridColumn(UltraGridBand band, string key, PropertyDescriptor property)
         {
@@ -767,6 +772,8 @@ namespace Infragistics.Win.UltraWinGrid
             {
                 if (m_sortIndicator == value) return;
                 m_sortIndicator = value;
+                // A column not yet in a band (designer code) joins the band's sort when added.
+                if (m_band == null) return;
                 if (value == SortIndicator.Ascending || value == SortIndicator.Descending)
                     m_band.SortedColumns.Include(this);
                 else

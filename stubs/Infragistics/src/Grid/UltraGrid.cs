@@ -267,7 +267,16 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         void ISupportInitialize.BeginInit() { m_initializing++; }
-        void ISupportInitialize.EndInit() { if (m_initializing > 0) m_initializing--; RefreshView(); }
+        /// <summary>
+        /// Designer code binds the grid before its data source has its columns: the binding is
+        /// made again when the initialization ends.
+        /// </summary>
+        void ISupportInitialize.EndInit()
+        {
+            if (m_initializing > 0) m_initializing--;
+            if (m_initializing == 0 && m_dataSource != null) Bind(false);
+            else RefreshView();
+        }
 
         /// <summary>The first or last top-level row.</summary>
         public UltraGridRow GetRow(ChildRow child)

@@ -580,10 +580,18 @@ namespace Infragistics.Win.UltraWinTree
         }
     }
 
+    /// <summary>Switches the tree's events on and off.</summary>
+    public class TreeEventManager
+    {
+        /// <summary>Whether the tree raises its before/after events.</summary>
+        public bool AllEventsEnabled { get; set; } = true;
+    }
+
     /// <summary>The tree control.</summary>
     public class UltraTree : UltraControlBase, ISupportInitialize
     {
         private readonly InnerTreeView m_view;
+        private readonly TreeEventManager m_eventManager = new TreeEventManager();
         private readonly TreeNodesCollection m_nodes;
         private Override m_override = new Override();
         private readonly SelectedNodesCollection m_selected = new SelectedNodesCollection();
@@ -677,6 +685,10 @@ namespace Infragistics.Win.UltraWinTree
         public ScrollBounds ScrollBounds { get; set; }
         /// <summary>Color drawn transparent in images.</summary>
         public Color ImageTransparentColor { get; set; }
+        /// <summary>Switches the tree's before/after events on and off.</summary>
+        public TreeEventManager EventManager { get { return m_eventManager; } }
+        /// <summary>Colour of the expansion indicators.</summary>
+        public Color ExpansionIndicatorColor { get; set; }
         /// <summary>When a click selects.</summary>
         public SelectionBehavior SelectionBehavior { get; set; }
         /// <summary>Images an index in a node's images refers to.</summary>
@@ -728,23 +740,23 @@ namespace Infragistics.Win.UltraWinTree
         public event ItemDragEventHandler SelectionDragStart;
 
         /// <summary>Raises BeforeExpand.</summary>
-        protected virtual void OnBeforeExpand(CancelableNodeEventArgs e) { if (BeforeExpand != null) BeforeExpand(this, e); }
+        protected virtual void OnBeforeExpand(CancelableNodeEventArgs e) { if (BeforeExpand != null && m_eventManager.AllEventsEnabled) BeforeExpand(this, e); }
         /// <summary>Raises AfterExpand.</summary>
-        protected virtual void OnAfterExpand(NodeEventArgs e) { if (AfterExpand != null) AfterExpand(this, e); }
+        protected virtual void OnAfterExpand(NodeEventArgs e) { if (AfterExpand != null && m_eventManager.AllEventsEnabled) AfterExpand(this, e); }
         /// <summary>Raises BeforeCollapse.</summary>
-        protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e) { if (BeforeCollapse != null) BeforeCollapse(this, e); }
+        protected virtual void OnBeforeCollapse(CancelableNodeEventArgs e) { if (BeforeCollapse != null && m_eventManager.AllEventsEnabled) BeforeCollapse(this, e); }
         /// <summary>Raises AfterCollapse.</summary>
-        protected virtual void OnAfterCollapse(NodeEventArgs e) { if (AfterCollapse != null) AfterCollapse(this, e); }
+        protected virtual void OnAfterCollapse(NodeEventArgs e) { if (AfterCollapse != null && m_eventManager.AllEventsEnabled) AfterCollapse(this, e); }
         /// <summary>Raises BeforeSelect.</summary>
-        protected virtual void OnBeforeSelect(BeforeSelectEventArgs e) { if (BeforeSelect != null) BeforeSelect(this, e); }
+        protected virtual void OnBeforeSelect(BeforeSelectEventArgs e) { if (BeforeSelect != null && m_eventManager.AllEventsEnabled) BeforeSelect(this, e); }
         /// <summary>Raises AfterSelect.</summary>
-        protected virtual void OnAfterSelect(SelectEventArgs e) { if (AfterSelect != null) AfterSelect(this, e); }
+        protected virtual void OnAfterSelect(SelectEventArgs e) { if (AfterSelect != null && m_eventManager.AllEventsEnabled) AfterSelect(this, e); }
         /// <summary>Raises BeforeCheck.</summary>
-        protected virtual void OnBeforeCheck(BeforeCheckEventArgs e) { if (BeforeCheck != null) BeforeCheck(this, e); }
+        protected virtual void OnBeforeCheck(BeforeCheckEventArgs e) { if (BeforeCheck != null && m_eventManager.AllEventsEnabled) BeforeCheck(this, e); }
         /// <summary>Raises AfterCheck.</summary>
-        protected virtual void OnAfterCheck(NodeEventArgs e) { if (AfterCheck != null) AfterCheck(this, e); }
+        protected virtual void OnAfterCheck(NodeEventArgs e) { if (AfterCheck != null && m_eventManager.AllEventsEnabled) AfterCheck(this, e); }
         /// <summary>Raises AfterActivate.</summary>
-        protected virtual void OnAfterActivate(NodeEventArgs e) { if (AfterActivate != null) AfterActivate(this, e); }
+        protected virtual void OnAfterActivate(NodeEventArgs e) { if (AfterActivate != null && m_eventManager.AllEventsEnabled) AfterActivate(this, e); }
         /// <summary>Raised when a node is dragged.</summary>
         protected virtual void OnItemDrag(ItemDragEventArgs e)
         {

@@ -155,7 +155,7 @@ namespace Infragistics.Win
         /// <summary>Text trimming.</summary>
         public TextTrimming TextTrimming { get; set; }
         /// <summary>Whether the appearance's resources are applied even when the element has its own.</summary>
-        public bool ForceApplyResources { get; set; }
+        public string ForceApplyResources { get; set; }
 
         /// <summary>The text alignment as a string (for serialization).</summary>
         public string TextHAlignAsString
