@@ -21,6 +21,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// Library search algorithm
 		/// </summary>
 		LibrarySearch = 2,
+
+		/// <summary>
+		/// The name the logic (CmdIdentifyCompounds) uses for the compound library search.
+		/// </summary>
+		CompoundLibrary = LibrarySearch,
 	}
 
 	/// <summary>

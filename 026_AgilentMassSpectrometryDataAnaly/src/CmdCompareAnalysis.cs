@@ -167,12 +167,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         // The reference TCC goes in as RTAlignedReference and the sample TCC as
                         // RTAligned, so both traces show under the comparison node.
-                        AddChromatogram(analysisTCC.Clone(), diffCpdsAnalysis.ItemID, refAnalysisItem.ItemID, ItemGroup.RTAlignedReference, true, GeneratedActions);
+                        AddChromatogram((IChromatogram)analysisTCC.Clone(), diffCpdsAnalysis.ItemID, refAnalysisItem.ItemID, ItemGroup.RTAlignedReference, true, GeneratedActions);
                     }
                     Chromatogram sampleAnalysisTCC = GetAnalysisTCC(sampleAnalysisItem);
                     if (sampleAnalysisTCC != null)
                     {
-                        AddChromatogram(sampleAnalysisTCC.Clone(), diffCpdsAnalysis.ItemID, sampleAnalysisItem.ItemID, ItemGroup.RTAligned, false, GeneratedActions);
+                        AddChromatogram((IChromatogram)sampleAnalysisTCC.Clone(), diffCpdsAnalysis.ItemID, sampleAnalysisItem.ItemID, ItemGroup.RTAligned, false, GeneratedActions);
                     }
                     // Sequence coverage results from both analyses are attached under the
                     // comparison node, each tagged with the matching RT-aligned group.

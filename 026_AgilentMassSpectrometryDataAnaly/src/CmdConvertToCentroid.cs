@@ -55,7 +55,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (spectrum.IsProfile)
                 {
                     IPeakList pkList = null;
-                    findPeaksFinder.FindPeaks(spectrum, pars, out pkList);
+                    findPeaksFinder.FindPeaks(spectrum, pars, ref pkList);
 
                     // The found peaks are set as the peak list only long enough for
                     // ReplaceXyDataWithPeakList to read them, then the original list is put back.

@@ -57,8 +57,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 
                 if (spectrum.IsProfile)
                 {
-                    IPeakList peaks;
-                    findpks.FindPeaks(spectrum, fpp, out peaks);
+                    IPeakList peaks = null;
+                    findpks.FindPeaks(spectrum, fpp, ref peaks);
 
                     // The peak list is swapped in only long enough to build the centroid spectrum,
                     // then restored so the profile spectrum keeps its own peaks.

@@ -121,7 +121,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     foreach (IFormulaList formulaList in formulaResult)
                     {
-                        formulaList.RemoveFormula(formulas[formIndx]);
+                        // The hit names its formula by text; each formula of that text is removed.
+                        for (int k = formulaList.Count - 1; k >= 0; k--)
+                        {
+                            if (formulaList[k].MolecularFormula == formulas[formIndx])
+                            {
+                                formulaList.RemoveFormula(formulaList[k]);
+                            }
+                        }
                     }
                 }
                 GeneratedActions.EndDataItemUpdate(deleteDataActionItem);

@@ -75,12 +75,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if (dtSpectrum.ItemGroup == ItemGroup.CompoundSpectrum)
                     {
                         DataItem compound = m_AppManager.DataHeirarchy.GetDataItem(dtSpectrum.ParentID);
-                        if (CmdEditDataItem.HasIdentification(compound, out mergedIdHitplus, false))
+                        if (HasIdentification(compound, out mergedIdHitplus, false))
                         {
                             identifiedDts.Add(compound);
                         }
                     }
-                    else if (CmdEditDataItem.HasIdentification(dtSpectrum, out mergedIdHitplus, true))
+                    else if (HasIdentification(dtSpectrum, out mergedIdHitplus, true))
                     {
                         identifiedDts.Add(dtSpectrum);
                     }

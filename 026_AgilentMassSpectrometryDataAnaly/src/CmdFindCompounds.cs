@@ -1101,6 +1101,44 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return true;
         }
 
+        /// <summary>
+        /// Targeted MS/MS: the compounds of the method's targeted precursors, found by
+        /// integrating their MS/MS chromatograms with the integrator chosen for MS/MS data (and
+        /// the targeted MS/MS chromatogram peak filters and time ranges), with the MS/MS peak
+        /// spectrum extraction settings.
+        /// </summary>
+        private List<DataItem> DoFindCompoundsManualMSMSOnAnalysis(Analysis analysis
+                                                    , bool unhighlightOtherItems
+                                                    , ActionItemCollection actions)
+        {
+            Trace.WriteLineIf(Ts.TraceInfo, Tm.Start);
+
+            try
+            {
+                FindCpdsManualMsMsParameters findParams = new FindCpdsManualMsMsParameters();
+                findParams.AnalysisFileName = analysis.AbbreviatedName;
+                findParams.DataAccess = analysis.DataBusinessManager.DataAccessObject;
+                findParams.FindCpdsPSet = m_AppManager[QualDAMethod.ParamKeyTargetedMSMS_Processing] as IPSetFindCpdsTargetedMsMs;
+                findParams.MsMsPeakSpectrumExtractPSet = m_AppManager[QualDAMethod.ParamKeyMSMSPeakSpectrumExtract] as IPSetPeakSpectrumExtraction;
+
+                // The integrator chosen for MS/MS data, with the targeted MS/MS chromatogram peak
+                // filters and the selected time ranges.
+                IPSetPeakFind selectedIntegrator = analysis.DataBusinessManager.GetSelectedIntegratorParamSet(QualDataType.MSMSData);
+                findParams.IntegratorAlgorithm = analysis.DataBusinessManager.GetSelectedIntegrator(QualDataType.MSMSData);
+                GetParametersForIntegrator(findParams, selectedIntegrator);
+
+                IFindCompounds algo = new FindCpdsManualMsMs();
+                return this.ExecuteFindCompounds(algo, findParams,
+                        analysis.DataSourceID, unhighlightOtherItems, null, true
+                        , new LimitProgressTracker(m_AppManager, null, ProgressCategory.Algorithm, 0, 100)
+                        , actions);
+            }
+            finally
+            {
+                Trace.WriteLineIf(Ts.TraceInfo, Tm.Finish);
+            }
+        }
+
         private List<DataItem> DoFindCompoundsAutoMSMSOnAnalysis(Analysis analysis
                                                     , bool unhighlightOtherItems
                                                     , ActionItemCollection actions)

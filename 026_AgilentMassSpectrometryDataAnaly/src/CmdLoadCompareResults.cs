@@ -81,7 +81,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
 
                 int resultVersion = 0;
-                if (!QualUtilities.IsDifferentialResultAvailable(m_sampleFilePath, ref resultVersion))
+                if (!QualUtilities.IsDifferentialResultAvailable(m_sampleFilePath, out resultVersion))
                 {
                     IUserMessage notifyNoResultsAvailable = new QualUserMessage(QualMessage.File_0_NoCompareResults, new string[] { m_sampleFilePath });
                     throw new MSDAApplicationException(notifyNoResultsAvailable);
@@ -130,13 +130,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         if (refComchrom != null && refComchrom.Count() > 0)
                         {
                             DeleteNode(refComchrom[0], GeneratedActions);
-                            AddChromatogram(refComchrom[0].InnerDataObject as IChromatogram, associatedCompareResult.ItemID, referenceDataItem.ItemID, ItemGroup.ChromExtractedBySearchLib, expectToSetChecked: true, actions: GeneratedActions);
+                            AddChromatogram(refComchrom[0].InnerDataObject as IChromatogram, associatedCompareResult.ItemID, referenceDataItem.ItemID, ItemGroup.ChromExtractedBySearchLib, true, GeneratedActions);
                         }
 
                         if (sampleComchrom != null && sampleComchrom.Count() > 0)
                         {
                             DeleteNode(sampleComchrom[0], GeneratedActions);
-                            AddChromatogram(sampleComchrom[0].InnerDataObject as IChromatogram, associatedCompareResult.ItemID, sampleDataItem.ItemID, ItemGroup.ChromExtractedByDifferentialAnalysis, expectToSetChecked: true, actions: GeneratedActions);
+                            AddChromatogram(sampleComchrom[0].InnerDataObject as IChromatogram, associatedCompareResult.ItemID, sampleDataItem.ItemID, ItemGroup.ChromExtractedByDifferentialAnalysis, true, GeneratedActions);
                         }
 
                         // process TWC
@@ -145,7 +145,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             IChromatogram twcChrom = ExtractTWC(earlierOpenedAnalysis);
                             if (twcChrom != null)
                             {
-                                AddChromatogram(twcChrom, associatedCompareResult.ItemID, sampleDataItem.ItemID, ItemGroup.ChromExtractedByDifferentialAnalysis, expectToSetChecked: true, actions: GeneratedActions);                                
+                                AddChromatogram(twcChrom, associatedCompareResult.ItemID, sampleDataItem.ItemID, ItemGroup.ChromExtractedByDifferentialAnalysis, true, GeneratedActions);                                
                             }
                         }
 
@@ -157,7 +157,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 IChromatogram twcChrom = ExtractTWC(refAnalysis);
                                 if (twcChrom != null)
                                 {
-                                    AddChromatogram(twcChrom, associatedCompareResult.ItemID, referenceDataItem.ItemID, ItemGroup.ChromExtractedBySearchLib, expectToSetChecked: true, actions: GeneratedActions);
+                                    AddChromatogram(twcChrom, associatedCompareResult.ItemID, referenceDataItem.ItemID, ItemGroup.ChromExtractedBySearchLib, true, GeneratedActions);
                                 }
                             }
                         }

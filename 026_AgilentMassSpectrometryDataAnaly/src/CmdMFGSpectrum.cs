@@ -85,7 +85,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             IMassSpectrum massSpectrumDataObject;
-            IMassSpectrumDescription massSpectrumDescription;
+            IMassSpecDescription massSpectrumDescription;
 
             IMSDetails massSpectrumMSDetails;
             IonPolarity massSpectrumPolarity;
@@ -110,7 +110,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (actualResultObj != null)
                 {
                     // remove it from ResultList.
-                    bool removed = ((IFXData)massSpectrumDataObject).ResultList.Remove(actualResultObj);
+                    ((IFXData)massSpectrumDataObject).ResultList.Remove(actualResultObj);
                 }
                 if (peakListSameAsCluster)
                 {

@@ -94,7 +94,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             //calculate signal to noise
-            if (QualCommandBase.IsRecalulateSNRAfterIntegrationNeeded(dataItem.DataObj as IFXData))
+            if (IsRecalulateSNRAfterIntegrationNeeded(dataItem.DataObj as IFXData))
             {
                 CalculateSignalToNoise(dataItem, null, GeneratedActions, analysis.DataBusinessManager);
             }

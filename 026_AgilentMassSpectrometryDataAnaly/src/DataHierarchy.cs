@@ -913,7 +913,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 m_dataItemStoreLock.ReleaseWriterLock();
             }
         }
-        public List<DataItem> GetSubtreeDataItems(Int32 iParentID,List<Int32> subtreeToExclude)
+        public List<DataItem> GetSubtreeDataItems(Int32 iParentID,List<Int32> subtreeToExclude = null)
         {
             m_dataItemStoreLock.AcquireReaderLock();
             try
@@ -931,7 +931,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <param name="iParentID">an ID of any node in the hierarchy</param>
         /// <param name="childrenToExclude">an ID of the child that should be excluded</param>
         /// <returns>a list of DataItem Views which are the chidren of the item with iParentID in the hierarchy</returns>
-        public List<DataItem> GetChildDataItems(Int32 iParentID,List<Int32> childrenToExclude)
+        public List<DataItem> GetChildDataItems(Int32 iParentID,List<Int32> childrenToExclude = null)
         {
             m_dataItemStoreLock.AcquireReaderLock();
             try
@@ -1287,7 +1287,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 m_dataItemStoreLock.ReleaseWriterLock();
             }
         }
-        internal void DeleteSubtree(DataItem dtItem, ActionItemCollection delActionCollection, Boolean deleteAll)
+        internal void DeleteSubtree(DataItem dtItem, ActionItemCollection delActionCollection, Boolean deleteAll = true)
         {
             m_dataItemStoreLock.AcquireWriterLock();
             try

@@ -137,7 +137,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <param name="category">Category of progress, generally for cancel purposes.</param>
         /// <param name="startLimitPercent">Start percentage of parent for tracking.</param>
         /// <param name="endLimitPercent">End percentage of parent for tracking.</param>
-        public LimitProgressTracker(AppManager appManager, LimitProgressTracker upperLevelLimit, ProgressCategory category, int startLimitPercent, int endLimitPercent)
+        public LimitProgressTracker(AppManager appManager, LimitProgressTracker upperLevelLimit, ProgressCategory category, int startLimitPercent = 0, int endLimitPercent = 100)
             : base(appManager, category)
         {
             m_startLimitPercent = startLimitPercent;

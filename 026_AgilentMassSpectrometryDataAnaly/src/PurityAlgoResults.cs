@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Resources = AppLogic.Resources;
 
 namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
@@ -364,9 +363,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             StringBuilder pNote = new StringBuilder();
 
             if (psetSamplePurity.UsePeakArea)
-                pNote.Append(Resources.CommandDescriptions.UsePeakAreas);
+                pNote.Append(AppLogic.Resources.CommandDescriptions.UsePeakAreas);
             else
-                pNote.Append(Resources.CommandDescriptions.UsePeakHeights);
+                pNote.Append(AppLogic.Resources.CommandDescriptions.UsePeakHeights);
 
             // A non-empty comment replaces the algorithm list completely. In single-algorithm mode
             // no list is appended at all.

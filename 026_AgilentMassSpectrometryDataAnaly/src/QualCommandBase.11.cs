@@ -864,5 +864,49 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 Trace.WriteLineIf(Ts.TraceVerbose, Tm.Finish);
             }
         }
+
+        /// <summary>
+        /// The compound finder of the given type and the method's parameter set its compounds'
+        /// data objects are extracted again with (GetCpdDataObjects): the targeted MS/MS
+        /// processing for targeted MS/MS, the formula settings for find by formula, the molecular
+        /// feature processing for the molecular feature extractor, the chromatogram deconvolution
+        /// settings for deconvolution, the MRM settings for MRM, the auto MS/MS settings for auto
+        /// MS/MS. The finder is made by its parameterless constructor.
+        /// </summary>
+        protected void FindAlgoAndPset(Type findCompoundAlgoType, CpdDataObjectType missingTypes,
+            out IFindCompounds findCompoundAlgo, out IParameterSet findCompoundParamSet)
+        {
+            findCompoundAlgo = Activator.CreateInstance(findCompoundAlgoType) as IFindCompounds;
+            if (findCompoundAlgo == null)
+            {
+                throw new ArgumentException("Not a compound finder: " + findCompoundAlgoType, "findCompoundAlgoType");
+            }
+            string key = null;
+            if (findCompoundAlgoType == typeof(FindCpdsManualMsMs))
+            {
+                key = QualDAMethod.ParamKeyTargetedMSMS_Processing;
+            }
+            else if (findCompoundAlgoType == typeof(FindCpdsByFormula))
+            {
+                key = QualDAMethod.ParamKeyFindCompoundsFormula;
+            }
+            else if (findCompoundAlgoType == typeof(FindCpdsMassHunter))
+            {
+                key = QualDAMethod.ParamKeyMFEProcessing;
+            }
+            else if (findCompoundAlgoType == typeof(AMDISAlgorithm))
+            {
+                key = QualDAMethod.ParamkeyChromDeconvolution;
+            }
+            else if (findCompoundAlgoType == typeof(FindCompoundsByMRM))
+            {
+                key = QualDAMethod.ParamKeyMRMSettings;
+            }
+            else if (findCompoundAlgoType == typeof(FindCpdsAutoMsMs))
+            {
+                key = QualDAMethod.ParamKeyFindCpdsAutoMsMs;
+            }
+            findCompoundParamSet = key == null ? null : m_AppManager[key];
+        }
     }
 }

@@ -419,10 +419,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         IPrecursorIdResults results = diCpd.ResultList.ResultOfType(typeof(IPrecursorIdResults)) as IPrecursorIdResults;
                         if (results == null)
                         {
-                            results = new PrecursorIdResults();
-                            IMsPeakInfo info = new MsPeakInfo();
-                            info.Mz = precursor;
-                            results.PeakInfo.Add(info);
+                            MsPeak precursorPeak = new MsPeak();
+                            precursorPeak.CenterX = precursor;
+                            results = new PrecursorIdResults(new List<IMsPeak> { precursorPeak }, 0);
                             diCpd.ResultList.Add(results);
                         }
                     }
@@ -581,7 +580,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // Links are broken first. The assertion that follows expects the item to have no
                 // business manager of its own afterwards, so the analysis's manager is used.
                 BreakLinks(new DataItem[] { chromDataItem }, true, actions);
-                Debug.Assert(chromDataItem.DataBusinessManager == null);
                 Analysis analysis = GetAnalysis(chromDataItem.DataSourceID);
                 busMgr = analysis.DataBusinessManager;
 

@@ -622,5 +622,213 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataItem[] diCompounds = lstNBItems.ToArray();
             return diCompounds;
         }
+
+        /// <summary>
+        /// One sample purity algorithm for every compound: the compound's peak on the trace
+        /// (the peak nearest the apex of the compound's EIC, or its retention time when it has no
+        /// EIC, within the retention time window) and its share of the trace.
+        /// </summary>
+        /// <remarks>
+        /// For the TIC, UV, TWC and ADC algorithms the share is the peak's area (or height, when the
+        /// settings say peak heights) over the sum of all the trace's peaks, in percent; for the
+        /// TIC of a mixed-polarity file the trace of the compound's polarity is used when there is
+        /// one. For the EIC/TIC algorithm it is the area (height) of the compound's EIC peak over
+        /// that of its TIC peak, in percent (at most 100). When two compounds find the same peak,
+        /// the one whose EIC apex is nearer keeps it (DetermineFinalTargetedPk); a compound
+        /// without a peak gets the trace's no-peak note.
+        /// </remarks>
+        /// <param name="negTIC">Negative-polarity TIC, or null.</param>
+        /// <param name="posTIC">Positive-polarity TIC, or null.</param>
+        /// <param name="chrom">The trace of the algorithm (the mixed TIC for the TIC algorithms).</param>
+        /// <param name="psetPurity">The sample purity settings.</param>
+        /// <param name="rtWindow">The retention time window, in the trace's units.</param>
+        /// <param name="algorithm">The algorithm whose value is computed.</param>
+        /// <param name="signalName">The UV signal (A, B, C) or trace name; not used in the calculation.</param>
+        /// <param name="chromType">The kind of trace; not used in the calculation.</param>
+        /// <param name="allCpdDataItems">The compounds' data items (for their EICs).</param>
+        /// <param name="algoResults">One result per compound; the algorithm's value is set in each.</param>
+        protected void CalculatePurity(IChromatogram negTIC, IChromatogram posTIC, IChromatogram chrom,
+            IPSetSamplePurity psetPurity, double rtWindow, SamplePurityAlgorithms algorithm, string signalName,
+            ChromType chromType, DataItem[] allCpdDataItems, ref List<IPurityAlgoResults> algoResults)
+        {
+            if (chrom == null || algoResults == null || algoResults.Count == 0)
+            {
+                return;
+            }
+            bool useArea = psetPurity == null || psetPurity.UsePeakArea;
+            bool ticAlgorithm = algorithm == SamplePurityAlgorithms.ChromatographicPurityTIC;
+            bool eicTicAlgorithm = algorithm == SamplePurityAlgorithms.SpectralPurityEQRange;
+
+            List<IPurityAlgoResults> placed = new List<IPurityAlgoResults>();
+            List<IChromatogram> targets = new List<IChromatogram>();
+            foreach (IPurityAlgoResults res in algoResults)
+            {
+                res.FinalChosenPkIndex = -1;
+                res.ClosestPkIndex = -1;
+                res.HasValueForFinalIndex = false;
+
+                DataItem cpdItem = FindCompoundItem(allCpdDataItems, res.Compound);
+                IChromatogram eic = res.CompoundEIC;
+                if (eic == null && cpdItem != null)
+                {
+                    eic = GetCpdEIC(cpdItem);
+                    res.CompoundEIC = eic;
+                }
+                if (res.EICChromPk == null && eic != null)
+                {
+                    res.EICChromPk = LargestPeak(eic.PeakList as IChromPeakList);
+                }
+                double apex = res.EICChromPk != null ? res.EICChromPk.CenterX : res.Compound.RetentionTime;
+
+                IChromatogram target = chrom;
+                if (ticAlgorithm)
+                {
+                    if (res.Compound.IonPolarity == IonPolarity.Positive && posTIC != null)
+                    {
+                        target = posTIC;
+                    }
+                    else if (res.Compound.IonPolarity == IonPolarity.Negative && negTIC != null)
+                    {
+                        target = negTIC;
+                    }
+                }
+                IChromPeakList peaks = target.PeakList as IChromPeakList;
+                res.TargetdChrom = target;
+                res.TargetedChromPkList = peaks;
+                if (peaks == null || peaks.Count == 0)
+                {
+                    LogNoPeakOnChrom(algorithm, res);
+                    continue;
+                }
+                List<int> inWindow = new List<int>();
+                for (int i = 0; i < peaks.Count; i++)
+                {
+                    IChromPeak peak = peaks[i] as IChromPeak;
+                    if (peak != null && Math.Abs(peak.CenterX - apex) <= rtWindow)
+                    {
+                        inWindow.Add(i);
+                    }
+                }
+                int closest = FindTheClosestPk(inWindow.ToArray(), peaks, apex);
+                if (closest < 0)
+                {
+                    LogNoPeakOnChrom(algorithm, res);
+                    continue;
+                }
+                res.ClosestPkIndex = closest;
+                if (res.EICChromPk == null)
+                {
+                    // Without an EIC peak to compare apexes, the compound keeps its peak.
+                    res.FinalChosenPkIndex = closest;
+                    res.HasValueForFinalIndex = true;
+                    continue;
+                }
+                placed.Add(res);
+                if (!targets.Contains(target))
+                {
+                    targets.Add(target);
+                }
+            }
+            DetermineFinalTargetedPkWithMultipleTargetedChrom(placed, targets);
+
+            foreach (IPurityAlgoResults res in algoResults)
+            {
+                if (res.FinalChosenPkIndex < 0 || res.TargetedChromPkList == null)
+                {
+                    if (res.ClosestPkIndex >= 0)
+                    {
+                        // Another compound kept the peak.
+                        LogNoPeakOnChrom(algorithm, res);
+                    }
+                    continue;
+                }
+                IChromPeak peak = res.TargetedChromPkList[res.FinalChosenPkIndex] as IChromPeak;
+                double value;
+                if (eicTicAlgorithm)
+                {
+                    if (res.EICChromPk == null)
+                    {
+                        continue;
+                    }
+                    double whole = useArea ? peak.Area : peak.Height;
+                    double part = useArea ? res.EICChromPk.Area : res.EICChromPk.Height;
+                    value = whole > 0 ? Math.Min(100.0, 100.0 * part / whole) : 0.0;
+                }
+                else
+                {
+                    double sum = 0;
+                    for (int i = 0; i < res.TargetedChromPkList.Count; i++)
+                    {
+                        IPeak other = res.TargetedChromPkList[i];
+                        sum += useArea ? other.Area : other.Height;
+                    }
+                    double own = useArea ? peak.Area : peak.Height;
+                    value = sum > 0 ? 100.0 * own / sum : 0.0;
+                }
+                SetPurityValue(res, algorithm, value);
+            }
+        }
+
+        private static void SetPurityValue(IPurityAlgoResults res, SamplePurityAlgorithms algorithm, double value)
+        {
+            switch (algorithm)
+            {
+                case SamplePurityAlgorithms.ChromatographicPurityTIC:
+                    res.TIC = value;
+                    break;
+                case SamplePurityAlgorithms.SpectralPurityEQRange:
+                    res.EICTIC = value;
+                    break;
+                case SamplePurityAlgorithms.UVA:
+                    res.UVA = value;
+                    break;
+                case SamplePurityAlgorithms.UVB:
+                    res.UVB = value;
+                    break;
+                case SamplePurityAlgorithms.UVC:
+                    res.UVC = value;
+                    break;
+                case SamplePurityAlgorithms.TotalWavelengthChrom:
+                    res.TWC = value;
+                    break;
+                case SamplePurityAlgorithms.ApexDifferenceCoelution:
+                    res.ADC = value;
+                    break;
+            }
+        }
+
+        private static DataItem FindCompoundItem(DataItem[] items, ICompound compound)
+        {
+            if (items == null || compound == null)
+            {
+                return null;
+            }
+            foreach (DataItem item in items)
+            {
+                if (item != null && (item.DataObj == compound || item.InnerDataObject == compound))
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+
+        private static IChromPeak LargestPeak(IChromPeakList peaks)
+        {
+            if (peaks == null)
+            {
+                return null;
+            }
+            IChromPeak largest = null;
+            for (int i = 0; i < peaks.Count; i++)
+            {
+                IChromPeak peak = peaks[i] as IChromPeak;
+                if (peak != null && (largest == null || peak.Height > largest.Height))
+                {
+                    largest = peak;
+                }
+            }
+            return largest;
+        }
     }
 }

@@ -197,7 +197,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case QualAppAction.ChangeActiveView:
                 // Switching back goes through a full CmdSwitchDataView. The view active now is
                 // kept so the recorded reverse action can return to it.
-                DataView originalView = actionItem.OriginalState as DataView;
+                DataView originalView = (DataView)actionItem.OriginalState;
                     DataView oldView = m_DataHierarchy.ActiveView;
 
                     CmdSwitchDataView cmd = new CmdSwitchDataView(m_AppManager, originalView);

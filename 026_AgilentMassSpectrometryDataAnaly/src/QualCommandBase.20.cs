@@ -2,6 +2,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
     using System;
     using System.Text;
+    using AppLogic.Resources;
     using System.Collections.Generic;
     using Agilent.MassSpectrometry.DataAnalysis;
 	using Agilent.MassSpectrometry.UI;

@@ -16,7 +16,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// be used later per Differential Spectral Markup criteria. It returns a reference to the best merged hit
         /// for the caller and true if hits were found, otherwise false.
         /// </summary>
-        protected static bool HasIdentification(DataItem item, out IMergedIDHitPlus retHit, bool isSpectrum)
+        protected bool HasIdentification(DataItem item, out IMergedIDHitPlus retHit, bool isSpectrum)
         {
             retHit = null;
             if (item == null)
@@ -503,11 +503,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                         if (msPeak != null)
                         {
-                            var valueDict = (msPeak as PeakBase).ResultAttributeValueDictionary;
                             bool compoundSpecAlreadyUseLibMZ = false;
                             // When the peak already carries a compound m/z, or one derived from
                             // it, the calculated m/z below is left as it is.
-                            if (valueDict[ResultAttribute.IsCpdCompoundMz_MZ] != null || valueDict[ResultAttribute.IsCpdCompoundMz_Derived_MZ] != null)
+                            if (msPeak.HasValue(ResultAttribute.IsCpdCompoundMz_MZ) || msPeak.HasValue(ResultAttribute.IsCpdCompoundMz_Derived_MZ))
                             {
                                 compoundSpecAlreadyUseLibMZ = true;
                             }

@@ -431,7 +431,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             rangeX.DataValueType = DataValueType.MS_TOF_M_Z;
             // The yMax argument is replaced by the highest spectrum intensity inside the final x
             // range.
-            yMax = (float)(selectedSpectrum.XYStore).GetY(selectedSpectrum.XYStore.IndexOfMaximumY(rangeX.Min, rangeX.Max));
+            yMax = (float)(selectedSpectrum.XYStore).GetY(selectedSpectrum.XYStore.IndexOfMaximumY(selectedSpectrum.XYStore.IndexAtX(rangeX.Min), selectedSpectrum.XYStore.IndexAtX(rangeX.Max)));
             IMinMaxRange rangeY = new MinMaxRange(0, yMax);
             if (selectedSpectrum.PeakList != null && 
                 selectedSpectrum.PeakList.Count > 0)

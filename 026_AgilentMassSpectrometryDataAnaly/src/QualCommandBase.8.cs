@@ -47,7 +47,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// group are to be deleted</param>
 		protected void DeleteNode(DataItem dtItem,
 								   ActionItemCollection delActionCollection,
-								   bool deleteAll)
+								   bool deleteAll = false)
 		{
 			// The subtree is collected before deletion because the hierarchy no longer holds these
 			// items once DeleteSubtree runs.

@@ -80,6 +80,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>The normalization the item is shown with.</summary>
         void ChangeNormalization(NormalizationModes normalizationMode);
+
+        /// <summary>
+        /// Takes the plot preferences of the other (zoom, annotations, markers, labels, drawing and
+        /// annotation choices), not its display preferences.
+        /// </summary>
+        void CopyOnlyPlotPreferences(IPlotPreferences plotPreferences);
     }
 
     /// <summary>
@@ -403,9 +409,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// Takes the plot preferences of the other (zoom, annotations, markers, labels, drawing and
         /// annotation choices), not its display preferences (highlight, exhibit, text, line, marks).
+        /// Null takes nothing.
         /// </summary>
-        public void CopyOnlyPlotPreferences(PlotPreferences other)
+        public void CopyOnlyPlotPreferences(IPlotPreferences plotPreferences)
         {
+            if (plotPreferences == null)
+            {
+                return;
+            }
+            PlotPreferences other = plotPreferences as PlotPreferences;
+            if (other == null)
+            {
+                throw new ArgumentException("Plot preferences of another kind: " + plotPreferences.GetType(), "plotPreferences");
+            }
             m_xZoomRange = other.m_xZoomRange == null ? null : other.m_xZoomRange.Clone() as IRange;
             m_yZoomRange = other.m_yZoomRange == null ? null : other.m_yZoomRange.Clone() as IRange;
             m_anchored = other.m_anchored;

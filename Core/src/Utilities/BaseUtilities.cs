@@ -684,7 +684,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>True for chromatograms made from mass spectra (not from UV, analog or log signals).</summary>
-        public static bool IsMSChromType(ChromType chromType)
+        public static bool IsMSChromType(this ChromType chromType)
         {
             switch (chromType)
             {

@@ -58,7 +58,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         AnalysisResults = Asr,
         MzCef = CompoundExchange,
         CompoundsCsv = CompoundSummaryCsv,
-        MascotGeneric = Mgf
+        MascotGeneric = Mgf,
+
+        // The names the logic's export command (026) uses: the compound exchange file, and the
+        // compound summary for its text, spreadsheet and report exports (a CSV file opens in
+        // either; the XML report is the compound exchange file).
+        CEF = CompoundExchange,
+        CSV = CompoundSummaryCsv,
+        TXT = CompoundSummaryCsv,
+        Excel = CompoundSummaryCsv,
+        BmReportXML = CompoundExchange
     }
 
     /// <summary>
@@ -773,8 +782,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         FINDPEAKSINSPECTRA = FindPeaksInSpectra,
 
         // Operations of the logic's apply command, exports, compound finding and the main window's
-        // menus.
-        ASSIGNSPECCHARGESTATE, Automated, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
+        // menus, numbered from 1000 so that none shares the value of another.
+        ASSIGNSPECCHARGESTATE = 1000, Automated, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
         CHEMSTATION_COMPOUNDS, CHEMSTATION_SPECTRUM, COMPLETE_QUAL_REPORT,
         COMPLETE_QUAL_REPORTAPPEND, COMPOUNDWORKFLOWAPPLY, COMPOUND_REPORT, COMPOUND_REPORTAPPEND,
         Cel, CheckCalibration, CheckMassCalibration, CompareChromatograms, CompareSpectra,

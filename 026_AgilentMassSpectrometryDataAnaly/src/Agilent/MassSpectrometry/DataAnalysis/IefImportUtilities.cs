@@ -197,7 +197,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             timeRange1.DataValueType = DataValueType.AcquisitionTime;
             description.OverallAcqTimeRange = timeRange1;
             // Time Range(s)
-            IRangeCollection timeRanges = new RangeCollection();
+            RangeCollection timeRanges = new RangeCollection();
             timeRanges.DataValueType = DataValueType.AcquisitionTime;
             timeRanges.DataUnit = DataUnit.Minute;
             // The description keeps one merged time range rather than the original separate
