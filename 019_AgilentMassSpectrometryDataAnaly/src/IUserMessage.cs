@@ -244,5 +244,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Mass spectral library access (the name the library read messages use)
         /// </summary>
         MSLib = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// The qualitative analysis application (the name the logic's messages use)
+        /// </summary>
+        MassHunterQualitativeAnalysis = Application,
     }
 }
