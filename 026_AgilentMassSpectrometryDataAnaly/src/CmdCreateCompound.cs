@@ -274,7 +274,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (m_hackMetaData is null)
             {
                 int cnt = 999;
-                m_hackMetaData = new AcquisitionMetaData();
+                m_hackMetaData = new AcqMetaData();
                 double[] xAxis = new double[cnt + 1];
                 double[] yAxis = new double[cnt + 1];
                 for (int i = 0; i < xAxis.Length; i++)
