@@ -76,7 +76,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             ITofSpectrum spectrum = new TofSpectrum();
 
             // InstrumentId
-            spectrum.Calibration = new PSetTofCalibration(specDetails.TofMassCalibration as WtcCalibration);
+            WtcCalibration calibration = specDetails.TofMassCalibration as WtcCalibration;
+            spectrum.Calibration = calibration == null ? new PSetTofCalibration() : new PSetTofCalibration(calibration.A, calibration.T0);
 
             // StartNewSpectrum: no equivalent
 
