@@ -45,6 +45,13 @@ namespace NorvoTra
                     Application_ThreadException);
             m_args = args;
 
+            // With no arguments there is nothing to run: the usage is printed.
+            if (args.Length == 0)
+            {
+                Console.WriteLine(Application.ExecutablePath + " " + Resource.HelpString);
+                return;
+            }
+
             try
             {
                 string methodFile = string.Empty;
@@ -105,9 +112,11 @@ namespace NorvoTra
             }
             catch (Exception exception)
             {
-                // Any failure is reported and the log dumped; nothing is rethrown from here.
+                // Any failure is reported and the log dumped; nothing is rethrown from here. The
+                // run ends with a non-zero exit code, so a calling script sees that it failed.
                 m_messageReporter.ReportException(exception);
                 DumpToLog();
+                Environment.ExitCode = 1;
                 Application.Exit();
             }
         }
