@@ -239,7 +239,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_s_attrDef.Add(ResultAttribute.MeasuredMZ, typeof(double), DataValueType.MZ, false, false);
             m_s_attrDef.Add(ResultAttribute.ChainId, typeof(long), DataValueType.Null, false, false);
             m_s_attrDef.Add(ResultAttribute.Subsequence, typeof(string), DataValueType.Null, false, false);
-            m_s_attrDef.Add(ResultAttribute.Chain, typeof(string), DataValueType.Null, false, false);
+            m_s_attrDef.Add(ResultAttribute.Modifications, typeof(string), DataValueType.Null, false, false);
         }
 
         /// <summary>

@@ -98,19 +98,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         if (string.CompareOrdinal(seqToFind, seqFragment) == 0)
                         {
                             massMatchSeqHit = new MassSubsequenceSearchHit();
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.MatchID] = matchId++;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.Compound_ID] = matchId++;
                             // The mass is the sum of residue masses only. A character missing from
                             // the table adds 0.
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.TheoMZ] = GetFragmentMass(seqFragment, pSetSubsequence.MassType);
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.PepMatchSubModSeq] = seqFragment;
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.MatchStartPos] = beginPosition + 1;
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.MatchEndPos] = beginPosition + seqLength;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.MeasuredMZ] = GetFragmentMass(seqFragment, pSetSubsequence.MassType);
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.Subsequence] = seqFragment;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.PositionFrom] = beginPosition + 1;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.PositionTo] = beginPosition + seqLength;
                             // An exact text match is reported with charge 1 and no mass
                             // difference.
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.MatchChargeState] = 1;
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.MassDiff] = 0.0;
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.ChainIndex] = chainIndex;
-                            massMatchSeqHit.ValueDictionary[ResultAttribute.SubModSeqChainName] = chainName;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.Charge] = 1;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.Deviation] = 0.0;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.ChainId] = chainIndex;
+                            massMatchSeqHit.ValueDictionary[ResultAttribute.ChainName] = chainName;
                             
                             // Find modifcations if present.
                             modifications = FindModifcation(seqDef, beginPosition + 1, beginPosition + seqLength);
@@ -270,33 +270,33 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             foreach (DigestMatchInformation digestMatch in digestMatchInfoCollection)
             {
                 MassSubsequenceSearchHit massMatchSeqHit = new MassSubsequenceSearchHit();
-                massMatchSeqHit.ValueDictionary[ResultAttribute.MatchID] = matchId++;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.Compound_ID] = matchId++;
                 // Converting back to m/z reverses ConvertMZToNeutralMass with the same charge, so
-                // TheoMZ is on the same scale as the input.
-                massMatchSeqHit.ValueDictionary[ResultAttribute.TheoMZ] = ConvertNeutralMassToMZ(digestMatch.TheoreticalMass, n_z);
+                // MeasuredMZ is on the same scale as the input.
+                massMatchSeqHit.ValueDictionary[ResultAttribute.MeasuredMZ] = ConvertNeutralMassToMZ(digestMatch.TheoreticalMass, n_z);
                 // Only the first location of each match is reported.
-                massMatchSeqHit.ValueDictionary[ResultAttribute.PepMatchSubModSeq] = digestMatch.Locations[0].SubSequence;
-                massMatchSeqHit.ValueDictionary[ResultAttribute.MatchStartPos] = digestMatch.Locations[0].SeqStartPosition;
-                massMatchSeqHit.ValueDictionary[ResultAttribute.MatchEndPos] = digestMatch.Locations[0].SeqEndPosition;
-                massMatchSeqHit.ValueDictionary[ResultAttribute.MatchChargeState] = n_z;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.Subsequence] = digestMatch.Locations[0].SubSequence;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.PositionFrom] = digestMatch.Locations[0].SeqStartPosition;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.PositionTo] = digestMatch.Locations[0].SeqEndPosition;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.Charge] = n_z;
                 // The difference is in ppm. For a theoretical mass of 1000.01 and a measured mass
                 // of 1000, the result is 10 ppm.
-                massMatchSeqHit.ValueDictionary[ResultAttribute.MassDiff] = 1000000 * (digestMatch.TheoreticalMass - digestMatch.MeasuredMass) / digestMatch.MeasuredMass;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.Deviation] = 1000000 * (digestMatch.TheoreticalMass - digestMatch.MeasuredMass) / digestMatch.MeasuredMass;
 
                 // Chain names
                  chainName = digestMatch.Locations[0].ChainName;
 
-                // ChainIndex is set only when a Chains entry equals the location's chain name
+                // ChainId is set only when a Chains entry equals the location's chain name
                 // exactly. With repeated names, the last one wins; with no equal entry, it is
                 // never set.
                 for (int index = 0; index < psetSeqDef.Chains.Count; index++)
                 {
                     if (psetSeqDef.Chains[index] == chainName)
                     {
-                        massMatchSeqHit.ValueDictionary[ResultAttribute.ChainIndex] = index;
+                        massMatchSeqHit.ValueDictionary[ResultAttribute.ChainId] = index;
                     }
                 }
-                massMatchSeqHit.ValueDictionary[ResultAttribute.SubModSeqChainName] = chainName;
+                massMatchSeqHit.ValueDictionary[ResultAttribute.ChainName] = chainName;
 
                 List<string> modifications = new List<string>();
                 // Modifications

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -90,6 +91,21 @@ namespace Tests
             Assert.Equal("GGR", elements[1].BioMatchHits.Single().SequenceString);
             Assert.Empty(elements[2].BioMatchHits);
             Assert.All(elements, element => Assert.True(element.MatchComplete));
+        }
+
+        [Fact]
+        public void SubsequenceSearchFindsTheSubsequenceOfTheSearchedMass()
+        {
+            PSetSubSequenceSearch search = new PSetSubSequenceSearch();
+            search.SearchMass = true;
+            search.IonType = IonType.SinglePositive;
+            search.MassToSearch = new CoreList<double>(new[] { PeptideMass("TWEK") });
+            DataTable hits = new MassSubsequenceSearch().MatchMassSubSequence(DigestDefinition(), search).Tables[0];
+
+            DataRow hit = hits.Rows.Cast<DataRow>().Single();
+            Assert.Equal("TWEK", hit["Subsequence"]);
+            Assert.Equal(9, hit["PositionFrom"]);
+            Assert.Equal(12, hit["PositionTo"]);
         }
 
         [Fact]

@@ -63,8 +63,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// match. Intact protein: MONOISOTOPIC is the intact protein, MONOISOTOPIC_AVERAGE with its
     /// predicted modifications, MONOISOTOPIC_COMP with unknown ones. Protein digest:
     /// DIGEST_MONOISOTOPIC the complete digest, DIGEST_AVERAGE missed cleavages, DIGEST_FORMULA
-    /// predicted modifications. Synthetic peptide, in the order of its tests: the intact peptide,
-    /// one amino acid more, one less, Fmoc and t-Boc left on.
+    /// predicted modifications; the subsequence search asks for the pieces of a nonspecific digest
+    /// as Forward and Reverse (the complete and the missed-cleavage pieces). Synthetic peptide, in
+    /// the order of its tests: the intact peptide, one amino acid more, one less, Fmoc and t-Boc
+    /// left on.
     /// </summary>
     public enum E_MATCH_MASS_SETS
     {
@@ -81,8 +83,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Intact_no_match_no_expected,
         MSD_COMPLETE_DC,
         DIGEST_MONOISOTOPIC = MSD_COMPLETE_DC,
+        Forward = MSD_COMPLETE_DC,
         MSD_INCOMPLETE_DC,
         DIGEST_AVERAGE = MSD_INCOMPLETE_DC,
+        Reverse = MSD_INCOMPLETE_DC,
         MSD_PTMS_DC,
         DIGEST_FORMULA = MSD_PTMS_DC,
         MSD_MODIFS_DC,
@@ -126,8 +130,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MatchSetWholeProteinIntactDigestionUnSpecific,
         MatchSetIntactWholeProteinConsecutiveSubSequenceUnSpecificDigestion,
         MatchSetIntactWholeProteinNonConsecutiveSubSequenceUnSpecificDigestion,
-        Forward,
-        Reverse,
         CONSIDER_HITS_RELATIVE_TO_CORRESPONDING_BACKGROUND,
         CONSIDER_HITS_RELATIVE_TO_BACKGROUND_CLASS,
         CONSIDER_HITS_RELATIVE_TO_AN_ARBITRARY_REFERENCE_SAMPLE_MASS_SETS,
