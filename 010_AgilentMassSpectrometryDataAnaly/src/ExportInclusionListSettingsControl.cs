@@ -629,5 +629,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         }
         #endregion
+
+        /// <summary>
+        /// Marks each control whose parameter differs from the original set with the change icon,
+        /// showing the original value.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (m_ShowErrorProviderIcons)
+            {
+                ParamChangeIcons.SetChangeIcons(m_ListOfControls, m_CurrentPSetExportInclusionList, m_OriginalPSetExportInclusionList, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, m_ToolTip);
+            }
+        }
     }
 }

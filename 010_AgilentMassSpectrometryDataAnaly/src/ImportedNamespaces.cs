@@ -15,3 +15,7 @@ namespace Agilent.MassSpectrometry.GlobalError
 namespace Agilent.MSAcquisition.SampleInfoRW
 {
 }
+
+namespace Agilent.MassSpectrometry.DataAccess.Core.Interface
+{
+}

@@ -17,6 +17,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>        
         [DisplayTextResourceAttribute("ExportFormat_Unspecified")]
         Unspecified = 0x0000,
+        ExportNone = Unspecified,
 
         /// <summary>
         /// Analysis source report file (.ASR)

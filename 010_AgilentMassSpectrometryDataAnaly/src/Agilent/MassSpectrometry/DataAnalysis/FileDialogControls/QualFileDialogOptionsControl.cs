@@ -479,11 +479,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.FileDialogControls
                 for(int i = 0; i < selectedFilePathsList.Count; i++)
                 {
                     resIterator = 0;
-                    // resIterator is passed by ref, so it is reset to zero before each path. The
+                    // resIterator receives the result version found for each path. The
                     // loop stops at the first path that has results, and that alone decides
                     // whether the load-results box is enabled, whatever the number of selected
                     // paths.
-                    if(QualUtilities.IsQualResultAvailable(selectedFilePathsList[i], ref resIterator))
+                    if(QualUtilities.IsQualResultAvailable(selectedFilePathsList[i], out resIterator))
                     {
                         itemFound = true;
                         break;
