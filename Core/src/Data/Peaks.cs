@@ -1016,7 +1016,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get
             {
                 DataSet dataSet = new DataSet("PeakList");
-                DataTable table = dataSet.Tables.Add("Peaks");
+                DataTable table = dataSet.Tables.Add("Peak");
                 List<ResultAttribute> columns = new List<ResultAttribute>();
                 foreach (ResultAttribute attribute in PeakAttributeDefinitions.SupportedAttributes)
                 {
