@@ -102,6 +102,55 @@ namespace Tests
             }
         }
 
+        // The program settings, kept in a folder of the test's own instead of the user's.
+        class TempAppSettings : QualAppSettingsMethod
+        {
+            public string Folder;
+
+            protected override string GetAppSettingsDirectory()
+            {
+                return Folder + Path.DirectorySeparatorChar;
+            }
+        }
+
+        [Fact]
+        public void ProgramSettingsWrittenAtExitReadBackAtStart()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                TempAppSettings settings = new TempAppSettings { Folder = folder };
+                PSetMessagePreferences messages = (PSetMessagePreferences)settings[QualAppSettingsMethod.ParamKeyMessagePreferences];
+                messages.DeleteSuppressMessage = true;
+                settings[QualAppSettingsMethod.ParamKeyMessagePreferences] = messages;
+                PSetWorkflowConfiguration workflow = (PSetWorkflowConfiguration)settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration];
+                workflow.UseCurrentLayout = true;
+                settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration] = workflow;
+                PSetReportCommandPlotExport export = (PSetReportCommandPlotExport)settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand];
+                export.Delimiter = ";";
+                settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand] = export;
+                settings.WriteMethod(string.Empty);
+                Assert.True(settings.Persisted);
+                Assert.True(File.Exists(Path.Combine(folder, "QualAppSettings.xml")));
+                Assert.True(File.Exists(Path.Combine(folder, "QualReportOptions.xml")));
+
+                TempAppSettings read = new TempAppSettings { Folder = folder };
+                read.ReadMethod(string.Empty);
+                foreach (string key in settings.UsageKeys)
+                {
+                    Assert.True(read[key].Equals(settings[key]), key);
+                }
+                Assert.True(((PSetMessagePreferences)read[QualAppSettingsMethod.ParamKeyMessagePreferences]).DeleteSuppressMessage);
+                Assert.True(((PSetWorkflowConfiguration)read[QualAppSettingsMethod.ParamKeyWorkflowConfiguration]).UseCurrentLayout);
+                Assert.Equal(";", ((IPSetReportCommand)read[QualAppSettingsMethod.ParamKeyASPlotExportCommand]).Delimiter);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void RestrictedRangeWithoutRangeIsInvalid()
         {
