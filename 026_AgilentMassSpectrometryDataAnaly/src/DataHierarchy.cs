@@ -478,12 +478,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     difAnalysis = referenceDataItem.FirstOrDefault().InnerDataObject as DifferentialAnalysis;
                     if (!IsAnalysisOpen(difAnalysis.ReferenceFilePath))
                     {
-                        ResultSourceData resultsrciedata = m_appManager.CurrentAppCmd.OpenDataFile(difAnalysis.ReferenceFilePath,
+                        AppBusinessManager referenceBusinessManager = m_appManager.CurrentAppCmd.OpenDataFile(difAnalysis.ReferenceFilePath,
                                                       20,
                                                       30,
                                                       actions);
 
-                        sampleD = m_appManager.CurrentAppCmd.AutoGenerateFirstResults(difAnalysis.ReferenceFilePath,resultsrciedata.AnalysisBusinessManager, true, actions);
+                        sampleD = m_appManager.CurrentAppCmd.AutoGenerateFirstResults(difAnalysis.ReferenceFilePath,referenceBusinessManager, true, actions);
                     }
                     else
                     {
