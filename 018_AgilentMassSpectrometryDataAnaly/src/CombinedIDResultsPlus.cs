@@ -177,7 +177,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <b>This method selects and sets the best hit - no need to call SetAsBest() again.</b>
         /// </summary>
         /// <returns>Null if no id results exist in the collection, otherwise the selected hit</returns>
-        IMergedIDHitPlus ICombinedIDResultsPlus.SuggestBest()
+        public IMergedIDHitPlus SuggestBest()
         {
             // The start of -1 means only hits scoring above -1 can win; if every score is -1 or
             // below, no hit is chosen and null is returned.
@@ -232,6 +232,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             return null;
 
+        }
+
+        /// <summary>
+        /// Takes find by formula out of the identification techniques of a merged hit (a hit
+        /// whose find-by-formula part has no score, or whose formula hit was not confirmed).
+        /// </summary>
+        public void RemoveFBFFromIDSource(IdentificationResults item)
+        {
+            IMergedIDHitPlus hit = item as IMergedIDHitPlus;
+            if (hit == null || string.IsNullOrEmpty(hit.IdentificationTechniques))
+            {
+                return;
+            }
+            List<string> techniques = new List<string>(hit.IdentificationTechniques.Split('-'));
+            if (techniques.RemoveAll(delegate(string t) { return t == CombineUtil.FBF_Tech; }) > 0)
+            {
+                hit.IdentificationTechniques = string.Join("-", techniques.ToArray());
+            }
         }
 
         private IMergedIDHitPlus IsThereManualID()
@@ -499,7 +517,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// Get a list of the MergedIDHits that exist in this combination
         /// </summary>
-        IList<IMergedIDHitPlus> ICombinedIDResultsPlus.MergedIDHitsPlus
+        public IList<IMergedIDHitPlus> MergedIDHitsPlus
         {
             get
             {

@@ -432,6 +432,36 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return changed;
         }
 
+        /// <summary>
+        /// Takes the program's units for the kinds of values this level and the levels below
+        /// keep units of (times in the chromatogram unit, m/z in the spectrum unit); kinds the
+        /// unit set does not govern keep theirs.
+        /// </summary>
+        public void UpdateUnitDictionary(IPSetUnits units)
+        {
+            EnsureDefinitions();
+            if (units == null)
+            {
+                return;
+            }
+            foreach (DataValueType dvType in new List<DataValueType>(u.Keys))
+            {
+                DataUnit unit = units.GetUnits(dvType);
+                if (unit != DataUnit.None)
+                {
+                    u[dvType] = unit;
+                }
+            }
+            foreach (IIdentificationResults item in this)
+            {
+                IdentificationResults nested = item as IdentificationResults;
+                if (nested != null)
+                {
+                    nested.UpdateUnitDictionary(units);
+                }
+            }
+        }
+
         public virtual bool UpdatePrecision()
         {
             bool changed = false;

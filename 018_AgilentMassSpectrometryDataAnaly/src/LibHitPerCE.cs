@@ -97,7 +97,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             // Reading attributes needs the concrete SpectralLibrarySearchHit; the as cast yields
             // null for any other implementation.
-            SpectralLibrarySearchHit shit = spectralLibHit as SpectralLibrarySearchHit;
+            IResultAttributes shit = spectralLibHit as SpectralLibrarySearchHit;
             if (shit.HasValue(ResultAttribute.CompoundName))
                 this.ValueDictionary[ResultAttribute.CompoundName] = spectralLibHit.CompoundName;
             if (shit.HasValue(ResultAttribute.CollisionEnergy))

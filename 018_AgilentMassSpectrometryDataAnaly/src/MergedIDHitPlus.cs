@@ -144,6 +144,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 //Molecular Formula generator
                 MergeAttributeDefinitions(Formula.AttrDefInterface, Compound.c_MFG);
+                // The generator's sigma values are skip-listed for the merge above; merging a
+                // formula hit into an existing hit writes them (MFGMergeWithExistingMFG).
+                m_attrDefs.Add(ResultAttribute.SigmaMassAccuracy, Compound.c_MFG, typeof(double), DataValueType.Double26, false, false, true);
+                m_attrDefs.Add(ResultAttribute.SigmaIsotopeAbundance, Compound.c_MFG, typeof(double), DataValueType.Double26, false, false, true);
+                m_attrDefs.Add(ResultAttribute.SigmaRdbE, Compound.c_MFG, typeof(double), DataValueType.Double26, false, false, true);
 
                 //BioMatch
                 MergeAttributeDefinitions(BioMatchHit.AttrDefInterface, Compound.c_Bio);
@@ -223,6 +228,63 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 return tempAttds;
             }
 
+
+            /// <summary>
+            /// Copies the definition of an attribute from one set to another; an attribute the
+            /// source does not define, or the target already holds, is skipped.
+            /// </summary>
+            private static void CopyAttribute(AttributeDefinitions input, AttributeDefinitions output, ResultAttribute attribute)
+            {
+                if (input.Dictionary.ContainsKey(attribute) && !output.Dictionary.ContainsKey(attribute))
+                {
+                    output.Dictionary.Add(attribute, input.Dictionary[attribute]);
+                }
+            }
+
+            /// <summary>
+            /// The attributes of the identification techniques that the merged hit holds under
+            /// its own (unified) attribute: compound name, formula, masses, retention time, ids and
+            /// texts of the database and library hits, the formula and the score of a generated
+            /// formula, the target formula of find by formula.
+            /// </summary>
+            private static readonly Dictionary<ResultAttribute, ResultAttribute> m_s_mappedAttributes = new Dictionary<ResultAttribute, ResultAttribute>
+            {
+                { ResultAttribute.CompoundName, ResultAttribute.Cmpd_Name },
+                { ResultAttribute.FormulaOfM, ResultAttribute.SummaryMoleculeFormula },
+                { ResultAttribute.MolecularFormula, ResultAttribute.SummaryMoleculeFormula },
+                { ResultAttribute.Tgt_FormulaByAuto, ResultAttribute.SummaryMoleculeFormula },
+                { ResultAttribute.ReferenceMass, ResultAttribute.Cmpd_Mass },
+                { ResultAttribute.CalculatedMass, ResultAttribute.Cmpd_Mass },
+                { ResultAttribute.Mass, ResultAttribute.Mass_Actual },
+                { ResultAttribute.RetentionTime, ResultAttribute.RT_Actual },
+                { ResultAttribute.OverallMatchScore, ResultAttribute.FBF_MatchScore },
+                { ResultAttribute.CasId, ResultAttribute.Cmpd_Cas_Id },
+                { ResultAttribute.KeggId, ResultAttribute.Cmpd_Kegg_Id },
+                { ResultAttribute.LipidId, ResultAttribute.Cmpd_Lipid_Id },
+                { ResultAttribute.HmpId, ResultAttribute.Cmpd_Hmp_Id },
+                { ResultAttribute.MetlinId, ResultAttribute.Cmpd_Metlin_Id },
+                { ResultAttribute.SwissProtId, ResultAttribute.Cmpd_SpProtId },
+                { ResultAttribute.Structure, ResultAttribute.Cmpd_Structure },
+                { ResultAttribute.Notes, ResultAttribute.Cmpd_Notes },
+                { ResultAttribute.Location, ResultAttribute.Cmpd_Location },
+                { ResultAttribute.Links, ResultAttribute.Cmpd_Links },
+                { ResultAttribute.Modifications, ResultAttribute.Cmpd_Modifications },
+                { ResultAttribute.PredictedModifications, ResultAttribute.Cmpd_Predicted_Modifications },
+                { ResultAttribute.DigestEnzyme, ResultAttribute.Cmpd_DigestEnzy },
+            };
+
+            /// <summary>The merged hit's attribute for a technique's attribute (itself when not mapped).</summary>
+            public static ResultAttribute GetMappedResultAttribute(ResultAttribute attribute)
+            {
+                ResultAttribute mapped;
+                return m_s_mappedAttributes.TryGetValue(attribute, out mapped) ? mapped : attribute;
+            }
+
+            /// <summary>True for a technique's attribute that the merged hit holds under another attribute.</summary>
+            public static bool IsToBeMappedAttribute(ResultAttribute attribute)
+            {
+                return m_s_mappedAttributes.ContainsKey(attribute);
+            }
 
 			/// <summary>
 			/// Add dictionary entries for the units used.
@@ -459,11 +521,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // matters when MergeValues is called on a hit that already holds data.
                 MergeValues(raIF, true);
 
-                // RetentionTimeMatch is skip-listed, so the database score is copied explicitly
-                // into DBSearch_MatchScore, which DbMatchScore and the overall score read.
-                if (raIF.HasValue(ResultAttribute.RetentionTimeMatch))
+                // The database score (the hit's match score; its RetentionTimeMatch is the
+                // retention time part only) is copied explicitly into DBSearch_MatchScore, which
+                // DbMatchScore and the overall score read.
+                if (raIF.HasValue(ResultAttribute.MatchScore))
                 {
-                    ValueDictionary[ResultAttribute.DBSearch_MatchScore] = raIF.Value(ResultAttribute.RetentionTimeMatch);
+                    ValueDictionary[ResultAttribute.DBSearch_MatchScore] = raIF.Value(ResultAttribute.MatchScore);
                 }
                 // Any exception while reading the structure is swallowed, and the hit keeps a null
                 // structure.

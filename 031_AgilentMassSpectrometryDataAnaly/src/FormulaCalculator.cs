@@ -509,7 +509,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 double total = massW + abundW + spacingW;
                 score = total > 0 ? (massW * match.MassScore + abundW * match.IonAbundanceScore + spacingW * match.IonSpacingScore) / total : 0;
                 f.SetValue(ResultAttribute.MassMatchProbability, match.MassScore);
+                f.SetValue(ResultAttribute.SigmaMassAccuracy, match.MassScore);
                 f.SetValue(ResultAttribute.IsotopeAbundanceMatchProbability, match.IonAbundanceScore);
+                f.SetValue(ResultAttribute.SigmaIsotopeAbundance, match.IonAbundanceScore);
                 f.SetValue(ResultAttribute.IsotopeSpacingMatchProbability, match.IonSpacingScore);
                 AddIsotopeDetails(f, pattern, observed, deviations);
             }
@@ -517,6 +519,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 score = MassScore(c.MzError, mz, pset, idScoring, false);
                 f.SetValue(ResultAttribute.MassMatchProbability, score);
+                f.SetValue(ResultAttribute.SigmaMassAccuracy, score);
             }
             f.MatchScore = score;
             f.OverallMatchScore = score;
@@ -556,7 +559,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             f.SetValue(ResultAttribute.CalculatedMz, c.CalculatedMz);
             f.SetValue(ResultAttribute.CalculatedMass, c.NeutralMass);
             f.SetValue(ResultAttribute.MassDifference, c.MzError);
-            f.SetValue(ResultAttribute.RelativeDifference, c.CalculatedMz != 0 ? 1.0e6 * c.MzError / c.CalculatedMz : 0.0);
+            // The neutral mass measured, and the calculated less the measured mass (mDa, ppm), as
+            // the combined results compare them.
+            double measured = c.NeutralMass + (c.CalculatedMz != 0 ? c.MzError * c.NeutralMass / c.CalculatedMz : 0.0);
+            f.SetValue(ResultAttribute.Mass_Actual, measured);
+            f.SetValue(ResultAttribute.Difference, 1000.0 * (c.NeutralMass - measured));
+            f.SetValue(ResultAttribute.RelativeDifference, measured != 0 ? 1.0e6 * (c.NeutralMass - measured) / measured : 0.0);
+            f.SetValue(ResultAttribute.SigmaRdbE, c.Dbe);
+            f.SetValue(ResultAttribute.SigmaMassAccuracy, 0.0);
+            f.SetValue(ResultAttribute.SigmaIsotopeAbundance, 0.0);
             return f;
         }
 

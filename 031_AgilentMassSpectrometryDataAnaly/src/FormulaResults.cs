@@ -195,6 +195,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             attrDefs.Add(ResultAttribute.IsotopeAbundanceMatchProbability, typeof(double), DataValueType.Score);
             attrDefs.Add(ResultAttribute.IsotopeSpacingMatchProbability, typeof(double), DataValueType.Score);
             attrDefs.Add(ResultAttribute.FragmentMatchScore, typeof(double), DataValueType.Score);
+            attrDefs.Add(ResultAttribute.Mass_Actual, typeof(double), DataValueType.Mass);
+            attrDefs.Add(ResultAttribute.Difference, typeof(double));
+            attrDefs.Add(ResultAttribute.SigmaMassAccuracy, typeof(double), DataValueType.Score);
+            attrDefs.Add(ResultAttribute.SigmaIsotopeAbundance, typeof(double), DataValueType.Score);
+            attrDefs.Add(ResultAttribute.SigmaRdbE, typeof(double));
             attrDefs.Add(ResultAttribute.Best, typeof(bool));
             attrDefs.Add(ResultAttribute.Highlighted, typeof(bool));
             return attrDefs;
