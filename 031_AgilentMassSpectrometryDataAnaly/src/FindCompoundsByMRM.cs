@@ -1535,6 +1535,79 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			                                        	});
 		}
 
+		/// <summary>
+		/// The product ion spectra of the transitions of a combined compound, one per transition
+		/// (transitions found only in the acquisition method give none).
+		/// </summary>
+		private ISpectrum[] ExtractMsMsSpectra (ICompound cpd, CpdDetailsCombinedMRM cpdDetails, IDataAccess dataAccess)
+		{
+			List<ISpectrum> spectra = new List<ISpectrum>();
+			foreach (KeyValuePair<double, List<MRMCpdInfo>> kvp in cpdDetails.GetMrms())
+			{
+				foreach (MRMCpdInfo info in kvp.Value)
+				{
+					ISpectrum s = ExtractMsMsSpectra (cpd, new CpdDetailsSingleMRM (info), dataAccess);
+					if (s != null)
+					{
+						spectra.Add (s);
+					}
+				}
+			}
+			return spectra.ToArray();
+		}
+
+		/// <summary>
+		/// Identifies each compound by its transition, the way the acquisition method names it:
+		/// the compound gets an acquisition method identification result with one (best) hit for
+		/// its precursor and product, named by the compound's name when it has one, else by the
+		/// transition ("286.1 -> 201.1"); the compound takes the hit's name. (The device layer's
+		/// data folder holds no acquisition method, so no other names are at hand.)
+		/// </summary>
+		private void IdentifyCompound (ICoreList<ICpdResult> compoundResults, IDataAccess dataAccess, string analysisFileName,
+		                               int nextCpdNumberToUse, FindCompoundsByMRMParameters p, IPSetPeakSpectrumExtraction apse)
+		{
+			for (int i = 0; i < compoundResults.Count; i++)
+			{
+				if (m_cancelIndicator.Cancel)
+				{
+					return;
+				}
+				m_pctComplete = m_pc_ExtractCgrams + m_pc_IntegrateCgrams + m_pc_AssembleCompounds + m_pc_ExtractMsMsSpectra +
+				                (double) i / (double) compoundResults.Count * m_pc_IdentifyCompounds;
+				ICompound cpd = compoundResults [i].Compound;
+				CpdDetailsSingleMRM details = cpd.GetCpdDetails (CpdDetailsMRM.MRMAlgorithmType) as CpdDetailsSingleMRM;
+				if (details == null)
+				{
+					continue;
+				}
+				MRMCpdInfo info = details.GetMrmCpdInfo();
+				string name = cpd.CompoundName;
+				if (string.IsNullOrEmpty (name))
+				{
+					name = info.Precursor.ToString ("0.0", System.Globalization.CultureInfo.InvariantCulture) + " -> " +
+					       info.Product.ToString ("0.0", System.Globalization.CultureInfo.InvariantCulture);
+				}
+				MrmTransitionInfo transition = new MrmTransitionInfo (name, info.Precursor, info.Product, info.CollisionEnergy);
+				AcqMethodIdentificationHit hit = new AcqMethodIdentificationHit (transition, info.TransitionFound);
+				IAcqMethodIdentificationHit ihit = hit;
+				ihit.FragmentorVoltage = info.FragmentorVoltage;
+				ihit.IonPolarity = cpd.IonPolarity;
+				ihit.MSScanType = MSScanType.MRM;
+				ihit.MatchScore = 100.0;
+				AcqMethodIdentificationResults results = new AcqMethodIdentificationResults();
+				results.Add (ihit);
+				((IAcqMethodIdentificationResults) results).SetAsBest (ihit.ID);
+				cpd.ResultList.Add (results);
+				cpd.CompoundName = ihit.CompoundName;
+			}
+		}
+
+		/// <summary>The peak of a chromatogram too short for the integrators (FindCpdsUtilities.WholeChromatogramPeak).</summary>
+		private IPeakList ShortChromPeakFind (IMSChromatogram chromatogram, IFindPeaksParameters parameters)
+		{
+			return FindCpdsUtilities.WholeChromatogramPeak (chromatogram);
+		}
+
 		public static bool IsAlgorithmApplicableForData (IDataAccess dataFile)
 		{
 			bool isApplicable = false;

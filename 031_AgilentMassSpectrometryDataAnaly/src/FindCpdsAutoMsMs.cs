@@ -672,7 +672,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 foreach (DataRow row in table.Rows)
                 {
                     DeviceType dt = (DeviceType)row["Type"];
-                    BaseUtilities.GetDeviceTypeFlags(dt, ref isSource, ref isMobile);
+                    BaseUtilities.GetDeviceTypeFlags(dt, out isSource, out isMobile);
                     if (isSource)
                     {
                         result = dt;
@@ -1822,6 +1822,175 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return false;
         }
 
+
+        /// <summary>
+        /// The template of the compounds' extracted compound chromatograms: the product ion
+        /// TIC's times, meta data and delay under a description of an extracted compound
+        /// chromatogram of this algorithm (generalDesc, which the caller fills per compound).
+        /// </summary>
+        private IMSChromatogram CreateBaseECC(IMSChromatogram sampleTic, out IMSChromDescription generalDesc)
+        {
+            generalDesc = (IMSChromDescription)sampleTic.Description.Clone();
+            generalDesc.ChromType = ChromType.ExtractedCompoundChromatogram;
+            generalDesc.CpdMiningAlgorithm = CpdMiningAlgorithm.AutoMsMs;
+            MSChromatogram ecc = new MSChromatogram((IMSChromDescription)generalDesc.Clone());
+            ecc.XYStore = (IFXStore)sampleTic.XYStore.Clone();
+            ecc.AcquisitionMetaData = sampleTic.AcquisitionMetaData;
+            ecc.SetDelayTime(sampleTic.DelayTime);
+            return ecc;
+        }
+
+        /// <summary>
+        /// True when the spectrum holds a fragment within the range: a peak of the peaks found
+        /// (centroided spectra: a point) inside it of at least the peak filter's height
+        /// percentage of the largest.
+        /// </summary>
+        private bool IsSpectrumValid(IMassSpectrum spectrum, CpdInfo cpdInfo, FindPeaksMSParameters parameters, IRange range, IPeakList peaks)
+        {
+            if (spectrum == null || range == null)
+            {
+                return false;
+            }
+            List<KeyValuePair<double, double>> points = new List<KeyValuePair<double, double>>();
+            if (peaks != null)
+            {
+                foreach (IPeak peak in peaks)
+                {
+                    points.Add(new KeyValuePair<double, double>(peak.CenterX, peak.Height));
+                }
+            }
+            else
+            {
+                IFXArrayStore store = spectrum.XYStore as IFXArrayStore;
+                if (store != null)
+                {
+                    double[] x = store.GetXArray();
+                    float[] y = store.GetYArray();
+                    for (int i = 0; i < x.Length && i < y.Length; i++)
+                    {
+                        points.Add(new KeyValuePair<double, double>(x[i], y[i]));
+                    }
+                }
+            }
+            double max = 0;
+            foreach (KeyValuePair<double, double> point in points)
+            {
+                max = Math.Max(max, point.Value);
+            }
+            double pct = parameters != null && parameters.PeakFilterParameters != null ? parameters.PeakFilterParameters.PeakHeightPctThreshold : 0.0;
+            foreach (KeyValuePair<double, double> point in points)
+            {
+                if (point.Value > 0 && point.Value >= max * pct / 100.0 && range.IsValueWithinRange(point.Key))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Adds each compound's product ion spectra: its MS/MS scans averaged across the
+        /// collision energies or one spectrum per energy. True when cancelled.
+        /// </summary>
+        private bool AddMsMsToCompounds(List<CpdInfo> cpds, IDataAccess dataAccess, double initialPctComplete, double pctForThisStage)
+        {
+            double previousPct = initialPctComplete;
+            double total = cpds.Count;
+            for (int i = 0; i < cpds.Count; i++)
+            {
+                if (m_cancelIndicator.Cancel)
+                {
+                    return true;
+                }
+                double overallPct = initialPctComplete + pctForThisStage * i / total;
+                if (i == 0 || overallPct > previousPct + 0.5)
+                {
+                    string strMessage = string.Format(CultureInfo.CurrentUICulture, STR_EXTRACT_MSMS, i + 1, total);
+                    this.NotifyAlgorithmProgress(ProgressStage.Extraction, strMessage, (int)(overallPct + 0.5));
+                    previousPct = overallPct;
+                }
+                CpdInfo cpdInfo = cpds[i];
+                List<AutoMsMsScanInfo> scans = cpdInfo.CpdDetails.MsMsScanList;
+                if (scans == null || scans.Count == 0)
+                {
+                    continue;
+                }
+                double precursor = cpdInfo.PrecursorMzRange != null ? cpdInfo.PrecursorMzRange.Center : cpdInfo.Compound.SignificantIonMz;
+                int z = cpdInfo.Compound.MinZ;
+                List<IMassSpectrum> spectra = new List<IMassSpectrum>();
+                MsMsExtractUtils.ExtractMsMsSpectra(m_averageMsMsOverAllCe, new int[] { z }, new double[] { precursor },
+                    new IMsMsScanInfo[][] { AutoMsMsScanInfo.ToMsMsScanInfo(scans) }, dataAccess, cpdInfo.CpdDetails.DesiredMSStorageType,
+                    m_averageMsMsOverAllCe ? PartialAlgorithmInfoAvgCe : PartialAlgorithmInfo, ref spectra);
+                foreach (IMassSpectrum spectrum in spectra)
+                {
+                    spectrum.Description.CompoundNumber = cpdInfo.Compound.CompoundNumber;
+                    spectrum.Description.CpdMiningAlgorithm = CpdMiningAlgorithm.AutoMsMs;
+                    cpdInfo.FxDataList.Add(spectrum);
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Adds each compound's extracted ion chromatogram: its precursor m/z (widened by the EIC
+        /// expansion, ppm) in its polarity's MS scans, integrated when asked for; a compound whose
+        /// chromatogram has a peak at its MS/MS retention times matches its EIC. True when
+        /// cancelled.
+        /// </summary>
+        private bool AddEICToCompounds2(List<CpdInfo> cpds, IDataAccess dataAccess, double initialPctComplete, double pctForThisStage)
+        {
+            double previousPct = initialPctComplete;
+            double total = cpds.Count;
+            IFindPeaks integrator = new FindPeaksChemStationIntegrator();
+            for (int i = 0; i < cpds.Count; i++)
+            {
+                if (m_cancelIndicator.Cancel)
+                {
+                    return true;
+                }
+                double overallPct = initialPctComplete + pctForThisStage * i / total;
+                if (i == 0 || overallPct > previousPct + 0.5)
+                {
+                    string strMessage = string.Format(CultureInfo.CurrentUICulture, STR_EXTRACT_EIC, i + 1, total);
+                    this.NotifyAlgorithmProgress(ProgressStage.Extraction, strMessage, (int)(overallPct + 0.5));
+                    previousPct = overallPct;
+                }
+                CpdInfo cpdInfo = cpds[i];
+                double precursor = cpdInfo.PrecursorMzRange != null ? cpdInfo.PrecursorMzRange.Center : cpdInfo.Compound.SignificantIonMz;
+                double halfWidth = Math.Max(precursor * m_eicExpansion / 1.0e6, 0.0005);
+                PSetExtractChrom request = new PSetExtractChrom();
+                request.ChromatogramType = ChromType.EIC;
+                request.MSLevelFilter = MSLevel.MS;
+                request.IonPolarityFilter = cpdInfo.CpdDetails.Polarity;
+                request.DesiredMSStorage = cpdInfo.CpdDetails.DesiredMSStorageType;
+                request.IncludeMassRanges.Add(new MinMaxRange(precursor - halfWidth, precursor + halfWidth));
+                IChromatogram[] chroms = dataAccess.ReadChromatogram(request);
+                if (chroms == null || chroms.Length == 0 || chroms[0] == null)
+                {
+                    continue;
+                }
+                IChromatogram eic = chroms[0];
+                if (m_doIntegrate)
+                {
+                    IPeakList peaks = null;
+                    integrator.FindPeaks(eic, null, ref peaks);
+                    if (peaks != null)
+                    {
+                        foreach (IPeak peak in peaks)
+                        {
+                            IChromPeak chromPeak = peak as IChromPeak;
+                            if (chromPeak != null && chromPeak.StartX <= cpdInfo.CpdDetails.MaxMsMsRT && chromPeak.EndX >= cpdInfo.CpdDetails.MinMsMsRT)
+                            {
+                                cpdInfo.HasEICMatch = true;
+                            }
+                        }
+                    }
+                }
+                eic.Description.CpdMiningAlgorithm = CpdMiningAlgorithm.AutoMsMs;
+                cpdInfo.FxDataList.Add(eic);
+            }
+            return false;
+        }
 
         private double ConvertToDataAccessUnits(double value, IDataAccess dataAccess)
         {

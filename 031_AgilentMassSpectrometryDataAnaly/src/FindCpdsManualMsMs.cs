@@ -265,7 +265,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     return returnResults;
                 }
-                NotifyAlgorithmProgress(Agilent.MassSpectrometry.ProgressStage.Algorithm, STR_START, 0);
+                NotifyAlgorithmProgress(ProgressStage.Algorithm, STR_START, 0);
 
                 //
                 // Get scan types available ...
@@ -358,7 +358,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_pctComplete = m_pc_ExamineData +  m_pc_ExtractCgrams +  m_pc_IntegrateCgrams;
                 buf = new StringBuilder();
                 buf.AppendFormat(STR_CPDS, 0, masterCpds.Count);
-                NotifyAlgorithmProgress(Agilent.MassSpectrometry.ProgressStage.Preparation, buf.ToString(), (int)(m_pctComplete + 0.5));
+                NotifyAlgorithmProgress(ProgressStage.Preparation, buf.ToString(), (int)(m_pctComplete + 0.5));
 
 
                 // Clean up the list if too large...
@@ -428,7 +428,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         buf = new StringBuilder();
                         buf.AppendFormat(STR_CPDS, i, masterCpds.Count);
                         currPct = newPct;
-                        NotifyAlgorithmProgress(Agilent.MassSpectrometry.ProgressStage.Preparation, buf.ToString(), currPct);
+                        NotifyAlgorithmProgress(ProgressStage.Preparation, buf.ToString(), currPct);
                     }
 
                     //
@@ -489,7 +489,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     len = returnResults.CpdResultList.Count;
                 }
                 strBldr.AppendFormat(STR_DONE, len);
-                NotifyAlgorithmProgress(Agilent.MassSpectrometry.ProgressStage.Preparation, strBldr.ToString(), 100);
+                NotifyAlgorithmProgress(ProgressStage.Preparation, strBldr.ToString(), 100);
                 return returnResults;
             }
             finally
@@ -1063,7 +1063,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         buil = new StringBuilder();
                         buil.AppendFormat(STR_CGRAM, i, cpds.Count);
                         lastPct = currPct;
-                        NotifyAlgorithmProgress( Agilent.MassSpectrometry.ProgressStage.Preparation, buil.ToString(), lastPct);
+                        NotifyAlgorithmProgress( ProgressStage.Preparation, buil.ToString(), lastPct);
                     }
 
                     //
@@ -1315,7 +1315,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     StringBuilder buil = new StringBuilder();
                     buil.AppendFormat(STR_INTEGRATE, i, size);
                     lastPct = currPct;
-                    NotifyAlgorithmProgress( Agilent.MassSpectrometry.ProgressStage.Preparation, buil.ToString(), lastPct);
+                    NotifyAlgorithmProgress( ProgressStage.Preparation, buil.ToString(), lastPct);
                 }
 
                 //
@@ -1351,7 +1351,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // and produces no compounds.
                     if ( (pkList == null || pkList.Count < 1) && chrom.Limits.Count < 100 )
                     {
-                        pkList = NoPeakPeakFind(chrom);
+                        pkList = FindCpdsUtilities.WholeChromatogramPeak(chrom);
                     }
                     if ( (pkList != null) && (pkList.Count > 0) )
                     {
@@ -1393,7 +1393,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 widthInMinutes = peak.WidthInMinutes;
                                 ICoreList<double> masterXList = new CoreList<double>();
                                 masterXList.Add(peak.CenterX);
-                                converter.Convert(aqUnit, DataUnit.Minutes, masterXList);
+                                masterXList[0] = converter.Convert(aqUnit, DataUnit.Minutes, masterXList[0]);
                                 rtInMinutes = masterXList[0];
                             }
                             else if (aqUnit == DataUnit.MassAxis)
@@ -1609,6 +1609,77 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         //-------------------------------------------------------------------------//
         // ExtractMsSpectra: Extract rt-matched spectra.                           //
         //-------------------------------------------------------------------------//
+        /// <summary>
+        /// Adds each compound's product ion spectra: the scans of its scan type, polarity and
+        /// precursor window under its chromatogram peak, averaged over all collision energies or
+        /// one spectrum per energy (perCe). False when cancelled.
+        /// </summary>
+        private bool ExtractMsMsSpectra( List<CpdInfo> cpds, ICoreList<ICpdResult> cpdResults, IDataAccess dataAccess, bool perCe )
+        {
+            double devDelay;
+            if (!dataAccess.GetMsDeviceDelayTime(out devDelay))
+            {
+                devDelay = 0.0;
+            }
+            for (int i = 0; i < cpds.Count && i < cpdResults.Count; i++)
+            {
+                if (m_cancelIndicator.Cancel)
+                {
+                    return false;
+                }
+                m_pctComplete = m_pc_ExamineData + m_pc_ExtractCgrams + m_pc_IntegrateCgrams + m_pc_AssembleCompounds +
+                                (((double)i / (double)cpds.Count) * m_pc_ExtractMsMsSpectra);
+                StringBuilder message = new StringBuilder();
+                message.AppendFormat(STR_MSMS_SPECTRA, i, cpds.Count);
+                NotifyAlgorithmProgress(ProgressStage.Preparation, message.ToString(), (int)(m_pctComplete + 0.5));
+
+                CpdInfo cpd = cpds[i];
+                double start = cpd.MinRtInMinutes;
+                double end = cpd.MaxRtInMinutes;
+                IChromPeak peak = cpd.PeakList != null && cpd.PeakList.Count > 0 ? cpd.PeakList[0] as IChromPeak : null;
+                if (peak != null)
+                {
+                    start = peak.StartX;
+                    end = peak.EndX;
+                }
+                PSetExtractSpectrum request = new PSetExtractSpectrum();
+                request.SpectrumType = SpecType.MassSpectrum;
+                request.MSLevelFilter = MSLevel.MSMS;
+                request.MSScanTypeFilter = cpd.ScanType;
+                request.IonPolarityFilter = cpd.IonPolarity;
+                request.DesiredMSStorage = cpd.DesiredMsStorageType;
+                request.AverageSpectrum = true;
+                request.MzOfInterestFilter.Add(new CenterWidthRange(cpd.MzOfInterest, cpd.MzWidth));
+                request.ScanRange.Add(new MinMaxRange(DelayCalculator.Adjust(0.0, devDelay, start), DelayCalculator.Adjust(0.0, devDelay, end)));
+
+                List<MinMaxRange> energies = perCe ? GetCeRanges(cpd) : new List<MinMaxRange>();
+                if (energies.Count == 0)
+                {
+                    energies.Add(null);
+                }
+                foreach (MinMaxRange energy in energies)
+                {
+                    IPSetExtractSpectrum one = request.Clone();
+                    if (energy != null)
+                    {
+                        one.CollisionEnergy = energy;
+                    }
+                    ISpectrum[] spectra = dataAccess.ReadSpectrum(one);
+                    IMassSpectrum msms = spectra != null && spectra.Length > 0 ? spectra[0] as IMassSpectrum : null;
+                    if (msms == null)
+                    {
+                        continue;
+                    }
+                    IMassSpecDescription desc = msms.Description;
+                    desc.CompoundNumber = cpd.CompoundNumber;
+                    desc.CpdMiningAlgorithm = CpdMiningAlgorithm.ManualMsMs;
+                    FindCpdsUtilities.UpdateProcessingHistoryInfoOnly(msms, desc, perCe ? PartialAlgorithmInfo : PartialAlgorithmInfoAvgCE);
+                    cpdResults[i].FxDataList.Add(msms);
+                }
+            }
+            return true;
+        }
+
         private bool ExtractMsSpectra( List<CpdInfo>    cpds,
                                        ICoreList<ICpdResult> cpdResults,
                                        IDataAccess      dataAccess )
@@ -1676,7 +1747,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     StringBuilder buil = new StringBuilder();
                     buil.AppendFormat(STR_MS_SPECTRA, i, cpds.Count);
                     lastPct = currPct;
-                    NotifyAlgorithmProgress( Agilent.MassSpectrometry.ProgressStage.Preparation, buil.ToString(), lastPct);
+                    NotifyAlgorithmProgress( ProgressStage.Preparation, buil.ToString(), lastPct);
                 }
 
                 //
@@ -2718,8 +2789,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 float[] yArray = arrStore.GetYArray();
                 int yCount = xArray.Length;
 
-                int yMaxIndex = tic.XYStore.YMaxIndex(0, yCount - 1);
-                int yMinIndex = tic.XYStore.YMinIndex(0, yCount - 1);
+                int yMaxIndex = tic.XYStore.YMaxIndex;
+                int yMinIndex = tic.XYStore.YMinIndex;
 
                 double yMax = tic.XYStore.GetY(yMaxIndex);
                 double yMin = tic.XYStore.GetY(yMinIndex);
@@ -2784,7 +2855,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     int cf1 = tmpf1[i];
                     int cf2 = tmpf2[i];
-                    int maxIdx = tic.XYStore.YMaxIndex(cf1, cf2);
+                    int maxIdx = cf1;
+                    for (int k = cf1 + 1; k <= cf2; k++) if (yArray[k] > yArray[maxIdx]) maxIdx = k;
                     if (yArray[maxIdx] > maxintensity)
                     {
                         maxintensity = yArray[maxIdx];

@@ -706,6 +706,51 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>
+    /// The peak of a chromatogram too short for the integrators: one peak over all its points,
+    /// apex at the largest, area the trapezoid sum (x in minutes, area in counts x seconds as the
+    /// integrators give it); an empty list for a chromatogram without a positive point.
+    /// </summary>
+    internal static IPeakList WholeChromatogramPeak(IChromatogram chromatogram)
+    {
+      IFXArrayStore store = chromatogram.XYStore as IFXArrayStore;
+      ChromPeakList<ChromPeak> peaks = new ChromPeakList<ChromPeak>();
+      if (store == null || store.Count == 0)
+      {
+        return peaks;
+      }
+      double[] x = store.GetXArray();
+      float[] y = store.GetYArray();
+      int apex = 0;
+      for (int i = 1; i < y.Length; i++)
+      {
+        if (y[i] > y[apex])
+        {
+          apex = i;
+        }
+      }
+      if (y[apex] <= 0)
+      {
+        return peaks;
+      }
+      double area = 0;
+      for (int i = 1; i < x.Length; i++)
+      {
+        area += 0.5 * (y[i] + y[i - 1]) * (x[i] - x[i - 1]) * 60.0;
+      }
+      ChromPeak peak = new ChromPeak();
+      peak.CenterX = x[apex];
+      peak.Height = y[apex];
+      peak.MaxY = y[apex];
+      peak.Area = area;
+      peak.StartX = x[0];
+      peak.EndX = x[x.Length - 1];
+      peak.StartIndex = 0;
+      peak.EndIndex = x.Length - 1;
+      peaks.Add(peak);
+      return peaks;
+    }
+
+    /// <summary>
     /// Update the processing history in the result object
     /// </summary>
     /// <param name="resultObject">The result object to have its processing history updated.</param>
