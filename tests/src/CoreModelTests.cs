@@ -151,6 +151,41 @@ namespace Tests
             }
         }
 
+        // Reads what the program reads at start from its app.config (in a domain of its own that
+        // runs with the shipped configuration file).
+        public class StartupConfigReader : MarshalByRefObject
+        {
+            public string[] Workflows()
+            {
+                List<string> items = new List<string>();
+                foreach (IWorkflowItem item in new WorkflowConfig().WorkflowItems)
+                {
+                    items.Add(string.Join("|", new[] { item.AppConfigWorkflowConfigKey, item.MenuItemDisplayName, item.DefaultMethodFilename, item.DefaultLayoutFilename }));
+                }
+                items.Add("Automation=" + AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_Automation));
+                items.Add("Debug=" + AppFeatureConfig.Configuration.IsApplicable(AppFeatureConfig.Key_Debug));
+                return items.ToArray();
+            }
+        }
+
+        [Fact]
+        public void WorkflowsAndFeatureSwitchesAreReadFromTheShippedAppConfig()
+        {
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "App.config");
+            AppDomain domain = AppDomain.CreateDomain("startup", null, setup);
+            try
+            {
+                StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
+                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False" }, reader.Workflows());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         [Fact]
         public void RestrictedRangeWithoutRangeIsInvalid()
         {
