@@ -764,6 +764,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             try
             {
+                // The per-version folder does not exist before the first write.
+                Directory.CreateDirectory(Path.GetDirectoryName(saveConfigPathFilename));
                 // The StreamWriter replaces the whole file, so afterwards it holds only this one
                 // line. ReadForInitialLoadWorkflow then finds no second line and returns
                 // string.Empty.

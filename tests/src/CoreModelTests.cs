@@ -164,6 +164,12 @@ namespace Tests
                 }
                 items.Add("Automation=" + AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_Automation));
                 items.Add("Debug=" + AppFeatureConfig.Configuration.IsApplicable(AppFeatureConfig.Key_Debug));
+                // The workflow chosen from the menu is the one the next start finds.
+                IWorkflowItem chosen = new WorkflowConfig().WorkflowItems[0];
+                string file = QualUtilities.GetQualWorkflowConfigurationPathFilename();
+                QualUtilities.WriteSelectedAppConfigWorflowListName(chosen.AppConfigMethodExplorerSectionKey);
+                items.Add("Chosen=" + (QualUtilities.ReadSelectedAppConfigWorflowListName() == chosen.AppConfigWorkflowConfigKey));
+                File.Delete(file);
                 return items.ToArray();
             }
         }
@@ -178,7 +184,7 @@ namespace Tests
             try
             {
                 StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
-                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False" }, reader.Workflows());
+                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False", "Chosen=True" }, reader.Workflows());
             }
             finally
             {
