@@ -193,6 +193,32 @@ namespace Tests
         }
 
         [Fact]
+        public void WindowLayoutSavedToAFileLoadsBackEqual()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                QualLayoutMethod layout = new QualLayoutMethod();
+                PSetQualWindowLayout window = (PSetQualWindowLayout)layout[QualLayoutMethod.ParamKeyQualWindowLayout];
+                window.UVToolbarLayout = "<Toolbars a=\"1\">&amp;</Toolbars>";
+                layout[QualLayoutMethod.ParamKeyQualWindowLayout] = window;
+                layout.WriteMethod(file);
+
+                QualLayoutMethod read = new QualLayoutMethod();
+                read.ReadMethod(file);
+                Assert.True(read.Persisted);
+                PSetQualWindowLayout readWindow = (PSetQualWindowLayout)read[QualLayoutMethod.ParamKeyQualWindowLayout];
+                Assert.True(readWindow.Equals(window));
+                Assert.Equal(window.UVToolbarLayout, readWindow.UVToolbarLayout);
+                Assert.Equal(window.PeakTableOneLayout, readWindow.PeakTableOneLayout);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void RestrictedRangeWithoutRangeIsInvalid()
         {
             PSetMassHunterProcessing mfe = new PSetMassHunterProcessing();
