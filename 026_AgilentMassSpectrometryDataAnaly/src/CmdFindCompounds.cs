@@ -1139,6 +1139,36 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
+        /// <summary>
+        /// Molecular features: the compounds the molecular feature extractor finds with the
+        /// method's molecular feature processing settings and the selected time ranges.
+        /// </summary>
+        private List<DataItem> DoFindCompoundsMassHunterOnAnalysis(Analysis analysis
+                                                    , bool unhighlightOtherItems
+                                                    , ActionItemCollection actions)
+        {
+            Trace.WriteLineIf(Ts.TraceInfo, Tm.Start);
+
+            try
+            {
+                FindCpdsMassHunterParameters findParams = new FindCpdsMassHunterParameters();
+                findParams.AnalysisFileName = analysis.AbbreviatedName;
+                findParams.DataAccess = analysis.DataBusinessManager.DataAccessObject;
+                findParams.ProcessingParameters = m_AppManager[QualDAMethod.ParamKeyMFEProcessing] as IPSetMassHunterProcessing;
+                findParams.TimeRangeFilters = m_psetTimeRanges;
+
+                IFindCompounds algo = new FindCpdsMassHunter();
+                return this.ExecuteFindCompounds(algo, findParams,
+                        analysis.DataSourceID, unhighlightOtherItems, null, true
+                        , new LimitProgressTracker(m_AppManager, null, ProgressCategory.Algorithm, 0, 100)
+                        , actions);
+            }
+            finally
+            {
+                Trace.WriteLineIf(Ts.TraceInfo, Tm.Finish);
+            }
+        }
+
         private List<DataItem> DoFindCompoundsAutoMSMSOnAnalysis(Analysis analysis
                                                     , bool unhighlightOtherItems
                                                     , ActionItemCollection actions)
