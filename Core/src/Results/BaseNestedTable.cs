@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <typeparamref name="TClass"/>). Subclasses number the items they add through LastID.
     /// </summary>
     [Serializable]
-    public abstract class BaseNestedTable<TItem, TClass> : CoreList<TItem>, IResultAttributeDefinitions, ITableDefinition
+    public abstract class BaseNestedTable<TItem, TClass> : CoreList<TItem>, IResultAttributeDefinitions, ITableDefinition, IResultAttributes
         where TClass : TItem, new()
     {
         private const string Prefix = "BaseNestedTable+";
@@ -140,6 +140,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         List<ResultAttribute> IResultAttributeDefinitions.SupportedAttributes { get { return Definitions.SupportedAttributes; } }
         Type IResultAttributeDefinitions.Type(ResultAttribute attribute) { return Definitions.Type(attribute); }
         string IResultAttributeDefinitions.ResourceAssembly(ResultAttribute attribute, StringType stringType) { return Definitions.ResourceAssembly(attribute, stringType); }
+
+        #endregion
+
+        #region IResultAttributes (the list's own values)
+
+        void IResultAttributes.ClearAllValues() { ValueDictionary.ClearAllValues(); }
+        void IResultAttributes.ClearValues(ResultAttribute attribute) { ValueDictionary.ClearValues(attribute); }
+        bool IResultAttributes.HasValue(ResultAttribute attribute) { return ValueDictionary.HasValue(attribute); }
+        object IResultAttributes.RoundedValue(ResultAttribute attribute) { return ValueDictionary.RoundedValue(attribute); }
+        IUnitsAndPrecision IResultAttributes.UnitsAndPrecision(DataValueType dvType) { return ValueDictionary.UnitsAndPrecision(dvType); }
+        object IResultAttributes.Value(ResultAttribute attribute) { return ValueDictionary.Value(attribute); }
+        string IResultAttributes.ValueString(ResultAttribute attribute) { return ValueDictionary.ValueString(attribute); }
+        List<ResultAttribute> IResultAttributes.ValuedAttributes { get { return ValueDictionary.ValuedAttributes; } }
 
         #endregion
 
