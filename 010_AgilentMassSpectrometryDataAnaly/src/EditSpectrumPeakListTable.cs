@@ -311,7 +311,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             // 100.0 − 1 × electron mass, and dividing by the charge of 1 leaves
                             // that value. A charge of 2 would halve it, and Abs keeps the m/z
                             // positive. A charge of 0 skips the division.
-                            double calculatedMPlusH = monoMass - (polarity * charge * Biochemistry.Constants.ElectronMass);
+                            double calculatedMPlusH = monoMass - (polarity * charge * ElementTable.ElectronMass);
                             if (charge != 0)
                                 calculatedMPlusH = Math.Abs(calculatedMPlusH / charge);
 

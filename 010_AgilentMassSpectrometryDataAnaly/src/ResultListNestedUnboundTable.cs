@@ -558,6 +558,13 @@ using Infragistics.Win.UltraWinGrid;
           this.VUpdateRows();
       }
 
+      /// <summary>
+      /// Update rows; nothing to do in this class.
+      /// </summary>
+      protected virtual void VUpdateRows()
+      {
+      }
+
       #endregion
 
       #region IUIFormulaResultsDisplay Methods

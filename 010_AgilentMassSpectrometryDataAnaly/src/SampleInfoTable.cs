@@ -292,7 +292,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         // Only the last exception becomes the inner exception. The details text
                         // lists every failed file as "file: message".
-                        IUserMessage link = new UserMessage(0, string.Empty, ProgramModule.FormulaEditor, QualUIMessages.ErrorWhileReadingSampleInformation);
+                        UserMessage link = new UserMessage(0, string.Empty, ProgramModule.FormulaEditor, QualUIMessages.ErrorWhileReadingSampleInformation);
                         link.SetDetails(errorBuffer.ToString());
                         MSDAApplicationException merr = null;
                         if (lastException != null)

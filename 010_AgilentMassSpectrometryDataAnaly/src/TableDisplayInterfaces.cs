@@ -141,3 +141,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     public delegate void UIFragmentIonChangeHighlightEventHandler(object sender, UIFragmentIonChangeHighlightEventArgs e);
 }
+
+namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
+{
+    /// <summary>How the actuals table shows a row of the MS actuals (the row's DisplayEffectType column).</summary>
+    public enum DisplayEffectType
+    {
+        /// <summary>Shown as it is.</summary>
+        None = 0,
+        /// <summary>Not shown.</summary>
+        HiddenRow,
+        /// <summary>Shown in bold.</summary>
+        HighlightedRow,
+    }
+}

@@ -216,6 +216,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CoreFindCompounds,
 
         /// <summary>
+        /// Tables that show data sets (result and peak tables)
+        /// </summary>
+        CoreDataAdaptors,
+
+        /// <summary>
+        /// Formula and sample information editing in the tables
+        /// </summary>
+        FormulaEditor,
+
+        /// <summary>
         /// Spectral library search (the name library search messages use)
         /// </summary>
         MassSpectralSearch = CoreSpectralLibrarySearch,

@@ -40,6 +40,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  Spec_MS__Imported, SpectraUnknown, SpectrumSearchResultDataCategory, Standard, Subtracted, Summed,
  TIC, TargetFormulaLibraryResults, Temporary, UVSpectra, Unknown, User, UserData, UserSpectrum,
- ViewPreview, XIC,
+ ViewPreview, XIC, CompoundIDTable,
     }
 }

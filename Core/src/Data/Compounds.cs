@@ -49,7 +49,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>A compound found in data: its values are result attributes; its results hold identifications.</summary>
-    public interface ICompound : IResultAttributes, ICloneable, IUnitsConverter, IConvertibleValueContainer
+    public interface ICompound : IResultAttributes, IResultAttributeDefinitions, ICloneable, IUnitsConverter, IConvertibleValueContainer
     {
         int CompoundNumber { get; set; }
 

@@ -69,6 +69,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>The attribute definitions of this kind of peak.</summary>
         protected abstract AttributeDefinitions Definitions { get; }
 
+        /// <summary>The peak's attribute values (the editable peak table sets them by attribute).</summary>
+        public ResultAttributeValueDictionary ResultAttributeValueDictionary
+        {
+            get { return m_values; }
+        }
+
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {

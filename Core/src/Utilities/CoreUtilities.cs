@@ -307,9 +307,58 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         #endregion
 
+        #region Clipboard
+        /// <summary>Clipboard format of the plotted data a copied plot page carries.</summary>
+        public const string ClipboardFormatSpectraXml = "MH_QUAL_SPECTRA_XML";
+
+        /// <summary>
+        /// Writes the data of the plotted items (chromatograms and spectra) as the program's
+        /// clipboard XML (one details element per item: storage format, largest Y, the points)
+        /// and puts it on the clipboard for other programs to paste. Items without data are
+        /// skipped; with none left, or when only the picture is asked for (flag None), the
+        /// clipboard is not touched. Returns the XML.
+        /// </summary>
+        public static string ConvertFXDatatoXMLString(ClipboardDataFlag flag, IDataItem[] dataItems)
+        {
+            if (flag == ClipboardDataFlag.None)
+            {
+                return string.Empty;
+            }
+            StringBuilder xml = new StringBuilder();
+            int written = 0;
+            xml.Append("<" + ClipboardFormatSpectraXml + ">");
+            foreach (IDataItem item in dataItems ?? new IDataItem[0])
+            {
+                IFXData data = item == null ? null : item.DataObj as IFXData;
+                if (data == null || data.XYStore == null || data.XYStore.Count == 0)
+                {
+                    continue;
+                }
+                IFXStore store = data.XYStore;
+                IMassSpecDescription massSpec = data.Description as IMassSpecDescription;
+                bool profile = massSpec == null || massSpec.MSDetails == null || massSpec.MSDetails.MSStorageMode != MSStorageMode.Peak;
+                xml.Append("<details><MSStorageFormat>").Append(profile ? "ProfileSpectrum" : "PeakList").Append("</MSStorageFormat>");
+                xml.Append("<YMax>").Append(store.GetY(store.YMaxIndex).ToString("R", CultureInfo.InvariantCulture)).Append("</YMax><IFxData>");
+                for (int i = 0; i < store.Count; i++)
+                {
+                    xml.AppendFormat(CultureInfo.InvariantCulture, "<d i=\"{0}\" x=\"{1:R}\" y=\"{2:R}\"/>", i, store.GetX(i), store.GetY(i));
+                }
+                xml.Append("</IFxData></details>");
+                written++;
+            }
+            xml.Append("</" + ClipboardFormatSpectraXml + ">");
+            string text = xml.ToString();
+            if (written > 0)
+            {
+                System.Windows.Forms.Clipboard.SetData(ClipboardFormatSpectraXml, text);
+            }
+            return text;
+        }
+        #endregion
+
         #region Text, streams and types
         /// <summary>A memory stream holding the text as UTF-8.</summary>
-        public static Stream StringToStream(string text)
+        public static MemoryStream StringToStream(string text)
         {
             MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(text ?? string.Empty));
             stream.Position = 0;

@@ -8,6 +8,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public static class EnumExtensions
     {
+        /// <summary>The member's display text, localized or not (010 writes <c>x.GetEnumString(false)</c>).</summary>
+        public static string GetEnumString(this Enum enumValue, bool localized)
+        {
+            return BaseUtilities.GetEnumString(enumValue, localized);
+        }
+
         /// <summary>The member's localized display text (<see cref="BaseUtilities.GetEnumString(object)"/>).</summary>
         public static string GetEnumString(this Enum enumValue)
         {

@@ -14,6 +14,13 @@ using Infragistics.Win;
 
 namespace Infragistics.Win.UltraWinGrid
 {
+    /// <summary>Which error information of the bound data a grid shows.</summary>
+    public enum SupportDataErrorInfo
+    {
+        None,
+        RowsAndCells,
+    }
+
     /// <summary>Settings of bands that a band's own settings override where they are set.</summary>
     public class UltraGridOverride
     {
@@ -448,8 +455,16 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>Number of bands.</summary>
         public int Count { get { return m_bands.Count; } }
-        /// <summary>The band at an index (its level).</summary>
-        public UltraGridBand this[int index] { get { return m_bands[index]; } }
+        /// <summary>The band at an index (its level). A grid always has band 0, bound or not: it is made
+        /// when asked for, and its settings carry over to the band 0 of the data bound later.</summary>
+        public UltraGridBand this[int index]
+        {
+            get
+            {
+                if (index == 0 && m_bands.Count == 0) Add(new UltraGridBand(m_layout, "Band 0", 0, null));
+                return m_bands[index];
+            }
+        }
         /// <summary>The band with a key.</summary>
         public UltraGridBand this[string key]
         {
