@@ -151,6 +151,73 @@ namespace Tests
             }
         }
 
+        // Reads what the program reads at start from its app.config (in a domain of its own that
+        // runs with the shipped configuration file).
+        public class StartupConfigReader : MarshalByRefObject
+        {
+            public string[] Workflows()
+            {
+                List<string> items = new List<string>();
+                foreach (IWorkflowItem item in new WorkflowConfig().WorkflowItems)
+                {
+                    items.Add(string.Join("|", new[] { item.AppConfigWorkflowConfigKey, item.MenuItemDisplayName, item.DefaultMethodFilename, item.DefaultLayoutFilename }));
+                }
+                items.Add("Automation=" + AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_Automation));
+                items.Add("Debug=" + AppFeatureConfig.Configuration.IsApplicable(AppFeatureConfig.Key_Debug));
+                // The workflow chosen from the menu is the one the next start finds.
+                IWorkflowItem chosen = new WorkflowConfig().WorkflowItems[0];
+                string file = QualUtilities.GetQualWorkflowConfigurationPathFilename();
+                QualUtilities.WriteSelectedAppConfigWorflowListName(chosen.AppConfigMethodExplorerSectionKey);
+                items.Add("Chosen=" + (QualUtilities.ReadSelectedAppConfigWorflowListName() == chosen.AppConfigWorkflowConfigKey));
+                File.Delete(file);
+                return items.ToArray();
+            }
+        }
+
+        [Fact]
+        public void WorkflowsAndFeatureSwitchesAreReadFromTheShippedAppConfig()
+        {
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "App.config");
+            AppDomain domain = AppDomain.CreateDomain("startup", null, setup);
+            try
+            {
+                StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
+                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False", "Chosen=True" }, reader.Workflows());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void WindowLayoutSavedToAFileLoadsBackEqual()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                QualLayoutMethod layout = new QualLayoutMethod();
+                PSetQualWindowLayout window = (PSetQualWindowLayout)layout[QualLayoutMethod.ParamKeyQualWindowLayout];
+                window.UVToolbarLayout = "<Toolbars a=\"1\">&amp;</Toolbars>";
+                layout[QualLayoutMethod.ParamKeyQualWindowLayout] = window;
+                layout.WriteMethod(file);
+
+                QualLayoutMethod read = new QualLayoutMethod();
+                read.ReadMethod(file);
+                Assert.True(read.Persisted);
+                PSetQualWindowLayout readWindow = (PSetQualWindowLayout)read[QualLayoutMethod.ParamKeyQualWindowLayout];
+                Assert.True(readWindow.Equals(window));
+                Assert.Equal(window.UVToolbarLayout, readWindow.UVToolbarLayout);
+                Assert.Equal(window.PeakTableOneLayout, readWindow.PeakTableOneLayout);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void RestrictedRangeWithoutRangeIsInvalid()
         {
