@@ -216,6 +216,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CoreFindCompounds,
 
         /// <summary>
+        /// Tables that show data sets (result and peak tables)
+        /// </summary>
+        CoreDataAdaptors,
+
+        /// <summary>
+        /// Formula and sample information editing in the tables
+        /// </summary>
+        FormulaEditor,
+
+        /// <summary>
         /// Spectral library search (the name library search messages use)
         /// </summary>
         MassSpectralSearch = CoreSpectralLibrarySearch,
@@ -241,8 +251,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CCCoreCtrls = CoreUI,
 
         /// <summary>
+        /// Data analysis core (the name the data tables' messages use)
+        /// </summary>
+        CoreDataAdaptors = DACore,
+
+        /// <summary>
         /// Mass spectral library access (the name the library read messages use)
         /// </summary>
         MSLib = CoreSpectralLibrarySearch,
+
+        /// <summary>
+        /// The qualitative analysis application (the name the logic's messages use)
+        /// </summary>
+        MassHunterQualitativeAnalysis = Application,
     }
 }

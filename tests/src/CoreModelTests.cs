@@ -102,6 +102,122 @@ namespace Tests
             }
         }
 
+        // The program settings, kept in a folder of the test's own instead of the user's.
+        class TempAppSettings : QualAppSettingsMethod
+        {
+            public string Folder;
+
+            protected override string GetAppSettingsDirectory()
+            {
+                return Folder + Path.DirectorySeparatorChar;
+            }
+        }
+
+        [Fact]
+        public void ProgramSettingsWrittenAtExitReadBackAtStart()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                TempAppSettings settings = new TempAppSettings { Folder = folder };
+                PSetMessagePreferences messages = (PSetMessagePreferences)settings[QualAppSettingsMethod.ParamKeyMessagePreferences];
+                messages.DeleteSuppressMessage = true;
+                settings[QualAppSettingsMethod.ParamKeyMessagePreferences] = messages;
+                PSetWorkflowConfiguration workflow = (PSetWorkflowConfiguration)settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration];
+                workflow.UseCurrentLayout = true;
+                settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration] = workflow;
+                PSetReportCommandPlotExport export = (PSetReportCommandPlotExport)settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand];
+                export.Delimiter = ";";
+                settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand] = export;
+                settings.WriteMethod(string.Empty);
+                Assert.True(settings.Persisted);
+                Assert.True(File.Exists(Path.Combine(folder, "QualAppSettings.xml")));
+                Assert.True(File.Exists(Path.Combine(folder, "QualReportOptions.xml")));
+
+                TempAppSettings read = new TempAppSettings { Folder = folder };
+                read.ReadMethod(string.Empty);
+                foreach (string key in settings.UsageKeys)
+                {
+                    Assert.True(read[key].Equals(settings[key]), key);
+                }
+                Assert.True(((PSetMessagePreferences)read[QualAppSettingsMethod.ParamKeyMessagePreferences]).DeleteSuppressMessage);
+                Assert.True(((PSetWorkflowConfiguration)read[QualAppSettingsMethod.ParamKeyWorkflowConfiguration]).UseCurrentLayout);
+                Assert.Equal(";", ((IPSetReportCommand)read[QualAppSettingsMethod.ParamKeyASPlotExportCommand]).Delimiter);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // Reads what the program reads at start from its app.config (in a domain of its own that
+        // runs with the shipped configuration file).
+        public class StartupConfigReader : MarshalByRefObject
+        {
+            public string[] Workflows()
+            {
+                List<string> items = new List<string>();
+                foreach (IWorkflowItem item in new WorkflowConfig().WorkflowItems)
+                {
+                    items.Add(string.Join("|", new[] { item.AppConfigWorkflowConfigKey, item.MenuItemDisplayName, item.DefaultMethodFilename, item.DefaultLayoutFilename }));
+                }
+                items.Add("Automation=" + AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_Automation));
+                items.Add("Debug=" + AppFeatureConfig.Configuration.IsApplicable(AppFeatureConfig.Key_Debug));
+                // The workflow chosen from the menu is the one the next start finds.
+                IWorkflowItem chosen = new WorkflowConfig().WorkflowItems[0];
+                string file = QualUtilities.GetQualWorkflowConfigurationPathFilename();
+                QualUtilities.WriteSelectedAppConfigWorflowListName(chosen.AppConfigMethodExplorerSectionKey);
+                items.Add("Chosen=" + (QualUtilities.ReadSelectedAppConfigWorflowListName() == chosen.AppConfigWorkflowConfigKey));
+                File.Delete(file);
+                return items.ToArray();
+            }
+        }
+
+        [Fact]
+        public void WorkflowsAndFeatureSwitchesAreReadFromTheShippedAppConfig()
+        {
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "App.config");
+            AppDomain domain = AppDomain.CreateDomain("startup", null, setup);
+            try
+            {
+                StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
+                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False", "Chosen=True" }, reader.Workflows());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void WindowLayoutSavedToAFileLoadsBackEqual()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                QualLayoutMethod layout = new QualLayoutMethod();
+                PSetQualWindowLayout window = (PSetQualWindowLayout)layout[QualLayoutMethod.ParamKeyQualWindowLayout];
+                window.UVToolbarLayout = "<Toolbars a=\"1\">&amp;</Toolbars>";
+                layout[QualLayoutMethod.ParamKeyQualWindowLayout] = window;
+                layout.WriteMethod(file);
+
+                QualLayoutMethod read = new QualLayoutMethod();
+                read.ReadMethod(file);
+                Assert.True(read.Persisted);
+                PSetQualWindowLayout readWindow = (PSetQualWindowLayout)read[QualLayoutMethod.ParamKeyQualWindowLayout];
+                Assert.True(readWindow.Equals(window));
+                Assert.Equal(window.UVToolbarLayout, readWindow.UVToolbarLayout);
+                Assert.Equal(window.PeakTableOneLayout, readWindow.PeakTableOneLayout);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void RestrictedRangeWithoutRangeIsInvalid()
         {
