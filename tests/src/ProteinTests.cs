@@ -111,7 +111,7 @@ namespace Tests
         [Fact]
         public void FastaFileWithTwoEntriesImportsTwoSequences()
         {
-            string fasta = Path.Combine(Path.GetTempPath(), "ProteinTests.fasta");
+            string fasta = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".fasta");
             File.WriteAllText(fasta, ">sp|P1|FIRST First protein\nMKWVTF\nISLLR*\n>sp|P2|SECOND Second protein\ngasKPLLRTWEK\n");
             try
             {
@@ -141,7 +141,7 @@ namespace Tests
         [Fact]
         public void SequenceWithModificationsExportedToPsqImportsBack()
         {
-            string psq = Path.Combine(Path.GetTempPath(), "ProteinTests.psq");
+            string psq = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".psq");
             try
             {
                 PSetSequenceDefinition definition = DigestDefinition();
