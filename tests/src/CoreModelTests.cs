@@ -12,89 +12,64 @@ namespace Tests
     // The shared model: parameter sets (validation, limits, XML), methods, enum texts.
     public class CoreModelTests
     {
-        // A method of two parameter sets kept in <folder>.m/Qual/qualitative.xml, as the
-        // program's data-analysis method keeps its own.
-        class TwoSetMethod : DAMethod
-        {
-            public const string Group = "Group";
-            public bool Read;
-
-            public TwoSetMethod()
-            {
-                Dictionary<string, Type> group = new Dictionary<string, Type>();
-                group.Add("MFE", typeof(PSetMassHunterProcessing));
-                group.Add("Priority", typeof(PSetChargeStatePriority));
-                AddMethodSubGroup(Group, group);
-            }
-
-            public TwoSetMethod(TwoSetMethod source) : base(source) { }
-
-            public override DAMethod CreateSubClassMethod() { return new TwoSetMethod(); }
-
-            public override void ReadSubClassMethod(string methodDirPath)
-            {
-                ReadFromXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
-                MethodName = BaseUtilities.GetMethodNameFromPath(methodDirPath);
-                Read = true;
-            }
-
-            public override void WriteSubClassMethod(string methodDirPath)
-            {
-                WriteToXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
-            }
-
-            public override bool Persisted { get { return Read; } }
-
-            public override object Clone() { return new TwoSetMethod(this); }
-        }
-
         [Fact]
         public void MethodFolderWrittenReadsBackEqual()
         {
             string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"), "x.m");
             try
             {
-                TwoSetMethod method = new TwoSetMethod();
-                method.VersionNumber = 609;
-                IPSetMassHunterProcessing mfe = (IPSetMassHunterProcessing)method["MFE"].Clone();
+                QualDAMethod method = new QualDAMethod();
+                IPSetMassHunterProcessing mfe = (IPSetMassHunterProcessing)method[QualDAMethod.ParamKeyMFEProcessing];
                 mfe.LimitedAcqTimeRange = true;
                 MinMaxRange acqTime = new MinMaxRange(1.25, 7.5);
                 acqTime.DataUnit = DataUnit.Seconds;
                 mfe.AcqTimeRange = acqTime;
                 mfe.PeakFilterType = PeakFilterType.SNR;
                 mfe.MaximumZ = 3;
-                method["MFE"] = mfe;
-                ((PSetChargeStatePriority)method["Priority"]).Priority = 4;
+                method[QualDAMethod.ParamKeyMFEProcessing] = mfe;
+                PSetChargeStateAssignment charge = (PSetChargeStateAssignment)method[QualDAMethod.ParamKeyMSChargeStateAssignment];
+                charge.MaximumChargeState = 7;
+                method[QualDAMethod.ParamKeyMSChargeStateAssignment] = charge;
+                IPSetReportTemplateSelection templates = (IPSetReportTemplateSelection)method[QualDAMethod.ParamKeyReportStyleselection];
+                IPSetAvailableReportTemplates available = templates.PSetAvailableReportTemplates;
+                available.Path = Path.Combine(Path.GetTempPath(), "templates");
+                templates.PSetAvailableReportTemplates = available;
+                method[QualDAMethod.ParamKeyReportStyleselection] = templates;
                 method.WriteMethod(folder);
-                Assert.True(File.Exists(Path.Combine(folder, "Qual", "qualitative.xml")));
+                string file = Path.Combine(folder, "Qual", "qualitative.xml");
+                Assert.True(File.Exists(file));
 
-                TwoSetMethod read = new TwoSetMethod();
+                QualDAMethod read = new QualDAMethod();
                 read.ReadMethod(folder);
+                Assert.True(read.Persisted);
                 Assert.Equal("x.m", read.MethodName);
-                Assert.Equal(609, read.VersionNumber);
-                Assert.True(read["MFE"].Equals(method["MFE"]));
-                Assert.True(read["Priority"].Equals(method["Priority"]));
-                IPSetMassHunterProcessing readMfe = (IPSetMassHunterProcessing)read["MFE"];
+                Assert.Equal(method.VersionNumber, read.VersionNumber);
+                foreach (string key in method.UsageKeys)
+                {
+                    Assert.True(read[key].Equals(method[key]), key);
+                }
+                IPSetMassHunterProcessing readMfe = (IPSetMassHunterProcessing)read[QualDAMethod.ParamKeyMFEProcessing];
                 Assert.Equal(7.5, readMfe.AcqTimeRange.End);
                 Assert.Equal(DataUnit.Seconds, readMfe.AcqTimeRange.DataUnit);
                 Assert.Equal(PeakFilterType.SNR, readMfe.PeakFilterType);
-                Assert.Equal("MFE", read["MFE"].UsageKey);
+                Assert.Equal(QualDAMethod.ParamKeyMFEProcessing, readMfe.UsageKey);
+                Assert.Equal(7, ((PSetChargeStateAssignment)read[QualDAMethod.ParamKeyMSChargeStateAssignment]).MaximumChargeState);
+                Assert.Equal(available.Path, ((IPSetReportTemplateSelection)read[QualDAMethod.ParamKeyReportStyleselection]).ReportTemplateFolderPath);
 
                 // A set the file lacks keeps its defaults.
-                string file = Path.Combine(folder, "Qual", "qualitative.xml");
                 System.Xml.Linq.XDocument doc = System.Xml.Linq.XDocument.Load(file);
                 foreach (System.Xml.Linq.XElement set in new List<System.Xml.Linq.XElement>(doc.Root.Elements("ParameterSet")))
                 {
-                    if ((string)set.Attribute("usagekey") == "Priority")
+                    if ((string)set.Attribute("usagekey") == QualDAMethod.ParamKeyMSChargeStateAssignment)
                     {
                         set.Remove();
                     }
                 }
                 doc.Save(file);
-                TwoSetMethod partial = new TwoSetMethod();
+                QualDAMethod partial = new QualDAMethod();
                 partial.ReadMethod(folder);
-                Assert.Equal(0, ((PSetChargeStatePriority)partial["Priority"]).Priority);
-                Assert.Equal(3, ((IPSetMassHunterProcessing)partial["MFE"]).MaximumZ);
+                Assert.Equal(2, ((PSetChargeStateAssignment)partial[QualDAMethod.ParamKeyMSChargeStateAssignment]).MaximumChargeState);
+                Assert.Equal(3, ((IPSetMassHunterProcessing)partial[QualDAMethod.ParamKeyMFEProcessing]).MaximumZ);
             }
             finally
             {
