@@ -216,6 +216,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CoreFindCompounds,
 
         /// <summary>
+        /// Tables that show data sets (result and peak tables)
+        /// </summary>
+        CoreDataAdaptors,
+
+        /// <summary>
+        /// Formula and sample information editing in the tables
+        /// </summary>
+        FormulaEditor,
+
+        /// <summary>
         /// Spectral library search (the name library search messages use)
         /// </summary>
         MassSpectralSearch = CoreSpectralLibrarySearch,
@@ -239,6 +249,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Core controls (the name find by formula's messages use)
         /// </summary>
         CCCoreCtrls = CoreUI,
+
+        /// <summary>
+        /// Data analysis core (the name the data tables' messages use)
+        /// </summary>
+        CoreDataAdaptors = DACore,
 
         /// <summary>
         /// Mass spectral library access (the name the library read messages use)
