@@ -250,7 +250,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         CCCoreCtrls = CoreUI,
 
-
         /// <summary>
         /// Mass spectral library access (the name the library read messages use)
         /// </summary>
