@@ -12,93 +12,184 @@ namespace Tests
     // The shared model: parameter sets (validation, limits, XML), methods, enum texts.
     public class CoreModelTests
     {
-        // A method of two parameter sets kept in <folder>.m/Qual/qualitative.xml, as the
-        // program's data-analysis method keeps its own.
-        class TwoSetMethod : DAMethod
-        {
-            public const string Group = "Group";
-            public bool Read;
-
-            public TwoSetMethod()
-            {
-                Dictionary<string, Type> group = new Dictionary<string, Type>();
-                group.Add("MFE", typeof(PSetMassHunterProcessing));
-                group.Add("Priority", typeof(PSetChargeStatePriority));
-                AddMethodSubGroup(Group, group);
-            }
-
-            public TwoSetMethod(TwoSetMethod source) : base(source) { }
-
-            public override DAMethod CreateSubClassMethod() { return new TwoSetMethod(); }
-
-            public override void ReadSubClassMethod(string methodDirPath)
-            {
-                ReadFromXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
-                MethodName = BaseUtilities.GetMethodNameFromPath(methodDirPath);
-                Read = true;
-            }
-
-            public override void WriteSubClassMethod(string methodDirPath)
-            {
-                WriteToXmlFile(Path.Combine(methodDirPath, "Qual", "qualitative.xml"), true, Group);
-            }
-
-            public override bool Persisted { get { return Read; } }
-
-            public override object Clone() { return new TwoSetMethod(this); }
-        }
-
         [Fact]
         public void MethodFolderWrittenReadsBackEqual()
         {
             string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"), "x.m");
             try
             {
-                TwoSetMethod method = new TwoSetMethod();
-                method.VersionNumber = 609;
-                IPSetMassHunterProcessing mfe = (IPSetMassHunterProcessing)method["MFE"].Clone();
+                QualDAMethod method = new QualDAMethod();
+                IPSetMassHunterProcessing mfe = (IPSetMassHunterProcessing)method[QualDAMethod.ParamKeyMFEProcessing];
                 mfe.LimitedAcqTimeRange = true;
                 MinMaxRange acqTime = new MinMaxRange(1.25, 7.5);
                 acqTime.DataUnit = DataUnit.Seconds;
                 mfe.AcqTimeRange = acqTime;
                 mfe.PeakFilterType = PeakFilterType.SNR;
                 mfe.MaximumZ = 3;
-                method["MFE"] = mfe;
-                ((PSetChargeStatePriority)method["Priority"]).Priority = 4;
+                method[QualDAMethod.ParamKeyMFEProcessing] = mfe;
+                PSetChargeStateAssignment charge = (PSetChargeStateAssignment)method[QualDAMethod.ParamKeyMSChargeStateAssignment];
+                charge.MaximumChargeState = 7;
+                method[QualDAMethod.ParamKeyMSChargeStateAssignment] = charge;
+                IPSetReportTemplateSelection templates = (IPSetReportTemplateSelection)method[QualDAMethod.ParamKeyReportStyleselection];
+                IPSetAvailableReportTemplates available = templates.PSetAvailableReportTemplates;
+                available.Path = Path.Combine(Path.GetTempPath(), "templates");
+                templates.PSetAvailableReportTemplates = available;
+                method[QualDAMethod.ParamKeyReportStyleselection] = templates;
                 method.WriteMethod(folder);
-                Assert.True(File.Exists(Path.Combine(folder, "Qual", "qualitative.xml")));
+                string file = Path.Combine(folder, "Qual", "qualitative.xml");
+                Assert.True(File.Exists(file));
 
-                TwoSetMethod read = new TwoSetMethod();
+                QualDAMethod read = new QualDAMethod();
                 read.ReadMethod(folder);
+                Assert.True(read.Persisted);
                 Assert.Equal("x.m", read.MethodName);
-                Assert.Equal(609, read.VersionNumber);
-                Assert.True(read["MFE"].Equals(method["MFE"]));
-                Assert.True(read["Priority"].Equals(method["Priority"]));
-                IPSetMassHunterProcessing readMfe = (IPSetMassHunterProcessing)read["MFE"];
+                Assert.Equal(method.VersionNumber, read.VersionNumber);
+                foreach (string key in method.UsageKeys)
+                {
+                    Assert.True(read[key].Equals(method[key]), key);
+                }
+                IPSetMassHunterProcessing readMfe = (IPSetMassHunterProcessing)read[QualDAMethod.ParamKeyMFEProcessing];
                 Assert.Equal(7.5, readMfe.AcqTimeRange.End);
                 Assert.Equal(DataUnit.Seconds, readMfe.AcqTimeRange.DataUnit);
                 Assert.Equal(PeakFilterType.SNR, readMfe.PeakFilterType);
-                Assert.Equal("MFE", read["MFE"].UsageKey);
+                Assert.Equal(QualDAMethod.ParamKeyMFEProcessing, readMfe.UsageKey);
+                Assert.Equal(7, ((PSetChargeStateAssignment)read[QualDAMethod.ParamKeyMSChargeStateAssignment]).MaximumChargeState);
+                Assert.Equal(available.Path, ((IPSetReportTemplateSelection)read[QualDAMethod.ParamKeyReportStyleselection]).ReportTemplateFolderPath);
 
                 // A set the file lacks keeps its defaults.
-                string file = Path.Combine(folder, "Qual", "qualitative.xml");
                 System.Xml.Linq.XDocument doc = System.Xml.Linq.XDocument.Load(file);
                 foreach (System.Xml.Linq.XElement set in new List<System.Xml.Linq.XElement>(doc.Root.Elements("ParameterSet")))
                 {
-                    if ((string)set.Attribute("usagekey") == "Priority")
+                    if ((string)set.Attribute("usagekey") == QualDAMethod.ParamKeyMSChargeStateAssignment)
                     {
                         set.Remove();
                     }
                 }
                 doc.Save(file);
-                TwoSetMethod partial = new TwoSetMethod();
+                QualDAMethod partial = new QualDAMethod();
                 partial.ReadMethod(folder);
-                Assert.Equal(0, ((PSetChargeStatePriority)partial["Priority"]).Priority);
-                Assert.Equal(3, ((IPSetMassHunterProcessing)partial["MFE"]).MaximumZ);
+                Assert.Equal(2, ((PSetChargeStateAssignment)partial[QualDAMethod.ParamKeyMSChargeStateAssignment]).MaximumChargeState);
+                Assert.Equal(3, ((IPSetMassHunterProcessing)partial[QualDAMethod.ParamKeyMFEProcessing]).MaximumZ);
             }
             finally
             {
                 Directory.Delete(Path.GetDirectoryName(folder), true);
+            }
+        }
+
+        // The program settings, kept in a folder of the test's own instead of the user's.
+        class TempAppSettings : QualAppSettingsMethod
+        {
+            public string Folder;
+
+            protected override string GetAppSettingsDirectory()
+            {
+                return Folder + Path.DirectorySeparatorChar;
+            }
+        }
+
+        [Fact]
+        public void ProgramSettingsWrittenAtExitReadBackAtStart()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                TempAppSettings settings = new TempAppSettings { Folder = folder };
+                PSetMessagePreferences messages = (PSetMessagePreferences)settings[QualAppSettingsMethod.ParamKeyMessagePreferences];
+                messages.DeleteSuppressMessage = true;
+                settings[QualAppSettingsMethod.ParamKeyMessagePreferences] = messages;
+                PSetWorkflowConfiguration workflow = (PSetWorkflowConfiguration)settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration];
+                workflow.UseCurrentLayout = true;
+                settings[QualAppSettingsMethod.ParamKeyWorkflowConfiguration] = workflow;
+                PSetReportCommandPlotExport export = (PSetReportCommandPlotExport)settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand];
+                export.Delimiter = ";";
+                settings[QualAppSettingsMethod.ParamKeyASPlotExportCommand] = export;
+                settings.WriteMethod(string.Empty);
+                Assert.True(settings.Persisted);
+                Assert.True(File.Exists(Path.Combine(folder, "QualAppSettings.xml")));
+                Assert.True(File.Exists(Path.Combine(folder, "QualReportOptions.xml")));
+
+                TempAppSettings read = new TempAppSettings { Folder = folder };
+                read.ReadMethod(string.Empty);
+                foreach (string key in settings.UsageKeys)
+                {
+                    Assert.True(read[key].Equals(settings[key]), key);
+                }
+                Assert.True(((PSetMessagePreferences)read[QualAppSettingsMethod.ParamKeyMessagePreferences]).DeleteSuppressMessage);
+                Assert.True(((PSetWorkflowConfiguration)read[QualAppSettingsMethod.ParamKeyWorkflowConfiguration]).UseCurrentLayout);
+                Assert.Equal(";", ((IPSetReportCommand)read[QualAppSettingsMethod.ParamKeyASPlotExportCommand]).Delimiter);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // Reads what the program reads at start from its app.config (in a domain of its own that
+        // runs with the shipped configuration file).
+        public class StartupConfigReader : MarshalByRefObject
+        {
+            public string[] Workflows()
+            {
+                List<string> items = new List<string>();
+                foreach (IWorkflowItem item in new WorkflowConfig().WorkflowItems)
+                {
+                    items.Add(string.Join("|", new[] { item.AppConfigWorkflowConfigKey, item.MenuItemDisplayName, item.DefaultMethodFilename, item.DefaultLayoutFilename }));
+                }
+                items.Add("Automation=" + AppFeatureConfig.Configuration.IsApplicable(QualFeatureConfig.Key_Automation));
+                items.Add("Debug=" + AppFeatureConfig.Configuration.IsApplicable(AppFeatureConfig.Key_Debug));
+                // The workflow chosen from the menu is the one the next start finds.
+                IWorkflowItem chosen = new WorkflowConfig().WorkflowItems[0];
+                string file = QualUtilities.GetQualWorkflowConfigurationPathFilename();
+                QualUtilities.WriteSelectedAppConfigWorflowListName(chosen.AppConfigMethodExplorerSectionKey);
+                items.Add("Chosen=" + (QualUtilities.ReadSelectedAppConfigWorflowListName() == chosen.AppConfigWorkflowConfigKey));
+                File.Delete(file);
+                return items.ToArray();
+            }
+        }
+
+        [Fact]
+        public void WorkflowsAndFeatureSwitchesAreReadFromTheShippedAppConfig()
+        {
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "App.config");
+            AppDomain domain = AppDomain.CreateDomain("startup", null, setup);
+            try
+            {
+                StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
+                Assert.Equal(new[] { "Workflow_General|General|Default.m|Default.xml", "Automation=True", "Debug=False", "Chosen=True" }, reader.Workflows());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void WindowLayoutSavedToAFileLoadsBackEqual()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                QualLayoutMethod layout = new QualLayoutMethod();
+                PSetQualWindowLayout window = (PSetQualWindowLayout)layout[QualLayoutMethod.ParamKeyQualWindowLayout];
+                window.UVToolbarLayout = "<Toolbars a=\"1\">&amp;</Toolbars>";
+                layout[QualLayoutMethod.ParamKeyQualWindowLayout] = window;
+                layout.WriteMethod(file);
+
+                QualLayoutMethod read = new QualLayoutMethod();
+                read.ReadMethod(file);
+                Assert.True(read.Persisted);
+                PSetQualWindowLayout readWindow = (PSetQualWindowLayout)read[QualLayoutMethod.ParamKeyQualWindowLayout];
+                Assert.True(readWindow.Equals(window));
+                Assert.Equal(window.UVToolbarLayout, readWindow.UVToolbarLayout);
+                Assert.Equal(window.PeakTableOneLayout, readWindow.PeakTableOneLayout);
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 

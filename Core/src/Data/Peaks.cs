@@ -69,6 +69,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>The attribute definitions of this kind of peak.</summary>
         protected abstract AttributeDefinitions Definitions { get; }
 
+        /// <summary>The peak's attribute values (the editable peak table sets them by attribute).</summary>
+        public ResultAttributeValueDictionary ResultAttributeValueDictionary
+        {
+            get { return m_values; }
+        }
+
         [OnDeserialized]
         private void OnDeserialized(StreamingContext context)
         {
@@ -1016,7 +1022,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get
             {
                 DataSet dataSet = new DataSet("PeakList");
-                DataTable table = dataSet.Tables.Add("Peaks");
+                DataTable table = dataSet.Tables.Add("Peak");
                 List<ResultAttribute> columns = new List<ResultAttribute>();
                 foreach (ResultAttribute attribute in PeakAttributeDefinitions.SupportedAttributes)
                 {
