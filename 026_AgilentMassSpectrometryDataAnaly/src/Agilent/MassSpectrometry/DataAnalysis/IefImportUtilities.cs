@@ -76,7 +76,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             ITofSpectrum spectrum = new TofSpectrum();
 
             // InstrumentId
-            spectrum.Calibration = new PSetTofCalibration(specDetails.TofMassCalibration as WtcCalibration);
+            WtcCalibration calibration = specDetails.TofMassCalibration as WtcCalibration;
+            spectrum.Calibration = calibration == null ? new PSetTofCalibration() : new PSetTofCalibration(calibration.A, calibration.T0);
 
             // StartNewSpectrum: no equivalent
 
@@ -197,7 +198,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             timeRange1.DataValueType = DataValueType.AcquisitionTime;
             description.OverallAcqTimeRange = timeRange1;
             // Time Range(s)
-            IRangeCollection timeRanges = new RangeCollection();
+            RangeCollection timeRanges = new RangeCollection();
             timeRanges.DataValueType = DataValueType.AcquisitionTime;
             timeRanges.DataUnit = DataUnit.Minute;
             // The description keeps one merged time range rather than the original separate
