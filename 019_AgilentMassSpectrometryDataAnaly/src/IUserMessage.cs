@@ -250,10 +250,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         CCCoreCtrls = CoreUI,
 
-        /// <summary>
-        /// Data analysis core (the name the data tables' messages use)
-        /// </summary>
-        CoreDataAdaptors = DACore,
 
         /// <summary>
         /// Mass spectral library access (the name the library read messages use)
