@@ -639,8 +639,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private bool IsFbFFoundHit(ICompound cpd)
         {
-            if (!cpd.HasValue(ResultAttribute.DbCpdFormula) || 
-                (cpd.HasValue(ResultAttribute.QualInfo) && cpd.TgtFlagSeverity == TgtFlagSeverity.Flunked))
+            if (!cpd.HasValue(ResultAttribute.SummaryMolecularFormula) || 
+                (cpd.HasValue(ResultAttribute.TgtFlagSeverity) && cpd.TgtFlagSeverity == TgtFlagSeverity.Flunked))
             {
                 return false;
             }

@@ -957,7 +957,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
             List<double> significantIonsList = new List<double>();
-            if (cpd.HasValue(ResultAttribute.RelatedIon))
+            if (cpd.HasValue(ResultAttribute.BasePeakMz))
             {
                 significantIonsList.Add(cpd.SignificantIonMz);
             }
@@ -966,7 +966,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             List<double> commonIonsList = new List<double>();
             //Since we are only looking with the compound(do not need to extract a TIC)
-            if (cpd.HasValue(ResultAttribute.BaseAbundance))
+            if (cpd.HasValue(ResultAttribute.Abundance))
             {
                 //should ideally decide based on whether TIC is there.
                 commonIonsList = FindNMostAbundantIons(
