@@ -14,11 +14,23 @@ public enum NavigationType
     /// Compound window navigates using Compound and Spectrum Ids.
     /// </summary>
     DefaultNavigation,
+    ChromSpectraReview = DefaultNavigation,
+    Classic = DefaultNavigation,
+    Navigator = DefaultNavigation,
+    Legacy = DefaultNavigation,
+    Access = DefaultNavigation,
 
     /// <summary>
     /// Compound window displays zoomed/expanded chromatogram view. Currently only from the Compound Details table.
     /// </summary>
-    CpdDetailsNavigation
+    CpdDetailsNavigation,
+    DetailsNavigation = CpdDetailsNavigation,
+    CompoundDetails = CpdDetailsNavigation,
+    CompoundDetailsView = CpdDetailsNavigation,
+    GraphicalView = CpdDetailsNavigation,
+    InDepth = CpdDetailsNavigation,
+    Dual = CpdDetailsNavigation,
+    Workflow = CpdDetailsNavigation
 }
 #endregion NavigationType
 
@@ -49,7 +61,28 @@ public enum PLMessage
     /// Unlike the specific members above it, this identifier names no particular failure.
     /// </summary>
     [MessageType(UserMessageType.Error)]
-    AnySingleString
+    AnySingleString,
+
+    // The window's messages: a value that fails its check (the check's own message), a numeric
+    // range check that fails, a quick export that fails, a window layout that does not load, a
+    // range selection that does not suit the command.
+    [MessageType(UserMessageType.Error)]
+    InvalidValueValidation,
+
+    [MessageType(UserMessageType.Error)]
+    MSG_CHECK_RESULT_NUMERIC_RANGE,
+
+    [MessageType(UserMessageType.Error)]
+    QuickExportError1,
+
+    [MessageType(UserMessageType.Error)]
+    WindowLayoutLoadFailed,
+
+    [MessageType(UserMessageType.Error)]
+    qual_00090_QualFormInvalidRangeSelection,
+
+    /// <summary>The window's name of the missing default table layout.</summary>
+    eUnableToFindLayout = NoDefaultTableLayout
 }
 #endregion PLMessage
 
@@ -66,7 +99,20 @@ public enum PresentationNormalizationModes
     All, 
     Each,  
     EachX, 
-    None
+    None,
+
+    /// <summary>Each item scaled to its highest point in the selected ranges.</summary>
+    SelectedRange,
+
+    // The names the window's scaling menus use.
+    Normalize_All_To_Highest = All,
+    ScaleAll = All,
+    Normalize_Each_To_Highest = Each,
+    IndependentScale = Each,
+    Normalize_Each_To_Highest_Within_X_Range = EachX,
+    EqualScale = EachX,
+    Normalize_Off = None,
+    NoScaling = None
 }
 #endregion PresentationNormalizationModes
 

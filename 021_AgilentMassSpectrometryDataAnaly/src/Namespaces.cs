@@ -40,10 +40,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.BaseCommon
 {
 }
 
-namespace Agilent.MassSpectrometry.DataAnalysis.BaseUtilities
-{
-}
-
 namespace Agilent.MassSpectrometry.DataAnalysis.BioConfirm
 {
 }
@@ -273,10 +269,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Service
 }
 
 namespace Agilent.MassSpectrometry.DataAnalysis.SettingsEditorCommon
-{
-}
-
-namespace Agilent.MassSpectrometry.DataAnalysis.SpectralLibrarySearch
 {
 }
 

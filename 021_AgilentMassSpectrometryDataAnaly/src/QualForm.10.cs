@@ -774,7 +774,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         if ( fxd is IMassSpectrum )
                         {
                             IMassSpectrum ms = (IMassSpectrum)fxd;
-                            sourceName = ms.Description.DataSource.SourceName;
+                            sourceName = ms.Description.DataSource.SourceTitle;
                             specList.Add(fxd);
 
                             //update the compound m/z
@@ -831,7 +831,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             cpdResultList.Add(cpdResxult);
                             Compound compound = new Compound();
                             compound.CpdMiningAlgorithm = CpdMiningAlgorithm.TuneUp;
-                            compound.CompoundName = "source:" + ( (IMassSpectrum)fxd ).Description.DataSource.SourceName;
+                            compound.CompoundName = "source:" + ( (IMassSpectrum)fxd ).Description.DataSource.SourceTitle;
                             cpdResxult.Compound = compound;
                             ICoreList<IFXData> specList = new CoreList<IFXData>();
                             cpdResxult.FxDataList = specList;

@@ -29,7 +29,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             double[] peakCenters;
             float[] peakHeights;
             DataDef.IPeak peak;
-            DataDef.IRange range;
+            DataDef.IMinMaxRange range;
             DataDef.IDataUnits datUnits;
             DataDef.IMassSpectrum massSpec;
             DataDef.IMassSpecDescription msSpecDescr;
@@ -122,6 +122,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 DataDef.XYProcessingHistory.CreateAndFillProcessingHistory(
                                     algInfo,
                                     msSpecDescr,
+                                    new List<DataDef.IFXData> { clone },
                                     clone);
                                 // The history entry only records the conversion; marking it info
                                 // only keeps it out of any replay of processing steps.

@@ -722,7 +722,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       {
         // The tag has to be an IUIMenuTag and its event args a plot context-menu args; otherwise a
         // null reference throws and goes to the general catch, which rethrows.
-        IUIDisplayContextMenuEventArgs eInput = ( e.Tool.SharedProps.Tag as IUIMenuTag ).UIDisplayContextMenuEventArgs;
+        UIDisplayContextMenuEventArgs eInput = ( e.Tool.SharedProps.Tag as IUIMenuTag ).UIDisplayContextMenuEventArgs;
          UIDisplayPlotContextMenuEventArgs ePlot = eInput as UIDisplayPlotContextMenuEventArgs;
 
          // The EIC chromatogram type is fixed here; ranges and data item come from the plot the

@@ -314,7 +314,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             // Ranges without a maximum are skipped, so the result can hold fewer
                             // values than there are ranges.
-                            if (xyData.XOfMaximumInRange(range, ref mzValue))
+                            if (xyData.XOfMaximumInRange(range, out mzValue))
                             {
                                 mzList.Add(mzValue);
                             }
@@ -454,7 +454,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // without one the peak-list or dataset-limit window is used.
                 double searchStart = (range != null) ? range.Start : min;
                 double searchEnd = (range != null) ? range.End : max;
-                IXYStore xyStore = ds.XYStore;
+                IFXStore xyStore = ds.XYStore as IFXStore;
                 int indexOfMaximum = xyStore.IndexOfMaximumY(searchStart, searchEnd);
 
                 if (indexOfMaximum >= 0)
@@ -511,7 +511,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     double mzValue = 0;
                     foreach (IRange range in ranges)
                     {
-                        if (xyData.XOfMaximumInRange(range, ref mzValue))
+                        if (xyData.XOfMaximumInRange(range, out mzValue))
                         {
                             mzValueList.Add(mzValue);
                         }

@@ -88,7 +88,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					// computed from the loaded rows.
 					m_combinedCompoundTableWrapper.FillNewControl();
 					this.SetCheckOn_AutoSizeAllColumns(this.m_PLState.PSetPresentationLayer.QualWindowLayout.CombinedCompoundAutoSizeColumns,
-                        Agilent.MassSpectrometry.DataAnalysis.Definitions.QualAppUIComponents.CombinedCompound);
+                        QualAppUIComponents.CombinedCompound);
 				}
 
 				// Structure viewer and difference results display modes follow the compound table
@@ -188,7 +188,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 					// Auto-size runs last, after the formula and isotope update.
 					SetCheckOn_AutoSizeAllColumns(this.m_PLState.PSetPresentationLayer.QualWindowLayout.SpectrumIdAutoSizeColumns,
-                        Agilent.MassSpectrometry.DataAnalysis.Definitions.QualAppUIComponents.SpectrumId);
+                        QualAppUIComponents.SpectrumId);
 				}
 
 				AdjustDisplayModeOn_IUIWrapper(m_structureViewerWrapper);
@@ -829,7 +829,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					// Auto-size is applied after the sibling refresh, so column widths fit the
 					// loaded rows.
 					this.SetCheckOn_AutoSizeAllColumns(this.m_PLState.PSetPresentationLayer.QualWindowLayout.CompoundIdAutoSizeColumns,
-                        Agilent.MassSpectrometry.DataAnalysis.Definitions.QualAppUIComponents.CompoundId);
+                        QualAppUIComponents.CompoundId);
 				}
 
 				// Add this window's (new) Caption Title to an existing list of window titles, 

@@ -26,7 +26,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 
                 // get the print settings node
                 IDataItem printSettingsNode = this.m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(PLState.KeyTableWindowReportOptions);
-                IPSetReportCommand printReportCommand = this.PLMgrUtilities.PullOutPSetReportCommand(printSettingsNode, QualAppSettingsMethod.ParamKeyASWindowPrintReportCommand);
+                IPSetReportCommand printReportCommand = PLMgrUtilities.PullOutPSetReportCommand(printSettingsNode, QualAppSettingsMethod.ParamKeyASWindowPrintReportCommand);
 
                 IUIWrapper uiWrapper = null;
                 System.Windows.Forms.DialogResult result = DialogResult.OK;
@@ -386,7 +386,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // get the export settings node
                 IDataItem exportSettingsNode = 
                     this.m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(PLState.KeyPlotWindowExportOptions);
-                IPSetReportCommand exportReportCommand = this.PLMgrUtilities.PullOutPSetReportCommand(exportSettingsNode, QualAppSettingsMethod.ParamKeyASPlotExportCommand);
+                IPSetReportCommand exportReportCommand = PLMgrUtilities.PullOutPSetReportCommand(exportSettingsNode, QualAppSettingsMethod.ParamKeyASPlotExportCommand);
 
                 IUIWrapper uiWrapper = null;
                 System.Windows.Forms.DialogResult result = System.Windows.Forms.DialogResult.OK;
@@ -589,7 +589,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 
                 // get the export settings node
                 IDataItem exportSettingsNode = this.m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(PLState.KeyTableWindowExportOptions);
-                IPSetReportCommand exportReportCommand = this.PLMgrUtilities.PullOutPSetReportCommand(exportSettingsNode, QualAppSettingsMethod.ParamKeyASTableExportCommand);
+                IPSetReportCommand exportReportCommand = PLMgrUtilities.PullOutPSetReportCommand(exportSettingsNode, QualAppSettingsMethod.ParamKeyASTableExportCommand);
 
                 IUIWrapper uiWrapper = null;
                 System.Windows.Forms.DialogResult result = DialogResult.OK;

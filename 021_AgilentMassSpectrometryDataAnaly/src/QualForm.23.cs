@@ -16,7 +16,6 @@ using Agilent.MassSpectrometry.DataAnalysis.FileSelectionDialog;
 using Agilent.MassSpectrometry.DataAnalysis.FindCompounds;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Agilent.MassSpectrometry.DataAnalysis.SpectralLibrarySearchEngine;
-using Agilent.MassSpectrometry.DataAnalysis.SpectralLibrarySearch;
 using Agilent.MassSpectrometry.UI;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;

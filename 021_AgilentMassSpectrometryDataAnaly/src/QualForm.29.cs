@@ -396,7 +396,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             // A null entry stops the loop, so scripts after it are not added, and
                             // the user sees the error once rather than once per entry.
                             string messageToUser = Properties.Resources.String_ErrorInScripts;
-                            PLUserMessage m = new PLUserMessage(PLMessage.eLevel.ExceptionOrError, messageToUser);
+                            PLUserMessage m = new PLUserMessage(PLMessage.AnySingleString, messageToUser);
                             var ex = new MSDAApplicationException(m);
                             this.m_AppManager.TraceApplicationLog();
                             DisplayUserMessage.Show(ex);

@@ -184,7 +184,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                    RangeCollection TICranges = null;
                    // Only query the ranges once the chromatogram display has been instantiated
                    if ( m_chromResultsWrapper.Exists )
-                       TICranges = this.m_chromResultsWrapper.IUIGraphicsDisplay.RetrieveSelectedRanges (Annotation.RangeContextOption.WriteTimeRangesSelected);
+                       TICranges = this.m_chromResultsWrapper.IUIGraphicsDisplay.RetrieveSelectedRanges(0);
                 
                    /* show annotation context menu if the annotation tool is active */
                    if (plotDisplay.IQualPlotControlBase.MouseTool == MouseTool.Annotation)

@@ -587,7 +587,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// An empty psets reloads every group. Plot properties change only when the spectrum plot
         /// exists, but the pane-count combo is always updated.
         /// </summary>
-        private void LoadOtherSettings_Spectra(IParameterSet[] psets)
+        private void LoadOtherSettings_Spectra(params IParameterSet[] psets)
         {
             try
             {

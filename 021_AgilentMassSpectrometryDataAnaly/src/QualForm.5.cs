@@ -125,7 +125,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Load other settings from the AppLayer.
         /// </summary>
-        private void LoadOtherSettings_UV(IParameterSet[] psets)
+        private void LoadOtherSettings_UV(params IParameterSet[] psets)
         {
             // Same pattern as the preview loader, applied to the UV results view. The UV view has
             // no peak-label group, so peak-label sets are ignored here.
@@ -198,7 +198,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Load other settings from the AppLayer.
         /// </summary>
-        private void LoadOtherSettings_Decon(IParameterSet[] psets)
+        private void LoadOtherSettings_Decon(params IParameterSet[] psets)
         {
             // Same pattern for the deconvolution results view. Its peak labels come from the
             // deconvoluted peak-label set, not the MS peak-label set.
@@ -290,7 +290,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Load other settings from the AppLayer.
         /// </summary>
-        private void LoadOtherSettings_DeconMirror(IParameterSet[] psets)
+        private void LoadOtherSettings_DeconMirror(params IParameterSet[] psets)
         {
             // Applies line definitions and deconvoluted peak labels to the deconvolution mirror
             // view. This view has no pane count, so pane-count sets are ignored.
@@ -375,7 +375,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Load other settings from the AppLayer.
         /// </summary>
-        private void LoadOtherSettings_Difference(IParameterSet[] psets)
+        private void LoadOtherSettings_Difference(params IParameterSet[] psets)
         {
             // Applies line definitions and MS peak labels to the difference results view. It has
             // no pane count.

@@ -494,7 +494,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         foreach (IDataItem dataItem in sequenceTerminalNodes) {
                                             // One action item instance is shared by all three
                                             // wrappers.
-                                            IDataActionItem actionItem2 = new PLDataActionItem(dataItem,
+                                            IDataActionItem actionItem2 = new QualPlotDataActionItem(dataItem,
                                                                                                DataAction.Change_SelectionChange);
                                             m_sequenceEditorWrapper.AddActionItem(actionItem2);
                                             m_methodEditorWrapper.AddActionItem(actionItem2);

@@ -4,6 +4,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
     using System;
     using System.Data;
+    using DataView = Agilent.MassSpectrometry.DataAnalysis.DataView;
     using System.Windows.Forms;
     using System.Drawing.Printing;
     using System.ComponentModel;
@@ -448,7 +449,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // UI Component still does not have data.
                     if (wrapper.ActionItemList().Count == 1 && queriedItems != null && queriedItems.Length == 1 && !uiComponent.HasData())
                     {
-                        IDataActionItem dataAction = new PLDataActionItem(queriedItems[0], DataAction.Update);
+                        IDataActionItem dataAction = new QualPlotDataActionItem(queriedItems[0], DataAction.Update);
 
                         uiComponent.Pause();
                         uiComponent.UpdateItem(dataAction, initiatedHere);

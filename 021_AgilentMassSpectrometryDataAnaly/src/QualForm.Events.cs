@@ -747,10 +747,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 // Save all the methods associated with the open analysis.
 
-                CmdExitApplication cmd = new CmdExitApplication(m_AppManager, saveandclose);
-                cmd.Description = ultraToolbarsManager1.Tools["Exit"].ToolTipTextResolved;
+                CmdExitApplication exitCmd = new CmdExitApplication(m_AppManager, saveandclose);
+                exitCmd.Description = ultraToolbarsManager1.Tools["Exit"].ToolTipTextResolved;
 
-                SendSynchronouslyToAppLayer(cmd);
+                SendSynchronouslyToAppLayer(exitCmd);
 
                 // Unhooks this handler from FormClosing before calling Close, so closing the form
                 // does not re-enter this method and ask the save questions a second time.

@@ -20,7 +20,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinStatusBar;
 
 using Agilent.MassSpectrometry.DataAnalysis.BaseCommon;
-using Agilent.MassSpectrometry.DataAnalysis.BaseUtilities;
 using Agilent.MassSpectrometry.DataAnalysis.Core;
 using Agilent.MassSpectrometry.DataAnalysis.Core.Filters;
 using Agilent.MassSpectrometry.DataAnalysis.Processing;

@@ -268,7 +268,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         foreach (IDataItem chromCausingEvent in fragIonsEICs)
                         {
                             IChromatogram chrom = chromCausingEvent.InnerDataObject as IChromatogram;
-                            SpectralChromDescription desc = chrom.Description as SpectralChromDescription;
+                            MSChromDescription desc = chrom.Description as MSChromDescription;
                             // Only the first signal range is compared. Chromatograms with no
                             // description of this type, or with no ranges, are skipped.
                             if (desc != null && desc.SignalRanges != null && desc.SignalRanges.Count > 0)

@@ -169,7 +169,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             QualAppUIComponents id = QualAppUIComponents.None;
             // Only the menu tag is needed here. It names the component when the tool belongs to an
             // owning menu.
-            this.FindKeyAndTagFromToolClickEventArgs(e, out unused, out menuTag);
+            FindKeyAndTagFromToolClickEventArgs(e, out unused, out menuTag);
             IUIWrapper wrapper = null;
             // contextual menu 'OwningMenu' is always null
             if (e.Tool.OwningMenu == null)

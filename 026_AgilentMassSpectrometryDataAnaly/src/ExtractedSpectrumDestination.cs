@@ -9,15 +9,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// This option needs to stay as the first option for backvisibility
         /// </summary>
         ExtractToTemporary,
+        Preview = ExtractToTemporary,
+        Panel = ExtractToTemporary,
+        PanelNoClear = ExtractToTemporary,
 
         /// <summary>
         /// Copies the extracted spectrum to the user spectrum category
         /// </summary>
         CopyToUserSpectra,
+        Library = CopyToUserSpectra,
 
         /// <summary>
         /// Moves the extracted spectrum to the background spectrum category
         /// </summary>
-        MoveToBackGroundSpectra
+        MoveToBackGroundSpectra,
+        DataTree = MoveToBackGroundSpectra
     }
 }

@@ -22,6 +22,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>A request for a chromatogram of the type over the mass ranges, with the scan
         /// filters the spectra share.</summary>
         IPSetExtractChrom CreateChromatogramRequest(ChromType chromatogramType, RangeCollection massRanges, ISpectrum[] spectra);
+
+        /// <summary>A request for the wavelength chromatogram of the (UV) spectra's device at the
+        /// signal wavelength.</summary>
+        IPSetExtractChrom CreateChromatogramRequest(IRange signalWavelength, ISpectrum[] spectra);
     }
 
     /// <summary>
@@ -113,6 +117,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (massRanges != null)
             {
                 request.IncludeMassRanges = new RangeCollection(massRanges);
+            }
+            ApplySpectrumFilters(request, spectra);
+            return request;
+        }
+
+        public IPSetExtractChrom CreateChromatogramRequest(IRange signalWavelength, ISpectrum[] spectra)
+        {
+            PSetExtractChrom request = new PSetExtractChrom();
+            request.ChromatogramType = ChromType.Wavelength;
+            request.SignalWavelength = signalWavelength == null ? null : signalWavelength.Clone();
+            IAcqDataSource source = spectra != null && spectra.Length > 0 && spectra[0] != null && spectra[0].Description != null
+                ? spectra[0].Description.DataSource as IAcqDataSource : null;
+            if (source != null)
+            {
+                request.DeviceName = source.DeviceName;
+                request.OrdinalNumber = source.DeviceNumber;
             }
             ApplySpectrumFilters(request, spectra);
             return request;

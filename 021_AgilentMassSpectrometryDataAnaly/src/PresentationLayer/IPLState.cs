@@ -130,6 +130,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>The items of some ids (ids of no item are left out).</summary>
         IDataItem[] GetThisNode(int[] itemIds);
 
+        /// <summary>
+        /// The items the difference results pane shows (the highlighted spectrum or compound first,
+        /// whose manual identification the pane edits); empty when none is highlighted.
+        /// </summary>
+        IDataItem[] WindowNodes_DifferenceResults();
+
         /// <summary>The settings nodes of the method (the method editor's dialogs).</summary>
         IDataItem[] MethodSettingsNodes { get; }
 
@@ -166,20 +172,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>Whether the conditional menus offer the range popup (ranges are selected).</summary>
         bool UseRangeForConditionalPopup(RangeCollection ranges);
 
-        /// <summary>The start of the first range (0 when there is none).</summary>
-        double FindFirstRange_StartTime(RangeCollection ranges);
+        /// <summary>The range that starts first (null when there is none).</summary>
+        IRange FindFirstRange_StartTime(RangeCollection ranges);
 
         bool HasData(IUIUpdateDisplay display);
 
         bool HasHighlightedData(IUIUpdateDisplay display);
 
+        bool HasData(IUIToolDisplay display);
+
         bool HasSequenceData(IUISequenceDisplay display);
 
         /// <summary>Offers a tool as its feature configuration says and enables it.</summary>
-        void EnableGenericMenuItem(ToolBase tool);
+        void EnableGenericMenuItem(object tool);
 
         /// <summary>Offers a tool as its feature configuration says and enables it when the condition holds.</summary>
-        void EnableGenericMenuItem(ToolBase tool, bool enable);
+        void EnableGenericMenuItem(object menuItem, bool enable);
 
         /// <summary>
         /// Shows either the plain item or the popup that offers it over the selected ranges (the
@@ -279,7 +287,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         void EnableClearChromatogramResultsMenuItem(object tool, bool enable);
 
+        /// <summary>A highlighted chromatogram has peak spectra (its results clear with or without them).</summary>
         void EnableClearChromatogramResultsAndPeakSpectraMenuItem(object tool, bool enable);
+
+        void EnableDeletePeakMenuItem(ToolBase tool);
 
         void EnableDeletePeakMenuItem(ToolBase tool, IUIWrapper wrapper);
 

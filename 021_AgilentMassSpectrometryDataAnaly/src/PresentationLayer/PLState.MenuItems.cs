@@ -15,14 +15,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         #region Generic
 
         /// <summary>Offers a tool as its feature configuration says and enables it.</summary>
-        public void EnableGenericMenuItem(ToolBase tool)
+        public void EnableGenericMenuItem(object tool)
         {
             EnableGenericMenuItem(tool, true);
         }
 
         /// <summary>Offers a tool as its feature configuration says and enables it when the condition holds.</summary>
-        public void EnableGenericMenuItem(ToolBase tool, bool enable)
+        public void EnableGenericMenuItem(object menuItem, bool enable)
         {
+            ToolBase tool = menuItem as ToolBase;
             if (tool == null)
             {
                 return;
@@ -101,7 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         private void Enable(object tool, bool enable)
         {
-            EnableGenericMenuItem(tool as ToolBase, enable);
+            EnableGenericMenuItem(tool, enable);
         }
 
         #endregion
@@ -281,7 +282,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void EnableClearChromatogramResultsMenuItem(object tool, bool enable) { Enable(tool, enable && HighlightedChromatograms); }
 
-        public void EnableClearChromatogramResultsAndPeakSpectraMenuItem(object tool, bool enable) { Enable(tool, enable && HighlightedChromatograms); }
+        /// <summary>A highlighted chromatogram has peak spectra (its results clear with or without them).</summary>
+        public void EnableClearChromatogramResultsAndPeakSpectraMenuItem(object tool, bool enable)
+        {
+            Enable(tool, enable && AnyHighlighted(delegate(IDataItem item)
+            {
+                if (!IsChromatogram(item))
+                {
+                    return false;
+                }
+                List<IDataItem> children = m_appState.GetChildDataItems(item.ItemID);
+                return children != null && children.Exists(IsSpectrum);
+            }));
+        }
+
+        public void EnableDeletePeakMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedChromatograms); }
 
         public void EnableDeletePeakMenuItem(ToolBase tool, IUIWrapper wrapper) { EnableGenericMenuItem(tool, wrapper != null && wrapper.Exists && HighlightedChromatograms); }
 

@@ -50,6 +50,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public static readonly string KeySequenceWindowDescription = "SequenceWindowDescription";
         public static readonly string KeySequenceWindowDescriptionApplied = "SequenceWindowDescriptionApplied";
 
+        /// <summary>The dialog of the workflow configuration.</summary>
+        public static readonly string ParamKeyWorkflowConfiguration = "WorkflowConfiguration";
+
         /// <summary>The menu (ShowOnlyInThisMenu of a settings dialog) of the export dialogs.</summary>
         public static readonly string Key_ShowOnlyInThisMenu_Export = "Export";
 
@@ -519,6 +522,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return items.ToArray();
         }
 
+        /// <summary>
+        /// The items the difference results pane shows (the highlighted spectrum or compound first,
+        /// whose manual identification the pane edits); empty when none is highlighted.
+        /// </summary>
+        public IDataItem[] WindowNodes_DifferenceResults()
+        {
+            return FindNodes(delegate(IDataItem item)
+            {
+                return IsHighlighted(item) && (IsCompound(item) || (IsSpectrum(item) && SpectrumKind(item) != SpecType.UV));
+            });
+        }
+
         #endregion
 
         #region Settings nodes
@@ -679,14 +694,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return ranges != null && ranges.Count > 0;
         }
 
-        /// <summary>The start of the first range (0 when there is none).</summary>
-        public double FindFirstRange_StartTime(RangeCollection ranges)
+        /// <summary>The range that starts first (null when there is none).</summary>
+        public IRange FindFirstRange_StartTime(RangeCollection ranges)
         {
-            if (ranges == null || ranges.Count == 0)
+            IRange first = null;
+            if (ranges != null)
             {
-                return 0.0;
+                foreach (IRange range in ranges)
+                {
+                    if (first == null || range.Start < first.Start)
+                    {
+                        first = range;
+                    }
+                }
             }
-            return ranges[0].Start;
+            return first;
         }
 
         #endregion
@@ -701,6 +723,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public bool HasHighlightedData(IUIUpdateDisplay display)
         {
             return display != null && display.HasHighlightedData();
+        }
+
+        public bool HasData(IUIToolDisplay display)
+        {
+            return display != null && display.HasData();
         }
 
         public bool HasSequenceData(IUISequenceDisplay display)

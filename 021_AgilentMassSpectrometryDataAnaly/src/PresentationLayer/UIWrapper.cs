@@ -608,6 +608,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             : base(id, panel, appState, title, displayMenuKey, helpIds, displayCategory, createControl, accepts, popupMenuKeys)
         {
         }
+
+        /// <summary>The ids of the highlighted deconvoluted spectra the pane shows.</summary>
+        public int[] SelectedPlots
+        {
+            get
+            {
+                List<int> ids = new List<int>();
+                foreach (IDataItem item in QueryDataItems())
+                {
+                    if (item.DisplayPreferences != null && item.DisplayPreferences.Highlighted)
+                    {
+                        ids.Add(item.ItemID);
+                    }
+                }
+                return ids.ToArray();
+            }
+        }
     }
 
     /// <summary>The mirror plot of a deconvoluted spectrum against another.</summary>
@@ -617,6 +634,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             QualHelpIds helpIds, DisplayCategory displayCategory, Func<Control> createControl, Predicate<IDataItem> accepts, params string[] popupMenuKeys)
             : base(id, panel, appState, title, displayMenuKey, helpIds, displayCategory, createControl, accepts, popupMenuKeys)
         {
+        }
+
+        /// <summary>Whether the mirror plot the pane shows has its x axes offset.</summary>
+        public bool OffsetXAxes
+        {
+            get
+            {
+                foreach (IDataItem item in QueryDataItems())
+                {
+                    IQualMirrorPlot mirrorPlot = item.DataObj as IQualMirrorPlot;
+                    if (mirrorPlot != null)
+                    {
+                        return mirrorPlot.OffsetXAxes;
+                    }
+                }
+                return false;
+            }
         }
     }
 

@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         int DataItemID { get; set; }
 
-        int TopPlotID { get; set; }
+        long TopPlotID { get; set; }
 
         bool UseBlockingCall { get; set; }
     }
@@ -152,7 +152,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [NonSerialized]
         private int m_dataItemID = -1;
         [NonSerialized]
-        private int m_topPlotID = -1;
+        private long m_topPlotID = -1;
         [NonSerialized]
         private bool m_useBlockingCall;
 
@@ -164,7 +164,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>Id of the item of the top pane (not saved).</summary>
-        public int TopPlotID
+        public long TopPlotID
         {
             get { return m_topPlotID; }
             set { m_topPlotID = value; }

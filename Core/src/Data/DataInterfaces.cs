@@ -83,6 +83,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         int IndexOfMaximumY(int startIndex, int endIndex);
 
+        /// <summary>Index of the highest point whose X lies in [startX, endX], -1 when none.</summary>
+        int IndexOfMaximumY(double startX, double endX);
+
         IUnitsAndPrecision XUnitsAndPrecision { get; }
 
         IUnitsAndPrecision YUnitsAndPrecision { get; }

@@ -183,6 +183,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         new IPeakList Clone();
 
+        /// <summary>Whether the peaks are in order of their X (either way).</summary>
+        bool IsSorted { get; }
+
+        /// <summary>The order of the peaks' X (Ascending unless they fall).</summary>
+        SortDirection SortDirection { get; }
+
+        /// <summary>Orders the peaks by the attribute, ascending (peaks without it by their X).</summary>
+        void Sort(ResultAttribute attribute);
+
+        /// <summary>Turns the order of the peaks around.</summary>
+        void Reverse();
+
         /// <summary>Index of the peak with the ID, -1 when none.</summary>
         int IndexFromID(int id);
 

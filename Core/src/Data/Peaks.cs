@@ -850,6 +850,52 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_peaks.Sort(delegate(IPeak a, IPeak b) { return a.CenterX.CompareTo(b.CenterX); });
         }
 
+        public bool IsSorted
+        {
+            get { return IsOrdered(1) || IsOrdered(-1); }
+        }
+
+        public SortDirection SortDirection
+        {
+            get { return IsOrdered(1) || !IsOrdered(-1) ? SortDirection.Ascending : SortDirection.Descending; }
+        }
+
+        private bool IsOrdered(int sign)
+        {
+            for (int i = 1; i < m_peaks.Count; i++)
+            {
+                if (sign * m_peaks[i].CenterX.CompareTo(m_peaks[i - 1].CenterX) < 0)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public void Sort(ResultAttribute attribute)
+        {
+            List<IPeak> ordered = new List<IPeak>(m_peaks);
+            m_peaks.Sort(delegate(IPeak a, IPeak b)
+            {
+                double va, vb;
+                if (!TryValue(a, attribute, out va))
+                {
+                    va = a.CenterX;
+                }
+                if (!TryValue(b, attribute, out vb))
+                {
+                    vb = b.CenterX;
+                }
+                int order = va.CompareTo(vb);
+                return order != 0 ? order : ordered.IndexOf(a).CompareTo(ordered.IndexOf(b));
+            });
+        }
+
+        public void Reverse()
+        {
+            m_peaks.Reverse();
+        }
+
         public int IndexFromID(int id)
         {
             for (int i = 0; i < m_peaks.Count; i++)

@@ -301,6 +301,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        public int IndexOfMaximumY(double startX, double endX)
+        {
+            int best = -1;
+            for (int i = 0; i < m_x.Length; i++)
+            {
+                if (m_x[i] >= startX && m_x[i] <= endX && (best < 0 || m_y[i] > m_y[best]))
+                {
+                    best = i;
+                }
+            }
+            return best;
+        }
+
         public int IndexOfMaximumY(int startIndex, int endIndex)
         {
             int best = -1;

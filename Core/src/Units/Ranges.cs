@@ -448,7 +448,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// A list of ranges sharing one kind, unit and display precision.
     /// </summary>
     [Serializable]
-    public class RangeCollection : System.Collections.CollectionBase, IUnitsAndPrecision, ICloneable, IRangeCollection
+    public class RangeCollection : System.Collections.CollectionBase, IUnitsAndPrecision, ICloneable, IRangeCollection, IConvertibleValueContainer
     {
         private UnitsAndPrecision m_units = new UnitsAndPrecision();
 
@@ -611,6 +611,31 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void CopyFrom(IUnitsAndPrecision source)
         {
             m_units.CopyFrom(source);
+        }
+        #endregion
+
+        #region IConvertibleValueContainer
+        /// <summary>Converts the ranges to the unit the settings give their kind of value; true when it changed.</summary>
+        public bool ConvertUnits(IPSetUnits units, IUnitsConverter converter)
+        {
+            DataUnit wanted = units == null ? DataUnit.None : units.GetUnits(DataValueType);
+            if (converter == null || wanted == DataUnit.None || wanted == DataUnit)
+            {
+                return false;
+            }
+            converter.Convert(DataUnit, wanted, this);
+            DataUnit = wanted;
+            return true;
+        }
+
+        /// <summary>Takes the display precision of the ranges' kind and unit; true when it changed.</summary>
+        public bool UpdatePrecision()
+        {
+            IPrecisionInfo precision = PrecisionLibrary.GetPrecision(DataValueType, DataUnit);
+            bool changed = precision.PrecisionType != PrecisionType || precision.Digits != PrecisionDigits;
+            PrecisionType = precision.PrecisionType;
+            PrecisionDigits = precision.Digits;
+            return changed;
         }
         #endregion
 

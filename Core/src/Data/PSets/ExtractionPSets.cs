@@ -127,6 +127,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeyExtractOneChromatogramPerScanSegment = "ExtractOneChromatogramPerScanSegment";
         public static readonly string KeySingleChromatogram = "SingleChromatogram";
         public static readonly string KeyIntegrate = "Integrate";
+        public static readonly string KeySignalWavelength = "SignalWavelength";
 
         /// <summary>The format MS chromatograms are extracted from (all extractions).</summary>
         public static DesiredMSStorageType ChromExtractionFormat = DesiredMSStorageType.ProfileElsePeak;
@@ -162,6 +163,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             Put(KeyExtractOneChromatogramPerScanSegment, new BoolParameter(false), "One chromatogram per scan segment");
             Put(KeySingleChromatogram, new BoolParameter(true), "One chromatogram for all m/z values");
             Put(KeyIntegrate, new BoolParameter(false), "Integrate after extraction");
+            RangeParameter wavelength = Range(DataValueType.Double, DataUnit.None, 1);
+            wavelength.SetLimits(new DoubleParameterLimit(190, 950, LimitType.Inclusive, LimitType.Inclusive));
+            Put(KeySignalWavelength, wavelength, "Signal wavelength (nm)");
         }
 
         public PSetExtractChrom(PSetExtractChrom source)
@@ -288,6 +292,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return Get<RangeCollection>(KeyIncludeMassRanges); }
             set { Set(KeyIncludeMassRanges, value ?? EmptyRanges(DataValueType.MassToChargeRatio, DataUnit.Mz, 4)); }
+        }
+
+        /// <summary>The m/z values, each a single m/z (widened as the single m/z expansion says).</summary>
+        public void SetIncludeMassRanges(List<double> masses)
+        {
+            RangeCollection ranges = EmptyRanges(DataValueType.MassToChargeRatio, DataUnit.Mz, 4);
+            foreach (double mass in masses)
+            {
+                MinMaxRange range = EmptyRange(DataValueType.MassToChargeRatio, DataUnit.Mz, 4);
+                range.Min = mass;
+                range.Max = mass;
+                ranges.Add(range);
+            }
+            IncludeMassRanges = ranges;
+        }
+
+        /// <summary>The wavelength (nm) of a wavelength chromatogram taken from UV spectra.</summary>
+        public IRange SignalWavelength
+        {
+            get { return Get<IRange>(KeySignalWavelength); }
+            set { Set(KeySignalWavelength, value); }
         }
 
         public RangeCollection MzOfInterestFilter
