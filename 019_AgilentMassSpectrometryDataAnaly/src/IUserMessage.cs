@@ -251,6 +251,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CCCoreCtrls = CoreUI,
 
         /// <summary>
+        /// Common UI (the name the compound table's messages use)
+        /// </summary>
+        Common_UI = CoreUI,
+
+        /// <summary>
         /// Mass spectral library access (the name the library read messages use)
         /// </summary>
         MSLib = CoreSpectralLibrarySearch,

@@ -30,7 +30,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
         Error_NoRowsToExport,
         [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
-        Msg_DDFileNotFound
+        Msg_DDFileNotFound,
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
+        CollectionIsEmpty,
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
+        DACoreInvalidDestinationPath,
+        [Agilent.MassSpectrometry.DataAnalysis.MessageType(Agilent.MassSpectrometry.DataAnalysis.UserMessageType.Error)]
+        DACoreDestPathIsUnusable
     }
 
 }

@@ -680,6 +680,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>Every row as an array.</summary>
         public UltraGridRow[] All { get { Sync(); return m_sorted.ToArray(); } }
+        /// <summary>The rows in their shown order.</summary>
+        public UltraGridRow[] ToArray() { return All; }
 
         /// <summary>Expands every row and, when asked, their descendants.</summary>
         public void ExpandAll(bool recursive)
