@@ -865,9 +865,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // Turn off events for the table locally while adding items. Will turn it on again when done. 
                 EnableAllEvents(false);
 
-                // We only process one item type:
+                // Only compounds (and differential compounds) are processed:
                 if ((dataItem.ItemGroup != ItemGroup.ResultFile || dataItem.ItemType != ItemType.TargetCompoundResult3) &&
-                    (dataItem.ItemGroup != ItemGroup.QualitativeResultFile || dataItem.ItemType != ItemType.PrimaryResultData))
+                    (dataItem.ItemGroup != ItemGroup.QualitativeResultFile || dataItem.ItemType != ItemType.PrimaryResultData) &&
+                    dataItem.ItemType != ItemType.Compound && dataItem.ItemType != ItemType.DifferentialCompound)
                 {
                     return;
                 }

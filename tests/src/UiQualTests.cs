@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
 
 namespace Tests
@@ -95,6 +97,167 @@ namespace Tests
 
                 Assert.Equal(new[] { missing }, WindowDriver.Field<ListBox>(panel, "m_lstBoxLibrarySelection").Items.Cast<string>().ToArray());
                 Assert.False(((IParamControl)panel).IsCurrentSetValid());
+            }
+        }
+
+        /// <summary>A result as the program's data tree hands it to a window.</summary>
+        class ResultItem : IDataItem
+        {
+            private readonly int m_id;
+            private readonly ItemType m_type;
+            private readonly object m_data;
+            private readonly DisplayPreferences m_preferences = new DisplayPreferences();
+
+            public ResultItem(int id, ItemType type, object data)
+            {
+                m_id = id;
+                m_type = type;
+                m_data = data;
+                m_preferences.Exhibit = true;
+            }
+
+            public int ItemID { get { return m_id; } }
+            public int ParentID { get { return 0; } }
+            public int DataSourceID { get { return 0; } }
+            public ItemType ItemType { get { return m_type; } }
+            public ItemGroup ItemGroup { get { return ItemGroup.FoundPeaks; } }
+            public object DataObj { get { return m_data; } }
+            public object InnerDataObject { get { return m_data; } }
+            public IDisplayPreferences DisplayPreferences { get { return m_preferences; } }
+            public Dictionary<string, IDisplayPreferences> DisplayPreferencesOverrides { get { return new Dictionary<string, IDisplayPreferences>(); } }
+            public ItemOrder Order(IDataItem op2) { return ItemOrder.Same; }
+        }
+
+        /// <summary>The compound table on a form, holding compounds found at these retention times and masses.</summary>
+        static CombinedCompoundTable CompoundTable(Form form, double[][] found)
+        {
+            CombinedCompoundTable table = new CombinedCompoundTable();
+            table.Dock = DockStyle.Fill;
+            form.Controls.Add(table);
+            form.Show();
+
+            IUIUpdateDisplay display = table;
+            display.Pause();
+            for (int i = 0; i < found.Length; i++)
+            {
+                Compound compound = new Compound();
+                compound.CompoundNumber = i + 1;
+                compound.RetentionTime = found[i][0];
+                compound.Mass = found[i][1];
+                display.AddItem(new ResultItem(10 + i, ItemType.Compound, compound), false);
+            }
+            display.Resume();
+            Application.DoEvents();
+            return table;
+        }
+
+        /// <summary>The table exported as comma separated text and read back: the header, then the rows.</summary>
+        static string[][] ExportToCsv(IUITableDisplay table)
+        {
+            string file = Path.Combine(Path.GetTempPath(), "uiqual-compounds-" + Guid.NewGuid().ToString("N") + ".csv");
+            try
+            {
+                PSetReportCommand export = new PSetReportCommand();
+                export.SelectedDestination = ReportDestination.TextFile;
+                export.DestinationPath = file;
+                export.Delimiter = ",";
+                export.ResultsToInclude = ContentToInclude.AllResults;
+                table.Export(export);
+                return File.ReadAllLines(file).Where(l => l.Trim().Length > 0).Select(l => l.Split(',')).ToArray();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        static double[] Column(string[][] lines, string name)
+        {
+            int column = Array.IndexOf(lines[0], name);
+            return lines.Skip(1).Select(cells => double.Parse(cells[column], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Fact]
+        public void CompoundTableExportsItsCompoundsToCsv()
+        {
+            double[][] found = { new[] { 1.25, 181.0707 }, new[] { 2.5, 342.1162 }, new[] { 4.75, 255.2330 } };
+            using (Form form = new Form())
+            {
+                string[][] lines = ExportToCsv(CompoundTable(form, found));
+
+                Assert.Equal(found.Select(f => f[0]).ToArray(), Column(lines, "RetentionTime"));
+                Assert.Equal(found.Select(f => f[1]).ToArray(), Column(lines, "Mass"));
+            }
+        }
+
+        /// <summary>A change to a data item as the program hands it to a window.</summary>
+        class ItemAction : IDataActionItem
+        {
+            private readonly DataAction m_action;
+            private readonly IDataItem m_item;
+
+            public ItemAction(DataAction action, IDataItem item)
+            {
+                m_action = action;
+                m_item = item;
+            }
+
+            public DataAction Action { get { return m_action; } }
+            public IDataItem DataItem { get { return m_item; } }
+        }
+
+        /// <summary>A profile spectrum of Gaussian peaks, its peaks found by the MS peak finder.</summary>
+        static MassSpectrum SpectrumWithPeaks(double[] centers, double[] heights)
+        {
+            List<double> x = new List<double>();
+            List<float> y = new List<float>();
+            for (double mz = 99.5; mz <= 400.5; mz += 0.005)
+            {
+                double v = 0;
+                for (int k = 0; k < centers.Length; k++)
+                {
+                    double d = (mz - centers[k]) / 0.02;
+                    v += heights[k] * Math.Exp(-0.5 * d * d);
+                }
+                x.Add(mz);
+                y.Add((float)v);
+            }
+            MassSpectrum spectrum = new MassSpectrum();
+            spectrum.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.MassToChargeRatio, DataUnit.Mz, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            IPeakList peaks = null;
+            new FindPeaksMS().FindPeaks(spectrum, null, ref peaks);
+            spectrum.PeakList = peaks;
+            return spectrum;
+        }
+
+        [Fact]
+        public void PeakListTableShowsTheSpectrumsPeaksSortedAsAsked()
+        {
+            double[] centers = { 150.0, 250.0, 350.0 };
+            double[] heights = { 2000.0, 9000.0, 5000.0 };
+            MassSpectrum spectrum = SpectrumWithPeaks(centers, heights);
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(640, 240);
+                SpectrumPeakListTable table = new SpectrumPeakListTable();
+                table.Dock = DockStyle.Fill;
+                form.Controls.Add(table);
+                form.Show();
+                ((IUIUpdateDisplay)table).UpdateItem(new ItemAction(DataAction.NewData, new ResultItem(7, ItemType.Spectrum, spectrum)), false);
+                Application.DoEvents();
+
+                Infragistics.Win.UltraWinGrid.UltraGrid grid = (Infragistics.Win.UltraWinGrid.UltraGrid)typeof(BoundTable).GetField("m_Grid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(table);
+                double[] shown = grid.Rows.All.Select(row => (double)row.Cells["CenterX"].Value).ToArray();
+                Assert.Equal(3, shown.Length);
+                for (int k = 0; k < 3; k++)
+                {
+                    Assert.InRange(shown[k], centers[k] - 0.01, centers[k] + 0.01);
+                }
+
+                ((IUITableDisplay)table).ColumnSortDescending(0, grid.DisplayLayout.Bands[0].Columns["Height"].Header.Caption);
+                double[] byHeight = grid.Rows.All.Select(row => (double)row.Cells["CenterX"].Value).ToArray();
+                Assert.InRange(byHeight[0], 249.99, 250.01);
+                Assert.InRange(byHeight[2], 149.99, 150.01);
             }
         }
     }

@@ -84,7 +84,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>Adds the attributes every peak has.</summary>
         protected static void AddCommonDefinitions(AttributeDefinitions definitions, DataValueType centerType)
         {
-            definitions.Add(ResultAttribute.ID, typeof(int), DataValueType.Long, false, true, true);
+            definitions.Add(ResultAttribute.PeakID, typeof(int), DataValueType.Long, false, true, true);
             definitions.Add(ResultAttribute.CenterX, typeof(double), centerType, true, false, true);
             definitions.Add(ResultAttribute.Height, typeof(double), DataValueType.Intensity, true, false, true);
             definitions.Add(ResultAttribute.Area, typeof(double), DataValueType.Intensity, true, false, true);
@@ -126,7 +126,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set
             {
                 m_id = value;
-                m_values[ResultAttribute.ID] = value;
+                m_values[ResultAttribute.PeakID] = value;
             }
         }
 
@@ -206,7 +206,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void ClearAllValues()
         {
             m_values.ClearAllValues();
-            m_values[ResultAttribute.ID] = m_id;
+            m_values[ResultAttribute.PeakID] = m_id;
         }
 
         public void ClearValues(ResultAttribute attribute)

@@ -645,7 +645,13 @@ namespace Infragistics.Win.UltraWinGrid
                 if (e.NewIndex >= 0 && e.NewIndex < m_rows.Count) m_rows[e.NewIndex].Invalidate();
                 return;
             }
-            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded)
+            {
+                // A column (or relation) added to the bound data shows as a column (or child band).
+                if (m_grid != null && m_band != null) m_grid.AddNewColumns(m_band, m_list);
+                return;
+            }
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorDeleted || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
                 return;
             m_dirty = true;
             if (m_grid != null) m_grid.OnRowsChanged();

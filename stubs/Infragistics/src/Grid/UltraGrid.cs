@@ -222,6 +222,24 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
+        /// <summary>Adds the columns (and child bands) of properties the band's bound list has gained.</summary>
+        internal void AddNewColumns(UltraGridBand band, IList list)
+        {
+            List<UltraGridBand> none = new List<UltraGridBand>();
+            foreach (PropertyDescriptor p in ListBindingHelper.GetListItemProperties(list))
+            {
+                if (band.Columns.Exists(p.Name)) continue;
+                UltraGridColumn column = new UltraGridColumn(band, p.Name, p);
+                band.Columns.AddColumn(column);
+                if (!IsListProperty(p)) continue;
+                column.Hidden = true;
+                UltraGridBand childBand = new UltraGridBand(m_layout, p.Name, m_layout.Bands.Count, band);
+                childBand.m_childProperty = p;
+                AddBand(childBand, ChildProperties(p), none, false, 1);
+            }
+            OnRowsChanged();
+        }
+
         private PropertyDescriptorCollection ChildProperties(PropertyDescriptor child)
         {
             // A relation of a data view gives its child table's columns; a list property its item type's.
