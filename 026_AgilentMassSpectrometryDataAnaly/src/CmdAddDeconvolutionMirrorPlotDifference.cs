@@ -156,7 +156,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         CheckMarkStatus.HIDE,
                         null);
 
-                    QualPlotDataItem _itemResults = new QualPlotDataItem(diffPlot);
+                    IQualPlotDataItem _itemResults = new QualPlotDataItem(diffPlot);
                     _itemResults.ItemId = 3;
                     _itemResults.DataObj = resultData;
                     _itemResults.DisplayPreferences = plotPref;

@@ -143,7 +143,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // the next query runs.
             GetNextCompoundNumber(analysisID, ref nextCompoundNumber, ref nextGroupNumber);
 
-            IDataObject dataObject = dataItem.InnerDataObject;
+            object dataObject = dataItem.InnerDataObject;
             // The spectrum is cloned because the source item is deleted at the end; the compound
             // and its new spectrum item hold the copy. A non-spectrum inner object would fail
             // here.

@@ -100,7 +100,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     int fragsConfirmed = fragResultList.NumFragConfirmed;
                     CpdDetailsFindByFormula cpdDetails = cpd.GetCpdDetails(typeof(FindCpdsByFormula)) as CpdDetailsFindByFormula;
-                    CpdFragDetails frag = cpdDetails.CpdFragDetails;
+                    CpdFragmentDetails frag = cpdDetails.CpdFragDetails;
 
 
                     // Details are made consistent before the compound is updated from the All Ions

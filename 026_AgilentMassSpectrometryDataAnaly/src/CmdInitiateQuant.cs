@@ -148,7 +148,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     continue;
                 }
 
-                var cpdResult = new CpdResult();
+                ICpdResult cpdResult = new CpdResult();
                 cpdResult.Compound = comp;
                 cpdResult.FxDataList = new CoreList<IFXData>();
 

@@ -66,7 +66,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			try
 			{
 				// first check that library is specified
-				var searchSettings = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions] as PSetLibrarySearchOptions;
+				var searchSettings = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions] as PSetSearchLibraryOptions;
 				if (!CheckSpectralLibPath())
 				{
 					GeneratedActions.AddUserMessage(new QualUserMessage(QualMessage.LibraryPathNotSpecified));
@@ -75,7 +75,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 				// get parameter sets required for library search
 			    var librarySearchTool = new SpectralLibrarySearch();
-                var libSettings = new LibrarySearchSettings();
+                ILibrarySearchSettings libSettings = new LibrarySearchSettings();
 			    libSettings.MultiLibrarySelection = m_AppManager[QualDAMethod.ParamKeyMultipleLibrarySelection] as IPSetMultipleLibrarySelection;
 			    libSettings.AccurateMassSearchSettings = m_AppManager[QualDAMethod.ParamKeyLibrarySearchLC] as IPSetLibrarySearchLC;
                 libSettings.UnitMassSearchSettings = m_AppManager[QualDAMethod.ParamKeyLibrarySearch] as IPSetLibrarySearch;

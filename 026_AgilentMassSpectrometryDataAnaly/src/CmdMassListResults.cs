@@ -269,7 +269,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (psetMassListOptions.DoIdentifyWholeSpectrum)
             {
                 IPSetMultipleLibrarySelection selectedLibs = null;
-                IPSetSearchLibraryOption psetSearchLibOption = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions] as IPSetSearchLibraryOption;
+                IPSetSearchLibraryOptions psetSearchLibOption = m_AppManager[QualDAMethod.ParamKeySearchLibraryOptions] as IPSetSearchLibraryOptions;
 
                 // A missing library path aborts the whole command, and
                 // DoAnalysisAutomationStepsOnAnalysis then deletes the peak spectra.

@@ -151,7 +151,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (extractType == CpdDataObjectType.RAW_SPECTRUM || extractType == CpdDataObjectType.MS_SPECTRUM )
                 {
                     IMassSpectrum rawSpec =
-                       FindCpdsMassHunter.ExtractRawSpectrum(refCpd, samAnalysis.DataAccess);
+                       FindCpdsMassHunter.ExtractRawSpectrum(refCpd, samAnalysis.DataAccess) as IMassSpectrum;
                     
                     if(rawSpec != null)
                         samFxDatas.Add(rawSpec);

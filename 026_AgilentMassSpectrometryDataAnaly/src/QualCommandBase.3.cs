@@ -174,7 +174,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             // The best hit is the highest-scoring merged hit found by library
                             // search or manual ID. Hits found only by other techniques are never
                             // chosen here, even if they score higher.
-                            bestMergedIDHit = mergedResults.OrderByDescending(mergedHit => (mergedHit as IMergedIDHitPlus).MergedIDHitOverallScore).FirstOrDefault(newmergedHit => ((newmergedHit as IMergedIDHitPlus).IdentificationTechniques.Contains(CombineUtil.LibSearch_Tech) || (newmergedHit as IMergedIDHitPlus).IdentificationTechniques.Contains(CombineUtil.ManualID_Tech)));
+                            bestMergedIDHit = mergedResults.OrderByDescending(mergedHit => (mergedHit as IMergedIDHitPlus).MergedIDHitOverallScore).FirstOrDefault(newmergedHit => ((newmergedHit as IMergedIDHitPlus).IdentificationTechniques.Contains(CombineUtil.LibSearch_Tech) || (newmergedHit as IMergedIDHitPlus).IdentificationTechniques.Contains(CombineUtil.ManualID_Tech))) as IMergedIDHitPlus;
                             // The best-candidate flag is cleared whether or not a qualifying hit
                             // exists.
                             if (cpd.HasValue(ResultAttribute.IsBestCandidate))

@@ -57,6 +57,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         bool ExtractRawSpectra { get; set; }
 
+        /// <summary>Each found compound gets its extracted compound chromatogram.</summary>
+        bool ExtractECC { get; set; }
+
         new IPSetMassHunterProcessing Clone();
 
         bool Equals(IPSetMassHunterProcessing other);
@@ -92,6 +95,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeyMinPeaKWidth = "MinPeaKWidth";
         public static readonly string KeyRawSpectrumBgrnd = "RawSpectrumBgrnd";
         public static readonly string KeyExtractRawSpectra = "ExtractRawSpectra";
+        public static readonly string KeyExtractECC = "ExtractECC";
 
         public PSetMassHunterProcessing()
         {
@@ -134,6 +138,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             Put(KeyMinPeaKWidth, Number(3.0, DataValueType.Double, DataUnit.Dimensionless, 1, 0, LimitType.Exclusive), "Minimum width of a wide peak (x peak width)");
             Put(KeyRawSpectrumBgrnd, new BoolParameter(false), "Subtract background from raw spectra");
             Put(KeyExtractRawSpectra, new BoolParameter(false), "Extract raw spectra");
+            Put(KeyExtractECC, new BoolParameter(false), "Extract ECC");
         }
 
         public PSetMassHunterProcessing(PSetMassHunterProcessing source)
@@ -366,6 +371,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get { return Get<bool>(KeyExtractRawSpectra); }
             set { Set(KeyExtractRawSpectra, value); }
+        }
+
+        public bool ExtractECC
+        {
+            get { return Get<bool>(KeyExtractECC); }
+            set { Set(KeyExtractECC, value); }
         }
     }
 }
