@@ -64,8 +64,8 @@ public enum PLMessage
     AnySingleString,
 
     // The window's messages: a value that fails its check (the check's own message), a numeric
-    // range check that fails, a quick export that fails, a window layout that does not load, a
-    // range selection that does not suit the command.
+    // range check that fails, a quick export that fails, a range selection that does not suit
+    // the command.
     [MessageType(UserMessageType.Error)]
     InvalidValueValidation,
 
@@ -76,13 +76,13 @@ public enum PLMessage
     QuickExportError1,
 
     [MessageType(UserMessageType.Error)]
-    WindowLayoutLoadFailed,
-
-    [MessageType(UserMessageType.Error)]
     qual_00090_QualFormInvalidRangeSelection,
 
     /// <summary>The window's name of the missing default table layout.</summary>
-    eUnableToFindLayout = NoDefaultTableLayout
+    eUnableToFindLayout = NoDefaultTableLayout,
+
+    /// <summary>The window's name of the window layout that does not load.</summary>
+    WindowLayoutLoadFailed = LoadWindowLayoutFailed
 }
 #endregion PLMessage
 

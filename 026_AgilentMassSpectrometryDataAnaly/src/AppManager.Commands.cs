@@ -250,11 +250,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Compiles a script's source (statements of the given CodeDom language that call the
         /// commands and the script environment) against the program's assemblies and runs it.
-        /// Compile errors are thrown as a user message that lists them.
+        /// Compile errors are thrown as a user message that lists them. The script has run when
+        /// this returns (the result handed back is complete).
         /// </summary>
-        internal void RunScript(bool debug, string language, TextReader scriptCode, QualScriptParameters scriptParameters)
+        public IAsyncResult RunScript(bool debug, string language, TextReader scriptCode, QualScriptParameters scriptParameters)
         {
             RunScriptAdvanced(debug, language, scriptCode, new QualScriptEnvironment(this, scriptParameters), null);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         /// <summary>

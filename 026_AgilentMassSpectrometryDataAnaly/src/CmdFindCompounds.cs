@@ -816,7 +816,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         public static DataItem[] GetApplicableAnalyses(AppManager appManager, AppOperations findCompoundAlgorithm
-            , int[] analysisIds)
+            , int[] analysisIds = null)
         {
             switch (findCompoundAlgorithm)
             {

@@ -208,7 +208,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <param name="appManager"></param>
     /// <param name="analysisIds"></param>
     /// <returns></returns>
-    public static DataItem[] GetApplicableAnalyses(AppManager appManager, Int32[] analysisIds)
+    public static DataItem[] GetApplicableAnalyses(AppManager appManager, Int32[] analysisIds = null)
     {
       List<Analysis> analysisList = GetAnalysisListToOperateStatic(appManager, analysisIds);
       List<DataItem> applicableAnalyses = new List<DataItem>();

@@ -164,10 +164,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         PSetReferences[] GetPSetFromToolWindowNode(string settingsEditorKey);
 
         /// <summary>The query of the items below the highlighted ones (Show Items Below).</summary>
-        IDataItemQueryGenerator Query_ShowItemsBelow { get; }
+        DataItemQueryBuilder Query_ShowItemsBelow { get; }
 
         /// <summary>The query of the highlighted items (Show Only Highlighted).</summary>
-        IDataItemQueryGenerator Query_ShowOnlyHighlighted { get; }
+        DataItemQueryBuilder Query_ShowOnlyHighlighted { get; }
 
         /// <summary>Whether the conditional menus offer the range popup (ranges are selected).</summary>
         bool UseRangeForConditionalPopup(RangeCollection ranges);

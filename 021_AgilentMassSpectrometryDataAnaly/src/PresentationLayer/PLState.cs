@@ -663,23 +663,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         #region Queries of the finder
 
         /// <summary>The query of the items below the highlighted ones (Show Items Below).</summary>
-        public IDataItemQueryGenerator Query_ShowItemsBelow
+        public DataItemQueryBuilder Query_ShowItemsBelow
         {
             get
             {
-                QueryDataItem query = new QueryDataItem();
-                query.Highlight = true;
+                DataItemQueryBuilder query = new DataItemQueryBuilder();
+                query.AddCondition(DataItemXMLAttrs.DI_ATTR_IS_HIGHLIGHTED, CompareOptions.Equal, true);
                 return query;
             }
         }
 
         /// <summary>The query of the highlighted items (Show Only Highlighted).</summary>
-        public IDataItemQueryGenerator Query_ShowOnlyHighlighted
+        public DataItemQueryBuilder Query_ShowOnlyHighlighted
         {
             get
             {
-                QueryDataItem query = new QueryDataItem();
-                query.Highlight = true;
+                DataItemQueryBuilder query = new DataItemQueryBuilder();
+                query.AddCondition(DataItemXMLAttrs.DI_ATTR_IS_HIGHLIGHTED, CompareOptions.Equal, true);
                 return query;
             }
         }

@@ -784,7 +784,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         // Operations of the logic's apply command, exports, compound finding and the main window's
         // menus, numbered from 1000 so that none shares the value of another.
-        ASSIGNSPECCHARGESTATE = 1000, Automated, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
+        ASSIGNSPECCHARGESTATE = 1000, BIOCONFIRM, BestHitSummaryReport, Bioconfirm,
         CHEMSTATION_COMPOUNDS, CHEMSTATION_SPECTRUM, COMPLETE_QUAL_REPORT,
         COMPLETE_QUAL_REPORTAPPEND, COMPOUNDWORKFLOWAPPLY, COMPOUND_REPORT, COMPOUND_REPORTAPPEND,
         Cel, CheckCalibration, CheckMassCalibration, CompareChromatograms, CompareSpectra,
@@ -801,18 +801,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         FindCpdsByCompoundWorkflow, FindCpdsByDeconvolution, FindCpdsByDifferential,
         FindCpdsByFindMF, FindCpdsByFindPeaksAutosummary, FindCpdsByMetlin, FindCpdsByMolculePesq,
         FindCpdsByPrisma, FindMetaboliteByCompoundCorrelation, FormulaCalculator,
-        FormulaExtractedManual, FormulaManual, GenerateFragmentationReport, IMPORT_FX_DATA_FILE,
-        INTEGRATECH, INTEGRATESPEC, Integrate, IntegrateSecondary, Integrator, IonCorrelation,
-        LAUNCH_NIST, LcChromDeconv, LibraryReport, ListMasses, ListPeaks, ManualCompoundAverageMass,
+        GenerateFragmentationReport, IMPORT_FX_DATA_FILE,
+        INTEGRATECH, INTEGRATESPEC, Integrate, IntegrateSecondary, IonCorrelation,
+        LAUNCH_NIST, LibraryReport, ListMasses, ListPeaks, ManualCompoundAverageMass,
         ManualCompoundMaxIntensity, ManualCpdbyMassRange, ManualCpdbyPeak,
-        ManualFbFCompoundExtraction, MaxEntropy, MethodReport, MrmFramework, MsMsManual,
-        MultiExtractSpectrum, NORMALIZEDINTEGRATECHPEACKS, NoOperation, PROTEINFINDER_CHROM,
+        ManualFbFCompoundExtraction, MethodReport,
+        MultiExtractSpectrum, NORMALIZEDINTEGRATECHPEACKS, PROTEINFINDER_CHROM,
         PROTEINFINDER_SPEC, ProtIdCombineIDResults, Quan, Quantify, REFRESH_ACQ_OUTPUT_FILES,
         RESOLVE_ISO_DECON, RUNANALYSISVBSCRIPTS, RUNAUTOMATIONVBSCRIPTS, ReportCompoundDetails,
         SCRIPTINGAPP_RUNLIB, SMOOTHCHROM, SMOOTHSPEC, SN_CHROM, SN_SPEC,
         SPECTRAL_LIBRARY_SEARCH_CHEMICAL, SPECTRAL_LIBRARY_SEARCH_SPECTRUM, SubtractBackground,
         SubtractChromatograms, SubtractSpectra, UNIVARIATEBATCHSTATS, UNIVARIATE_FEATURE_FINDING,
         UNKNOWNFINDER, WAVELETAREACALIBFITCH,
+
+        // The names the main window's find compounds menu gives the find compounds operations
+        // (the Mass Hunter items keep NoOperation).
+        MsMsManual = ExtractCompoundsManualMSMS,
+        NoOperation = ExtractCompoundsMassHunterMSMS,
+        Automated = ExtractCompoundsAutoMSMS,
+        FormulaManual = ExtractCompoundsByFormula,
+        FormulaExtractedManual = ExtractCompoundsByFormula,
+        LcChromDeconv = ExtractCompoundsByAMDISDeconv,
+        MaxEntropy = ExtractCompoundsByDeconvolution,
+        MrmFramework = ExtractCompound,
+        Integrator = ExtractCompoundByIntegration,
     }
 
     #endregion
