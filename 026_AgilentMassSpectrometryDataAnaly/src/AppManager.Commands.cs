@@ -293,10 +293,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        /// <summary>The assembly that holds the commands a script calls.</summary>
+        /// <summary>The assembly that holds the commands a script calls (its display name, which the script engine loads).</summary>
         private static string CommandAssembly
         {
-            get { return typeof(AppManager).Assembly.Location; }
+            get { return typeof(AppManager).Assembly.FullName; }
         }
 
         /// <summary>The assemblies a script is compiled against: the framework's the logic uses, the command model's and the logic's.</summary>

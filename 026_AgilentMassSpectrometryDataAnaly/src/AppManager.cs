@@ -18,6 +18,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         #region Fields
         private const string KeyHighMemoryThreshold = "HighMemoryThresholdInMB";
         private const string KeyConserveMemory = "ConserveMemory";
+        /// <summary>The turn of the common colour cycle the analyses take their colours from.</summary>
+        private const string AnalysisColorKey = "Analysis";
 
         private readonly CommonAppSettingsMethod m_appSettingsMethod;
         private readonly QualInMemoryMethod m_qualInMemoryMethod = new QualInMemoryMethod();
@@ -391,20 +393,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             set { m_commonColorCycle = value; }
         }
 
-        /// <summary>Gives an analysis the colour cycle its colour mode asks for.</summary>
+        /// <summary>
+        /// Gives an analysis its colour (the next one of the common cycle when it has none yet)
+        /// and the colour cycle of its data (see <see cref="SetupAnalysisColorCycle(Analysis, ILineDefinition, ActionItemCollection)"/>).
+        /// </summary>
         internal void SetupAnalysisColorCycle(Analysis analysis, ActionItemCollection actions)
         {
-            SetupAnalysisColorCycle(analysis, analysis.Color, actions);
+            SetupAnalysisColorCycle(analysis, analysis.Color ?? CommonColorCycle.NextLine(AnalysisColorKey), actions);
         }
 
         /// <summary>
-        /// Gives an analysis a colour cycle: one that always gives its colour when it has one,
-        /// else one over the program's line definitions.
+        /// Gives an analysis the colour and a colour cycle for its data: in the colour-by-analysis
+        /// mode one that always gives the analysis's colour, else one over the program's line
+        /// definitions. Without a colour the analysis gets the next one of the common cycle.
         /// </summary>
         internal void SetupAnalysisColorCycle(Analysis analysis, ILineDefinition color, ActionItemCollection actions)
         {
+            if (color == null)
+            {
+                color = CommonColorCycle.NextLine(AnalysisColorKey);
+            }
+            if (!object.ReferenceEquals(analysis.Color, color))
+            {
+                analysis.SetColor(color, actions);
+            }
             PSetLineDefinitions lineDefinitions = this[CommonAppSettingsMethod.ParamKeyLineDefinitions] as PSetLineDefinitions;
-            LineCycle cycle = color != null ? new LineCycle(lineDefinitions, color) : new LineCycle(lineDefinitions);
+            LineCycle cycle = m_colorMode == AppColorMode.ColorByAnalysis ? new LineCycle(lineDefinitions, color) : new LineCycle(lineDefinitions);
             analysis.SetColorCycle(cycle, actions);
         }
         #endregion

@@ -1097,8 +1097,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
                 else
                 {
+                    // Items of no analysis (the data view's categories) take the common cycle, as
+                    // in CreateDataItem.
                     Analysis analysis = m_AnalysisStore[dtItem.DataSourceID] as Analysis;
-                    lineCycle = analysis.ColorCycle;
+                    lineCycle = analysis != null ? analysis.ColorCycle : m_appManager.CommonColorCycle;
                 }
                 if (lineCycle == null)
                 {

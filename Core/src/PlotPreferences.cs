@@ -89,10 +89,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     }
 
     /// <summary>
-    /// A data item's plot preferences (and display preferences).
+    /// A data item's plot preferences (and display preferences), with the text and check mark it
+    /// shows in each arrangement (view) of the tree.
     /// </summary>
     [Serializable]
-    public class PlotPreferences : IPlotPreferences
+    public class PlotPreferences : IPlotPreferences, IDataViewDependent
     {
         /// <summary>Key of the isotope pattern markers of a spectrum.</summary>
         public const string KeyPlotSymbol_IsotopeAbundance = "IsotopeAbundance";
@@ -102,9 +103,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private bool m_highlighted;
         private bool m_exhibit = true;
-        private string m_description = string.Empty;
+        private DataView m_activeDataView = DataView.Analysis;
+        private Dictionary<DataView, string> m_descriptions = new Dictionary<DataView, string>();
+        private Dictionary<DataView, CheckMarkStatus> m_checkMarks = new Dictionary<DataView, CheckMarkStatus>();
         private ILineDefinition m_lineDefinition = new LineDefinition();
-        private CheckMarkStatus m_checkMarkStatus = CheckMarkStatus.None;
         private ValidationStatus m_validationStatus = ValidationStatus.Valid;
         private IconStatus m_iconStatus = IconStatus.Normal;
         private int m_displayGroup;
@@ -169,10 +171,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { m_exhibit = value; }
         }
 
+        /// <summary>The view whose text and check mark Description and CheckMarkStatus read and write.</summary>
+        public DataView ActiveDataView
+        {
+            get { return m_activeDataView; }
+            set { m_activeDataView = value; }
+        }
+
+        /// <summary>The item's text in the active view (the text of another view when it has none).</summary>
         public virtual string Description
         {
-            get { return m_description; }
-            set { m_description = value; }
+            get
+            {
+                string description;
+                if (m_descriptions.TryGetValue(m_activeDataView, out description))
+                {
+                    return description;
+                }
+                foreach (string other in m_descriptions.Values)
+                {
+                    return other;
+                }
+                return string.Empty;
+            }
+            set { m_descriptions[m_activeDataView] = value; }
         }
 
         public ILineDefinition LineDefinition
@@ -186,10 +208,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             get { return m_lineDefinition == null ? Color.Black : m_lineDefinition.Color; }
         }
 
+        /// <summary>The item's check mark in the active view (that of another view when it has none).</summary>
         public virtual CheckMarkStatus CheckMarkStatus
         {
-            get { return m_checkMarkStatus; }
-            set { m_checkMarkStatus = value; }
+            get
+            {
+                CheckMarkStatus status;
+                if (m_checkMarks.TryGetValue(m_activeDataView, out status))
+                {
+                    return status;
+                }
+                foreach (CheckMarkStatus other in m_checkMarks.Values)
+                {
+                    return other;
+                }
+                return CheckMarkStatus.None;
+            }
+            set { m_checkMarks[m_activeDataView] = value; }
         }
 
         public ValidationStatus ValidationStatus
@@ -460,9 +495,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             m_highlighted = other.Highlighted;
             m_exhibit = other.Exhibit;
-            m_description = other.Description;
+            PlotPreferences plotPreferences = other as PlotPreferences;
+            if (plotPreferences != null)
+            {
+                m_activeDataView = plotPreferences.m_activeDataView;
+                m_descriptions = new Dictionary<DataView, string>(plotPreferences.m_descriptions);
+                m_checkMarks = new Dictionary<DataView, CheckMarkStatus>(plotPreferences.m_checkMarks);
+            }
+            else
+            {
+                m_descriptions = new Dictionary<DataView, string>();
+                m_checkMarks = new Dictionary<DataView, CheckMarkStatus>();
+                Description = other.Description;
+                CheckMarkStatus = other.CheckMarkStatus;
+            }
             m_lineDefinition = other.LineDefinition == null ? null : other.LineDefinition.Clone();
-            m_checkMarkStatus = other.CheckMarkStatus;
             m_validationStatus = other.ValidationStatus;
             m_iconStatus = other.IconStatus;
             m_displayGroup = other.DisplayGroup;
@@ -474,67 +521,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// and check mark it shows in each arrangement (view) of the tree.
     /// </summary>
     [Serializable]
-    public class DisplayPreferences : PlotPreferences, IDataViewDependent
+    public class DisplayPreferences : PlotPreferences
     {
-        private DataView m_activeDataView = DataView.Analysis;
-        private Dictionary<DataView, string> m_descriptions = new Dictionary<DataView, string>();
-        private Dictionary<DataView, CheckMarkStatus> m_checkMarks = new Dictionary<DataView, CheckMarkStatus>();
-
         public DisplayPreferences()
         {
-        }
-
-        /// <summary>The view whose text and check mark Description and CheckMarkStatus read and write.</summary>
-        public DataView ActiveDataView
-        {
-            get { return m_activeDataView; }
-            set { m_activeDataView = value; }
-        }
-
-        /// <summary>The item's text in the active view (the text of another view when it has none).</summary>
-        public override string Description
-        {
-            get
-            {
-                string description;
-                if (m_descriptions.TryGetValue(m_activeDataView, out description))
-                {
-                    return description;
-                }
-                foreach (string other in m_descriptions.Values)
-                {
-                    return other;
-                }
-                return string.Empty;
-            }
-            set { m_descriptions[m_activeDataView] = value; }
-        }
-
-        /// <summary>The item's check mark in the active view (that of another view when it has none).</summary>
-        public override CheckMarkStatus CheckMarkStatus
-        {
-            get
-            {
-                CheckMarkStatus status;
-                if (m_checkMarks.TryGetValue(m_activeDataView, out status))
-                {
-                    return status;
-                }
-                foreach (CheckMarkStatus other in m_checkMarks.Values)
-                {
-                    return other;
-                }
-                return CheckMarkStatus.None;
-            }
-            set { m_checkMarks[m_activeDataView] = value; }
-        }
-
-        public override IDisplayPreferences Clone()
-        {
-            DisplayPreferences copy = (DisplayPreferences)base.Clone();
-            copy.m_descriptions = new Dictionary<DataView, string>(m_descriptions);
-            copy.m_checkMarks = new Dictionary<DataView, CheckMarkStatus>(m_checkMarks);
-            return copy;
         }
     }
 }
