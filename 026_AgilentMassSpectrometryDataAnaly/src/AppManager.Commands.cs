@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 
 using Agilent.MassSpectrometry.CommandModel;
@@ -244,7 +245,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             QualScriptEnvironment environment = new QualScriptEnvironment(this, scriptParameters);
             ScriptEngineParameters engineParameters = new ScriptEngineParameters(environment, this, CommandAssembly, false, QualScriptStore.ScriptLanguage, null);
-            new ScriptEngine(engineParameters).Run(scriptAssemblyPath);
+            try
+            {
+                new ScriptEngine(engineParameters).Run(scriptAssemblyPath);
+            }
+            catch (TargetInvocationException e)
+            {
+                ThrowScriptException(e);
+            }
         }
 
         /// <summary>
@@ -275,7 +283,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             engineParameters.ReferenceAssemblies = references.ToArray();
             engineParameters.Imports = ScriptImports;
             ScriptEngine engine = new ScriptEngine(engineParameters);
-            engine.Run();
+            try
+            {
+                engine.Run();
+            }
+            catch (TargetInvocationException e)
+            {
+                ThrowScriptException(e);
+            }
             CompilerErrorCollection errors = engine.ScriptErrors;
             if (errors != null && errors.HasErrors)
             {
@@ -291,6 +306,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 message.SetDetails(text.ToString());
                 throw new MSDAApplicationException(message);
             }
+        }
+
+        /// <summary>Throws what the script threw (the script's method is called by reflection, which wraps it).</summary>
+        private static void ThrowScriptException(TargetInvocationException e)
+        {
+            if (e.InnerException == null)
+            {
+                throw e;
+            }
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
 
         /// <summary>The assembly that holds the commands a script calls (its display name, which the script engine loads).</summary>

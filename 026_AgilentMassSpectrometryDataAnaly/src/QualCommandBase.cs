@@ -267,12 +267,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			{
 				switch (dataActionItem.Action)
 				{
-					case DataAction.Delete:
+					case DataAction.Add:
 						// Undoing an add removes the node; undoing a delete adds it back.
 						DeleteNode(dataActionItem.DataItem as DataItem, undoActions, true);
 						break;
 
-					case DataAction.Add:
+					case DataAction.Delete:
 						m_DataHierarchy.AddData(dataActionItem.DataItem as DataItem, true, undoActions);
 						break;
 

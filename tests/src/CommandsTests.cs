@@ -1,0 +1,134 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The application logic (026) as the programs drive it: commands run through AppManager.Invoke,
+    // undone and redone; the headless runner (028) on a method, a data folder and a script.
+    public class CommandsTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public CommandsTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "CommandsTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // One compound at m/z 200.1 eluting at 1.0 min over a constant background at m/z 150.0.
+        private string WriteDataFolder(string name)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Storage = Centroid\n");
+            for (int i = 0; i <= 100; i++)
+            {
+                double t = 0.5 + i * 0.01;
+                double d = (t - 1.0) / 0.03;
+                sb.AppendLine("Scan RT=" + t.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
+                sb.AppendLine("150.0 100");
+                sb.AppendLine("200.1 " + (10000 * Math.Exp(-0.5 * d * d) + 1).ToString("R", CultureInfo.InvariantCulture));
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            return folder;
+        }
+
+        private static int CountChromatograms(AppManager app)
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Chromatogram);
+            return app.QueryForDataItems(query).Length;
+        }
+
+        [Fact]
+        public void AnExtractionRunThroughInvokeIsUndoneAndRedone()
+        {
+            AppManager app = new AppManager();
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("Undo.d") }, AnalysisMethodLoadOptions.UseMethodOnly, false, false));
+            Assert.Equal(1, CountChromatograms(app));
+            Assert.False(app.CanUndo);
+
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            app.Invoke(new CmdExtractChromatogram(app, null, eic));
+            Assert.Equal(2, CountChromatograms(app));
+            Assert.True(app.CanUndo);
+            Assert.Single(app.GetUndoDescriptionList());
+
+            app.Undo(1);
+            Assert.Equal(1, CountChromatograms(app));
+            Assert.False(app.CanUndo);
+            Assert.Single(app.GetRedoDescriptionList());
+
+            app.Redo(1);
+            Assert.Equal(2, CountChromatograms(app));
+            Assert.True(app.CanUndo);
+            Assert.Empty(app.GetRedoDescriptionList());
+        }
+
+        private static Process RunHeadless(params string[] args)
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorvoTra.exe");
+            StringBuilder line = new StringBuilder("\"" + exe + "\"");
+            foreach (string arg in args)
+            {
+                line.Append(" \"" + arg + "\"");
+            }
+            ProcessStartInfo start = new ProcessStartInfo("mono", line.ToString());
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardError = true;
+            start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            return Process.Start(start);
+        }
+
+        private static string Finish(Process process)
+        {
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
+        }
+
+        [Fact]
+        public void HeadlessRunnerRunsTheScriptOnTheDataAndSavesTheResults()
+        {
+            string data = WriteDataFolder("Run.d");
+            string script = Path.Combine(m_root, "extract.txt");
+            File.WriteAllText(script, "CmdExtractChromatogram(null, null); Query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Chromatogram); Console.WriteLine(\"Chromatograms: \" + ExecuteQuery().Length);\n");
+            string method = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Methods", "1.0.0.0", "Default.m");
+
+            Process process = RunHeadless(method, data, script);
+            string output = Finish(process);
+
+            Assert.True(process.ExitCode == 0, output);
+            Assert.Contains("Chromatograms: 2", output);
+            Assert.True(File.Exists(Path.Combine(data, "Results", "Qual", "Version3", "QualResult.bin")), output);
+        }
+
+        [Fact]
+        public void HeadlessRunnerReportsAMissingDataFolderAndFails()
+        {
+            string missing = Path.Combine(m_root, "Missing.d");
+
+            Process process = RunHeadless(missing);
+            string output = Finish(process);
+
+            Assert.Equal(1, process.ExitCode);
+            Assert.Contains("ERROR", output);
+            Assert.Contains(missing, output);
+        }
+    }
+}
