@@ -185,6 +185,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_attrDefs.Add(ResultAttribute.DBSearch_MatchScore, Compound.c_DB, typeof(double), DataValueType.Double26, false, false, true);
                 m_attrDefs.Add(ResultAttribute.FBF_MatchScore, Compound.c_MFG, typeof(double), DataValueType.Double26, false, false, true);
                 m_attrDefs.Add(ResultAttribute.Bio_Match_Score, Compound.c_Bio, typeof(double), DataValueType.Double26, false, false, true);
+                // The bio MS and MS/MS scores are skip-listed for the BioMatch merge; the hit writes them
+                // itself (BioMSScore, FindAndUpdateBestMSMSScore).
+                m_attrDefs.Add(ResultAttribute.Bio_MS_Match_Score, Compound.c_Bio, typeof(double), DataValueType.Double26, false, false, true);
+                m_attrDefs.Add(ResultAttribute.Bio_MSMS_Match_Score, Compound.c_Bio, typeof(double), DataValueType.Double26, false, false, true);
                 m_attrDefs.Add(ResultAttribute.MergedIDHit_OverallScore, Compound.c_General, typeof(double), DataValueType.Double26, false, false, true);
                 m_attrDefs.Add(ResultAttribute.MergedIDHit_CategoricalScore, Compound.c_General, typeof(double), DataValueType.Double26, false, false, true);
                 m_attrDefs.Add(ResultAttribute.cAcqMethod_Score, Compound.c_AcqMethod, typeof(double), DataValueType.Double26, false, false, true);

@@ -25,12 +25,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { m_SampleMatchResult = value; }
         }
 
-        // p / invoke declaration   
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-
-        // function declaration   
-        public static extern bool LockWindowUpdate(IntPtr hWndLock);
-
         public override int IsCoveredInMatching(string chain, int position)
         {
             // Always returns -1 for every chain and position. Coverage here comes only from the

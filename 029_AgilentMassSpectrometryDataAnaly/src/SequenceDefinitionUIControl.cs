@@ -724,8 +724,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             double fMonoWt = 0;
             double fAvgWt = 0;
             double fTotalCharge = 0;
-            mSequenceInfoCalculator.ComputeAllSequenceInfo(m_CurrentSeqDef, ref szMolFormula, ref fMonoWt,
-                ref fAvgWt, ref fTotalCharge);
+            mSequenceInfoCalculator.ComputeAllSequenceInfo(m_CurrentSeqDef, out szMolFormula, out fMonoWt,
+                out fAvgWt, out fTotalCharge);
             // The computed values are stored back into the current set, so the stored mass and
             // formula match what is displayed.
             m_CurrentSeqDef.AverageMass = fAvgWt;
@@ -872,6 +872,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private void ResetErrorState()
         {
             UIControlUtilities.ResetErrorState(this.m_ListOfControls.ToArray(), base.m_ErrorProvider);
+        }
+
+        /// <summary>
+        /// Marks each control whose parameter (the key in its Tag) differs from the original
+        /// sequence definition with the change icon, and clears the mark of the others.
+        /// </summary>
+        private void CheckForChangesAndSetIcon()
+        {
+            if (!m_ShowErrorProviderIcons || m_CurrentSeqDef == null || m_OriginalSeqDef == null)
+            {
+                return;
+            }
+            for (int i = 0; i < m_ListOfControls.Count; i++)
+            {
+                UIControlUtilities.CheckForChangedParamAndSetIcon(m_CurrentSeqDef, m_OriginalSeqDef, m_ListOfControls[i], base.m_ErrorProvider,
+                    base.m_ChangeProvider, base.m_WarningProvider, m_OriginalSeqDef[m_ListOfKeys[i]].ValueString, base.m_ToolTip);
+            }
         }
 
         #endregion

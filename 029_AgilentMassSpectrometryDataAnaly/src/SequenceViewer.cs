@@ -165,14 +165,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             {
                                 compoundAggregateResults = mergedIDHitPlus as IResultAttributes;
 
-                                if (compoundAggregateResults.HasValue(ResultAttribute.BioMatch.SeqDefinitionName))
+                                if (compoundAggregateResults.HasValue(ResultAttribute.MatchedSequenceName))
                                 {
-                                    locationSeqDefName = compoundAggregateResults.Value(ResultAttribute.BioMatch.SeqDefinitionName).ToString();
+                                    locationSeqDefName = compoundAggregateResults.Value(ResultAttribute.MatchedSequenceName).ToString();
 
                                     //found atleast one compound with the same sequence definition
-                                    if (this.seqDef != null && this.seqDef.Name == locationSeqDefName && compoundAggregateResults.HasValue(ResultAttribute.BioMatch.Location))
+                                    if (this.seqDef != null && this.seqDef.Name == locationSeqDefName && compoundAggregateResults.HasValue(ResultAttribute.BioMatchLocation))
                                     {
-                                        Agilent.BioReporter.Algorithms.BioMatch.Core.BioConfirmUtilities.GetSequenceLocationInfoNew(compoundAggregateResults.Value(ResultAttribute.BioMatch.Location).ToString(), ref locationArray, ref startArray, ref endArray);
+                                        BioConfirmUtilities.GetSequenceLocationInfoNew(compoundAggregateResults.Value(ResultAttribute.BioMatchLocation).ToString(), out locationArray, out startArray, out endArray);
 
                                         for (int i = 0; i < locationArray.Length; i++)
                                         {
@@ -187,7 +187,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                                     // compound; the break stops further matches.
                                                     if (this.seqDef.Chains[CurrentChain].StartsWith(locationArray[i]))
                                                     {
-                                                        this.sequenceDefinitionUIControl1.objSequenceBox.HighlightBackground(startArray[i], endArray[i]);
+                                                        this.sequenceDefinitionUIControl1.objSequenceBox.HighlightBackground(startArray[i], endArray[i], 0);
                                                         this.sequenceDefinitionUIControl1.m_CompoundList.Add(startArray[i]);
                                                         this.sequenceDefinitionUIControl1.m_CompoundList.Add(endArray[i]);
 
@@ -522,7 +522,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             m_OriginalParamSet = (seqDef.Clone() as IPSetSequenceList);
 
                             this.sequenceDefinitionUIControl1.MatchResult = data;
-                            this.sequenceDefinitionUIControl1.ParameterSets = psr;
+                            ((IParamControl)this.sequenceDefinitionUIControl1).ParameterSets = psr;
                         }
 				}
 				else

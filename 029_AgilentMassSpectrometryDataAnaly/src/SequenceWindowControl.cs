@@ -76,8 +76,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		private System.Windows.Forms.ToolTip m_toolTip1;
 		#endregion
 
-        [DllImport("user32.dll", EntryPoint = "LockWindowUpdate")]
-        public static extern bool LockWindowUpdate(IntPtr hWndLock);
+        /// <summary>
+        /// Stand-in for the Windows call that stops a window drawing until it is called again with a
+        /// zero handle: Mono's Windows Forms has no user32, and its windows draw as they go.
+        /// </summary>
+        public static bool LockWindowUpdate(IntPtr hWndLock)
+        {
+            return true;
+        }
 
         public SequenceWindowControl()
         {

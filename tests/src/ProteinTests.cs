@@ -72,8 +72,9 @@ namespace Tests
         }
 
         [Fact]
-        public void MatchingCompoundsOfTwoDigestPeptidesGivesTheirTwoMatches()
+        public void MatchingCompoundsOfTwoDigestPeptidesGivesTheirTwoMatchesAndTheirCoverage()
         {
+            PSetSequenceDefinition definition = DigestDefinition();
             double[] masses = { PeptideMass("GASKPLLR"), PeptideMass("GGR"), 1234.5678 };
             IMatchIOElement[] elements = masses.Select(mass =>
             {
@@ -85,12 +86,35 @@ namespace Tests
 
             SequenceMatcher matcher = new SequenceMatcher();
             matcher.SeqMatchScoring = new PSetSequenceMatchScoring();
-            matcher.MatchSequence(DigestDefinition(), new PSetSequenceMatching(), ref elements);
+            matcher.MatchSequence(definition, new PSetSequenceMatching(), ref elements);
 
             Assert.Equal("GASKPLLR", elements[0].BioMatchHits.Single().SequenceString);
             Assert.Equal("GGR", elements[1].BioMatchHits.Single().SequenceString);
             Assert.Empty(elements[2].BioMatchHits);
             Assert.All(elements, element => Assert.True(element.MatchComplete));
+
+            // As the match command keeps them: each compound's hits become its sequence match
+            // result, its best hit the compound's combined identification.
+            foreach (IMatchIOElement element in elements.Where(e => e.BioMatchHits.Count > 0))
+            {
+                IBioMatchResult result = new BioMatchResult(definition);
+                foreach (IBioMatchHit hit in element.BioMatchHits)
+                {
+                    result.BioMatchHits.Add(hit);
+                }
+                BioMatchResultList results = new BioMatchResultList();
+                results.Add(result);
+                element.CpdToMatch.ResultList.Add(results);
+                IPSetSequenceDefinition best = null;
+                double bestMass = 0;
+                ((IBioMatchResultList)results).SuggestBest(ref best, ref bestMass);
+                element.CpdToMatch.ResultList.Add(new CombineIDResultAlgoPlus().CombineIdResults(element.CpdToMatch, new PSetMergeIDSettings(), new PSetUnits(), true));
+            }
+
+            ISequenceCoverageResults coverage = new CoverageCalculator().CalculateCoverage(definition, elements.Select(e => e.CpdToMatch).ToList());
+            // Residues 1-8 and 13-15 of the 15.
+            Assert.Equal(new[] { "1-8", "13-15" }, coverage.locations.Cast<DigestSeqLocation>().Select(l => l.SeqStartPosition + "-" + l.SeqEndPosition).OrderBy(l => l.Length).ThenBy(l => l));
+            Assert.Equal(100.0 * 11 / 15, coverage.percentageCoverage, 6);
         }
 
         [Fact]
