@@ -176,8 +176,11 @@ namespace Tests
                 definition.CalculateMassAndFormula();
                 definition.ExportToPSQ(psq);
 
+                // As the sequence list imports a file.
+                SequenceIdentifier identifier = new SequenceIdentifier();
+                identifier.SetByFileName(psq);
                 PSetSequenceDefinition imported = new PSetSequenceDefinition();
-                imported.ImportFromPSQ(psq);
+                imported.ImportSequenceAndModProfile(identifier, new List<ModificationProfileIdentifier>());
                 Assert.Equal(Protein, imported.ChainSequences[0]);
                 Assert.Equal(SequenceType.ProteinDigest, imported.ProteinSequenceType);
                 Assert.Equal("Trypsin", imported.Reagents.Single());
