@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Agilent.MassSpectrometry.SequenceAndModProfileSelection;
 using Agilent.ProteinTools.DataDictionary_Sequence;
 using Agilent.ProteinTools.PeptideServer;
@@ -115,6 +116,16 @@ namespace Tests
             // Residues 1-8 and 13-15 of the 15.
             Assert.Equal(new[] { "1-8", "13-15" }, coverage.locations.Cast<DigestSeqLocation>().Select(l => l.SeqStartPosition + "-" + l.SeqEndPosition).OrderBy(l => l.Length).ThenBy(l => l));
             Assert.Equal(100.0 * 11 / 15, coverage.percentageCoverage, 6);
+        }
+
+        [Fact]
+        public void MatchCommandRefusesWithoutTheDeconvolutionLicence()
+        {
+            // The licence is checked before the selection: no analysis, no program state is needed.
+            IUserMessage message;
+            object data;
+            Assert.False(CmdBioMatch.IsCommandAllowed(null, new int[0], out message, out data));
+            Assert.Equal(QualMessage.NoDeconvolutionLicense, ((QualUserMessage)message).QualMessageID);
         }
 
         [Fact]
