@@ -237,7 +237,7 @@ namespace Infragistics.Win.UltraWinDock
         public ChildPaneStyle ChildPaneStyle { get; set; }
         /// <summary>The tab shown (tab groups).</summary>
         public int SelectedTabIndex { get; set; }
-        /// <summary>Size when no pane fills it.</summary>
+        /// <summary>Size of a dock area while another area fills the container (empty: its Size).</summary>
         public Size UnfilledSize { get; set; }
     }
 
@@ -629,7 +629,8 @@ namespace Infragistics.Win.UltraWinDock
                     WindowDockingArea panel = new WindowDockingArea();
                     panel.Owner = null;
                     panel.Tag = area;
-                    Size size = area.Size.IsEmpty ? new Size(200, 200) : area.Size;
+                    bool unfilled = area != fill && !area.UnfilledSize.IsEmpty;
+                    Size size = unfilled ? area.UnfilledSize : area.Size.IsEmpty ? new Size(200, 200) : area.Size;
                     panel.Size = size;
                     panel.Dock = area == fill ? DockStyle.Fill : ToDockStyle(area.DockedLocation);
                     FillGroup(panel, area);
@@ -643,7 +644,8 @@ namespace Infragistics.Win.UltraWinDock
                         splitter.Dock = panel.Dock;
                         splitter.SplitterMoved += delegate
                         {
-                            area.Size = panel.Size;
+                            if (unfilled) area.UnfilledSize = panel.Size;
+                            else area.Size = panel.Size;
                         };
                         m_host.Controls.Add(splitter);
                         m_host.Controls.SetChildIndex(splitter, 0);
