@@ -645,7 +645,13 @@ namespace Infragistics.Win.UltraWinGrid
                 if (e.NewIndex >= 0 && e.NewIndex < m_rows.Count) m_rows[e.NewIndex].Invalidate();
                 return;
             }
-            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded)
+            {
+                // A column (or relation) added to the bound data shows as a column (or child band).
+                if (m_grid != null && m_band != null) m_grid.AddNewColumns(m_band, m_list);
+                return;
+            }
+            if (e.ListChangedType == ListChangedType.PropertyDescriptorDeleted || e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
                 return;
             m_dirty = true;
             if (m_grid != null) m_grid.OnRowsChanged();
@@ -680,6 +686,8 @@ namespace Infragistics.Win.UltraWinGrid
 
         /// <summary>Every row as an array.</summary>
         public UltraGridRow[] All { get { Sync(); return m_sorted.ToArray(); } }
+        /// <summary>The rows in their shown order.</summary>
+        public UltraGridRow[] ToArray() { return All; }
 
         /// <summary>Expands every row and, when asked, their descendants.</summary>
         public void ExpandAll(bool recursive)
