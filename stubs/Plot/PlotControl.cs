@@ -1529,7 +1529,9 @@ namespace Agilent.MassSpectrometry.GUI.Plot
                         }
                         if (text != null)
                         {
-                            g.DrawString(text, font, brush, at, strip.Top + TickSize, format);
+                            // A label at either end is kept inside the strip.
+                            float half = g.MeasureString(text, font).Width / 2;
+                            g.DrawString(text, font, brush, Math.Max(strip.Left + half, Math.Min(at, strip.Right - half)), strip.Top + TickSize, format);
                         }
                     }
                     else

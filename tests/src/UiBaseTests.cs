@@ -316,5 +316,67 @@ namespace Tests
                 form.Close();
             }
         }
+
+        /// <summary>Hands the plot a mouse event as its window does.</summary>
+        static void Mouse(Control control, string on, MouseButtons button, System.Drawing.Point point)
+        {
+            typeof(Control).GetMethod(on, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(control, new object[] { new MouseEventArgs(button, on == "OnMouseMove" ? 0 : 1, point.X, point.Y, 0) });
+        }
+
+        [Fact]
+        public void RightDragOverTheChromatogramBoxZoomsItsXRangeAndUnzoomGoesBack()
+        {
+            double[] x = new double[101];
+            float[] y = new float[101];
+            for (int i = 0; i <= 100; i++)
+            {
+                x[i] = 2.0 + i * 0.05;
+                y[i] = (float)(100.0 * Math.Exp(-Math.Pow((x[i] - 4.5) / 0.4, 2)));
+            }
+            Chromatogram chromatogram = new Chromatogram();
+            chromatogram.XYStore = new FXArrayStore(x, y, new DataUnits(DataValueType.RetentionTime, DataUnit.Minutes, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(600, 400);
+                ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(new PlotItem(1, chromatogram), false);
+                Application.DoEvents();
+                // The window's plain mouse tool (range select, box zoom), as its mouse tool buttons set it.
+                plot.MouseTool = MouseTool.None;
+
+                Agilent.MassSpectrometry.GUI.Plot.Pane pane = plot.Panes[0, 0];
+                pane.AxisX.AutoScale();
+                pane.AxisY.AutoScale();
+                double min = pane.AxisX.MinValue, max = pane.AxisX.MaxValue;
+                Assert.Equal(2.0, min, 6);
+                Assert.Equal(7.0, max, 6);
+
+                // A right drag from 3 to 5 minutes, across the trace.
+                System.Drawing.Point from = pane.PanePointToControlPoint(pane.DataToPoint(3.0, 80.0));
+                System.Drawing.Point to = pane.PanePointToControlPoint(pane.DataToPoint(5.0, 20.0));
+                Mouse(plot, "OnMouseDown", MouseButtons.Right, from);
+                for (int step = 1; step <= 4; step++)
+                {
+                    Mouse(plot, "OnMouseMove", MouseButtons.Right, new System.Drawing.Point(from.X + (to.X - from.X) * step / 4, from.Y + (to.Y - from.Y) * step / 4));
+                }
+                Mouse(plot, "OnMouseUp", MouseButtons.Right, to);
+                Application.DoEvents();
+
+                double pixel = (max - min) / pane.PlotArea.Bounds.Width;
+                Assert.InRange(pane.AxisX.MinValue, 3.0 - pixel, 3.0 + pixel);
+                Assert.InRange(pane.AxisX.MaxValue, 5.0 - pixel, 5.0 + pixel);
+                Assert.True(plot.CanUnzoomStep);
+
+                plot.UnzoomStep();
+                Assert.Equal(min, pane.AxisX.MinValue, 6);
+                Assert.Equal(max, pane.AxisX.MaxValue, 6);
+                form.Close();
+            }
+        }
     }
 }
