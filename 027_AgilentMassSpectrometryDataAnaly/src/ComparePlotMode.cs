@@ -1,0 +1,13 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// How a compare plot shows the reference and the sample: overlaid in one pane, listed in one
+    /// pane each, or mirrored (the sample drawn downwards under the reference).
+    /// </summary>
+    public enum ComparePlotMode
+    {
+        List = 0,
+        Overlaid = 1,
+        Mirror = 2,
+    }
+}
