@@ -97,6 +97,12 @@ GIVEN = {
     'LogFileCreationFailMesg': '{0} could not create its log file. The default log folder {1} is used.',
 }
 
+# Paths the designer comments give on the developers' machine where the code fills in the program's
+# folder ({0}): the file ships beside the program.
+IN_PROGRAM_FOLDER = {
+    'SplashScreenPath': '{0}\\QualCompare_SplashScreen.bmp',
+}
+
 PROP = re.compile(r'(?:internal|public) static (?:global::)?([\w.]+(?:\[\])?) (\w+)\s*\{')
 
 
@@ -314,6 +320,7 @@ def main():
                 continue
             if text is None:
                 text = GIVEN.get(key)
+            text = IN_PROGRAM_FOLDER.get(key, text)
             if text is not None:
                 s['given'].add(key)
             else:
