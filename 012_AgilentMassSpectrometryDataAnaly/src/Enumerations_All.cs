@@ -35,6 +35,7 @@ public enum PLMessage
     /// </summary>
     [MessageType(UserMessageType.Error)]
     LoadWindowLayoutFailed,
+    PL0001 = LoadWindowLayoutFailed,
 
     [MessageType(UserMessageType.Error)]
     NoDefaultTableLayout,

@@ -21,6 +21,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>Whether the toolbar definitions dump writes the tool (true unless cleared).</summary>
         bool IncludeInDumpToXML { get; set; }
+
+        /// <summary>The pane a context menu was opened on.</summary>
+        QualAppUIComponents QualAppUIComponents { get; set; }
+
+        /// <summary>What the pane reported when it asked for the context menu (where, which column).</summary>
+        UIDisplayContextMenuEventArgs UIDisplayContextMenuEventArgs { get; set; }
     }
 
     /// <summary>
@@ -32,6 +38,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private string m_bitmapResourceName;
         private string m_featureConfigKeyString;
         private bool m_includeInDumpToXML = true;
+        private QualAppUIComponents m_qualAppUIComponents;
+        private UIDisplayContextMenuEventArgs m_uiDisplayContextMenuEventArgs;
 
         public UIMenuTag()
         {
@@ -64,6 +72,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             get { return m_includeInDumpToXML; }
             set { m_includeInDumpToXML = value; }
+        }
+
+        public QualAppUIComponents QualAppUIComponents
+        {
+            get { return m_qualAppUIComponents; }
+            set { m_qualAppUIComponents = value; }
+        }
+
+        public UIDisplayContextMenuEventArgs UIDisplayContextMenuEventArgs
+        {
+            get { return m_uiDisplayContextMenuEventArgs; }
+            set { m_uiDisplayContextMenuEventArgs = value; }
         }
     }
 }

@@ -93,11 +93,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         MsMsSpectrumContainer,
         EicPlotContainer,
         CompoundTableContainer,
-        CompareSequenceContainer,
-        SequenceViewerContainer,
+        /// <summary>The compound compare list is the viewer's compound table.</summary>
+        CombinedCompoundComparison = CompoundTableContainer,
+        SequenceViewerContainer = 66,
+        /// <summary>The compare sequence is the viewer's sequence viewer.</summary>
+        CompareSequenceContainer = SequenceViewerContainer,
         OneTableContainer_PL,
         OneTableContainer_PL_2,
-        CombinedCompoundComparison,
 
         // batch extractor window layout (012's PSetMBEWindowLayout)
         BatchExtractorChromPlot = 80,
@@ -114,7 +116,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     public enum DisplayCategory
     {
         MultiItem,
+        MultiItemComponent = MultiItem,
         SiblingDocs,
+        SiblingComponent = SiblingDocs,
         SingleItem,
         ToolComponent,
     }
