@@ -446,7 +446,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				bool includeTableTitle = true;
 
 				IDataItem settingsEditorItem = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(
-					PLState.KeyTableWindowReportOptions);
+					Qualitative.PLState.KeyTableWindowReportOptions);
 
 				IPSetReportCommand reportCommandPSet =
 					(IPSetReportCommand)PLMgrUtilities.PullOutPSetReportCommand(settingsEditorItem,
@@ -518,7 +518,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				Trace.WriteLineIf(traceSwitch.TraceInfo, Tm.Start);
 
 				IDataItem settingsEditorItem = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(
-					PLState.KeyPlotWindowReportOptions);
+					Qualitative.PLState.KeyPlotWindowReportOptions);
 
 				IPSetPlotReportSettings plotReportPSet =
 					(IPSetPlotReportSettings)PLMgrUtilities.PullOutPSetPlotReport(settingsEditorItem,

@@ -342,9 +342,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			// text or image settings accordingly.
 			IDataItem item = null;
 			if (category == AnnotationCategory.Image)
-				item = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(PLState.KeyImageAnnotationSettings);
+				item = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(Qualitative.PLState.KeyImageAnnotationSettings);
 			else if (category == AnnotationCategory.Text)
-				item = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(PLState.KeyTextAnnotationSettings);
+				item = m_PLState.GetFirstAppSettingsNodeFrom_SettingsEditorKey(Qualitative.PLState.KeyTextAnnotationSettings);
 
 			ISettingsEditorItem settingsEditorItem = item.DataObj as ISettingsEditorItem;
 			// The dialog gets the X unit of the plotted data, so positions can be shown in the

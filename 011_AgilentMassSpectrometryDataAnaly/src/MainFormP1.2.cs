@@ -266,7 +266,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                if (s != (short)pPaneCount.SpecResultsPlots)
                {
                   pPaneCount.SpecResultsPlots = s;
-                  CmdSetParameters cmd = new CmdSetParameters(m_applicationEngine.AppLogic, pPaneCount);
+                  CmdSetParameters cmd = new CmdSetParameters(m_applicationEngine.AppLogic, new IParameterSet[] { pPaneCount });
                   cmd.Description      = m_applicationEngine.IPLMgrUtilities.FormatDescription_CmdSetParams(pPaneCount);
                   m_applicationEngine.SendAsyncToAppLayer(cmd, true);
                }
@@ -358,7 +358,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             SaveMsMsSpectraraMouseTool();
 
             // now send the command to ask the app layer to set the parameter on our behalf
-            CmdSetParameters cmd = new CmdSetParameters(m_applicationEngine.AppLogic, this.m_applicationEngine.PLState.PSetPresentationLayer);
+            CmdSetParameters cmd = new CmdSetParameters(m_applicationEngine.AppLogic, new IParameterSet[] { this.m_applicationEngine.PLState.PSetPresentationLayer });
             cmd.Description = this.m_applicationEngine.IPLMgrUtilities.FormatDescription_CmdSetParams(this.m_applicationEngine.PLState.PSetPresentationLayer);
             // The save is sent synchronously so it completes before the exit command sent by
             // FormP1_FormClosing.

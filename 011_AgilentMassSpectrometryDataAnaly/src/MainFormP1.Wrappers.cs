@@ -91,7 +91,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper sequenceViewer = new UIWrapper(QualAppUIComponents.SequenceViewerContainer, sequenceViewerPanel, appState,
                 "Sequence Viewer", SEQUENCE_VIEWER_STATE, QualHelpIds.IDH_QualCompare_SequenceCompareCoverageMap, DisplayCategory.MultiItem,
-                () => new QualCompareSequenceViewerUIComponent(), item => item.ItemType == ItemType.SequenceResult);
+                () => new QualCompareSequenceViewerUIComponent(m_applicationEngine.HelpProvider.HelpNamespace), item => item.ItemType == ItemType.SequenceResult);
             m_compareSequenceViewerWrapper = AddWrapper(sequenceViewer, m_applicationEngine.SequenceViewerMenuItem_Show);
         }
 
