@@ -367,13 +367,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
-        /// Returns the toolbar key of the scaling menu item for a mode. Only extracted ion
-        /// chromatograms get the "- Chrom" keys, and every other item type gets the "- Spectra"
+        /// Returns the toolbar key of the scaling menu item for a mode. Chromatograms (extracted
+        /// ion or other) get the "- Chrom" keys, and every other item type gets the "- Spectra"
         /// keys. These strings must match the tool keys defined on the toolbars.
         /// </summary>
         private string MapToNormalizationMenuKeyString(ItemType itemType, PresentationNormalizationModes presentationMode)
         {
-            if (itemType == ItemType.ExtractedIonChromatogram)
+            if (itemType == ItemType.ExtractedIonChromatogram || itemType == ItemType.Chromatogram)
             {
                 switch (presentationMode)
                 {
