@@ -557,6 +557,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             foreach ( string key in wrapper.PopupMenuKeys )
             {
+                m_qualToolbarManager.GetPopupTool(key);
             }
 		}
 

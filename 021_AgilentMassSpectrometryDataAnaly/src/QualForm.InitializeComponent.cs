@@ -206,9 +206,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             this.ultraDockManager1.WindowStyle = Infragistics.Win.UltraWinDock.WindowStyle.VisualStudio2005;
             this.ultraDockManager1.AfterPaneButtonClick += new PaneButtonEventHandler(this.UltraDockManager1_AfterPaneButtonClick);
 
-            // The status bar.
+            // The status bar: the state of the program, the position in a plot, the memory in use.
             this.m_statusBar.Name = "m_statusBar";
             this.m_statusBar.Dock = DockStyle.Bottom;
+            UltraStatusPanel autoStatusPanel = new UltraStatusPanel();
+            autoStatusPanel.Key = "AutoStatusInformation";
+            autoStatusPanel.SizingMode = PanelSizing.Spring;
+            UltraStatusPanel plotPositionPanel = new UltraStatusPanel();
+            plotPositionPanel.Key = "PlotPosition";
+            plotPositionPanel.Width = 200;
+            UltraStatusPanel memoryStatusPanel = new UltraStatusPanel();
+            memoryStatusPanel.Key = "MemoryStatus";
+            memoryStatusPanel.Width = 160;
+            this.m_statusBar.Panels.AddRange(new UltraStatusPanel[] { autoStatusPanel, plotPositionPanel, memoryStatusPanel });
 
             // The window.
             this.AutoScaleMode = AutoScaleMode.Font;

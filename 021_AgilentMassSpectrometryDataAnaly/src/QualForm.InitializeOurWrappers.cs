@@ -217,12 +217,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 CpdOtherChromatogramResultsMenuItem_Show);
         }
 
-        /// <summary>Registers a wrapper with the window's handlers that show and close it.</summary>
+        /// <summary>
+        /// Registers a wrapper with the window's handlers that show and close it, and loads its
+        /// context menus.
+        /// </summary>
         private IUIWrapper AddWrapper(UIWrapper wrapper, MenuItemShowDelegate show)
         {
             wrapper.MenuItemShowDelegate = show;
             wrapper.MenuItemCloseDelegate = MenuItem_Close;
             m_PLMgrUtilities.IUIWrappers[wrapper.Id] = wrapper;
+            LoadWrapperToolbarsAndMenus(wrapper);
             return wrapper;
         }
 

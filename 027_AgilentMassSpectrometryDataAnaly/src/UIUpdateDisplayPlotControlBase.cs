@@ -19,7 +19,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// Base class of UI about plot.
     /// </summary>
-    public class UIUpdateDisplayPlotControlBase : DAPlotControl, IUIUpdateDisplay, IUIGraphicsDisplay, IUIPlotAnnotations
+    public class UIUpdateDisplayPlotControlBase : DAPlotControl, IUIUpdateDisplay, IUIGraphicsDisplay, IUIPlotAnnotations, Qualitative.IQualPlotControlBase
     {
         private const int SIZE = 6;
 
@@ -2307,6 +2307,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 return m_overridePlotPreferencesKey;
             }
+        }
+
+        void Qualitative.IQualPlotControlBase.SetVisibleSymbolKeys(List<string> keys)
+        {
+            SetVisibleSymbolKeys((IEnumerable<string>)keys);
+        }
+
+        /// <summary>Copies the page's picture to the clipboard, as the other plot controls do.</summary>
+        void Qualitative.IQualPlotControlBase.CopyPageToClipboard(ClipboardDataFlag flag, IDataItem[] dataItems)
+        {
+            CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
+            CopyPageToClipboard(new DataObject());
         }
 
         /// <summary>

@@ -380,9 +380,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return item.ItemType == ItemType.Compound;
         }
 
+        /// <summary>A section of the method or program settings tree (it holds its dialog's settings item).</summary>
         private static bool IsSettingsNode(IDataItem item)
         {
-            return item.ItemType == ItemType.SettingsEditorItem;
+            return item.ItemType == ItemType.Section && item.DataObj is ISettingsEditorItem;
+        }
+
+        /// <summary>
+        /// The sections of the method and program settings trees (each holds its dialog's settings
+        /// item) that match, found by their type whatever view the data tree shows.
+        /// </summary>
+        private IDataItem[] SettingsNodes(Predicate<IDataItem> match)
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, CompareOptions.Equal, ItemType.Section);
+            IDataItem[] sections = m_appState.QueryForDataItems(query) ?? new IDataItem[0];
+            return Array.FindAll(sections, delegate(IDataItem item) { return IsSettingsNode(item) && match(item); });
         }
 
         private static SpecType SpectrumKind(IDataItem item)
@@ -541,13 +554,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>The settings nodes of the method (the method editor's dialogs).</summary>
         public IDataItem[] MethodSettingsNodes
         {
-            get { return FindNodes(delegate(IDataItem item) { return IsSettingsNode(item) && item.ItemGroup == ItemGroup.MethodSettingsDocument; }); }
+            get { return SettingsNodes(delegate(IDataItem item) { return item.ItemGroup == ItemGroup.MethodSettingsDocument; }); }
         }
 
         /// <summary>The settings nodes of the program's dialogs.</summary>
         public IDataItem[] ApplicationSettingsNodes
         {
-            get { return FindNodes(delegate(IDataItem item) { return IsSettingsNode(item) && item.ItemGroup == ItemGroup.AppSettingsDocument; }); }
+            get { return SettingsNodes(delegate(IDataItem item) { return item.ItemGroup == ItemGroup.AppSettingsDocument; }); }
         }
 
         /// <summary>The method's group nodes (the settings nodes of the method that hold others).</summary>
@@ -555,10 +568,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             get
             {
-                return FindNodes(delegate(IDataItem item)
+                return SettingsNodes(delegate(IDataItem item)
                 {
                     ISettingsEditorItem settings = item.DataObj as ISettingsEditorItem;
-                    return IsSettingsNode(item) && item.ItemGroup == ItemGroup.MethodSettingsDocument && settings != null && !settings.IsChild;
+                    return item.ItemGroup == ItemGroup.MethodSettingsDocument && settings != null && !settings.IsChild;
                 });
             }
         }
@@ -582,7 +595,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>The first settings node of a dialog of the program (its settings editor key).</summary>
         public IDataItem GetFirstAppSettingsNodeFrom_SettingsEditorKey(string settingsEditorKey)
         {
-            foreach (IDataItem item in FindNodes(IsSettingsNode))
+            foreach (IDataItem item in SettingsNodes(delegate(IDataItem node) { return true; }))
             {
                 ISettingsEditorItem settings = item.DataObj as ISettingsEditorItem;
                 if (settings != null && settings.SettingsEditorKey == settingsEditorKey)
@@ -597,7 +610,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public IDataItem[] GetAllSettingsNodeFrom_PSetUsageKey(ItemGroup itemGroup, string usageKey)
         {
             List<IDataItem> found = new List<IDataItem>();
-            foreach (IDataItem item in FindNodes(IsSettingsNode))
+            foreach (IDataItem item in SettingsNodes(delegate(IDataItem node) { return true; }))
             {
                 if (!MatchesGroup(item, itemGroup))
                 {

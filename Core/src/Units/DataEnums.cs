@@ -117,7 +117,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Settings = 86,
         SettingsEditor = 87,
         SettingsEditorItem = 88,
-        Spectra = 89,
+        Spectra = Spectrum,
         Spectral = 90,
         SpectrumItem = 91,
         TargetCompoundResult3 = 92,

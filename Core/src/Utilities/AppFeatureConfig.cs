@@ -9,7 +9,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public interface IAppFeatureConfig
     {
-        /// <summary>True when the key (or, for an OR key, any member key) is on; false for an unknown key.</summary>
+        /// <summary>True when the key (or, for an OR key, any member key) is on, or the key is empty; false for an unknown key.</summary>
         bool IsApplicable(string key);
 
         /// <summary>True when the key is known.</summary>
@@ -113,6 +113,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (key == null || depth > 16)
             {
                 return false;
+            }
+            if (key.Length == 0)
+            {
+                // No configuration expression (a dialog or tool without a ConfigTag): always offered.
+                return true;
             }
             bool state;
             if (m_keys.TryGetValue(key, out state))
