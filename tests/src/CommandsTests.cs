@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using Agilent.MassSpectrometry.CommandModel;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
@@ -77,6 +78,64 @@ namespace Tests
             Assert.Equal(2, CountChromatograms(app));
             Assert.True(app.CanUndo);
             Assert.Empty(app.GetRedoDescriptionList());
+        }
+
+        // The command log as the main window's log listener keeps it: the text of each command.
+        private class TextLogListener : LogListener
+        {
+            public readonly StringBuilder Text = new StringBuilder();
+
+            public TextLogListener() : base(new CodeDomLogFormatter("CSharp"))
+            {
+            }
+
+            protected override void WriteLog(string text)
+            {
+                Text.Append(text);
+            }
+        }
+
+        private static AppManager OpenApplication(string dataFolder)
+        {
+            AppManager app = new AppManager();
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { dataFolder }, AnalysisMethodLoadOptions.UseMethodOnly, false, false));
+            return app;
+        }
+
+        [Fact]
+        public void TheCommandLogRunsAgainAsAScript()
+        {
+            string data = WriteDataFolder("Log.d");
+            AppManager app = OpenApplication(data);
+            TextLogListener log = new TextLogListener();
+            app.RegisterLogListener(log);
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
+            app.Invoke(new CmdExtractChromatogram(app, null, eic));
+            Assert.Contains("CmdExtractChromatogram(", log.Text.ToString());
+
+            string script = Path.Combine(m_root, "log.txt");
+            File.WriteAllText(script, log.Text.ToString());
+            AppManager again = OpenApplication(data);
+            again.Invoke(new CmdRunScript(again, QualScripts.Others, new QualScriptParameters(), script));
+
+            Assert.Equal(2, CountChromatograms(again));
+        }
+
+        [Fact]
+        public void AScriptThatDoesNotCompileReportsItsErrors()
+        {
+            AppManager app = OpenApplication(WriteDataFolder("Broken.d"));
+            string script = Path.Combine(m_root, "broken.txt");
+            File.WriteAllText(script, "NoSuchCommand(1);\n");
+
+            MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() =>
+                app.Invoke(new CmdRunScript(app, QualScripts.Others, new QualScriptParameters(), script)));
+
+            Assert.Contains("NoSuchCommand", error.UserMessages[0].Details);
+            Assert.Equal(1, CountChromatograms(app));
         }
 
         private static Process RunHeadless(params string[] args)
