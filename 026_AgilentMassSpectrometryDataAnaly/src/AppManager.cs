@@ -39,6 +39,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private readonly ApplicationLog m_applicationLog = new ApplicationLog(100);
         private readonly int m_highMemoryThreshold;
         private readonly bool m_conserveMemory;
+        private const int RecentlyUsedCapacity = 1000;
+        /// <summary>The data objects in the order they were last used, the least recent first.</summary>
+        private readonly LinkedList<WeakReference> m_recentlyUsed = new LinkedList<WeakReference>();
         #endregion
 
         #region Events
@@ -441,24 +444,68 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return m_conserveMemory;
         }
 
-        /// <summary>Collects what is no longer referenced; true when the memory asked for is then free.</summary>
+        /// <summary>
+        /// Makes the memory asked for free when it is not: the data of the least recently used
+        /// data objects that can be read again from their files is let go (weak references),
+        /// oldest first, until enough is free. True when the memory is then free.
+        /// </summary>
         public bool MakeMemoryAvailable(int sizeOfMemInMB)
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             bool enough = IsMemoryAvailable(sizeOfMemInMB);
+            if (!enough)
+            {
+                lock (m_recentlyUsed)
+                {
+                    while (!enough && m_recentlyUsed.Count > 0)
+                    {
+                        QualFXData oldest = m_recentlyUsed.First.Value.Target as QualFXData;
+                        m_recentlyUsed.RemoveFirst();
+                        if (oldest != null && oldest.ConvertToWeakReferenceIfPossible() > 0)
+                        {
+                            GC.Collect();
+                            enough = IsMemoryAvailable(sizeOfMemInMB);
+                        }
+                    }
+                }
+            }
             OnMemoryStatus(enough);
             return enough;
         }
 
+        /// <summary>Puts a data object last in the order in which memory is taken back (the most recently used).</summary>
         public void MakeRecentlyAccessedItem(QualFXData qualFXData)
         {
+            lock (m_recentlyUsed)
+            {
+                for (LinkedListNode<WeakReference> node = m_recentlyUsed.Last; node != null; node = node.Previous)
+                {
+                    if (object.ReferenceEquals(node.Value.Target, qualFXData))
+                    {
+                        if (node != m_recentlyUsed.Last)
+                        {
+                            m_recentlyUsed.Remove(node);
+                            m_recentlyUsed.AddLast(node);
+                        }
+                        return;
+                    }
+                }
+                m_recentlyUsed.AddLast(new WeakReference(qualFXData));
+                if (m_recentlyUsed.Count > RecentlyUsedCapacity)
+                {
+                    m_recentlyUsed.RemoveFirst();
+                }
+            }
         }
 
+        /// <summary>
+        /// A command starts making the data objects of an analysis: the data access of this
+        /// build holds no file open between reads, so there is nothing to lock.
+        /// </summary>
         public void StartFXDataListCreationSession(AppBusinessManager sessionDataExctractor)
         {
         }
 
+        /// <summary>The command has made the data objects (see <see cref="StartFXDataListCreationSession"/>).</summary>
         public void EndFXDataListCreationSession()
         {
         }
@@ -503,7 +550,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         internal static void ConvertDeletedAndHiddenDataItemsToWeakReference(ActionItemCollection actions)
         {
-            GC.Collect();
+            foreach (ActionItem action in actions.ConsolidatedActions)
+            {
+                DataActionItem dataAction = action as DataActionItem;
+                if (dataAction == null || dataAction.IsInternalAction)
+                {
+                    continue;
+                }
+                DataItem item = dataAction.DataItem as DataItem;
+                if (item != null && (dataAction.Action == DataAction.Delete || (dataAction.Action == DataAction.DataItemSetExhibit && !item.Exhibit)))
+                {
+                    item.ConvertToWeakReferenceIfPossible();
+                }
+            }
         }
         #endregion
 
