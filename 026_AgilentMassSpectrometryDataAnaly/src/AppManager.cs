@@ -21,7 +21,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>The turn of the common colour cycle the analyses take their colours from.</summary>
         private const string AnalysisColorKey = "Analysis";
 
-        private readonly CommonAppSettingsMethod m_appSettingsMethod;
+        private readonly QualAppSettingsMethod m_appSettingsMethod;
         private readonly QualInMemoryMethod m_qualInMemoryMethod = new QualInMemoryMethod();
         private QualDAMethod m_currentMethod = new QualDAMethod();
         private QualDAMethod m_originalMethod;
@@ -68,7 +68,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// The application logic with the given program settings (the compare viewer has its own).
         /// </summary>
-        public AppManager(CommonAppSettingsMethod appSettingsMethod)
+        public AppManager(QualAppSettingsMethod appSettingsMethod)
         {
             if (appSettingsMethod == null)
             {
@@ -165,7 +165,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>The program settings.</summary>
-        public CommonAppSettingsMethod QualAppSettingsMethod
+        public QualAppSettingsMethod QualAppSettingsMethod
         {
             get { return m_appSettingsMethod; }
         }
