@@ -120,7 +120,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Autoscale X and Y - Chrom"], "AUTOSCALEXY" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Autoscale Y - Chrom"], "AUTOSCALEY" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Linked Y-axis Mode - Chrom"], "LinkedYAxis" );          
-                AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Unzoom - chrom"], "ZoomOut" );          
+                AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Unzoom - Chrom"], "ZoomOut" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Overlaid mode – Chrom"], "OverlaidMode" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["List mode - Chrom"], "ListMode" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrChromatogramWindow.Tools["Mirror mode – Chrom"], "MirrorMode" );          
@@ -164,9 +164,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 #region msms spectrum window
 
-                // These keys mirror the spectrum window with the MsMsSpectra suffix. The range
-                // select key is spelled "msMsSpectra", and a lookup must match the key exactly as
-                // it is registered.
+                // These keys mirror the spectrum window with the MsMsSpectra suffix.
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Unzoom - MsMsSpectra"], "ZoomOut" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Autoscale X - MsMsSpectra"], "AUTOSCALEX" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Autoscale X and Y - MsMsSpectra"], "AUTOSCALEXY" );          
@@ -176,7 +174,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Overlaid mode - MsMsSpectra"], "OverlaidMode" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["List mode - MsMsSpectra"], "ListMode" );          
                 AssignBitmap(usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Print Visible Plots - MsMsSpectra"], "PRINT");       
-                AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Range Select Mouse Tool - msMsSpectra"], "RangeSelect" );          
+                AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Range Select Mouse Tool - MsMsSpectra"], "RangeSelect" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Annotation Mouse Tool - MsMsSpectra"], "AnnotationSpectrum" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Delta Mass Caliper Mouse Tool - MsMsSpectra"], "DeltaMassCaliper" );          
                 AssignBitmap( usefulAssemblies, usefulResourceManagers, m_mainWindow.tbMgrMsMsSpectrumWindow.Tools["Select All Annotations - MsMsSpectra"], "AnnotationSpectrum_SelectAll" );          

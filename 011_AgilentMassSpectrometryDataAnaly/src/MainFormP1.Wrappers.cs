@@ -31,6 +31,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             InitializeComponent();
 
+            // The chromatogram mouse tools the engine checks (the walk tool is the default one)
+            // that the designer does not hold; the toolbar shows none of them.
+            foreach (string key in new string[] { "Walk Chromatogram Mouse Tool - Chrom", "Peak Select Mouse Tool - Chrom", "Manual Integration Mouse Tool - Chrom" })
+            {
+                tbMgrChromatogramWindow.Tools.Add(new StateButtonTool(key, "MouseToolsChrom"));
+            }
+
             m_toolbars = new List<UltraToolbarsManager>(new UltraToolbarsManager[]
             {
                 tbMgrMainWindow,
@@ -54,7 +61,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper chromatogram = new UIWrapper(QualAppUIComponents.ChromatogramPlotContainer, panelChromatogram, appState,
                 "Chromatogram", CHROMATOGRAM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_ChromatogramCompareResults, DisplayCategory.MultiItem,
-                () => new ChromatogramUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new QualPlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             chromatogram.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareChromResults;
             m_ChromatogramWrapper = AddWrapper(chromatogram, m_applicationEngine.ChromatogramMenuItem_Show);
 
@@ -66,13 +73,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper spectrum = new UIWrapper(QualAppUIComponents.SpectrumContainer, panelSpectrum, appState,
                 "Spectrum", SPECTRUM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_MSSpectrumCompareResults, DisplayCategory.MultiItem,
-                () => new SpectrumUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new QualPlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             spectrum.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareSpectrumResults;
             m_SpectrumWrapper = AddWrapper(spectrum, m_applicationEngine.SpectrumMenuItem_Show);
 
             UIWrapper msMsSpectrum = new UIWrapper(QualAppUIComponents.MsMsSpectrumContainer, panelMsMsSpectrum, appState,
                 "MsMs Spectrum", MSMS_SPECTRUM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_MSMSSpectrumCompareResults, DisplayCategory.MultiItem,
-                () => new SpectrumUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new QualPlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             msMsSpectrum.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareMSMSSpectrumResults;
             m_msMsSpectrumWrapper = AddWrapper(msMsSpectrum, m_applicationEngine.MsMsSpectrumMenuItem_Show);
 
