@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Text;
 
 using Agilent.MassSpectrometry.CommandModel;
@@ -244,17 +245,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             QualScriptEnvironment environment = new QualScriptEnvironment(this, scriptParameters);
             ScriptEngineParameters engineParameters = new ScriptEngineParameters(environment, this, CommandAssembly, false, QualScriptStore.ScriptLanguage, null);
-            new ScriptEngine(engineParameters).Run(scriptAssemblyPath);
+            try
+            {
+                new ScriptEngine(engineParameters).Run(scriptAssemblyPath);
+            }
+            catch (TargetInvocationException e)
+            {
+                ThrowScriptException(e);
+            }
         }
 
         /// <summary>
         /// Compiles a script's source (statements of the given CodeDom language that call the
         /// commands and the script environment) against the program's assemblies and runs it.
-        /// Compile errors are thrown as a user message that lists them.
+        /// Compile errors are thrown as a user message that lists them. The script has run when
+        /// this returns (the result handed back is complete).
         /// </summary>
-        internal void RunScript(bool debug, string language, TextReader scriptCode, QualScriptParameters scriptParameters)
+        public IAsyncResult RunScript(bool debug, string language, TextReader scriptCode, QualScriptParameters scriptParameters)
         {
             RunScriptAdvanced(debug, language, scriptCode, new QualScriptEnvironment(this, scriptParameters), null);
+            return System.Threading.Tasks.Task.FromResult(true);
         }
 
         /// <summary>
@@ -275,7 +285,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             engineParameters.ReferenceAssemblies = references.ToArray();
             engineParameters.Imports = ScriptImports;
             ScriptEngine engine = new ScriptEngine(engineParameters);
-            engine.Run();
+            try
+            {
+                engine.Run();
+            }
+            catch (TargetInvocationException e)
+            {
+                ThrowScriptException(e);
+            }
             CompilerErrorCollection errors = engine.ScriptErrors;
             if (errors != null && errors.HasErrors)
             {
@@ -293,10 +310,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        /// <summary>The assembly that holds the commands a script calls.</summary>
+        /// <summary>Throws what the script threw (the script's method is called by reflection, which wraps it).</summary>
+        private static void ThrowScriptException(TargetInvocationException e)
+        {
+            if (e.InnerException == null)
+            {
+                throw e;
+            }
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+
+        /// <summary>The assembly that holds the commands a script calls (its display name, which the script engine loads).</summary>
         private static string CommandAssembly
         {
-            get { return typeof(AppManager).Assembly.Location; }
+            get { return typeof(AppManager).Assembly.FullName; }
         }
 
         /// <summary>The assemblies a script is compiled against: the framework's the logic uses, the command model's and the logic's.</summary>
