@@ -84,17 +84,33 @@ namespace Tests
             return dataAccess;
         }
 
-        [Fact]
-        public void TicHoldsTheSummedAbundancesOfEachScan()
+        // The program as the headless host joins it: an application manager, initialized, with
+        // the data folder opened through the open command.
+        private static AppManager OpenThroughCommands(string folder)
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Tic.d", true));
-            PSetExtractChrom tic = new PSetExtractChrom();
-            tic.ChromatogramType = ChromType.TIC;
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, true, false));
+            return app;
+        }
 
-            IChromatogram[] chroms = dataAccess.ReadChromatogram(tic);
+        private static List<DataItem> Items(AppManager app, ItemType type)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(item => item.ItemType == type);
+        }
 
+        [Fact]
+        public void OpeningADataFolderShowsItsTicWithTheSummedAbundancesOfEachScan()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Tic.d", true));
+
+            List<DataItem> chroms = Items(app, ItemType.Chromatogram);
             Assert.Single(chroms);
-            IFXArrayStore store = (IFXArrayStore)chroms[0].XYStore;
+            Assert.Single(Items(app, ItemType.Analysis));
+            IChromatogram tic = (IChromatogram)chroms[0].InnerDataObject;
+            Assert.Equal(ChromType.TIC, tic.Description.ChromType);
+            IFXArrayStore store = (IFXArrayStore)tic.XYStore;
             Assert.Equal(301, store.Count);
             for (int i = 0; i <= 300; i += 25)
             {
@@ -108,18 +124,26 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void EicOfOneMassHasOnePeakWithTheGaussiansArea()
+        // Extracts the EIC of compound A's ion through the extract command; returns its tree item.
+        private static DataItem ExtractEic(AppManager app)
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Eic.d", true));
+            int analysisId = Items(app, ItemType.Analysis)[0].DataSourceID;
             PSetExtractChrom eic = new PSetExtractChrom();
             eic.ChromatogramType = ChromType.EIC;
             eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
-            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            app.Invoke(new CmdExtractChromatogram(app, new int[] { analysisId }, eic));
+            return Items(app, ItemType.Chromatogram).Find(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.EIC);
+        }
 
-            IPeakList peaks = null;
-            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+        [Fact]
+        public void ExtractedEicIntegratesToOnePeakWithTheGaussiansArea()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Eic.d", true));
+            DataItem eicItem = ExtractEic(app);
 
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+
+            IPeakList peaks = ((IChromatogram)eicItem.InnerDataObject).PeakList;
             Assert.Equal(1, peaks.Count);
             IChromPeak peak = (IChromPeak)peaks[0];
             // Area in counts x seconds: height x sigma x sqrt(2 pi), sigma in minutes x 60.
@@ -132,16 +156,19 @@ namespace Tests
         }
 
         [Fact]
-        public void AveragedSpectrumOverAPeakHoldsThatPeaksMasses()
+        public void SpectrumExtractedOverAPeakHoldsThatPeaksMasses()
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Spectrum.d", true));
-            PSetExtractSpectrum request = new PSetExtractSpectrum();
-            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            AppManager app = OpenThroughCommands(WriteDataFolder("Spectrum.d", true));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
 
-            ISpectrum[] spectra = dataAccess.ReadSpectrum(request);
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
 
-            Assert.Single(spectra);
-            IFXArrayStore store = (IFXArrayStore)spectra[0].XYStore;
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.NotEmpty(spectra);
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)spectra[spectra.Count - 1].InnerDataObject).XYStore;
             double[] mz = store.GetXArray();
             Assert.Equal(3, mz.Length);
             Assert.Equal(150.0, mz[0], 6);
@@ -153,15 +180,20 @@ namespace Tests
         }
 
         [Fact]
-        public void DataFolderWithoutScanFileIsRefused()
+        public void OpeningADataFolderWithoutScanFileGivesTheOpenFailedMessage()
         {
             string folder = WriteDataFolder("NoScans.d", false);
 
-            IOException error = Assert.ThrowsAny<IOException>(() => Open(folder));
+            MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() => OpenThroughCommands(folder));
 
-            Assert.Contains("MSScan.txt", error.Message);
+            QualUserMessage message = (QualUserMessage)Assert.Single(error.UserMessages);
+            Assert.Equal(QualMessage.OpenFile_0_FailedWithError_1, message.QualMessageID);
+            // The message names the folder that failed to open.
+            string format = new QualUserMessage(QualMessage.OpenFile_0_FailedWithError_1, "\u0001", "\u0002").Message;
+            Assert.StartsWith(format.Substring(0, format.IndexOf('\u0001')) + folder, message.Message);
+            Assert.Contains("MSScan.txt", message.Message);
         }
-    
+
         [Fact]
         public void PeakFinderCentroidsAProfileSpectrumAndAssignsCharge()
         {
@@ -539,5 +571,6 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 }
 }

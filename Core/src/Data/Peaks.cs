@@ -657,7 +657,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// list (given on adding when the peak has none).
     /// </summary>
     [Serializable]
-    public abstract class PeakListBase<T> : IPeakList, IList<IPeak>, IItemHighlighting, ILastOperation where T : class, IPeak
+    public abstract class PeakListBase<T> : IPeakList, IList<IPeak>, IItemHighlighting, ILastOperation, IConvertibleValueContainer where T : class, IPeak
     {
         private int m_lastError;
         private string m_lastErrorMessage = string.Empty;
@@ -789,6 +789,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void DeleteAllHighlightedItems()
         {
             m_peaks.RemoveAll(delegate(IPeak p) { return p.Highlighted; });
+        }
+        #endregion
+
+        #region IConvertibleValueContainer
+        /// <summary>
+        /// The peaks keep the units of the data they were found in, which keeps its own units
+        /// (FXDataBase.ConvertUnits): nothing changes.
+        /// </summary>
+        public bool ConvertUnits(IPSetUnits units, IUnitsConverter converter)
+        {
+            return false;
+        }
+
+        /// <summary>The peaks' values carry no display precision of their own: nothing changes.</summary>
+        public bool UpdatePrecision()
+        {
+            return false;
         }
         #endregion
 

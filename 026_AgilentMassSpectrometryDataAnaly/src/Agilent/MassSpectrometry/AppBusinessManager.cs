@@ -151,9 +151,7 @@ namespace Agilent.MassSpectrometry
 			}
 			catch (IOException ioe)
 			{
-				// The message uses m_DataFileName, which still holds the previous file name here
-				// because the finally block has not yet run.
-				throw new MSDAApplicationException(new QualUserMessage(QualMessage.OpenFile_0_FailedWithError_1, m_DataFileName, ioe.Message));
+				throw new MSDAApplicationException(new QualUserMessage(QualMessage.OpenFile_0_FailedWithError_1, strDataFileName, ioe.Message));
 			}
 			finally
 			{
