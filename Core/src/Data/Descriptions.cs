@@ -136,7 +136,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             sb.Append(IonPolarity == IonPolarity.Negative ? "-" : IonPolarity == IonPolarity.Positive ? "+" : string.Empty);
             if (IonizationMode != IonizationMode.Unspecified)
             {
-                sb.Append(IonizationMode.ToString());
+                sb.Append(BaseUtilities.GetEnumString(IonizationMode, true));
             }
             sb.Append(' ').Append(BaseUtilities.GetEnumString(MSScanType, true));
             if (m_mzOfInterest.Count > 0)
@@ -351,7 +351,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public override string ToString()
         {
             string polarity = m_msDetails.IonPolarity == IonPolarity.Negative ? "-" : m_msDetails.IonPolarity == IonPolarity.Positive ? "+" : string.Empty;
-            string ionization = m_msDetails.IonizationMode == IonizationMode.Unspecified ? string.Empty : m_msDetails.IonizationMode.ToString();
+            string ionization = m_msDetails.IonizationMode == IonizationMode.Unspecified ? string.Empty : BaseUtilities.GetEnumString(m_msDetails.IonizationMode, true);
             StringBuilder sb = new StringBuilder();
             sb.Append(polarity).Append(ionization).Append(' ').Append(BaseUtilities.GetEnumString(ChromType, true));
             if (m_signalRanges.Count > 0)
