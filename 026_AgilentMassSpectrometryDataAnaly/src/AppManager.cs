@@ -13,7 +13,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// program is in, and runs the commands (<see cref="Invoke"/>) with their undo and redo.
     /// Commands are constructed with it and reach it as m_AppManager.
     /// </summary>
-    public partial class AppManager : QualAppApplicationLogicBase, IAppState, IManageMemory, IAppManagerEvents
+    public partial class AppManager : QualAppApplicationLogicBase, IAppState, IManageMemory, IAppManagerEvents, ICreateFXDataList
     {
         #region Fields
         private const string KeyHighMemoryThreshold = "HighMemoryThresholdInMB";
@@ -457,11 +457,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void StartFXDataListCreationSession(AppBusinessManager sessionDataExctractor)
         {
+            m_sessionDataExtractor = sessionDataExctractor;
         }
 
         public void EndFXDataListCreationSession()
         {
+            m_sessionDataExtractor = null;
         }
+
+        /// <summary>
+        /// The FX data list the finders fill for the session's analysis (its spectra get their peaks
+        /// and plot preferences); a plain list outside a session.
+        /// </summary>
+        public ICoreList<IFXData> CreateFXCoreList()
+        {
+            return m_sessionDataExtractor == null ? (ICoreList<IFXData>)new CoreList<IFXData>() : new QualFXDataList(m_sessionDataExtractor, this);
+        }
+
+        private AppBusinessManager m_sessionDataExtractor;
 
         /// <summary>Reports to the memory status listeners whether the high memory threshold is free.</summary>
         public void RefreshMemoryStatus()

@@ -1323,7 +1323,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             findParams.PSetIdentityScoring = m_AppManager[QualDAMethod.ParamKeyIdScoring] as IPSetIdentityScoring;
             findParams.PSetPeakFilterMsMs = (IPSetPeakFilter)m_AppManager[QualDAMethod.ParamKeyMSMSPeakFilters];
             findParams.PSetIntegratorSelection = (IPSetIntegratorSelection)m_AppManager[QualDAMethod.GetUsageKey
-                                                        (QualFunctionality.Integration, QualDataType.ms, false)];
+                                                        (QualFunctionality.IntegratorSelection, QualDataType.ms, false)];
 
             findParams.PSetFragIonConfirmation = (IPSetFragIonConfirmation)m_AppManager[QualDAMethod.ParamKeyFragIonConfirmation];
 

@@ -479,15 +479,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// <returns>true if dataItemToInsert can be inserted before referenceDataItem</returns>
 		protected bool CanInsertBefore(DataItem referenceDataItem, DataItem dataItemToInsert)
 		{
-			// Differently typed siblings are only allowed under the MS analyses root and the
-			// combined molecule or formula groups; there a spectrum never goes before a
-			// non-spectrum and anything else always does, which keeps spectra after the other
-			// items.
+			// Differently typed siblings are only allowed under the MS analyses root, the
+			// combined molecule or formula groups and a compound (its chromatograms and spectra);
+			// there a spectrum never goes before a non-spectrum and anything else always does,
+			// which keeps spectra after the other items.
 			if (referenceDataItem.ItemType != dataItemToInsert.ItemType)
 			{
                 if (dataItemToInsert.ItemGroup != ItemGroup.MsAnalysesRoot &&
                     dataItemToInsert.ItemGroup != ItemGroup.CombinedMolecules &&
-                    dataItemToInsert.ItemGroup != ItemGroup.CombinedFormulae)
+                    dataItemToInsert.ItemGroup != ItemGroup.CombinedFormulae &&
+                    dataItemToInsert.ItemGroup != ItemGroup.FoundPeaks && dataItemToInsert.ItemGroup != ItemGroup.Analysis)
                 {
                     throw new ArgumentException("data item types do not match");
                 }

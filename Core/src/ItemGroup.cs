@@ -22,13 +22,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  ChromUnknown, Chromatogram_Generic, Chromatograms, CombinedFormulae, CombinedIlluminated,
  CombinedMolecules, CompareResultOptions, Comparisons, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
- CompoundSearchResults, CompoundSpectra, CompoundSpectrum, Compounds, CompoundsVGroupedBySpectrum,
+ CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
  Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions, DifferentialResults,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
- FoundPeaks, IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
+ IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
  Method, MethodCategory, MethodSettingsDocument, MirrorPlot, MsAnalysesRoot, MsCompoundResultsRoot,
  MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, Plot, PrecursorMsMsChrom,
  PredictedSpectrum, ProcessingMethod, Profile, ProgramSettings, QualFXData, QualResultCategory,
@@ -45,5 +45,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, TIC = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
         Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, ViewPreview = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup,
+        // Found and imported compounds go under the analysis's compounds category.
+        Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
     }
 }

@@ -269,6 +269,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 spectrum.PeakList = PeakList.Clone();
             }
+            // The spectrum made here (read from a compound exchange file, say) starts its history.
+            XYProcessingHistory.CreateAndFillProcessingHistory(new AlgorithmInfo("Create Spectrum", string.Empty, "1.0", "Agilent Technologies, Inc.",
+                new List<IParameterSet>()), null, spectrum);
             return spectrum;
         }
 

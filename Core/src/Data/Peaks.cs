@@ -657,7 +657,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// list (given on adding when the peak has none).
     /// </summary>
     [Serializable]
-    public abstract class PeakListBase<T> : IPeakList, IList<IPeak>, IItemHighlighting, ILastOperation where T : class, IPeak
+    public abstract class PeakListBase<T> : IPeakList, IList<IPeak>, IItemHighlighting, ILastOperation, IConvertibleValueContainer where T : class, IPeak
     {
         private int m_lastError;
         private string m_lastErrorMessage = string.Empty;
@@ -689,6 +689,53 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public List<IUnitsAndPrecision> Units
         {
             get { return m_units; }
+        }
+
+        /// <summary>
+        /// Converts the peaks' X values (the times of chromatogram peaks, for example) to the X
+        /// unit given; true when they changed unit.
+        /// </summary>
+        public bool ConvertUnits(IPSetUnits units, IUnitsConverter converter)
+        {
+            if (units == null || converter == null || m_units.Count == 0)
+            {
+                return false;
+            }
+            DataUnit current = m_units[0].DataUnit;
+            DataUnit wanted = units.GetUnits(m_units[0].DataValueType);
+            if (wanted == current || wanted == DataUnit.None || wanted == DataUnit.Unspecified)
+            {
+                return false;
+            }
+            foreach (IPeak peak in m_peaks)
+            {
+                peak.CenterX = converter.Interpolate(current, wanted, peak.CenterX);
+                IChromPeak chromPeak = peak as IChromPeak;
+                if (chromPeak != null)
+                {
+                    chromPeak.StartX = converter.Interpolate(current, wanted, chromPeak.StartX);
+                    chromPeak.EndX = converter.Interpolate(current, wanted, chromPeak.EndX);
+                }
+            }
+            // Copies share the units list: this list takes units of its own.
+            m_units = new List<IUnitsAndPrecision>(m_units);
+            m_units[0] = new UnitsAndPrecision(m_units[0]);
+            m_units[0].DataUnit = wanted;
+            return true;
+        }
+
+        /// <summary>Takes the display precisions of the units; true when any changed.</summary>
+        public bool UpdatePrecision()
+        {
+            bool changed = false;
+            foreach (IUnitsAndPrecision unit in m_units)
+            {
+                IPrecisionInfo precision = PrecisionLibrary.GetPrecision(unit.DataValueType, unit.DataUnit);
+                changed |= precision.PrecisionType != unit.PrecisionType || precision.Digits != unit.PrecisionDigits;
+                unit.PrecisionType = precision.PrecisionType;
+                unit.PrecisionDigits = precision.Digits;
+            }
+            return changed;
         }
 
         public int Count

@@ -12,7 +12,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MSMS = 1,
         UV = 2,
         Raw = 3,
-        MSStorageSpectra = 4,
+        /// <summary>The MS peak spectrum as the data stores it: the method's MS setting (find by formula asks for it so).</summary>
+        MSStorageSpectra = MS,
     }
 
     /// <summary>Which m/z range saturation of TOF data is looked for in.</summary>
