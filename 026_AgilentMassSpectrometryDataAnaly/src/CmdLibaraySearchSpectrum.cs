@@ -119,8 +119,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		{
             bool retVal = true;
             var queryBuilder = new DataItemQueryBuilder();
-            queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, true);
-            queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Chromatogram);
+            queryBuilder.AddCondition(DataItemXMLAttrs.Selected, CompareOptions.EqualCaseSensitive, true);
+            queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Spectrum);
             var selectedSpectra = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
 
             reasonIfNotAllowed = null;
@@ -131,7 +131,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 return false;
             }
             // compound chromatograms not allowed
-            queryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqualCaseSensitive, ItemGroup.ChromTIC);
+            queryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqualCaseSensitive, ItemGroup.CompoundSpectra);
             selectedSpectra = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
             if (selectedSpectra.Length <= 0)
             {

@@ -178,17 +178,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
-        /// Appends a block to a fixed log path, creating the folder if needed. Every run adds to
+        /// Appends a block to a fixed log file in the temporary folder, creating the folder if needed. Every run adds to
         /// the same file, and nothing is ever truncated.
         /// </summary>
         private void LogDetails()
         {
             FileStream fs = null;
 
-            string filename = @"C:\temp\SendToPCDL.log";
-            if (!Directory.Exists(@"C:\temp"))
+            string filename = Path.Combine(Path.GetTempPath(), "SendToPCDL.log");
+            if (!Directory.Exists(Path.GetTempPath()))
             {
-                Directory.CreateDirectory(@"C:\temp");
+                Directory.CreateDirectory(Path.GetTempPath());
             }
 
             // just keep adding to the same log file for now

@@ -226,7 +226,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (sameStage && first.MSStage > 1)
                 {
-                    if (sameEnergy && !first.CollisionEnergyIsDynamic)
+                    if (sameEnergy && first.CollisionEnergy > 0 && !first.CollisionEnergyIsDynamic)
                     {
                         CollisionEnergy = new MinMaxRange(first.CollisionEnergy, first.CollisionEnergy);
                     }
