@@ -154,16 +154,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         #endregion
 
         #region Undo and redo
-        /// <summary>True when a command can be undone.</summary>
+        /// <summary>True when a command shown on the undo list can be undone.</summary>
         public bool CanUndo
         {
-            get { return m_undoStack.Count > 0; }
+            get { return HasVisibleCommand(m_undoStack); }
         }
 
-        /// <summary>True when an undone command can be done again.</summary>
+        /// <summary>True when an undone command shown on the redo list can be done again.</summary>
         public bool CanRedo
         {
-            get { return m_redoStack.Count > 0; }
+            get { return HasVisibleCommand(m_redoStack); }
+        }
+
+        private static bool HasVisibleCommand(CommandStack stack)
+        {
+            foreach (IQualCommand command in stack.Peek(stack.Count))
+            {
+                if (command.VisibleOnUndoRedoStack)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void ClearUndoStacks()
@@ -199,7 +211,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// Undoes the last <paramref name="numOfCommands"/> commands shown on the undo list (and
-        /// the hidden ones run after them); returns what changed.
+        /// the hidden ones run after them; hidden ones below the last shown one stay); returns
+        /// what changed.
         /// </summary>
         public IActionItemCollection Undo(int numOfCommands)
         {
@@ -218,7 +231,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             lock (m_commandLock)
             {
                 int done = 0;
-                while (done < numOfCommands && from.Count > 0)
+                while (done < numOfCommands && HasVisibleCommand(from))
                 {
                     IQualCommand command = from.Pop();
                     m_applicationLog.Append((undo ? "Undo " : "Redo ") + command.Description);
