@@ -80,6 +80,23 @@ namespace Tests
             Assert.Empty(app.GetRedoDescriptionList());
         }
 
+        [Fact]
+        public void ChangedMethodParametersMakeTheMethodDirtyUntilUndone()
+        {
+            AppManager app = OpenApplication(WriteDataFolder("Params.d"));
+            Assert.False(app.IsCurrentMethodDirty());
+            PSetSmoothing smoothing = (PSetSmoothing)app[QualDAMethod.ParamKeyChromatogramSmoothing].Clone();
+            smoothing.FunctionWidth = smoothing.FunctionWidth + 2;
+
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { smoothing }));
+            Assert.Equal(smoothing.FunctionWidth, ((PSetSmoothing)app[QualDAMethod.ParamKeyChromatogramSmoothing]).FunctionWidth);
+            Assert.True(app.IsCurrentMethodDirty());
+
+            app.Undo(1);
+            Assert.Equal(smoothing.FunctionWidth - 2, ((PSetSmoothing)app[QualDAMethod.ParamKeyChromatogramSmoothing]).FunctionWidth);
+            Assert.False(app.IsCurrentMethodDirty());
+        }
+
         // The command log as the main window's log listener keeps it: the text of each command.
         private class TextLogListener : LogListener
         {
