@@ -498,8 +498,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
-        /// A command starts making the data objects of an analysis: the data access of this
-        /// build holds no file open between reads, so there is nothing to lock.
+        /// A command starts making the data objects of an analysis: the FX data lists made until
+        /// the session ends belong to it (<see cref="CreateFXCoreList"/>). The data access of this
+        /// build holds no file open between reads, so no file is locked.
         /// </summary>
         public void StartFXDataListCreationSession(AppBusinessManager sessionDataExctractor)
         {
