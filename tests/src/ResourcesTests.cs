@@ -127,5 +127,19 @@ namespace Tests
             List<string> faults = FormsThatFail(Assembly.Load("Core"));
             Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
         }
+
+        /// <summary>The programs built so far: their resource classes and their windows.</summary>
+        [Fact]
+        public void EveryResourceClassAndFormOfTheProgramsResolves()
+        {
+            List<string> faults = new List<string>();
+            foreach (string program in new[] { "XSLTemplateTool", "agtCustomizeFolderUtility", "IsotopeDistributionCalculator", "NorvoTra", "ExportDataFileUI" })
+            {
+                Assembly assembly = Assembly.Load(program);
+                faults.AddRange(Unresolved(assembly));
+                faults.AddRange(FormsThatFail(assembly));
+            }
+            Assert.True(faults.Count == 0, string.Join(Environment.NewLine, faults));
+        }
     }
 }
