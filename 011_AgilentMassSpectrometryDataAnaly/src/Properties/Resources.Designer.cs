@@ -1184,6 +1184,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties {
             }
         }
         
+        internal static string String_SpaceOff {
+            get {
+                return ResourceManager.GetString("String_SpaceOff", resourceCulture);
+            }
+        }
+        
+        internal static string String_SpaceOn {
+            get {
+                return ResourceManager.GetString("String_SpaceOn", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>

@@ -130,6 +130,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>The items of some ids (ids of no item are left out).</summary>
         IDataItem[] GetThisNode(int[] itemIds);
 
+        /// <summary>The compare results of the data tree (one compound compare table each).</summary>
+        IDataItem[] WindowNodes_CompareCompoundTable();
+
+        /// <summary>The highlighted compare result (the sample shown).</summary>
+        IDataItem[] GetCompareAnalysisNode();
+
+        /// <summary>The highlighted differential compounds (the compound shown).</summary>
+        IDataItem[] GetHighlightedCompareCompounds();
+
+        /// <summary>The chromatograms directly under a compare result or compound.</summary>
+        IDataItem[] WindowNodes_CompareChromResults(int parentId);
+
+        /// <summary>The spectra directly under a compare result or compound.</summary>
+        IDataItem[] WindowNodes_CompareSpectrumResults(int parentId);
+
         /// <summary>
         /// The items the difference results pane shows (the highlighted spectrum or compound first,
         /// whose manual identification the pane edits); empty when none is highlighted.

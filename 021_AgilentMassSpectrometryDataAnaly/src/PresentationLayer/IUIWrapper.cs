@@ -128,6 +128,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         IUISequenceDisplay IUISequenceDisplay { get; }
 
+        IUICompareSequenceDisplay IUICompareSequenceDisplay { get; }
+
+        IQualComparePlotControl IQualComparePlotControl { get; }
+
         IUISequenceTableDisplay IUISequenceTableDisplay { get; }
 
         IUIStructureDisplay IUIStructureDisplay { get; }

@@ -53,5 +53,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 wrapper.IQualPlotControlBase.PaneMode = paneMode;
             }
         }
+
+        /// <summary>Shows a compare plot's reference and sample overlaid, listed or mirrored.</summary>
+        public static void OverlaidModeButton_Clicked(IUIWrapper wrapper, ComparePlotMode plotMode)
+        {
+            if (wrapper.Exists && wrapper.IQualComparePlotControl != null)
+            {
+                wrapper.IQualComparePlotControl.PlotMode = plotMode;
+            }
+        }
     }
 }

@@ -476,6 +476,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             get { return Control as IUISequenceDisplay; }
         }
 
+        public IUICompareSequenceDisplay IUICompareSequenceDisplay
+        {
+            get { return Control as IUICompareSequenceDisplay; }
+        }
+
+        public IQualComparePlotControl IQualComparePlotControl
+        {
+            get { return Control as IQualComparePlotControl; }
+        }
+
         public IUISequenceTableDisplay IUISequenceTableDisplay
         {
             get { return Control as IUISequenceTableDisplay; }
