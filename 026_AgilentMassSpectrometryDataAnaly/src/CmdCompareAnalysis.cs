@@ -331,7 +331,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             reasonIfNotAllowed = null;
             DataItemQueryBuilder query = new DataItemQueryBuilder();
             query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualTo, ItemType.Analysis);
-            query.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.EqualTo, ItemGroup.Sample);
+            query.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.EqualTo, ItemGroup.DATAFOLDER);
             DataItem[] analyses = appState.DataHeirarchy.QueryForDataItems(query);
 
             // Counts only open sample analyses; it does not check which reference or samples were

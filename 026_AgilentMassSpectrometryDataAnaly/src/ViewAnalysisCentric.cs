@@ -80,6 +80,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 return dataItem.DataSourceID; // Root Node;
             }
 
+            // The compare results are no analysis's: their collection sits under the root, each
+            // result under the collection (whose id it is created with as its data source).
+            if (dataItem.ItemType == ItemType.DifferentialResultCollection)
+            {
+                return RootItemId;
+            }
+            if (dataItem.ItemType == ItemType.DifferentialResultData)
+            {
+                return dataItem.DataSourceID;
+            }
+
             // Every remaining item must belong to an open analysis; an id missing from the store
             // throws rather than leaving the item without a parent.
             Analysis sAnalysis = m_dataStore.AnalysisStore[dataItem.DataSourceID] as Analysis;

@@ -100,6 +100,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 return dataItem.DataSourceID;
             }
 
+            // The compare results are no analysis's: their collection sits under the root, each
+            // result under the collection (whose id it is created with as its data source).
+            if (dataItem.ItemType == ItemType.DifferentialResultCollection)
+            {
+                return RootItemId;
+            }
+            if (dataItem.ItemType == ItemType.DifferentialResultData)
+            {
+                return dataItem.DataSourceID;
+            }
+
             switch (dataItem.ItemGroup)
             {
                 case ItemGroup.AnalysesCategory:

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // Compare analyses (P1.16) and the compare results the viewer (P2) opens: two .d folders in
+    // the device layer's text form, a reference with two compounds and a sample with the same two
+    // and one more, each an (M+H)+ isotope cluster eluting as a Gaussian peak.
+    public class CompareTests : IDisposable
+    {
+        private static readonly string[] ReferenceFormulas = { "C6H12O6", "C17H19NO3" };
+        private const string ExtraFormula = "C21H23NO5";
+        private static readonly double[] Apexes = { 1.0, 2.0, 3.0 };
+        private readonly string m_root;
+
+        public CompareTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "CompareTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        private string WriteDataFolder(string name, params string[] formulas)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            SpeciesDefinition mh = new SpeciesDefinition(1, -1, 1, "H");
+            List<SpectralPeak[]> clusters = new List<SpectralPeak[]>();
+            foreach (string formula in formulas)
+            {
+                clusters.Add(MSCalculator.CalculateIsotopePattern(formula, mh).Peaks);
+            }
+            StringBuilder sb = new StringBuilder("Storage = Centroid\n");
+            for (int i = 0; i <= 400; i++)
+            {
+                double rt = i * 0.01;
+                sb.AppendLine("Scan RT=" + rt.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
+                sb.AppendLine("150.0 100");
+                for (int c = 0; c < clusters.Count; c++)
+                {
+                    double height = 100000 * Math.Exp(-0.5 * Math.Pow((rt - Apexes[c]) / 0.03, 2));
+                    if (height < 50)
+                    {
+                        continue;
+                    }
+                    double top = clusters[c][0].Height;
+                    foreach (SpectralPeak peak in clusters[c])
+                    {
+                        double y = height * peak.Height / top;
+                        if (y >= 5)
+                        {
+                            sb.AppendLine(peak.CentroidMZ.ToString("R", CultureInfo.InvariantCulture) + " " + y.ToString("R", CultureInfo.InvariantCulture));
+                        }
+                    }
+                }
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            return folder;
+        }
+
+        private static IDataItem[] Items(AppManager app, ItemType type)
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.EqualTo, type);
+            return app.QueryForDataItems(query);
+        }
+
+        private static int AnalysisId(AppManager app, string folder)
+        {
+            foreach (IDataItem item in Items(app, ItemType.Analysis))
+            {
+                Analysis analysis = item.DataObj as Analysis;
+                if (analysis != null && string.Equals(Path.GetFullPath(analysis.FilePath).TrimEnd('/'), Path.GetFullPath(folder).TrimEnd('/'), StringComparison.Ordinal))
+                {
+                    return item.ItemID;
+                }
+            }
+            throw new InvalidOperationException("not open: " + folder);
+        }
+
+        [Fact]
+        public void CompareAnalyses_FindsTheCompoundOnlyTheSampleHolds()
+        {
+            string reference = WriteDataFolder("Reference.d", ReferenceFormulas);
+            string sample = WriteDataFolder("Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+
+            AppManager app = new AppManager();
+            new CmdInitializeApplication(app).Execute();
+            new CmdOpenAnalysisFile(app, new string[] { reference, sample }, AnalysisMethodLoadOptions.DoNotLoadMethod, false, false).Execute();
+            int referenceId = AnalysisId(app, reference);
+            int sampleId = AnalysisId(app, sample);
+            new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, new int[] { referenceId, sampleId }, null).Execute();
+            new CmdCompareAnalysis(app, referenceId, new int[] { sampleId }).Execute();
+
+            List<IDifferentialCompound> onlyInSample = new List<IDifferentialCompound>();
+            int matched = 0;
+            foreach (IDataItem item in Items(app, ItemType.DifferentialCompound))
+            {
+                IDifferentialCompound difference = (IDifferentialCompound)item.DataObj;
+                if (difference.ReferencedCompound == null)
+                {
+                    onlyInSample.Add(difference);
+                }
+                else if (difference.SampleCompound != null)
+                {
+                    matched++;
+                }
+            }
+            Assert.Equal(2, matched);
+            IDifferentialCompound extra = Assert.Single(onlyInSample);
+            Assert.Equal(Apexes[2], extra.SampleCompound.RetentionTime, 1);
+            Assert.Equal(MSCalculator.CalculateIsotopePattern(ExtraFormula, new SpeciesDefinition(1, -1, 1, "H")).Peaks[0].CentroidMZ - 1.007276, extra.SampleCompound.Mass, 2);
+        }
+    }
+}
