@@ -695,7 +695,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataActionItem dataActionItemAudit = actions.StartDataItemUpdate(DataAction.CalculateSNR, plotDataItem);
             DataActionItem dataActionItemUpdate = actions.StartDataItemUpdate(DataAction.UpdateObject, plotDataItem);
 
-            busMgr.CalculateSignalToNoiseRatio(data, selectedXRanges);
+            busMgr.CalculateSignalToNoiseRatio(plotDataItem.InnerDataObject as IFXData, selectedXRanges);
 
             actions.EndDataItemUpdate(dataActionItemUpdate);
             actions.EndDataItemUpdate(dataActionItemAudit);

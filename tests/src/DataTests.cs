@@ -180,6 +180,39 @@ namespace Tests
         }
 
         [Fact]
+        public void IntegratedPeaksAreDeletedThroughTheDeleteCommand()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Delete.d", true));
+            DataItem eicItem = ExtractEic(app);
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            Assert.Equal(1, ((IChromatogram)eicItem.InnerDataObject).PeakList.Count);
+
+            app.Invoke(new CmdDeleteChromPeaks(app));
+
+            Assert.Equal(0, ((IChromatogram)eicItem.InnerDataObject).PeakList.Count);
+        }
+
+        [Fact]
+        public void PeaksAreFoundInAnExtractedSpectrum()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("SpectrumPeaks.d", true));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
+
+            ISpectrum spectrum = (ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject;
+            spectrum.PeakList = null;
+
+            app.Invoke(new CmdFindPeaksInSpectra(app));
+
+            IPeakList peaks = spectrum.PeakList;
+            Assert.Equal(3, peaks.Count);
+            Assert.Equal(300.2, peaks[1].CenterX, 6);
+        }
+
+        [Fact]
         public void OpeningADataFolderWithoutScanFileGivesTheOpenFailedMessage()
         {
             string folder = WriteDataFolder("NoScans.d", false);
@@ -571,6 +604,7 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 
 }
 }

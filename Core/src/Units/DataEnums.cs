@@ -90,7 +90,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MirrorPlotSpectrumBottom = 59,
         MirrorPlotSpectrumTop = 60,
         MirrorPlotTop = 61,
-        MS = 62,
+        MS = Spectrum,
         MSChart = 63,
         MSData = 64,
         MsPeak = 65,

@@ -1073,6 +1073,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         CommandDirty = DI_ATTR_SAVE_NEEDED,
         IS_PROFILE = DI_ATTR_PROFILE_MASS_SPECTRUM,
         IsProfile = DI_ATTR_PROFILE_MASS_SPECTRUM,
+        ms = DI_ATTR_PROFILE_MASS_SPECTRUM,
         PSET_USAGE = DI_ATTR_USAGE_KEYS,
         SettingsUsageKey = DI_ATTR_USAGE_KEYS,
         Name = DI_ATTR_USAGE_KEYS,
@@ -1094,6 +1095,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         FIND_COMPOUND_RESULT = DI_ATTR_FindCompoundsResult,
         ExtractedByCmpd = DI_ATTR_FindCompoundsResult,
         IS_CMPD_CHROM = DI_ATTR_FindCompoundsResult,
+        FlagStateIsSecondaryResultNode = DI_ATTR_FindCompoundsResult,
         IS_CHECKED = DI_ATTR_IS_HIGHLIGHTED,
         IsChecked = DI_ATTR_IS_HIGHLIGHTED,
         Checked = DI_ATTR_IS_HIGHLIGHTED,
@@ -1117,7 +1119,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
         BPCChrom, TargetedFeatureChrom, IsFeature,
         IsIonPolarityNegative, IsMSSimFullScan, DataAnalysisMSDType, ATTR_ES_IS_TOF_DATA,
-        PointsDataOverwritten, FlagStateCanBeDeleted, FlagStateIsSecondaryResultNode, ms, IsMarked,
+        PointsDataOverwritten, FlagStateCanBeDeleted, IsMarked,
     }
 
     /// <summary>
