@@ -213,6 +213,44 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedResultsReopenAsTheSameTree()
+        {
+            string folder = WriteDataFolder("Saved.d", true);
+            AppManager app = OpenThroughCommands(folder);
+            ExtractEic(app);
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            List<DataItem> before = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
+
+            app.Invoke(new CmdSaveAnalysesFiles(app, null));
+            AppManager reopened = OpenThroughCommands(folder);
+
+            List<DataItem> after = reopened.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
+            Assert.Equal(before.Count, after.Count);
+            for (int i = 0; i < before.Count; i++)
+            {
+                Assert.Equal(before[i].ItemType, after[i].ItemType);
+                Assert.Equal(before[i].ItemGroup, after[i].ItemGroup);
+                IChromatogram chrom = before[i].InnerDataObject as IChromatogram;
+                if (chrom != null)
+                {
+                    IChromatogram chromAfter = (IChromatogram)after[i].InnerDataObject;
+                    Assert.Equal(chrom.Description.ChromType, chromAfter.Description.ChromType);
+                    Assert.Equal(chrom.XYStore.Count, chromAfter.XYStore.Count);
+                    Assert.Equal(chrom.PeakList == null, chromAfter.PeakList == null);
+                    if (chrom.PeakList == null)
+                    {
+                        continue;
+                    }
+                    Assert.Equal(chrom.PeakList.Count, chromAfter.PeakList.Count);
+                    for (int k = 0; k < chrom.PeakList.Count; k++)
+                    {
+                        Assert.Equal(((IChromPeak)chrom.PeakList[k]).Area, ((IChromPeak)chromAfter.PeakList[k]).Area, 6);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void OpeningADataFolderWithoutScanFileGivesTheOpenFailedMessage()
         {
             string folder = WriteDataFolder("NoScans.d", false);

@@ -839,23 +839,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
         #endregion
 
-        #region IConvertibleValueContainer
-        /// <summary>
-        /// The peaks keep the units of the data they were found in, which keeps its own units
-        /// (FXDataBase.ConvertUnits): nothing changes.
-        /// </summary>
-        public bool ConvertUnits(IPSetUnits units, IUnitsConverter converter)
-        {
-            return false;
-        }
-
-        /// <summary>The peaks' values carry no display precision of their own: nothing changes.</summary>
-        public bool UpdatePrecision()
-        {
-            return false;
-        }
-        #endregion
-
         #region ILastOperation
         public int LastError
         {
