@@ -155,20 +155,24 @@ namespace Tests
             Assert.InRange(peak.Width, 2.3548 * SigmaA * 0.95, 2.3548 * SigmaA * 1.05);
         }
 
+        // Extracts the spectrum averaged over compound B's peak through the extract command.
+        private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
+        {
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
+            return (IFXArrayStore)((ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject).XYStore;
+        }
+
         [Fact]
         public void SpectrumExtractedOverAPeakHoldsThatPeaksMasses()
         {
             AppManager app = OpenThroughCommands(WriteDataFolder("Spectrum.d", true));
-            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
-            RangeCollection overPeakB = new RangeCollection();
-            overPeakB.Add(new MinMaxRange(1.95, 2.05));
 
-            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
-                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
+            IFXArrayStore store = ExtractSpectrumOverPeakB(app);
 
-            List<DataItem> spectra = Items(app, ItemType.Spectrum);
-            Assert.NotEmpty(spectra);
-            IFXArrayStore store = (IFXArrayStore)((ISpectrum)spectra[spectra.Count - 1].InnerDataObject).XYStore;
             double[] mz = store.GetXArray();
             Assert.Equal(3, mz.Length);
             Assert.Equal(150.0, mz[0], 6);
@@ -196,12 +200,7 @@ namespace Tests
         public void PeaksAreFoundInAnExtractedSpectrum()
         {
             AppManager app = OpenThroughCommands(WriteDataFolder("SpectrumPeaks.d", true));
-            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
-            RangeCollection overPeakB = new RangeCollection();
-            overPeakB.Add(new MinMaxRange(1.95, 2.05));
-            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
-                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
-
+            ExtractSpectrumOverPeakB(app);
             ISpectrum spectrum = (ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject;
             spectrum.PeakList = null;
 
@@ -462,28 +461,23 @@ namespace Tests
         }
 
         [Fact]
-        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        public void RecalibrationSavedToTheAnalysisMovesTheMassesOfExtractedSpectra()
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
-            PSetExtractSpectrum request = new PSetExtractSpectrum();
-            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
-            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            AppManager app = OpenThroughCommands(WriteDataFolder("Recal.d", true));
+            int analysisId = Items(app, ItemType.Analysis)[0].DataSourceID;
             // The reference mass 300.2 is found at 300.25 after recalibration.
             PSetTofCalibration calibration = new PSetTofCalibration();
             calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
 
-            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+            app.Invoke(new CmdSaveRecalibrationToAnalysis(app, calibration, new int[] { analysisId }));
 
-            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
-            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
-            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            double[] mz = ExtractSpectrumOverPeakB(app).GetXArray();
             Assert.Equal(300.25, mz[1], 6);
             Assert.InRange(mz[0], 150.0, 150.05);
 
-            ((IUserCalibration)dataAccess).ClearUserCalibration();
+            app.Invoke(new CmdClearRecalibrationInAnalysis(app, new int[] { analysisId }));
 
-            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
-            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+            Assert.Equal(300.2, ExtractSpectrumOverPeakB(app).GetX(1), 6);
         }
 
         private static T RoundTrip<T>(T value)
@@ -642,6 +636,7 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 
 
 }
