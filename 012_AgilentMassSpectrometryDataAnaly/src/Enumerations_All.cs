@@ -184,13 +184,14 @@ public enum QualDataType
     MSMS,
     UV,
     Other,
+    // A TIC of data the peak spectra can't be extracted from (the data type of no scan data).
+    MsTic,
 
     // The names callers use for these data types.
     None = Unknown,
     Ms = MS,
     ms = MS,
     MSProfile = MS,
-    MsTic = MS,
     TIC = MS,
     tic = MS,
     EIC_XIC = MS,

@@ -102,6 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return sAnalysis.BackgroundSpectraCategoryId;
 
                 case ItemGroup.CompoundCategory:
+                case ItemGroup.CompoundSpectra: // compounds CmdCreateCompound makes
                     return sAnalysis.CompoundsNodeId;
 
                 // Compound groups sit beside the categories, directly under the analysis, not

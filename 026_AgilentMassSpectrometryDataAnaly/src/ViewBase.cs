@@ -488,7 +488,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (dataItemToInsert.ItemGroup != ItemGroup.MsAnalysesRoot &&
                     dataItemToInsert.ItemGroup != ItemGroup.CombinedMolecules &&
                     dataItemToInsert.ItemGroup != ItemGroup.CombinedFormulae &&
-                    dataItemToInsert.ItemGroup != ItemGroup.FoundPeaks && dataItemToInsert.ItemGroup != ItemGroup.Analysis)
+                    dataItemToInsert.ItemGroup != ItemGroup.FoundPeaks && dataItemToInsert.ItemGroup != ItemGroup.Analysis &&
+                    dataItemToInsert.ItemGroup != ItemGroup.Compound && dataItemToInsert.ItemGroup != ItemGroup.CompoundSpectra)
                 {
                     throw new ArgumentException("data item types do not match");
                 }

@@ -109,6 +109,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return m_backgroundSpectraCategoryId;
 
                 case ItemGroup.CompoundCategory:
+                case ItemGroup.CompoundSpectra: // compounds CmdCreateCompound makes
                     return m_compoundsNodeId;
 
                 // Compounds stay under their own analysis even in this view; a compound whose

@@ -260,7 +260,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Chromatogram = 16,
         Chromatographic = 17,
         ChromExtractUv = 18,
-        ChromPeakSpectrum = 19,
+        // A chromatogram peak's MS spectrum is a mass spectrum (the peak spectrum commands ask for it so).
+        ChromPeakSpectrum = MassSpectrum,
         CleanedSpectrumNormaled = 20,
         Combined = 21,
         CommonECILibSearchSpec = 22,
