@@ -737,15 +737,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// actions that are taken in the update.</param>
         protected void ClearProcessingResults(DataItem dtItem, ActionItemCollection actions)
         {
-            // Chromatograms and spectra keep their item but lose plot and spectral results. Result
-            // sequences lose their sequence items and compound results.
+            // Chromatograms and spectra keep their item but lose plot and spectral results.
+            // Compounds lose their results and the analysis its result sequences.
             if (dtItem.ItemType == ItemType.Chromatogram || dtItem.ItemType == ItemType.Spectrum)
             {
                 // Keep the meta data but kill the Plot
                 ClearPlotResults(dtItem, actions);
                 ClearSpectralResults(dtItem, actions);
             }
-            else if (dtItem.ItemType == ItemType.ResultSequence)
+            else if (dtItem.ItemType == ItemType.Compound)
             {
                 ClearResultSequence(dtItem, actions);
                 ClearCpdResults(dtItem, actions);
