@@ -84,17 +84,33 @@ namespace Tests
             return dataAccess;
         }
 
-        [Fact]
-        public void TicHoldsTheSummedAbundancesOfEachScan()
+        // The program as the headless host joins it: an application manager, initialized, with
+        // the data folder opened through the open command.
+        private static AppManager OpenThroughCommands(string folder)
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Tic.d", true));
-            PSetExtractChrom tic = new PSetExtractChrom();
-            tic.ChromatogramType = ChromType.TIC;
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, true, false));
+            return app;
+        }
 
-            IChromatogram[] chroms = dataAccess.ReadChromatogram(tic);
+        private static List<DataItem> Items(AppManager app, ItemType type)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(item => item.ItemType == type);
+        }
 
+        [Fact]
+        public void OpeningADataFolderShowsItsTicWithTheSummedAbundancesOfEachScan()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Tic.d", true));
+
+            List<DataItem> chroms = Items(app, ItemType.Chromatogram);
             Assert.Single(chroms);
-            IFXArrayStore store = (IFXArrayStore)chroms[0].XYStore;
+            Assert.Single(Items(app, ItemType.Analysis));
+            IChromatogram tic = (IChromatogram)chroms[0].InnerDataObject;
+            Assert.Equal(ChromType.TIC, tic.Description.ChromType);
+            IFXArrayStore store = (IFXArrayStore)tic.XYStore;
             Assert.Equal(301, store.Count);
             for (int i = 0; i <= 300; i += 25)
             {
@@ -108,18 +124,26 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void EicOfOneMassHasOnePeakWithTheGaussiansArea()
+        // Extracts the EIC of compound A's ion through the extract command; returns its tree item.
+        private static DataItem ExtractEic(AppManager app)
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Eic.d", true));
+            int analysisId = Items(app, ItemType.Analysis)[0].DataSourceID;
             PSetExtractChrom eic = new PSetExtractChrom();
             eic.ChromatogramType = ChromType.EIC;
             eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));
-            IChromatogram chrom = dataAccess.ReadChromatogram(eic)[0];
+            app.Invoke(new CmdExtractChromatogram(app, new int[] { analysisId }, eic));
+            return Items(app, ItemType.Chromatogram).Find(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.EIC);
+        }
 
-            IPeakList peaks = null;
-            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, null, ref peaks);
+        [Fact]
+        public void ExtractedEicIntegratesToOnePeakWithTheGaussiansArea()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Eic.d", true));
+            DataItem eicItem = ExtractEic(app);
 
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+
+            IPeakList peaks = ((IChromatogram)eicItem.InnerDataObject).PeakList;
             Assert.Equal(1, peaks.Count);
             IChromPeak peak = (IChromPeak)peaks[0];
             // Area in counts x seconds: height x sigma x sqrt(2 pi), sigma in minutes x 60.
@@ -131,17 +155,24 @@ namespace Tests
             Assert.InRange(peak.Width, 2.3548 * SigmaA * 0.95, 2.3548 * SigmaA * 1.05);
         }
 
-        [Fact]
-        public void AveragedSpectrumOverAPeakHoldsThatPeaksMasses()
+        // Extracts the spectrum averaged over compound B's peak through the extract command.
+        private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Spectrum.d", true));
-            PSetExtractSpectrum request = new PSetExtractSpectrum();
-            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
+            return (IFXArrayStore)((ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject).XYStore;
+        }
 
-            ISpectrum[] spectra = dataAccess.ReadSpectrum(request);
+        [Fact]
+        public void SpectrumExtractedOverAPeakHoldsThatPeaksMasses()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Spectrum.d", true));
 
-            Assert.Single(spectra);
-            IFXArrayStore store = (IFXArrayStore)spectra[0].XYStore;
+            IFXArrayStore store = ExtractSpectrumOverPeakB(app);
+
             double[] mz = store.GetXArray();
             Assert.Equal(3, mz.Length);
             Assert.Equal(150.0, mz[0], 6);
@@ -153,15 +184,86 @@ namespace Tests
         }
 
         [Fact]
-        public void DataFolderWithoutScanFileIsRefused()
+        public void IntegratedPeaksAreDeletedThroughTheDeleteCommand()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Delete.d", true));
+            DataItem eicItem = ExtractEic(app);
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            Assert.Equal(1, ((IChromatogram)eicItem.InnerDataObject).PeakList.Count);
+
+            app.Invoke(new CmdDeleteChromPeaks(app));
+
+            Assert.Equal(0, ((IChromatogram)eicItem.InnerDataObject).PeakList.Count);
+        }
+
+        [Fact]
+        public void PeaksAreFoundInAnExtractedSpectrum()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("SpectrumPeaks.d", true));
+            ExtractSpectrumOverPeakB(app);
+            ISpectrum spectrum = (ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject;
+            spectrum.PeakList = null;
+
+            app.Invoke(new CmdFindPeaksInSpectra(app));
+
+            IPeakList peaks = spectrum.PeakList;
+            Assert.Equal(3, peaks.Count);
+            Assert.Equal(300.2, peaks[1].CenterX, 6);
+        }
+
+        [Fact]
+        public void SavedResultsReopenAsTheSameTree()
+        {
+            string folder = WriteDataFolder("Saved.d", true);
+            AppManager app = OpenThroughCommands(folder);
+            ExtractEic(app);
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            List<DataItem> before = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
+
+            app.Invoke(new CmdSaveAnalysesFiles(app, null));
+            AppManager reopened = OpenThroughCommands(folder);
+
+            List<DataItem> after = reopened.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
+            Assert.Equal(before.Count, after.Count);
+            for (int i = 0; i < before.Count; i++)
+            {
+                Assert.Equal(before[i].ItemType, after[i].ItemType);
+                Assert.Equal(before[i].ItemGroup, after[i].ItemGroup);
+                IChromatogram chrom = before[i].InnerDataObject as IChromatogram;
+                if (chrom != null)
+                {
+                    IChromatogram chromAfter = (IChromatogram)after[i].InnerDataObject;
+                    Assert.Equal(chrom.Description.ChromType, chromAfter.Description.ChromType);
+                    Assert.Equal(chrom.XYStore.Count, chromAfter.XYStore.Count);
+                    Assert.Equal(chrom.PeakList == null, chromAfter.PeakList == null);
+                    if (chrom.PeakList == null)
+                    {
+                        continue;
+                    }
+                    Assert.Equal(chrom.PeakList.Count, chromAfter.PeakList.Count);
+                    for (int k = 0; k < chrom.PeakList.Count; k++)
+                    {
+                        Assert.Equal(((IChromPeak)chrom.PeakList[k]).Area, ((IChromPeak)chromAfter.PeakList[k]).Area, 6);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void OpeningADataFolderWithoutScanFileGivesTheOpenFailedMessage()
         {
             string folder = WriteDataFolder("NoScans.d", false);
 
-            IOException error = Assert.ThrowsAny<IOException>(() => Open(folder));
+            MSDAApplicationException error = Assert.Throws<MSDAApplicationException>(() => OpenThroughCommands(folder));
 
-            Assert.Contains("MSScan.txt", error.Message);
+            QualUserMessage message = (QualUserMessage)Assert.Single(error.UserMessages);
+            Assert.Equal(QualMessage.OpenFile_0_FailedWithError_1, message.QualMessageID);
+            // The message names the folder that failed to open.
+            string format = new QualUserMessage(QualMessage.OpenFile_0_FailedWithError_1, "\u0001", "\u0002").Message;
+            Assert.StartsWith(format.Substring(0, format.IndexOf('\u0001')) + folder, message.Message);
+            Assert.Contains("MSScan.txt", message.Message);
         }
-    
+
         [Fact]
         public void PeakFinderCentroidsAProfileSpectrumAndAssignsCharge()
         {
@@ -359,28 +461,23 @@ namespace Tests
         }
 
         [Fact]
-        public void RecalibrationSavedIntoTheDataFileMovesItsMasses()
+        public void RecalibrationSavedToTheAnalysisMovesTheMassesOfExtractedSpectra()
         {
-            IDataAccess dataAccess = Open(WriteDataFolder("Recal.d", true));
-            PSetExtractSpectrum request = new PSetExtractSpectrum();
-            request.ScanRange.Add(new MinMaxRange(1.95, 2.05));
-            ITofSpectrum spectrum = (ITofSpectrum)dataAccess.ReadSpectrum(request)[0];
+            AppManager app = OpenThroughCommands(WriteDataFolder("Recal.d", true));
+            int analysisId = Items(app, ItemType.Analysis)[0].DataSourceID;
             // The reference mass 300.2 is found at 300.25 after recalibration.
             PSetTofCalibration calibration = new PSetTofCalibration();
             calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
 
-            ((IUserCalibration)dataAccess).SaveUserCalibration(calibration);
+            app.Invoke(new CmdSaveRecalibrationToAnalysis(app, calibration, new int[] { analysisId }));
 
-            Assert.True(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
-            ISpectrum recalibrated = dataAccess.ReadSpectrum(request)[0];
-            double[] mz = ((IFXArrayStore)recalibrated.XYStore).GetXArray();
+            double[] mz = ExtractSpectrumOverPeakB(app).GetXArray();
             Assert.Equal(300.25, mz[1], 6);
             Assert.InRange(mz[0], 150.0, 150.05);
 
-            ((IUserCalibration)dataAccess).ClearUserCalibration();
+            app.Invoke(new CmdClearRecalibrationInAnalysis(app, new int[] { analysisId }));
 
-            Assert.False(((IUserCalibration)dataAccess).IsUserCalibrationPresent());
-            Assert.Equal(300.2, ((IFXArrayStore)dataAccess.ReadSpectrum(request)[0].XYStore).GetX(1), 6);
+            Assert.Equal(300.2, ExtractSpectrumOverPeakB(app).GetX(1), 6);
         }
 
         private static T RoundTrip<T>(T value)
@@ -539,5 +636,8 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
+
+
 }
 }

@@ -1073,6 +1073,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         CommandDirty = DI_ATTR_SAVE_NEEDED,
         IS_PROFILE = DI_ATTR_PROFILE_MASS_SPECTRUM,
         IsProfile = DI_ATTR_PROFILE_MASS_SPECTRUM,
+        ms = DI_ATTR_PROFILE_MASS_SPECTRUM,
         PSET_USAGE = DI_ATTR_USAGE_KEYS,
         SettingsUsageKey = DI_ATTR_USAGE_KEYS,
         Name = DI_ATTR_USAGE_KEYS,
@@ -1093,6 +1094,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         AnchorFlag = DI_ATTR_PLOT_ANCHORED,
         FIND_COMPOUND_RESULT = DI_ATTR_FindCompoundsResult,
         ExtractedByCmpd = DI_ATTR_FindCompoundsResult,
+        IS_CMPD_CHROM = DI_ATTR_FindCompoundsResult,
+        FlagStateIsSecondaryResultNode = DI_ATTR_FindCompoundsResult,
+        IS_CHECKED = DI_ATTR_IS_HIGHLIGHTED,
+        IsChecked = DI_ATTR_IS_HIGHLIGHTED,
+        Checked = DI_ATTR_IS_HIGHLIGHTED,
         VALIDATION_STATUS = ValidationStatus,
         ORICALC = ManufacturedPlot,
         IsManufactured = ManufacturedPlot,
@@ -1102,17 +1108,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         specType = SpecType,
         NonPersistedSpecType = SpecType,
         SUPPORTS_SPECTRUM_EXTRACTION = SupportsSpectrumExtraction,
+        IS_SIGNAL_CHROM = SupportsSpectrumExtraction,
         Parent = DI_ATTR_PARENT_ITEM_ID,
         ParentID = DI_ATTR_PARENT_ITEM_ID,
         ParentDataItemID = DI_ATTR_PARENT_ITEM_ID,
         ParentItemId = DI_ATTR_PARENT_ITEM_ID,
 
         /// <summary>Attributes written for some kinds of data items only, or asked for by queries.</summary>
-        DISPLAY_DEPENDENT, MS_CHROMTYPE, SPEC_ISCOMPOUND, IS_CHECKED, IsChecked, Checked,
+        DISPLAY_DEPENDENT, MS_CHROMTYPE, SPEC_ISCOMPOUND,
         HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
-        BPCChrom, IS_CMPD_CHROM, IS_SIGNAL_CHROM, TargetedFeatureChrom, IsFeature,
+        BPCChrom, TargetedFeatureChrom, IsFeature,
         IsIonPolarityNegative, IsMSSimFullScan, DataAnalysisMSDType, ATTR_ES_IS_TOF_DATA,
-        PointsDataOverwritten, FlagStateCanBeDeleted, FlagStateIsSecondaryResultNode, ms, IsMarked,
+        PointsDataOverwritten, FlagStateCanBeDeleted, IsMarked,
     }
 
     /// <summary>
