@@ -253,10 +253,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return this[usageKey];
         }
 
-        /// <summary>The current method's parameter set under the usage key, or a copy of it.</summary>
+        /// <summary>
+        /// The parameter set under the usage key (of the method, or of the program settings the
+        /// settings dialogs also edit), or a copy of it.
+        /// </summary>
         internal IParameterSet GetMethodPset(string usageKey, bool cloned)
         {
-            IParameterSet pset = m_currentMethod[usageKey];
+            IParameterSet pset = this[usageKey];
             return cloned ? (IParameterSet)pset.Clone() : pset;
         }
 
