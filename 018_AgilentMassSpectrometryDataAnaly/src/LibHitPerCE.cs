@@ -107,7 +107,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 (this as ILibHitPerCE).PrecursorMZ = spectralLibHit.MzOfInterest;
             // The hit's MatchFactor is stored under LibraryMatchScore through the explicit
             // MatchScore property.
-            if (shit.HasValue(ResultAttribute.MatchScore))
+            if (shit.HasValue(ResultAttribute.MatchFactor))
                 (this as ILibHitPerCE).MatchScore = spectralLibHit.MatchFactor;
             if (shit.HasValue(ResultAttribute.ReverseScore))
                 (this as ILibHitPerCE).ReverseScore = spectralLibHit.ReverseScore;

@@ -76,14 +76,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ResultAttributeInfo rai;
                 foreach (KeyValuePair<ResultAttribute, ResultAttributeInfo> kvp in ad.Dictionary)
                 {
-                    // A definition from a source set is taken only if it is not skip-listed, not
-                    // already present and not a mapped attribute. So the first definition of an
-                    // attribute wins, and later technique merges cannot replace it.
+                    // A definition from a source set is taken only if it is not skip-listed and
+                    // not already present; a mapped attribute is defined under the attribute the
+                    // merged hit holds it as. So the first definition of an attribute wins, and
+                    // later technique merges cannot replace it.
                     if (!m_s_attrSkipList.Contains(kvp.Key))
                     {
                         // Dictionary.Add throws on a duplicate key, so this ContainsKey test is
                         // also what keeps overlapping technique definition sets from failing.
-                        if ((m_attrDefs.Dictionary.ContainsKey(kvp.Key) == false) && (!IsToBeMappedAttribute(kvp.Key)))
+                        ResultAttribute attribute = GetMappedResultAttribute(kvp.Key);
+                        if (m_attrDefs.Dictionary.ContainsKey(attribute) == false)
                         {
                             // The source definition is cloned before its Category is changed. The
                             // shared definition of the source technique keeps its own category;
@@ -91,7 +93,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             rai = kvp.Value.Clone();
                             rai.Category = category;
 
-                            m_attrDefs.Dictionary.Add(kvp.Key, rai);
+                            m_attrDefs.Dictionary.Add(attribute, rai);
                         }
                     }
                 }

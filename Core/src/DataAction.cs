@@ -32,7 +32,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DeselectSelected,
         HighlightedMSScan,
         HighlightedPeaks, IdentificationAlgorithmCreate, IdentificationAlgorithmEdit,
-        IdentificationAlgorithmSwitch, IdentificationAlgorithmUpdate,
+        IdentificationAlgorithmSwitch,
         MatchThresholdAdjusted,
         Removed_SpectralLibSearchLibHit, Selected,
         SpectrumAutoThresholdSettingsAdd, SpectrumProcess,
@@ -93,6 +93,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SetIntRange = Changed_SpectrumList, CalcNormalization = Changed_SpectrumList,
         SetSpectrum = Changed_MzHistResults, EditCompoundLabel = Changed_MzHistResults,
         SetMsFragmenterTargetVoltagePrediction = Changed_ResultList, PeakMatch = Changed_ResultList, AddResultToItem = Changed_ResultList, ModifyInnerData = Changed_ResultList, UpdateCustomDataObject = Changed_ResultList, AddDbSearchResultToItem = Changed_ResultList, ManIdResultsChanged = Changed_ResultList, CompoundCombineID = Changed_ResultList, CompoundUpdateCombinedIDResults = Changed_ResultList, DA_ChangeBestHitInCompound = Changed_ResultList, SelectFormula = Changed_ResultList, QualAddRemoveResult = Changed_ResultList, DeleteMergedIdHits = Changed_ResultList, DeleteMergedIdHitsPost = Changed_ResultList, DeleteFormulaBody = Changed_ResultList, FormulaSelectionChanged = Changed_ResultList, HighlightSearchHit = Changed_ResultList, DA_ChangeBestLibrarySearchHitInSpectrum = Changed_ResultList, QualModifySuggestedLibSearchBestHit = Changed_ResultList, SetBestCombinedIDResult = Changed_ResultList, CmdHighlightCombinedResult = Changed_ResultList, CmdChangeCollisionEnergyLibHit = Changed_ResultList, BioMatchResultBestResultChange = Changed_ResultList, CompoundSpectrumErrorFormulaRemoved = Changed_ResultList, CompoundLevelResultsDeleted = Changed_ResultList, CompoundChanged = Changed_ResultList, CombinedIdResults = Changed_ResultList, EditCompound = Changed_ResultList, EditChangeActiveResultList = Changed_ResultList, MFEUpdateIDResult = Changed_ResultList, ModifyTopResult = Changed_ResultList, PerformMolecularFormulaGeneration = Changed_ResultList, PerformFragmentFormulaGeneration = Changed_ResultList, SearchCpdDatabase = Changed_ResultList, GCMSSetCompoundName = Changed_ResultList, DataItemChanged = Changed_ResultList, DA_ClearProcessingResults = Changed_ResultList, CalculateSNR = Changed_ResultList, AddChargeStates = Changed_ResultList, UpdateObject = Changed_ResultList, EditData = Changed_ResultList, UpdateChildren = Changed_ResultList, UpdateRenderData = Changed_ResultList, QualModifyChromDescription = Changed_ResultList, QualModifyScanDescription = Changed_ResultList, ChromImported = Changed_ResultList, ActionExtractMsActual = Changed_ResultList, BgDataDecayUpdate = Changed_ResultList, UpdateChromatogramCorrelation = Changed_ResultList,
+        // The identification commands change the items' results: after them the identification results are combined again (ExecuteCombineAllIDResults).
+        IdentificationAlgorithmUpdate = Changed_ResultList,
         SetCpdDelayTime = ChangedDelayTime, ShiftDelayTime = ChangedDelayTime, DataItemAdjustDelayTime = ChangedDelayTime,
         MakeFormulaIDFinal = Changed_FormulaCalculatorResults, FindCpdsByFormulaGeneration = Changed_FormulaCalculatorResults,
         MakeHypothesisFormulaIDFinal = Changed_FormulaCalculatorSettings, FindCpdsByFormulaReconcile = Changed_FormulaCalculatorSettings,
