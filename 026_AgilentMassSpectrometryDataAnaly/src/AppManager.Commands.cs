@@ -349,6 +349,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     "System.dll", "System.Core.dll", "System.Data.dll", "System.Xml.dll", "System.Drawing.dll", "System.Windows.Forms.dll",
                     typeof(CommandBase).Assembly.Location,
                     typeof(IDataAccess).Assembly.Location,
+                    typeof(MSLevel).Assembly.Location,
                 };
             }
         }
