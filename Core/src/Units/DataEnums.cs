@@ -296,7 +296,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MS = 51,
         MS1 = 52,
         MSD = 53,
-        MSDSpec = 54,
+        MSDSpec = MassSpectrum,
         MsMsSpectrum = 55,
         MsmsSum = 56,
         MspSpecType = 57,
