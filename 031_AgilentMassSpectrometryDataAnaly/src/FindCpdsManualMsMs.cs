@@ -1597,7 +1597,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                      curType != MSScanType.All &&
                      curType != MSScanType.AllMS &&
                      curType != MSScanType.AllMSN &&
-                     (typesPresent & curType) > 0 )
+                     (typesPresent & curType) > 0 &&
+                     !msMsTypes.Contains(curType) ) // a type's other names give its value again
                 {
                     msMsTypes.Add(curType);
                 }

@@ -44,8 +44,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MS2 = MSMS,
         MSn = MSMS,
         MS2NonIsolated = 3,
-        Undefined = 4,
-        Unspecified = Undefined,
+        // No particular level: all levels (auto MS/MS asks for the file's levels so).
+        Undefined = All,
+        Unspecified = All,
     }
 
     /// <summary>Scan types (bit flags: a file's scan types and a filter combine them).</summary>

@@ -1543,6 +1543,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             double[] times;
             float[] values;
             int[] ids;
+            if (filter.MSScanTypeFilter == MSScanType.MRM && filter.ChromatogramType == ChromType.TIC
+                && (filter.MzOfInterestRanges == null || filter.MzOfInterestRanges.Length == 0))
+            {
+                // One chromatogram per MRM transition: the product ion's abundance in the MRM scans
+                // of its precursor. Its m/z of interest is the precursor, its signal range the product.
+                foreach (double[] transition in m_fileInformation.MSScanFileInformation.MRMTransitions)
+                {
+                    ScanSelection one = Selection(filter);
+                    one.PrecursorMin = transition[0] - 0.05;
+                    one.PrecursorMax = transition[0] + 0.05;
+                    m_folder.Eic(one, new double[] { transition[1] - 0.5 }, new double[] { transition[1] + 0.5 }, out times, out values, out ids);
+                    BDAChromData chrom = MSChrom(times, values, ids, filter, new IRange[] { new CenterWidthRange(transition[1], 0.0) });
+                    chrom.ChromFilter.MzOfInterestRanges = new IRange[] { new MinMaxRange(transition[0], transition[0]) };
+                    result.Add(chrom);
+                }
+                return result.ToArray();
+            }
             switch (filter.ChromatogramType)
             {
                 case ChromType.BPC:

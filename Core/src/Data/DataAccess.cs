@@ -540,13 +540,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (m_bda != null && chromData.ScanIds != null)
                 {
                     Dictionary<int, double> byId = new Dictionary<int, double>();
+                    Dictionary<int, int> segments = new Dictionary<int, int>();
                     foreach (Agilent.MassSpectrometry.DataAccess.ScanRecord scan in m_bda.Folder.Scans)
                     {
                         byId[scan.ScanId] = scan.BasePeakMz;
+                        segments[scan.ScanId] = scan.TimeSegment;
                     }
+                    int firstSegment = int.MaxValue, lastSegment = int.MinValue, segment;
                     for (int i = 0; i < x.Length && i < chromData.ScanIds.Length; i++)
                     {
                         byId.TryGetValue(chromData.ScanIds[i], out bpm[i]);
+                        if (segments.TryGetValue(chromData.ScanIds[i], out segment))
+                        {
+                            firstSegment = Math.Min(firstSegment, segment);
+                            lastSegment = Math.Max(lastSegment, segment);
+                        }
+                    }
+                    // The time segments of the scans behind the points; the text form has one scan
+                    // segment per time segment.
+                    if (firstSegment <= lastSegment)
+                    {
+                        description.TimeSegmentNumber = new MinMaxRange(firstSegment, lastSegment);
+                        description.ScanSegmentNumber = new MinMaxRange(1, 1);
                     }
                 }
                 AcqMetaData scans = new AcqMetaData((double[])x.Clone(), bpm);

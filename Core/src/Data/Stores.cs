@@ -204,6 +204,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public void SetData(double[] x, float[] y, int count, IMinMaxRange measuredRange)
         {
+            // A count below 0 (auto MS/MS passes -1) takes all the points.
+            if (count < 0 && x != null && y != null)
+            {
+                count = Math.Min(x.Length, y.Length);
+            }
             if (x == null || y == null || count > x.Length || count > y.Length)
             {
                 throw new ArgumentException("X and Y arrays must hold count points.");
