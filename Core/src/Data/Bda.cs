@@ -1543,8 +1543,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             double[] times;
             float[] values;
             int[] ids;
-            if (filter.MSScanTypeFilter == MSScanType.MRM && filter.ChromatogramType == ChromType.TIC
-                && (filter.MzOfInterestRanges == null || filter.MzOfInterestRanges.Length == 0))
+            if (filter.ChromatogramType == ChromType.MRM)
             {
                 // One chromatogram per MRM transition: the product ion's abundance in the MRM scans
                 // of its precursor. Its m/z of interest is the precursor, its signal range the product.

@@ -426,6 +426,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 case ChromType.BPC:
                     return ChromType.BPC;
+                case ChromType.MRM:
+                    return ChromType.MRM;
                 case ChromType.EIC:
                 case ChromType.EICTIC:
                 case ChromType.EICChromatograms:
