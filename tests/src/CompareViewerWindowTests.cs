@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinToolbars;
+using Xunit;
+
+namespace Tests
+{
+    // The compare results viewer's window (011): its menu bar and the handler its tools reach.
+    public class CompareViewerWindowTests
+    {
+        const BindingFlags Internal = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+
+        /// <summary>The viewer's window for the samples of a command line, as its Program makes it.</summary>
+        static Form Viewer(params string[] commandLine)
+        {
+            Assembly viewer = Assembly.Load("EvteNo");
+            Type argsType = viewer.GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.ApplicationArgs", true);
+            object args = Activator.CreateInstance(argsType, Internal, null, new object[] { commandLine }, null);
+            Assert.Equal(string.Empty, argsType.GetMethod("Parse", Internal).Invoke(args, null) ?? string.Empty);
+            Type formType = viewer.GetTypes().First(t => t.Name == "MainFormP1");
+            return (Form)Activator.CreateInstance(formType, Internal, null, new object[] { args }, null);
+        }
+
+        /// <summary>Opens a menu of the menu bar and clicks one of its items, as the mouse does.</summary>
+        static void ClickMenuItem(ToolStripMenuItem menu, string key)
+        {
+            menu.ShowDropDown();
+            Application.DoEvents();
+            ToolStripMenuItem item = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Name == key);
+            Assert.True(item.Visible && item.Enabled, key);
+            item.PerformClick();
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void ViewMenuOfTheMenuBarShowsAndClosesTheCompoundListPane()
+        {
+            string sample = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N") + ".d");
+            Directory.CreateDirectory(Path.Combine(sample, "AcqData"));
+            try
+            {
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    // The sample holds no compare results: the window says so and stays open.
+                    List<string> messages = WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); });
+                    Assert.NotEmpty(messages);
+                    UltraDockManager dock = WindowDriver.Field<UltraDockManager>(form, "ultraDockManager1");
+                    DockableControlPane compounds = dock.PaneFromControl(WindowDriver.Field<Panel>(form, "panelCompoundTable"));
+                    Assert.True(compounds.IsVisible, "compound list pane shown");
+
+                    // The menu bar shows the window's menus; View drops down its pane switches.
+                    MenuStrip menuBar = form.Controls.OfType<UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<MenuStrip>()).Single();
+                    Assert.Equal(new[] { "File", "Edit", "View", "Help" }, menuBar.Items.Cast<ToolStripItem>().Where(i => i.Visible).Select(i => i.Text.Replace("&", string.Empty)).ToArray());
+                    ToolStripMenuItem view = menuBar.Items.OfType<ToolStripMenuItem>().Single(i => i.Name == "View");
+                    StateButtonTool state = (StateButtonTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrMainWindow").Tools["Compound List State"];
+
+                    // A click on View > Compound Compare List reaches the window's ToolClick handler
+                    // with that key: checked shows the pane, unchecked closes it.
+                    if (!state.Checked)
+                    {
+                        ClickMenuItem(view, "Compound List State");
+                        Assert.True(state.Checked);
+                        Assert.True(compounds.IsVisible);
+                    }
+                    ClickMenuItem(view, "Compound List State");
+                    Assert.False(state.Checked);
+                    Assert.False(compounds.IsVisible);
+                }
+            }
+            finally
+            {
+                Directory.Delete(sample, true);
+            }
+        }
+    }
+}
