@@ -80,9 +80,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 return dataItem.DataSourceID; // Root Node;
             }
 
-            // The compare results are no analysis's: their collection sits under the root, each
-            // result under the collection (whose id it is created with as its data source).
-            if (dataItem.ItemType == ItemType.DifferentialResultCollection)
+            // The compare results are no analysis's: their collection (and the compare result options)
+            // of no data source sit under the root, each result under the collection (whose id it is
+            // created with as its data source).
+            if (dataItem.DataSourceID == 0)
             {
                 return RootItemId;
             }

@@ -20,12 +20,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  CHROM_AND_MASS_SPEC_ANALYSIS, COMPAREANALYSIS, Calculated, Calibrant,
  ChromExtractedByDifferentialAnalysis, ChromExtractedBySearchLib, ChromPeaks, ChromTIC,
  ChromUnknown, Chromatogram_Generic, Chromatograms, CombinedFormulae, CombinedIlluminated,
- CombinedMolecules, CompareResultOptions, Comparisons, CompoundCandidateFormulaLibraryResults,
+ CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
  Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
- DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions, DifferentialResults,
+ DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
  IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
@@ -47,5 +47,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
+        // The compare files its results' collection, the results and their compounds under these
+        // (the load of saved results makes the collection as CompareResultOptions).
+        DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
     }
 }

@@ -88,6 +88,38 @@ namespace Tests
             throw new InvalidOperationException("not open: " + folder);
         }
 
+        // P1: open the reference and the sample, find their compounds (molecular features) and
+        // compare them; the sample's id is handed back.
+        private static int Compare(AppManager app, string reference, string sample)
+        {
+            new CmdInitializeApplication(app).Execute();
+            new CmdOpenAnalysisFile(app, new string[] { reference, sample }, AnalysisMethodLoadOptions.DoNotLoadMethod, false, false).Execute();
+            int referenceId = AnalysisId(app, reference);
+            int sampleId = AnalysisId(app, sample);
+            new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, new int[] { referenceId, sampleId }, null).Execute();
+            new CmdCompareAnalysis(app, referenceId, new int[] { sampleId }).Execute();
+            return sampleId;
+        }
+
+        private static IDifferentialCompound[] OnlyInSample(AppManager app, out int matched)
+        {
+            List<IDifferentialCompound> onlyInSample = new List<IDifferentialCompound>();
+            matched = 0;
+            foreach (IDataItem item in Items(app, ItemType.DifferentialCompound))
+            {
+                IDifferentialCompound difference = (IDifferentialCompound)item.DataObj;
+                if (difference.ReferencedCompound == null)
+                {
+                    onlyInSample.Add(difference);
+                }
+                else if (difference.SampleCompound != null)
+                {
+                    matched++;
+                }
+            }
+            return onlyInSample.ToArray();
+        }
+
         [Fact]
         public void CompareAnalyses_FindsTheCompoundOnlyTheSampleHolds()
         {
@@ -95,12 +127,7 @@ namespace Tests
             string sample = WriteDataFolder("Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
 
             AppManager app = new AppManager();
-            new CmdInitializeApplication(app).Execute();
-            new CmdOpenAnalysisFile(app, new string[] { reference, sample }, AnalysisMethodLoadOptions.DoNotLoadMethod, false, false).Execute();
-            int referenceId = AnalysisId(app, reference);
-            int sampleId = AnalysisId(app, sample);
-            new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, new int[] { referenceId, sampleId }, null).Execute();
-            new CmdCompareAnalysis(app, referenceId, new int[] { sampleId }).Execute();
+            Compare(app, reference, sample);
 
             List<IDifferentialCompound> onlyInSample = new List<IDifferentialCompound>();
             int matched = 0;
@@ -120,6 +147,27 @@ namespace Tests
             IDifferentialCompound extra = Assert.Single(onlyInSample);
             Assert.Equal(Apexes[2], extra.SampleCompound.RetentionTime, 1);
             Assert.Equal(MSCalculator.CalculateIsotopePattern(ExtraFormula, new SpeciesDefinition(1, -1, 1, "H")).Peaks[0].CentroidMZ - 1.007276, extra.SampleCompound.Mass, 2);
+        }
+
+        // P2 opens what P1 saved: the compare results written into the sample folder load into a
+        // new session (as the viewer starts on that folder) with the same difference.
+        [Fact]
+        public void SavedCompareResults_LoadWithTheSample()
+        {
+            string reference = WriteDataFolder("Reference.d", ReferenceFormulas);
+            string sample = WriteDataFolder("Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+            AppManager compared = new AppManager();
+            new CmdSaveCompareResults(compared, new int[] { Compare(compared, reference, sample) }).Execute();
+
+            AppManager viewer = new AppManager();
+            new CmdInitializeApplication(viewer).Execute();
+            new CmdChangeNavigationMode(viewer, AppNavigationMode.Compare).Execute();
+            new CmdLoadCompareResults(viewer, sample).Execute();
+
+            int matched;
+            IDifferentialCompound extra = Assert.Single(OnlyInSample(viewer, out matched));
+            Assert.Equal(2, matched);
+            Assert.Equal(Apexes[2], extra.SampleCompound.RetentionTime, 1);
         }
     }
 }

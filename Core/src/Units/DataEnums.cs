@@ -74,15 +74,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DeconvolutionSpectrum = 43,
         DerivedData = 44,
         DifferenceSnapshotGraphics = 45,
-        DifferentialResultCollection = 46,
-        DifferentialResultData = 47,
+        // The compare writes its results under these names and the load of saved results makes
+        // their collection as a Method: the collection is a folder, each result a differential
+        // analysis.
+        DifferentialResultCollection = Folder,
+        DifferentialResultData = DifferentialAnalysis,
         Document = 48,
         ExtraInformation = 49,
         FeatureResult = 50,
         FileItem = 51,
         Group = 52,
         ManualRange = 53,
-        Method = 54,
+        Method = Folder,
         MirrorPlot = 55,
         MirrorPlotBottom = 56,
         MirrorPlotOverlay = 57,
