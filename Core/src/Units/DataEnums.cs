@@ -93,7 +93,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MirrorPlotSpectrumBottom = 59,
         MirrorPlotSpectrumTop = 60,
         MirrorPlotTop = 61,
-        MS = 62,
+        MS = Spectrum,
         MSChart = 63,
         MSData = 64,
         MsPeak = 65,
@@ -263,7 +263,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Chromatogram = 16,
         Chromatographic = 17,
         ChromExtractUv = 18,
-        ChromPeakSpectrum = 19,
+        // A chromatogram peak's MS spectrum is a mass spectrum (the peak spectrum commands ask for it so).
+        ChromPeakSpectrum = MassSpectrum,
         CleanedSpectrumNormaled = 20,
         Combined = 21,
         CommonECILibSearchSpec = 22,
