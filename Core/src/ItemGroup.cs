@@ -12,11 +12,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compound, COMPOUND = Compound,
         DifferentialAnalysis, DIFFERENTIALANALYSIS = DifferentialAnalysis,
         DifferentialCompound, DIFFERENTIALCOMPOUND = DifferentialCompound,
-        BackgroundSpectrum, BackGroundSpectrum = BackgroundSpectrum,
  ANALYSIS_RESULT_EXT, AnalysesCategory, DATAFOLDER = AnalysesCategory, Analysis, AnalysisSettings, AppSettings,
  AppSettingsDocument, AutoAnnotation, BASEANALYSIS,
- BackgroundAnalysis, BackgroundSpecItemGroup, BackgroundSpectra, BackgroundSubtractedAnalysis,
- BackgroundSubtraction, BinaryCompoundChromItemGroup, BinaryMSSpecItemGroup,
+ BackgroundAnalysis, BackgroundSpecItemGroup, BackgroundSubtractedAnalysis,
+ BinaryCompoundChromItemGroup, BinaryMSSpecItemGroup,
  CHROM_AND_MASS_SPEC_ANALYSIS, COMPAREANALYSIS, Calculated, Calibrant,
  ChromExtractedByDifferentialAnalysis, ChromExtractedBySearchLib, ChromPeaks, ChromTIC,
  ChromUnknown, Chromatogram_Generic, Chromatograms, CombinedFormulae, CombinedIlluminated,
@@ -42,9 +41,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  XIC, CompoundIDTable,
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
-        CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, TIC = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
-        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, ViewPreview = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
-        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup,
+        CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
+        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, ViewPreview = BinaryMSSpecItemGroup, TIC = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
+        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
     }

@@ -197,6 +197,30 @@ namespace Tests
         }
 
         [Fact]
+        public void SubtractingTheBackgroundExtractedAfterThePeaksLeavesThePeaksOwnMasses()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Background.d", true));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection afterThePeaks = new RangeCollection();
+            afterThePeaks.Add(new MinMaxRange(2.6, 2.8));
+            app.Invoke(new CmdExtractSpectrum(app, afterThePeaks, ExtractedSpectrumDestination.MoveToBackGroundSpectra,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
+            DataItem background = Assert.Single(Items(app, ItemType.Spectrum));
+            Assert.Equal(ItemGroup.BackgroundSpectrum, background.ItemGroup);
+            ExtractSpectrumOverPeakB(app);
+
+            app.Invoke(new CmdSubtractBackgroundSpectrum(app));
+
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.Equal(3, spectra.Count);
+            spectra.Sort((a, b) => a.ItemID.CompareTo(b.ItemID));
+            ISpectrum difference = (ISpectrum)spectra[2].InnerDataObject;
+            IFXArrayStore store = (IFXArrayStore)difference.XYStore;
+            Assert.Equal(0.0, store.GetY(store.IndexAtX(150.0)), 3);
+            Assert.True(store.GetY(store.IndexAtX(300.2)) > 1000);
+        }
+
+        [Fact]
         public void PeaksAreFoundInAnExtractedSpectrum()
         {
             AppManager app = OpenThroughCommands(WriteDataFolder("SpectrumPeaks.d", true));
@@ -322,26 +346,6 @@ namespace Tests
             MassSpectrum spectrum = new MassSpectrum();
             spectrum.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.MassToChargeRatio, DataUnit.Mz, DataValueType.AbsoluteAbundance, DataUnit.Counts));
             return spectrum;
-        }
-
-        [Fact]
-        public void SubtractingTheBackgroundSpectrumLeavesThePeaksOwnMasses()
-        {
-            IDataAccess dataAccess = Open(WriteDataFolder("Background.d", true));
-            PSetExtractSpectrum peak = new PSetExtractSpectrum();
-            peak.ScanRange.Add(new MinMaxRange(1.95, 2.05));
-            PSetExtractSpectrum background = new PSetExtractSpectrum();
-            background.ScanRange.Add(new MinMaxRange(2.6, 2.8));
-            ISpectrum a = dataAccess.ReadSpectrum(peak)[0];
-            ISpectrum b = dataAccess.ReadSpectrum(background)[0];
-
-            IObjectMath2D math = new ObjMath2D();
-            ISpectrum difference = (ISpectrum)math.Subtract(a, b, true);
-
-            IFXArrayStore store = (IFXArrayStore)difference.XYStore;
-            Assert.Equal(0.0, store.GetY(store.IndexAtX(150.0)), 3);
-            Assert.True(store.GetY(store.IndexAtX(300.2)) > 1000);
-            Assert.Equal("Subtract", difference.XYProcessingHistory.AlgorithmInfo.Name);
         }
 
         [Fact]
@@ -636,6 +640,7 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 
 
 

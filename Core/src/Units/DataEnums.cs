@@ -119,7 +119,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SettingsEditorItem = 88,
         Spectra = 89,
         Spectral = 90,
-        SpectrumItem = 91,
+        SpectrumItem = Spectrum,
         TargetCompoundResult3 = 92,
         TopSnapshotGraphics = 93,
         UnitMassSpectrum = 94,

@@ -1107,6 +1107,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         SpectrumType = SpecType,
         specType = SpecType,
         NonPersistedSpecType = SpecType,
+        DataAnalysisMSDType = SpecType,
         SUPPORTS_SPECTRUM_EXTRACTION = SupportsSpectrumExtraction,
         IS_SIGNAL_CHROM = SupportsSpectrumExtraction,
         Parent = DI_ATTR_PARENT_ITEM_ID,
@@ -1118,7 +1119,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         DISPLAY_DEPENDENT, MS_CHROMTYPE, SPEC_ISCOMPOUND,
         HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
         BPCChrom, TargetedFeatureChrom, IsFeature,
-        IsIonPolarityNegative, IsMSSimFullScan, DataAnalysisMSDType, ATTR_ES_IS_TOF_DATA,
+        IsIonPolarityNegative, IsMSSimFullScan, ATTR_ES_IS_TOF_DATA,
         PointsDataOverwritten, FlagStateCanBeDeleted, IsMarked,
     }
 
