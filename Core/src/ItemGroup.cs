@@ -12,20 +12,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compound, COMPOUND = Compound,
         DifferentialAnalysis, DIFFERENTIALANALYSIS = DifferentialAnalysis,
         DifferentialCompound, DIFFERENTIALCOMPOUND = DifferentialCompound,
-        BackgroundSpectrum, BackGroundSpectrum = BackgroundSpectrum,
  ANALYSIS_RESULT_EXT, AnalysesCategory, DATAFOLDER = AnalysesCategory, Analysis, AnalysisSettings, AppSettings,
  AppSettingsDocument, AutoAnnotation, BASEANALYSIS,
- BackgroundAnalysis, BackgroundSpecItemGroup, BackgroundSpectra, BackgroundSubtractedAnalysis,
- BackgroundSubtraction, BinaryCompoundChromItemGroup, BinaryMSSpecItemGroup,
+ BackgroundAnalysis, BackgroundSpecItemGroup, BackgroundSubtractedAnalysis,
+ BinaryCompoundChromItemGroup, BinaryMSSpecItemGroup,
  CHROM_AND_MASS_SPEC_ANALYSIS, COMPAREANALYSIS, Calculated, Calibrant,
  ChromExtractedByDifferentialAnalysis, ChromExtractedBySearchLib, ChromPeaks, ChromTIC,
  ChromUnknown, Chromatogram_Generic, Chromatograms, CombinedFormulae, CombinedIlluminated,
- CombinedMolecules, CompareResultOptions, Comparisons, CompoundCandidateFormulaLibraryResults,
+ CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
  Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
- DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions, DifferentialResults,
+ DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
  IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
@@ -42,10 +41,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  XIC, CompoundIDTable,
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
-        CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, TIC = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
-        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, ViewPreview = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
-        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup,
+        CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
+        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, ViewPreview = BinaryMSSpecItemGroup, TIC = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
+        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
+        // The compare files its results' collection, the results and their compounds under these
+        // (the load of saved results makes the collection as CompareResultOptions).
+        DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
     }
 }
