@@ -155,6 +155,24 @@ namespace Tests
             Assert.InRange(peak.Width, 2.3548 * SigmaA * 0.95, 2.3548 * SigmaA * 1.05);
         }
 
+        [Fact]
+        public void IntegratingWithPeakSpectraGivesTheSpectrumOverThePeak()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("PeakSpectrum.d", true));
+            ExtractEic(app);
+
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, true, null));
+
+            DataItem peakSpectrum = Assert.Single(Items(app, ItemType.Spectrum));
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)peakSpectrum.InnerDataObject).XYStore;
+            double[] mz = store.GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(150.0, mz[0], 6);
+            Assert.Equal(200.1, mz[1], 6);
+            Assert.Equal(201.1, mz[2], 6);
+            Assert.InRange(store.GetY(2) / store.GetY(1), 0.199, 0.201);
+        }
+
         // Extracts the spectrum averaged over compound B's peak through the extract command.
         private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {
@@ -640,6 +658,7 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 
 
 

@@ -229,7 +229,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MassSpec = MassSpectrum,
         StandardMassSpec = MassSpectrum,
         Mass = MassSpectrum,
-        Peak = 2,
+        Peak = MassSpecPeakList,
         Centroid = Peak,
         Profile = 3,
         ProfileSpectrum = Profile,
