@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -289,6 +290,37 @@ namespace Tests
                     }
                 }
             }
+        }
+
+        [Fact]
+        public void HeadlessRunnerScriptIntegratesAnEicAndPrintsItsArea()
+        {
+            string data = WriteDataFolder("Script.d", true);
+            string script = Path.Combine(m_root, "integrate.txt");
+            File.WriteAllText(script,
+                "PSetExtractChrom eic = new PSetExtractChrom(); eic.ChromatogramType = ChromType.EIC; eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));\n" +
+                "CmdExtractChromatogram(null, eic);\n" +
+                "CmdIntegrateSelectedChromatograms(false, null);\n" +
+                "Query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Chromatogram);\n" +
+                "foreach (IDataItem item in ExecuteQuery()) { IChromatogram chrom = (IChromatogram)GetDataObject(item.ItemID); if (chrom.Description.ChromType == ChromType.EIC) Console.WriteLine(\"EIC area: \" + ((IChromPeak)chrom.PeakList[0]).Area.ToString(System.Globalization.CultureInfo.InvariantCulture)); }\n");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorvoTra.exe") + "\" \"" + data + "\" \"" + script + "\"");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+
+            string output;
+            using (Process process = Process.Start(start))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, output);
+            }
+
+            int at = output.IndexOf("EIC area: ", StringComparison.Ordinal);
+            Assert.True(at >= 0, output);
+            string printed = output.Substring(at + 10).Split('\n')[0].Trim();
+            double expected = HeightA * SigmaA * 60.0 * Math.Sqrt(2 * Math.PI);
+            Assert.InRange(double.Parse(printed, CultureInfo.InvariantCulture), expected * 0.99, expected * 1.01);
         }
 
         [Fact]
