@@ -143,7 +143,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public DataView TreeviewOrganization
         {
-            get { return m_presentationLayer == null ? DataView.AnalysisCentric : m_presentationLayer.TreeviewOrganization; }
+            get { return m_appState.ActiveView; }
             set { m_presentationLayer.TreeviewOrganization = value; }
         }
 
