@@ -17,7 +17,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compound = 3,
         COMPOUND = Compound,
         Cpd = Compound,
-        CMPD = Compound,
         CMPDLIB = Compound,
         Spectrum = 4,
         SPECTRUM = Spectrum,
@@ -28,6 +27,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DifferentialCompound = 6,
         DIFFERENTIALCOMPOUND = DifferentialCompound,
         DifferentialCpd = DifferentialCompound,
+        // The extraction of compare results asks for the highlighted differential compounds under this.
+        CMPD = DifferentialCompound,
         Root = 7,
         ROOT = Root,
         EicChrom = 8,
