@@ -67,7 +67,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper compoundTable = new UIWrapper(QualAppUIComponents.CompoundTableContainer, panelCompoundTable, appState,
                 "Compound List", COMPOUND_LIST_STATE, QualHelpIds.IDH_QualCompare_CompoundCompareList, DisplayCategory.MultiItem,
-                () => new CombinedCompoundTable(), item => item.ItemType == ItemType.DifferentialCompound, "CompoundListPopupMenuTool");
+                () => new CompareCompoundTable(), item => item.ItemType == ItemType.DifferentialCompound, "CompoundListPopupMenuTool");
             compoundTable.PSetParamKey_TableLayout = PSetQualWindowLayout.KeyCombinedCompoundTableLayout;
             m_compoundTableWrapper = AddWrapper(compoundTable, m_applicationEngine.CompoundListMenuItem_Show);
 

@@ -67,11 +67,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             definitions.Add(ResultAttribute.MassDifference, typeof(double), DataAnalysis.DataValueType.Mass, true);
             definitions.Add(ResultAttribute.RelativeMassDifference, typeof(double), DataAnalysis.DataValueType.Double, true);
             definitions.Add(ResultAttribute.RetentionTimeDifference, typeof(double), DataAnalysis.DataValueType.RetentionTime, true);
+            definitions.Add(ResultAttribute.CompoundMatchResults, typeof(string), DataAnalysis.DataValueType.String, true);
             return definitions;
         }
 
         private void ComputeDifferences()
         {
+            // Which sides hold the compound (R: the reference, S: the sample), as the compare table
+            // colours its rows.
+            m_values[ResultAttribute.CompoundMatchResults] = (m_reference != null ? "R" : string.Empty) + (m_sample != null ? "S" : string.Empty);
             if (m_reference == null || m_sample == null)
             {
                 return;
