@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         #region CommandBase methods
         public override object[] GetParameters()
         {
-            return new object[] { m_analysisIds, m_runInteractive };
+            return new object[] { m_analysisIds, m_runInteractive, m_exportOperation };
         }
 
         #endregion

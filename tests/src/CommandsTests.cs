@@ -98,7 +98,7 @@ namespace Tests
         }
 
         // The command log as the main window's log listener keeps it: the text of each command.
-        private class TextLogListener : LogListener
+        internal class TextLogListener : LogListener
         {
             public readonly StringBuilder Text = new StringBuilder();
 

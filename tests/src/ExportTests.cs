@@ -53,7 +53,7 @@ namespace Tests
             return p;
         }
 
-        private static List<double> Decode(string base64, int width, bool bigEndian)
+        internal static List<double> Decode(string base64, int width, bool bigEndian)
         {
             byte[] bytes = Convert.FromBase64String(base64);
             List<double> values = new List<double>();
@@ -163,34 +163,6 @@ namespace Tests
             string[] lines = File.ReadAllLines(Path.Combine(m_root, "Run5.mgf"));
             Assert.Equal(new[] { "BEGIN IONS", "PEPMASS=300.125 ", "CHARGE=2+" }, lines.Take(3).ToArray());
             Assert.Equal(new[] { "120.0625\t800", "180.5\t400", "END IONS" }, lines.Skip(lines.Length - 3).ToArray());
-        }
-
-        [Fact]
-        public void MzDataExportIsValidAgainstItsSchemaAndHoldsEachScansMzValues()
-        {
-            string data = WriteDataFolder("Run6.d");
-            IDataAccess dataAccess = new DataAccess();
-            dataAccess.OpenDataFile(data);
-            MzDataExportParameter p = new MzDataExportParameter();
-            p.MsChargeStateParameters = new PSetChargeStateAssignment();
-            p.MsMsChargeStateParameters = new PSetChargeStateAssignment();
-            p.MsPeakFilters = new PSetMSPeakFilter();
-            p.MsMsPeakFilters = new PSetMSPeakFilter();
-            p.MsPeakFilters.PeakFilter = PeakFilterType.None;
-            p.MsMsPeakFilters.PeakFilter = PeakFilterType.None;
-            p.MzDataExportOptions = new PSetMzDataExportOptions();
-            p.TofPeakFindParameters = new PSetTofPeakFinder();
-
-            ((IMzDataExport)new MzDataExport()).ExportToMzData(dataAccess, p);
-
-            string file = Path.Combine(m_root, "Run6.mzdata.xml");
-            new MzDataWriter().ValidateFile(file);
-            XmlDocument doc = new XmlDocument();
-            doc.Load(file);
-            XmlNodeList spectra = doc.SelectNodes("/mzData/spectrumList/spectrum");
-            Assert.Equal(3, spectra.Count);
-            Assert.Equal(new double[] { 120.0625, 180.5 }, Decode(spectra[1].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
-            Assert.Equal(new double[] { 150.5, 200.25, 300.125 }, Decode(spectra[2].SelectSingleNode("mzArrayBinary/data").InnerText, 8, false));
         }
 
         [Fact]
