@@ -97,6 +97,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
           {
           condition = "@" + m_attrs[i] + GetCompareOptionsXMLString(m_compareOptions[i]) + ToXPathLiteral(m_values[i].ToString());
           }
+        // Not negates the comparison, so an item that lacks the attribute matches a "not equal".
+        if ((m_compareOptions[i] & CompareOptions.Not) != 0)
+          condition = "not(" + condition + ")";
         if ((m_compareOptions[i] & CompareOptions.Or) != 0)
           orConditions.Add(condition);
         else
@@ -129,10 +132,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       {
       StringBuilder cOptString = new StringBuilder();
 
-      // Flags combine in this order, so Not|Equal gives "!=" and GreaterThan|Equal gives ">=".
-      if ((compareOption & CompareOptions.Not) != 0)
-        cOptString.Append("!");
-
+      // Flags combine in this order, so GreaterThan|Equal gives ">="; Not is applied by the caller.
       if ((compareOption & CompareOptions.GreaterThan) != 0)
         cOptString.Append(">");
 

@@ -102,6 +102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case SpecType.Pda2dPlus:
                     return false;
                 case SpecType.MassSpec:
+                case SpecType.MS: // the type the main window extracts spectra as
                 case SpecType.MassSpecPeakList:
                 case SpecType.MassSpecDeconvoluted:
                 case SpecType.MassSpecDeisotoped:

@@ -1234,6 +1234,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (msSpectrumDescription.SpecType == SpecType.Compound )
                 isCompound = true;
             m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.SPEC_ISCOMPOUND, false), isCompound.ToString());
+            m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.TOFSpectrum, false), (this.InnerDataObject is ITofSpectrum).ToString());
           }
         }
       }

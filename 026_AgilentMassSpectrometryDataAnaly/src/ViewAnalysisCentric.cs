@@ -126,6 +126,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return sAnalysis.UserChromId;
 
                 case ItemGroup.BinaryMSSpecItemGroup:
+                case ItemGroup.ViewPreview:
                     return sAnalysis.UserSpectraId;
 
                 case ItemGroup.SpectrumSearchResultDataCategory:

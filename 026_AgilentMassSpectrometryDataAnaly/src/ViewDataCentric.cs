@@ -138,6 +138,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return m_userChromId;
 
                 case ItemGroup.BinaryMSSpecItemGroup:
+                case ItemGroup.ViewPreview:
                     return m_userSpectraId;
 
                 case ItemGroup.SpectrumSearchResultDataCategory:

@@ -534,6 +534,65 @@ namespace Tests
             Assert.Equal(300.2, ExtractSpectrumOverPeakB(app).GetX(1), 6);
         }
 
+        // Extracts the spectrum over compound B's peak to the given destination, as the main
+        // window does (SpecType.MS).
+        private static void ExtractOverPeakB(AppManager app, ExtractedSpectrumDestination destination)
+        {
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, destination,
+                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MS));
+        }
+
+        [Fact]
+        public void ResolvedIsotopeDeconvolutionOfTheExtractedSpectrumGivesTheNeutralMass()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("RiDecon.d", true));
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.ExtractToTemporary);
+
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
+
+            DataItem result = Items(app, ItemType.Spectrum).Find(item => ((ISpectrum)item.InnerDataObject).Description.SpecType == SpecType.Deconvoluted);
+            Assert.NotNull(result);
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)result.InnerDataObject).XYStore;
+            // The test's isotopes lie 1.0 apart, not an isotope spacing: each ion is singly charged.
+            double[] mass = store.GetXArray();
+            Assert.Equal(3, mass.Length);
+            Assert.InRange(mass[1], 300.2 - 1.00728 - 0.002, 300.2 - 1.00728 + 0.002);
+            Assert.InRange(mass[2], 301.2 - 1.00728 - 0.002, 301.2 - 1.00728 + 0.002);
+        }
+
+        [Fact]
+        public void CopyToUserSpectraAddsOneUserSpectrumPerExtractionBesideThePreview()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Copy.d", true));
+
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.CopyToUserSpectra);
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.CopyToUserSpectra);
+
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.Single(spectra.FindAll(item => item.ItemGroup == ItemGroup.ViewPreview));
+            Assert.Equal(2, spectra.FindAll(item => item.ItemGroup == ItemGroup.Results).Count);
+        }
+
+        [Fact]
+        public void RecalibrationAppliedToAnExtractedTofSpectrumMovesItsMasses()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("ApplyRecal.d", true));
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.ExtractToTemporary);
+            PSetTofCalibration calibration = new PSetTofCalibration();
+            calibration.Recalibrate(new double[] { calibration.MassToTime(300.2) }, new double[] { 300.25 });
+
+            app.Invoke(new CmdApplyRecalibration(app, calibration));
+
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.Equal(2, spectra.Count);
+            spectra.Sort((a, b) => a.ItemID.CompareTo(b.ItemID));
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)spectra[1].InnerDataObject).XYStore;
+            Assert.Equal(300.25, store.GetX(1), 6);
+        }
+
         private static T RoundTrip<T>(T value)
         {
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();

@@ -1102,6 +1102,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         VALIDATION_STATUS = ValidationStatus,
         ORICALC = ManufacturedPlot,
         IsManufactured = ManufacturedPlot,
+        ATTR_ES_IS_TOF_DATA = TOFSpectrum,
         SPEC_TYPE = SpecType,
         ATTR_SPEC_TYPE = SpecType,
         SpectrumType = SpecType,
@@ -1119,7 +1120,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         DISPLAY_DEPENDENT, MS_CHROMTYPE, SPEC_ISCOMPOUND,
         HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
         BPCChrom, TargetedFeatureChrom, IsFeature,
-        IsIonPolarityNegative, IsMSSimFullScan, ATTR_ES_IS_TOF_DATA,
+        IsIonPolarityNegative, IsMSSimFullScan,
         PointsDataOverwritten, FlagStateCanBeDeleted, IsMarked,
     }
 
