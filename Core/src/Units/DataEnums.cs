@@ -120,7 +120,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Settings = 86,
         SettingsEditor = 87,
         SettingsEditorItem = 88,
-        Spectra = 89,
+        Spectra = Spectrum,
         Spectral = 90,
         SpectrumItem = Spectrum,
         TargetCompoundResult3 = 92,
