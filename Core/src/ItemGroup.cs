@@ -42,9 +42,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
-        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, TIC = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
-        // Preview spectra are the temporary ones; the views file them with the user spectra.
-        ViewPreview = Temporary,
+        Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
+        // Preview spectra (the TIC's spectra) are the temporary ones; the views file them with the
+        // user spectra.
+        ViewPreview = Temporary, TIC = Temporary,
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
