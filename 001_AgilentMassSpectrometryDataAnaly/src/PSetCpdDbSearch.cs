@@ -94,7 +94,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             SetParameter(KeyMaxHits, Long(10, 1, "Maximum hits per mass"));
             SetParameter(KeyMaxPeaksToSearch, Long(10, 1, "Largest peaks searched"));
             SetParameter(KeySearchSimpleIonMassAsNeutral, Bool(true, "Search simple ion masses as neutrals"));
-            SetParameter(KeyUseIsotopeRanking, Bool(true, "Rank hits by isotope pattern"));
+            SetParameter(KeyUseIsotopeRanking, Bool(false, "Rank hits by isotope pattern"));
         }
 
         public PSetCpdDbSearch(PSetCpdDbSearch source)

@@ -96,6 +96,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 compound.CompoundNumber = number;
                 compound.CpdMiningAlgorithm = CpdMiningAlgorithm.AMDIS;
                 compound.AlgorithmName = "Find by Chromatogram Deconvolution";
+                // The finder that made the compound, as the commands look it up (re-extraction, formula generation).
+                compound.SetCpdDetails(typeof(AMDISAlgorithm), new Qualitative.ManualCompoundDetails(typeof(AMDISAlgorithm), SpecType.AmdisDecon, null));
                 compound.DataFileName = p.AnalysisFileName;
                 compound.RetentionTime = largest.ApexTime;
                 compound.StartTime = largest.Start;

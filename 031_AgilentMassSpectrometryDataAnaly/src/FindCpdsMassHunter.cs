@@ -192,8 +192,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             IonTrace largest = feature.Largest;
             Compound compound = new Compound();
             compound.CompoundNumber = number;
-            compound.CpdMiningAlgorithm = CpdMiningAlgorithm.MFE;
+            // The extractor's compounds and their data carry its mining algorithm (mxt), under which
+            // formula generation takes their spectra as accurate mass data and their peaks as the ions.
+            compound.CpdMiningAlgorithm = CpdMiningAlgorithm.mxt;
             compound.AlgorithmName = "Find by Molecular Feature";
+            // The finder that made the compound, as the commands look it up (re-extraction, formula generation).
+            compound.SetCpdDetails(typeof(FindCpdsMassHunter), new Qualitative.ManualCompoundDetails(typeof(FindCpdsMassHunter), SpecType.CompoundSpectrum, null));
             compound.DataFileName = p.AnalysisFileName;
             compound.IonPolarity = polarity;
             compound.Mass = polarity == IonPolarity.Negative ? (lowest.Mz + c_Proton) * feature.Z : (lowest.Mz - c_Proton) * feature.Z;
@@ -221,7 +225,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 species = polarity == IonPolarity.Negative ? "[M-" + feature.Z + "H]" + feature.Z + "-" : "[M+" + feature.Z + "H]" + feature.Z + "+";
             }
-            IMassSpectrum spectrum = IonTraceFeatureFinder.Spectrum(feature, polarity, CpdMiningAlgorithm.MFE, SpecType.CompoundSpectrum, species);
+            IMassSpectrum spectrum = IonTraceFeatureFinder.Spectrum(feature, polarity, CpdMiningAlgorithm.mxt, SpecType.CompoundSpectrum, species);
             spectrum.Description.CompoundNumber = number;
             MfeEvidenceResults evidence = new MfeEvidenceResults();
             foreach (IonTrace t in feature.Ions)
@@ -237,7 +241,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             IChromatogram chromatogram = IonTraceFeatureFinder.Chromatogram(p.DataAccess, feature, polarity, c_Ppm);
             if (chromatogram != null)
             {
-                chromatogram.Description.CpdMiningAlgorithm = CpdMiningAlgorithm.MFE;
+                chromatogram.Description.CpdMiningAlgorithm = CpdMiningAlgorithm.mxt;
                 r.FxDataList.Add(chromatogram);
                 r.KeyChromatogram = chromatogram;
             }

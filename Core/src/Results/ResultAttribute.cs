@@ -413,7 +413,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         NeutralFormulaMFG = 374,
         NeutralFormulaSortable = 375,
         NeutralFormulaUIS = 376,
-        NeutralMass = 377,
+        // A compound's mass is its neutral mass.
+        NeutralMass = Mass,
         NoneResultAttribute = 378,
         Notes = 379,
         NOTES = Notes,
