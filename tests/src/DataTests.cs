@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -155,6 +156,24 @@ namespace Tests
             Assert.InRange(peak.Width, 2.3548 * SigmaA * 0.95, 2.3548 * SigmaA * 1.05);
         }
 
+        [Fact]
+        public void IntegratingWithPeakSpectraGivesTheSpectrumOverThePeak()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("PeakSpectrum.d", true));
+            ExtractEic(app);
+
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, true, null));
+
+            DataItem peakSpectrum = Assert.Single(Items(app, ItemType.Spectrum));
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)peakSpectrum.InnerDataObject).XYStore;
+            double[] mz = store.GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(150.0, mz[0], 6);
+            Assert.Equal(200.1, mz[1], 6);
+            Assert.Equal(201.1, mz[2], 6);
+            Assert.InRange(store.GetY(2) / store.GetY(1), 0.199, 0.201);
+        }
+
         // Extracts the spectrum averaged over compound B's peak through the extract command.
         private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {
@@ -271,6 +290,37 @@ namespace Tests
                     }
                 }
             }
+        }
+
+        [Fact]
+        public void HeadlessRunnerScriptIntegratesAnEicAndPrintsItsArea()
+        {
+            string data = WriteDataFolder("Script.d", true);
+            string script = Path.Combine(m_root, "integrate.txt");
+            File.WriteAllText(script,
+                "PSetExtractChrom eic = new PSetExtractChrom(); eic.ChromatogramType = ChromType.EIC; eic.IncludeMassRanges.Add(new MinMaxRange(200.1, 200.1));\n" +
+                "CmdExtractChromatogram(null, eic);\n" +
+                "CmdIntegrateSelectedChromatograms(false, null);\n" +
+                "Query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Chromatogram);\n" +
+                "foreach (IDataItem item in ExecuteQuery()) { IChromatogram chrom = (IChromatogram)GetDataObject(item.ItemID); if (chrom.Description.ChromType == ChromType.EIC) Console.WriteLine(\"EIC area: \" + ((IChromPeak)chrom.PeakList[0]).Area.ToString(System.Globalization.CultureInfo.InvariantCulture)); }\n");
+            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorvoTra.exe") + "\" \"" + data + "\" \"" + script + "\"");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory;
+
+            string output;
+            using (Process process = Process.Start(start))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, output);
+            }
+
+            int at = output.IndexOf("EIC area: ", StringComparison.Ordinal);
+            Assert.True(at >= 0, output);
+            string printed = output.Substring(at + 10).Split('\n')[0].Trim();
+            double expected = HeightA * SigmaA * 60.0 * Math.Sqrt(2 * Math.PI);
+            Assert.InRange(double.Parse(printed, CultureInfo.InvariantCulture), expected * 0.99, expected * 1.01);
         }
 
         [Fact]
@@ -640,6 +690,7 @@ namespace Tests
             Assert.Equal(0.12, ((IPSetDeviceDelayInfo)read["PSetDeviceDelayInfo"]).GetDelay(DeviceType.DiodeArrayDetector, 1), 9);
             Assert.Equal(Pharmacopoeia.EP, ((PSetSystemSuitability)read["PSetSystemSuitability"]).PharmacopoeiaType);
         }
+
 
 
 
