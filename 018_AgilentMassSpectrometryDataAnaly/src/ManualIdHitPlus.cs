@@ -184,8 +184,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       get
       {
-        // ChargeState has no entry in CreateAttributeDefinitions, so this read and write depend on
-        // how the value dictionary treats an attribute it was not given.
         return (int)m_valueDict[ResultAttribute.ChargeState];
       }
       set
@@ -531,6 +529,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DataValueType.None, false, false, true);
       toAdd.Add(ResultAttribute.Score, Compound.c_General, typeof(double),
         DataValueType.None, false, false, true);  
+      toAdd.Add(ResultAttribute.ChargeState, Compound.c_General, typeof(int),
+        DataValueType.None, false, false, true);
       return toAdd;
     }
     // The units are also serialized in the order define here.

@@ -101,7 +101,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 			// first get the checked compound items
 			DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
-			queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, true);
+			queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, CheckMarkStatus.CheckedState);
 			queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Compound);
             queryResult = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
             if (queryResult.Length <= 0)
@@ -109,7 +109,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 reasonIfNotAllowed = new QualUserMessage(QualMessage.NoCompoundsSelected);
                 // try to retrieve selected spectrum
                 queryBuilder = new DataItemQueryBuilder();
-                queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, true);
+                queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, CheckMarkStatus.CheckedState);
                 queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Chromatogram);
                 queryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.EqualCaseSensitive, ItemGroup.SpectraUnknown);
                 queryResult = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
