@@ -2078,9 +2078,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		private static string GetSearchableFormula(IResultAttributes ira)
 		{
 			string peakFormula = string.Empty;
-			if (ira.HasValue(ResultAttribute.NeutralFormula))
+			if (ira.HasValue(ResultAttribute.SummaryMolecularFormula))
 			{
-				peakFormula = ira.ValueString(ResultAttribute.NeutralFormula);
+				peakFormula = ira.ValueString(ResultAttribute.SummaryMolecularFormula);
 				string fcString = "<>";
 				// A neutral formula that is wholly wrapped in angle brackets loses exactly two
 				// characters when trimmed, and is treated as having no searchable formula.

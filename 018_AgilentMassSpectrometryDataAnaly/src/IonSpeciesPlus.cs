@@ -36,6 +36,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_attrDefs.Add(ResultAttribute.ID, Compound.c_General, typeof(Int64), DataValueType.Custom, false, true, true);
             m_attrDefs.Add(ResultAttribute.IonSpecies, Compound.c_General, typeof(string), DataValueType.Custom, false, false, true);
             m_attrDefs.Add(ResultAttribute.IonFormula, Compound.c_General, typeof(string), DataValueType.Custom, false, false, true);
+            m_attrDefs.Add(ResultAttribute.ChargeState, Compound.c_General, typeof(int), DataValueType.Custom, false, false, true);
             m_attrDefs.Add(ResultAttribute.Mz, Compound.c_General, typeof(double), DataValueType.Mz, false, false, true);
             m_attrDefs.Add(ResultAttribute.Abundance, Compound.c_General, typeof(double), DataValueType.Normalized, false, false, true);
             m_attrDefs.Add(ResultAttribute.OverallMatchScore, Compound.c_MFG, typeof(double), DataValueType.Score100, false, false, true);

@@ -57,13 +57,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // for formula compounds we need the molecular formula in the compound
                 IResultAttributes iRes = diCompound.InnerDataObject as IResultAttributes;
                 // get the molecular formula
-                if (iRes.HasValue(ResultAttribute.ChemicalFormula))
+                if (iRes.HasValue(ResultAttribute.SummaryMolecularFormula))
                 {
                     // A formula with one character trimmed from each end means it was wrapped in
                     // angle brackets. For example, "<C6H12O6>" is 11 characters and trims to 9.
                     // Such a compound is not searched. Trim removes every leading and trailing '<'
                     // or '>', so "<<X>" also loses exactly two characters and is skipped.
-                    string formula = iRes.ValueString(ResultAttribute.ChemicalFormula);
+                    string formula = iRes.ValueString(ResultAttribute.SummaryMolecularFormula);
                     string s = "<>";
                     string formula2 = formula.Trim(s.ToCharArray());
                     if (formula2.Length == (formula.Length - 2))
