@@ -63,8 +63,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Reads the product ion spectra of each precursor: one averaged spectrum per collision
-        /// energy, or one across all energies when averageCe. Each spectrum gets the precursor
-        /// m/z and charge and the algorithm's (information only) history, and is added to spectra.
+        /// energy (marked as filtered on collision energy), or one across all energies when averageCe.
+        /// Each spectrum gets the precursor m/z and charge and the algorithm's (information only)
+        /// history, and is added to spectra.
         /// </summary>
         public static void ExtractMsMsSpectra(bool averageCe, int[] precursorZ, double[] precursorMz, IMsMsScanInfo[][] scanInfoArrays,
             IDataAccess dataAccess, DesiredMSStorageType storageType, IAlgorithmInfo algorithmInfo, ref List<IMassSpectrum> spectra)
@@ -120,6 +121,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             {
                                 details.ChargeState = precursorZ[i];
                             }
+                            details.FilteredOnCollisionEnergy = !averageCe;
                         }
                         if (algorithmInfo != null)
                         {

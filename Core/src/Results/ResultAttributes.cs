@@ -496,7 +496,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// The stored value of an attribute; setting checks that the definitions support it.
-        /// Reading an attribute without value throws.
+        /// Reading an attribute without value gives null when it is defined as a reference type
+        /// (a hit without ion species reads as none) and throws otherwise.
         /// </summary>
         public object this[ResultAttribute attribute]
         {
@@ -505,6 +506,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 object value;
                 if (!m_values.TryGetValue(attribute, out value))
                 {
+                    ResultAttributeInfo info;
+                    if (m_attrDefs != null && m_attrDefs.Dictionary.TryGetValue(attribute, out info) && !info.Type.IsValueType)
+                    {
+                        return null;
+                    }
                     throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture,
                         "{0} has no value for {1}.", m_owningClass, attribute));
                 }
