@@ -611,6 +611,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						case CpdMiningAlgorithm.PeptideMakerDerived:
 							results = SearchMfeCpd(cpdToSearch, spectrum, rt, psetSearch, psetIdScoring, psetSpecies, accessor);
 							break;
+						case CpdMiningAlgorithm.AutoMsMs:
 						case CpdMiningAlgorithm.SimpleMsMs:
 						case CpdMiningAlgorithm.SplitRun:
 							results = SearchMsMsCompound(cpdToSearch, spectrum, accessor, psetSearch, psetIdScoring, psetPositiveSpecies, psetNegativeSpecies, psetCharge);
@@ -1930,7 +1931,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				rt = cpdToSearch.RetentionTime;
 			}
-			if (!ira.HasValue(ResultAttribute.QuadPrecursor))
+			if (!(cpdToSearch.SignificantIonMz > 0))
 			{
 				throw new Exception("Cannot search for a compound that has no neutral mass or precursor m/z assigned.");
 			}
