@@ -611,6 +611,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						case CpdMiningAlgorithm.PeptideMakerDerived:
 							results = SearchMfeCpd(cpdToSearch, spectrum, rt, psetSearch, psetIdScoring, psetSpecies, accessor);
 							break;
+						case CpdMiningAlgorithm.AutoMsMs:
 						case CpdMiningAlgorithm.SimpleMsMs:
 						case CpdMiningAlgorithm.SplitRun:
 							results = SearchMsMsCompound(cpdToSearch, spectrum, accessor, psetSearch, psetIdScoring, psetPositiveSpecies, psetNegativeSpecies, psetCharge);
@@ -1930,7 +1931,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				rt = cpdToSearch.RetentionTime;
 			}
-			if (!ira.HasValue(ResultAttribute.QuadPrecursor))
+			if (!(cpdToSearch.SignificantIonMz > 0))
 			{
 				throw new Exception("Cannot search for a compound that has no neutral mass or precursor m/z assigned.");
 			}
@@ -2078,9 +2079,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		private static string GetSearchableFormula(IResultAttributes ira)
 		{
 			string peakFormula = string.Empty;
-			if (ira.HasValue(ResultAttribute.NeutralFormula))
+			if (ira.HasValue(ResultAttribute.SummaryMolecularFormula))
 			{
-				peakFormula = ira.ValueString(ResultAttribute.NeutralFormula);
+				peakFormula = ira.ValueString(ResultAttribute.SummaryMolecularFormula);
 				string fcString = "<>";
 				// A neutral formula that is wholly wrapped in angle brackets loses exactly two
 				// characters when trimmed, and is treated as having no searchable formula.
