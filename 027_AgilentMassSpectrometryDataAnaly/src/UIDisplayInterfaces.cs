@@ -321,7 +321,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Legend,
         LegendItem,
         PlotArea,
-        PlotContent,
+        /// <summary>The plot area under another name: the plots raise PlotArea, the chromatogram menu reads PlotContent.</summary>
+        PlotContent = PlotArea,
         PlotTitleMain,
         PlotWindow,
         PlotWindow2,
