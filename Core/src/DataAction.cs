@@ -38,7 +38,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SpectrumSpectralFilterSettingsAdd,
         UpdatePartialProperties,
         // Actions the views and tables also handle.
-        AccessGranted, ActivateResult, AddCluster, AddItem, AddedItemAction, AddedToTIC, After,
+        AccessGranted, ActivateResult, AddCluster, AddedItemAction, AddedToTIC, After,
         AfterDefinitionChange, Annotation, AnnotationsChanged, AnnotationsReceived,
         AnnotationsUpdated, AppearanceAction, ApplyDataItem, ApplyParameters, ApplyProcessingCalc,
         AutomaticPeakFind, BaseItemState, BaselineNoise, BaselineOffsetSubtract, BatchLibrarySearch,
@@ -51,7 +51,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ColorPaletteSettable, Create, CutlinePerformed, Data, DataAvailable, DataChanged,
         DataChangedCalibration, DataChangedSaveAs, DataChangesUnsaved, DataObjectUpdated,
         DataReadOnlyChanged, DataUpdate, DefinitionChanged, DefinitionSet, DeleteAllCompounds,
-        DeleteAllExtractedSpectra, DeleteByCompoundType, DeleteExhibit, DeleteItem, Deleted, Denied,
+        DeleteAllExtractedSpectra, DeleteByCompoundType, DeleteExhibit, Deleted, Denied,
         Display, DisplayManual, DisplayManualPeakPriority, DisplayPreferenceExhibitChanged,
         EditBaselineSubtract, EditCalculated, EditChecked, EditCommentsAndFlags,
         EditCompoundIntegrationParameter, EditEdgeOK, EditEditCompoundTarget, EditEdited,
@@ -134,5 +134,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
+        // The compare viewer's panes add and drop items on the actions the logic records.
+        AddItem = Add, DeleteItem = Delete,
     }
 }

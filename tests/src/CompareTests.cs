@@ -30,9 +30,9 @@ namespace Tests
             Directory.Delete(m_root, true);
         }
 
-        private string WriteDataFolder(string name, params string[] formulas)
+        private static string WriteDataFolder(string root, string name, params string[] formulas)
         {
-            string folder = Path.Combine(m_root, name);
+            string folder = Path.Combine(root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
             SpeciesDefinition mh = new SpeciesDefinition(1, -1, 1, "H");
             List<SpectralPeak[]> clusters = new List<SpectralPeak[]>();
@@ -101,6 +101,19 @@ namespace Tests
             return sampleId;
         }
 
+        /// <summary>
+        /// P1 compares a reference (two compounds) and a sample (one more) in the root folder and
+        /// saves the compare results into the sample, whose path is returned.
+        /// </summary>
+        internal static string SaveComparedSample(string root)
+        {
+            string reference = WriteDataFolder(root, "Reference.d", ReferenceFormulas);
+            string sample = WriteDataFolder(root, "Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+            AppManager compared = new AppManager();
+            new CmdSaveCompareResults(compared, new int[] { Compare(compared, reference, sample) }).Execute();
+            return sample;
+        }
+
         private static IDifferentialCompound[] OnlyInSample(AppManager app, out int matched)
         {
             List<IDifferentialCompound> onlyInSample = new List<IDifferentialCompound>();
@@ -123,8 +136,8 @@ namespace Tests
         [Fact]
         public void CompareAnalyses_FindsTheCompoundOnlyTheSampleHolds()
         {
-            string reference = WriteDataFolder("Reference.d", ReferenceFormulas);
-            string sample = WriteDataFolder("Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+            string reference = WriteDataFolder(m_root, "Reference.d", ReferenceFormulas);
+            string sample = WriteDataFolder(m_root, "Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
 
             AppManager app = new AppManager();
             Compare(app, reference, sample);
@@ -154,10 +167,7 @@ namespace Tests
         [Fact]
         public void SavedCompareResults_LoadWithTheSample()
         {
-            string reference = WriteDataFolder("Reference.d", ReferenceFormulas);
-            string sample = WriteDataFolder("Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
-            AppManager compared = new AppManager();
-            new CmdSaveCompareResults(compared, new int[] { Compare(compared, reference, sample) }).Execute();
+            string sample = SaveComparedSample(m_root);
 
             AppManager viewer = new AppManager();
             new CmdInitializeApplication(viewer).Execute();

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
 
@@ -75,6 +76,28 @@ namespace Tests
             finally
             {
                 Directory.Delete(sample, true);
+            }
+        }
+
+        [Fact]
+        public void SampleWithSavedCompareResultsListsItsCompoundsInTheCompareList()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    // The load's added differential compounds reach the compound pane's handler,
+                    // which adds one row for each (two matched, one only in the sample).
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    Assert.Equal(3, WindowDriver.Field<UltraGrid>(table, "m_TableGrid").Rows.Count);
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
             }
         }
     }
