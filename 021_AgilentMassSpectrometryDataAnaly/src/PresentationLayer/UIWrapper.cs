@@ -377,7 +377,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// Keeps the action items of the pane's data items, and the actions that concern every pane
-        /// (invalidation, sorting, adjusted ranges, wizard display).
+        /// (invalidation, clearing when all files close, sorting, adjusted ranges, wizard display).
         /// </summary>
         public void AddActionItems(ActionItemCollection actionItems)
         {
@@ -406,6 +406,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     switch (qualAction.Action)
                     {
                         case QualAppAction.Invalidate:
+                        case QualAppAction.Clear:
                         case QualAppAction.SortNameAscending:
                         case QualAppAction.SortFullNameAscending:
                         case QualAppAction.AdjustDisplayedRanges:
