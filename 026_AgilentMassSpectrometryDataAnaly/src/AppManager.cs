@@ -85,12 +85,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         #region Initialization
         /// <summary>
-        /// Starts the application: reads the program settings, loads the default method (when the
+        /// Starts the application: sets up the feature configuration (the instrument's, then the
+        /// features the user saved), reads the program settings, loads the default method (when the
         /// method folder holds one) and empties the data tree.
         /// </summary>
         internal void InitializeApplication(ActionItemCollection actions)
         {
+            QualFeatureConfig.InitializeAppFeatureConfig();
             m_appSettingsMethod.ReadMethod(m_appSettingsMethod.MethodDirectoryPath);
+            // The features chosen in the Features settings take effect at the next start.
+            IPSetQualFeatureConfiguration features = this[QualAppSettingsMethod.ParamKeyQualFeatureConfiguration] as IPSetQualFeatureConfiguration;
+            if (features != null && features.IsFromStoredMethod)
+            {
+                features.UpdateAppFeatureConfiguration();
+            }
             QualDAMethod method = QualDAMethod.IsDefaultMethodPresent() ? QualDAMethod.LoadDefaultMethod() : new QualDAMethod();
             m_currentMethod = method;
             m_originalMethod = (QualDAMethod)method.Clone();

@@ -698,13 +698,17 @@ namespace Infragistics.Win.UltraWinToolbars
             PopupMenuTool menu = tool as PopupMenuTool;
             if (menu != null) menu.Tools.Relink(m_manager);
             // Instances added before their root (designer order) now share its properties.
+            bool shown = false;
             foreach (ToolBase instance in m_manager.AllToolInstances())
                 if (instance != tool && instance.Key == tool.Key && !instance.IsRootTool)
                 {
                     instance.m_manager = m_manager;
                     instance.ShareWith(tool);
+                    shown = true;
                 }
-            m_manager.OnToolsChanged();
+            // A root tool shows only through its instances: a new one changes no strip (rebuilding
+            // them would close a menu that adds its items as it opens).
+            if (shown) m_manager.OnToolsChanged();
         }
 
         /// <summary>Adds root tools.</summary>
@@ -762,7 +766,7 @@ namespace Infragistics.Win.UltraWinToolbars
             Attach(instance, manager);
             instance.ShareWith(root);
             m_tools.Add(instance);
-            manager.OnToolsChanged();
+            Changed(manager);
             return instance;
         }
 
@@ -783,7 +787,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 if (root != null) tool.ShareWith(root);
             }
             m_tools.Add(tool);
-            if (manager != null) manager.OnToolsChanged();
+            Changed(manager);
         }
 
         /// <summary>Adds tool instances.</summary>
@@ -806,8 +810,7 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             if (m_tools.Remove(tool))
             {
-                UltraToolbarsManager manager = Manager;
-                if (manager != null) manager.OnToolsChanged();
+                Changed(Manager);
             }
         }
 
@@ -818,8 +821,15 @@ namespace Infragistics.Win.UltraWinToolbars
         public void Clear()
         {
             m_tools.Clear();
-            UltraToolbarsManager manager = Manager;
-            if (manager != null) manager.OnToolsChanged();
+            Changed(Manager);
+        }
+
+        /// <summary>
+        /// Redraws the strips when a toolbar's tools change; a menu's items are made each time it opens.
+        /// </summary>
+        private void Changed(UltraToolbarsManager manager)
+        {
+            if (manager != null && m_owner is UltraToolbar) manager.OnToolsChanged();
         }
 
         private void Attach(ToolBase tool, UltraToolbarsManager manager)
