@@ -85,11 +85,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         #region Initialization
         /// <summary>
-        /// Starts the application: reads the program settings, loads the default method (when the
-        /// method folder holds one) and empties the data tree.
+        /// Starts the application: sets up the feature configuration for the configured instrument,
+        /// reads the program settings, loads the default method (when the method folder holds one)
+        /// and empties the data tree.
         /// </summary>
         internal void InitializeApplication(ActionItemCollection actions)
         {
+            QualFeatureConfig.InitializeAppFeatureConfig();
             m_appSettingsMethod.ReadMethod(m_appSettingsMethod.MethodDirectoryPath);
             QualDAMethod method = QualDAMethod.IsDefaultMethodPresent() ? QualDAMethod.LoadDefaultMethod() : new QualDAMethod();
             m_currentMethod = method;
