@@ -66,8 +66,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private static AppFeatureConfigInitializeDelegate s_initializeDelegate;
         private static AppFeatureConfigChangeDelegate s_changeDelegate;
 
-        private readonly Dictionary<string, bool> m_keys = new Dictionary<string, bool>();
-        private readonly Dictionary<string, string[]> m_orKeys = new Dictionary<string, string[]>();
+        // The parts name a key in either case ("AnyMs" and "AnyMS", "LcSep" and "LCSep").
+        private readonly Dictionary<string, bool> m_keys = new Dictionary<string, bool>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, string[]> m_orKeys = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>The program's configuration.</summary>
         public static IAppFeatureConfig Configuration
