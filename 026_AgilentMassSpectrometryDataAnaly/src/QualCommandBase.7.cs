@@ -711,7 +711,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
             else if (dataObj is ISpectrum)
             {
-                newDataItem = AddSpectrum(dataObj as ISpectrum, parentItem.ItemID, parentItem.DataSourceID, parentItem.ItemGroup, ViewBase.UnDeterminedItemId, ViewBase.UnDeterminedItemId, bUnhighlightOthers, Actions);
+                // Deconvoluted spectra are filed as deconvolution results (the mirror plot takes them from there).
+                ItemGroup group = (dataObj as ISpectrum).Description.SpecType == SpecType.Deconvoluted ? ItemGroup.Deconvoluted : parentItem.ItemGroup;
+                newDataItem = AddSpectrum(dataObj as ISpectrum, parentItem.ItemID, parentItem.DataSourceID, group, ViewBase.UnDeterminedItemId, ViewBase.UnDeterminedItemId, bUnhighlightOthers, Actions);
             }
             else
             {

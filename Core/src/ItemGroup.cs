@@ -28,12 +28,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
  IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
- Method, MethodCategory, MethodSettingsDocument, MirrorPlot, MsAnalysesRoot, MsCompoundResultsRoot,
- MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, Plot, PrecursorMsMsChrom,
+ Method, MethodCategory, MethodSettingsDocument, MsAnalysesRoot, MsCompoundResultsRoot,
+ MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, PrecursorMsMsChrom,
  PredictedSpectrum, ProcessingMethod, Profile, ProgramSettings, QualFXData, QualResultCategory,
  QualSource, QualitativeResultFile, QuantitativeAnalysisResult, QulitativeResult, RTAligned,
- RTAlignedReference, ReferencePeakSpectrumGroup, ReferenceSequenceMatch, Result,
- ResultCompoundsRoot, ResultFile, ResultPortfolio, ResultsRoot, Route, Row, SOURCEMETHOD,
+ RTAlignedReference, ReferencePeakSpectrumGroup, ReferenceSequenceMatch,
+ ResultCompoundsRoot, ResultFile, ResultsRoot, Route, Row, SOURCEMETHOD,
  Sample, SampleAnalysis, SamplePeakSpectrumGroup, SampleSequenceMatch, SavedCrawlerTables,
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
@@ -51,6 +51,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
         // The compare files its results' collection, the results and their compounds under these
         // (the load of saved results makes the collection as CompareResultOptions).
+        // The deconvolution mirror plot and its spectra: its creator, invert, difference and offset
+        // commands name the group four ways.
+        MirrorPlot = DECON_MIRROR_PLOT, Plot = DECON_MIRROR_PLOT, ResultPortfolio = DECON_MIRROR_PLOT,
+        // Deconvoluted spectra are the results the mirror plot takes and deconvolution does not take again.
+        Result = Deconvoluted,
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
     }
 }

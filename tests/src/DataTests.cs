@@ -55,7 +55,7 @@ namespace Tests
             return points;
         }
 
-        private string WriteDataFolder(string name, bool withScanFile)
+        private string WriteDataFolder(string name, bool withScanFile, double scale = 1)
         {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
@@ -70,7 +70,7 @@ namespace Tests
                     sb.AppendLine("Scan RT=" + t.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
                     foreach (KeyValuePair<double, double> point in Scan(t))
                     {
-                        sb.AppendLine(point.Key.ToString("R", CultureInfo.InvariantCulture) + " " + point.Value.ToString("R", CultureInfo.InvariantCulture));
+                        sb.AppendLine(point.Key.ToString("R", CultureInfo.InvariantCulture) + " " + (scale * point.Value).ToString("R", CultureInfo.InvariantCulture));
                     }
                 }
                 File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
@@ -591,6 +591,63 @@ namespace Tests
             spectra.Sort((a, b) => a.ItemID.CompareTo(b.ItemID));
             IFXArrayStore store = (IFXArrayStore)((ISpectrum)spectra[1].InnerDataObject).XYStore;
             Assert.Equal(300.25, store.GetX(1), 6);
+        }
+
+        [Fact]
+        public void DeconvolutionMirrorPlotIsCreatedInvertedDifferencedAndOffset()
+        {
+            // Two files, the second at half the abundance; both spectra over peak B deconvoluted.
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("MirrorA.d", true), WriteDataFolder("MirrorB.d", true, 0.5) },
+                AnalysisMethodLoadOptions.LoadMethodOnly, true, false));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            List<DataItem> analyses = Items(app, ItemType.Analysis);
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { analyses[0].DataSourceID, analyses[1].DataSourceID }, SpecType.MS));
+            List<DataItem> previews = Items(app, ItemType.Spectrum);
+            ItemStateChangeParam both = new ItemStateChangeParam();
+            both.arrItemStateChange = new ItemStateChange[] { new ItemStateChange { itemId = previews[0].ItemID, newState = true }, new ItemStateChange { itemId = previews[1].ItemID, newState = true } };
+            app.Invoke(new CmdChangeMultipleHighlight(app, both, null));
+            app.Invoke(new CmdSetCheckMarkState(app, true));
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
+
+            app.Invoke(new CmdAddDeconvolutionMirrorPlot(app, false, NormalizationModes.NoNormalization));
+
+            // Spectra from two files give two plots, the second with the sides swapped.
+            List<DataItem> plots = Items(app, ItemType.MirrorPlotParent);
+            Assert.Equal(2, plots.Count);
+            DataItem plot = plots[0];
+            Func<ItemType, DataItem> child = type => app.DataHeirarchy.GetChildDataItems(plot.ItemID, new List<int>()).Find(item => item.ItemType == type);
+            // Each plot's abundance at compound B's neutral mass.
+            Func<ItemType, double> at = type =>
+            {
+                IFXArrayStore store = (IFXArrayStore)((IFXData)child(type).DataObj).XYStore;
+                return store.GetY(store.IndexAtX(300.2 - 1.00728));
+            };
+            double top = at(ItemType.MirrorPlotTop), bottom = at(ItemType.MirrorPlotBottom);
+            Assert.True(top > 1000);
+            Assert.InRange(bottom, -top * 0.501, -top * 0.499);
+
+            app.Invoke(new CmdInvertDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.Equal(-bottom, at(ItemType.MirrorPlotTop), 3);
+            Assert.Equal(-top, at(ItemType.MirrorPlotBottom), 3);
+
+            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 3);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
+
+            MirrorPlotParent parent = (MirrorPlotParent)plot.DataObj;
+            Assert.True(parent.OffsetXAxes);
+            // Each side moves away from the axis by a tenth of its own height.
+            Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
+            Assert.Equal(-top * 1.1, at(ItemType.MirrorPlotBottom), 1);
         }
 
         private static T RoundTrip<T>(T value)

@@ -392,6 +392,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return max;
         }
 
+        /// <summary>
+        /// The tallest peak's height (chromatograms with peaks), else the largest distance of a point
+        /// from the zero baseline within range: a trace flipped below the axis gives its height too.
+        /// </summary>
         public double FindBaselineAdjustedYMax(IRange range)
         {
             IPeakList peaks = PeakList;
@@ -410,7 +414,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     return max;
                 }
             }
-            return FindYMax(range);
+            double largest = 0;
+            for (int i = 0; i < Count; i++)
+            {
+                double x = m_store.GetX(i);
+                if (range == null || range.IsEmpty() || (x >= range.Min && x <= range.Max))
+                {
+                    largest = Math.Max(largest, Math.Abs(m_store.GetY(i)));
+                }
+            }
+            return largest;
         }
 
         public bool XOfMaximumInRange(IRange range, out double xValue)
