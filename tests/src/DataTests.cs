@@ -174,6 +174,25 @@ namespace Tests
             Assert.InRange(store.GetY(2) / store.GetY(1), 0.199, 0.201);
         }
 
+        [Fact]
+        public void PeakSpectraAreExtractedFromTheSelectedChromatogramsHighlightedPeaks()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("ChromPeakSpectra.d", true));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            // The integration highlights the first of the TIC's two peaks.
+            IPeakList peaks = ((IChromatogram)ticItem.InnerDataObject).PeakList;
+            Assert.True(peaks[0].Highlighted && !peaks[1].Highlighted);
+
+            app.Invoke(new CmdExtractChromPeakSpectra(app));
+
+            DataItem spectrum = Assert.Single(Items(app, ItemType.Spectrum));
+            double[] mz = ((IFXArrayStore)((ISpectrum)spectrum.InnerDataObject).XYStore).GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(200.1, mz[1], 6);
+            Assert.Equal(201.1, mz[2], 6);
+        }
+
         // Extracts the spectrum averaged over compound B's peak through the extract command.
         private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {

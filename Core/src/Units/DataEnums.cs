@@ -14,6 +14,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROMATOGRAM = Chromatogram,
         Chrom = Chromatogram,
         CHROM = Chromatogram,
+        // Peak spectra are extracted from the selected chromatograms' highlighted peaks.
+        Peak = Chromatogram,
         Compound = 3,
         COMPOUND = Compound,
         Cpd = Compound,
@@ -102,7 +104,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MsPeak = 65,
         MSWorkFlow = 66,
         Node = 67,
-        Peak = 68,
         PeakList = 69,
         PrimaryResultData = 70,
         ProfileCorrelationResults = 71,
