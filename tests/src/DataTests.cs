@@ -55,7 +55,8 @@ namespace Tests
             return points;
         }
 
-        private string WriteDataFolder(string name, bool withScanFile, double scale = 1)
+        // In profile each m/z of a scan is a Gaussian of sigma 0.02 m/z sampled every 0.005 m/z.
+        private string WriteDataFolder(string name, bool withScanFile, double scale = 1, bool profile = false)
         {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
@@ -63,14 +64,19 @@ namespace Tests
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine("Instrument = QTOF");
-                sb.AppendLine("Storage = Centroid");
+                sb.AppendLine(profile ? "Storage = Profile" : "Storage = Centroid");
                 for (int i = 0; i <= 300; i++)
                 {
                     double t = i * 0.01;
                     sb.AppendLine("Scan RT=" + t.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
                     foreach (KeyValuePair<double, double> point in Scan(t))
                     {
-                        sb.AppendLine(point.Key.ToString("R", CultureInfo.InvariantCulture) + " " + (scale * point.Value).ToString("R", CultureInfo.InvariantCulture));
+                        for (int k = profile ? -20 : 0; k <= (profile ? 20 : 0); k++)
+                        {
+                            double mz = point.Key + k * 0.005;
+                            double abundance = scale * (profile ? Gauss(mz, point.Key, 0.02, point.Value) : point.Value);
+                            sb.AppendLine(mz.ToString("R", CultureInfo.InvariantCulture) + " " + abundance.ToString("R", CultureInfo.InvariantCulture));
+                        }
                     }
                 }
                 File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
@@ -256,6 +262,24 @@ namespace Tests
             IFXArrayStore store = (IFXArrayStore)difference.XYStore;
             Assert.Equal(0.0, store.GetY(store.IndexAtX(150.0)), 3);
             Assert.True(store.GetY(store.IndexAtX(300.2)) > 1000);
+        }
+
+        [Fact]
+        public void SmoothingAProfileSpectrumBroadensItsPeaks()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Smooth.d", true, 1, true));
+            IFXArrayStore extracted = ExtractSpectrumOverPeakB(app);
+
+            app.Invoke(new CmdSmoothSelectedSpectra(app));
+
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.Equal(2, spectra.Count);
+            IFXArrayStore smoothed = (IFXArrayStore)((ISpectrum)spectra[1].InnerDataObject).XYStore;
+            Assert.Equal(extracted.Count, smoothed.Count);
+            // A peak of 4 points' sigma under the method's Gaussian of 3.5 points' width at half
+            // height keeps sigma / sqrt(sigma^2 + (3.5 / 2.3548)^2) = 0.937 of its height.
+            int apex = extracted.IndexAtX(300.2);
+            Assert.InRange(smoothed.GetY(apex) / extracted.GetY(apex), 0.93, 0.945);
         }
 
         [Fact]
