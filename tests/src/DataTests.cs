@@ -55,7 +55,8 @@ namespace Tests
             return points;
         }
 
-        private string WriteDataFolder(string name, bool withScanFile)
+        // In profile each m/z of a scan is a Gaussian of sigma 0.02 m/z sampled every 0.005 m/z.
+        private string WriteDataFolder(string name, bool withScanFile, double scale = 1, bool profile = false)
         {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
@@ -63,14 +64,19 @@ namespace Tests
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine("Instrument = QTOF");
-                sb.AppendLine("Storage = Centroid");
+                sb.AppendLine(profile ? "Storage = Profile" : "Storage = Centroid");
                 for (int i = 0; i <= 300; i++)
                 {
                     double t = i * 0.01;
                     sb.AppendLine("Scan RT=" + t.ToString("R", CultureInfo.InvariantCulture) + " Level=1 Polarity=+");
                     foreach (KeyValuePair<double, double> point in Scan(t))
                     {
-                        sb.AppendLine(point.Key.ToString("R", CultureInfo.InvariantCulture) + " " + point.Value.ToString("R", CultureInfo.InvariantCulture));
+                        for (int k = profile ? -20 : 0; k <= (profile ? 20 : 0); k++)
+                        {
+                            double mz = point.Key + k * 0.005;
+                            double abundance = scale * (profile ? Gauss(mz, point.Key, 0.02, point.Value) : point.Value);
+                            sb.AppendLine(mz.ToString("R", CultureInfo.InvariantCulture) + " " + abundance.ToString("R", CultureInfo.InvariantCulture));
+                        }
                     }
                 }
                 File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
@@ -174,6 +180,25 @@ namespace Tests
             Assert.InRange(store.GetY(2) / store.GetY(1), 0.199, 0.201);
         }
 
+        [Fact]
+        public void PeakSpectraAreExtractedFromTheSelectedChromatogramsHighlightedPeaks()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("ChromPeakSpectra.d", true));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            // The integration highlights the first of the TIC's two peaks.
+            IPeakList peaks = ((IChromatogram)ticItem.InnerDataObject).PeakList;
+            Assert.True(peaks[0].Highlighted && !peaks[1].Highlighted);
+
+            app.Invoke(new CmdExtractChromPeakSpectra(app));
+
+            DataItem spectrum = Assert.Single(Items(app, ItemType.Spectrum));
+            double[] mz = ((IFXArrayStore)((ISpectrum)spectrum.InnerDataObject).XYStore).GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(200.1, mz[1], 6);
+            Assert.Equal(201.1, mz[2], 6);
+        }
+
         // Extracts the spectrum averaged over compound B's peak through the extract command.
         private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {
@@ -237,6 +262,24 @@ namespace Tests
             IFXArrayStore store = (IFXArrayStore)difference.XYStore;
             Assert.Equal(0.0, store.GetY(store.IndexAtX(150.0)), 3);
             Assert.True(store.GetY(store.IndexAtX(300.2)) > 1000);
+        }
+
+        [Fact]
+        public void SmoothingAProfileSpectrumBroadensItsPeaks()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Smooth.d", true, 1, true));
+            IFXArrayStore extracted = ExtractSpectrumOverPeakB(app);
+
+            app.Invoke(new CmdSmoothSelectedSpectra(app));
+
+            List<DataItem> spectra = Items(app, ItemType.Spectrum);
+            Assert.Equal(2, spectra.Count);
+            IFXArrayStore smoothed = (IFXArrayStore)((ISpectrum)spectra[1].InnerDataObject).XYStore;
+            Assert.Equal(extracted.Count, smoothed.Count);
+            // A peak of 4 points' sigma under the method's Gaussian of 3.5 points' width at half
+            // height keeps sigma / sqrt(sigma^2 + (3.5 / 2.3548)^2) = 0.937 of its height.
+            int apex = extracted.IndexAtX(300.2);
+            Assert.InRange(smoothed.GetY(apex) / extracted.GetY(apex), 0.93, 0.945);
         }
 
         [Fact]
@@ -591,6 +634,63 @@ namespace Tests
             spectra.Sort((a, b) => a.ItemID.CompareTo(b.ItemID));
             IFXArrayStore store = (IFXArrayStore)((ISpectrum)spectra[1].InnerDataObject).XYStore;
             Assert.Equal(300.25, store.GetX(1), 6);
+        }
+
+        [Fact]
+        public void DeconvolutionMirrorPlotIsCreatedInvertedDifferencedAndOffset()
+        {
+            // Two files, the second at half the abundance; both spectra over peak B deconvoluted.
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("MirrorA.d", true), WriteDataFolder("MirrorB.d", true, 0.5) },
+                AnalysisMethodLoadOptions.LoadMethodOnly, true, false));
+            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection overPeakB = new RangeCollection();
+            overPeakB.Add(new MinMaxRange(1.95, 2.05));
+            List<DataItem> analyses = Items(app, ItemType.Analysis);
+            app.Invoke(new CmdExtractSpectrum(app, overPeakB, ExtractedSpectrumDestination.ExtractToTemporary,
+                ticItem.ItemID, new int[] { analyses[0].DataSourceID, analyses[1].DataSourceID }, SpecType.MS));
+            List<DataItem> previews = Items(app, ItemType.Spectrum);
+            ItemStateChangeParam both = new ItemStateChangeParam();
+            both.arrItemStateChange = new ItemStateChange[] { new ItemStateChange { itemId = previews[0].ItemID, newState = true }, new ItemStateChange { itemId = previews[1].ItemID, newState = true } };
+            app.Invoke(new CmdChangeMultipleHighlight(app, both, null));
+            app.Invoke(new CmdSetCheckMarkState(app, true));
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
+
+            app.Invoke(new CmdAddDeconvolutionMirrorPlot(app, false, NormalizationModes.NoNormalization));
+
+            // Spectra from two files give two plots, the second with the sides swapped.
+            List<DataItem> plots = Items(app, ItemType.MirrorPlotParent);
+            Assert.Equal(2, plots.Count);
+            DataItem plot = plots[0];
+            Func<ItemType, DataItem> child = type => app.DataHeirarchy.GetChildDataItems(plot.ItemID, new List<int>()).Find(item => item.ItemType == type);
+            // Each plot's abundance at compound B's neutral mass.
+            Func<ItemType, double> at = type =>
+            {
+                IFXArrayStore store = (IFXArrayStore)((IFXData)child(type).DataObj).XYStore;
+                return store.GetY(store.IndexAtX(300.2 - 1.00728));
+            };
+            double top = at(ItemType.MirrorPlotTop), bottom = at(ItemType.MirrorPlotBottom);
+            Assert.True(top > 1000);
+            Assert.InRange(bottom, -top * 0.501, -top * 0.499);
+
+            app.Invoke(new CmdInvertDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.Equal(-bottom, at(ItemType.MirrorPlotTop), 3);
+            Assert.Equal(-top, at(ItemType.MirrorPlotBottom), 3);
+
+            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 3);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
+
+            MirrorPlotParent parent = (MirrorPlotParent)plot.DataObj;
+            Assert.True(parent.OffsetXAxes);
+            // Each side moves away from the axis by a tenth of its own height.
+            Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
+            Assert.Equal(-top * 1.1, at(ItemType.MirrorPlotBottom), 1);
         }
 
         private static T RoundTrip<T>(T value)
