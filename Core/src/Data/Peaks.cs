@@ -316,6 +316,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             definitions.Add(ResultAttribute.EndX, typeof(double), DataValueType.RetentionTime, false, false, true);
             definitions.Add(ResultAttribute.StartY, typeof(double), DataValueType.Intensity, false, false, false);
             definitions.Add(ResultAttribute.EndY, typeof(double), DataValueType.Intensity, false, false, false);
+            definitions.Add(ResultAttribute.StartBaselineX, typeof(double), DataValueType.RetentionTime, false, false, true);
+            definitions.Add(ResultAttribute.StartBaselineY, typeof(double), DataValueType.Intensity, false, false, true);
+            definitions.Add(ResultAttribute.EndBaselineX, typeof(double), DataValueType.RetentionTime, false, false, true);
+            definitions.Add(ResultAttribute.EndBaselineY, typeof(double), DataValueType.Intensity, false, false, true);
             definitions.Add(ResultAttribute.Width, typeof(double), DataValueType.RetentionTime, true, false, true);
             definitions.Add(ResultAttribute.SignalToNoise, typeof(double), DataValueType.Double, true, false, true);
             definitions.Add(ResultAttribute.CompoundNumber, typeof(int), DataValueType.Long, false, false, true);
@@ -400,10 +404,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { SetValue(ResultAttribute.CompoundName, value); }
         }
 
+        /// <summary>
+        /// The baseline as intercept at StartX and slope; setting it also gives the baseline's
+        /// ends (StartBaselineX/Y, EndBaselineX/Y), which the plot fills the peak down to.
+        /// </summary>
         public double[] BaselineCoefficients
         {
             get { return m_baseline; }
-            set { m_baseline = value; }
+            set
+            {
+                m_baseline = value;
+                SetValue(ResultAttribute.StartBaselineX, StartX);
+                SetValue(ResultAttribute.StartBaselineY, BaselineAt(StartX));
+                SetValue(ResultAttribute.EndBaselineX, EndX);
+                SetValue(ResultAttribute.EndBaselineY, BaselineAt(EndX));
+            }
         }
 
         /// <summary>Baseline value at x (0 when none).</summary>
