@@ -254,6 +254,25 @@ namespace Tests
             Assert.Equal(300.2, peaks[1].CenterX, 6);
         }
 
+        // Assign charge states on the selected spectrum: compound B's ion and its isotope 1 m/z
+        // above are singly charged.
+        [Fact]
+        public void ChargeStatesAreAssignedToTheSelectedSpectrum()
+        {
+            AppManager app = OpenThroughCommands(WriteDataFolder("Charge.d", true));
+            ExtractSpectrumOverPeakB(app);
+            IPeakList peaks = ((ISpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject).PeakList;
+            foreach (IMsPeak peak in peaks)
+            {
+                peak.ChargeState = 0;
+            }
+
+            app.Invoke(new CmdAssignChargeState(app));
+
+            Assert.Equal(1, ((IMsPeak)peaks[1]).ChargeState);
+            Assert.Equal(1, ((IMsPeak)peaks[2]).ChargeState);
+        }
+
         [Fact]
         public void SavedResultsReopenAsTheSameTree()
         {

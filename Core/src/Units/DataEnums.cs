@@ -66,7 +66,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CREATED_PLOT_DECON_DIFFERENCE = 34,
         CREATED_PLOT_DECON_HIGHLIGHT = 35,
         CREATED_PLOT_DECON_MIRROR = 36,
-        CREATED_SPEC = 37,
+        // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
+        CREATED_SPEC = Spectrum,
         CREATED_SPEC_COMPOSITE = 38,
         Data = 39,
         DataAxes = 40,
