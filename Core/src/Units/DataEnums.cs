@@ -65,7 +65,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CompoundsItem = Compound,
         CompoundSourceFile = 32,
         CREATED_CHROM = 33,
-        CREATED_SPEC = 37,
+        // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
+        CREATED_SPEC = Spectrum,
         Data = 39,
         DataAxes = 40,
         DataSource = 41,
