@@ -67,7 +67,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         LowlightGraphicsGroup, MSLibraryAnalyzed, MZOffsetChanged, ManualIntegrationRemoveBaselines,
         ManualPeakDetectSimple, ManualPeakDetectTPS, ManualPeakDetectV1, ManualPeakFitFLR, Mark,
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
-        ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewData, NewPeakList,
+        ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
         Open, OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
@@ -136,5 +136,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
+        // A table handed an item (AddItem) loads it as its new data.
+        NewData = Add,
     }
 }
