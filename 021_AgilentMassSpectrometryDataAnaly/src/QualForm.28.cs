@@ -373,6 +373,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				// Passing null clears any data item left on the tag from an earlier context menu.
 				UpdateChromPeakSpectrumExtractionMenuItem(popup, null);
 
+				// The spectrum extraction items read their chromatogram from the tag: the first
+				// shown chromatogram with a selected range.
+				IDataItem rangeItem = null;
+				if (m_chromResultsWrapper.Exists)
+				{
+					foreach (int plotId in m_chromResultsWrapper.IUIGraphicsDisplay.VisiblePlots)
+					{
+						if (rangeItem == null && m_chromResultsWrapper.IUIGraphicsDisplay.RetrieveSelectedRanges(plotId).Count > 0)
+						{
+							rangeItem = m_PLState.GetThisNode(plotId);
+						}
+					}
+				}
+				UpdateChromMSSpectrumExtractionMenuItems(popup, rangeItem, ranges);
+				UpdateChromUVSpectrumExtractionMenuItems(popup, rangeItem, ranges);
+
 				AdjustConditionalMenus_PeakSpectra(popup,
 					"Clear Chromatogram Results", m_PLState.EnableClearChromatogramResultsMenuItem,
 					"Clear Chromatogram Results Inclusive Popup",

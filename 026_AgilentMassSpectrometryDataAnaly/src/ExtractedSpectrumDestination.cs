@@ -11,13 +11,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         ExtractToTemporary,
         Preview = ExtractToTemporary,
         Panel = ExtractToTemporary,
-        PanelNoClear = ExtractToTemporary,
 
         /// <summary>
         /// Copies the extracted spectrum to the user spectrum category
         /// </summary>
         CopyToUserSpectra,
         Library = CopyToUserSpectra,
+        // The window extracts to the results pane when the preview pane is closed.
+        PanelNoClear = CopyToUserSpectra,
 
         /// <summary>
         /// Moves the extracted spectrum to the background spectrum category

@@ -33,6 +33,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_table.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             m_table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
             Controls.Add(m_table);
+            // A tab smaller than the rows scrolls them.
+            AutoScroll = true;
             m_PSets = new PSetReferences[1];
         }
 

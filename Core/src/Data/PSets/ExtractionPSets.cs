@@ -138,7 +138,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public PSetExtractChrom()
         {
-            Put(KeyChromatogramType, new EnumParameter<ChromType>(ChromType.TIC), "Type");
+            // The extract dialog offers the choices (ExtractChromControl lists them only when restricted).
+            EnumParameter<ChromType> type = new EnumParameter<ChromType>(ChromType.TIC);
+            type.ValueChoices = new ChromType[] { ChromType.TIC, ChromType.BPC, ChromType.EIC, ChromType.MRM, ChromType.Signal };
+            type.RestrictValueToChoices = true;
+            Put(KeyChromatogramType, type, "Type");
             Put(KeyDeviceName, new StringParameter("MS"), "Device");
             Put(KeyOrdinalNumber, Whole(1, 0, 99), "Device number");
             Put(KeySignalName, new StringParameter(string.Empty), "Signal");

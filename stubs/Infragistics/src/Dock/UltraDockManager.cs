@@ -768,6 +768,20 @@ namespace Infragistics.Win.UltraWinDock
                 AddPane(holder, visible[i]);
                 container.Controls.Add(holder);
             }
+            // The split keeps its proportions when the container is resized (an area that fills
+            // the host gets its size only when the host lays it out).
+            int last = extent;
+            container.Resize += delegate
+            {
+                int now = vertical ? container.Width : container.Height;
+                if (now <= 0 || last <= 0 || now == last) return;
+                foreach (Control c in container.Controls)
+                    if (c is Panel && c.Dock != DockStyle.Fill)
+                    {
+                        if (vertical) c.Width = Math.Max(40, c.Width * now / last); else c.Height = Math.Max(40, c.Height * now / last);
+                    }
+                last = now;
+            };
         }
 
         private void AddPane(Control container, DockablePaneBase pane)
