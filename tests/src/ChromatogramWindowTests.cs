@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The main window's chromatogram jobs (021): an EIC from the Extract Chromatograms dialog, and
+    // the spectrum over a range selected in the chromatogram pane, as the Chromatograms menu asks
+    // for it.
+    public class ChromatogramWindowTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public ChromatogramWindowTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "ChromatogramWindowTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // MS scans every 0.02 min over 3 min: m/z 150.05 at 200 counts throughout, m/z 195.0877
+        // peaking at 50000 counts at 1.5 min.
+        private AppManager OpenDataFile()
+        {
+            string folder = Path.Combine(m_root, "Chrom.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Instrument = QTOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 150; i++)
+            {
+                double t = i * 0.02;
+                double y = 50000 * Math.Exp(-Math.Pow((t - 1.5) / 0.08, 2));
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n150.05 200\n195.0877 {1}\n", t, y);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            return app;
+        }
+
+        private static List<DataItem> Items(AppManager app, ItemType type)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(item => item.ItemType == type);
+        }
+
+        // The dialog edits a copy of the program's last extraction settings (ExtractChrom_Click);
+        // its OK hands them to the extract command.
+        [Fact]
+        public void TheExtractChromatogramsDialogExtractsTheEicOfTheTypedMz()
+        {
+            AppManager app = OpenDataFile();
+            DataItem analysis = Items(app, ItemType.Analysis)[0];
+            PSetExtractChrom settings = (PSetExtractChrom)app[QualInMemoryMethod.ParamKeyExtractChromatogram];
+            PSetExcludeMass exclusion = (PSetExcludeMass)app[QualDAMethod.ParamKeyMassExclusionRange];
+            PSetReferences[] psets = new PSetReferences[2];
+            psets[0].OriginalPSet = settings;
+            psets[0].CurrentPSet = (PSetExtractChrom)settings.Clone();
+            psets[1].OriginalPSet = exclusion;
+            psets[1].CurrentPSet = (PSetExcludeMass)exclusion.Clone();
+
+            using (ExtractChromFromAnalysisDlg dialog = new ExtractChromFromAnalysisDlg())
+            {
+                dialog.AnalysisFiles = new IDataItem[] { analysis };
+                dialog.ParaSets = psets;
+                dialog.Show();
+                Application.DoEvents();
+
+                // The type list offers the extracted ion chromatogram; the m/z goes in its box.
+                ComboBox type = (ComboBox)dialog.Controls.Find("m_ComboChromType", true)[0];
+                type.SelectedItem = BaseUtilities.GetEnumString(ChromType.EIC, DataValueType.Default, StringType.Chemstation, StringCasing.TitleCase, true);
+                Assert.NotNull(type.SelectedItem);
+                dialog.Controls.Find(PSetExtractChrom.KeyIncludeMassRanges, true)[0].Text = "195.0877";
+                dialog.ValidateChildren();
+                ((Button)dialog.AcceptButton).PerformClick();
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            }
+
+            app.Invoke(new CmdExtractChromatogram(app, new int[] { analysis.ItemID }, (PSetExtractChrom)psets[0].CurrentPSet));
+
+            DataItem eic = Items(app, ItemType.Chromatogram).Find(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.EIC);
+            IFXArrayStore store = (IFXArrayStore)((IChromatogram)eic.InnerDataObject).XYStore;
+            // The ion's abundances alone: nothing at the start (where the TIC holds m/z 150.05), the
+            // peak at 1.5 min.
+            Assert.InRange(store.GetY(0), 0.0, 1.0);
+            Assert.InRange(store.GetY(75), 49999.0, 50001.0);
+        }
+
+        // With a range selected (the range select tool, the plot's own default, is the one the
+        // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
+        // extracts to the spectrum results pane, which shows all but the preview spectra.
+        [Fact]
+        public void TheMenusSpectrumOverTheSelectedRangeGoesToTheSpectrumResults()
+        {
+            using (ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay())
+            {
+                Assert.Equal(MouseTool.Region, plot.MouseTool);
+            }
+            AppManager app = OpenDataFile();
+            DataItem tic = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection selected = new RangeCollection();
+            selected.Add(new MinMaxRange(1.4, 1.6));
+
+            app.Invoke(new CmdExtractSpectrum(app, selected, ExtractedSpectrumDestination.PanelNoClear, tic.ItemID, null, SpecType.Mass));
+
+            DataItem result = Assert.Single(Items(app, ItemType.Spectrum).FindAll(item => item.ItemGroup != ItemGroup.ViewPreview));
+            IFXArrayStore store = (IFXArrayStore)((ISpectrum)result.InnerDataObject).XYStore;
+            Assert.Equal(2, store.GetXArray().Length);
+            Assert.Equal(195.0877, store.GetX(1), 6);
+            Assert.True(store.GetY(1) > 100 * store.GetY(0));
+        }
+    }
+}
