@@ -219,6 +219,8 @@ public enum QualAppAction
     /// </summary>
     CloseAll,
     Clear = CloseAll,
+    // The main window resets its panes (and fills the tree again) on this name.
+    Invalidate = CloseAll,
     SwitchedToAnalysisCentricView,
     DataViewChanged = SwitchedToAnalysisCentricView,
     AnalsysesViewSwitch = SwitchedToAnalysisCentricView,
@@ -285,7 +287,6 @@ public enum QualAppAction
     SetDefaultVisibilityForAllData,
 
     // Requests the windows act on.
-    Invalidate,
     Reorder,
     Reorder_CurrentSelection,
     SortNameAscending,

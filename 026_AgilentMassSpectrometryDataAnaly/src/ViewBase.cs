@@ -165,6 +165,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					// expected type.
 					return dataItem.DataObj.ToString();
 
+				case ItemType.Category:
+					// A category of the views holds no object: it shows the name of its group.
+					if (dataItem.DataObj == null)
+					{
+						return BaseUtilities.GetEnumString(dataItem.ItemGroup, true);
+					}
+					return dataItem.DataObj.ToString();
+
 				case ItemType.DifferentialCompound:
                     DifferentialCompound differentialCompound = dataItem.InnerDataObject as DifferentialCompound;
 					if (differentialCompound != null)

@@ -6,6 +6,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// The group a data item of the tree belongs to, which the views use to classify items for
     /// display. Names callers spell two ways are one value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resources")]
     public enum ItemGroup
     {
         Null = 0, None = Null, NoGroup = Null,
@@ -52,5 +53,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The compare files its results' collection, the results and their compounds under these
         // (the load of saved results makes the collection as CompareResultOptions).
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
+        // The captions of the views' categories in the navigator tree.
+        [DisplayTextResource("ItemGroup_DataFiles")] DataFiles = AnalysesCategory,
+        [DisplayTextResource("ItemGroup_UserChromatograms")] UserChromatograms = BinaryCompoundChromItemGroup,
+        [DisplayTextResource("ItemGroup_UserSpectra")] UserSpectra = BinaryMSSpecItemGroup,
+        [DisplayTextResource("ItemGroup_BackgroundSpectra")] BackgroundSpectraCategory = BackgroundSpecItemGroup,
+        [DisplayTextResource("ItemGroup_Compounds")] CompoundsCategory = CompoundCategory,
+        [DisplayTextResource("ItemGroup_SearchResults")] SearchResults = SpectrumSearchResultDataCategory,
     }
 }

@@ -406,7 +406,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     switch (qualAction.Action)
                     {
                         case QualAppAction.Invalidate:
-                        case QualAppAction.Clear:
                         case QualAppAction.SortNameAscending:
                         case QualAppAction.SortFullNameAscending:
                         case QualAppAction.AdjustDisplayedRanges:

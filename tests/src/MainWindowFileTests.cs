@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The main window's (021) File and Edit menus as they reach the logic: opening and closing data
+    // files, the navigator tree's captions.
+    public class MainWindowFileTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public MainWindowFileTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "MainWindowFileTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // A data file of MS scans every 0.02 min over 3 min, one peak at m/z 195.0877 at 1.5 min.
+        private string WriteDataFolder(string name)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Instrument = QTOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 150; i++)
+            {
+                double t = i * 0.02;
+                double y = 100 + 50000 * Math.Exp(-Math.Pow((t - 1.5) / 0.08, 2));
+                sb.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n150.05 200\n195.0877 {1}\n", t, y);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            return folder;
+        }
+
+        private static AppManager Start()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            return app;
+        }
+
+        private static ActionItemCollection Open(AppManager app, string folder)
+        {
+            ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder },
+                AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            actions.SetDataViewFilter(app.ActiveView);
+            return actions;
+        }
+
+        [Fact]
+        public void TheTreesCategoryNodesOfAnOpenedDataFileCarryTheirGroupsCaptions()
+        {
+            AppManager app = Start();
+            ActionItemCollection actions = Open(app, WriteDataFolder("Captions.d"));
+
+            List<string> captions = new List<string>();
+            for (int i = 0; i < actions.Count; i++)
+            {
+                IDataActionItem action = actions.ActionItem(i) as IDataActionItem;
+                if (action != null && action.Action == DataAction.Insert && action.DataItem.ItemType == ItemType.Category)
+                {
+                    captions.Add(action.DataItem.DisplayPreferences.Description);
+                }
+            }
+            Assert.Equal(new string[] { "Background spectra", "Compounds", "Search results", "User chromatograms", "User spectra" },
+                captions.OrderBy(c => c).ToArray());
+        }
+
+        [Fact]
+        public void ClosingAllDataFilesReportsTheActionTheWindowResetsItsPanesOn()
+        {
+            AppManager app = Start();
+            Open(app, WriteDataFolder("Close.d"));
+
+            ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdCloseAllFiles(app, null));
+
+            // The window empties its tree and plots on Invalidate (and fills the tree again with
+            // what stays open): closing the last file must report it.
+            bool reset = false;
+            for (int i = 0; i < actions.Count; i++)
+            {
+                IQualAppActionItem action = actions.ActionItem(i) as IQualAppActionItem;
+                reset |= action != null && action.Action == QualAppAction.Invalidate;
+            }
+            Assert.True(reset);
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Analysis);
+            Assert.Empty(app.QueryForDataItems(query));
+        }
+    }
+}
