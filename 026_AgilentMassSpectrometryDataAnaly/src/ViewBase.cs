@@ -480,7 +480,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		protected bool CanInsertBefore(DataItem referenceDataItem, DataItem dataItemToInsert)
 		{
 			// Differently typed siblings are only allowed under the MS analyses root, the
-			// combined molecule or formula groups and a compound (its chromatograms and spectra);
+			// combined molecule or formula groups, a compound and a differential compound (their
+			// chromatograms and spectra, of the sample and of the reference);
 			// there a spectrum never goes before a non-spectrum and anything else always does,
 			// which keeps spectra after the other items.
 			if (referenceDataItem.ItemType != dataItemToInsert.ItemType)
@@ -489,7 +490,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     dataItemToInsert.ItemGroup != ItemGroup.CombinedMolecules &&
                     dataItemToInsert.ItemGroup != ItemGroup.CombinedFormulae &&
                     dataItemToInsert.ItemGroup != ItemGroup.FoundPeaks && dataItemToInsert.ItemGroup != ItemGroup.Analysis &&
-                    dataItemToInsert.ItemGroup != ItemGroup.Compound && dataItemToInsert.ItemGroup != ItemGroup.CompoundSpectra)
+                    dataItemToInsert.ItemGroup != ItemGroup.Compound && dataItemToInsert.ItemGroup != ItemGroup.CompoundSpectra &&
+                    dataItemToInsert.ItemGroup != ItemGroup.SampleAnalysis && dataItemToInsert.ItemGroup != ItemGroup.BackgroundAnalysis)
                 {
                     throw new ArgumentException("data item types do not match");
                 }

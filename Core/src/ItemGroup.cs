@@ -22,7 +22,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
- Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
+ Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
@@ -52,5 +52,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The compare files its results' collection, the results and their compounds under these
         // (the load of saved results makes the collection as CompareResultOptions).
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
+        // Closing a file removes the compare results it takes part in, found under this name.
+        DifAnalysis = DifferentialAnalysis,
     }
 }

@@ -79,20 +79,43 @@ namespace Tests
             }
         }
 
+        /// <summary>Clicks a button of the window's toolbars, as the mouse does.</summary>
+        static List<string> ClickToolbarButton(Form form, string key)
+        {
+            ToolStripButton button = form.Controls.OfType<UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<ToolStrip>())
+                .SelectMany(s => s.Items.OfType<ToolStripButton>()).Single(b => b.Name == key);
+            Assert.True(button.Enabled, key);
+            return WindowDriver.Dialogs(form, delegate { button.PerformClick(); Application.DoEvents(); });
+        }
+
         [Fact]
-        public void SampleWithSavedCompareResultsListsItsCompoundsInTheCompareList()
+        public void SamplesWithSavedCompareResultsListTheirCompoundsOneAfterTheOther()
         {
             string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
             try
             {
-                string sample = CompareTests.SaveComparedSample(root);
-                using (Form form = Viewer("/sam:" + sample))
+                string first = CompareTests.SaveComparedSample(Path.Combine(root, "1"));
+                string second = CompareTests.SaveComparedSample(Path.Combine(root, "2"));
+                using (Form form = Viewer("/sam:" + first + "," + second))
                 {
                     // The load's added differential compounds reach the compound pane's handler,
-                    // which adds one row for each (two matched, one only in the sample).
-                    WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); });
+                    // which adds one row for each (two matched, one only in the sample); their
+                    // chromatograms and spectra join them without an error.
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
                     object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
-                    Assert.Equal(3, WindowDriver.Field<UltraGrid>(table, "m_TableGrid").Rows.Count);
+                    UltraGrid grid = WindowDriver.Field<UltraGrid>(table, "m_TableGrid");
+                    Assert.Equal(3, grid.Rows.Count);
+                    object args = WindowDriver.Field<object>(form, "m_applicationArgs");
+                    PropertyInfo current = args.GetType().GetProperty("CurrentSampleFileIndex", Internal);
+
+                    // Next sample closes the first (its compare results go with it) and opens the
+                    // second's; previous sample goes back.
+                    Assert.Empty(ClickToolbarButton(form, "FileNext"));
+                    Assert.Equal(1, current.GetValue(args));
+                    Assert.Equal(3, grid.Rows.Count);
+                    Assert.Empty(ClickToolbarButton(form, "FilePrevious"));
+                    Assert.Equal(0, current.GetValue(args));
+                    Assert.Equal(3, grid.Rows.Count);
                 }
             }
             finally
