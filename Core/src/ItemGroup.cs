@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
- Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
+ Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
@@ -65,5 +65,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [DisplayTextResource("ItemGroup_BackgroundSpectra")] BackgroundSpectraCategory = BackgroundSpecItemGroup,
         [DisplayTextResource("ItemGroup_Compounds")] CompoundsCategory = CompoundCategory,
         [DisplayTextResource("ItemGroup_SearchResults")] SearchResults = SpectrumSearchResultDataCategory,
+        // Closing a file removes the compare results it takes part in, found under this name.
+        DifAnalysis = DifferentialAnalysis,
     }
 }
