@@ -148,8 +148,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     childDataItem.SetSaveNeeded(true, GeneratedActions);
 
                     //This pushes the deconvolution spectrum further in the tree.
-                    DataActionItem unUsedStart = GeneratedActions.StartDataItemUpdate(DataAction.FormChartProperties, unused);
-                    GeneratedActions.EndDataItemUpdate(unUsedStart);
+                    if (unused != null)
+                    {
+                        DataActionItem unUsedStart = GeneratedActions.StartDataItemUpdate(DataAction.FormChartProperties, unused);
+                        GeneratedActions.EndDataItemUpdate(unUsedStart);
+                    }
 
                     Description = string.Format(CommandDescriptions.OffsetDeconvolutionMirrorPlot_0, childDataItem.ItemID);
                 }

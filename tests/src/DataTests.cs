@@ -637,7 +637,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DeconvolutionMirrorPlotIsCreatedInvertedDifferencedAndOffset()
+        public void DeconvolutionMirrorPlotIsCreatedInvertedOffsetAndDifferenced()
         {
             // Two files, the second at half the abundance; both spectra over peak B deconvoluted.
             AppManager app = new AppManager();
@@ -680,10 +680,6 @@ namespace Tests
             Assert.Equal(-bottom, at(ItemType.MirrorPlotTop), 3);
             Assert.Equal(-top, at(ItemType.MirrorPlotBottom), 3);
 
-            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
-
-            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 3);
-
             app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
 
             MirrorPlotParent parent = (MirrorPlotParent)plot.DataObj;
@@ -691,6 +687,16 @@ namespace Tests
             // Each side moves away from the axis by a tenth of its own height.
             Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
             Assert.Equal(-top * 1.1, at(ItemType.MirrorPlotBottom), 1);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, false));
+            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.False(parent.OffsetXAxes);
+            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 1);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
+
+            Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
         }
 
         private static T RoundTrip<T>(T value)
