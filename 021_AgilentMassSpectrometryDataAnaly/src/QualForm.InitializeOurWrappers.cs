@@ -167,7 +167,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             UIWrapper sequenceEditor = new UIWrapper(QualAppUIComponents.SequenceEditor, sequenceEditorPanel, appState,
                 PaneTitle("Sequence Editor State"), "Sequence Editor State", QualHelpIds.IDH_SequenceEditorWindow, DisplayCategory.SiblingDocs,
                 () => new SequenceEditor(m_helpProvider.HelpNamespace), IsSequenceItem, "SequenceEditorPopupMenuTool");
-            sequenceEditor.HighlightedOnly = true;
             m_sequenceEditorWrapper = AddWrapper(sequenceEditor, SequenceEditorMenuItem_Show);
 
             UIWrapper sequenceViewer = new UIWrapper(QualAppUIComponents.SequenceViewer, sequenceViewerPanel, appState,
@@ -290,9 +289,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return item.ItemGroup == ItemGroup.CompoundChromatogram;
         }
 
+        /// <summary>
+        /// A settings node that holds the method's sequence list: the sequence editor and the digest
+        /// table show the list of such a node.
+        /// </summary>
         private static bool IsSequenceItem(IDataItem item)
         {
-            return item.ItemType == ItemType.Sequence;
+            ISettingsEditorItem settings = item.DataObj as ISettingsEditorItem;
+            if (settings != null && settings.PSets != null)
+            {
+                foreach (PSetReferences psets in settings.PSets)
+                {
+                    if (psets.CurrentPSet is IPSetSequenceList)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
     }
 }

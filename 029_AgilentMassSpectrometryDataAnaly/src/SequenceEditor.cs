@@ -66,7 +66,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_sequenceDefinitionUIControl1.AllowUserToEdit = true;
 
 			m_myItemType.Clear();
-            m_myItemType.Add(ItemType.SequenceList);
+            // The sequence list is shown from the method's settings node that holds it.
+            m_myItemType.Add(ItemType.Section);
 
 			EnableEventHandlers();
             
