@@ -1,0 +1,158 @@
+extern alias p1;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Agilent.MassSpectrometry.GUI.Plot;
+using Infragistics.Win.UltraWinGrid;
+using Xunit;
+using PLMgrUtilities = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities;
+
+namespace Tests
+{
+    // The main window's Chromatograms menu (021): the command each item's handler sends, and its
+    // result handed to the chromatogram pane and the integration peak list as the window hands
+    // them. (The window itself reads its splash image beside the running program, which in a
+    // test is the test runner.)
+    public class MainWindowChromatogramTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public MainWindowChromatogramTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "MainWindowChromatogramTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // MS scans every 0.02 min over 3 min: peaks at 1.0 and 2.0 min (heights 50000 and 30000)
+        // over a background of 300 that wanders by up to 50 counts.
+        private AppManager OpenDataFile(string name)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Instrument = QTOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 150; i++)
+            {
+                double t = i * 0.02;
+                double y = 300 + 30 * Math.Sin(i * 1.7) + 20 * Math.Sin(i * 2.9)
+                    + 50000 * Math.Exp(-Math.Pow((t - 1.0) / 0.05, 2)) + 30000 * Math.Exp(-Math.Pow((t - 2.0) / 0.06, 2));
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n195.0877 {1}\n", t, y);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            return app;
+        }
+
+        private static List<DataItem> Chromatograms(AppManager app)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Chromatogram);
+        }
+
+        /// <summary>The integration peak list loaded as the window loads it: with the first highlighted chromatogram.</summary>
+        private static UltraGrid PeakList(Form form, AppManager app)
+        {
+            IntegrationPeakListTable table = new IntegrationPeakListTable();
+            table.Dock = DockStyle.Bottom;
+            form.Controls.Add(table);
+            PLMgrUtilities.LoadFirstIntoTable(Chromatograms(app).Where(i => i.DisplayPreferences.Highlighted).ToArray<IDataItem>(), false, false, table, null);
+            Application.DoEvents();
+            return WindowDriver.Field<UltraGrid>(table, "m_TableGrid");
+        }
+
+        [Fact]
+        public void IntegratingTheTicFillsItsTwoPeaksAndListsThem()
+        {
+            AppManager app = OpenDataFile("Integrate.d");
+
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(800, 600);
+                ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(Chromatograms(app)[0], false);
+                Application.DoEvents();
+
+                // The pane fills each integrated peak down to its baseline, under the background.
+                IPeakData peaks = plot.Panes[0, 0].PeakData;
+                Assert.Equal(2, peaks.GetPeakCount(0));
+                for (int k = 0; k < 2; k++)
+                {
+                    int start = -1, end = -1;
+                    double startX = 0, startY = 0, endX = 0, endY = 0;
+                    Color line = Color.Empty, fill = Color.Empty;
+                    Assert.True(peaks.Fill(0, k, ref start, ref end, ref startX, ref startY, ref endX, ref endY, ref line, ref fill));
+                    double x, apex;
+                    peaks.GetPeak(0, k, out x, out apex);
+                    Assert.InRange(x, startX, endX);
+                    Assert.InRange(startY, 200, 400);
+                    Assert.True(fill.A > 0 && start < end);
+                }
+
+                // The integration peak list shows the peaks of the chromatogram.
+                UltraGrid grid = PeakList(form, app);
+                Assert.Equal(2, grid.Rows.Count);
+                Assert.InRange((double)grid.Rows[1].Cells[ResultAttribute.CenterX.ToString()].Value, 1.98, 2.02);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SmoothingTheTicShowsTheSmoothedChromatogramBesideIt()
+        {
+            AppManager app = OpenDataFile("Smooth.d");
+
+            app.Invoke(new CmdSmoothSelectedChromatograms(app));
+
+            // The smoothed TIC stands under the TIC, highlighted, so the pane shows it.
+            List<DataItem> chroms = Chromatograms(app);
+            Assert.Equal(2, chroms.Count);
+            Assert.Equal(chroms[0].ItemID, chroms[1].ParentID);
+            Assert.True(chroms[1].DisplayPreferences.Highlighted);
+
+            // Smoothing spreads the sharp peak at 1.0 min: its apex is lower.
+            Func<DataItem, double> apex = item => ((IFXArrayStore)((IChromatogram)item.InnerDataObject).XYStore).GetY(50);
+            Assert.InRange(apex(chroms[1]), apex(chroms[0]) * 0.5, apex(chroms[0]) * 0.95);
+        }
+
+        [Fact]
+        public void SignalToNoiseOfTheTicListsEachPeaksRatio()
+        {
+            AppManager app = OpenDataFile("Noise.d");
+
+            app.Invoke(new CmdSignalToNoiseChromatogram(app, null));
+
+            // The peaks are found for the ratio; the integration peak list shows each one's.
+            using (Form form = new Form())
+            {
+                form.Show();
+                UltraGrid grid = PeakList(form, app);
+                Assert.Equal(2, grid.Rows.Count);
+                double first = Convert.ToDouble(grid.Rows[0].Cells[ResultAttribute.SignalToNoise.ToString()].Value);
+                double second = Convert.ToDouble(grid.Rows[1].Cells[ResultAttribute.SignalToNoise.ToString()].Value);
+                // Heights 50000 and 30000 over the same noise.
+                Assert.True(first > 50, "S/N " + first);
+                Assert.InRange(second / first, 0.5, 0.7);
+                form.Close();
+            }
+        }
+    }
+}
