@@ -117,7 +117,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         protected static string FormatRange(IRange range)
         {
-            if (range == null)
+            // An empty range (no limits) shows as an empty box.
+            if (range == null || range.IsEmpty())
             {
                 return string.Empty;
             }
