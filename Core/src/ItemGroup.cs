@@ -6,6 +6,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// The group a data item of the tree belongs to, which the views use to classify items for
     /// display. Names callers spell two ways are one value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resources")]
     public enum ItemGroup
     {
         Null = 0, None = Null, NoGroup = Null,
@@ -22,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
- Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
+ Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
@@ -57,5 +58,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Deconvoluted spectra are the results the mirror plot takes and deconvolution does not take again.
         Result = Deconvoluted,
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
+        // The captions of the views' categories in the navigator tree.
+        [DisplayTextResource("ItemGroup_DataFiles")] DataFiles = AnalysesCategory,
+        [DisplayTextResource("ItemGroup_UserChromatograms")] UserChromatograms = BinaryCompoundChromItemGroup,
+        [DisplayTextResource("ItemGroup_UserSpectra")] UserSpectra = BinaryMSSpecItemGroup,
+        [DisplayTextResource("ItemGroup_BackgroundSpectra")] BackgroundSpectraCategory = BackgroundSpecItemGroup,
+        [DisplayTextResource("ItemGroup_Compounds")] CompoundsCategory = CompoundCategory,
+        [DisplayTextResource("ItemGroup_SearchResults")] SearchResults = SpectrumSearchResultDataCategory,
+        // Closing a file removes the compare results it takes part in, found under this name.
+        DifAnalysis = DifferentialAnalysis,
     }
 }
