@@ -179,5 +179,34 @@ namespace Tests
             Assert.Equal(2, matched);
             Assert.Equal(Apexes[2], extra.SampleCompound.RetentionTime, 1);
         }
+
+        // P2's next sample in one session: the first sample's compare results, with the data its
+        // highlighted compound extracted, close with the file, and the second's load (its saved ids
+        // remapped to the session's, which now overlap them) lists its own compounds.
+        [Fact]
+        public void SavedCompareResults_LoadAfterTheFirstSampleClosed()
+        {
+            string first = SaveComparedSample(Path.Combine(m_root, "1"));
+            string second = SaveComparedSample(Path.Combine(m_root, "2"));
+
+            AppManager viewer = new AppManager();
+            new CmdInitializeApplication(viewer).Execute();
+            new CmdChangeNavigationMode(viewer, AppNavigationMode.Compare).Execute();
+            new CmdLoadCompareResults(viewer, first).Execute();
+            new CmdHighlightDataItem(viewer, Items(viewer, ItemType.DifferentialResultData)[0].ItemID, null).Execute();
+            new CmdHighlightDataItem(viewer, Items(viewer, ItemType.DifferentialCompound)[2].ItemID, null).Execute();
+            new CmdExtractDifferentialCpdResults(viewer, CpdDataObjectType.Compound_MSResult).Execute();
+            new CmdCloseAllFiles(viewer, null).Execute();
+            Assert.Empty(Items(viewer, ItemType.DifferentialCompound));
+
+            new CmdLoadCompareResults(viewer, second).Execute();
+            int matched;
+            Assert.Single(OnlyInSample(viewer, out matched));
+            Assert.Equal(2, matched);
+            foreach (IDataItem item in Items(viewer, ItemType.DifferentialCompound))
+            {
+                Assert.NotEqual(item.ItemID, item.ParentID);
+            }
+        }
     }
 }
