@@ -1100,7 +1100,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <param name="oldToNewItemIds"></param>
     private void RemapParentIds(System.Collections.Hashtable oldToNewItemIds)
     {
-      foreach (DataView view in Enum.GetValues(typeof(DataView)))
+      // Each view once: the view enum names views several ways, and a second remap of a new id
+      // would move the parent again.
+      foreach (DataView view in new List<DataView>(m_ParentID.Keys))
       {
         // A parent id missing from the map, for example UnDeterminedItemId or
         // ViewDeterminedParentId, is left unchanged.

@@ -323,6 +323,9 @@ namespace Tests
             AppManager app = OpenThroughCommands(folder);
             ExtractEic(app);
             app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            // A result under the preview spectrum: its parent's id changes place on reopening.
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.ExtractToTemporary);
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
             List<DataItem> before = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
 
             app.Invoke(new CmdSaveAnalysesFiles(app, null));
@@ -334,6 +337,7 @@ namespace Tests
             {
                 Assert.Equal(before[i].ItemType, after[i].ItemType);
                 Assert.Equal(before[i].ItemGroup, after[i].ItemGroup);
+                Assert.Equal(before.FindIndex(item => item.ItemID == before[i].ParentID), after.FindIndex(item => item.ItemID == after[i].ParentID));
                 IChromatogram chrom = before[i].InnerDataObject as IChromatogram;
                 if (chrom != null)
                 {
