@@ -1100,8 +1100,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <param name="oldToNewItemIds"></param>
     private void RemapParentIds(System.Collections.Hashtable oldToNewItemIds)
     {
-      // Each view once: the view enum names views several ways, and a second remap of a new id
-      // would move the parent again.
+      // Each view's parent is mapped once (the view names include aliases of one view, so a walk
+      // over the names would map an already mapped id again).
       foreach (DataView view in new List<DataView>(m_ParentID.Keys))
       {
         // A parent id missing from the map, for example UnDeterminedItemId or
