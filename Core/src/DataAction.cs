@@ -40,7 +40,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Actions the views and tables also handle.
         AccessGranted, ActivateResult, AddCluster, AddedItemAction, AddedToTIC, After,
         AfterDefinitionChange, Annotation, AnnotationsChanged, AnnotationsReceived,
-        AnnotationsUpdated, AppearanceAction, ApplyDataItem, ApplyParameters, ApplyProcessingCalc,
+        AnnotationsUpdated, AppearanceAction, ApplyParameters, ApplyProcessingCalc,
         AutomaticPeakFind, BaseItemState, BaselineNoise, BaselineOffsetSubtract, BatchLibrarySearch,
         BatchPeakFind, BatchPeakIntegrate, BeforeChange, BeforeDefinitionChange,
         CELibraryHitSelected, Change, ChangeAnchored, ChangeAppliedToSelectState,
@@ -134,6 +134,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
+        // A table handed an item (AddItem) applies it as its data (the spectrum identification table).
+        ApplyDataItem = Add,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
     }
