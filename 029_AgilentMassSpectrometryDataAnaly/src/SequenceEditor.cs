@@ -66,8 +66,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_sequenceDefinitionUIControl1.AllowUserToEdit = true;
 
 			m_myItemType.Clear();
-            // The sequence list is shown from the method's settings node that holds it.
-            m_myItemType.Add(ItemType.Section);
+            m_myItemType.Add(ItemType.SequenceList);
 
 			EnableEventHandlers();
             

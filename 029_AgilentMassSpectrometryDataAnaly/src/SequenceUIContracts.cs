@@ -3,23 +3,21 @@ using System.Collections.Generic;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
-    /// <summary>What a sequence view does with one kind of annotation (modifications, links, digest, chains).</summary>
+    /// <summary>
+    /// What a sequence view does with one kind of annotation (modifications, links, digest, chains).
+    /// The window asks with Normal or Edit, the editor reads LoadFromXML and Reset, the viewer Edit:
+    /// those names are members of the same two values.
+    /// </summary>
     public enum BioAnnotationAction
     {
-        /// <summary>Shows the annotation as it is.</summary>
+        /// <summary>Opens the annotation's dialog to edit it.</summary>
         Normal,
-
-        /// <summary>Opens the annotation for editing.</summary>
-        Edit,
+        Edit = Normal,
+        LoadFromXML = Normal,
 
         /// <summary>Removes the annotation.</summary>
         Clear,
-
-        /// <summary>Goes back to the annotation of the sequence definition.</summary>
-        Reset,
-
-        /// <summary>Reads the annotation from a sequence file.</summary>
-        LoadFromXML,
+        Reset = Clear,
     }
 
     /// <summary>What the sequence editor refreshes on its next update.</summary>

@@ -114,13 +114,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Sequence = 79,
         SequenceCoverageCompound = 80,
         SequenceCoverageMap = 81,
-        SequenceList = 82,
+        // The settings tree's sections hold settings editor items; the sequence editor takes the
+        // one holding the sequence list.
+        SequenceList = Section,
         SequenceMatch = 83,
         SequenceResult = 84,
         Sequences = 85,
         Settings = 86,
         SettingsEditor = 87,
-        SettingsEditorItem = 88,
+        SettingsEditorItem = Section,
         Spectra = Spectrum,
         Spectral = 90,
         SpectrumItem = Spectrum,
