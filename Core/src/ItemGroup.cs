@@ -6,6 +6,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// The group a data item of the tree belongs to, which the views use to classify items for
     /// display. Names callers spell two ways are one value.
     /// </summary>
+    [DisplayTextResourceAssembly("Agilent.MassSpectrometry.DataAnalysis.Properties.Resources")]
     public enum ItemGroup
     {
         Null = 0, None = Null, NoGroup = Null,
@@ -22,18 +23,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  CombinedMolecules, CompoundCandidateFormulaLibraryResults,
  CompoundCategory, CompoundChromatogram, CompoundExtractedCharacteristics, CompoundItemGroup,
  CompoundSearchResults, CompoundSpectra, CompoundSpectrum, CompoundsVGroupedBySpectrum,
- Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted, DifAnalysis,
+ Cpd, DAQuantSource, DECON_MIRROR_PLOT, Data, Deconvoluted,
  DiffRefSeqAnnotation, DiffSampleSeqAnnotation, Differential, DifferentialAnalysesRoot,
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
  IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
- Method, MethodCategory, MethodSettingsDocument, MirrorPlot, MsAnalysesRoot, MsCompoundResultsRoot,
- MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, Plot, PrecursorMsMsChrom,
+ Method, MethodCategory, MethodSettingsDocument, MsAnalysesRoot, MsCompoundResultsRoot,
+ MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, PrecursorMsMsChrom,
  PredictedSpectrum, ProcessingMethod, Profile, ProgramSettings, QualFXData, QualResultCategory,
  QualSource, QualitativeResultFile, QuantitativeAnalysisResult, QulitativeResult, RTAligned,
- RTAlignedReference, ReferencePeakSpectrumGroup, ReferenceSequenceMatch, Result,
- ResultCompoundsRoot, ResultFile, ResultPortfolio, ResultsRoot, Route, Row, SOURCEMETHOD,
+ RTAlignedReference, ReferencePeakSpectrumGroup, ReferenceSequenceMatch,
+ ResultCompoundsRoot, ResultFile, ResultsRoot, Route, Row, SOURCEMETHOD,
  Sample, SampleAnalysis, SamplePeakSpectrumGroup, SampleSequenceMatch, SavedCrawlerTables,
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
@@ -51,6 +52,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
         // The compare files its results' collection, the results and their compounds under these
         // (the load of saved results makes the collection as CompareResultOptions).
+        // The deconvolution mirror plot and its spectra: its creator, invert, difference and offset
+        // commands name the group four ways.
+        MirrorPlot = DECON_MIRROR_PLOT, Plot = DECON_MIRROR_PLOT, ResultPortfolio = DECON_MIRROR_PLOT,
+        // Deconvoluted spectra are the results the mirror plot takes and deconvolution does not take again.
+        Result = Deconvoluted,
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
+        // The captions of the views' categories in the navigator tree.
+        [DisplayTextResource("ItemGroup_DataFiles")] DataFiles = AnalysesCategory,
+        [DisplayTextResource("ItemGroup_UserChromatograms")] UserChromatograms = BinaryCompoundChromItemGroup,
+        [DisplayTextResource("ItemGroup_UserSpectra")] UserSpectra = BinaryMSSpecItemGroup,
+        [DisplayTextResource("ItemGroup_BackgroundSpectra")] BackgroundSpectraCategory = BackgroundSpecItemGroup,
+        [DisplayTextResource("ItemGroup_Compounds")] CompoundsCategory = CompoundCategory,
+        [DisplayTextResource("ItemGroup_SearchResults")] SearchResults = SpectrumSearchResultDataCategory,
+        // Closing a file removes the compare results it takes part in, found under this name.
+        DifAnalysis = DifferentialAnalysis,
     }
 }
