@@ -58,6 +58,18 @@ namespace Tests
             return actions;
         }
 
+        // "/?" on the command line: the program shows its usage text (and no window).
+        [Fact]
+        public void TheHelpSwitchAsksForTheUsageText()
+        {
+            Type argsType = System.Reflection.Assembly.Load("ObroNex").GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualArgs", true);
+            object args = Activator.CreateInstance(argsType, true);
+            argsType.GetMethod("Parse").Invoke(args, new object[] { new string[] { "/?" } });
+
+            Assert.True((bool)argsType.GetProperty("ShowHelp").GetValue(args, null));
+            Assert.StartsWith("Usage: ObroNex [data.d]", (string)argsType.GetProperty("HelpText").GetValue(args, null));
+        }
+
         [Fact]
         public void TheTreesCategoryNodesOfAnOpenedDataFileCarryTheirGroupsCaptions()
         {
