@@ -49,13 +49,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
-        // The compare files its results' collection, the results and their compounds under these
-        // (the load of saved results makes the collection as CompareResultOptions).
         // The deconvolution mirror plot and its spectra: its creator, invert, difference and offset
         // commands name the group four ways.
         MirrorPlot = DECON_MIRROR_PLOT, Plot = DECON_MIRROR_PLOT, ResultPortfolio = DECON_MIRROR_PLOT,
         // Deconvoluted spectra are the results the mirror plot takes and deconvolution does not take again.
         Result = Deconvoluted,
+        // The compare files its results' collection, the results and their compounds under these
+        // (the load of saved results makes the collection as CompareResultOptions).
         DifferentialResults = DifferentialAnalysis, Comparisons = DifferentialAnalysis, CompareResultOptions = DifferentialAnalysis,
         // Closing a file removes the compare results it takes part in, found under this name.
         DifAnalysis = DifferentialAnalysis,
