@@ -40,7 +40,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Actions the views and tables also handle.
         AccessGranted, ActivateResult, AddCluster, AddedItemAction, AddedToTIC, After,
         AfterDefinitionChange, Annotation, AnnotationsChanged, AnnotationsReceived,
-        AnnotationsUpdated, AppearanceAction, ApplyDataItem, ApplyParameters, ApplyProcessingCalc,
+        AnnotationsUpdated, AppearanceAction, ApplyParameters, ApplyProcessingCalc,
         AutomaticPeakFind, BaseItemState, BaselineNoise, BaselineOffsetSubtract, BatchLibrarySearch,
         BatchPeakFind, BatchPeakIntegrate, BeforeChange, BeforeDefinitionChange,
         CELibraryHitSelected, Change, ChangeAnchored, ChangeAppliedToSelectState,
@@ -67,7 +67,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         LowlightGraphicsGroup, MSLibraryAnalyzed, MZOffsetChanged, ManualIntegrationRemoveBaselines,
         ManualPeakDetectSimple, ManualPeakDetectTPS, ManualPeakDetectV1, ManualPeakFitFLR, Mark,
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
-        ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewData, NewPeakList,
+        ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
         Open, OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
@@ -134,7 +134,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
+        // A table handed an item (AddItem) applies it as its data (the spectrum identification table).
+        ApplyDataItem = Add,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
+        // A table handed an item (AddItem) loads it as its new data.
+        NewData = Add,
     }
 }

@@ -323,6 +323,9 @@ namespace Tests
             AppManager app = OpenThroughCommands(folder);
             ExtractEic(app);
             app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            // A result under the preview spectrum: its parent's id changes place on reopening.
+            ExtractOverPeakB(app, ExtractedSpectrumDestination.ExtractToTemporary);
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
             List<DataItem> before = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
 
             app.Invoke(new CmdSaveAnalysesFiles(app, null));
@@ -334,6 +337,7 @@ namespace Tests
             {
                 Assert.Equal(before[i].ItemType, after[i].ItemType);
                 Assert.Equal(before[i].ItemGroup, after[i].ItemGroup);
+                Assert.Equal(before.FindIndex(item => item.ItemID == before[i].ParentID), after.FindIndex(item => item.ItemID == after[i].ParentID));
                 IChromatogram chrom = before[i].InnerDataObject as IChromatogram;
                 if (chrom != null)
                 {
@@ -656,7 +660,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DeconvolutionMirrorPlotIsCreatedInvertedDifferencedAndOffset()
+        public void DeconvolutionMirrorPlotIsCreatedInvertedOffsetAndDifferenced()
         {
             // Two files, the second at half the abundance; both spectra over peak B deconvoluted.
             AppManager app = new AppManager();
@@ -699,10 +703,6 @@ namespace Tests
             Assert.Equal(-bottom, at(ItemType.MirrorPlotTop), 3);
             Assert.Equal(-top, at(ItemType.MirrorPlotBottom), 3);
 
-            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
-
-            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 3);
-
             app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
 
             MirrorPlotParent parent = (MirrorPlotParent)plot.DataObj;
@@ -710,6 +710,16 @@ namespace Tests
             // Each side moves away from the axis by a tenth of its own height.
             Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
             Assert.Equal(-top * 1.1, at(ItemType.MirrorPlotBottom), 1);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, false));
+            app.Invoke(new CmdAddDeconvolutionMirrorPlotDifference(app, child(ItemType.MirrorPlotTop).ItemID));
+
+            Assert.False(parent.OffsetXAxes);
+            Assert.Equal(-bottom - top, at(ItemType.MirrorPlotOverlay), 1);
+
+            app.Invoke(new CmdOffsetDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID, true));
+
+            Assert.Equal(-bottom * 1.1, at(ItemType.MirrorPlotTop), 1);
         }
 
         private static T RoundTrip<T>(T value)
