@@ -69,7 +69,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
         ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
-        Open, OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
+        OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
         PeakWidthScale, Permanent, PopulateFlagForAutoScaling, PopulateRangeFromExistingCompounds,
         ReadOnlyChanged, Refresh, Relayout, ReloadGraphics, ReloadPeaks, Remove,
@@ -134,8 +134,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
-        // A table handed an item (AddItem) applies it as its data (the spectrum identification table).
-        ApplyDataItem = Add,
+        // A table handed an item (AddItem) applies it as its data (the spectrum identification table)
+        // or opens it (the compound identification and digest tables).
+        ApplyDataItem = Add, Open = Add,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
         // A table handed an item (AddItem) loads it as its new data.
