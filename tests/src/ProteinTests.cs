@@ -1,3 +1,5 @@
+extern alias p1;
+
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -202,6 +204,34 @@ namespace Tests
             finally
             {
                 File.Delete(psq);
+            }
+        }
+
+        [Fact]
+        public void SequenceEditorPaneShowsTheMethodsSequenceListWithANewSequence()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+
+            // As the window's New Sequence: a sequence added to the method's list, set through the command.
+            IPSetSequenceList list = (IPSetSequenceList)app[QualDAMethod.ParamKeySequenceMatching_Sequences];
+            string key = list.AddNewSequence(null).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { list }));
+
+            // The pane's items: the method settings nodes that hold the sequence list.
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, CompareOptions.Equal, ItemType.Section);
+            IDataItem[] nodes = app.QueryForDataItems(query).Where(item => item.DataObj is ISettingsEditorItem
+                && ((ISettingsEditorItem)item.DataObj).PSets.Any(psets => psets.CurrentPSet is IPSetSequenceList)).ToArray();
+
+            using (SequenceEditor editor = new SequenceEditor(""))
+            {
+                p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities.LoadFirstIntoSequence(nodes, false, editor);
+                editor.CurrentSequence = key;
+                Assert.True(editor.HasData());
+                Assert.Equal(key, editor.CurrentSequence);
             }
         }
 
