@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace Tests
@@ -25,8 +27,8 @@ namespace Tests
             Directory.Delete(m_root, true);
         }
 
-        // MS scans every 0.02 min over 3 min; the (M+H)+ cluster of caffeine (195.0877, 196.0910)
-        // peaks at 1.5 min.
+        // MS scans every 0.02 min over 3 min; the (M+H)+ clusters of caffeine (195.0877, 196.0910)
+        // at 1.0 min and of morphine (286.1438, 287.1472) at 2.0 min.
         private string WriteDataFolder(string name)
         {
             string folder = Path.Combine(m_root, name);
@@ -35,15 +37,32 @@ namespace Tests
             for (int i = 0; i <= 150; i++)
             {
                 double t = i * 0.02;
-                double y = 50000 * Math.Exp(-Math.Pow((t - 1.5) / 0.06, 2));
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n150.05 200\n", t);
-                if (y >= 1)
+                foreach (double[] cluster in new double[][] { new double[] { 1.0, 195.0877, 196.0910 }, new double[] { 2.0, 286.1438, 287.1472 } })
                 {
-                    sb.AppendFormat(CultureInfo.InvariantCulture, "195.0877 {0}\n196.0910 {1}\n", y, y * 0.1);
+                    double y = 50000 * Math.Exp(-Math.Pow((t - cluster[0]) / 0.06, 2));
+                    if (y >= 1)
+                    {
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "{0} {1}\n{2} {3}\n", cluster[1], y, cluster[2], y * 0.1);
+                    }
                 }
             }
             File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
             return folder;
+        }
+
+        private AppManager FindByMolecularFeature(string name, AppProgressEventHandler progress)
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder(name) }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            if (progress != null)
+            {
+                app.AppProgressEvent += progress;
+            }
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, null, null));
+            return app;
         }
 
         // The Compounds menu (and Spectra, Compound Identification) is tagged "AnyMS", its find by
@@ -64,26 +83,68 @@ namespace Tests
         [Fact]
         public void TheProgressWindowClosesWhenTheFindByMolecularFeatureEnds()
         {
-            AppManager app = new AppManager();
-            app.AppExecutionMode = AppExecutionMode.Headless;
-            app.Invoke(new CmdInitializeApplication(app));
-            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("Progress.d") }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
             using (DualProgressBar progress = new DualProgressBar(null))
             {
                 int reports = 0;
-                app.AppProgressEvent += delegate(object sender, AppProgressEventArgs e)
+                FindByMolecularFeature("Progress.d", delegate(object sender, AppProgressEventArgs e)
                 {
                     if (reports++ == 0)
                     {
                         progress.Show();
                     }
                     progress.ProcessAppProgressEvent(e);
-                };
-
-                app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, null, null));
+                });
 
                 Assert.True(reports > 1);
                 Assert.False(progress.Visible);
+            }
+        }
+
+        // A click on the second found compound in the compound list: the window sends the list's
+        // highlight change, and hands the changes to its panes (the list itself among them), which
+        // then show that compound highlighted.
+        [Fact]
+        public void ClickingAFoundCompoundInTheListHighlightsItInTheListAndTheTree()
+        {
+            AppManager app = FindByMolecularFeature("Highlight.d", null);
+            List<IDataItem> compounds = new List<IDataItem>();
+            foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId))
+            {
+                if (item.ItemType == ItemType.Compound)
+                {
+                    compounds.Add(item);
+                }
+            }
+            Assert.Equal(2, compounds.Count);
+            using (CombinedCompoundTable list = new CombinedCompoundTable())
+            {
+                IUIUpdateDisplay listDisplay = list;
+                foreach (IDataItem compound in compounds)
+                {
+                    listDisplay.AddItem(compound, false);
+                }
+                ItemStateChangeParam click = new ItemStateChangeParam();
+                click.arrItemStateChange = new ItemStateChange[] {
+                    new ItemStateChange { itemId = compounds[0].ItemID, newState = false },
+                    new ItemStateChange { itemId = compounds[1].ItemID, newState = true } };
+
+                ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdChangeMultipleHighlight(app, click, QualAppUIComponents.CompoundTable, false));
+                List<DataAction> changes = new List<DataAction>();
+                for (int i = 0; i < actions.Count; i++)
+                {
+                    IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                    if (change != null && change.DataItem.ItemType == ItemType.Compound)
+                    {
+                        listDisplay.UpdateItem(change, true);
+                        changes.Add(change.Action);
+                    }
+                }
+
+                UltraGrid grid = WindowDriver.Field<UltraGrid>(list, "m_TableGrid");
+                Assert.Single(grid.Selected.Rows);
+                Assert.Equal(compounds[1].ItemID, (int)grid.Selected.Rows[0].Cells["ItemID"].Value);
+                // The tree shows a highlight change it is handed as Highlight.
+                Assert.Contains(DataAction.Highlight, changes);
             }
         }
     }
