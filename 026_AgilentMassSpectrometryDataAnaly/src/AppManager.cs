@@ -549,6 +549,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             try
             {
+                // Mono has no such counter and reads it as 0 MB instead of failing.
+                if (!PerformanceCounterCategory.Exists("Memory"))
+                {
+                    return true;
+                }
                 using (PerformanceCounter counter = new PerformanceCounter("Memory", "Available MBytes", true))
                 {
                     return counter.NextValue() >= sizeOfMemInMB;

@@ -120,6 +120,17 @@ namespace Tests
             return app;
         }
 
+        // The window's status bar shows "Memory low" on this report; the commands let data go on it.
+        [Fact]
+        public void TheMemoryStatusReportsTheMachinesFreeMemory()
+        {
+            AppManager app = new AppManager();
+            bool? enough = null;
+            app.MemoryStatusEvent += (sender, e) => enough = e.IsEnoughMemeoryAvailable;
+            app.RefreshMemoryStatus();
+            Assert.True(enough);
+        }
+
         [Fact]
         public void TheCommandLogRunsAgainAsAScript()
         {
