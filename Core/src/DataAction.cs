@@ -60,7 +60,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExhibitAction, ExhibitOffAction, ExhibitOnAction, ExhibitSelectionChange, Expand,
         ExpandAllAction, ExtractionOptionsChange, FormulaChanged, ForwardSearchAnalyzed,
         GenGraphics, Graphics, GridNewColumnWidths, GridNewRowHeights, GridNoData, HidingAction,
-        HidingOffAction, HidingOnAction, Highlight, HighlightMultiple, Highlighted, HiliteGraphics,
+        HidingOffAction, HidingOnAction, HighlightMultiple, Highlighted, HiliteGraphics,
         HiliteGraphicsGroup, Init, InitializeExhibitsList, Inserted, IntegrationSelected,
         InterpolateCompounds, Invalidated, InvalidatedDone, Invisible, Invoke, ItemState,
         ItemUpdate, LibrarySearchPeakList, LoadResults, Loaded, LowlightGraphics,
@@ -111,7 +111,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         RemoveMSFragmenterTargetVoltagePredictionResults = Changed_MetaboliteIdentification,
         SetPeakFinder = Changed_Frag_All_Ions_Settings, FindPeaks = Changed_Frag_All_Ions_Settings,
         SetFbfParameters = Changed_Frag_All_Ions_Results,
-        SetHighlighting = HighlightedMSScan, DataItemSetHighlighted = HighlightedMSScan, HighlightDataItem = HighlightedMSScan,
+        // The windows (tree, settings editor, peak tables) show a highlight change under Highlight.
+        SetHighlighting = HighlightedMSScan, DataItemSetHighlighted = HighlightedMSScan, HighlightDataItem = HighlightedMSScan, Highlight = HighlightedMSScan,
         SelectPeak = HighlightedPeaks, ActionPeaklistChanged = HighlightedPeaks,
         AddPeak = Changed_PeakList, ItemChanged = Changed_PeakList, PeaksUpdated = Changed_PeakList, UpdatePeakList = Changed_PeakList, ChromPeakModified = Changed_PeakList, ManuallyIntegrateChromatogram = Changed_PeakList, UpdateMSMSPeakLabel = Changed_PeakList,
         RemovePeak = Changed_ChromPeakDetectionParameters,

@@ -89,6 +89,29 @@ namespace Tests
                 captions.OrderBy(c => c).ToArray());
         }
 
+        // The method editor shows the settings item the user picks (Application Settings' method
+        // items menu highlights it): it takes its items as Settings and redraws on Highlight.
+        [Fact]
+        public void HighlightingAMethodSettingsItemReportsAHighlightOfAnItemTheSettingsEditorTakes()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, CompareOptions.Equal, ItemType.Section);
+            IDataItem section = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item) { return item.DataObj is ISettingsEditorItem; });
+
+            ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdHighlightDataItem(app, section.ItemID, QualAppUIComponents.SettingsEditor));
+
+            bool shown = false;
+            for (int i = 0; i < actions.Count; i++)
+            {
+                IDataActionItem action = actions.ActionItem(i) as IDataActionItem;
+                shown |= action != null && action.DataItem.ItemID == section.ItemID && action.Action == DataAction.Highlight
+                    && action.DataItem.ItemType == ItemType.Settings && action.DataItem.DisplayPreferences.Highlighted;
+            }
+            Assert.True(shown);
+        }
+
         [Fact]
         public void ClosingAllDataFilesReportsTheActionTheWindowResetsItsPanesOn()
         {

@@ -124,7 +124,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SequenceMatch = 83,
         SequenceResult = 84,
         Sequences = 85,
-        Settings = 86,
+        // The settings editor takes its items (the settings tree's sections) under this name.
+        Settings = Section,
         SettingsEditor = 87,
         SettingsEditorItem = Section,
         Spectra = Spectrum,
