@@ -29,7 +29,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ClearTreeSelection,
         Delete,
         DeselectSelected,
-        HighlightedMSScan,
         HighlightedPeaks, IdentificationAlgorithmCreate, IdentificationAlgorithmEdit,
         IdentificationAlgorithmSwitch,
         MatchThresholdAdjusted,
@@ -69,7 +68,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
         ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
-        Open, OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
+        OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
         PeakWidthScale, Permanent, PopulateFlagForAutoScaling, PopulateRangeFromExistingCompounds,
         ReadOnlyChanged, Refresh, Relayout, ReloadGraphics, ReloadPeaks, Remove,
@@ -111,8 +110,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         RemoveMSFragmenterTargetVoltagePredictionResults = Changed_MetaboliteIdentification,
         SetPeakFinder = Changed_Frag_All_Ions_Settings, FindPeaks = Changed_Frag_All_Ions_Settings,
         SetFbfParameters = Changed_Frag_All_Ions_Results,
-        // The windows (tree, settings editor, peak tables) show a highlight change under Highlight.
-        SetHighlighting = HighlightedMSScan, DataItemSetHighlighted = HighlightedMSScan, HighlightDataItem = HighlightedMSScan, Highlight = HighlightedMSScan,
+        // A highlight change: the tree reads it as Highlight, the tables as Exhibit.
+        Highlight = Exhibit, HighlightedMSScan = Highlight,
+        SetHighlighting = HighlightedMSScan, DataItemSetHighlighted = HighlightedMSScan, HighlightDataItem = HighlightedMSScan,
         SelectPeak = HighlightedPeaks, ActionPeaklistChanged = HighlightedPeaks,
         AddPeak = Changed_PeakList, ItemChanged = Changed_PeakList, PeaksUpdated = Changed_PeakList, UpdatePeakList = Changed_PeakList, ChromPeakModified = Changed_PeakList, ManuallyIntegrateChromatogram = Changed_PeakList, UpdateMSMSPeakLabel = Changed_PeakList,
         RemovePeak = Changed_ChromPeakDetectionParameters,
@@ -135,8 +135,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
-        // A table handed an item (AddItem) applies it as its data (the spectrum identification table).
-        ApplyDataItem = Add,
+        // A table handed an item (AddItem) applies it as its data (the spectrum identification table)
+        // or opens it (the compound identification and digest tables).
+        ApplyDataItem = Add, Open = Add,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
         // A table handed an item (AddItem) loads it as its new data.
