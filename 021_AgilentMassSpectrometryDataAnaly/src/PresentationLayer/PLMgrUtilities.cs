@@ -299,30 +299,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (items != null && items.Length > 0)
             {
                 // A sequence pane takes the item it is handed as its first state (Init).
-                display.UpdateItem(new InitDataAction(items[0]), initiatedHere);
+                display.UpdateItem(new QualPlotDataActionItem(items[0], DataAction.Init), initiatedHere);
             }
             return true;
-        }
-
-        /// <summary>The handing of an item to a pane that shows it from now on.</summary>
-        private sealed class InitDataAction : IDataActionItem
-        {
-            private readonly IDataItem m_dataItem;
-
-            public InitDataAction(IDataItem dataItem)
-            {
-                m_dataItem = dataItem;
-            }
-
-            public DataAction Action
-            {
-                get { return DataAction.Init; }
-            }
-
-            public IDataItem DataItem
-            {
-                get { return m_dataItem; }
-            }
         }
 
         /// <summary>Shows the structure of the first compound.</summary>

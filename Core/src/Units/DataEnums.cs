@@ -118,13 +118,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Sequence = 79,
         SequenceCoverageCompound = 80,
         SequenceCoverageMap = 81,
-        // The settings tree's sections hold settings editor items; the sequence editor takes the
-        // one holding the sequence list.
+        // The settings tree's sections hold settings editor items: the settings editor takes them
+        // as Settings, the sequence editor the one holding the sequence list.
         SequenceList = Section,
         SequenceMatch = 83,
         SequenceResult = 84,
         Sequences = 85,
-        Settings = 86,
+        Settings = Section,
         SettingsEditor = 87,
         SettingsEditorItem = Section,
         Spectra = Spectrum,
