@@ -29,7 +29,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ClearTreeSelection,
         Delete,
         DeselectSelected,
-        HighlightedMSScan,
         HighlightedPeaks, IdentificationAlgorithmCreate, IdentificationAlgorithmEdit,
         IdentificationAlgorithmSwitch,
         MatchThresholdAdjusted,
@@ -40,7 +39,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Actions the views and tables also handle.
         AccessGranted, ActivateResult, AddCluster, AddedItemAction, AddedToTIC, After,
         AfterDefinitionChange, Annotation, AnnotationsChanged, AnnotationsReceived,
-        AnnotationsUpdated, AppearanceAction, ApplyDataItem, ApplyParameters, ApplyProcessingCalc,
+        AnnotationsUpdated, AppearanceAction, ApplyParameters, ApplyProcessingCalc,
         AutomaticPeakFind, BaseItemState, BaselineNoise, BaselineOffsetSubtract, BatchLibrarySearch,
         BatchPeakFind, BatchPeakIntegrate, BeforeChange, BeforeDefinitionChange,
         CELibraryHitSelected, Change, ChangeAnchored, ChangeAppliedToSelectState,
@@ -60,7 +59,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExhibitAction, ExhibitOffAction, ExhibitOnAction, ExhibitSelectionChange, Expand,
         ExpandAllAction, ExtractionOptionsChange, FormulaChanged, ForwardSearchAnalyzed,
         GenGraphics, Graphics, GridNewColumnWidths, GridNewRowHeights, GridNoData, HidingAction,
-        HidingOffAction, HidingOnAction, Highlight, HighlightMultiple, Highlighted, HiliteGraphics,
+        HidingOffAction, HidingOnAction, HighlightMultiple, Highlighted, HiliteGraphics,
         HiliteGraphicsGroup, Init, InitializeExhibitsList, Inserted, IntegrationSelected,
         InterpolateCompounds, Invalidated, InvalidatedDone, Invisible, Invoke, ItemState,
         ItemUpdate, LibrarySearchPeakList, LoadResults, Loaded, LowlightGraphics,
@@ -69,7 +68,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
         ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
-        Open, OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
+        OpenDone, OpenInNewRow, OpenInSameRow, Opened, Opening, ParameterSetChange,
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
         PeakWidthScale, Permanent, PopulateFlagForAutoScaling, PopulateRangeFromExistingCompounds,
         ReadOnlyChanged, Refresh, Relayout, ReloadGraphics, ReloadPeaks, Remove,
@@ -111,6 +110,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         RemoveMSFragmenterTargetVoltagePredictionResults = Changed_MetaboliteIdentification,
         SetPeakFinder = Changed_Frag_All_Ions_Settings, FindPeaks = Changed_Frag_All_Ions_Settings,
         SetFbfParameters = Changed_Frag_All_Ions_Results,
+        // A highlight change: the tree reads it as Highlight, the tables as Exhibit.
+        Highlight = Exhibit, HighlightedMSScan = Highlight,
         SetHighlighting = HighlightedMSScan, DataItemSetHighlighted = HighlightedMSScan, HighlightDataItem = HighlightedMSScan,
         SelectPeak = HighlightedPeaks, ActionPeaklistChanged = HighlightedPeaks,
         AddPeak = Changed_PeakList, ItemChanged = Changed_PeakList, PeaksUpdated = Changed_PeakList, UpdatePeakList = Changed_PeakList, ChromPeakModified = Changed_PeakList, ManuallyIntegrateChromatogram = Changed_PeakList, UpdateMSMSPeakLabel = Changed_PeakList,
@@ -134,6 +135,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,
+        // A table handed an item (AddItem) applies it as its data (the spectrum identification table)
+        // or opens it (the compound identification and digest tables).
+        ApplyDataItem = Add, Open = Add,
         // The compare viewer's panes add and drop items on the actions the logic records.
         AddItem = Add, DeleteItem = Delete,
         // A table handed an item (AddItem) loads it as its new data.
