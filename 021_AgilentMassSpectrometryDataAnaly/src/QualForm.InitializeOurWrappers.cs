@@ -96,7 +96,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper difference = PlotWrapper(new UIWrapperDifferenceResults(QualAppUIComponents.DiffSpectra, differencePanel, appState,
                 PaneTitle("Difference Results State"), "Difference Results State", QualHelpIds.IDH_DifferenceResultsWindow, DisplayCategory.SiblingDocs,
-                () => new QualPlotControl(), item => item.ItemType == ItemType.CREATED_PLOT_DECON_DIFFERENCE || item.ItemType == ItemType.Compound,
+                () => new QualPlotControl(), item => item.ItemType == ItemType.CREATED_PLOT_DECON_DIFFERENCE,
                 "DifferenceResultsPopupMenuTool", "UVResultsTitlePopupMenu", "AnnotationPopupMenuTool", "DeltaMassCaliperPopupMenuTool"));
             difference.HighlightedOnly = true;
             m_differenceResultsWrapper = AddWrapper(difference, DifferenceResultsMenuItem_Show);
