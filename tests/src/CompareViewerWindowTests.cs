@@ -105,6 +105,7 @@ namespace Tests
                     object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
                     UltraGrid grid = WindowDriver.Field<UltraGrid>(table, "m_TableGrid");
                     Assert.Equal(3, grid.Rows.Count);
+                    Assert.EndsWith(" : Reference.d vs. Sample.d", form.Text);
                     object args = WindowDriver.Field<object>(form, "m_applicationArgs");
                     PropertyInfo current = args.GetType().GetProperty("CurrentSampleFileIndex", Internal);
 

@@ -63,7 +63,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CompoundResult = 29,
         Compounds = 30,
         CompoundsItem = Compound,
-        CompoundSourceFile = 32,
+        // The compare viewer's title reads the reference file of the compare result under this.
+        CompoundSourceFile = DifferentialAnalysis,
         CREATED_CHROM = 33,
         // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
         CREATED_SPEC = Spectrum,
