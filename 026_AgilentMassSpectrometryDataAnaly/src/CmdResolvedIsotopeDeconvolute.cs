@@ -73,7 +73,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataItemQueryBuilder builder = new DataItemQueryBuilder();
             builder.AddCondition(DataItemXMLAttrs.IsChecked, CompareOptions.Equal, true);
             builder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Spectrum);
-            builder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqual, SpecType.MassSpectrum);
+            // Not a deconvoluted (neutral mass) spectrum: the spectra the window extracts are mass spectra.
+            builder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqual, SpecType.Deconvoluted);
             builder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqual, SpecType.MassSpectrumPlus);
             builder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqual, ItemGroup.Result);
             builder.AddCondition(DataItemXMLAttrs.HasSubItems, CompareOptions.NotEqual, true);

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The main window's Spectra menu (021) on a spectrum extracted as its Chromatograms menu
+    // extracts it (a mass spectrum over the selected range, to the spectrum results).
+    public class SpectrumWindowTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public SpectrumWindowTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "SpectrumWindowTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // MS scans every 0.02 min over 3 min: m/z 150.05 at 200 counts throughout, m/z 300.2
+        // (isotope 301.2 at 30 %) peaking at 20000 counts at 2 min.
+        private AppManager OpenDataFile()
+        {
+            string folder = Path.Combine(m_root, "Spectrum.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Instrument = QTOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 150; i++)
+            {
+                double t = i * 0.02;
+                double y = 20000 * Math.Exp(-Math.Pow((t - 2.0) / 0.08, 2));
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n150.05 200\n300.2 {1}\n301.2 {2}\n", t, y, 0.3 * y);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            DataItem tic = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection selected = new RangeCollection();
+            selected.Add(new MinMaxRange(1.95, 2.05));
+            // The Chromatograms menu's Chrom Spectrum Extraction (ChromSpectrumExtractionMenuItem_Click).
+            app.Invoke(new CmdExtractSpectrum(app, selected, ExtractedSpectrumDestination.PanelNoClear, tic.ItemID, null, SpecType.Mass));
+            return app;
+        }
+
+        private static List<DataItem> Items(AppManager app, ItemType type)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(item => item.ItemType == type);
+        }
+
+        // Deconvolute RI (DeconvoluteRIMenuItem_Click) takes the highlighted mass spectrum; it
+        // refused every spectrum the window extracts (a mass spectrum was the one type it left out).
+        [Fact]
+        public void DeconvoluteRiOfTheExtractedSpectrumGivesTheNeutralMass()
+        {
+            AppManager app = OpenDataFile();
+
+            app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
+
+            DataItem result = Items(app, ItemType.Spectrum).Find(item => ((ISpectrum)item.InnerDataObject).Description.SpecType == SpecType.Deconvoluted);
+            Assert.NotNull(result);
+            Assert.Equal(ItemGroup.Deconvoluted, result.ItemGroup);
+            double[] mass = ((IFXArrayStore)((ISpectrum)result.InnerDataObject).XYStore).GetXArray();
+            Assert.Contains(mass, m => Math.Abs(m - (300.2 - 1.00728)) < 0.002);
+        }
+    }
+}
