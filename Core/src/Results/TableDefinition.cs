@@ -34,8 +34,35 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 dataSet.DataSetName = dataSetName;
             }
-            BuildTables(dataSet, definition, externalKeyName, null);
-            Fill(dataSet, definition, definition.RowValues, externalKeyName, externalID, null, limitOnRows);
+            if (externalKeyName != null)
+            {
+                BuildTables(dataSet, definition, externalKeyName, null, null);
+                Fill(dataSet, definition, definition.RowValues, externalKeyName, externalID, null, null, limitOnRows);
+                return dataSet;
+            }
+            // Read alone, the levels hang together through relations named Parent_to_Child; results
+            // that hold values of their own give the top table (one row, named as the data set).
+            IResultAttributes own = definition as IResultAttributes;
+            DataTable root = null;
+            if (own != null && !string.IsNullOrEmpty(dataSetName))
+            {
+                root = dataSet.Tables.Add(dataSetName);
+                root.PrimaryKey = new DataColumn[] { root.Columns.Add(definition.KeyAttribute.ToString(), typeof(int)) };
+                IResultAttributeDefinitions defs = definition as IResultAttributeDefinitions;
+                DataRow row = root.NewRow();
+                row[root.PrimaryKey[0]] = 1;
+                foreach (ResultAttribute attribute in defs == null ? new List<ResultAttribute>() : defs.SupportedAttributes)
+                {
+                    if (defs.SuitableForTable(attribute) && !root.Columns.Contains(attribute.ToString()))
+                    {
+                        root.Columns.Add(attribute.ToString(), ColumnType(defs, attribute));
+                        SetValue(row, attribute, own);
+                    }
+                }
+                root.Rows.Add(row);
+            }
+            BuildTables(dataSet, definition, null, null, root);
+            Fill(dataSet, definition, definition.RowValues, null, null, root == null ? null : LinkColumn(root), root == null ? null : (object)1, limitOnRows);
             return dataSet;
         }
 
@@ -61,8 +88,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     table.Rows.Remove(row);
                 }
             }
-            BuildTables(dataSet, definition, externalKeyName, null);
-            Fill(dataSet, definition, definition.RowValues, externalKeyName, externalID, null, limitOnRows);
+            BuildTables(dataSet, definition, externalKeyName, null, null);
+            Fill(dataSet, definition, definition.RowValues, externalKeyName, externalID, null, null, limitOnRows);
+        }
+
+        /// <summary>Column of the rows below a table holding their parent row's key (the key of a nested parent too).</summary>
+        private static string LinkColumn(DataTable parent)
+        {
+            return parent.TableName + "_Id";
+        }
+
+        private static void SetValue(DataRow row, ResultAttribute attribute, IResultAttributes values)
+        {
+            if (values.HasValue(attribute))
+            {
+                object value = values.Value(attribute);
+                row[attribute.ToString()] = value == null ? DBNull.Value : (value is Enum ? BaseUtilities.GetEnumString(value, true) : value);
+            }
         }
 
         private static string TableName(ITableDefinition definition)
@@ -99,7 +141,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return type.IsEnum ? typeof(string) : type;
         }
 
-        private static void BuildTables(DataSet dataSet, ITableDefinition definition, string externalKeyName, ITableDefinition parent)
+        /// <summary>
+        /// Adds the table of a level (and of the levels below it). Below a parent table, the table
+        /// is the child of a relation from the parent's key (the top table's Id, else a row number);
+        /// in a caller's data set (an external key) a nested level holds its parent's key instead.
+        /// </summary>
+        private static void BuildTables(DataSet dataSet, ITableDefinition definition, string externalKeyName, ITableDefinition parent, DataTable parentTable)
         {
             string name = TableName(definition);
             DataTable table = dataSet.Tables[name];
@@ -110,7 +157,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     table.Columns.Add(externalKeyName, typeof(int));
                 }
-                if (parent != null)
+                if (parent != null && parentTable == null)
                 {
                     table.Columns.Add(ParentKeyColumn, typeof(object));
                 }
@@ -123,13 +170,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                 }
             }
+            if (parentTable != null && !dataSet.Relations.Contains(parentTable.TableName + "_to_" + name))
+            {
+                if (parentTable.PrimaryKey.Length == 0)
+                {
+                    parentTable.PrimaryKey = new DataColumn[] { parentTable.Columns.Add(LinkColumn(parentTable), typeof(int)) };
+                }
+                table.Columns.Add(LinkColumn(parentTable), typeof(int));
+                dataSet.Relations.Add(parentTable.TableName + "_to_" + name, parentTable.PrimaryKey[0], table.Columns[LinkColumn(parentTable)]);
+            }
             if (definition.NextLevel != null)
             {
-                BuildTables(dataSet, definition.NextLevel, externalKeyName, definition);
+                BuildTables(dataSet, definition.NextLevel, externalKeyName, definition, externalKeyName == null ? table : null);
             }
         }
 
-        private static void Fill(DataSet dataSet, ITableDefinition definition, List<IResultAttributes> rows, string externalKeyName, object externalID, object parentKey, int limitOnRows)
+        private static void Fill(DataSet dataSet, ITableDefinition definition, List<IResultAttributes> rows, string externalKeyName, object externalID, string parentColumn, object parentKey, int limitOnRows)
         {
             if (rows == null)
             {
@@ -150,24 +206,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     row[externalKeyName] = externalID;
                 }
-                if (parentKey != null)
+                if (parentColumn != null)
                 {
-                    row[ParentKeyColumn] = parentKey;
+                    row[parentColumn] = parentKey;
                 }
                 foreach (ResultAttribute attribute in columns)
                 {
-                    if (values.HasValue(attribute))
-                    {
-                        object value = values.Value(attribute);
-                        row[attribute.ToString()] = value == null ? DBNull.Value : (value is Enum ? BaseUtilities.GetEnumString(value, true) : value);
-                    }
+                    SetValue(row, attribute, values);
+                }
+                object key = values.HasValue(definition.KeyAttribute) ? values.Value(definition.KeyAttribute) : count;
+                string link = LinkColumn(table);
+                if (table.Columns.Contains(link))
+                {
+                    key = table.Rows.Count + 1;
+                    row[link] = key;
                 }
                 table.Rows.Add(row);
                 ITableDefinition nested = values as ITableDefinition;
                 if (definition.NextLevel != null && nested != null)
                 {
-                    object key = values.HasValue(definition.KeyAttribute) ? values.Value(definition.KeyAttribute) : count;
-                    Fill(dataSet, definition.NextLevel, nested.RowValues, externalKeyName, externalID, key, 0);
+                    Fill(dataSet, definition.NextLevel, nested.RowValues, externalKeyName, externalID, externalKeyName == null ? link : ParentKeyColumn, key, 0);
                 }
             }
         }

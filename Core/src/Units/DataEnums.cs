@@ -64,7 +64,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Compounds = 30,
         CompoundsItem = Compound,
         CompoundSourceFile = 32,
-        CREATED_CHROM = 33,
+        // The anchor command asks for the chromatograms under this.
+        CREATED_CHROM = Chromatogram,
         // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
         CREATED_SPEC = Spectrum,
         Data = 39,
