@@ -87,6 +87,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // The third column holds the blank, change or error icon for each row.
       imgColumn.ValuesAreIcons = true;
       this.m_SequenceList.Columns.Add(imgColumn);
+      // Mono's image cells show images only: an icon is shown as its bitmap.
+      this.m_SequenceList.CellFormatting += delegate(object sender, DataGridViewCellFormattingEventArgs e)
+      {
+        Icon icon = e.Value as Icon;
+        if (icon != null)
+        {
+          e.Value = icon.ToBitmap();
+          e.FormattingApplied = true;
+        }
+      };
 
       this.m_ChangeProvider.SetIconAlignment(m_SequenceList, ErrorIconAlignment.TopRight);
       this.m_ErrorProvider.SetIconAlignment(m_SequenceList, ErrorIconAlignment.TopRight);
