@@ -394,6 +394,7 @@ namespace Infragistics.Win.UltraWinDock
         private readonly DockableControlPanesCollection m_controlPanes;
         private readonly List<Control> m_designerControls = new List<Control>();
         private readonly Dictionary<DockAreaPane, Control> m_areaControls = new Dictionary<DockAreaPane, Control>();
+        private readonly Dictionary<DockablePaneBase, Label> m_captions = new Dictionary<DockablePaneBase, Label>();
         private readonly List<Control> m_created = new List<Control>();
         private Control m_host;
         private int m_initializing;
@@ -524,7 +525,16 @@ namespace Infragistics.Win.UltraWinDock
 
         internal void OnPaneTextChanged(DockablePaneBase pane)
         {
-            if (m_laidOut) Relayout();
+            // A new caption is set on the pane's label in place: a rebuild would take the pane's
+            // control out from under a mouse press that is under way.
+            Label caption;
+            if (m_captions.TryGetValue(pane, out caption) && !caption.IsDisposed)
+            {
+                caption.Text = pane.Text;
+                TabPage page = caption.Parent.Parent.Parent as TabPage;
+                if (page != null && string.IsNullOrEmpty(pane.TextTab)) page.Text = pane.Text;
+            }
+            else if (m_laidOut) Relayout();
         }
 
         internal void ActivatePane(DockableControlPane pane)
@@ -619,6 +629,7 @@ namespace Infragistics.Win.UltraWinDock
                 }
                 m_created.Clear();
                 m_areaControls.Clear();
+                m_captions.Clear();
                 foreach (Control c in m_designerControls)
                     if (!c.IsDisposed) { c.Visible = false; c.Size = Size.Empty; }
 
@@ -817,6 +828,7 @@ namespace Infragistics.Win.UltraWinDock
                 tip.SetToolTip(text, pane.ToolTipCaption);
             }
             caption.Controls.Add(text);
+            m_captions[pane] = text;
             if (ShowCloseButton && Allowed(pane, s => s.AllowClose))
             {
                 Button close = new Button();
