@@ -97,6 +97,20 @@ namespace Tests
             Assert.False(app.IsCurrentMethodDirty());
         }
 
+        // Anchor Chrom (the chromatogram plot's menu): the one chromatogram shown is anchored.
+        [Fact]
+        public void TheOneChromatogramShownIsAnchored()
+        {
+            AppManager app = OpenApplication(WriteDataFolder("Anchor.d"));
+
+            app.Invoke(new CmdAnchorSelectedChromatogram(app));
+
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.AnchorFlag, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, true);
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Chromatogram);
+            Assert.Single(app.QueryForDataItems(query));
+        }
+
         // The command log as the main window's log listener keeps it: the text of each command.
         internal class TextLogListener : LogListener
         {
