@@ -1,3 +1,4 @@
+extern alias p1;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,6 +7,7 @@ using System.Text;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
+using UIWrapper = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.UIWrapper;
 
 namespace Tests
 {
@@ -59,7 +61,8 @@ namespace Tests
         }
 
         // Deconvolute RI (DeconvoluteRIMenuItem_Click) takes the highlighted mass spectrum; it
-        // refused every spectrum the window extracts (a mass spectrum was the one type it left out).
+        // refused every spectrum the window extracts (a mass spectrum was the one type it left out),
+        // and the panes took every spectrum for one of no kind (they read it off the item's wrapper).
         [Fact]
         public void DeconvoluteRiOfTheExtractedSpectrumGivesTheNeutralMass()
         {
@@ -72,6 +75,10 @@ namespace Tests
             Assert.Equal(ItemGroup.Deconvoluted, result.ItemGroup);
             double[] mass = ((IFXArrayStore)((ISpectrum)result.InnerDataObject).XYStore).GetXArray();
             Assert.Contains(mass, m => Math.Abs(m - (300.2 - 1.00728)) < 0.002);
+            // The Deconvolution Results pane shows the result (the spectrum results pane all but
+            // deconvoluted and UV spectra): the panes read the kind of the spectrum an item holds.
+            Assert.Equal(SpecType.Deconvoluted, UIWrapper.RetrieveSpecType(result));
+            Assert.Equal(SpecType.MassSpectrum, UIWrapper.RetrieveSpecType(app.GetDataItem(result.ParentID)));
         }
     }
 }

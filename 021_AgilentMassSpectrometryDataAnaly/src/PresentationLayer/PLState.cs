@@ -400,7 +400,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         private static SpecType SpectrumKind(IDataItem item)
         {
-            ISpectrum spectrum = item.DataObj as ISpectrum;
+            ISpectrum spectrum = item.InnerDataObject as ISpectrum;
             return spectrum == null || spectrum.Description == null ? SpecType.Unspecified : spectrum.Description.SpecType;
         }
 

@@ -584,7 +584,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         public static SpecType RetrieveSpecType(IDataItem dataItem)
         {
-            ISpectrum spectrum = dataItem == null ? null : dataItem.DataObj as ISpectrum;
+            ISpectrum spectrum = dataItem == null ? null : dataItem.InnerDataObject as ISpectrum;
             if (spectrum == null || spectrum.Description == null)
             {
                 return SpecType.Unspecified;
