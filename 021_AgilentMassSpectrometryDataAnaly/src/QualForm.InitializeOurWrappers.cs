@@ -90,7 +90,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             m_deconvolutionMirrorWrapper = AddWrapper(PlotWrapper(new UIWrapperDeconvolutionMirrorPlot(QualAppUIComponents.DeconMirror, deconvolutionMirrorPanel, appState,
                 PaneTitle("Deconvolution Mirror Results State"), "Deconvolution Mirror Results State", QualHelpIds.IDH_DeconvolutionMirrorWindow, DisplayCategory.SingleItem,
-                () => new QualSpectrumMirrorUIComponent(), item => item.ItemGroup == ItemGroup.DECON_MIRROR_PLOT,
+                () => new SpectrumMirrorPlotUIUpdateDisplay { PaneMode = PaneMode.Overlaid }, item => item.ItemGroup == ItemGroup.DECON_MIRROR_PLOT && item.ItemType != ItemType.MirrorPlotParent,
                 "DeconMirrorPopupMenuTool", "AnnotationPopupMenuTool", "DeltaMassCaliperPopupMenuTool")),
                 DeconvolutionMirrorResultsMenuItem_Show);
 

@@ -646,14 +646,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
         }
 
-        /// <summary>Whether the mirror plot the pane shows has its x axes offset.</summary>
+        /// <summary>Whether the mirror plot the pane shows (the parent of its spectra) has its x axes offset.</summary>
         public bool OffsetXAxes
         {
             get
             {
                 foreach (IDataItem item in QueryDataItems())
                 {
-                    IQualMirrorPlot mirrorPlot = item.DataObj as IQualMirrorPlot;
+                    IDataItem parent = AppState.GetDataItem(item.ParentID);
+                    IQualMirrorPlot mirrorPlot = parent == null ? null : parent.DataObj as IQualMirrorPlot;
                     if (mirrorPlot != null)
                     {
                         return mirrorPlot.OffsetXAxes;
