@@ -247,7 +247,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     }
                 }
             }
-            OnUpdatedDataItems(new ActionItemCollEventArgs(changes));
+            // The caller shows the changes (the window refreshes its panes from them).
             return changes;
         }
         #endregion

@@ -112,6 +112,66 @@ namespace Tests
             Assert.True(shown);
         }
 
+        // Delete from the chromatogram's menu: the highlighted TIC (a node without children) is
+        // deleted; undo hands the window its re-insertion once (the window shows what Undo returns).
+        [Fact]
+        public void DeletingTheHighlightedChromatogramIsUndoneWithOneReportOfItsReinsertion()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            Open(app, WriteDataFolder("Delete.d"));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Chromatogram);
+            int tic = app.QueryForDataItems(query)[0].ItemID;
+            app.Invoke(new CmdHighlightDataItem(app, tic, null));
+
+            app.Invoke(new CmdDeleteSelectedItems(app));
+            Assert.Null(app.GetDataItem(tic));
+
+            int reports = 0;
+            app.UpdatedDataItems += delegate { reports++; };
+            ActionItemCollection undone = (ActionItemCollection)app.Undo(1);
+            undone.SetDataViewFilter(app.ActiveView);
+            Assert.NotNull(app.GetDataItem(tic));
+            Assert.Equal(0, reports);
+            Assert.Contains(Enumerable.Range(0, undone.Count).Select(i => undone.ActionItem(i) as IDataActionItem),
+                a => a != null && a.Action == DataAction.Insert && a.DataItem.ItemID == tic);
+        }
+
+        // The Method Explorer pane shows the method's sections (groups and their items) and checks
+        // the one the user highlights.
+        [Fact]
+        public void TheMethodExplorerShowsTheMethodSectionsAndChecksTheHighlightedOne()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.Equal, ItemGroup.MethodSettingsDocument);
+            IDataItem[] method = app.QueryForDataItems(query);
+            using (MethodExplorerControl control = new MethodExplorerControl())
+            {
+                IUIUpdateDisplay display = control;
+                foreach (IDataItem item in method)
+                {
+                    display.AddItem(item, false);
+                }
+                IDataItem child = method.First(i => i.DataObj is ISettingsEditorItem && ((ISettingsEditorItem)i.DataObj).IsChild);
+                ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdHighlightDataItem(app, child.ItemID, null));
+                for (int i = 0; i < actions.Count; i++)
+                {
+                    IDataActionItem action = actions.ActionItem(i) as IDataActionItem;
+                    if (action != null)
+                    {
+                        display.UpdateItem(action, false);
+                    }
+                }
+
+                Assert.True(control.Explorer.Groups.Count > 0);
+                Assert.True(control.Explorer.GetItemByKey(child.ItemID.ToString()).Checked);
+                Assert.True(display.HasHighlightedData());
+            }
+        }
+
         [Fact]
         public void ClosingAllDataFilesReportsTheActionTheWindowResetsItsPanesOn()
         {

@@ -1020,6 +1020,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         ObjID = DI_ATTR_ID,
         LEAF_NODE = DI_ATTR_IS_LEAF,
         IsLeaf = DI_ATTR_IS_LEAF,
+        // The delete command takes a selected item that has no child nodes (it refuses the others as having them).
+        FlagStateCanBeDeleted = DI_ATTR_IS_LEAF,
         HIGHLIGHTED = DI_ATTR_IS_HIGHLIGHTED,
         ISHIGHLIGHTED = DI_ATTR_IS_HIGHLIGHTED,
         IsHighlighted = DI_ATTR_IS_HIGHLIGHTED,
@@ -1121,7 +1123,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         HasChildren, HasSubItems, IsHidden, IsRootNode, TempItem, TemporaryItem, IsTICHint,
         BPCChrom, TargetedFeatureChrom, IsFeature,
         IsIonPolarityNegative, IsMSSimFullScan,
-        PointsDataOverwritten, FlagStateCanBeDeleted, IsMarked,
+        PointsDataOverwritten, IsMarked,
     }
 
     /// <summary>
