@@ -63,8 +63,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CompoundResult = 29,
         Compounds = 30,
         CompoundsItem = Compound,
-        CompoundSourceFile = 32,
-        CREATED_CHROM = 33,
+        // The compare viewer's title reads the reference file of the compare result under this.
+        CompoundSourceFile = DifferentialAnalysis,
+        // The anchor command asks for the chromatograms under this.
+        CREATED_CHROM = Chromatogram,
         // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
         CREATED_SPEC = Spectrum,
         Data = 39,
