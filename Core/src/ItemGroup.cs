@@ -39,7 +39,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
  TargetFormulaLibraryResults, Temporary, UVSpectra, UserData, UserSpectrum,
- XIC, CompoundIDTable,
+ CompoundIDTable,
+        // The compare viewer reads the sample's data of a differential compound (its extraction
+        // files it as the sample analysis's) under this name.
+        XIC = SampleAnalysis,
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,

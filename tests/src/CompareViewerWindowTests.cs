@@ -124,5 +124,43 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void HighlightedCompoundShowsItsChromatogramInTheChromatogramPane()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+
+                    // A click on the compound only in the sample highlights it; its data is
+                    // extracted under it.
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 2, false);
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate
+                    {
+                        typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                        Application.DoEvents();
+                    }));
+
+                    // The chromatogram type box's EIC (the compare's compound EIC) shows the EIC
+                    // extracted from the sample for that compound.
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+                    Agilent.MassSpectrometry.GUI.Plot.Pane pane = plot.Panes[0, 0];
+                    Assert.Equal(1, pane.PlotData.GetSeriesCount());
+                    Assert.True(pane.PlotData.GetPointCount(0) > 0);
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

@@ -166,6 +166,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExtractedMassRange = EIC,
         MassExtracted = EIC,
         IonMasses = EIC,
+        // The compare viewer's compound chromatogram is the EIC the compound's extraction files.
+        ComparisonSampleCompoundEic = EIC,
         MRM = 4,
         Mrm = MRM,
         UV = 5,
@@ -193,7 +195,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CalibratedTIC = 10,
         CompareReferenceEic = 11,
         ComparisonRefSpectrumEic = 12,
-        ComparisonSampleCompoundEic = 13,
         ComparisonSampleLibrarySearch = 14,
         ComparisonSampleSpectrumEic = 15,
         CompoundCorrelation = 16,
