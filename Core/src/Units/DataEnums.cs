@@ -65,7 +65,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CompoundsItem = Compound,
         // The compare viewer's title reads the reference file of the compare result under this.
         CompoundSourceFile = DifferentialAnalysis,
-        CREATED_CHROM = 33,
+        // The anchor command asks for the chromatograms under this.
+        CREATED_CHROM = Chromatogram,
         // The spectrum commands (charge states, anchor, add to library) ask for the spectra under this.
         CREATED_SPEC = Spectrum,
         Data = 39,
