@@ -690,6 +690,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
 
+                // The items whose results changed while paused get their result rows again.
+                EnableAllEvents(false);
+                foreach (IDataItem updatedItem in m_updatedDataItems.Keys)
+                {
+                    Add_CombinedCompoundResults(updatedItem, m_expandedDataItemIds.Contains(updatedItem.ItemID), true);
+                    InitializeCombinedResultsRelationship();
+                }
+                m_updatedDataItems.Clear();
+
                 base.VResume();
                 EnableAllEvents(false);
 

@@ -147,5 +147,42 @@ namespace Tests
                 Assert.Contains(DataAction.Highlight, changes);
             }
         }
+
+        // Compound Identification > Run Compound MFG: the window hands the command's changes of the
+        // compounds to the compound list between Pause and Resume; the compound then has a result
+        // row to expand, listing the generated formula.
+        [Fact]
+        public void FormulaGenerationOnAFoundCompoundListsTheFormulaUnderItInTheCompoundList()
+        {
+            AppManager app = FindByMolecularFeature("Mfg.d", null);
+            using (CombinedCompoundTable list = new CombinedCompoundTable())
+            {
+                IUIUpdateDisplay listDisplay = list;
+                foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId))
+                {
+                    if (item.ItemType == ItemType.Compound)
+                    {
+                        listDisplay.AddItem(item, false);
+                    }
+                }
+                ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdMFGCompound(app));
+                listDisplay.Pause();
+                for (int i = 0; i < actions.Count; i++)
+                {
+                    IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                    if (change != null && change.DataItem.ItemType == ItemType.Compound)
+                    {
+                        listDisplay.UpdateItem(change, false);
+                    }
+                }
+                listDisplay.Resume();
+
+                UltraGridRow caffeine = WindowDriver.Field<UltraGrid>(list, "m_TableGrid").Rows[0];
+                Assert.True(caffeine.HasChild());
+                caffeine.Expanded = true;
+                System.Data.DataTable hits = WindowDriver.Field<System.Data.DataSet>(list, "m_DataSet").Tables["MergedIDHitPlus"];
+                Assert.Equal("C8H10N4O2", hits.Select("Identification_Best = true")[0]["Formula"]);
+            }
+        }
     }
 }
