@@ -172,6 +172,22 @@ namespace Tests
             }
         }
 
+        // Export Window from the chromatogram's menu: the export dialog takes the window's plot
+        // contents (PrintChromatogram) as chromatogram data.
+        [Fact]
+        public void TheExportDialogTakesTheChromatogramWindowsContentsAsChromatogramData()
+        {
+            PSetReportCommandPlotExport original = new PSetReportCommandPlotExport();
+            PSetReportCommandPlotExport current = new PSetReportCommandPlotExport();
+            current.SelectedContents = ReportContents.PrintChromatogram;
+            using (ExportWindowDataControl control = new ExportWindowDataControl())
+            {
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+
+                Assert.Equal("All Chromatograms", control.Controls.Find("m_RadioButtonAllResults", true)[0].Text);
+            }
+        }
+
         [Fact]
         public void ClosingAllDataFilesReportsTheActionTheWindowResetsItsPanesOn()
         {

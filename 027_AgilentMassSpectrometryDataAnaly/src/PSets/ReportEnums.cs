@@ -42,11 +42,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         PeaksView,
         PlotData,
         PlotXMLData,
-        PrintChromatogram,
         PrintChromatogramsWithoutPeaks,
         PrintDeconPlot,
-        PrintProcessedSpecData,
-        PrintSpecData,
         PrintTableOnly,
         PrintWithLimit,
         QualTune,
@@ -72,6 +69,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         WindowTable1,
         WindowTable2,
         XIC,
+
+        // The window's Export Window asks for its plot's data under these names; the export dialog
+        // takes them as chromatogram and spectrum data.
+        PrintChromatogram = XIC,
+        PrintSpecData = Spectrum,
+        PrintProcessedSpecData = Spectrum,
     }
 
     /// <summary>Where a print, report or export goes.</summary>
