@@ -136,8 +136,11 @@ namespace Tests
                 {
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
 
-                    // A click on the compound only in the sample highlights it; its data is
-                    // extracted under it.
+                    // With the chromatogram type box's EIC (the compare's compound EIC), a click on
+                    // the compound only in the sample highlights it and shows the EIC extracted for
+                    // it from the sample.
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
                     object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
                     DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
                     System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 2, false);
@@ -147,10 +150,6 @@ namespace Tests
                         Application.DoEvents();
                     }));
 
-                    // The chromatogram type box's EIC (the compare's compound EIC) shows the EIC
-                    // extracted from the sample for that compound.
-                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
-                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
                     Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
                     Agilent.MassSpectrometry.GUI.Plot.Pane pane = plot.Panes[0, 0];
                     Assert.Equal(1, pane.PlotData.GetSeriesCount());
