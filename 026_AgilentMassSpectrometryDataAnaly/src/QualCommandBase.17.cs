@@ -152,6 +152,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             ExtractMissingCpdData(dataComp, extractThis, actions);
 
                             GetCompoundSpectraForMFG(dataComp, ref msSpectrum, ref msMsSpectrum, ref existingMsItem, ref existingMsMsItem);
+                            // The extraction gives the item a new compound (a copy holding the new data): the results go to it.
+                            compound = dataComp.InnerDataObject as ICompound;
                         }
 
                         //Call this method to check if the precurosrs  is high mass accuracy data.

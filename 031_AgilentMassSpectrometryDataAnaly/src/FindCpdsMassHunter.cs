@@ -148,6 +148,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return spectra != null && spectra.Length > 0 ? spectra[0] : null;
         }
 
+        /// <summary>The MS/MS scans of a compound's (M+zH) or (M-zH) precursor (within 0.5 m/z) averaged
+        /// over its start to end time, as accurate-mass feature data (mxt).</summary>
+        public static ISpectrum ExtractMsMsSpectrum(ICompound compound, IDataAccess dataAccess)
+        {
+            int z = compound.MinZ > 1 ? compound.MinZ : 1;
+            double precursor = compound.IonPolarity == IonPolarity.Negative ? compound.Mass / z - c_Proton : compound.Mass / z + c_Proton;
+            PSetExtractSpectrum request = new PSetExtractSpectrum();
+            request.MSLevelFilter = MSLevel.MSMS;
+            request.IonPolarityFilter = compound.IonPolarity;
+            request.ScanRange.Add(new MinMaxRange(compound.StartTime, compound.EndTime));
+            request.MzOfInterestFilter.Add(new CenterWidthRange(precursor, 1.0));
+            ISpectrum[] spectra = dataAccess.ReadSpectrum(request, null);
+            if (spectra == null || spectra.Length == 0 || spectra[0].Count == 0)
+            {
+                return null;
+            }
+            ((IMassSpectrum)spectra[0]).Description.CpdMiningAlgorithm = CpdMiningAlgorithm.mxt;
+            return spectra[0];
+        }
+
         public IFindCpdResults FindCompounds(IFindCompoundsParameters parameters)
         {
             FindCpdsMassHunterParameters p = parameters as FindCpdsMassHunterParameters;
@@ -256,10 +276,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return result;
         }
 
-        /// <summary>The compound's chromatogram and spectrum, extracted again from the data file.</summary>
+        /// <summary>The compound's chromatogram and spectrum, extracted again from the data file; asked for
+        /// the merged MS/MS spectrum (formula generation on MS/MS data), the MS/MS scans of its precursor.</summary>
         public List<IFXData> GetCpdDataObjects(ICompound compound, ICpdDetails details, CpdDataObjectType type, IDataAccess dataAccess, IParameterSet resultOptions)
         {
             List<IFXData> data = new List<IFXData>();
+            if (type == CpdDataObjectType.MsMsSpecAbundAdjMerged)
+            {
+                ISpectrum msms = ExtractMsMsSpectrum(compound, dataAccess);
+                if (msms != null)
+                {
+                    data.Add(msms);
+                }
+                return data;
+            }
             IChromatogram eic = ExtractEicWithCpdDetails(resultOptions as IPSetMassHunterProcessing, compound, dataAccess);
             if (eic != null)
             {
