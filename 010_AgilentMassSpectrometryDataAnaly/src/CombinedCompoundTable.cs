@@ -349,11 +349,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 m_DataSet.Tables.Contains(m_TableName_MergedIdHit))
             {
                 DataRelation result = new DataRelation(m_RelationshipName_Compound,
-                    m_DataSet.Tables[m_TableName_Compound].Columns[BaseUtilities.GetEnumString(QualTableStrings.ItemID, false)],
+                    m_DataSet.Tables[m_TableName_Compound].Columns[QUALTABLE_ITEMID],
                     m_DataSet.Tables[m_TableName_MergedIdHit].Columns[TopLevel_IdKey]);
                 m_DataSet.Relations.Add(result);
 
                 AssignDynamicPermenentlyHiddenColumnNames(m_DataSet);
+                // The data set now holds the compound and hit tables and their relation.
+                WriteCpdTableSchemaFile();
             }
         }
         #endregion Procedures used when a row is expanded

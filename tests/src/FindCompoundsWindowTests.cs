@@ -166,22 +166,30 @@ namespace Tests
                     }
                 }
                 ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdMFGCompound(app));
-                listDisplay.Pause();
-                for (int i = 0; i < actions.Count; i++)
+                Action handOver = delegate
                 {
-                    IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
-                    if (change != null && change.DataItem.ItemType == ItemType.Compound)
+                    listDisplay.Pause();
+                    for (int i = 0; i < actions.Count; i++)
                     {
-                        listDisplay.UpdateItem(change, false);
+                        IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                        if (change != null && change.DataItem.ItemType == ItemType.Compound)
+                        {
+                            listDisplay.UpdateItem(change, false);
+                        }
                     }
-                }
-                listDisplay.Resume();
+                    listDisplay.Resume();
+                };
+                handOver();
 
                 UltraGridRow caffeine = WindowDriver.Field<UltraGrid>(list, "m_TableGrid").Rows[0];
                 Assert.True(caffeine.HasChild());
                 caffeine.Expanded = true;
-                System.Data.DataTable hits = WindowDriver.Field<System.Data.DataSet>(list, "m_DataSet").Tables["MergedIDHitPlus"];
-                Assert.Equal("C8H10N4O2", hits.Select("Identification_Best = true")[0]["Formula"]);
+                System.Data.DataSet dataSet = WindowDriver.Field<System.Data.DataSet>(list, "m_DataSet");
+                Assert.Equal("C8H10N4O2", dataSet.Tables["MergedIDHitPlus"].Select("Identification_Best = true")[0]["Formula"]);
+                // Without the shipped schema the next change links the hit table to the compounds
+                // (the link named the compounds' key column by its caption: it threw).
+                handOver();
+                Assert.True(dataSet.Relations.Contains("Compound_to_MergedIdHit"));
             }
         }
     }

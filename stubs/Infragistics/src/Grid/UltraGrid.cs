@@ -251,11 +251,11 @@ namespace Infragistics.Win.UltraWinGrid
                 catch (ArgumentException) { sample = null; }
             }
             if (sample != null) return ListBindingHelper.GetListItemProperties(sample);
-            Type itemType = ListBindingHelper.GetListItemType(child.PropertyType);
-            if (itemType != null && itemType != typeof(object)) return TypeDescriptor.GetProperties(itemType);
             DataSet dataSet = m_dataSource as DataSet;
             if (dataSet != null && dataSet.Relations.Contains(child.Name))
                 return ((ITypedList)dataSet.Relations[child.Name].ChildTable.DefaultView).GetItemProperties(null);
+            Type itemType = ListBindingHelper.GetListItemType(child.PropertyType);
+            if (itemType != null && itemType != typeof(object)) return TypeDescriptor.GetProperties(itemType);
             return new PropertyDescriptorCollection(new PropertyDescriptor[0]);
         }
 
