@@ -208,6 +208,44 @@ namespace Tests
         }
 
         [Fact]
+        public void ModificationPutOnANewTypedSequenceInTheModificationsDialogPassesItsCheck()
+        {
+            // As New Sequence and typing: a new definition with its residues.
+            PSetSequenceDefinition definition = new PSetSequenceDefinition();
+            definition.ChainSequences[0] = "PEPTMIDEK";
+            definition.CalculateMassAndFormula();
+            double unmodified = definition.MonoisotopicMass;
+
+            using (Form form = new Form())
+            {
+                GlobalModificationUIControl control = new GlobalModificationUIControl();
+                form.Controls.Add(control);
+                form.Show();
+                PSetReferences[] psets = new PSetReferences[1];
+                psets[0].CurrentPSet = definition;
+                psets[0].OriginalPSet = definition.Clone();
+                control.ParameterSets = psets;
+
+                // Oxidation on M, applied, as the Global tab's lists and Apply button.
+                ListView modifications = WindowDriver.Field<ListView>(control, "m_listViewModifications");
+                ListView aminoAcids = WindowDriver.Field<ListView>(control, "m_listViewAminoAcids");
+                modifications.Items.Cast<ListViewItem>().Single(item => item.Text == "Oxidation").Selected = true;
+                foreach (ListViewItem item in aminoAcids.Items)
+                {
+                    item.Selected = item.Text.StartsWith("M:");
+                }
+                WindowDriver.Field<Button>(control, "m_buttonApply").PerformClick();
+
+                // The dialog's OK asks this check; the modification's position names the default chain.
+                Assert.True(control.IsCurrentSetValid());
+                Assert.Equal("A5", definition.GetSequenceModifications<PSetSequenceModification>().Single().Position);
+                definition.CalculateMassAndFormula();
+                Assert.Equal(unmodified + 15.99491, definition.MonoisotopicMass, 4);
+                form.Close();
+            }
+        }
+
+        [Fact]
         public void SequenceEditorPaneShowsTheMethodsSequenceListWithANewSequence()
         {
             AppManager app = new AppManager();
