@@ -19,6 +19,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         PeakSelect = SelectPeak,
         PeakSelectTool = SelectPeak,
         MouseSelect = SelectPeak,
+        // The window offers peak spectrum extraction in the peak select tool under these names.
+        Peaks = SelectPeak,
+        Track = SelectPeak,
         WalkSpectra = 2,
         ManualIntegration = 3,
         MouseManualIntegration = ManualIntegration,
@@ -47,9 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         HorizontalAreaSelect = 12,
         VerticalAreaSelect = 13,
         PanFree = 14,
-        Peaks = 15,
         RangeManager = 16,
-        Track = 18,
         SimpleLine = 19,
         WalkChromatogram = 20,
     }

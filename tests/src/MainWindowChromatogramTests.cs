@@ -115,6 +115,35 @@ namespace Tests
             }
         }
 
+        // The window offers Chrom Peak Spectrum Extraction while the plot's tool is Track: the tool
+        // the pane's toolbar sets to pick peaks. The peak it picks (the window's CmdChangeHighlightPeaks)
+        // is the one whose spectrum is extracted.
+        [Fact]
+        public void ThePeakSelectToolOffersTheSpectrumOfThePeakItPicks()
+        {
+            using (ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay())
+            {
+                plot.MouseTool = MouseTool.PeakSelect;
+                Assert.Equal(MouseTool.Track, plot.MouseTool);
+            }
+            AppManager app = OpenDataFile("PeakSpectrum.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            DataItem tic = Chromatograms(app)[0];
+            ItemStateChange pick;
+            pick.itemId = ((IChromatogram)tic.InnerDataObject).PeakList[1].ID;
+            pick.newState = true;
+            ItemStateChangeParam picked = new ItemStateChangeParam();
+            picked.arrItemStateChange = new ItemStateChange[] { pick };
+            app.Invoke(new CmdChangeHighlightPeaks(app, tic.ItemID, picked, null));
+
+            app.Invoke(new CmdExtractChromPeakSpectra(app));
+
+            DataItem spectrum = Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Spectrum));
+            IRange time = ((ISpectrum)spectrum.InnerDataObject).Description.AcqTimeRanges[0];
+            Assert.InRange(time.Start, 1.7, 2.0);
+            Assert.InRange(time.End, 2.0, 2.3);
+        }
+
         [Fact]
         public void SmoothingTheTicShowsTheSmoothedChromatogramBesideIt()
         {
