@@ -97,6 +97,30 @@ namespace Tests
             Assert.InRange(store.GetY(75), 49999.0, 50001.0);
         }
 
+        // Extract Highlighted Chromatograms From Files (ExtractChromFromFiles_Click) extracts the
+        // highlighted chromatogram's definition from each open file.
+        [Fact]
+        public void TheHighlightedEicIsExtractedFromTheOtherOpenFileToo()
+        {
+            AppManager app = OpenDataFile();
+            string other = Path.Combine(m_root, "Other.d");
+            Directory.CreateDirectory(Path.Combine(other, "AcqData"));
+            File.Copy(Path.Combine(m_root, "Chrom.d", "AcqData", "MSScan.txt"), Path.Combine(other, "AcqData", "MSScan.txt"));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { other }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(195.0877, 195.0877));
+            app.Invoke(new CmdExtractChromatogram(app, new int[] { Items(app, ItemType.Analysis)[0].DataSourceID }, eic));
+
+            app.Invoke(new CmdExtractSelectedChromFromFiles(app, null));
+
+            List<DataItem> eics = Items(app, ItemType.Chromatogram).FindAll(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.EIC);
+            DataItem otherEic = eics.Find(item => item.DataSourceID != eics[0].DataSourceID);
+            Assert.NotNull(otherEic);
+            IFXArrayStore store = (IFXArrayStore)((IChromatogram)otherEic.InnerDataObject).XYStore;
+            Assert.InRange(store.GetY(75), 49999.0, 50001.0);
+        }
+
         // With a range selected (the range select tool, the plot's own default, is the one the
         // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
         // extracts to the spectrum results pane, which shows all but the preview spectra.

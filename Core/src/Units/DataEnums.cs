@@ -16,6 +16,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROM = Chromatogram,
         // Peak spectra are extracted from the selected chromatograms' highlighted peaks.
         Peak = Chromatogram,
+        // The chromatogram definition commands (add to method, extract from files) take the highlighted chromatograms under this.
+        ExtractedChromatogram = Chromatogram,
         Compound = 3,
         COMPOUND = Compound,
         Cpd = Compound,
@@ -36,7 +38,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         EicChrom = 8,
         CHROMATOGRAM_EIC = EicChrom,
         ExtractedIonChromatogram = EicChrom,
-        ExtractedChromatogram = EicChrom,
         XicItem = EicChrom,
         PeakSpectra = 9,
         PeakSpectras = PeakSpectra,
