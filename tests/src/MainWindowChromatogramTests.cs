@@ -144,6 +144,18 @@ namespace Tests
             Assert.InRange(time.End, 2.0, 2.3);
         }
 
+        // The chromatogram pane's scale buttons (ToolBarTheming) send the normalization for
+        // ItemType.EicChrom: the program keeps it as the chromatograms'.
+        [Fact]
+        public void TheChromatogramPanesScaleAllNormalizesTheChromatograms()
+        {
+            AppManager app = OpenDataFile("Scale.d");
+
+            app.Invoke(new CmdEnterNormalizationMode(app, NormalizationModes.Plot, ItemType.EicChrom, null, SpecType.Unspecified));
+
+            Assert.Equal(NormalizationModes.Plot, app.NormalizationSettings[ItemType.Chromatogram].NormalizationMode);
+        }
+
         [Fact]
         public void SmoothingTheTicShowsTheSmoothedChromatogramBesideIt()
         {
