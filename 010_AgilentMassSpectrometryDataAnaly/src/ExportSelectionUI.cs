@@ -339,7 +339,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // only if all its bits are set in ExportFlags. For example, with formats 1, 2 and
                 // 4, supported 0x3 and flags 0x2 list 1 unchecked and 2 checked, and leave 4 out.
                 // A value with no bits passes any mask test, so ExportNone is excluded by name.
-                foreach (int it in Enum.GetValues(typeof(ExportFormat)))
+                // A format of several names is listed once.
+                foreach (int it in new HashSet<ExportFormat>((ExportFormat[])Enum.GetValues(typeof(ExportFormat))))
                 {
                     ExportFormat ex = (ExportFormat)Enum.ToObject(typeof(ExportFormat), it);
 
@@ -389,7 +390,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ClearIcons(m_ListBoxExportFormats);
 
             bool NoExportFormatsSelected = true;
-            foreach (int it in Enum.GetValues(typeof(ExportFormat)))
+            foreach (int it in new HashSet<ExportFormat>((ExportFormat[])Enum.GetValues(typeof(ExportFormat))))
             {
                 ExportFormat ex = (ExportFormat)Enum.ToObject(typeof(ExportFormat), it);
 

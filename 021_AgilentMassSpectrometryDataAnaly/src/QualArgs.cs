@@ -109,7 +109,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						}
 						else if (arg.Contains(".d") || arg.Contains(".D"))
 						{
-							this.m_analysisFile = arg;
+							this.m_analysisFile = Path.GetFullPath(arg);
 							if (!Directory.Exists(arg))
 							{
 								m_errorText.Append("The specified Data file does not exist: ");

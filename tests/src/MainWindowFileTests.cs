@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
@@ -208,6 +209,74 @@ namespace Tests
             DataItemQueryBuilder query = new DataItemQueryBuilder();
             query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Analysis);
             Assert.Empty(app.QueryForDataItems(query));
+        }
+            // A data file named on the command line relative to the current folder is opened by its
+        // full path (the exports write beside it: a bare name has no folder).
+        [Fact]
+        public void ARelativeDataFileOnTheCommandLineIsOpenedByItsFullPath()
+        {
+            WriteDataFolder("Relative.d");
+            string current = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = m_root;
+                Type argsType = System.Reflection.Assembly.Load("ObroNex").GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualArgs", true);
+                object args = Activator.CreateInstance(argsType, true);
+                argsType.GetMethod("Parse").Invoke(args, new object[] { new string[] { "Relative.d" } });
+
+                Assert.Equal(Path.Combine(Path.GetFullPath(m_root), "Relative.d"), (string)argsType.GetProperty("AnalysisFile").GetValue(args, null));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+        }
+
+        // File > Export > CEF Export: OK sends the export with the operation of the dialog's
+        // settings item, which writes the compound exchange file beside the data file.
+        [Fact]
+        public void TheCefExportMenuItemExportsACompoundExchangeFileBesideTheDataFile()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            Open(app, WriteDataFolder("Cef.d"));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Section);
+            SettingsEditorItem cef = app.QueryForDataItems(query).Select(i => i.DataObj as SettingsEditorItem)
+                .First(e => e != null && e.SettingsEditorKey == "ExportCEFAS");
+
+            app.Invoke(new CmdExport(app, null, true, cef.RunButtonOperations[0]));
+
+            Assert.True(File.Exists(Path.Combine(m_root, "Cef.cef")));
+            Assert.Empty(Directory.GetFiles(m_root, "*.xml"));
+        }
+
+        // File > Export > Export: the formats offered, each once (several have other names too).
+        [Fact]
+        public void TheExportSelectionListsEachFormatOnce()
+        {
+            using (ExportSelectionUI control = new ExportSelectionUI())
+            {
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(new PSetExportSelection(), new PSetExportSelection()) };
+
+                CheckedListBox list = (CheckedListBox)control.Controls.Find("m_ListBoxExportFormats", true)[0];
+                Assert.Equal(6, list.Items.Count);
+                Assert.Equal(new object[] { BaseUtilities.GetEnumString(ExportFormat.MzData, true) }, list.CheckedItems.Cast<object>().ToArray());
+            }
+        }
+
+        // File > Print > Print Compound Report: the report command takes the report the handler
+        // names and writes the compound report.
+        [Fact]
+        public void PrintCompoundReportWritesTheCompoundReportOfTheDataFile()
+        {
+            AppManager app = Start();
+            Open(app, WriteDataFolder("Report.d"));
+
+            app.Invoke(new CmdGenerateReport(app, ReportStyleType.Compound, null));
+
+            string report = Assert.Single(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
+            Assert.Contains("Type=\"CompoundReport\"", File.ReadAllText(report));
         }
     }
 }

@@ -107,16 +107,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>The kind (template) of a report.</summary>
     public enum ReportStyleType
     {
-        Analysis,
         AcqMethodAnalysis,
         AcqMethodCompound,
-        AcqMethodReport,
-        Acquisition,
         AcquisitionMethodReport,
         AnalysisReport,
         CSV,
         ChromatographicMethodReport,
-        Compound,
         CompoundReport,
         CompoundReport2,
         ComprehensiveQualReport,
@@ -128,6 +124,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         QualTune,
         TargetCompoundScreenedReport,
         XML,
+        // The names the main window's print handlers (021) give the reports 026's report command
+        // makes: one value each.
+        Analysis = AcqMethodAnalysis,
+        Compound = AcqMethodCompound,
+        Acquisition = LCMSAcquisitionMethod,
+        AcqMethodReport = DAMethod,
     }
 
     /// <summary>Page orientation of a report.</summary>
