@@ -50,8 +50,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [NonSerialized]
         private ICalculatorResults m_result;
 
+        /// <summary>A new stack holds one input of defaults: the calculator window shows the top input.</summary>
         public PsetStackAndResults()
         {
+            SetParameter(EntryKeyPrefix + 0, new TPSet());
         }
 
         public PsetStackAndResults(PsetStackAndResults<TPSet, TResults> source)

@@ -39,7 +39,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string KeyMsMassCoeffMDa = "MsMassCoeffMDa";
         public static readonly string KeyMsMsMassCoeffPpm = "MsMsMassCoeffPpm";
         public static readonly string KeyMsMsMassCoeffMDa = "MsMsMassCoeffMDa";
-        public static readonly string KeyMsAbundSigmaPct = "MsAbundSigmaPct";
+        public static readonly string KeyMsAbundSigmaPct = "MsAbundancePct";
 
         public PSetIdentityScoring()
         {

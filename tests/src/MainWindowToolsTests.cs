@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The main window's (021) tools: the calculator panes, scripts and the command log, the compare
+    // viewer it starts and the workflow it starts in.
+    public class MainWindowToolsTests : IDisposable
+    {
+        private readonly string m_root;
+
+        public MainWindowToolsTests()
+        {
+            m_root = Path.Combine(Path.GetTempPath(), "MainWindowToolsTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        private static AppManager Start()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            return app;
+        }
+
+        // Tools > Calculate Formulas: the pane gets the program settings' stack of its inputs (as
+        // the window hands it), a mass is typed and Calculate lists the formulas of that ion.
+        [Fact]
+        public void TheFormulaCalculatorPaneCalculatesTheFormulasOfATypedMass()
+        {
+            AppManager app = Start();
+            IParameterSet stack = (IParameterSet)app[QualAppSettingsMethod.ParamKeyFormulaCalculatorInfoAndResults];
+            FormulaCalculatorUIControl pane = new FormulaCalculatorUIControl();
+            IUIToolDisplay tool = pane;
+            tool.ParameterSets = new PSetReferences[] { new PSetReferences(stack, stack) };
+
+            // The mass box's validation writes the typed m/z into the input the pane shows.
+            PSetReferences[] shown = WindowDriver.Field<PSetReferences[]>(pane, "m_psetRefs");
+            ((PSetStandaloneFormulaCalculator)shown[0].CurrentPSet).PSetFormulaCalculator.ObservedMz = 181.0707;
+            tool.Calculate();
+
+            IFormulaCalculatorResults results = (IFormulaCalculatorResults)((IPsetStackAndResults)stack).Result;
+            Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
+        }
+    }
+}
