@@ -199,7 +199,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 compound.Width = chromPeak.Width;
                                 // Height is copied only when the peak actually carries it, so an
                                 // absent height is not written as a default.
-                                if (chromPeak.HasValue(ResultAttribute.HeightTag))
+                                if (chromPeak.HasValue(ResultAttribute.Height))
                                 {
                                     compound.Height = chromPeak.Height;
                                 }
@@ -316,14 +316,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // Assumes every Compound item holds an ICompound; a different object would throw
                 // on the HasValue call.
                 ICompound cpd = items[i].DataObj as ICompound;
-                if (cpd.HasValue(ResultAttribute.CompoundNumberTag))
+                if (cpd.HasValue(ResultAttribute.CompoundNumber))
                 {
                     if (cpd.CompoundNumber >= nextCompoundNumber)
                     {
                         nextCompoundNumber = cpd.CompoundNumber + 1;
                     }
                 }
-                if (cpd.HasValue(ResultAttribute.GroupNumberTag))
+                if (cpd.HasValue(ResultAttribute.GroupNumber))
                 {
                     if (cpd.GroupNumber >= nextGroupNumber)
                     {

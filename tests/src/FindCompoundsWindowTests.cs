@@ -100,6 +100,29 @@ namespace Tests
             }
         }
 
+        // Compounds > Find by Integration after Find by Molecular Feature: the list goes on with
+        // the next compound numbers, and each compound keeps its TIC peak's height.
+        [Fact]
+        public void FindByIntegrationAfterAnotherFindNumbersItsCompoundsOnWithTheirPeakHeights()
+        {
+            AppManager app = FindByMolecularFeature("Numbers.d", null);
+
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundByIntegration, null, null));
+
+            List<int> numbers = new List<int>();
+            foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId))
+            {
+                ICompound compound = item.InnerDataObject as ICompound;
+                if (item.ItemType == ItemType.Compound && compound.CpdMiningAlgorithm == CpdMiningAlgorithm.FindChromPeaksBySpectrum)
+                {
+                    numbers.Add(compound.CompoundNumber);
+                    Assert.True(compound.Height > 0, "height " + compound.Height);
+                }
+            }
+            numbers.Sort();
+            Assert.Equal(new int[] { 3, 4 }, numbers);
+        }
+
         // A click on the second found compound in the compound list: the window sends the list's
         // highlight change, and hands the changes to its panes (the list itself among them), which
         // then show that compound highlighted.
