@@ -61,7 +61,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper chromatogram = new UIWrapper(QualAppUIComponents.ChromatogramPlotContainer, panelChromatogram, appState,
                 "Chromatogram", CHROMATOGRAM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_ChromatogramCompareResults, DisplayCategory.MultiItem,
-                () => new ChromatogramUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new QualComparePlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             chromatogram.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareChromResults;
             m_ChromatogramWrapper = AddWrapper(chromatogram, m_applicationEngine.ChromatogramMenuItem_Show);
 

@@ -15,7 +15,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DifferentialCompound, DIFFERENTIALCOMPOUND = DifferentialCompound,
  ANALYSIS_RESULT_EXT, AnalysesCategory, DATAFOLDER = AnalysesCategory, Analysis, AnalysisSettings, AppSettings,
  AppSettingsDocument, AutoAnnotation, BASEANALYSIS,
- BackgroundAnalysis, BackgroundSpecItemGroup, BackgroundSubtractedAnalysis,
+ BackgroundSpecItemGroup, BackgroundSubtractedAnalysis,
  BinaryCompoundChromItemGroup, BinaryMSSpecItemGroup,
  CHROM_AND_MASS_SPEC_ANALYSIS, COMPAREANALYSIS, Calculated, Calibrant,
  ChromExtractedByDifferentialAnalysis, ChromExtractedBySearchLib, ChromPeaks, ChromTIC,
@@ -33,23 +33,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, PrecursorMsMsChrom,
  PredictedSpectrum, ProcessingMethod, Profile, ProgramSettings, QualFXData, QualResultCategory,
  QualSource, QualitativeResultFile, QuantitativeAnalysisResult, QulitativeResult, RTAligned,
- RTAlignedReference, ReferencePeakSpectrumGroup, ReferenceSequenceMatch,
+ RTAlignedReference, ReferenceSequenceMatch,
  ResultCompoundsRoot, ResultFile, ResultsRoot, Route, Row, SOURCEMETHOD,
- Sample, SampleAnalysis, SamplePeakSpectrumGroup, SampleSequenceMatch, SavedCrawlerTables,
+ Sample, SampleAnalysis, SampleSequenceMatch, SavedCrawlerTables,
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
  TargetFormulaLibraryResults, Temporary, UVSpectra, UserData, UserSpectrum,
  CompoundIDTable,
         // The compare viewer reads the sample's data of a differential compound (its extraction
-        // files it as the sample analysis's) under this name.
-        XIC = SampleAnalysis,
+        // files it as the sample analysis's) under these names.
+        XIC = SampleAnalysis, SamplePeakSpectrumGroup = SampleAnalysis,
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
         Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
         // Preview spectra (the TIC's spectra) are the temporary ones; the views file them with the
-        // user spectra.
-        ViewPreview = Temporary, TIC = Temporary,
+        // user spectra. The compare viewer reads the reference's data of a differential compound
+        // (its extraction files it as the background analysis's) under TIC as well.
+        ViewPreview = Temporary, TIC = Temporary, BackgroundAnalysis = Temporary, ReferencePeakSpectrumGroup = Temporary,
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,

@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void HighlightedCompoundShowsItsChromatogramInTheChromatogramPane()
+        public void HighlightedCompoundShowsItsSampleAndReferenceChromatograms()
         {
             string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
             try
@@ -136,24 +136,26 @@ namespace Tests
                 {
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
 
-                    // With the chromatogram type box's EIC (the compare's compound EIC), a click on
-                    // the compound only in the sample highlights it and shows the EIC extracted for
-                    // it from the sample.
+                    // With the chromatogram type box's EIC (the compare's compound EIC), a click on a
+                    // compound of both highlights it and shows the EIC extracted for it from the
+                    // sample.
                     ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
                     object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
                     DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
-                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 2, false);
+                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 1, false);
                     Assert.Empty(WindowDriver.Dialogs(form, delegate
                     {
                         typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
                         Application.DoEvents();
                     }));
 
+                    // The reference's EIC (extracted at the compound's mass) shows beside it, one
+                    // pane each.
                     Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
-                    Agilent.MassSpectrometry.GUI.Plot.Pane pane = plot.Panes[0, 0];
-                    Assert.Equal(1, pane.PlotData.GetSeriesCount());
-                    Assert.True(pane.PlotData.GetPointCount(0) > 0);
+                    Agilent.MassSpectrometry.GUI.Plot.Pane[] panes = plot.Panes.Where(p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0).ToArray();
+                    Assert.Equal(2, panes.Length);
+                    Assert.All(panes, p => Assert.True(p.PlotData.GetSeriesCount() == 1 && p.PlotData.GetPointCount(0) > 0));
                 }
             }
             finally
