@@ -265,6 +265,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 return FormatRange(rangeParameter.Value);
             }
+            IStringCollectionParameter textsParameter = parameter as IStringCollectionParameter;
+            if (textsParameter != null)
+            {
+                return textsParameter.Value == null ? string.Empty : string.Join(", ", new List<string>(textsParameter.Value).ToArray());
+            }
             return parameter.ValueString;
         }
 
@@ -394,6 +399,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             else if (parameter is IStringParameter)
             {
                 ((IStringParameter)parameter).Value = box.Text;
+            }
+            else if (parameter is IStringCollectionParameter)
+            {
+                // A list of texts is typed separated by commas.
+                CoreList<string> values = new CoreList<string>();
+                foreach (string part in text.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    if (part.Trim().Length > 0)
+                    {
+                        values.Add(part.Trim());
+                    }
+                }
+                ((IStringCollectionParameter)parameter).Value = values;
             }
             if (problem != null)
             {
@@ -595,6 +613,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                    PSetExtractChrom.KeySignalDescription)
         {
             Name = "OtherChromControl";
+        }
+    }
+
+    /// <summary>The formula source tab of find by formula: the formulas to find come from the compound
+    /// database (the database tab), or the formulas listed here (typed separated by commas).</summary>
+    public class FindCpdsFormulaSourceControl : PlainParamPanel
+    {
+        public FindCpdsFormulaSourceControl()
+            : base(PSetFindCpdsFormula.KeyFormulaSourceToConfirm, PSetFindCpdsFormula.KeySpecifiedFormulas)
+        {
+            Name = "FindCpdsFormulaSourceControl";
+            // No designed size: the panel fills its tab page.
+            Dock = DockStyle.Fill;
+        }
+    }
+
+    /// <summary>The database tab of find by formula (and of the compound database search): the path of the
+    /// compound database (.csv, .cdb, ...).</summary>
+    public class CpdDatabaseLocationControl : PlainParamPanel
+    {
+        public CpdDatabaseLocationControl()
+            : base(PSetCpdDatabase.KeyDatabasePath)
+        {
+            Name = "CpdDatabaseLocationControl";
+            // No designed size: the panel fills its tab page.
+            Dock = DockStyle.Fill;
         }
     }
 

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Infragistics.Win.UltraWinGrid;
@@ -76,6 +79,27 @@ namespace Tests
             IAppFeatureConfig config = AppFeatureConfig.Configuration;
             Assert.True(config.IsApplicable("AnyMS"));
             Assert.True(config.IsApplicable("MSLevel1") && config.IsApplicable("LcOrGc") && !config.IsApplicable("Lite"));
+        }
+
+        // Method Explorer > Find by Formula, Formula Source tab: the source chosen and the formulas
+        // typed (separated by commas) reach the method's set the window applies.
+        [Fact]
+        public void TheFormulaSourceTabPutsTheTypedFormulasIntoTheFindByFormulaSettings()
+        {
+            PSetFindCpdsFormula original = new PSetFindCpdsFormula();
+            PSetFindCpdsFormula current = (PSetFindCpdsFormula)original.Clone();
+            using (FindCpdsFormulaSourceControl control = new FindCpdsFormulaSourceControl())
+            {
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                ((ComboBox)control.Controls.Find(PSetFindCpdsFormula.KeyFormulaSourceToConfirm, true)[0]).SelectedItem = FormulaSource.Formulas;
+                TextBox formulas = (TextBox)control.Controls.Find(PSetFindCpdsFormula.KeySpecifiedFormulas, true)[0];
+                formulas.Text = "C8H10N4O2, C17H19NO3";
+                typeof(PlainParamPanel).GetMethod("OnTextValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { formulas, new CancelEventArgs() });
+
+                Assert.Equal(FormulaSource.Formulas, current.FormulaSourceToConfirm);
+                Assert.Equal(new string[] { "C8H10N4O2", "C17H19NO3" }, current.SpecifiedFormulas);
+                Assert.Equal("C8H10N4O2, C17H19NO3", formulas.Text);
+            }
         }
 
         // The window shows its progress window while a command reports progress and hands it
