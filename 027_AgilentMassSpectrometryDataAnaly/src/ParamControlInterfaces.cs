@@ -81,9 +81,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Open,
         Edit,
         Import,
+        /// <summary>The import a host asks of the settings editor's shown panel (the editor hands it on as Next).</summary>
+        Next = Import,
         Select,
         SelectionChanged,
-        Next,
         Cut,
         Copy,
         Paste,
