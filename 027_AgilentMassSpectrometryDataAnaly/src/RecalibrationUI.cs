@@ -1649,10 +1649,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				//otherwise insert a string into the middle of the fileString
 				returnString = fileString;
-				int beginIndex = returnString.IndexOf(@"\");
-				int endIndex = returnString.LastIndexOf(@"\");
+				int beginIndex = returnString.IndexOf(Path.DirectorySeparatorChar);
+				int endIndex = returnString.LastIndexOf(Path.DirectorySeparatorChar);
 				returnString = returnString.Remove(beginIndex, endIndex-beginIndex + 1);
-				returnString = returnString.Insert(beginIndex, @"\...\");
+				returnString = returnString.Insert(beginIndex, Path.DirectorySeparatorChar + "..." + Path.DirectorySeparatorChar);
 				//If the string is still too long, remove characters after the filename, insert ...
 				if(returnString.Length > maxLength)
 				{

@@ -80,5 +80,41 @@ namespace Tests
             Assert.Equal(SpecType.Deconvoluted, UIWrapper.RetrieveSpecType(result));
             Assert.Equal(SpecType.MassSpectrum, UIWrapper.RetrieveSpecType(app.GetDataItem(result.ParentID)));
         }
+
+        // Spectra > Recalibrate (RecalibrateMenuItem_Click) opens the Recalibrate pane on the
+        // spectrum: it lists the masses of the last reference mass list file with the spectrum's
+        // peaks that match them, and Calculate fits the calibration to them. The pane failed on
+        // every file name longer than its label (it shortened the name at '\' folder separators
+        // only), and its table lost the peaks (an empty cell read as null, the sorted rows were
+        // re-added as two cells).
+        [Fact]
+        public void RecalibratePaneFitsTheCalibrationToTheReferenceMassesItMatches()
+        {
+            AppManager app = OpenDataFile();
+            ITofSpectrum spectrum = (ITofSpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject;
+            // Both reference masses lie 5 ppm above the peaks (the tolerance is 10 ppm).
+            string file = Path.Combine(m_root, "ReferenceMassLists.xml");
+            File.WriteAllText(file, "<MassLists><MassList name=\"Ref\"><Mass>300.2015</Mass><Mass>150.050750</Mass></MassList></MassLists>");
+            PSetLastCalibrationInfo info = new PSetLastCalibrationInfo();
+            info.LastUsedReferenceMassFilename = file;
+            info.LastUsedReferenceMassList = "Ref";
+            PSetReferences references = new PSetReferences();
+            references.CurrentPSet = info;
+            references.OriginalPSet = new PSetLastCalibrationInfo(info);
+
+            using (RecalibrationUI pane = new RecalibrationUI())
+            {
+                IUIToolDisplay display = pane;
+                display.ParameterSets = new PSetReferences[] { references };
+                ((IRecalibrationUI)pane).Initialize(spectrum);
+                Assert.True(display.CalcAllowed);
+                display.Calculate();
+
+                ITofTimeMassConverter fitted = (ITofTimeMassConverter)display.ParameterSets[1].CurrentPSet;
+                ITofTimeMassConverter measured = (ITofTimeMassConverter)spectrum.Calibration;
+                Assert.Equal(300.2015, fitted.TimeToMass(measured.MassToTime(300.2)), 4);
+                Assert.Equal(150.05075, fitted.TimeToMass(measured.MassToTime(150.05)), 4);
+            }
+        }
     }
 }

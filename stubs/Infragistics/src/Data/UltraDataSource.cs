@@ -95,11 +95,11 @@ namespace Infragistics.Win.UltraWinDataSource
         public int Index { get { return m_owner == null ? -1 : m_owner.IndexOf(this); } }
         /// <summary>Free data.</summary>
         public object Tag { get; set; }
-        /// <summary>The value of a column.</summary>
+        /// <summary>The value of a column (DBNull.Value for an empty cell).</summary>
         public object GetCellValue(UltraDataColumn column)
         {
             object v;
-            return m_values.TryGetValue(column, out v) ? v : column.DefaultValue;
+            return (m_values.TryGetValue(column, out v) ? v : column.DefaultValue) ?? DBNull.Value;
         }
         /// <summary>The value of the column with a key.</summary>
         public object GetCellValue(string key) { return GetCellValue(m_owner.Band.Columns[key]); }
@@ -144,8 +144,8 @@ namespace Infragistics.Win.UltraWinDataSource
             return row;
         }
 
-        /// <summary>Adds a row with two values.</summary>
-        public UltraDataRow Add(object value0, object value1) { return Add(new object[] { value0, value1 }); }
+        /// <summary>Adds a row with values in column order (the flag asks for the add-new events, which no caller takes).</summary>
+        public UltraDataRow Add(bool raiseAddNewEvents, object[] values) { return Add(values); }
 
         /// <summary>Removes a row (raising RowDeleted).</summary>
         public void Remove(UltraDataRow row)
