@@ -16,6 +16,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROM = Chromatogram,
         // Peak spectra are extracted from the selected chromatograms' highlighted peaks.
         Peak = Chromatogram,
+        // The chromatogram definition commands (add to method, extract from files) take the highlighted chromatograms under this.
+        ExtractedChromatogram = Chromatogram,
         Compound = 3,
         COMPOUND = Compound,
         Cpd = Compound,
@@ -33,11 +35,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CMPD = DifferentialCompound,
         Root = 7,
         ROOT = Root,
-        EicChrom = 8,
-        CHROMATOGRAM_EIC = EicChrom,
-        ExtractedIonChromatogram = EicChrom,
-        ExtractedChromatogram = EicChrom,
-        XicItem = EicChrom,
+        // The chromatogram pane's scale buttons (and the undo of their normalization) name the chromatograms so.
+        EicChrom = Chromatogram,
+        XicItem = Chromatogram,
+        CHROMATOGRAM_EIC = 8,
+        ExtractedIonChromatogram = CHROMATOGRAM_EIC,
         PeakSpectra = 9,
         PeakSpectras = PeakSpectra,
         Folder = 10,
