@@ -1192,6 +1192,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.HIGHLIGHTED, false), this.Highlighted.ToString());
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.CHECKMARK_STATUS, false), this.CheckMarkState.ToString());
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.ITEM_GROUP, false), this.ItemGroup.ToString());
+      m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.TemporaryItem, false), (this.ItemGroup == ItemGroup.Temporary).ToString());
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.ITEM_TYPE, false), this.ItemType.ToString());
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.EXHIBIT, false), this.Exhibit.ToString());
       m_xmlAttrKeyValue.Add(AppHelper.GetEnumString(DataItemXMLAttrs.DATASOURCE_ID, false), this.DataSourceID.ToString());

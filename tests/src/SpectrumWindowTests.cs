@@ -116,5 +116,26 @@ namespace Tests
                 Assert.Equal(150.05075, fitted.TimeToMass(measured.MassToTime(150.05)), 4);
             }
         }
+
+        // A double-click on a range of the chromatogram extracts its spectrum to the preview
+        // (ExtractedSpectrumDestination.Preview); Spectra > Copy to User Spectra
+        // (CopyToUserSpectraMenuItem_Click) copies the temporary spectra, which it asks for as
+        // items marked TemporaryItem: no item carried that mark, so it refused every time.
+        [Fact]
+        public void CopyToUserSpectraCopiesThePreviewSpectrum()
+        {
+            AppManager app = OpenDataFile();
+            DataItem tic = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection selected = new RangeCollection();
+            selected.Add(new MinMaxRange(1.95, 2.05));
+            app.Invoke(new CmdExtractSpectrum(app, selected, ExtractedSpectrumDestination.Preview, tic.ItemID, new int[] { tic.DataSourceID }, SpecType.MS));
+            int before = Items(app, ItemType.Spectrum).FindAll(item => item.ItemGroup != ItemGroup.Temporary).Count;
+
+            app.Invoke(new CmdCopySelectedSpectraToUserSpectra(app));
+
+            List<DataItem> copies = Items(app, ItemType.Spectrum).FindAll(item => item.ItemGroup != ItemGroup.Temporary);
+            Assert.Equal(before + 1, copies.Count);
+            Assert.Equal(300.2, ((IFXArrayStore)((ISpectrum)copies[copies.Count - 1].InnerDataObject).XYStore).GetXArray()[1], 3);
+        }
     }
 }
