@@ -64,7 +64,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         InterpolateCompounds, Invalidated, InvalidatedDone, Invisible, Invoke, ItemState,
         LibrarySearchPeakList, LoadResults, Loaded, LowlightGraphics,
         LowlightGraphicsGroup, MSLibraryAnalyzed, MZOffsetChanged, ManualIntegrationRemoveBaselines,
-        ManualPeakDetectSimple, ManualPeakDetectTPS, ManualPeakDetectV1, ManualPeakFitFLR, Mark,
+        ManualPeakDetectSimple, ManualPeakDetectTPS, ManualPeakDetectV1, ManualPeakFitFLR,
         MarkForExport, MarkForSave, Merge, Modify, ModifyHighlight, ModifyHighlightNothingSelected,
         ModifyView, Move, NavigationContextForLoadingOrRefreshing, New, NewPeakList,
         NewResultsAction, NewlyChangedResultsAction, NotAvailable, NothingSelectedAction,
@@ -119,7 +119,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         AddPeak = Changed_PeakList, ItemChanged = Changed_PeakList, PeaksUpdated = Changed_PeakList, UpdatePeakList = Changed_PeakList, ChromPeakModified = Changed_PeakList, ManuallyIntegrateChromatogram = Changed_PeakList, UpdateMSMSPeakLabel = Changed_PeakList,
         RemovePeak = Changed_ChromPeakDetectionParameters,
         ClearPeakList = Changed_MSPeakDetectionParameters,
-        SetCheckmarkState = CheckMarked, DataItemSetCheckMarkState = CheckMarked,
+        // A check mark change: the data item records it under these names, the tree reads it as Mark.
+        SetCheckmarkState = CheckMarked, DataItemSetCheckMarkState = CheckMarked, Mark = CheckMarked,
         SetDisplayPreferences = ChangedXYZoomWindows, DataItemSetDisplayPreferences = ChangedXYZoomWindows, ChangePlotPreferences = ChangedXYZoomWindows, FormChartProperties = ChangedXYZoomWindows, UpdateDisplay = ChangedXYZoomWindows, AnnotationListChanged = ChangedXYZoomWindows, AttachMFIsotopePattern = ChangedXYZoomWindows, Update = ChangedXYZoomWindows, UpdateSpectrumPredicatedFormula = ChangedXYZoomWindows, Suspend = ChangedXYZoomWindows,
         SetPlotPreferences = ChangedChromDisplayType,
         SetColor = ChangedMSScanDisplayType,

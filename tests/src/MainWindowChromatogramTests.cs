@@ -156,6 +156,21 @@ namespace Tests
             Assert.Equal(NormalizationModes.Plot, app.NormalizationSettings[ItemType.Chromatogram].NormalizationMode);
         }
 
+        // A click on a chromatogram's box in the navigator tree sends CmdMarkDataItem; the tree
+        // redraws the box on the change the command reports as DataAction.Mark.
+        [Fact]
+        public void CheckingTheTicReportsTheMarkTheTreeRedraws()
+        {
+            AppManager app = OpenDataFile("Mark.d");
+            DataItem tic = Chromatograms(app)[0];
+
+            ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdMarkDataItem(app, tic.ItemID));
+
+            Assert.Contains(Enumerable.Range(0, actions.Count).Select(i => actions.ActionItem(i) as IDataActionItem),
+                a => a != null && a.Action == DataAction.Mark && a.DataItem.ItemID == tic.ItemID);
+            Assert.Equal(CheckMarkStatus.TreeMarked, tic.DisplayPreferences.CheckMarkStatus);
+        }
+
         [Fact]
         public void SmoothingTheTicShowsTheSmoothedChromatogramBesideIt()
         {
