@@ -201,6 +201,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // string.
                     InitializeOurHelp(m_UserControls[0], m_uiSettingsItem.HelpStrings[0]);
                 }
+                else
+                {
+                    // Several panels: one tab each, named as the settings name them (as UIHostDialog does).
+                    for (int i = 0; i < m_UserControls.Length; i++)
+                    {
+                        TabPage tabPage = new TabPage(m_uiSettingsItem.UIParamControlClassDisplayNames[i]);
+                        tabPage.AutoScroll = true;
+                        m_UserControls[i].Parent = tabPage;
+                        m_UserControls[i].Name = tabPage.Text;
+                        m_tabsControl.TabPages.Add(tabPage);
+                    }
+                }
                 UpdateUIComponents();
                 UpdateTabIconDisplay();
             }

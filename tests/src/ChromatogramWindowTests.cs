@@ -121,6 +121,32 @@ namespace Tests
             Assert.InRange(store.GetY(75), 49999.0, 50001.0);
         }
 
+        // Add Text Annotation (AddAnnotation) edits the new annotation in the dialog of the text
+        // annotation settings: its panels (Text, Position) one tab each.
+        [Fact]
+        public void TheTextAnnotationDialogShowsItsTextAndPositionPanels()
+        {
+            AppManager app = OpenDataFile();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem settings = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
+            {
+                ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
+                return editor != null && editor.SettingsEditorKey == "TextAnnotationSettings";
+            });
+            TextAnnotation annotation = new TextAnnotation();
+
+            using (GenericHostDialog dialog = new GenericHostDialog((ISettingsEditorItem)settings.DataObj, string.Empty,
+                annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty))
+            {
+                TabControl tabs = (TabControl)dialog.Controls.Find("m_tabsControl", true)[0];
+                Assert.Equal(new string[] { "Text", "Position" }, new string[] { tabs.TabPages[0].Text, tabs.TabPages[1].Text });
+                Assert.IsType<TextAnnotationPropertiesControl>(tabs.TabPages[0].Controls[0]);
+                Assert.IsType<AnnotationTypeControl>(tabs.TabPages[1].Controls[0]);
+            }
+        }
+
         // With a range selected (the range select tool, the plot's own default, is the one the
         // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
         // extracts to the spectrum results pane, which shows all but the preview spectra.
