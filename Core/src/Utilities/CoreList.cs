@@ -130,7 +130,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// (<see cref="VAddingItem"/>), that serializes its items and records changes.
     /// </summary>
     [Serializable]
-    public class CoreList<T> : ConsistencyBase, ICoreList<T>, IList, ISerializable
+    public class CoreList<T> : ConsistencyBase, ICoreList<T>, IList, ISerializable, IDeserializationCallback
     {
         private List<T> m_items;
 
@@ -156,8 +156,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         protected CoreList(SerializationInfo info, StreamingContext context)
         {
-            T[] items = (T[])info.GetValue("CoreList+m_items", typeof(T[]));
-            m_items = new List<T>(items ?? new T[0]);
+            // The array's items may not be read yet while this list is made: they are taken when
+            // the whole stream has been read.
+            m_deserializedItems = (T[])info.GetValue("CoreList+m_items", typeof(T[]));
+            m_items = new List<T>();
+        }
+
+        [NonSerialized]
+        private T[] m_deserializedItems;
+
+        void IDeserializationCallback.OnDeserialization(object sender)
+        {
+            if (m_deserializedItems != null)
+            {
+                m_items.AddRange(m_deserializedItems);
+                m_deserializedItems = null;
+            }
         }
 
         #region Hooks for subclasses

@@ -123,6 +123,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 peak.EndX = lw.EndX;
                 peak.StartY = lw.BaseStartY;
                 peak.EndY = lw.BaseEndY;
+                peak.BaselineCoefficients = new double[] { lw.BaseStartY,
+                    lw.EndX == lw.StartX ? 0.0 : (lw.BaseEndY - lw.BaseStartY) / (lw.EndX - lw.StartX) };
                 peak.StartIndex = lw.StartIndex;
                 peak.EndIndex = lw.EndIndex;
                 if (lw.HasValue(LwPeakAttribute.Fwhm))
