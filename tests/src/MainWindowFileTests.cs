@@ -278,5 +278,24 @@ namespace Tests
             string report = Assert.Single(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
             Assert.Contains("Type=\"CompoundReport\"", File.ReadAllText(report));
         }
+            // The compound list's context menu (Print All Rows, Initiate Quantitation, ...): each
+        // tool its opening handler sets stands in the menu QualToolbars.xml lays out.
+        [Fact]
+        public void TheCompoundListContextMenuHoldsTheToolsItsHandlerSets()
+        {
+            using (Infragistics.Win.UltraWinToolbars.UltraToolbarsManager manager = new Infragistics.Win.UltraWinToolbars.UltraToolbarsManager())
+            {
+                IQualToolbarManager toolbars = new QualToolbarManager(manager, new System.Resources.ResourceManager(
+                    "Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.QualToolbars.xml", System.Reflection.Assembly.Load("ObroNex")));
+                toolbars.AddAllRootTools();
+
+                Infragistics.Win.UltraWinToolbars.PopupMenuTool menu = toolbars.GetPopupTool("CompoundListPopupMenuTool");
+
+                foreach (string key in new string[] { "ExpandPopupMenuTool", "DisplayLevelsPopupMenuTool", "CollapsePopupMenuTool", "Initiate Quantitation", "Delete", "Print All Rows" })
+                {
+                    Assert.True(menu.Tools.Exists(key), key);
+                }
+            }
+        }
     }
 }
