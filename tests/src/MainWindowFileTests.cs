@@ -297,5 +297,19 @@ namespace Tests
                 }
             }
         }
+            // Print All Rows of a table: the Print Table dialog's settings item holds the report
+        // command the handler fills in and prints with.
+        [Fact]
+        public void ThePrintTableDialogEditsTheWindowPrintReportCommand()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Section);
+            ISettingsEditorItem table = app.QueryForDataItems(query).Select(i => i.DataObj as ISettingsEditorItem)
+                .First(e => e != null && e.SettingsEditorKey == "TableWindowReportOptions");
+
+            Assert.Contains(table.PSets, p => p.CurrentPSet.UsageKey == QualAppSettingsMethod.ParamKeyASWindowPrintReportCommand && p.CurrentPSet is IPSetReportCommand);
+        }
     }
 }
