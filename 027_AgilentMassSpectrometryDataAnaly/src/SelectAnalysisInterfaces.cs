@@ -48,8 +48,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ExtractSpectrum,
         ExtractUserDefinedChr,
         MatchSequences,
-        Qualitative_ClearFindCompoundsResults,
-        Qualitative_FindCompounds,
         SaveCal,
         SecondaryCalFile,
         SelectAnalysisRefreshTarget,
@@ -67,6 +65,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ePerform,
         eReload,
         eSave,
+        // The names the main window's find compounds handlers give the dialog: one value each.
+        Qualitative_FindCompounds = ePerform,
+        Qualitative_ClearFindCompoundsResults = eClear,
     }
 
     /// <summary>

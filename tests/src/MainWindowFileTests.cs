@@ -311,5 +311,19 @@ namespace Tests
 
             Assert.Contains(table.PSets, p => p.CurrentPSet.UsageKey == QualAppSettingsMethod.ParamKeyASWindowPrintReportCommand && p.CurrentPSet is IPSetReportCommand);
         }
+            // Compounds > Find ... with several data files open: the dialog that picks them is the
+        // find compounds dialog (its title and button), not the close dialog.
+        [Fact]
+        public void TheFindCompoundsHandlersAnalysisDialogIsTheFindDialog()
+        {
+            using (SelectAnalysisDialog find = new SelectAnalysisDialog())
+            using (SelectAnalysisDialog perform = new SelectAnalysisDialog())
+            {
+                find.TargetDialog = SelectAnalysisTarget.Qualitative_FindCompounds;
+                perform.TargetDialog = SelectAnalysisTarget.ePerform;
+
+                Assert.Equal(perform.Text, find.Text);
+            }
+        }
     }
 }
