@@ -671,8 +671,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     Process p = new Process();
                     string strPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
                     strPath = Path.GetDirectoryName(strPath);
-                    // The tool is expected in the same folder as this assembly.
-                    p.StartInfo.FileName = strPath + "\\ObroNexCompare.exe";
+                    // The tool (the compare viewer, EvteNo.exe) is expected in the same folder as this assembly.
+                    p.StartInfo.FileName = Path.Combine(strPath, "EvteNo.exe");
                     if ( !string.IsNullOrEmpty(msa) )
                         // tell SanpshotCompare to open this file
                         p.StartInfo.Arguments = " \"/sam: " + msa + "\"";

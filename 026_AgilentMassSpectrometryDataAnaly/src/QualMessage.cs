@@ -357,14 +357,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         AutomationScripts = 1,
         Automation = AutomationScripts,
         Default = AutomationScripts,
-        Settings = AutomationScripts,
         RunScriptCombineNoIdentification = AutomationScripts,
 
         /// <summary>
-        /// Executed via results toolbar (scripts of the script store, by id)
+        /// Executed via results toolbar (scripts of the script store, by id; also a script of the
+        /// store clicked in the Scripts menu)
         /// </summary>
         UserSpecifiedScripts = 2,
         RunScriptBioConfirm = UserSpecifiedScripts,
+        Settings = UserSpecifiedScripts,
 
         /// <summary>
         /// Executed any script via DataAnalysis > Tool > Execute Script (also a script file given

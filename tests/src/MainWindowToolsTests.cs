@@ -50,5 +50,14 @@ namespace Tests
             IFormulaCalculatorResults results = (IFormulaCalculatorResults)((IPsetStackAndResults)stack).Result;
             Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
         }
+
+        // Scripts > <a script of the store>: the menu's click passes QualScripts.Settings, and only
+        // the option that runs a script of the store by id (UserSpecifiedScripts) reads the clicked
+        // script's details; the method's automation scripts are another menu item.
+        [Fact]
+        public void AScriptClickedInTheScriptsMenuRunsThatScript()
+        {
+            Assert.Equal(QualScripts.RunScriptBioConfirm, QualScripts.Settings);
+        }
     }
 }
