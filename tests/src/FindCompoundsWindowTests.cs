@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Infragistics.Win.UltraWinGrid;
@@ -121,6 +122,51 @@ namespace Tests
             }
             numbers.Sort();
             Assert.Equal(new int[] { 3, 4 }, numbers);
+        }
+
+        // Compound Identification > Add/Edit Manual Identification: the window edits the program's
+        // settings of that key in their dialog's panel, then identifies the compound with them; the
+        // combined results name the compound as typed.
+        [Fact]
+        public void ManualIdentificationTypedInItsDialogNamesTheCompound()
+        {
+            AppManager app = FindByMolecularFeature("ManualId.d", null);
+            // As the window does at start: the settings its dialogs edit.
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            SettingsEditorItem settings = null;
+            foreach (IDataItem node in app.QueryForDataItems(query))
+            {
+                SettingsEditorItem candidate = node.DataObj as SettingsEditorItem;
+                if (candidate != null && candidate.SettingsEditorKey == QualAppSettingsMethod.ParamKeyAddEditManualIdentification)
+                {
+                    settings = candidate;
+                }
+            }
+            Assert.NotNull(settings);
+            PSetManualIDResult manual = (PSetManualIDResult)settings.PSets[0].CurrentPSet;
+            using (Control panel = (Control)Activator.CreateInstance(CoreUtilities.GetTypeInfo(settings.UIParamControlClassNames[0])))
+            {
+                ((IParamControl)panel).ParameterSets = settings.PSets;
+                foreach (string key in new string[] { PSetManualIDResult.KeyCompoundName, PSetManualIDResult.KeyMolecularFormula })
+                {
+                    TextBox box = (TextBox)panel.Controls.Find(key, true)[0];
+                    box.Text = key == PSetManualIDResult.KeyCompoundName ? "Caffeine" : "C8H10N4O2";
+                    // Leaving the box validates it.
+                    typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(box, new object[] { new System.ComponentModel.CancelEventArgs() });
+                }
+            }
+            // The command identifies the checked compound.
+            app.Invoke(new CmdSetCheckMarkState(app, true));
+            DataItem compound = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Find(delegate(DataItem item) { return item.ItemType == ItemType.Compound; });
+
+            app.Invoke(new CmdManuallyIdentify(app, manual, compound.ItemID));
+
+            IResultList results = ((ICompound)compound.InnerDataObject).ResultList;
+            IMergedIDHitPlus best = ((ICombinedIDResultsPlus)results.ResultOfType(typeof(ICombinedIDResultsPlus))).GetBest();
+            Assert.Equal("Caffeine", ((IResultAttributes)best).Value(ResultAttribute.Cmpd_Name));
         }
 
         // A click on the second found compound in the compound list: the window sends the list's

@@ -1,0 +1,17 @@
+namespace Agilent.MassSpectrometry.DataAnalysis
+{
+    /// <summary>
+    /// The panel of the Add/Edit Manual Identification dialog: the name, formula, ion species,
+    /// charge, notes and database ids the user gives the highlighted compound or spectrum.
+    /// </summary>
+    public class ManualIdentificationControl : PlainParamPanel
+    {
+        public ManualIdentificationControl()
+            : base(PSetManualIDResult.KeyCompoundName, PSetManualIDResult.KeyMolecularFormula, PSetManualIDResult.KeyIonSpecies,
+                   PSetManualIDResult.KeyChargeState, PSetManualIDResult.KeyNotes, PSetManualIDResult.KeyCasId,
+                   PSetManualIDResult.KeyKeggId, PSetManualIDResult.KeyHmpId, PSetManualIDResult.KeyLipidId)
+        {
+            Name = "ManualIdentificationControl";
+        }
+    }
+}
