@@ -126,6 +126,34 @@ namespace Tests
         }
 
         [Fact]
+        public void ChromatogramTypeChosenInThePaneToolbarShowsTheHighlightedCompound()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+
+                    // The type box the user changes is the pane toolbar's instance of the tool; the
+                    // window listens on the manager's tool: the change redraws the pane with the
+                    // highlighted compound's EICs.
+                    UltraToolbarsManager manager = WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow");
+                    ComboBoxTool type = manager.Toolbars.Cast<UltraToolbar>().Select(b => b.Tools.Cast<ToolBase>().FirstOrDefault(t => t.Key == "Data Type - Chrom")).Single(t => t != null) as ComboBoxTool;
+                    Assert.NotSame(manager.Tools["Data Type - Chrom"], type);
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+                    Assert.Contains(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0);
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
         public void HighlightedCompoundShowsItsSampleAndReferenceChromatograms()
         {
             string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));

@@ -498,7 +498,17 @@ namespace Infragistics.Win.UltraWinToolbars
             m_selectedIndex = index;
             m_value = value;
             OnPropsChanged();
-            if (ToolValueChanged != null && (m_manager == null || m_manager.EventManager.AllEventsEnabled))
+            if (m_manager != null && !m_manager.EventManager.AllEventsEnabled) return;
+            // A change made in any instance (a toolbar's, a menu's) reaches the handlers of every
+            // instance, the root tool's (the one of the Tools collection) among them; each is
+            // handed its own tool (which holds the new value).
+            foreach (ToolBase t in AllInstances())
+            {
+                ComboBoxTool c = t as ComboBoxTool;
+                if (c != null && c != this && c.ToolValueChanged != null)
+                    c.ToolValueChanged(c, new ToolEventArgs(c));
+            }
+            if (ToolValueChanged != null)
                 ToolValueChanged(this, new ToolEventArgs(this));
         }
 
