@@ -41,16 +41,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  TargetFormulaLibraryResults, Temporary, UVSpectra, UserData, UserSpectrum,
  CompoundIDTable,
         // The compare viewer reads the sample's data of a differential compound (its extraction
-        // files it as the sample analysis's) under these names.
-        XIC = SampleAnalysis, SamplePeakSpectrumGroup = SampleAnalysis,
+        // files it as the sample analysis's) under this name.
+        XIC = SampleAnalysis,
         // The views file the user chromatograms, user spectra and background spectra of an
         // analysis under these categories; the commands create them under these names.
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
         Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
         // Preview spectra (the TIC's spectra) are the temporary ones; the views file them with the
-        // user spectra. The compare viewer reads the reference's data of a differential compound
-        // (its extraction files it as the background analysis's) under TIC as well.
-        ViewPreview = Temporary, TIC = Temporary, BackgroundAnalysis = Temporary, ReferencePeakSpectrumGroup = Temporary,
+        // user spectra.
+        ViewPreview = Temporary, TIC = Temporary,
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
@@ -71,5 +70,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         [DisplayTextResource("ItemGroup_SearchResults")] SearchResults = SpectrumSearchResultDataCategory,
         // Closing a file removes the compare results it takes part in, found under this name.
         DifAnalysis = DifferentialAnalysis,
+        // The compare viewer reads the reference's data of a differential compound (its extraction
+        // files it as the background analysis's) under TIC, and its peak lists take the two sides'
+        // spectra under these names. (Last, so that each value keeps the name Mono gives it.)
+        BackgroundAnalysis = Temporary, ReferencePeakSpectrumGroup = Temporary, SamplePeakSpectrumGroup = SampleAnalysis,
     }
 }
