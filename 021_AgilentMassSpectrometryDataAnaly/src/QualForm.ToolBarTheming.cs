@@ -195,23 +195,23 @@ internal partial class QualForm : Form {
                 case "Unzoom - Spectra":
                     UIMenuProcessingUtility.UnzoomMenuItem_Click(m_msResultsWrapper);
                     break;
-                // The spectra scale commands pass ItemType.Chromatogram. The mode pairs are the
+                // The spectra scale commands pass ItemType.Spectrum. The mode pairs are the
                 // same as on the chromatogram pane.
                 case "Scale All - Spectra":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.Plot, 
-						PresentationNormalizationModes.ScaleAll, ItemType.Chromatogram);
+						PresentationNormalizationModes.ScaleAll, ItemType.Spectrum);
                     break;
                 case "Scale Each within X Range - Spectra":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.PlotVisible,
-						 PresentationNormalizationModes.EqualScale, ItemType.Chromatogram);
+						 PresentationNormalizationModes.EqualScale, ItemType.Spectrum);
                     break;
                 case "Scale Each - Spectra":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.PlotVisible, 
-						PresentationNormalizationModes.IndependentScale, ItemType.Chromatogram);
+						PresentationNormalizationModes.IndependentScale, ItemType.Spectrum);
                     break;
                 case "Scale Off - Spectra":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.None, 
-						PresentationNormalizationModes.NoScaling, ItemType.Chromatogram);
+						PresentationNormalizationModes.NoScaling, ItemType.Spectrum);
                     break;
                 case "Autoscale Box Zoom - Spectra":
                     SpectraAutoscaleBoxZoomMenuItem_Click(sender, e);
@@ -520,22 +520,22 @@ internal partial class QualForm : Form {
                 // other panes.
                 case "Scale All - Decon":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.Plot,
-                        PresentationNormalizationModes.ScaleAll, ItemType.Chromatogram, 
+                        PresentationNormalizationModes.ScaleAll, ItemType.Spectrum, 
                         SpecType.ConvolutedMSSpectrum);
                     break;
                 case "Scale Each within X Range - Decon":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.PlotVisible,
-                        PresentationNormalizationModes.EqualScale, ItemType.Chromatogram, 
+                        PresentationNormalizationModes.EqualScale, ItemType.Spectrum, 
                         SpecType.ConvolutedMSSpectrum);
                     break;
                 case "Scale Each - Decon":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.PlotVisible,
-                        PresentationNormalizationModes.IndependentScale, ItemType.Chromatogram, 
+                        PresentationNormalizationModes.IndependentScale, ItemType.Spectrum, 
                         SpecType.ConvolutedMSSpectrum);
                     break;
                 case "Scale Off - Decon":
                     NormalizeMenuItems_Click(sender, e, NormalizationModes.None, 
-                        PresentationNormalizationModes.NoScaling, ItemType.Chromatogram, 
+                        PresentationNormalizationModes.NoScaling, ItemType.Spectrum, 
                         SpecType.ConvolutedMSSpectrum);
                     break;
                 default:
