@@ -12,6 +12,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                    PSetManualIDResult.KeyKeggId, PSetManualIDResult.KeyHmpId, PSetManualIDResult.KeyLipidId)
         {
             Name = "ManualIdentificationControl";
+            // The dialog takes its size from the panel's: room for every box.
+            MinimumSize = new System.Drawing.Size(420, 300);
         }
     }
 }

@@ -79,6 +79,24 @@ namespace Tests
             Assert.True(config.IsApplicable("MSLevel1") && config.IsApplicable("LcOrGc") && !config.IsApplicable("Lite"));
         }
 
+        // Configuration > Features with GC and other (hard) ionization: the features saved apply at
+        // the next start, and Compounds > Find by Chromatogram Deconvolution, tagged
+        // "!Lite & HardIonize & GcSep", is offered.
+        [Fact]
+        public void GcWithHardIonizationChosenInTheFeaturesOffersChromatogramDeconvolution()
+        {
+            QualFeatureConfig.InitializeAppFeatureConfig();
+            IPSetQualFeatureConfiguration features = new PSetQualFeatureConfiguration();
+            features.SeparationGC = true;
+            features.IonizationHard = true;
+
+            features.UpdateAppFeatureConfiguration();
+
+            IAppFeatureConfig config = AppFeatureConfig.Configuration;
+            Assert.True(config.IsApplicable("HardIonize") && config.IsApplicable("GcSep") && !config.IsApplicable("Lite"));
+            QualFeatureConfig.InitializeAppFeatureConfig();
+        }
+
         // The window shows its progress window while a command reports progress and hands it
         // every report; the find's last report closes it.
         [Fact]

@@ -51,7 +51,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public static readonly string Key_LcSep = "LcSep";
         public static readonly string Key_NoSep = "NoSep";
         public static readonly string Key_OtherSep = "OtherSep";
-        public static readonly string Key_HardIonization = "HardIonization";
+        public static readonly string Key_HardIonization = "HardIonize";
         public static readonly string Key_SoftIonization = "SoftIonization";
         public static readonly string Key_AdcData = "AdcData";
         public static readonly string Key_UvData = "UvData";
