@@ -59,5 +59,22 @@ namespace Tests
         {
             Assert.Equal(QualScripts.RunScriptBioConfirm, QualScripts.Settings);
         }
+
+        // Configuration > Workflow (and View > Window Layout > Default Layout) closes every pane and
+        // loads the workflow's default layout beside the program: its dock layout opens the tree,
+        // the method editor, the chromatogram, spectrum and compound panes again.
+        [Fact]
+        public void TheDefaultLayoutAWorkflowLoadsOpensTheMainPanes()
+        {
+            QualLayoutMethod method = new QualLayoutMethod();
+            method.ReadMethod(Path.Combine(QualUtilities.GetWindowLayoutPath(), ((IWorkflowItem)new WorkflowConfig().WorkflowItems[0]).DefaultLayoutFilename));
+            System.Xml.XmlDocument layout = new System.Xml.XmlDocument();
+            layout.LoadXml(((IPSetQualWindowLayout)method[QualLayoutMethod.ParamKeyQualWindowLayout]).WindowLayout);
+
+            foreach (string pane in new string[] { "treeviewPanel", "settingseditorPanel", "chromPanel", "spectraPanel", "compoundTablePanel" })
+            {
+                Assert.Equal("false", ((System.Xml.XmlElement)layout.SelectSingleNode("/DockLayout/Pane[@key='" + pane + "']")).GetAttribute("closed"));
+            }
+        }
     }
 }
