@@ -46,7 +46,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Close,
         CorrelateChromatograms,
         ExtractSpectrum,
-        ExtractUserDefinedChr,
         MatchSequences,
         Qualitative_ClearFindCompoundsResults,
         Qualitative_FindCompounds,
@@ -60,6 +59,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         eExit,
         eExport,
         eExtractDefinedChroms,
+        // The window opens the dialog under this name to extract the user-defined (or highlighted) chromatograms.
+        ExtractUserDefinedChr = eExtractDefinedChroms,
         eFindPeaks,
         eImportSpectrum,
         eMatchSequence,

@@ -121,6 +121,18 @@ namespace Tests
             Assert.InRange(store.GetY(75), 49999.0, 50001.0);
         }
 
+        // With two files open, Extract User Defined Chroms and From Files ask which files in the
+        // select analysis dialog, whose button then says Extract.
+        [Fact]
+        public void TheFilesDialogOfTheUserDefinedExtractionOffersExtract()
+        {
+            using (SelectAnalysisDialog dialog = new SelectAnalysisDialog())
+            {
+                dialog.TargetDialog = SelectAnalysisTarget.ExtractUserDefinedChr;
+                Assert.Equal("Extract...", dialog.Controls.Find("m_Btn", true)[0].Text);
+            }
+        }
+
         // Add Text Annotation (AddAnnotation) edits the new annotation in the dialog of the text
         // annotation settings: its panels (Text, Position) one tab each.
         [Fact]
