@@ -46,7 +46,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Close,
         CorrelateChromatograms,
         ExtractSpectrum,
-        ExtractUserDefinedChr,
         MatchSequences,
         SaveCal,
         SecondaryCalFile,
@@ -58,6 +57,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         eExit,
         eExport,
         eExtractDefinedChroms,
+        // The window opens the dialog under this name to extract the user-defined (or highlighted) chromatograms.
+        ExtractUserDefinedChr = eExtractDefinedChroms,
         eFindPeaks,
         eImportSpectrum,
         eMatchSequence,
