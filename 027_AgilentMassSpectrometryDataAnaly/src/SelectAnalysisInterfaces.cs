@@ -46,10 +46,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Close,
         CorrelateChromatograms,
         ExtractSpectrum,
-        ExtractUserDefinedChr,
         MatchSequences,
-        Qualitative_ClearFindCompoundsResults,
-        Qualitative_FindCompounds,
         SaveCal,
         SecondaryCalFile,
         SelectAnalysisRefreshTarget,
@@ -60,6 +57,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         eExit,
         eExport,
         eExtractDefinedChroms,
+        // The window opens the dialog under this name to extract the user-defined (or highlighted) chromatograms.
+        ExtractUserDefinedChr = eExtractDefinedChroms,
         eFindPeaks,
         eImportSpectrum,
         eMatchSequence,
@@ -67,6 +66,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ePerform,
         eReload,
         eSave,
+        // The names the main window's find compounds handlers give the dialog: one value each.
+        Qualitative_FindCompounds = ePerform,
+        Qualitative_ClearFindCompoundsResults = eClear,
     }
 
     /// <summary>

@@ -278,5 +278,52 @@ namespace Tests
             string report = Assert.Single(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
             Assert.Contains("Type=\"CompoundReport\"", File.ReadAllText(report));
         }
+            // The compound list's context menu (Print All Rows, Initiate Quantitation, ...): each
+        // tool its opening handler sets stands in the menu QualToolbars.xml lays out.
+        [Fact]
+        public void TheCompoundListContextMenuHoldsTheToolsItsHandlerSets()
+        {
+            using (Infragistics.Win.UltraWinToolbars.UltraToolbarsManager manager = new Infragistics.Win.UltraWinToolbars.UltraToolbarsManager())
+            {
+                IQualToolbarManager toolbars = new QualToolbarManager(manager, new System.Resources.ResourceManager(
+                    "Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.QualToolbars.xml", System.Reflection.Assembly.Load("ObroNex")));
+                toolbars.AddAllRootTools();
+
+                Infragistics.Win.UltraWinToolbars.PopupMenuTool menu = toolbars.GetPopupTool("CompoundListPopupMenuTool");
+
+                foreach (string key in new string[] { "ExpandPopupMenuTool", "DisplayLevelsPopupMenuTool", "CollapsePopupMenuTool", "Initiate Quantitation", "Delete", "Print All Rows" })
+                {
+                    Assert.True(menu.Tools.Exists(key), key);
+                }
+            }
+        }
+            // Print All Rows of a table: the Print Table dialog's settings item holds the report
+        // command the handler fills in and prints with.
+        [Fact]
+        public void ThePrintTableDialogEditsTheWindowPrintReportCommand()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Section);
+            ISettingsEditorItem table = app.QueryForDataItems(query).Select(i => i.DataObj as ISettingsEditorItem)
+                .First(e => e != null && e.SettingsEditorKey == "TableWindowReportOptions");
+
+            Assert.Contains(table.PSets, p => p.CurrentPSet.UsageKey == QualAppSettingsMethod.ParamKeyASWindowPrintReportCommand && p.CurrentPSet is IPSetReportCommand);
+        }
+            // Compounds > Find ... with several data files open: the dialog that picks them is the
+        // find compounds dialog (its title and button), not the close dialog.
+        [Fact]
+        public void TheFindCompoundsHandlersAnalysisDialogIsTheFindDialog()
+        {
+            using (SelectAnalysisDialog find = new SelectAnalysisDialog())
+            using (SelectAnalysisDialog perform = new SelectAnalysisDialog())
+            {
+                find.TargetDialog = SelectAnalysisTarget.Qualitative_FindCompounds;
+                perform.TargetDialog = SelectAnalysisTarget.ePerform;
+
+                Assert.Equal(perform.Text, find.Text);
+            }
+        }
     }
 }

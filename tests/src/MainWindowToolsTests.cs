@@ -50,5 +50,31 @@ namespace Tests
             IFormulaCalculatorResults results = (IFormulaCalculatorResults)((IPsetStackAndResults)stack).Result;
             Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
         }
+
+        // Scripts > <a script of the store>: the menu's click passes QualScripts.Settings, and only
+        // the option that runs a script of the store by id (UserSpecifiedScripts) reads the clicked
+        // script's details; the method's automation scripts are another menu item.
+        [Fact]
+        public void AScriptClickedInTheScriptsMenuRunsThatScript()
+        {
+            Assert.Equal(QualScripts.RunScriptBioConfirm, QualScripts.Settings);
+        }
+
+        // Configuration > Workflow (and View > Window Layout > Default Layout) closes every pane and
+        // loads the workflow's default layout beside the program: its dock layout opens the tree,
+        // the method editor, the chromatogram, spectrum and compound panes again.
+        [Fact]
+        public void TheDefaultLayoutAWorkflowLoadsOpensTheMainPanes()
+        {
+            QualLayoutMethod method = new QualLayoutMethod();
+            method.ReadMethod(Path.Combine(QualUtilities.GetWindowLayoutPath(), ((IWorkflowItem)new WorkflowConfig().WorkflowItems[0]).DefaultLayoutFilename));
+            System.Xml.XmlDocument layout = new System.Xml.XmlDocument();
+            layout.LoadXml(((IPSetQualWindowLayout)method[QualLayoutMethod.ParamKeyQualWindowLayout]).WindowLayout);
+
+            foreach (string pane in new string[] { "treeviewPanel", "settingseditorPanel", "chromPanel", "spectraPanel", "compoundTablePanel" })
+            {
+                Assert.Equal("false", ((System.Xml.XmlElement)layout.SelectSingleNode("/DockLayout/Pane[@key='" + pane + "']")).GetAttribute("closed"));
+            }
+        }
     }
 }
