@@ -137,5 +137,27 @@ namespace Tests
             Assert.Equal(before + 1, copies.Count);
             Assert.Equal(300.2, ((IFXArrayStore)((ISpectrum)copies[copies.Count - 1].InnerDataObject).XYStore).GetXArray()[1], 3);
         }
+
+        // The spectrum pane's Scale All / Scale Each (ToolBarTheming) send NormalizationModes.Plot
+        // and PlotVisible for ItemType.Spectrum: Scale Each threw (its mode had no progress message)
+        // and Scale All scaled each spectrum to its own largest peak.
+        [Fact]
+        public void SpectrumPanesScaleAllKeepsTheHeightsAndScaleEachScalesEachToItsOwn()
+        {
+            AppManager app = OpenDataFile();
+            DataItem tic = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection selected = new RangeCollection();
+            selected.Add(new MinMaxRange(0.45, 0.55));
+            app.Invoke(new CmdExtractSpectrum(app, selected, ExtractedSpectrumDestination.PanelNoClear, tic.ItemID, null, SpecType.Mass));
+            List<DataItem> spectra = Items(app, ItemType.Spectrum).FindAll(item => item.ItemGroup != ItemGroup.Temporary);
+            Assert.True(spectra.Count == 2, string.Join(",", spectra.ConvertAll(item => item.ItemGroup.ToString()).ToArray()));
+            Func<int, double> scale = i => ((FXDataBase)spectra[i].InnerDataObject).NormalizationInfo.ScaleFactor;
+
+            app.Invoke(new CmdEnterNormalizationMode(app, NormalizationModes.Plot, ItemType.Spectrum, null, SpecType.MassSpectrum));
+            Assert.Equal(scale(0), scale(1), 9);
+
+            app.Invoke(new CmdEnterNormalizationMode(app, NormalizationModes.PlotVisible, ItemType.Spectrum, null, SpecType.MassSpectrum));
+            Assert.True(scale(1) > 10 * scale(0) || scale(0) > 10 * scale(1));
+        }
     }
 }

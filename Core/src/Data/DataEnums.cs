@@ -262,15 +262,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>Each object's largest Y is 100.</summary>
         NormalizeIndividually = 2,
         NormalizeMaxTo100 = NormalizeIndividually,
-        Plot = NormalizeIndividually,
+        PlotVisible = NormalizeIndividually,
         NORMALIZED = NormalizeIndividually,
         /// <summary>The largest Y of all objects is 100.</summary>
         NormalizeToAll = 3,
         AllItemsPlotType = NormalizeToAll,
+        Plot = NormalizeToAll,
         Analysis = NormalizeToAll,
         /// <summary>Each object's largest Y within the displayed (or given) X range is 100.</summary>
         NormalizeToMaxDisplayedY = 4,
-        PlotVisible = NormalizeToMaxDisplayedY,
         NormalizeToXYRange = NormalizeToMaxDisplayedY,
         RangeMax = NormalizeToMaxDisplayedY,
         Fixed = 5,
