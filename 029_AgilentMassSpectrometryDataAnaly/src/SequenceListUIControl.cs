@@ -579,8 +579,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           rowIndex = dgRow.Index;
           if (seqDefList.Count > dgRow.Index)
           {
-            seqDefList.RemoveAt(dgRow.Index);
+            // The grid row goes first: removing it moves the selection and fires SelectionChanged,
+            // which reads the definition at the new selected index.
             m_SequenceList.Rows.Remove(dgRow);
+            seqDefList.RemoveAt(rowIndex);
             m_IsDeleted = true;
             // After a delete, m_SelectedRowIndex picks the row to reselect on the next
             // repopulation. Deleting the last of three rows (rowIndex 2) leaves a count of 2, so 2

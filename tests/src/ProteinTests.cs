@@ -208,6 +208,39 @@ namespace Tests
         }
 
         [Fact]
+        public void DeletingTheFirstOfTwoSequencesOnTheSequencesTabKeepsTheSecond()
+        {
+            PSetSequenceList list = new PSetSequenceList();
+            foreach (string name in new[] { "first", "second" })
+            {
+                PSetSequenceDefinition definition = new PSetSequenceDefinition();
+                definition.Name = name;
+                list.AddNewSequence(definition);
+            }
+
+            using (Form form = new Form())
+            {
+                SequenceListUIControl control = new SequenceListUIControl();
+                form.Controls.Add(control);
+                form.Show();
+                PSetReferences[] psets = new PSetReferences[1];
+                psets[0].CurrentPSet = list;
+                psets[0].OriginalPSet = (IParameterSet)list.Clone();
+                ((IParamControl)control).ParameterSets = psets;
+
+                // As a click on the first row and on Del.
+                DataGridView grid = WindowDriver.Field<DataGridView>(control, "m_SequenceList");
+                grid.CurrentCell = grid.Rows[0].Cells[1];
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                WindowDriver.Field<Button>(control, "m_btnDelete").PerformClick();
+
+                Assert.Equal("second", list.GetSequenceDefinitions<PSetSequenceDefinition>().Single().Name);
+                Assert.Equal(1, grid.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void ModificationPutOnANewTypedSequenceInTheModificationsDialogPassesItsCheck()
         {
             // As New Sequence and typing: a new definition with its residues.
