@@ -51,13 +51,27 @@ namespace Tests
             Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
         }
 
-        // Scripts > <a script of the store>: the menu's click passes QualScripts.Settings, and only
-        // the option that runs a script of the store by id (UserSpecifiedScripts) reads the clicked
-        // script's details; the method's automation scripts are another menu item.
+        // Scripts > <a script of the store>: the menu's click sends CmdRunScript with
+        // QualScripts.Settings and the clicked script's id; that script (and not the method's
+        // automation scripts) runs.
         [Fact]
         public void AScriptClickedInTheScriptsMenuRunsThatScript()
         {
-            Assert.Equal(QualScripts.RunScriptBioConfirm, QualScripts.Settings);
+            string id = "MenuScript" + Guid.NewGuid().ToString("N");
+            string folder = Path.Combine(QualScriptStore.GetQualScriptDirectoryPath(), id);
+            string ran = Path.Combine(m_root, "ran.txt");
+            Directory.CreateDirectory(folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, id + ".txt"), "System.IO.File.WriteAllText(@\"" + ran + "\", \"ran\");\n");
+                AppManager app = Start();
+                app.Invoke(new CmdRunScript(app, QualScripts.Settings, new QualScriptParameters(), new string[] { id }));
+                Assert.Equal("ran", File.ReadAllText(ran));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         // Configuration > Workflow (and View > Window Layout > Default Layout) closes every pane and
