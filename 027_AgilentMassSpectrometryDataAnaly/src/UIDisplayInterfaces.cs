@@ -321,11 +321,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Legend,
         LegendItem,
         PlotArea,
-        /// <summary>The plot area under another name: the plots raise PlotArea, the chromatogram menu reads PlotContent.</summary>
+        /// <summary>The plot area under other names: the plots raise PlotArea, the chromatogram menu reads PlotContent, the spectrum menu PlotWindow2.</summary>
         PlotContent = PlotArea,
+        PlotWindow2 = PlotArea,
         PlotTitleMain,
         PlotWindow,
-        PlotWindow2,
         UnzoomPlot,
         YAxis,
         IntegratedStickPeak,

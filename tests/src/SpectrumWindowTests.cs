@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
@@ -158,6 +159,45 @@ namespace Tests
 
             app.Invoke(new CmdEnterNormalizationMode(app, NormalizationModes.PlotVisible, ItemType.Spectrum, null, SpecType.MassSpectrum));
             Assert.True(scale(1) > 10 * scale(0) || scale(0) > 10 * scale(1));
+        }
+
+        // A right click on the spectrum results pane asks the window for its context menu
+        // (UIComponent_ShowContextMenu, SpectraPlotMenu_Opened): the plots raise the click on a
+        // plot as PlotArea, the spectrum menu opened on PlotWindow2 only, so it never opened.
+        [Fact]
+        public void ARightClickOnTheSpectrumPaneAsksForTheSpectrumMenuOfItsSpectrum()
+        {
+            AppManager app = OpenDataFile();
+            DataItem spectrum = Items(app, ItemType.Spectrum).Find(item => item.ItemGroup != ItemGroup.Temporary);
+            spectrum.DisplayPreferences.Exhibit = true;
+            spectrum.DisplayPreferences.Highlighted = true;
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(600, 400);
+                SpectrumUIUpdateDisplay plot = new SpectrumUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(spectrum, false);
+                Application.DoEvents();
+                UIDisplayPlotContextMenuEventArgs asked = null;
+                plot.ShowContextMenuEvent += (sender, e) => asked = e as UIDisplayPlotContextMenuEventArgs;
+
+                // The plot finds the spot under the pointer, as a click leaves it.
+                System.Drawing.Point point = new System.Drawing.Point(plot.Width / 2, plot.Height / 2);
+                Cursor.Position = plot.PointToScreen(point);
+                foreach (string on in new[] { "OnMouseDown", "OnMouseUp" })
+                {
+                    typeof(Control).GetMethod(on, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(plot, new object[] { new MouseEventArgs(MouseButtons.Right, 1, point.X, point.Y, 0) });
+                }
+
+                Assert.NotNull(asked);
+                Assert.Equal(ContextMenuLocation.PlotWindow2, asked.Location);
+                Assert.Equal(spectrum.ItemID, asked.DataItem.ItemID);
+                form.Close();
+            }
         }
     }
 }
