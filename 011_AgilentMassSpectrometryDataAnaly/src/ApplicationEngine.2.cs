@@ -293,7 +293,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				CpdDataObjectType cpdDataType = CpdDataObjectType.Undefined;
 
 				// BasePeak asks for both the BPC and SIC compound data kinds by OR-ing the flags;
-				// any type other than BasePeak or TotalIon sends no command.
+				// any type other than BasePeak, TotalIon or the compound EIC sends no command.
 				switch (chromType)
 				{
 					case ChromType.BasePeak:
@@ -306,6 +306,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					case ChromType.TotalIon:
 					{
 						cpdDataType = cpdDataType | CpdDataObjectType.Compound_TIC;
+					}
+					break;
+
+					// The compound EIC the lookup takes: the compound's EIC of each side.
+					case ChromType.ComparisonSampleCompoundEic:
+					{
+						cpdDataType = CpdDataObjectType.EIC;
 					}
 					break;
 

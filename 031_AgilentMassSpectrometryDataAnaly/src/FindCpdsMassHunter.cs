@@ -281,7 +281,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public List<IFXData> GetCpdDataObjects(ICompound compound, ICpdDetails details, CpdDataObjectType type, IDataAccess dataAccess, IParameterSet resultOptions)
         {
             List<IFXData> data = new List<IFXData>();
-            if (type == CpdDataObjectType.MsMsSpecAbundAdjMerged)
+            // The compound's MS/MS result (the compare viewer's MS/MS pane) is its MS/MS spectrum too.
+            if (type == CpdDataObjectType.MsMsSpecAbundAdjMerged || type == CpdDataObjectType.Compound_MSResult)
             {
                 ISpectrum msms = ExtractMsMsSpectrum(compound, dataAccess);
                 if (msms != null)

@@ -191,5 +191,43 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void CompoundHighlightedAgainShowsTheEicPairExtractedBefore()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+
+                    // A compound of both, the one only in the sample (its reference EIC extracted at
+                    // its mass), then the first again: each shows one EIC pair, the first the pair
+                    // its lookup finds from before (no more extracted under it).
+                    foreach (int row in new[] { 1, 2, 1 })
+                    {
+                        System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, row, false);
+                        Assert.Empty(WindowDriver.Dialogs(form, delegate
+                        {
+                            typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                            Application.DoEvents();
+                        }));
+                        Assert.Equal(2, plot.Panes.Cast<object>().Count());
+                        Assert.All(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => Assert.True(p != null && p.PlotData.GetSeriesCount() == 1));
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
