@@ -2,7 +2,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
     /// How a compare plot shows the reference and the sample: overlaid in one pane, listed in one
-    /// pane each, or mirrored (the sample drawn downwards under the reference).
+    /// pane each, or mirrored (the reference drawn downwards under the sample).
     /// </summary>
     public enum ComparePlotMode
     {

@@ -229,5 +229,49 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void MirrorModeDrawsTheReferenceDownwardsUnderTheSample()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+                    UltraToolbarsManager manager = WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow");
+                    ComboBoxTool type = (ComboBoxTool)manager.Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+
+                    // The pane toolbar's mirror button: one pane, the sample's EIC upwards and the
+                    // reference's downwards; the list button shows both upwards again.
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { ((StateButtonTool)manager.Tools["Mirror mode – Chrom"]).Checked = true; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.IPlotData mirror = plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>().Single().PlotData;
+                    Assert.Equal(2, mirror.GetSeriesCount());
+                    Assert.Equal(new[] { -1, 1 }, Enumerable.Range(0, 2).Select(s => Math.Sign(Extreme(mirror, s))).OrderBy(v => v).ToArray());
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { ((StateButtonTool)manager.Tools["List mode - Chrom"]).Checked = true; Application.DoEvents(); }));
+                    Assert.All(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => Assert.True(Extreme(p.PlotData, 0) > 0));
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>The Y value of a series farthest from 0.</summary>
+        static double Extreme(Agilent.MassSpectrometry.GUI.Plot.IPlotData data, int series)
+        {
+            double extreme = 0;
+            for (int i = 0; i < data.GetPointCount(series); i++)
+            {
+                double x, y;
+                data.GetPoint(series, i, out x, out y);
+                extreme = Math.Abs(y) > Math.Abs(extreme) ? y : extreme;
+            }
+            return extreme;
+        }
     }
 }
