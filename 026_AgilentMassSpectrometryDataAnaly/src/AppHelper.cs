@@ -156,8 +156,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
-        /// A UV-typed chromatogram from a diode array detector is not counted as UV here and yields
-        /// false.
+        /// A UV-typed chromatogram from a diode array detector.
         /// </summary>
         internal static bool IsUVChromatogram(IChromatogram chrom)
         {
@@ -171,7 +170,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                  (chrom.Description.ChromType == ChromType.UV)
                 )
             {
-                if (dataSource.DeviceType != DeviceType.DiodeArrayDetector)
+                if (dataSource.DeviceType == DeviceType.DiodeArrayDetector)
                 {
                     return true;
                 }

@@ -32,7 +32,10 @@
 // Signals.txt holds signal blocks, a header line followed by one "time value" pair per line:
 //   Signal Device=DAD Name="DAD1 A" Description="Sig=254,4 Ref=off" Unit=mAU
 // Signal keys: Device (a DeviceType name, default DAD), Name (required), Description, Unit,
-// Ordinal (device number; default 1).
+// Ordinal (device number; default 1). The device gives the signal its kind: a signal of a UV
+// detector (DAD, MWD, VariableWavelengthDetector, UltraVioletDetector) is a UV chromatogram, one
+// of any other device (ADC, FluorescenceDetector, Other, ...) a plain signal. The program names a
+// signal by device label and number ("DAD", 1) and its Name ("DAD1 A").
 //
 // Sample.txt holds one "Name = Value" per line (the name is both internal and display name; a value
 // written yyyy-MM-ddTHH:mm:ss, e.g. AcqTime = 2024-05-01T10:30:00, is a date and time),

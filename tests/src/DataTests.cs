@@ -199,6 +199,41 @@ namespace Tests
             Assert.Equal(201.1, mz[2], 6);
         }
 
+        // A DAD signal of the data folder with a peak at compound B's time (apex 2.0 min), extracted
+        // (Other Chromatograms: device DAD 1, signal "DAD1 A") and integrated, then Extract MS
+        // Spectra from UV Peaks as the main window sends it: the MS spectrum at the UV peak.
+        [Fact]
+        public void MSSpectrumIsExtractedAtTheIntegratedUVPeak()
+        {
+            string folder = WriteDataFolder("Uv.d", true);
+            StringBuilder sb = new StringBuilder("Signal Device=DAD Name=\"DAD1 A\" Unit=mAU\n");
+            for (int i = 0; i <= 300; i++)
+            {
+                double t = i * 0.01;
+                sb.AppendLine(t.ToString("R", CultureInfo.InvariantCulture) + " " + (5 + Gauss(t, 2.0, SigmaB, 50)).ToString("R", CultureInfo.InvariantCulture));
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "Signals.txt"), sb.ToString());
+            AppManager app = OpenThroughCommands(folder);
+            PSetExtractChrom signal = new PSetExtractChrom();
+            signal.ChromatogramType = ChromType.Signal;
+            signal.DeviceName = "DAD";
+            signal.OrdinalNumber = 1;
+            signal.SignalName = "DAD1 A";
+            app.Invoke(new CmdExtractChromatogram(app, new int[] { Items(app, ItemType.Analysis)[0].DataSourceID }, signal));
+            DataItem uvItem = Items(app, ItemType.Chromatogram).Find(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.UV);
+            Assert.NotNull(uvItem);
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            Assert.Equal(1, ((IChromatogram)uvItem.InnerDataObject).PeakList.Count);
+
+            app.Invoke(new CmdExtractMSSpectraFromUVPeak(app, true));
+
+            DataItem spectrum = Assert.Single(Items(app, ItemType.Spectrum));
+            double[] mz = ((IFXArrayStore)((ISpectrum)spectrum.InnerDataObject).XYStore).GetXArray();
+            Assert.Equal(3, mz.Length);
+            Assert.Equal(300.2, mz[1], 6);
+            Assert.Equal(301.2, mz[2], 6);
+        }
+
         // Extracts the spectrum averaged over compound B's peak through the extract command.
         private static IFXArrayStore ExtractSpectrumOverPeakB(AppManager app)
         {

@@ -819,7 +819,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>Name of the signal (non-MS data).</summary>
         public string SignalName { get; set; }
 
-        /// <summary>Device name and number (non-MS data), e.g. "DAD1".</summary>
+        /// <summary>Device name (non-MS data) as the device tables give it, e.g. "DAD"; its number is <see cref="DeviceNumber"/>.</summary>
         public string DeviceName { get; set; }
 
         public int DeviceNumber { get; set; }
@@ -1637,7 +1637,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     BDAChromData chrom = new BDAChromData((double[])signal.Times.Clone(), (float[])signal.Values.Clone(), null, null,
                         signal.DeviceType, MSScanType.None, IonPolarity.Unspecified);
                     chrom.SignalName = signal.Name;
-                    chrom.DeviceName = signal.DeviceName;
+                    chrom.DeviceName = DataFolder.DeviceLabel(signal.DeviceType);
                     chrom.DeviceNumber = signal.Ordinal;
                     return chrom;
                 }

@@ -482,7 +482,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 return null;
             }
             IChromatogram chrom = FromBdaChromData(data);
-            ((IChromDescription)chrom.Description).ChromType = parameters.ChromatogramType;
+            // A request for a device's signal keeps the kind the device gives it (UV or signal).
+            if (parameters.ChromatogramType != ChromType.Signal)
+            {
+                ((IChromDescription)chrom.Description).ChromType = parameters.ChromatogramType;
+            }
             List<IParameterSet> psets = new List<IParameterSet>();
             psets.Add(parameters);
             chrom.XYProcessingHistory = new XYProcessingHistory(new AlgorithmInfo("ReadChromatogram", string.Empty, "1.0", Author, psets),
@@ -573,7 +577,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             else
             {
                 ChromDescription description = new ChromDescription();
-                description.ChromType = ChromType.Signal;
+                description.ChromType = IsUVDevice(data.DeviceType) ? ChromType.UV : ChromType.Signal;
                 AcqDataSource source = new AcqDataSource(m_fileName, data.DeviceType, data.DeviceName, data.DeviceNumber);
                 source.SignalName = data.SignalName;
                 description.DataSource = source;
@@ -598,6 +602,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             chrom.SetDelayTime(delay);
             ConvertX(chrom, m_units.ChromXValueUnitType);
             return chrom;
+        }
+
+        /// <summary>A UV detector, whose signals are UV chromatograms.</summary>
+        private static bool IsUVDevice(DeviceType deviceType)
+        {
+            return deviceType == DeviceType.DiodeArrayDetector || deviceType == DeviceType.MultiWavelengthDetector
+                || deviceType == DeviceType.VariableWavelengthDetector || deviceType == DeviceType.UltraVioletDetector;
         }
 
         /// <summary>Converts a chromatogram's times to seconds or scan numbers when the units ask for them.</summary>

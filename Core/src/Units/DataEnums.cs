@@ -315,7 +315,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MSDSpec = MassSpectrum,
         MsMsSpectrum = 55,
         MsmsSum = 56,
-        MspSpecType = 57,
+        // The MS spectrum of a UV peak (extract MS spectra from UV peaks asks for it so) is a mass spectrum.
+        MspSpecType = MassSpectrum,
         MSScanSpectrum = 58,
         MSTSSpec = 59,
         NonAccum = 60,
