@@ -53,7 +53,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper massCalculator = new UIWrapper(QualAppUIComponents.MassCalculator, massCalculatorPanel, appState,
                 PaneTitle("Calculate Masses"), string.Empty, QualHelpIds.IDH_MassCalculatorWindow, DisplayCategory.ToolComponent,
-                () => new CalculatorUIControl(), null);
+                () => new MassCalculatorUIControl(), null);
             massCalculator.PSetParamKey_TableLayout = PSetQualWindowLayout.KeyMassCalculatorTableLayout;
             m_massCalculatorWrapper = AddWrapper(massCalculator, MassCalculatorMenuItem_Show);
             m_massCalculatorWrapper.MenuItemShowToolDelegate = MassCalculatorMenuItem_Show;

@@ -51,6 +51,34 @@ namespace Tests
             Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
         }
 
+        // Tools > Calculate Masses: the pane gets the settings' stack of its inputs, the formula, a
+        // second charge and a comparison m/z are typed, and Calculate lists the ions' m/z.
+        [Fact]
+        public void TheMassCalculatorPaneCalculatesTheIonsOfATypedFormula()
+        {
+            AppManager app = Start();
+            IParameterSet stack = (IParameterSet)app[QualAppSettingsMethod.ParamKeyMassCalculatorInfoAndResults];
+            MassCalculatorUIControl pane = new MassCalculatorUIControl();
+            IUIToolDisplay tool = pane;
+            tool.ParameterSets = new PSetReferences[] { new PSetReferences(stack, stack) };
+
+            IParamControl panel = (IParamControl)pane.Controls.Find("MassCalculatorParametersUIControl", true)[0];
+            PSetMassCalculator shown = (PSetMassCalculator)panel.ParameterSets[0].CurrentPSet;
+            shown.BaseFormula = "C6H12O6";
+            shown.NumberOfCharges = 2;
+            shown.MassComparison = true;
+            shown.ComparisonMz = 181.0717;
+            tool.Calculate();
+
+            System.Data.DataRowCollection rows = ((IMassCalculatorResults)((IPsetStackAndResults)stack).Result).DataSet.Tables["Mass"].Rows;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal("(M+H)+", rows[0]["IonSpecies"]);
+            Assert.Equal(181.0707, (double)rows[0]["CalculatedMz"], 4);
+            Assert.Equal(1.0, (double)rows[0]["Difference"], 1);
+            Assert.Equal("(M+2H)+2", rows[1]["IonSpecies"]);
+            Assert.Equal(91.0390, (double)rows[1]["CalculatedMz"], 4);
+        }
+
         // Scripts > <a script of the store>: the menu's click sends CmdRunScript with
         // QualScripts.Settings and the clicked script's id; that script (and not the method's
         // automation scripts) runs.
