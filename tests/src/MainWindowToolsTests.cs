@@ -77,6 +77,8 @@ namespace Tests
             Assert.Equal(1.0, (double)rows[0]["Difference"], 1);
             Assert.Equal("(M+2H)+2", rows[1]["IonSpecies"]);
             Assert.Equal(91.0390, (double)rows[1]["CalculatedMz"], 4);
+            // The column's header is the attribute's declared name in words (Mono prints an alias of it).
+            Assert.Equal("Calculated Mz", ((IMassCalculatorResults)((IPsetStackAndResults)stack).Result).ItemAttributeDefinitions.DisplayName(ResultAttribute.CalculatedMz, StringCasing.None));
         }
 
         // Scripts > <a script of the store>: the menu's click sends CmdRunScript with

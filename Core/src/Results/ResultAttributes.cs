@@ -306,13 +306,36 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>The attribute's text (of a kind given by the key suffix), else its name in words.</summary>
         internal static string Text(ResultAttribute attribute, string suffix)
         {
-            string name = attribute.ToString();
+            string name = FirstName(attribute);
             string text = BaseUtilities.GetResourceString("ResultAttribute_" + name + suffix, true);
             if (string.IsNullOrEmpty(text) && suffix.Length > 0)
             {
                 text = BaseUtilities.GetResourceString("ResultAttribute_" + name, true);
             }
             return string.IsNullOrEmpty(text) ? Words(name) : text;
+        }
+
+        private static Dictionary<ResultAttribute, string> s_firstNames;
+
+        /// <summary>The first name the enum declares for the attribute (for a value with two names,
+        /// Mono's ToString may print the other, all-capitals one).</summary>
+        private static string FirstName(ResultAttribute attribute)
+        {
+            if (s_firstNames == null)
+            {
+                Dictionary<ResultAttribute, string> names = new Dictionary<ResultAttribute, string>();
+                foreach (System.Reflection.FieldInfo field in typeof(ResultAttribute).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                {
+                    ResultAttribute value = (ResultAttribute)field.GetValue(null);
+                    if (!names.ContainsKey(value))
+                    {
+                        names.Add(value, field.Name);
+                    }
+                }
+                s_firstNames = names;
+            }
+            string name;
+            return s_firstNames.TryGetValue(attribute, out name) ? name : attribute.ToString();
         }
 
         /// <summary>"RetentionTime" or "Retention_Time" becomes "Retention Time".</summary>
