@@ -80,6 +80,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         New,
         Open,
         Edit,
+        /// <summary>The Sequences tab's Edit as the window reads it (shows the sequence editor with the highlighted sequence).</summary>
+        FwdSearch = Edit,
         Import,
         /// <summary>The import a host asks of the settings editor's shown panel (the editor hands it on as Next).</summary>
         Next = Import,
@@ -90,7 +92,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Paste,
         Digest,
         ExcludeMasses,
-        FwdSearch,
         RevSearch,
     }
 

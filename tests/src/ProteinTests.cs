@@ -240,6 +240,45 @@ namespace Tests
             }
         }
 
+        // Sequences tab, the second sequence highlighted, Edit: the press is the one the window's settings
+        // handler shows the sequence editor for (its FwdSearch case), and the tab offers the highlighted
+        // definition's key, which that handler hands the editor.
+        [Fact]
+        public void EditOnTheSequencesTabAsksTheWindowToShowTheHighlightedSequence()
+        {
+            PSetSequenceList list = new PSetSequenceList();
+            foreach (string name in new[] { "first", "second" })
+            {
+                PSetSequenceDefinition definition = new PSetSequenceDefinition();
+                definition.Name = name;
+                list.AddNewSequence(definition);
+            }
+
+            using (Form form = new Form())
+            {
+                SequenceListUIControl control = new SequenceListUIControl();
+                form.Controls.Add(control);
+                form.Show();
+                PSetReferences[] psets = new PSetReferences[1];
+                psets[0].CurrentPSet = list;
+                psets[0].OriginalPSet = (IParameterSet)list.Clone();
+                ((IParamControl)control).ParameterSets = psets;
+                ICommonBaseParamControl panel = control;
+                ParamControlButtons pressed = ParamControlButtons.None;
+                panel.ButtonPressEvent += (sender, e) => pressed = e.Button;
+
+                DataGridView grid = WindowDriver.Field<DataGridView>(control, "m_SequenceList");
+                grid.CurrentCell = grid.Rows[1].Cells[1];
+                grid.ClearSelection();
+                grid.Rows[1].Selected = true;
+                WindowDriver.Field<Button>(control, "m_btnEdit").PerformClick();
+
+                Assert.Equal(ParamControlButtons.FwdSearch, pressed);
+                PSetSequenceDefinition second = list.GetSequenceDefinitions<PSetSequenceDefinition>()[1];
+                Assert.Equal(second.UsageKey, panel.HighlightedData()[0].ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+
         [Fact]
         public void ModificationPutOnANewTypedSequenceInTheModificationsDialogPassesItsCheck()
         {

@@ -539,7 +539,11 @@ namespace Infragistics.Win.UltraWinDock
 
         internal void ActivatePane(DockableControlPane pane)
         {
-            if (pane == null || pane == m_activePane) return;
+            if (pane == null) return;
+            // A pane of a tab group comes to the front.
+            for (Control c = pane.Control; c != null; c = c.Parent)
+                if (c is TabPage && c.Parent is TabControl) ((TabControl)c.Parent).SelectedTab = (TabPage)c;
+            if (pane == m_activePane) return;
             m_activePane = pane;
             RaisePropertyChanged(new PropChangeInfo(this, PropertyIds.ActivePane, null));
         }
