@@ -82,7 +82,7 @@ GIVEN = {
     'CEFFiles': 'CEF Files (*.cef)',
     'psq': 'psq',
     'Sequence_Files': 'Sequence Files (*.psq)|*.psq',
-    'Protein_Sequence_Files': 'Protein Sequence Files (*.psq)|*.psq',
+    'Protein_Sequence_Files': 'Protein Sequence Files (*.psq;*.fasta;*.txt)|*.psq;*.fasta;*.txt',
     'Modification_CDBImportFilter': 'Compound Database Files (*.cdb)|*.cdb',
     'CdbFiles': 'CDB Files (*.cdb)|*.cdb',
     'CefFiles': 'CEF Files (*.cef)|*.cef',
