@@ -710,6 +710,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 case SpecType.ComparisonRefSpectrumEic:
                 case SpecType.ComparisonSampleSpectrumEic:
+                // The type box's Peak: the centroid spectra the extraction and the lookup below take.
+                case SpecType.Centroid:
                     {
                         int compoundId = 0;
 

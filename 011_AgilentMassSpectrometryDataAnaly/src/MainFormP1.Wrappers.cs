@@ -73,7 +73,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper spectrum = new UIWrapper(QualAppUIComponents.SpectrumContainer, panelSpectrum, appState,
                 "Spectrum", SPECTRUM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_MSSpectrumCompareResults, DisplayCategory.MultiItem,
-                () => new QualPlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new SpectrumUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             spectrum.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareSpectrumResults;
             m_SpectrumWrapper = AddWrapper(spectrum, m_applicationEngine.SpectrumMenuItem_Show);
 

@@ -277,7 +277,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>The compound's chromatogram and spectrum, extracted again from the data file; asked for
-        /// the merged MS/MS spectrum (formula generation on MS/MS data), the MS/MS scans of its precursor.</summary>
+        /// the merged MS/MS spectrum (formula generation on MS/MS data), the MS/MS scans of its precursor;
+        /// asked for its centroid spectrum (the compare viewer's spectra), its spectrum alone as a centroid one.</summary>
         public List<IFXData> GetCpdDataObjects(ICompound compound, ICpdDetails details, CpdDataObjectType type, IDataAccess dataAccess, IParameterSet resultOptions)
         {
             List<IFXData> data = new List<IFXData>();
@@ -287,6 +288,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (msms != null)
                 {
                     data.Add(msms);
+                }
+                return data;
+            }
+            if (type == CpdDataObjectType.Compound_MIA)
+            {
+                ISpectrum centroid = ExtractRawSpectrum(compound, dataAccess);
+                if (centroid != null)
+                {
+                    centroid.Description.SpecType = SpecType.Centroid;
+                    data.Add(centroid);
                 }
                 return data;
             }

@@ -191,5 +191,45 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void HighlightedCompoundShowsItsSampleAndReferenceSpectraAndPeakLists()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+
+                    // With the spectrum type box's Peak, a click on a compound of both extracts its
+                    // centroid spectra: the spectrum pane shows the first (the reference's), and each
+                    // peak list the peaks of its side.
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrSpectrumWindow").Tools["Data Type - Spectra"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 1; Application.DoEvents(); }));
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 1, false);
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate
+                    {
+                        typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                        Application.DoEvents();
+                    }));
+
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelSpectrum").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+                    Assert.Contains(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0 && p.PlotData.GetPointCount(0) > 0);
+                    foreach (string panel in new[] { "peakTableOnePanel", "peakTableTwoPanel" })
+                    {
+                        object peaks = WindowDriver.Field<Panel>(form, panel).Controls.Cast<Control>().Single(c => c.GetType().Name == "SpectrumPeakListTable");
+                        Assert.True(WindowDriver.Field<UltraGrid>(peaks, "m_TableGrid").Rows.Count > 0, panel);
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }
