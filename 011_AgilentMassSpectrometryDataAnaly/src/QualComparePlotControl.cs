@@ -77,6 +77,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (bottom)
             {
                 s_math2d.Multiply(ref data, -1);
+                for (int i = 0; data.PeakList != null && i < data.PeakList.Count; i++)
+                {
+                    data.PeakList[i].MaxY *= -1;
+                }
             }
             IQualPlotDataItem side = new QualPlotDataItem(dataItem);
             side.ItemId = dataItem.ItemID;

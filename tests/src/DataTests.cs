@@ -732,6 +732,9 @@ namespace Tests
             double top = at(ItemType.MirrorPlotTop), bottom = at(ItemType.MirrorPlotBottom);
             Assert.True(top > 1000);
             Assert.InRange(bottom, -top * 0.501, -top * 0.499);
+            // The bottom side's peak maxima (where its labels sit) are negated once, with its curve.
+            IPeakList bottomPeaks = ((IFXData)child(ItemType.MirrorPlotBottom).DataObj).PeakList;
+            Assert.True(bottomPeaks.Count > 0 && bottomPeaks[0].MaxY < 0);
 
             app.Invoke(new CmdInvertDeconvolutionMirrorPlot(app, child(ItemType.MirrorPlotTop).ItemID));
 

@@ -122,6 +122,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return result;
         }
 
+        /// <summary>Scales the curve; the peak list is left as it is (callers negate the peak maxima
+        /// of a mirror side themselves).</summary>
         public void Multiply(ref IFXData data, float factor)
         {
             IFXArrayStore store = Store(data);
@@ -129,24 +131,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             for (int i = 0; i < y.Length; i++)
             {
                 y[i] *= factor;
-            }
-            if (data.PeakList != null)
-            {
-                foreach (IPeak peak in data.PeakList)
-                {
-                    peak.Height *= factor;
-                    if (peak.HasValue(ResultAttribute.Area))
-                    {
-                        peak.Area *= factor;
-                    }
-                    peak.MaxY *= factor;
-                    IChromPeak chromPeak = peak as IChromPeak;
-                    if (chromPeak != null)
-                    {
-                        chromPeak.StartY *= factor;
-                        chromPeak.EndY *= factor;
-                    }
-                }
             }
             if (factor < 0)
             {
