@@ -191,5 +191,127 @@ namespace Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void HighlightedCompoundShowsItsSampleAndReferenceSpectraAndPeakLists()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+
+                    // With the spectrum type box's Peak, a click on a compound of both extracts its
+                    // centroid spectra: the spectrum pane shows the first (the reference's), and each
+                    // peak list the peaks of its side.
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrSpectrumWindow").Tools["Data Type - Spectra"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 1; Application.DoEvents(); }));
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 1, false);
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate
+                    {
+                        typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                        Application.DoEvents();
+                    }));
+
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelSpectrum").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+                    Assert.Contains(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0 && p.PlotData.GetPointCount(0) > 0);
+                    foreach (string panel in new[] { "peakTableOnePanel", "peakTableTwoPanel" })
+                    {
+                        object peaks = WindowDriver.Field<Panel>(form, panel).Controls.Cast<Control>().Single(c => c.GetType().Name == "SpectrumPeakListTable");
+                        Assert.True(WindowDriver.Field<UltraGrid>(peaks, "m_TableGrid").Rows.Count > 0, panel);
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void CompoundHighlightedAgainShowsTheEicPairExtractedBefore()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+                    ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+
+                    // A compound of both, the one only in the sample (its reference EIC extracted at
+                    // its mass), then the first again: each shows one EIC pair, the first the pair
+                    // its lookup finds from before (no more extracted under it).
+                    foreach (int row in new[] { 1, 2, 1 })
+                    {
+                        System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, row, false);
+                        Assert.Empty(WindowDriver.Dialogs(form, delegate
+                        {
+                            typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                            Application.DoEvents();
+                        }));
+                        Assert.Equal(2, plot.Panes.Cast<object>().Count());
+                        Assert.All(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => Assert.True(p != null && p.PlotData.GetSeriesCount() == 1));
+                    }
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void MirrorModeDrawsTheReferenceDownwardsUnderTheSample()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+                    UltraToolbarsManager manager = WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow");
+                    ComboBoxTool type = (ComboBoxTool)manager.Tools["Data Type - Chrom"];
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+
+                    // The pane toolbar's mirror button: one pane, the sample's EIC upwards and the
+                    // reference's downwards; the list button shows both upwards again.
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { ((StateButtonTool)manager.Tools["Mirror mode – Chrom"]).Checked = true; Application.DoEvents(); }));
+                    Agilent.MassSpectrometry.GUI.Plot.IPlotData mirror = plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>().Single().PlotData;
+                    Assert.Equal(2, mirror.GetSeriesCount());
+                    Assert.Equal(new[] { -1, 1 }, Enumerable.Range(0, 2).Select(s => Math.Sign(Extreme(mirror, s))).OrderBy(v => v).ToArray());
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { ((StateButtonTool)manager.Tools["List mode - Chrom"]).Checked = true; Application.DoEvents(); }));
+                    Assert.All(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => Assert.True(Extreme(p.PlotData, 0) > 0));
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>The Y value of a series farthest from 0.</summary>
+        static double Extreme(Agilent.MassSpectrometry.GUI.Plot.IPlotData data, int series)
+        {
+            double extreme = 0;
+            for (int i = 0; i < data.GetPointCount(series); i++)
+            {
+                double x, y;
+                data.GetPoint(series, i, out x, out y);
+                extreme = Math.Abs(y) > Math.Abs(extreme) ? y : extreme;
+            }
+            return extreme;
+        }
     }
 }
