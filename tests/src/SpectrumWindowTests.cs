@@ -199,5 +199,21 @@ namespace Tests
                 form.Close();
             }
         }
+
+        // Clear Spectrum Results (ClearSpectrumResultsMenuItem_Click) clears the processing
+        // results of the checked spectra and then the compound values of their peaks: clearing
+        // the results dropped the peak list too, so the command failed on every spectrum.
+        [Fact]
+        public void ClearSpectrumResultsKeepsThePeaksOfTheSpectrum()
+        {
+            AppManager app = OpenDataFile();
+            ISpectrum spectrum = (ISpectrum)Items(app, ItemType.Spectrum).Find(item => item.ItemGroup != ItemGroup.Temporary).InnerDataObject;
+            int peaks = spectrum.PeakList.Count;
+            Assert.True(peaks > 0);
+
+            app.Invoke(new CmdClearSpectraProcessingResults(app));
+
+            Assert.Equal(peaks, spectrum.PeakList.Count);
+        }
     }
 }

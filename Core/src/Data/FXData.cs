@@ -190,13 +190,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
         }
 
+        /// <summary>
+        /// Drops the results; a spectrum keeps its peak list (the results are what was found on
+        /// its peaks). Returns whether anything was dropped.
+        /// </summary>
         public bool ClearResults()
         {
-            if (m_results.Count == 0)
+            IPeakList peaks = this is ISpectrum ? PeakList : null;
+            if (m_results.Count == (peaks == null ? 0 : 1))
             {
                 return false;
             }
             m_results = new ResultList(true);
+            PeakList = peaks;
             return true;
         }
 
