@@ -16,6 +16,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         AnalysesView = Analysis,
         TopLevelAnalyses = Analysis,
         Sample = Analysis,
+        Base = Analysis,
 
         /// <summary>Items grouped by kind of data across analyses.</summary>
         Data = 1,
@@ -23,9 +24,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         DataView = Data,
         TopLevelData = Data,
         ItemType = Data,
+        MST = Data,
 
-        Base,
-        MST,
         Method,
         MethodView,
         FileOrderFlat,

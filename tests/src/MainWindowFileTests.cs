@@ -113,6 +113,21 @@ namespace Tests
             Assert.True(shown);
         }
 
+        // A click on the data file's node in the navigator tree (the analyses view) highlights it.
+        [Fact]
+        public void ClickingTheDataFilesNodeHighlightsTheDataFile()
+        {
+            AppManager app = Start();
+            Open(app, WriteDataFolder("Click.d"));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, CompareOptions.Equal, ItemType.Analysis);
+            IDataItem analysis = app.QueryForDataItems(query)[0];
+
+            app.Invoke(new CmdHighlightDataItem(app, analysis.ItemID, QualAppUIComponents.DataNavigator));
+
+            Assert.True(app.GetDataItem(analysis.ItemID).DisplayPreferences.Highlighted);
+        }
+
         // Delete from the chromatogram's menu: the highlighted TIC (a node without children) is
         // deleted; undo hands the window its re-insertion once (the window shows what Undo returns).
         [Fact]
