@@ -580,14 +580,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 return base.ParseRanges(key, text);
             }
-            // Typed m/z values take the width of the set's single m/z expansion.
+            // Typed m/z values take the width of the set's single m/z expansion (twice the +/- width,
+            // in ppm for the ppm mode, as the exclusion panel passes it).
             try
             {
-                return UIControlUtilities.CreateRangeCollection(text,
-                    (double)set[PSetExtractChrom.KeySingleMzWidth].CurrentValue,
+                SingleMzExpansionMode mode = (SingleMzExpansionMode)set[PSetExtractChrom.KeySingleMzExpansionMode].CurrentValue;
+                return UIControlUtilities.CreateRangeCollection(text, 2 * (double)set[mode == SingleMzExpansionMode.PPM
+                    ? PSetExtractChrom.KeySinglePpmWidth : PSetExtractChrom.KeySingleMzWidth].CurrentValue,
                     (double)set[PSetExtractChrom.KeyAsymmetricMzWidthLow].CurrentValue,
-                    (double)set[PSetExtractChrom.KeyAsymmetricMzWidthHigh].CurrentValue,
-                    (SingleMzExpansionMode)set[PSetExtractChrom.KeySingleMzExpansionMode].CurrentValue);
+                    (double)set[PSetExtractChrom.KeyAsymmetricMzWidthHigh].CurrentValue, mode);
             }
             catch (Exception)
             {

@@ -97,6 +97,29 @@ namespace Tests
             Assert.InRange(store.GetY(75), 49999.0, 50001.0);
         }
 
+        // The dialog's m/z box in the ppm expansion mode: the typed m/z takes the set's ppm width
+        // (20 ppm each side), so an ion 0.3 ppm off it is inside.
+        [Fact]
+        public void ATypedMzTakesTheSetsPpmWidth()
+        {
+            PSetExtractChrom original = new PSetExtractChrom();
+            original.SingleMzExpansionMode = SingleMzExpansionMode.PPM;
+            original.SinglePpmWidth = 20;
+            PSetExtractChrom current = (PSetExtractChrom)original.Clone();
+            using (MSChromControl control = new MSChromControl())
+            {
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                TextBox masses = (TextBox)control.Controls.Find(PSetExtractChrom.KeyIncludeMassRanges, true)[0];
+                masses.Text = "195.0877";
+                typeof(PlainParamPanel).GetMethod("OnTextValidating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(control, new object[] { masses, new System.ComponentModel.CancelEventArgs() });
+
+                IRange range = (IRange)Assert.Single(current.IncludeMassRanges);
+                Assert.InRange(195.08765, range.Min, range.Max);
+                Assert.InRange(range.Max - range.Min, 195.0877 * 39e-6, 195.0877 * 41e-6);
+            }
+        }
+
         // Extract Highlighted Chromatograms From Files (ExtractChromFromFiles_Click) extracts the
         // highlighted chromatogram's definition from each open file.
         [Fact]
