@@ -75,20 +75,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         }
                     }
                 }
-                else
+                if (isSpectrum)
                 {
                     // We have to check if this spectrum is a child of a compound..if so
-                    // get combined id results from compound.
+                    // get combined id results from compound (also when the spectrum's own combined
+                    // results hold no hit; compounds are filed in the compounds category).
                     DataItem di = m_AppManager.DataHeirarchy.GetDataItem(item.ParentID);
 
-                    if (di.ItemGroup == ItemGroup.Compound)
+                    if (di.ItemType == ItemType.Compound)
                     {
                         return HasIdentification(di, out retHit, false);
                     }
                 }
             }
 
-            // This is false when combined results exist but no hit can be taken from them.
+            // This is false when neither the spectrum nor its compound has a hit.
             return retVal;
         }
 
