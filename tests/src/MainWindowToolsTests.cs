@@ -90,5 +90,21 @@ namespace Tests
                 Assert.Equal("false", ((System.Xml.XmlElement)layout.SelectSingleNode("/DockLayout/Pane[@key='" + pane + "']")).GetAttribute("closed"));
             }
         }
+
+        // View > Window Layout > Default Layout in the classic view sets the layout settings read at
+        // start (the workflow's default layout file) to their defaults and loads them: the default
+        // dock layout opens the chromatogram pane again.
+        [Fact]
+        public void TheClassicDefaultLayoutOpensTheShippedDockLayout()
+        {
+            QualLayoutMethod method = new QualLayoutMethod();
+            method.ReadMethod(Path.Combine(QualUtilities.GetWindowLayoutPath(), ((IWorkflowItem)new WorkflowConfig().WorkflowItems[0]).DefaultLayoutFilename));
+            PSetQualWindowLayout window = (PSetQualWindowLayout)method[QualLayoutMethod.ParamKeyQualWindowLayout];
+            window.SetToDefault();
+            System.Xml.XmlDocument layout = new System.Xml.XmlDocument();
+            layout.LoadXml(window.WindowLayout);
+
+            Assert.Equal("false", ((System.Xml.XmlElement)layout.SelectSingleNode("/DockLayout/Pane[@key='chromPanel']")).GetAttribute("closed"));
+        }
     }
 }
