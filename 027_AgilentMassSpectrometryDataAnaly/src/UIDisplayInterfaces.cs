@@ -313,7 +313,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public enum ContextMenuLocation
     {
         Unknown,
-        View,
         Title,
         Header,
         ColumnHeader,
@@ -321,9 +320,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Legend,
         LegendItem,
         PlotArea,
-        /// <summary>The plot area under other names: the plots raise PlotArea, the chromatogram menu reads PlotContent, the spectrum menu PlotWindow2.</summary>
+        /// <summary>The plot area under other names: the plots raise PlotArea, the chromatogram menu reads PlotContent, the spectrum menu PlotWindow2, the other plot menus View.</summary>
         PlotContent = PlotArea,
         PlotWindow2 = PlotArea,
+        View = PlotArea,
         PlotTitleMain,
         PlotWindow,
         UnzoomPlot,
