@@ -189,7 +189,7 @@ namespace Tests
         }
 
         // Export Window from the chromatogram's menu: the export dialog takes the window's plot
-        // contents (PrintChromatogram) as chromatogram data.
+        // contents (PrintChromatogram) as chromatogram data, and its Cancel resets to the stored settings.
         [Fact]
         public void TheExportDialogTakesTheChromatogramWindowsContentsAsChromatogramData()
         {
@@ -201,6 +201,8 @@ namespace Tests
                 ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
 
                 Assert.Equal("All Chromatograms", control.Controls.Find("m_RadioButtonAllResults", true)[0].Text);
+                // Cancel resets the dialog to the stored settings, which it must lay out too.
+                ((IParamControl)control).Reset();
             }
         }
 

@@ -8,7 +8,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         public PSetReportCommandPlotExport()
         {
-            SelectedContents = ReportContents.PlotData;
+            // The chromatogram window's contents: the export dialog (its Cancel resets to this) lays
+            // itself out by the contents, and knows no layout for PlotData.
+            SelectedContents = ReportContents.PrintChromatogram;
             SelectedDestination = ReportDestination.CommaTabText;
         }
 
