@@ -225,6 +225,27 @@ namespace Tests
             query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Analysis);
             Assert.Empty(app.QueryForDataItems(query));
         }
+        // File > Reload Analysis on a data file still acquiring: closed and opened again with the
+        // method's load-time scripts (the default method's script1 extracts its defined TIC).
+        [Fact]
+        public void ReloadingADataFileStillAcquiringShowsItsTic()
+        {
+            AppManager app = Start();
+            string folder = WriteDataFolder("Acquiring.d");
+            string scans = Path.Combine(folder, "AcqData", "MSScan.txt");
+            File.WriteAllText(scans, "Complete = no\n" + File.ReadAllText(scans));
+            Open(app, folder);
+
+            app.Invoke(new CmdRefreshAcqDataFile(app, null));
+
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Chromatogram);
+            IChromatogram tic = (IChromatogram)((DataItem)Assert.Single(app.QueryForDataItems(query))).InnerDataObject;
+            Assert.Equal(ChromType.TIC, tic.Description.ChromType);
+            // Both ions of the scan at 1.5 min.
+            Assert.InRange(((IFXArrayStore)tic.XYStore).GetY(75), 50299.0, 50301.0);
+        }
+
             // A data file named on the command line relative to the current folder is opened by its
         // full path (the exports write beside it: a bare name has no folder).
         [Fact]
