@@ -3452,7 +3452,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             // Display
                             m_tooltip.IsBalloon = true;
                             m_lastTooltipItemId = item.ItemID;
-                            m_tooltip.Show(sb.ToString(), this, e.Location);
+                            // Shown below the pointer: a tooltip window under the pointer takes the mouse
+                            // (leave hides it, the next move shows it again, without end).
+                            m_tooltip.Show(sb.ToString(), this, e.Location + new Size(0, 20));
                             noTooltip = true;
                         }
                     }
