@@ -4,7 +4,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 {
     /// <summary>
     /// Exports the compounds found in each selected analysis to a compound exchange file (.cef)
-    /// through the program's CEF writer (CefImportExport).
+    /// through the program's CEF writer (CefImportExport), each with the spectra and
+    /// chromatograms among its child items.
     /// </summary>
     public class CefExport : ExportBase
     {
@@ -22,8 +23,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     return;
                 }
-                IList<ICompound> compounds = GetCompounds(analysis, highlightedOnly);
-                new CefImportExport(compounds).Export(GetOutputFile(p, analysis, ".cef"));
+                // Each compound goes with the spectra and chromatograms among its child items.
+                List<ICpdResult> cpdResults = new List<ICpdResult>();
+                foreach (IDataItem item in GetCompoundItems(analysis, highlightedOnly))
+                {
+                    ICpdResult cpdResult = new CpdResult();
+                    cpdResult.Compound = (ICompound)item.InnerDataObject;
+                    cpdResult.FxDataList = new CoreList<IFXData>();
+                    foreach (IDataItem childItem in m_AppState.GetChildDataItems(item.ItemID))
+                    {
+                        if (childItem.InnerDataObject is IFXData)
+                        {
+                            cpdResult.FxDataList.Add((IFXData)childItem.InnerDataObject);
+                        }
+                    }
+                    cpdResults.Add(cpdResult);
+                }
+                new CefImportExport(cpdResults).Export(GetOutputFile(p, analysis, ".cef"));
             }
             NotifyProgress(ProgressStage.End, string.Empty, 100);
         }

@@ -59,6 +59,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         protected List<ICompound> GetCompounds(IAnalysis analysis, bool highlightedOnly)
         {
+            return GetCompoundItems(analysis, highlightedOnly).ConvertAll(item => (ICompound)item.InnerDataObject);
+        }
+
+        /// <summary>The data items of the compounds GetCompounds returns.</summary>
+        protected List<IDataItem> GetCompoundItems(IAnalysis analysis, bool highlightedOnly)
+        {
             DataItemQueryBuilder query = new DataItemQueryBuilder();
             query.ClearConditions();
             query.AddCondition(DataItemXMLAttrs.DI_ATTR_TYPE, CompareOptions.Equal, ItemType.Compound);
@@ -66,7 +72,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 query.AddCondition(DataItemXMLAttrs.DI_ATTR_IS_HIGHLIGHTED, CompareOptions.Equal, true);
             }
-            List<ICompound> compounds = new List<ICompound>();
+            List<IDataItem> compounds = new List<IDataItem>();
             foreach (IDataItem item in m_AppState.QueryForDataItems(query))
             {
                 ICompound compound = item.InnerDataObject as ICompound;
@@ -79,7 +85,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (compound != null && owner != null
                     && string.Compare(owner.FilePath, analysis.FilePath, StringComparison.InvariantCultureIgnoreCase) == 0)
                 {
-                    compounds.Add(compound);
+                    compounds.Add(item);
                 }
             }
             return compounds;

@@ -248,13 +248,15 @@ namespace Tests
         }
 
         // File > Export > CEF Export: OK sends the export with the operation of the dialog's
-        // settings item, which writes the compound exchange file beside the data file.
+        // settings item, which writes the compound exchange file beside the data file, each
+        // compound with the points of its spectra.
         [Fact]
         public void TheCefExportMenuItemExportsACompoundExchangeFileBesideTheDataFile()
         {
             AppManager app = Start();
             app.Invoke(new CmdLoadSettingsDataItems(app));
             Open(app, WriteDataFolder("Cef.d"));
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundByIntegration, null, null));
             DataItemQueryBuilder query = new DataItemQueryBuilder();
             query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Section);
             SettingsEditorItem cef = app.QueryForDataItems(query).Select(i => i.DataObj as SettingsEditorItem)
@@ -262,8 +264,10 @@ namespace Tests
 
             app.Invoke(new CmdExport(app, null, true, cef.RunButtonOperations[0]));
 
-            Assert.True(File.Exists(Path.Combine(m_root, "Cef.cef")));
             Assert.Empty(Directory.GetFiles(m_root, "*.xml"));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(Path.Combine(m_root, "Cef.cef"));
+            Assert.NotNull(doc.SelectSingleNode("//Compound/Spectrum/MSPeaks/p[starts-with(@x, '195.087') and @y > 10000]"));
         }
 
         // File > Export > Export: the formats offered, each once (several have other names too).
