@@ -169,14 +169,7 @@ namespace Tests
                     // sample.
                     ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
-                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
-                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
-                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 1, false);
-                    Assert.Empty(WindowDriver.Dialogs(form, delegate
-                    {
-                        typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
-                        Application.DoEvents();
-                    }));
+                    ClickCompoundRow(form, 1);
 
                     // The reference's EIC (extracted at the compound's mass) shows beside it, one
                     // pane each.
@@ -208,14 +201,7 @@ namespace Tests
                     // peak list the peaks of its side.
                     ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrSpectrumWindow").Tools["Data Type - Spectra"];
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 1; Application.DoEvents(); }));
-                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
-                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
-                    System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, 1, false);
-                    Assert.Empty(WindowDriver.Dialogs(form, delegate
-                    {
-                        typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
-                        Application.DoEvents();
-                    }));
+                    ClickCompoundRow(form, 1);
 
                     Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelSpectrum").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
                     Assert.Contains(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0 && p.PlotData.GetPointCount(0) > 0);
@@ -244,8 +230,6 @@ namespace Tests
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
                     ComboBoxTool type = (ComboBoxTool)WindowDriver.Field<UltraToolbarsManager>(form, "tbMgrChromatogramWindow").Tools["Data Type - Chrom"];
                     Assert.Empty(WindowDriver.Dialogs(form, delegate { type.SelectedIndex = 2; Application.DoEvents(); }));
-                    object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
-                    DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
                     Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelChromatogram").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
 
                     // A compound of both, the one only in the sample (its reference EIC extracted at
@@ -253,12 +237,7 @@ namespace Tests
                     // its lookup finds from before (no more extracted under it).
                     foreach (int row in new[] { 1, 2, 1 })
                     {
-                        System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, row, false);
-                        Assert.Empty(WindowDriver.Dialogs(form, delegate
-                        {
-                            typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
-                            Application.DoEvents();
-                        }));
+                        ClickCompoundRow(form, row);
                         Assert.Equal(2, plot.Panes.Cast<object>().Count());
                         Assert.All(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => Assert.True(p != null && p.PlotData.GetSeriesCount() == 1));
                     }
@@ -299,6 +278,19 @@ namespace Tests
             {
                 Directory.Delete(root, true);
             }
+        }
+
+        /// <summary>A left click on a row of the compound pane's list, as a user highlights a compound.</summary>
+        static void ClickCompoundRow(Form form, int row)
+        {
+            object table = WindowDriver.Field<Panel>(form, "panelCompoundTable").Controls.Cast<Control>().Single(c => c.GetType().Name == "CompareCompoundTable");
+            DataGridView rows = WindowDriver.Field<DataGridView>(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), "m_view");
+            System.Drawing.Rectangle cell = rows.GetCellDisplayRectangle(1, row, false);
+            Assert.Empty(WindowDriver.Dialogs(form, delegate
+            {
+                typeof(Control).GetMethod("OnMouseDown", Internal).Invoke(rows, new object[] { new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
+                Application.DoEvents();
+            }));
         }
 
         /// <summary>The Y value of a series farthest from 0.</summary>
