@@ -56,31 +56,39 @@ namespace Tests
         }
 
         // The dialog edits a copy of the program's last extraction settings (ExtractChrom_Click);
-        // its OK hands them to the extract command.
-        [Fact]
-        public void TheExtractChromatogramsDialogExtractsTheEicOfTheTypedMz()
+        // shown with the extracted ion chromatogram chosen from its type list.
+        private static ExtractChromFromAnalysisDlg ShowEicDialog(AppManager app, out PSetReferences[] psets)
         {
-            AppManager app = OpenDataFile();
-            DataItem analysis = Items(app, ItemType.Analysis)[0];
             PSetExtractChrom settings = (PSetExtractChrom)app[QualInMemoryMethod.ParamKeyExtractChromatogram];
             PSetExcludeMass exclusion = (PSetExcludeMass)app[QualDAMethod.ParamKeyMassExclusionRange];
-            PSetReferences[] psets = new PSetReferences[2];
+            psets = new PSetReferences[2];
             psets[0].OriginalPSet = settings;
             psets[0].CurrentPSet = (PSetExtractChrom)settings.Clone();
             psets[1].OriginalPSet = exclusion;
             psets[1].CurrentPSet = (PSetExcludeMass)exclusion.Clone();
 
-            using (ExtractChromFromAnalysisDlg dialog = new ExtractChromFromAnalysisDlg())
-            {
-                dialog.AnalysisFiles = new IDataItem[] { analysis };
-                dialog.ParaSets = psets;
-                dialog.Show();
-                Application.DoEvents();
+            ExtractChromFromAnalysisDlg dialog = new ExtractChromFromAnalysisDlg();
+            dialog.AnalysisFiles = new IDataItem[] { Items(app, ItemType.Analysis)[0] };
+            dialog.ParaSets = psets;
+            dialog.Show();
+            Application.DoEvents();
+            ComboBox type = (ComboBox)dialog.Controls.Find("m_ComboChromType", true)[0];
+            type.SelectedItem = BaseUtilities.GetEnumString(ChromType.EIC, DataValueType.Default, StringType.Chemstation, StringCasing.TitleCase, true);
+            Assert.NotNull(type.SelectedItem);
+            return dialog;
+        }
 
-                // The type list offers the extracted ion chromatogram; the m/z goes in its box.
-                ComboBox type = (ComboBox)dialog.Controls.Find("m_ComboChromType", true)[0];
-                type.SelectedItem = BaseUtilities.GetEnumString(ChromType.EIC, DataValueType.Default, StringType.Chemstation, StringCasing.TitleCase, true);
-                Assert.NotNull(type.SelectedItem);
+        // Its OK hands the settings to the extract command.
+        [Fact]
+        public void TheExtractChromatogramsDialogExtractsTheEicOfTheTypedMz()
+        {
+            AppManager app = OpenDataFile();
+            DataItem analysis = Items(app, ItemType.Analysis)[0];
+            PSetReferences[] psets;
+
+            using (ExtractChromFromAnalysisDlg dialog = ShowEicDialog(app, out psets))
+            {
+                // The m/z goes in its box.
                 dialog.Controls.Find(PSetExtractChrom.KeyIncludeMassRanges, true)[0].Text = "195.0877";
                 dialog.ValidateChildren();
                 ((Button)dialog.AcceptButton).PerformClick();
@@ -95,6 +103,23 @@ namespace Tests
             // peak at 1.5 min.
             Assert.InRange(store.GetY(0), 0.0, 1.0);
             Assert.InRange(store.GetY(75), 49999.0, 50001.0);
+        }
+
+        // OK with no m/z for the extracted ion chromatogram: the dialog stays open and its box
+        // says why.
+        [Fact]
+        public void TheExtractChromatogramsDialogAsksForTheMzOfAnEic()
+        {
+            AppManager app = OpenDataFile();
+            PSetReferences[] psets;
+
+            using (ExtractChromFromAnalysisDlg dialog = ShowEicDialog(app, out psets))
+            {
+                List<string> messages = WindowDriver.Dialogs(dialog, delegate { ((Button)dialog.AcceptButton).PerformClick(); });
+
+                Assert.Equal(new[] { "An extracted ion chromatogram needs m/z values." }, messages);
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+            }
         }
 
         // The dialog's m/z box in the ppm expansion mode: the typed m/z takes the set's ppm width

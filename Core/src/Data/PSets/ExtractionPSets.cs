@@ -555,7 +555,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (ChromatogramType == ChromType.EIC && IncludeMassRanges.Count == 0)
             {
                 valid = false;
-                ValidationMessage = "An extracted ion chromatogram needs m/z values.";
+                // On the type's key, where the extract dialog's control reads its messages.
+                this[KeyChromatogramType].IsValid = false;
+                this[KeyChromatogramType].ValidationMessage = "An extracted ion chromatogram needs m/z values.";
             }
             IsValid = valid;
             return valid;
