@@ -115,6 +115,26 @@ namespace Tests
             }
         }
 
+        // Undo of Integrate Chromatogram gives the TIC back as it was: no peaks in the pane's
+        // data or the integration peak list (as Undo of Delete Peak gives the peaks back).
+        [Fact]
+        public void UndoingTheIntegrationLeavesTheTicWithoutPeaks()
+        {
+            AppManager app = OpenDataFile("Undo.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+
+            app.Undo(1);
+
+            IPeakList peaks = ((IChromatogram)Assert.Single(Chromatograms(app)).InnerDataObject).PeakList;
+            Assert.True(peaks == null || peaks.Count == 0);
+            using (Form form = new Form())
+            {
+                form.Show();
+                Assert.Equal(0, PeakList(form, app).Rows.Count);
+                form.Close();
+            }
+        }
+
         // The window offers Chrom Peak Spectrum Extraction while the plot's tool is Track: the tool
         // the pane's toolbar sets to pick peaks. The peak it picks (the window's CmdChangeHighlightPeaks)
         // is the one whose spectrum is extracted.
