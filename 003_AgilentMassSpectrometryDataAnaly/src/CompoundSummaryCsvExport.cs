@@ -34,7 +34,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             c.CompoundNumber.ToString(), Quote(c.Label), Text(c.RetentionTime), Text(c.StartTime), Text(c.EndTime),
                             Text(c.Width), Text(c.Mass), Text(c.BasePeakMz), Text(c.Height), Text(c.Area), Text(c.Volume),
                             Text(c.Abundance), c.IonPolarity == IonPolarity.Negative ? "-" : "+", c.MinZ.ToString(), c.MaxZ.ToString(),
-                            c.IonCount.ToString(), Quote(c.GeneratedMolecularFormula), Quote(analysis.Name)
+                            c.IonCount.ToString(), Quote(c.SummaryMolecularFormula), Quote(analysis.Name)
                         }));
                     }
                 }

@@ -884,6 +884,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 result.ClearCompoundResultAttributes(this);
                 result.SynchronizeCompoundResultAttributes(this);
             }
+            // The combined identification leaves its best hit to the compound (its own
+            // synchronization does nothing): the hit's name, formula and overall score.
+            ICombinedIDResultsPlus combined = m_results.ResultOfType(typeof(ICombinedIDResultsPlus)) as ICombinedIDResultsPlus;
+            IMergedIDHitPlus best = combined != null ? combined.GetBest() : null;
+            if (best != null)
+            {
+                if (best.HasValue(ResultAttribute.Cmpd_Name))
+                {
+                    CompoundName = best.Value(ResultAttribute.Cmpd_Name).ToString();
+                }
+                if (best.SummaryMoleculeFormula.Length > 0)
+                {
+                    SummaryMolecularFormula = best.SummaryMoleculeFormula;
+                }
+                if (!double.IsNaN(best.MergedIDHitOverallScore))
+                {
+                    MergedHitOverallScore = best.MergedIDHitOverallScore;
+                }
+            }
         }
         #endregion
 
