@@ -231,5 +231,18 @@ namespace Tests
             Assert.Contains("ERROR", output);
             Assert.Contains(missing, output);
         }
+
+        [Fact]
+        public void HeadlessRunnerPrintsTheCompileErrorsOfAScriptAndFails()
+        {
+            string script = Path.Combine(m_root, "typo.txt");
+            File.WriteAllText(script, "int n = NoSuchName + 1;\n");
+
+            Process process = RunHeadless(WriteDataFolder("Typo.d"), script);
+            string output = Finish(process);
+
+            Assert.Equal(1, process.ExitCode);
+            Assert.Matches(@"\(\d+,\d+\) CS0103: .*NoSuchName", output);
+        }
     }
 }

@@ -336,8 +336,14 @@ namespace Tests
             IDataItem[] nodes = app.QueryForDataItems(query).Where(item => item.DataObj is ISettingsEditorItem
                 && ((ISettingsEditorItem)item.DataObj).PSets.Any(psets => psets.CurrentPSet is IPSetSequenceList)).ToArray();
 
-            using (SequenceEditor editor = new SequenceEditor(""))
+            // As the window opens its pane: the editor is shown, at a size, before the sequences go into it.
+            using (Form form = new Form())
             {
+                form.ClientSize = new System.Drawing.Size(800, 600);
+                SequenceEditor editor = new SequenceEditor("");
+                editor.Dock = DockStyle.Fill;
+                form.Controls.Add(editor);
+                form.Show();
                 p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities.LoadFirstIntoSequence(nodes, false, editor);
                 editor.CurrentSequence = key;
                 Assert.True(editor.HasData());

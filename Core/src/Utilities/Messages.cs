@@ -6,7 +6,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>
     /// An error the user is to be told about: it carries one or more user messages, whose texts
-    /// make up the exception's message.
+    /// and details make up the exception's message.
     /// </summary>
     [Serializable]
     public class MSDAApplicationException : ApplicationException
@@ -68,6 +68,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         sb.AppendLine();
                     }
                     sb.Append(message.Message);
+                    if (!string.IsNullOrEmpty(message.Details))
+                    {
+                        sb.AppendLine().Append(message.Details.TrimEnd());
+                    }
                 }
             }
             return sb.ToString();
