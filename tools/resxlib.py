@@ -55,9 +55,9 @@ def name_text(key, strip_prefix=True):
     if strip_prefix and len(parts) > 1 and re.match(r'^(PSet|PS)[A-Z]', parts[0]) and not parts[1].isdigit():
         parts = parts[1:]
     # A key named after its control or the widget it labels (MassMatchingControl_MassMatch,
-    # Txt_GrpBoxCpdMining, Lbl_Tolerance) names the thing by what follows.
+    # Txt_GrpBoxCpdMining, Lbl_Tolerance, str_disabled) names the thing by what follows.
     if strip_prefix and len(parts) > 1 and not parts[1].isdigit() and (
-            parts[0] in ('Txt', 'Lbl', 'Str', 'Msg', 'Label', 'Title', 'String') or
+            parts[0].lower() in ('txt', 'lbl', 'str', 'msg', 'label', 'title', 'string') or
             re.search(r'[a-z](Control|UICtrl|DDUI)$', parts[0])):
         parts = parts[1:]
         parts[0] = re.sub(r'^(GrpBox|ChkBox|OptBtn|TxtBox|Btn|Lbl)(?=[A-Z])', '', parts[0])

@@ -121,6 +121,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // compound identifications
                 case AppOperations.FINDCMPD:
                     return new CmdFindCompounds(m_AppManager, AppOperations.FINDCMPD, m_scriptParameters.SelectedAnalysis, m_scriptParameters.SelectedRetentionTimes);
+                case AppOperations.ExtractCompoundsMassHunterMSMS:
+                case AppOperations.ExtractCompoundsAutoMSMS:
+                case AppOperations.ExtractCompoundsManualMSMS:
+                case AppOperations.ExtractCompound:
+                case AppOperations.ExtractCompoundsByAMDISDeconv:
+                case AppOperations.ExtractCompoundsByDeconvolution:
+                case AppOperations.ExtractCompoundsByFormula:
+                case AppOperations.ExtractCompoundByIntegration:
+                    return new CmdFindCompounds(m_AppManager, applyOperation, m_scriptParameters.SelectedAnalysis, m_scriptParameters.SelectedRetentionTimes);
                 case AppOperations.FINDCMPD_FBF:
                     return new CmdManualFbFCpd(m_AppManager, m_scriptParameters.SelectedAnalysis, m_scriptParameters.SelectedRetentionTimes);
                 case AppOperations.FINDCMPDEXT:
@@ -210,6 +219,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case AppOperations.IMPORT_FX_DATA_FILE:
                     return new CmdImportFxData(m_AppManager);
                 // Export
+                case AppOperations.ExportCEF:
                 case AppOperations.EXPORTR:
                 case AppOperations.EXPORTSPEC_BSML:
                 case AppOperations.EXPORTSPEC_HTML:

@@ -71,12 +71,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         None,
         Run,
+        /// <summary>The Run press as the window's settings handler reads it (runs the run list's operation).</summary>
+        Apply = Run,
         RunOperations,
         Save,
         SaveAs,
         Reset,
         Defaults,
-        Apply,
         New,
         Open,
         Edit,

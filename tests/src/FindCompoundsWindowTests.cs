@@ -102,6 +102,58 @@ namespace Tests
             }
         }
 
+        // Method Explorer > Find by Formula, Run Settings: the settings editor showing the section
+        // enables Run and hands its press on as the Apply the window's handler reads; the handler
+        // sends the run list's operation (CmdApply), which finds the formula in the open data file.
+        [Fact]
+        public void RunSettingsOfFindByFormulaFindsTheFormulaInTheOpenDataFile()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("Run.d") }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            PSetFindCpdsFormula formula = (PSetFindCpdsFormula)((IParameterSet)app[QualDAMethod.ParamKeyFindCompoundsFormula]).Clone();
+            formula.FormulaSourceToConfirm = FormulaSource.Formulas;
+            formula.SpecifiedFormulas = new CoreList<string>();
+            formula.SpecifiedFormulas.Add("C8H10N4O2");
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { formula }));
+            FindCpdsByFormula.S_LogAllIons = false;
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem section = Array.Find(app.QueryForDataItems(query), i => i.DataObj is SettingsEditorItem && ((SettingsEditorItem)i.DataObj).SettingsEditorKey == "Method_FindByFormula");
+            ActionItemCollection shown = (ActionItemCollection)app.Invoke(new CmdHighlightDataItem(app, section.ItemID, QualAppUIComponents.SettingsEditor));
+
+            using (SettingsEditor editor = new SettingsEditor())
+            using (QualMenuDropDownListBox runList = new QualMenuDropDownListBox())
+            {
+                for (int i = 0; i < shown.Count; i++)
+                {
+                    IDataActionItem action = shown.ActionItem(i) as IDataActionItem;
+                    if (action != null && action.DataItem.ItemID == section.ItemID)
+                    {
+                        editor.UpdateItem(action, false);
+                    }
+                }
+                Assert.True(editor.ButtonEnabled(ParamControlButtons.Run));
+                ParamControlButtons pressed = ParamControlButtons.None;
+                editor.ButtonPressedEvent += delegate(object sender, UISettingsButtonPressEventArgs e) { pressed = e.Button; };
+                editor.OnButton_Click(editor, new UISettingsButtonPressEventArgs(null, ParamControlButtons.Run));
+                Assert.Equal(ParamControlButtons.Apply, pressed);
+
+                // The item's caption while the run list holds no operation (it read "Str disabled").
+                Assert.Equal("Disabled", runList.SelectedItem_String);
+                runList.PSetDynamicStrings = new PSetDynamicStrings();
+                runList.SettingsEditorItem = (ISettingsEditorItem)section.DataObj;
+                app.Invoke(new CmdApply(app, null, null, runList.SelectedItem_Operation));
+            }
+
+            query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Compound);
+            IDataItem found = Assert.Single(app.QueryForDataItems(query));
+            Assert.Equal(1.0, ((ICompound)found.InnerDataObject).RetentionTime, 1);
+        }
+
         // Configuration > Features with GC and other (hard) ionization: the features saved apply at
         // the next start, and Compounds > Find by Chromatogram Deconvolution, tagged
         // "!Lite & HardIonize & GcSep", is offered.

@@ -796,8 +796,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         ExtractCompound, ExtractCompoundByIntegration, ExtractCompoundsAutoMSMS,
         ExtractCompoundsByAMDISDeconv, ExtractCompoundsByDeconvolution, ExtractCompoundsByFormula,
         ExtractCompoundsManualMSMS, ExtractCompoundsMassHunterMSMS, ExtractMSMS, FINDCMPD,
-        FINDCMPDEXT, FINDCMPD_FBF, FIND_FEATURES, FindByAutoMsMs, FindByFormula, FindByIntegration,
-        FindByIonFormula, FindByMolecularFeature, FindByTargetedMsMs, FindCompounds,
+        FINDCMPDEXT, FINDCMPD_FBF, FIND_FEATURES,
+        FindByIonFormula, FindCompounds,
         FindCpdsByCompoundWorkflow, FindCpdsByDeconvolution, FindCpdsByDifferential,
         FindCpdsByFindMF, FindCpdsByFindPeaksAutosummary, FindCpdsByMetlin, FindCpdsByMolculePesq,
         FindCpdsByPrisma, FindMetaboliteByCompoundCorrelation, FormulaCalculator,
@@ -825,6 +825,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         MaxEntropy = ExtractCompoundsByDeconvolution,
         MrmFramework = ExtractCompound,
         Integrator = ExtractCompoundByIntegration,
+        // The names the main window's Run of a find compounds method section gives them.
+        FindByMolecularFeature = ExtractCompoundsMassHunterMSMS,
+        FindByAutoMsMs = ExtractCompoundsAutoMSMS,
+        FindByTargetedMsMs = ExtractCompoundsManualMSMS,
+        FindByFormula = ExtractCompoundsByFormula,
+        FindByIntegration = ExtractCompoundByIntegration,
     }
 
     #endregion
