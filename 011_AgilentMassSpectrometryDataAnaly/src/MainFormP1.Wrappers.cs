@@ -79,7 +79,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             UIWrapper msMsSpectrum = new UIWrapper(QualAppUIComponents.MsMsSpectrumContainer, panelMsMsSpectrum, appState,
                 "MsMs Spectrum", MSMS_SPECTRUM_RESULTS_STATE, QualHelpIds.IDH_QualCompare_MSMSSpectrumCompareResults, DisplayCategory.MultiItem,
-                () => new QualPlotControl(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
+                () => new SpectrumUIUpdateDisplay(), null, "ChromatogramResultsPopupMenuTool", "AnnotationPopupMenuTool", "CaliperPopupMenuTool");
             msMsSpectrum.DataItemQueryRunDelegate = m_applicationEngine.DetermineWindowNodes_CompareMSMSSpectrumResults;
             m_msMsSpectrumWrapper = AddWrapper(msMsSpectrum, m_applicationEngine.MsMsSpectrumMenuItem_Show);
 

@@ -32,6 +32,13 @@ namespace Tests
 
         private static string WriteDataFolder(string root, string name, params string[] formulas)
         {
+            return WriteDataFolder(root, name, false, formulas);
+        }
+
+        // With msms, each scan near a compound's apex is followed by a product ion scan of its
+        // (M+H)+ with two fragments.
+        private static string WriteDataFolder(string root, string name, bool msms, params string[] formulas)
+        {
             string folder = Path.Combine(root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
             SpeciesDefinition mh = new SpeciesDefinition(1, -1, 1, "H");
@@ -61,6 +68,16 @@ namespace Tests
                         {
                             sb.AppendLine(peak.CentroidMZ.ToString("R", CultureInfo.InvariantCulture) + " " + y.ToString("R", CultureInfo.InvariantCulture));
                         }
+                    }
+                }
+                for (int c = 0; msms && c < clusters.Count; c++)
+                {
+                    if (Math.Abs(rt - Apexes[c]) < 0.035)
+                    {
+                        double precursor = clusters[c][0].CentroidMZ;
+                        sb.AppendLine("Scan RT=" + (rt + 0.001).ToString("R", CultureInfo.InvariantCulture) + " Level=2 Polarity=+ Precursor=" + precursor.ToString("R", CultureInfo.InvariantCulture) + " CE=20");
+                        sb.AppendLine((precursor - 18.0106).ToString("R", CultureInfo.InvariantCulture) + " 4000");
+                        sb.AppendLine((precursor - 44.0262).ToString("R", CultureInfo.InvariantCulture) + " 2000");
                     }
                 }
             }
@@ -105,10 +122,10 @@ namespace Tests
         /// P1 compares a reference (two compounds) and a sample (one more) in the root folder and
         /// saves the compare results into the sample, whose path is returned.
         /// </summary>
-        internal static string SaveComparedSample(string root)
+        internal static string SaveComparedSample(string root, bool msms = false)
         {
-            string reference = WriteDataFolder(root, "Reference.d", ReferenceFormulas);
-            string sample = WriteDataFolder(root, "Sample.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+            string reference = WriteDataFolder(root, "Reference.d", msms, ReferenceFormulas);
+            string sample = WriteDataFolder(root, "Sample.d", msms, ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
             AppManager compared = new AppManager();
             new CmdSaveCompareResults(compared, new int[] { Compare(compared, reference, sample) }).Execute();
             return sample;

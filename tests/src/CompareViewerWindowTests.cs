@@ -280,6 +280,31 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void HighlightedCompoundShowsItsMsMsSpectrum()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "viewer-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                string sample = CompareTests.SaveComparedSample(root, true);
+                using (Form form = Viewer("/sam:" + sample))
+                {
+                    Assert.Empty(WindowDriver.Dialogs(form, delegate { form.Show(); Application.DoEvents(); }));
+
+                    // A click on a compound of both extracts the MS/MS spectra of its precursor: the
+                    // MsMs Spectrum pane plots one (it drew only a library hit: "No data").
+                    ClickCompoundRow(form, 1);
+
+                    Agilent.MassSpectrometry.GUI.Plot.PlotControl plot = WindowDriver.Field<Panel>(form, "panelMsMsSpectrum").Controls.OfType<Agilent.MassSpectrometry.GUI.Plot.PlotControl>().Single();
+                    Assert.Contains(plot.Panes.Cast<Agilent.MassSpectrometry.GUI.Plot.Pane>(), p => p.PlotData != null && p.PlotData.GetSeriesCount() > 0 && p.PlotData.GetPointCount(0) > 0);
+                }
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
         /// <summary>A left click on a row of the compound pane's list, as a user highlights a compound.</summary>
         static void ClickCompoundRow(Form form, int row)
         {
