@@ -280,8 +280,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				//Previously selected import folder location
 				m_ControlUserOptions.CurrentDestinationPath = m_AppSettings.m_AppSettings_Export.DestinationPath;
 				
-				//Export file type
-				m_ControlUserOptions.ExportFileType = m_CurrentFileType;
+				//Export file type (from the settings: the handlers of the options set above have reread
+				//m_CurrentFileType from the control, which still shows its default)
+				m_ControlUserOptions.ExportFileType = m_AppSettings.m_AppSettings_Common.CurrentFileType;
 
 				//Text delimiter type
 				m_ControlUserOptions.TextDelimiter = m_AppSettings.m_AppSettings_Export.TextDelimiter;

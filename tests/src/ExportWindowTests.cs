@@ -1,18 +1,59 @@
 extern alias p4;
 using System;
+using System.Collections;
+using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
 using MainForm = p4::Agilent.MassSpectrometry.DataAnalysis.MainForm;
+using FileList = p4::Agilent.MassSpectrometry.DataAnalysis.ExportFileListControl;
+using Options = p4::Agilent.MassSpectrometry.DataAnalysis.CSVUserOptionsControl;
+using ExportFileTypes = Agilent.MassSpectrometry.DataAnalysis.ExportFileTypes;
 
 namespace Tests
 {
     // The data file export program's window (032): its toolbars and the handlers their tools reach.
-    public class ExportWindowTests
+    public class ExportWindowTests : IDisposable
     {
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "ExportWindowTests_" + Guid.NewGuid().ToString("N"));
+        private readonly string m_dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+        // The window keeps its settings under the user's data folder: here, one of the test's own.
+        public ExportWindowTests()
+        {
+            Directory.CreateDirectory(Path.Combine(m_root, "out"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(m_root, "settings"));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_dataHome);
+            Directory.Delete(m_root, true);
+        }
+
+        /// <summary>A data folder of one MS scan, in the device layer's text form.</summary>
+        string DataFolder(string name)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), "Scan RT=0.5 Level=1 Polarity=+\n150.5 1000\n200.25 5000\n");
+            return folder;
+        }
+
+        /// <summary>Exports the list's checked files as the Export tool does and waits for the end.</summary>
+        static void Export(MainForm form)
+        {
+            typeof(MainForm).GetMethod("ProcessExportClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+            BackgroundWorker worker = WindowDriver.Field<BackgroundWorker>(form, "m_WorkerThread");
+            for (int i = 0; i < 1500 && worker.IsBusy; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+            Application.DoEvents();
+        }
+
         /// <summary>Clicks the point of a tool strip as the mouse does: over it, down, up.</summary>
         static void Click(ToolStrip strip, Point point)
         {
@@ -64,6 +105,71 @@ namespace Tests
 
                 Click(strip, center);
                 Assert.False(status.IsVisible);
+            }
+        }
+
+        [Fact]
+        public void RowTickedByItsCheckBoxAfterAnExportIsExportedAgain()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                Options options = WindowDriver.Field<Options>(form, "m_ControlUserOptions");
+                options.ExportFileType = ExportFileTypes.MzML;
+                options.IsAbsolutePath = true;
+                options.CurrentDestinationPath = Path.Combine(m_root, "out");
+                options.Overwrite = true;
+                FileList list = WindowDriver.Field<FileList>(form, "m_ControlExportFileList");
+                list.AddFile(new ArrayList { DataFolder("A.d"), DataFolder("B.d") });
+                Application.DoEvents();
+                Export(form);
+                string[] written = { Path.Combine(m_root, "out", "A.mzml"), Path.Combine(m_root, "out", "B.mzml") };
+                Assert.All(written, f => Assert.True(File.Exists(f), f));
+                Array.ForEach(written, File.Delete);
+
+                // The rows come back unticked; a click on each row's check box ticks it (the first is the
+                // view's current cell, which the grid had not made active).
+                UltraGrid grid = WindowDriver.Field<UltraGrid>(list, "m_FileGrid");
+                DataGridView view = (DataGridView)grid.Controls[0];
+                foreach (int row in new[] { 0, 1 })
+                {
+                    Assert.False((bool)grid.Rows[row].Cells[0].Value);
+                    Rectangle box = view.GetCellDisplayRectangle(0, row, false);
+                    Point center = new Point(box.X + box.Width / 2, box.Y + box.Height / 2);
+                    // The view finds the cell a click ends on at the pointer.
+                    Cursor.Position = view.PointToScreen(center);
+                    MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, center.X, center.Y, 0);
+                    foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                        typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { click });
+                    Application.DoEvents();
+                    Assert.True((bool)grid.Rows[row].Cells[0].Value);
+                }
+                Export(form);
+                Assert.All(written, f => Assert.True(File.Exists(f), f));
+            }
+        }
+
+        [Fact]
+        public void FileTypeChosenLastIsShownAndUsedAtTheNextStart()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                // An output location too: restoring it at the next start runs the handlers that reread the type.
+                Options options = WindowDriver.Field<Options>(form, "m_ControlUserOptions");
+                options.ExportFileType = ExportFileTypes.MzML;
+                options.IsAbsolutePath = true;
+                options.CurrentDestinationPath = Path.Combine(m_root, "out");
+                form.Close();
+            }
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("MzML(*.mzml)", WindowDriver.Field<ComboBox>(WindowDriver.Field<Options>(form, "m_ControlUserOptions"), "m_FileTypeCombo").Text);
+                Assert.Equal(".mzml", typeof(MainForm).GetMethod("GetOutputFileExtention", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
             }
         }
     }

@@ -934,6 +934,14 @@ namespace Infragistics.Win.UltraWinGrid
         {
             UltraGridCell cell = CellAt(e.RowIndex, e.ColumnIndex);
             if (cell == null || !IsEditable(cell)) { e.Cancel = true; return; }
+            // The cell entering edit mode is the active one (the view may edit its current cell
+            // without having made it active, e.g. a click on the cell it made current on its own).
+            if (cell != m_activeCell)
+            {
+                if (!RaiseBeforeCellActivate(cell)) { e.Cancel = true; return; }
+                m_activeRow = cell.Row;
+                m_activeCell = cell;
+            }
             if (BeforeEnterEditMode != null && m_eventManager.AllEventsEnabled)
             {
                 CancelEventArgs args = new CancelEventArgs();
@@ -964,9 +972,13 @@ namespace Infragistics.Win.UltraWinGrid
             if (AfterExitEditMode != null && m_eventManager.AllEventsEnabled) AfterExitEditMode(this, EventArgs.Empty);
         }
 
-        internal void View_DirtyStateChanged()
+        /// <summary>
+        /// The current cell's value was changed in the view. Mono's view never marks its current cell dirty: a
+        /// click on a check box (checkBoxClicked), which toggles its value in edit mode, is taken as the change.
+        /// </summary>
+        internal void View_DirtyStateChanged(bool checkBoxClicked = false)
         {
-            if (!m_view.IsCurrentCellDirty) return;
+            if (!m_view.IsCurrentCellDirty && !(checkBoxClicked && m_view.IsCurrentCellInEditMode)) return;
             DataGridViewCell current = m_view.CurrentCell;
             if (current == null) return;
             UltraGridCell cell = CellAt(current.RowIndex, current.ColumnIndex);
@@ -1227,6 +1239,7 @@ namespace Infragistics.Win.UltraWinGrid
             protected override void OnSelectionChanged(EventArgs e) { base.OnSelectionChanged(e); m_grid.View_SelectionChanged(); }
             protected override void OnCurrentCellChanged(EventArgs e) { base.OnCurrentCellChanged(e); m_grid.View_CurrentCellChanged(); }
             protected override void OnCellClick(DataGridViewCellEventArgs e) { base.OnCellClick(e); m_grid.View_CellClick(e); }
+            protected override void OnCellContentClick(DataGridViewCellEventArgs e) { base.OnCellContentClick(e); if (CurrentCell is DataGridViewCheckBoxCell) m_grid.View_DirtyStateChanged(true); }
             protected override void OnCellDoubleClick(DataGridViewCellEventArgs e) { base.OnCellDoubleClick(e); m_grid.View_CellDoubleClick(e); }
             protected override void OnColumnHeaderMouseClick(DataGridViewCellMouseEventArgs e) { base.OnColumnHeaderMouseClick(e); m_grid.View_HeaderClick(e); }
             protected override void OnColumnWidthChanged(DataGridViewColumnEventArgs e) { base.OnColumnWidthChanged(e); m_grid.View_ColumnWidthChanged(e); }
