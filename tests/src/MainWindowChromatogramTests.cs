@@ -210,5 +210,33 @@ namespace Tests
                 form.Close();
             }
         }
+
+        // The peak list scrolled to its right, then a chromatogram without peaks highlighted: the
+        // list, emptied of its columns, still paints.
+        [Fact]
+        public void PeakListScrolledRightShowsAChromatogramWithoutPeaks()
+        {
+            AppManager app = OpenDataFile("Scroll.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            PSetExtractChrom eic = new PSetExtractChrom();
+            eic.ChromatogramType = ChromType.EIC;
+            eic.IncludeMassRanges.Add(new MinMaxRange(500, 500));
+
+            using (Form form = new Form())
+            {
+                form.Show();
+                UltraGrid grid = PeakList(form, app);
+                app.Invoke(new CmdExtractChromatogram(app, null, eic));
+                DataGridView view = (DataGridView)grid.Controls[0];
+                view.CurrentCell = view[view.ColumnCount - 1, 0];
+                Assert.True(view.HorizontalScrollingOffset > 0);
+                PLMgrUtilities.LoadFirstIntoTable(new IDataItem[] { Chromatograms(app)[1] }, false, false, (IntegrationPeakListTable)form.Controls[0], null);
+                Application.DoEvents();
+                Assert.Equal(0, grid.Rows.Count);
+                using (Bitmap drawn = new Bitmap(view.Width, view.Height))
+                    view.DrawToBitmap(drawn, new Rectangle(Point.Empty, view.Size));
+                form.Close();
+            }
+        }
     }
 }

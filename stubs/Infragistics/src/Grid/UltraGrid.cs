@@ -676,6 +676,9 @@ namespace Infragistics.Win.UltraWinGrid
             m_hasExpander = expander;
             if (!same)
             {
+                // Back to the first column first: Mono's view keeps the index of the first column it shows
+                // when its columns are removed, and fails painting fewer.
+                m_view.ScrollToFirstColumn();
                 // No rows while the columns change: Mono's view cannot unselect its shared (virtual) rows.
                 ClearViewRows();
                 m_view.Columns.Clear();
@@ -1227,6 +1230,14 @@ namespace Infragistics.Win.UltraWinGrid
                 EditMode = DataGridViewEditMode.EditOnKeystrokeOrF2;
                 DoubleBuffered = true;
                 ShowCellToolTips = true;
+            }
+
+            /// <summary>Scrolls back to the first column (Mono's view takes its scroll bar's position again on a resize).</summary>
+            internal void ScrollToFirstColumn()
+            {
+                if (ColumnCount == 0 || HorizontalScrollingOffset == 0) return;
+                HorizontalScrollBar.Value = 0;
+                OnResize(EventArgs.Empty);
             }
 
             protected override void OnCellValueNeeded(DataGridViewCellValueEventArgs e) { m_grid.View_CellValueNeeded(e); }
