@@ -771,6 +771,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
+        /// <summary>
+        /// Closing the window validates the controls a user can edit (Windows Forms validates the
+        /// one being edited). Mono's Form validates every control on close, disabled ones too: the
+        /// Recalibrate pane, emptied and disabled when the data files close, refused its empty
+        /// boxes and the window stayed open.
+        /// </summary>
+        public override bool ValidateChildren()
+        {
+            return ValidateChildren(ValidationConstraints.Selectable | ValidationConstraints.Enabled);
+        }
+
         private void DefaultLayoutMenuItem_Click(object sender, ToolClickEventArgs e)
         {
             try

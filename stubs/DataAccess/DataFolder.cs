@@ -51,11 +51,13 @@
 // without parameters.
 //
 // UserCalibration.txt holds one line per calibration the program saved (recalibration):
-//   Calibration A=0.99998 T0=0.00012 Polarity=+ From=1.2 To=1.4
-// The scans' m/z values are read as flight times of the acquisition calibration (t = sqrt(m/z))
-// and converted with the traditional TOF formula m/z = (A (t - T0))^2. Polarity (+, - or
-// both when left out) and From/To (retention time range in minutes; all scans when left out)
-// choose the scans a line applies to; the first line that fits a scan applies.
+//   Calibration A=0.00049999 T0=20.0001 Polarity=+ From=1.2 To=1.4
+// The scans' m/z values are those of the acquisition's calibration, the traditional TOF formula
+// sqrt(m/z) = A (t - T0) with A = 0.0005 and T0 = 20 (t: flight time in ns). A line takes each
+// m/z back to its flight time (t = sqrt(m/z) / 0.0005 + 20) and converts it with its own A and
+// T0: m/z = (A (t - T0))^2. Polarity (+, - or both when left out) and From/To (retention time
+// range in minutes; all scans when left out) choose the scans a line applies to; the first line
+// that fits a scan applies.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -132,12 +134,20 @@ namespace Agilent.MassSpectrometry.DataAccess
         public float[] Values { get; internal set; }
     }
 
-    /// <summary>A mass recalibration of (some of) the scans: m/z = (A (sqrt(m/z acquired) - T0))^2.</summary>
+    /// <summary>
+    /// A mass recalibration of (some of) the scans: m/z = (A (t - T0))^2, t the flight time of the
+    /// acquired m/z by the acquisition's calibration.
+    /// </summary>
     public sealed class UserCalibration
     {
+        /// <summary>The acquisition's calibration, sqrt(m/z) = A (t - T0) (t in ns).</summary>
+        public const double AcquisitionA = 0.0005;
+        public const double AcquisitionT0 = 20.0;
+
         public UserCalibration()
         {
-            A = 1.0;
+            A = AcquisitionA;
+            T0 = AcquisitionT0;
             Polarity = IonPolarity.Mixed;
             From = double.NaN;
             To = double.NaN;
@@ -167,7 +177,7 @@ namespace Agilent.MassSpectrometry.DataAccess
         /// <summary>The recalibrated m/z of an acquired m/z.</summary>
         public double Convert(double mz)
         {
-            double root = A * (Math.Sqrt(Math.Max(0, mz)) - T0);
+            double root = A * (Math.Sqrt(Math.Max(0, mz)) / AcquisitionA + AcquisitionT0 - T0);
             return root * root;
         }
     }
@@ -429,7 +439,7 @@ namespace Agilent.MassSpectrometry.DataAccess
                     throw Malformed(file, n + 1, "A= expected");
                 }
                 calibration.A = Number(value, file, n + 1);
-                calibration.T0 = keys.TryGetValue("T0", out value) ? Number(value, file, n + 1) : 0.0;
+                calibration.T0 = keys.TryGetValue("T0", out value) ? Number(value, file, n + 1) : UserCalibration.AcquisitionT0;
                 calibration.Polarity = IonPolarity.Mixed;
                 if (keys.TryGetValue("Polarity", out value))
                 {

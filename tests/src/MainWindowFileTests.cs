@@ -339,6 +339,24 @@ namespace Tests
                 }
             }
         }
+
+        // The window's idle update sets the tools' states (Calculate and Apply of the Recalibrate
+        // pane only when reference masses match peaks) after it sets Reload Analysis on the main
+        // toolbar: that toolbar lacked it, the update failed twice and was turned off for the
+        // session, so every tool kept its first state.
+        [Fact]
+        public void TheMainToolbarHoldsReloadAnalysisWhichTheIdleUpdateSets()
+        {
+            using (Infragistics.Win.UltraWinToolbars.UltraToolbarsManager manager = new Infragistics.Win.UltraWinToolbars.UltraToolbarsManager())
+            {
+                IQualToolbarManager toolbars = new QualToolbarManager(manager, new System.Resources.ResourceManager(
+                    "Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.QualToolbars.xml", System.Reflection.Assembly.Load("ObroNex")));
+                toolbars.AddAllRootTools();
+
+                Assert.True(toolbars.GetToolbar("MainToolbarUltraToolbar").Tools.Exists("Reload Analysis"));
+            }
+        }
+
             // Print All Rows of a table: the Print Table dialog's settings item holds the report
         // command the handler fills in and prints with.
         [Fact]

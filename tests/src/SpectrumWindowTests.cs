@@ -113,8 +113,27 @@ namespace Tests
 
                 ITofTimeMassConverter fitted = (ITofTimeMassConverter)display.ParameterSets[1].CurrentPSet;
                 ITofTimeMassConverter measured = (ITofTimeMassConverter)spectrum.Calibration;
-                Assert.Equal(300.2015, fitted.TimeToMass(measured.MassToTime(300.2)), 4);
-                Assert.Equal(150.05075, fitted.TimeToMass(measured.MassToTime(150.05)), 4);
+                Assert.Equal(300.2015, fitted.TimeToMass(measured.MassToTime(300.2)), 6);
+                Assert.Equal(150.05075, fitted.TimeToMass(measured.MassToTime(150.05)), 6);
+            }
+        }
+
+        // Spectra > Recalibrate, then File > Exit: closing the window validates its controls. The
+        // pane's A box held 1, the device layer's calibration, which the box's own check (0.0001 to
+        // 0.001) refuses: the window stayed open.
+        [Fact]
+        public void TheRecalibratePaneOnAnExtractedSpectrumValidatesForTheWindowsClose()
+        {
+            ITofSpectrum spectrum = (ITofSpectrum)Items(OpenDataFile(), ItemType.Spectrum)[0].InnerDataObject;
+            PSetLastCalibrationInfo info = new PSetLastCalibrationInfo();
+            using (Form window = new Form())
+            using (RecalibrationUI pane = new RecalibrationUI())
+            {
+                window.Controls.Add(pane);
+                ((IUIToolDisplay)pane).ParameterSets = new PSetReferences[] { new PSetReferences(info, new PSetLastCalibrationInfo(info)) };
+                ((IRecalibrationUI)pane).Initialize(spectrum);
+
+                Assert.True(window.ValidateChildren());
             }
         }
 

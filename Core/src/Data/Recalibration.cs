@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Agilent.MassSpectrometry.DataAccess;
 
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
@@ -110,9 +111,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         public static readonly string KeyIonPolarity = "IonPolarity";
 
-        /// <summary>A traditional calibration with A = 1, T0 = 0 (times are square roots of m/z).</summary>
+        /// <summary>The acquisition's traditional calibration (the device layer's A and T0, t in ns).</summary>
         public PSetTofCalibration()
-            : this(1.0, 0.0)
+            : this(UserCalibration.AcquisitionA, UserCalibration.AcquisitionT0)
         {
         }
 
