@@ -51,6 +51,22 @@ namespace Tests
             Assert.Contains(results[0], formula => formula.MolecularFormula == "C6H12O6");
         }
 
+        // Tools > Calculate Formulas: each label of the Mass/Charge group stands left of the box it
+        // names, on its row (the layout put "charge" beside the m/z box and "M/z" beside none).
+        [Fact]
+        public void TheFormulaCalculatorsMzAndChargeLabelsStandBesideTheirBoxes()
+        {
+            using (FormulaCalculatorParamsControl panel = new FormulaCalculatorParamsControl())
+            {
+                foreach (string[] pair in new[] { new[] { "label5", "m_ComboMass" }, new[] { "label6", "m_ComboCharge" } })
+                {
+                    System.Windows.Forms.Control label = WindowDriver.Field<System.Windows.Forms.Control>(panel, pair[0]);
+                    System.Windows.Forms.Control box = WindowDriver.Field<System.Windows.Forms.Control>(panel, pair[1]);
+                    Assert.True(label.Right <= box.Left && box.Left - label.Right < 20 && label.Top < box.Bottom && box.Top < label.Bottom, pair[0]);
+                }
+            }
+        }
+
         // Tools > Calculate Masses: the pane gets the settings' stack of its inputs, the formula, a
         // second charge and a comparison m/z are typed, and Calculate lists the ions' m/z.
         [Fact]
