@@ -71,6 +71,10 @@ WEB_COLORS = ('Transparent AliceBlue AntiqueWhite Aqua Aquamarine Azure Beige Bi
 
 CHAR_W = 7
 MAX_H = 460
+# Forms whose layout was set by hand (a label beside the box it names where the code creates them in
+# another order): the places and sizes in their .resx are kept when it is written again.
+KEEP_LAYOUT = {'FormulaCalculatorParamsControl'}
+KEPT = re.compile(r'<data name="([^"]+\.(?:Location|Size|ClientSize))" type="System\.Drawing\.(Point|Size),[^"]*"><value>([^<]*)</value>')
 
 
 SUFFIXES = ['GroupBox', 'GrpBox', 'Label', 'Lbl', 'Button', 'Btn', 'CheckBox', 'ChkBox', 'TextBox', 'TxtBox',
@@ -732,6 +736,8 @@ def main(texts):
         for body, layout in f.layouts:
             for k, v in entries_for(f, body, layout, binary).items():
                 entries.setdefault(k, v)
+        if f.cls in KEEP_LAYOUT and os.path.exists(f.path):
+            entries.update({k: (t, v) for k, t, v in KEPT.findall(read(f.path)) if k in entries})
         write_resx(f.path, sorted(entries.items(), key=lambda kv: kv[0].lower()))
         props.setdefault(f.asm, []).append((f.path, '%s.%s.resources' % (f.ns, f.cls) if f.ns else f.cls + '.resources'))
     return props
