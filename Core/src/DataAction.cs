@@ -72,7 +72,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         PasteParameters, PasteProcessingCalc, PeakDelete, PeakListSetConversion, PeakModify,
         PeakWidthScale, Permanent, PopulateFlagForAutoScaling, PopulateRangeFromExistingCompounds,
         ReadOnlyChanged, Refresh, Relayout, ReloadGraphics, ReloadPeaks, Remove,
-        RemoveAllItemsAction, RemoveItemAction, Rename, RenameExhibit, Reorder, Replace, Reset,
+        RemoveAllItemsAction, RemoveItemAction, RenameExhibit, Reorder, Replace, Reset,
         ResetAction, Restored, ResultAvailable, ResultChanged, ResultChangesUnsaved, RowDelete,
         RowInsert, RunExtract, SaveResultsItemCollectionDone, Select, SelectAllAction,
         SelectedRowsAction, SelectionAddAnnotation, SelectionChangedAction, SelectionFilterOut,
@@ -134,7 +134,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ZoomOutY = ChangedChildYWindow, DataItemSetPrimaryYZoomRangeOfCompound = ChangedChildYWindow,
         SetAnchored = ChangedFXDataChildAnchoredFlag, DataItemSetAnchoredFlag = ChangedFXDataChildAnchoredFlag,
         AddNew = Add, Insert = Add,
-        SetValue = Selected, DataItemSetValidationStatus = Selected, Description = Selected, UndoRedo = Selected, ContentUpdate = Selected,
+        // A label change: the logic records it as Description (RefreshDescription), the tree renames its node on Rename.
+        SetValue = Selected, DataItemSetValidationStatus = Selected, Description = Selected, UndoRedo = Selected, ContentUpdate = Selected, Rename = Description,
         Checkmark = Changed_Confidence_Settings,
         SetSourceItemId = Changed_BG_Subtraction,
         Expose = Changed_Peak_ComposIon_MatchSettings, DataItemSetExhibit = Changed_Peak_ComposIon_MatchSettings,

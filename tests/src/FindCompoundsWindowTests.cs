@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinTree;
 using Xunit;
 
 namespace Tests
@@ -307,6 +308,71 @@ namespace Tests
                 Assert.Equal(compounds[1].ItemID, (int)grid.Selected.Rows[0].Cells["ItemID"].Value);
                 // The tree shows a highlight change it is handed as Highlight.
                 Assert.Contains(DataAction.Highlight, changes);
+            }
+        }
+
+        // Compound Identification > Run Compound DB Search on a compound found by formula: the
+        // window hands the command's changes to the navigator tree, whose node then reads the
+        // compound's new label; Edit > Undo and Redo hand the tree theirs.
+        [Fact]
+        public void TheNavigatorShowsTheNameADatabaseSearchGivesTheCompound()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { WriteDataFolder("Label.d") }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            PSetFindCpdsFormula formula = (PSetFindCpdsFormula)((IParameterSet)app[QualDAMethod.ParamKeyFindCompoundsFormula]).Clone();
+            formula.FormulaSourceToConfirm = FormulaSource.Formulas;
+            formula.SpecifiedFormulas = new CoreList<string>();
+            formula.SpecifiedFormulas.Add("C8H10N4O2");
+            string database = Path.Combine(m_root, "Compounds.csv");
+            File.WriteAllText(database, "Formula,Mass,Compound name\r\nC8H10N4O2,194.08038,Caffeine\r\n");
+            PSetCpdDatabase location = (PSetCpdDatabase)((IParameterSet)app[QualDAMethod.ParamKeyCpdDBLocation]).Clone();
+            location.DatabasePath = database;
+            PSetCpdDbSearch search = (PSetCpdDbSearch)((IParameterSet)app[QualDAMethod.ParamKeyCpdDBSearch]).Clone();
+            search.SearchFields = CpdDbSearchFields.MolecularFormula;
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { formula, location, search }));
+            FindCpdsByFormula.S_LogAllIons = false;
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsByFormula, null, null));
+
+            using (Form form = new Form())
+            using (TreeViewUIControl tree = new TreeViewUIControl())
+            {
+                form.Controls.Add(tree);
+                form.Show();
+                IUIUpdateDisplay display = tree;
+                display.Pause();
+                foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId))
+                {
+                    display.AddItem(item, false);
+                }
+                UltraTree nodes = WindowDriver.Field<UltraTree>(tree, "m_UltraTreeWrapper");
+                nodes.ExpandAll();
+                display.Resume();
+                Action<object> handOver = delegate(object done)
+                {
+                    ActionItemCollection actions = (ActionItemCollection)done;
+                    display.Pause();
+                    for (int i = 0; i < actions.Count; i++)
+                    {
+                        IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                        if (change != null && nodes.GetNodeByKey(change.DataItem.ItemID.ToString()) != null)
+                        {
+                            display.UpdateItem(change, false);
+                        }
+                    }
+                    display.Resume();
+                };
+                IDataItem compound = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Find(i => i.ItemType == ItemType.Compound);
+                UltraTreeNode node = nodes.GetNodeByKey(compound.ItemID.ToString());
+                Assert.Equal("Cpd 1: 1.000", node.Text);
+
+                handOver(app.Invoke(new CmdDBSearchCompound(app)));
+                Assert.Equal("Cpd 1: Caffeine", node.Text);
+
+                handOver(app.Undo(1));
+                handOver(app.Redo(1));
+                Assert.Equal("Cpd 1: Caffeine", node.Text);
             }
         }
 

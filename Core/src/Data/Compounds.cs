@@ -879,10 +879,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public void UpdateFromResults()
         {
+            // Every result is cleared before any puts its values in: a clear (the combined
+            // results' clears every merged-hit attribute) would remove another result's values.
+            // The polarity is the compound's own, which no result puts back.
+            bool hasPolarity = HasValue(ResultAttribute.IonPolarity);
+            IonPolarity polarity = IonPolarity;
             foreach (IResult result in m_results)
             {
                 result.ClearCompoundResultAttributes(this);
+            }
+            foreach (IResult result in m_results)
+            {
                 result.SynchronizeCompoundResultAttributes(this);
+            }
+            if (hasPolarity && !HasValue(ResultAttribute.IonPolarity))
+            {
+                IonPolarity = polarity;
             }
             // The combined identification leaves its best hit to the compound (its own
             // synchronization does nothing): the hit's name, formula and overall score.
