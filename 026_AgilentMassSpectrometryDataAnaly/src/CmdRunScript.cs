@@ -42,6 +42,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         internal override void DoSpecialized()
         {
+            QualCommandBase outer = m_AppManager.ScriptOrginatorCommand;
             try
             {
                 // The flag is reset in finally, so it stays true only while scripts run, even if
@@ -92,6 +93,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         break;
 
                     case QualScripts.ScriptFile:
+                        // The commands the script runs add their actions to this one, as RunScript's do.
+                        m_AppManager.ScriptOrginatorCommand = outer ?? this;
                         foreach (string scriptPath in m_userSpecifiedScripts)
                         {
                             // Existing files ending in "dll" run as compiled scripts; every other
@@ -120,6 +123,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             finally
             {
                 m_scriptInProgress = false;
+                m_AppManager.ScriptOrginatorCommand = outer;
             }
         }
 

@@ -123,6 +123,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return sAnalysis.DataSourceID;
 
                 case ItemGroup.BinaryCompoundChromItemGroup:
+                case ItemGroup.None: // the TIC/BPC find compounds and navigation add
                     return sAnalysis.UserChromId;
 
                 case ItemGroup.BinaryMSSpecItemGroup:

@@ -135,6 +135,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return sAnalysis.DataSourceID;
 
                 case ItemGroup.BinaryCompoundChromItemGroup:
+                case ItemGroup.None: // the TIC/BPC find compounds and navigation add
                     return m_userChromId;
 
                 case ItemGroup.BinaryMSSpecItemGroup:

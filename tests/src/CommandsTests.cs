@@ -180,6 +180,20 @@ namespace Tests
             Assert.Equal(1, CountChromatograms(app));
         }
 
+        // A script file's commands hand their messages back with the script (the headless runner
+        // prints them): maximum-entropy find on centroid data says it needs profile spectra.
+        [Fact]
+        public void TheMessagesOfTheCommandsOfAScriptFileComeBackWithTheScript()
+        {
+            AppManager app = OpenApplication(WriteDataFolder("Centroid.d"));
+            string script = Path.Combine(m_root, "maxent.txt");
+            File.WriteAllText(script, "CmdFindCompounds(AppOperations.ExtractCompoundsByDeconvolution, null, null);\n");
+
+            ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdRunScript(app, QualScripts.Others, new QualScriptParameters(), script));
+
+            Assert.Contains(actions.UserMessages, delegate(IUserMessage m) { return QualMessage.MaxEntRequiresProfileSpectra.Equals(m.MessageId); });
+        }
+
         private static Process RunHeadless(params string[] args)
         {
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NorvoTra.exe");
