@@ -440,9 +440,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_grpBoxgroupbox4.MouseDown +=
                 new MouseEventHandler( OnMouseDownOnGroupBox );          
 
-            // CellChange and CellDataError are wired twice, here and again below, so each handler
-            // runs twice per event. For CellChange, the second run flips the add-to-library value
-            // back.
+            // CellDataError is wired twice, here and again below, so its handler runs twice per event.
             m_TableCompounds.CellChange += 
                 new CellEventHandler (UltraGrid_CellChange);
             m_btnCheckForDuplicates.Click += 
@@ -453,8 +451,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 new Infragistics.Win.UltraWinDataSource.CellDataUpdatedEventHandler(
                                     m_DataSource_CellDataUpdated);
 
-            this.m_TableCompounds.CellChange +=
-                new Infragistics.Win.UltraWinGrid.CellEventHandler(UltraGrid_CellChange);
             this.m_TableCompounds.CellDataError +=
                 new Infragistics.Win.UltraWinGrid.CellDataErrorEventHandler(m_TableMasses_CellDataError);
             // InitializeLayout is wired here, so it also fires each time the grid is bound to a
@@ -1486,8 +1482,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (e.Cell.Column.Key == ADDTOLIBRARY )
             {
                 // CellChange fires while the checkbox is being edited. The handler inverts the
-                // cell value and greys or restores the row text, then mirrors the new value into
-                // m_DataSource by row index.
+                // cell value (in the table the grid shows) and greys or restores the row text.
                 bool checkedval =  Convert.ToBoolean ( e.Cell.Value );
                 if ( checkedval )
                 {
@@ -1499,11 +1494,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     e.Cell.Value = true;
                     e.Cell.Row.Appearance.ForeColor = Color.Black;
                 }
-
-                // The grid and m_DataSource rows must stay in the same order, because the row
-                // index is used to reach the same row in both.
-                m_DataSource.Rows[e.Cell.Row.Index].SetCellValue (
-                                ADDTOLIBRARY, e.Cell.Value );
             }
             else
             {

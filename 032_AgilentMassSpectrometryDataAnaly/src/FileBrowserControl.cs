@@ -174,7 +174,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 foreach (var val in m_currentlyExpandedFolders)
                 {
-                    if (!Directory.Exists(val))
+                    // With the separator the key of a drive's node ("" for the Unix root "/") names its root folder.
+                    if (!Directory.Exists(val + Path.DirectorySeparatorChar))
                     {
                         m_GeneralNodesList.Add(val);
                     }

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
+using Infragistics.Win.UltraWinTree;
 using Xunit;
 using MainForm = p4::Agilent.MassSpectrometry.DataAnalysis.MainForm;
 using FileList = p4::Agilent.MassSpectrometry.DataAnalysis.ExportFileListControl;
@@ -135,18 +136,38 @@ namespace Tests
                 foreach (int row in new[] { 0, 1 })
                 {
                     Assert.False((bool)grid.Rows[row].Cells[0].Value);
-                    Rectangle box = view.GetCellDisplayRectangle(0, row, false);
-                    Point center = new Point(box.X + box.Width / 2, box.Y + box.Height / 2);
-                    // The view finds the cell a click ends on at the pointer.
-                    Cursor.Position = view.PointToScreen(center);
-                    MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, center.X, center.Y, 0);
-                    foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
-                        typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { click });
-                    Application.DoEvents();
+                    WindowDriver.ClickCell(view, 0, row);
                     Assert.True((bool)grid.Rows[row].Cells[0].Value);
                 }
                 Export(form);
                 Assert.All(written, f => Assert.True(File.Exists(f), f));
+            }
+        }
+
+        // The browser's expanded folders are saved when the window closes and expanded at the next start:
+        // the root's key ("" for "/") names a folder only with its separator, and the list dropped it.
+        [Fact]
+        public void FolderExpandedInTheBrowserIsShownExpandedAtTheNextStart()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                UltraTree tree = WindowDriver.Field<UltraTree>(WindowDriver.Field<Control>(form, "m_ControlFileBrowser"), "m_TreeFiles");
+                // The root "/" (key ""), then each folder down to the test's own.
+                string key = "";
+                tree.GetNodeByKey(key).Expanded = true;
+                foreach (string name in m_root.Substring(1).Split(Path.DirectorySeparatorChar))
+                    tree.GetNodeByKey(key += Path.DirectorySeparatorChar + name).Expanded = true;
+                form.Close();
+            }
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                UltraTree tree = WindowDriver.Field<UltraTree>(WindowDriver.Field<Control>(form, "m_ControlFileBrowser"), "m_TreeFiles");
+                Assert.True(tree.GetNodeByKey("").Expanded);
+                Assert.True(tree.GetNodeByKey(m_root).Expanded);
             }
         }
 

@@ -7,6 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 using UIWrapper = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.UIWrapper;
 
@@ -93,20 +94,11 @@ namespace Tests
         {
             AppManager app = OpenDataFile();
             ITofSpectrum spectrum = (ITofSpectrum)Items(app, ItemType.Spectrum)[0].InnerDataObject;
-            // Both reference masses lie 5 ppm above the peaks (the tolerance is 10 ppm).
-            string file = Path.Combine(m_root, "ReferenceMassLists.xml");
-            File.WriteAllText(file, "<MassLists><MassList name=\"Ref\"><Mass>300.2015</Mass><Mass>150.050750</Mass></MassList></MassLists>");
-            PSetLastCalibrationInfo info = new PSetLastCalibrationInfo();
-            info.LastUsedReferenceMassFilename = file;
-            info.LastUsedReferenceMassList = "Ref";
-            PSetReferences references = new PSetReferences();
-            references.CurrentPSet = info;
-            references.OriginalPSet = new PSetLastCalibrationInfo(info);
 
             using (RecalibrationUI pane = new RecalibrationUI())
             {
                 IUIToolDisplay display = pane;
-                display.ParameterSets = new PSetReferences[] { references };
+                display.ParameterSets = new PSetReferences[] { ReferenceList() };
                 ((IRecalibrationUI)pane).Initialize(spectrum);
                 Assert.True(display.CalcAllowed);
                 display.Calculate();
@@ -115,6 +107,53 @@ namespace Tests
                 ITofTimeMassConverter measured = (ITofTimeMassConverter)spectrum.Calibration;
                 Assert.Equal(300.2015, fitted.TimeToMass(measured.MassToTime(300.2)), 6);
                 Assert.Equal(150.05075, fitted.TimeToMass(measured.MassToTime(150.05)), 6);
+            }
+        }
+
+        // The last reference mass list: both masses lie 5 ppm above the peaks (the tolerance is 10 ppm).
+        private PSetReferences ReferenceList()
+        {
+            string file = Path.Combine(m_root, "ReferenceMassLists.xml");
+            File.WriteAllText(file, "<MassLists><MassList name=\"Ref\"><Mass>300.2015</Mass><Mass>150.050750</Mass></MassList></MassLists>");
+            PSetLastCalibrationInfo info = new PSetLastCalibrationInfo();
+            info.LastUsedReferenceMassFilename = file;
+            info.LastUsedReferenceMassList = "Ref";
+            return new PSetReferences(info, new PSetLastCalibrationInfo(info));
+        }
+
+        // A click on a reference row's check box unticks a ticked row and ticks an unticked one: the
+        // pane's CellChange handler toggles the value itself, the grid had already committed the click
+        // (two toggles, the row stayed ticked). With no row ticked, Calculate and Apply is not offered.
+        [Fact]
+        public void AClickOnAReferenceRowsCheckBoxTogglesItOnce()
+        {
+            ITofSpectrum spectrum = (ITofSpectrum)Items(OpenDataFile(), ItemType.Spectrum)[0].InnerDataObject;
+            using (Form window = new Form())
+            using (RecalibrationUI pane = new RecalibrationUI())
+            {
+                pane.Dock = DockStyle.Fill;
+                window.Controls.Add(pane);
+                window.Show();
+                IUIToolDisplay display = pane;
+                display.ParameterSets = new PSetReferences[] { ReferenceList() };
+                ((IRecalibrationUI)pane).Initialize(spectrum);
+                Application.DoEvents();
+                UltraGrid grid = WindowDriver.Field<UltraGrid>(pane, "m_TableMasses");
+                DataGridView view = (DataGridView)grid.Controls[0];
+                int box = 0;
+                while (!(view.Columns[box] is DataGridViewCheckBoxColumn)) box++;
+                Func<int, bool> ticked = row => (bool)grid.Rows[row].Cells["checkBoxColumn"].Value;
+
+                foreach (int row in new[] { 0, 1 })
+                {
+                    Assert.True(ticked(row));
+                    WindowDriver.ClickCell(view, box, row);
+                    Assert.False(ticked(row));
+                }
+                Assert.False(display.CalcAllowed);
+                WindowDriver.ClickCell(view, box, 0);
+                Assert.True(ticked(0));
+                Assert.True(display.CalcAllowed);
             }
         }
 

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace Tests
@@ -97,6 +99,38 @@ namespace Tests
 
                 Assert.Equal(new[] { missing }, WindowDriver.Field<ListBox>(panel, "m_lstBoxLibrarySelection").Items.Cast<string>().ToArray());
                 Assert.False(((IParamControl)panel).IsCurrentSetValid());
+            }
+        }
+
+        // The Add Compound to Library dialog's table: a click on a row's box ticks or unticks it once
+        // (the panel's CellChange handler toggles the value itself: it was wired twice, and it copied
+        // the value into the designer's data source, which the grid no longer shows, by a row it lacks).
+        [Fact]
+        public void AddCompoundPanelsBoxTogglesOncePerClick()
+        {
+            QualDataSet rows = new QualDataSet();
+            DataTable table = rows.Tables.Add("Compound");
+            table.Columns.Add("Add to library", typeof(bool));
+            table.Columns.Add("Best", typeof(bool));
+            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "IsDuplicate" })
+                table.Columns.Add(column, typeof(string));
+            table.Rows.Add(true, true, "-1", "", "Caffeine", "");
+            using (Form form = new Form())
+            {
+                LibraryEditingAddCompoundUIControl panel = new LibraryEditingAddCompoundUIControl();
+                form.Controls.Add(panel);
+                form.Show();
+                ((ILibraryEdit)panel).LibraryDataSet = rows;
+                Application.DoEvents();
+                UltraGrid grid = WindowDriver.Field<UltraGrid>(panel, "m_TableCompounds");
+                DataGridView view = (DataGridView)grid.Controls[0];
+                int box = 0;
+                while (!(view.Columns[box] is DataGridViewCheckBoxColumn)) box++;
+
+                WindowDriver.ClickCell(view, box, 0);
+                Assert.False((bool)table.Rows[0]["Add to library"]);
+                WindowDriver.ClickCell(view, box, 0);
+                Assert.True((bool)table.Rows[0]["Add to library"]);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -14,6 +15,18 @@ namespace Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>Clicks the middle of a cell of a grid's view as the mouse does (the view finds the cell a click ends on at the pointer).</summary>
+        public static void ClickCell(DataGridView view, int column, int row)
+        {
+            Rectangle box = view.GetCellDisplayRectangle(column, row, false);
+            Point center = new Point(box.X + box.Width / 2, box.Y + box.Height / 2);
+            Cursor.Position = view.PointToScreen(center);
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, center.X, center.Y, 0);
+            foreach (string name in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" })
+                typeof(DataGridView).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { click });
+            Application.DoEvents();
         }
 
         /// <summary>Runs the action and returns the text of every dialog it opened.</summary>

@@ -511,8 +511,13 @@ namespace Infragistics.Win.UltraWinGrid
             return !e.Cancel;
         }
 
+        /// <summary>The cell whose CellChange is raised, and whether a handler set its value (a check box's may).</summary>
+        private UltraGridCell m_changingCell;
+        private bool m_changingCellSet;
+
         internal void RaiseAfterCellUpdate(UltraGridCell cell)
         {
+            if (cell == m_changingCell) m_changingCellSet = true;
             if (AfterCellUpdate != null && m_eventManager.IsEnabled(GridEventIds.AfterCellUpdate)) AfterCellUpdate(this, new CellEventArgs(cell));
         }
 
@@ -986,9 +991,15 @@ namespace Infragistics.Win.UltraWinGrid
             if (current == null) return;
             UltraGridCell cell = CellAt(current.RowIndex, current.ColumnIndex);
             if (cell == null) return;
-            // A check box takes its new value at once, as the grid's check boxes do.
-            if (current is DataGridViewCheckBoxCell) m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
+            m_changingCell = cell;
+            m_changingCellSet = false;
             if (CellChange != null && m_eventManager.IsEnabled(GridEventIds.CellChange)) CellChange(this, new CellEventArgs(cell));
+            m_changingCell = null;
+            // A check box raises CellChange while its edit is open (the cell still holds its old value, as the grid
+            // gives it), then takes its new value at once, unless a handler set the value itself or ended the edit.
+            if (!(current is DataGridViewCheckBoxCell) || !m_view.IsCurrentCellInEditMode) return;
+            if (m_changingCellSet) m_view.CancelEdit();
+            else m_view.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 
         /// <summary>Whether the view handles the user's mouse or keys (only these change the selection).</summary>
