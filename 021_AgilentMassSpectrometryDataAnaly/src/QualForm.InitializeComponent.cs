@@ -111,6 +111,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ResourceManager toolbarResources = new ResourceManager(ToolbarResourcesName, Assembly.GetExecutingAssembly());
             LoadPaneToolbars(toolbarResources, this.treeviewToolbarMgr, "treeviewToolbar");
             LoadPaneToolbars(toolbarResources, this.settingsEditorToolbarMgr, "settingsEditorToolbar");
+            // The method editor's run tool: its button runs the operation it names (the toolbar's click
+            // handler), its arrow lists the section's operations.
+            ((PopupControlContainerTool)this.settingsEditorToolbarMgr.Tools["Run Operations Settings - Settings"]).DropDownArrowStyle = DropDownArrowStyle.Segmented;
             LoadPaneToolbars(toolbarResources, this.chromToolbarMgr, "chromToolbar", "AnnotationToolbar - Chrom");
             LoadPaneToolbars(toolbarResources, this.spectraToolbarMgr, "spectraToolbar", "AnnotationToolbar - Spectra", "CaliperToolbar - Spectra");
             LoadPaneToolbars(toolbarResources, this.viewToolbarMgr, "viewToolbar");

@@ -73,7 +73,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Run,
         /// <summary>The Run press as the window's settings handler reads it (runs the run list's operation).</summary>
         Apply = Run,
-        RunOperations,
+        /// <summary>The Run press of the method editor's toolbar (runs the run list's operation).</summary>
+        RunOperations = Run,
         Save,
         SaveAs,
         Reset,

@@ -103,7 +103,8 @@ namespace Tests
         }
 
         // Method Explorer > Find by Formula, Run Settings: the settings editor showing the section
-        // enables Run and hands its press on as the Apply the window's handler reads; the handler
+        // enables Run and hands its press on as the Apply the window's handler reads (the context
+        // menu's Run Settings sends Run, the pane toolbar's run tool RunOperations); the handler
         // sends the run list's operation (CmdApply), which finds the formula in the open data file.
         [Fact]
         public void RunSettingsOfFindByFormulaFindsTheFormulaInTheOpenDataFile()
@@ -138,8 +139,12 @@ namespace Tests
                 Assert.True(editor.ButtonEnabled(ParamControlButtons.Run));
                 ParamControlButtons pressed = ParamControlButtons.None;
                 editor.ButtonPressedEvent += delegate(object sender, UISettingsButtonPressEventArgs e) { pressed = e.Button; };
-                editor.OnButton_Click(editor, new UISettingsButtonPressEventArgs(null, ParamControlButtons.Run));
-                Assert.Equal(ParamControlButtons.Apply, pressed);
+                foreach (ParamControlButtons run in new[] { ParamControlButtons.Run, ParamControlButtons.RunOperations })
+                {
+                    pressed = ParamControlButtons.None;
+                    editor.OnButton_Click(editor, new UISettingsButtonPressEventArgs(null, run));
+                    Assert.Equal(ParamControlButtons.Apply, pressed);
+                }
 
                 // The item's caption while the run list holds no operation (it read "Str disabled").
                 Assert.Equal("Disabled", runList.SelectedItem_String);
@@ -152,6 +157,31 @@ namespace Tests
             query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Compound);
             IDataItem found = Assert.Single(app.QueryForDataItems(query));
             Assert.Equal(1.0, ((ICompound)found.InnerDataObject).RetentionTime, 1);
+        }
+
+        // Method Explorer lists a method section only where the menus offer its step: Find by
+        // Maximum Entropy (and its Run) needs the licensed deconvolution ("BioConfirmEnabled"),
+        // which is not installed; Find by Formula ("!Lite & MSLevel1 & LcOrGc") is offered.
+        [Fact]
+        public void TheMethodExplorerListsFindByFormulaButNotTheUnlicensedMaximumEntropy()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            List<string> sections = new List<string>();
+            foreach (IDataItem item in app.QueryForDataItems(query))
+            {
+                if (item.DataObj is SettingsEditorItem)
+                {
+                    sections.Add(((SettingsEditorItem)item.DataObj).SettingsEditorKey);
+                }
+            }
+            Assert.Contains("Method_FindByFormula", sections);
+            Assert.DoesNotContain("Method_FindByMaxEntropy", sections);
         }
 
         // Configuration > Features with GC and other (hard) ionization: the features saved apply at

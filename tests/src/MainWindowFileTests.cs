@@ -357,6 +357,21 @@ namespace Tests
             }
         }
 
+        // The method editor's toolbar: its click handler has no case for Run Settings, whose tooltip
+        // and image the window reads, so the tool is declared but not shown as a dead button.
+        [Fact]
+        public void TheSettingsEditorToolbarDeclaresRunSettingsWithoutShowingIt()
+        {
+            using (Infragistics.Win.UltraWinToolbars.UltraToolbarsManager manager = new Infragistics.Win.UltraWinToolbars.UltraToolbarsManager())
+            {
+                IQualToolbarManager toolbars = new QualToolbarManager(manager, new System.Resources.ResourceManager(
+                    "Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.QualToolbars.xml", System.Reflection.Assembly.Load("ObroNex")));
+
+                Assert.False(toolbars.GetToolbar("settingsEditorToolbar").Tools.Exists("Run Settings - Settings"));
+                Assert.True(manager.Tools.Exists("Run Settings - Settings"));
+            }
+        }
+
             // Print All Rows of a table: the Print Table dialog's settings item holds the report
         // command the handler fills in and prints with.
         [Fact]

@@ -9,7 +9,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     public interface IAppFeatureConfig
     {
-        /// <summary>True when the key (or, for an OR key, any member key) is on, or the key is empty; false for an unknown key.</summary>
+        /// <summary>
+        /// True when the key (or, for an OR key, any member key) is on, or the key is empty; false for an unknown key.
+        /// A configuration expression ("!Lite &amp; AnyMs", as dialogs and menus are tagged) holds when each of its
+        /// keys joined by &amp; is on, or off where it is negated by !.
+        /// </summary>
         bool IsApplicable(string key);
 
         /// <summary>True when the key is known.</summary>
@@ -105,7 +109,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             lock (s_lock)
             {
-                return IsApplicable(key, 0);
+                if (key == null)
+                {
+                    return false;
+                }
+                foreach (string term in key.Split('&'))
+                {
+                    string single = term.Trim();
+                    bool negated = single.StartsWith("!", StringComparison.Ordinal);
+                    if (negated)
+                    {
+                        single = single.Substring(1).Trim();
+                    }
+                    if (single.Length > 0 && IsApplicable(single, 0) == negated)
+                    {
+                        return false;
+                    }
+                }
+                return true;
             }
         }
 

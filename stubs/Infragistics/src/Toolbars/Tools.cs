@@ -16,6 +16,9 @@ namespace Infragistics.Win.UltraWinToolbars
     /// <summary>How a tool shows its image and text.</summary>
     public enum ToolDisplayStyle { Default = 0, ImageOnlyOnToolbars = 1, TextOnlyInMenus = 2, DefaultForToolType = 3, ImageAndText = 4, TextOnlyAlways = 5 }
 
+    /// <summary>How a popup tool's arrow stands by its button (Segmented: the button is clicked, the arrow drops down).</summary>
+    public enum DropDownArrowStyle { Default = 0, Segmented = 2 }
+
     /// <summary>How a state button shows its state in a menu.</summary>
     public enum StateButtonMenuDisplayStyle { DisplayCheckmark = 0, DisplayToolImage = 1 }
 
@@ -592,8 +595,26 @@ namespace Infragistics.Win.UltraWinToolbars
     {
         /// <summary>A container tool.</summary>
         public PopupControlContainerTool(string key) : base(key) { }
-        /// <summary>The control dropped down.</summary>
-        public Control Control { get; set; }
+        /// <summary>The control dropped down (an instance without one drops down its root tool's).</summary>
+        public Control Control
+        {
+            get { PopupControlContainerTool root = Root; return m_control == null && root != null ? root.Control : m_control; }
+            set { m_control = value; }
+        }
+        /// <summary>How the arrow stands by the button (as the root tool of the key has it).</summary>
+        public DropDownArrowStyle DropDownArrowStyle
+        {
+            get { PopupControlContainerTool root = Root; return root != null ? root.DropDownArrowStyle : m_dropDownArrowStyle; }
+            set { m_dropDownArrowStyle = value; }
+        }
+
+        private Control m_control;
+        private DropDownArrowStyle m_dropDownArrowStyle;
+
+        private PopupControlContainerTool Root
+        {
+            get { return IsRootTool || m_manager == null ? null : m_manager.Tools.Find(Key) as PopupControlContainerTool; }
+        }
 
         private ToolStripDropDown m_dropDown;
 

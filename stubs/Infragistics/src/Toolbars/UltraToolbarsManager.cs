@@ -602,6 +602,15 @@ namespace Infragistics.Win.UltraWinToolbars
                 };
                 item = dd;
             }
+            else if (onToolbar && tool is PopupControlContainerTool && ((PopupControlContainerTool)tool).DropDownArrowStyle == DropDownArrowStyle.Segmented)
+            {
+                // Segmented: the button is clicked (ToolClick), the arrow drops the control down.
+                ToolStripSplitButton split = new ToolStripSplitButton();
+                split.ButtonClick += delegate { if (tool.ToolbarsManager != null) tool.ToolbarsManager.RaiseToolClick(tool); };
+                split.DropDownItems.Add(new ToolStripSeparator()); // makes the arrow drop down
+                split.DropDown.Opening += delegate(object sender, CancelEventArgs e) { e.Cancel = true; tool.OnItemClick(); };
+                item = split;
+            }
             else if (tool is ComboBoxTool)
             {
                 ComboBoxTool combo = (ComboBoxTool)tool;
