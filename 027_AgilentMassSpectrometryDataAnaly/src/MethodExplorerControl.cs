@@ -52,6 +52,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 return;
             }
+            // A group or item already shown (the pane is filled again) is only shown.
+            if (m_explorer.GetItemByItemID(dataItem.ItemID) != null || m_explorer.Groups.Exists(Convert.ToString(dataItem.ItemID, 10)))
+            {
+                Show(dataItem);
+                return;
+            }
             string parentKey = Convert.ToString(dataItem.ParentID, 10);
             if (m_explorer.Groups.Exists(parentKey))
             {

@@ -395,7 +395,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void EnableSendToPCDLMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedMassSpectra); }
 
-        public void EnableRecalibrateMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedMassSpectra); }
+        /// <summary>Only a TOF spectrum can be recalibrated.</summary>
+        public void EnableRecalibrateMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, AnyHighlighted(delegate(IDataItem item) { return IsSpectrum(item) && item.InnerDataObject is ITofSpectrum; })); }
 
         public void EnableRecalibrateClearMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedMassSpectra); }
 
