@@ -42,13 +42,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             ResultAttribute.Empty, ResultAttribute.Centroid, ResultAttribute.Height, ResultAttribute.HeightPercent,
             ResultAttribute.Area, ResultAttribute.ChargeState, ResultAttribute.Width, ResultAttribute.SigToNoiseRatio,
+            ResultAttribute.MssRtPeakRetentionTimeInMinutes,
         };
 
         /// <summary>Labels of MS/MS spectrum peaks.</summary>
         public static readonly ResultAttribute[] MSMSPeakLabelChoices = new ResultAttribute[]
         {
             ResultAttribute.Empty, ResultAttribute.Centroid, ResultAttribute.Height, ResultAttribute.HeightPercent,
-            ResultAttribute.ChargeState, ResultAttribute.FragmentFormula,
+            ResultAttribute.ChargeState, ResultAttribute.FragmentFormula, ResultAttribute.MssRtPeakRetentionTimeInMinutes,
         };
     }
 

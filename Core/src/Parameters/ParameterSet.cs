@@ -83,7 +83,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         protected override IParameter MakeClone()
         {
-            return new ParameterSet(this);
+            if (GetType() == typeof(ParameterSet))
+            {
+                return new ParameterSet(this);
+            }
+            // A set of a class that makes no copy of its own is copied as a set of its class.
+            ParameterSet copy = (ParameterSet)Activator.CreateInstance(GetType());
+            copy.VCopyFrom(this, false);
+            return copy;
         }
 
         #region Store

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Xunit;
+
+namespace Tests
+{
+    // The main window's spectrum pane: its toolbar's Display Properties and its right-click
+    // Export Window (021 on 027's dialogs and 026's commands).
+    public class DisplayOptionsTests : IDisposable
+    {
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "DisplayOptionsTests_" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            if (Directory.Exists(m_root))
+            {
+                Directory.Delete(m_root, true);
+            }
+        }
+
+        private static AppManager Initialize()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            return app;
+        }
+
+        // Display Properties (DynamicConfigurationPopupMenuItems_Click) edits the program settings
+        // of SpectrumDisplayOptions in their dialog. OK refused ("Unknown") even unchanged: the
+        // peak label sets were copied as plain parameter sets, so the Peak Labels panel took none
+        // (nor did the panels after it), and their secondary label, retention time as the
+        // program's feature configuration sets it, was not among the label choices.
+        [Fact]
+        public void SpectrumDisplayOptionsOkKeepsAChangedPeakLabel()
+        {
+            AppManager app = Initialize();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem node = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
+            {
+                ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
+                return editor != null && editor.SettingsEditorKey == "SpectrumDisplayOptions";
+            });
+            ISettingsEditorItem settings = (ISettingsEditorItem)node.DataObj;
+            string height = MsPeak.PeakAttributeDefs.DisplayName(ResultAttribute.Height, StringCasing.TitleCase);
+
+            List<string> messages = null;
+            Exception failure = null;
+            using (UIHostDialog dialog = new UIHostDialog(settings, string.Empty))
+            using (Timer driver = new Timer { Interval = 100 })
+            {
+                dialog.ShowButtons = settings.ShowButtons;
+                driver.Tick += delegate
+                {
+                    driver.Stop();
+                    try
+                    {
+                        Control labels = WindowDriver.Field<TabControl>(dialog, "m_tabsControl").TabPages[1].Controls[0];
+                        WindowDriver.Field<ComboBox>(labels, "m_cmbBoxPrimaryPeakLabel").SelectedItem = height;
+                        messages = WindowDriver.Dialogs(dialog, delegate { WindowDriver.Field<Button>(dialog, "m_buttonOK").PerformClick(); });
+                    }
+                    catch (Exception e)
+                    {
+                        failure = e;
+                    }
+                    if (dialog.Visible && dialog.DialogResult == DialogResult.None)
+                    {
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                driver.Start();
+                DialogResult result = dialog.ShowDialog();
+
+                Assert.Null(failure);
+                Assert.Empty(messages);
+                Assert.Equal(DialogResult.OK, result);
+                PSetReferences labelSets = Array.Find(dialog.ParameterSets, r => r.CurrentPSet is PSetMsPeakLabel);
+                Assert.Equal(ResultAttribute.Height, ((PSetMsPeakLabel)labelSets.CurrentPSet).PrimaryPeakLabel);
+            }
+        }
+
+        // The window shows its progress window while a command reports progress and hands it every
+        // report; the spectrum plot's Export Window (CmdPlotWindowExport) wrote its report and left
+        // the window up at 100 %, as no report of the report generator ended the task.
+        [Fact]
+        public void TheProgressWindowClosesWhenTheSpectrumPlotsExportWindowHasWrittenItsReport()
+        {
+            string folder = Path.Combine(m_root, "run1.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder scans = new StringBuilder("Instrument = TOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 20; i++)
+            {
+                scans.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n300.2 {1}\n", i * 0.1, 100 + 1000 * i);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), scans.ToString());
+            AppManager app = Initialize();
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            // As WindowExport_Plot sets the plot export settings for the spectrum pane.
+            IPSetReportCommand export = (IPSetReportCommand)app.GetParameterSet(QualAppSettingsMethod.ParamKeyASPlotExportCommand).Clone();
+            export.SelectedContents = ReportContents.PrintSpecData;
+            export.UseBlockingCall = false;
+
+            using (DualProgressBar progress = new DualProgressBar(null))
+            {
+                int reports = 0;
+                app.AppProgressEvent += delegate(object sender, AppProgressEventArgs e)
+                {
+                    if (reports++ == 0)
+                    {
+                        progress.Show();
+                    }
+                    progress.ProcessAppProgressEvent(e);
+                };
+
+                app.Invoke(new CmdPlotWindowExport(app, export, null));
+
+                Assert.True(reports > 0);
+                Assert.Single(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
+                Assert.False(progress.Visible);
+            }
+        }
+    }
+}
