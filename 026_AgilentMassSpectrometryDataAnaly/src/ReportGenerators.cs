@@ -775,7 +775,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 ProgressEventHandler handler = ProgressEvent;
                 if (handler != null)
                 {
-                    handler(this, new ProgressEventArgs(ProgressStage.Processing, analysis.Name, (int)(100.0 * (i + 1) / analyses.Length)));
+                    // The last data file's report ends the task (the progress box closes on it).
+                    ProgressStage stage = i == analyses.Length - 1 ? ProgressStage.End : ProgressStage.Processing;
+                    handler(this, new ProgressEventArgs(stage, analysis.Name, (int)(100.0 * (i + 1) / analyses.Length)));
                 }
             }
         }
