@@ -248,8 +248,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
             queryBuilder.ClearConditions();
-            queryBuilder.AddCondition(DataItemXMLAttrs.Type, CompareOptions.Equal, (int)ItemType.Compound);
-            queryBuilder.AddCondition(DataItemXMLAttrs.SourceID, CompareOptions.Equal, analysis.DataSourceID);
+            queryBuilder.AddCondition(DataItemXMLAttrs.Type, CompareOptions.Equal, ItemType.Compound);
+            queryBuilder.AddCondition(DataItemXMLAttrs.DataSourceID, CompareOptions.Equal, analysis.DataSourceID);
 
             DataItem[] compoundItems = m_DataHierarchy.QueryForDataItems(queryBuilder);
 

@@ -212,18 +212,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
 
             queryBuilder.ClearConditions();
-            queryBuilder.AddCondition(DataItemXMLAttrs.IsFeature, CompareOptions.Equal, true);
+            queryBuilder.AddCondition(DataItemXMLAttrs.FIND_COMPOUND_RESULT, CompareOptions.Equal, true);
             queryBuilder.AddCondition(DataItemXMLAttrs.DataSourceID, CompareOptions.Equal, analysis.DataSourceID);
-            queryBuilder.AddCondition(DataItemXMLAttrs.IsRootNode, CompareOptions.Equal, true);
 
             DataItem[] results;
 
             // The query runs again after every delete, and the loop ends only when a pass finds no
-            // root feature items left for this analysis. Labels are removed from the chromatograms
-            // before their nodes are deleted.
+            // items of find compounds left for this analysis. Labels are removed from the
+            // chromatograms before their nodes are deleted.
             do
             {
                 results = m_DataHierarchy.QueryForDataItems(queryBuilder);
+                // An item under another one found is deleted with it (the tree lists parents first).
+                List<DataItem> below = new List<DataItem>();
+                results = Array.FindAll(results, delegate(DataItem item) { bool top = !below.Contains(item); if (top) below.AddRange(m_DataHierarchy.GetSubtreeDataItems(item.ItemID)); return top; });
 
                 RemoveCpdLabelFromChrom(results, actions);
 

@@ -393,8 +393,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 									default:
 										throw new Exception("Invalid action for compound");
 								}
-								// Derived compound values are refreshed from the restored results.
+								// Derived compound values are refreshed from the restored results,
+								// and the compound's label (its name) with them.
 								compound.UpdateFromResults();
+								m_DataHierarchy.RefreshDescription(dataItem, undoActions);
 							}
 							else if (dataActionItem.Action == DataAction.Changed_ResultList ||
 								dataActionItem.Action == DataAction.Changed_MetaboliteIdentification)

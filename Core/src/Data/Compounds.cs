@@ -280,6 +280,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private Dictionary<Type, ICpdDetails> m_details = new Dictionary<Type, ICpdDetails>();
         private CpdMiningAlgorithm m_algorithm;
         private string m_dataFileName = string.Empty;
+        // The compound's own name, formula and score that its best combined hit's took the place
+        // of: given back when no best hit stands (its identification undone).
+        private Dictionary<ResultAttribute, object> m_ownValues;
 
         public Compound()
         {
@@ -295,6 +298,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_details = new Dictionary<Type, ICpdDetails>(source.m_details);
             m_algorithm = source.m_algorithm;
             m_dataFileName = source.m_dataFileName;
+            m_ownValues = source.m_ownValues;
             CopyFields(source);
             CopyUnitFields(source);
         }
@@ -879,6 +883,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public void UpdateFromResults()
         {
+            if (m_ownValues != null)
+            {
+                foreach (KeyValuePair<ResultAttribute, object> own in m_ownValues)
+                {
+                    Set(own.Key, own.Value);
+                }
+                m_ownValues = null;
+            }
             // Every result is cleared before any puts its values in: a clear (the combined
             // results' clears every merged-hit attribute) would remove another result's values.
             // The polarity is the compound's own, which no result puts back.
@@ -902,6 +914,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             IMergedIDHitPlus best = combined != null ? combined.GetBest() : null;
             if (best != null)
             {
+                m_ownValues = new Dictionary<ResultAttribute, object>();
+                foreach (ResultAttribute attribute in new ResultAttribute[] { ResultAttribute.CompoundName, ResultAttribute.SummaryMolecularFormula, ResultAttribute.MergedHitOverallScore })
+                {
+                    m_ownValues[attribute] = HasValue(attribute) ? Value(attribute) : null;
+                }
                 if (best.HasValue(ResultAttribute.Cmpd_Name))
                 {
                     CompoundName = best.Value(ResultAttribute.Cmpd_Name).ToString();
