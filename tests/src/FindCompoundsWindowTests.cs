@@ -225,12 +225,16 @@ namespace Tests
             }
         }
 
-        // Compounds > Find by Integration after Find by Molecular Feature: the list goes on with
-        // the next compound numbers, and each compound keeps its TIC peak's height.
+        // Compounds > Find by Integration after Find by Molecular Feature, the previous results
+        // kept: the list goes on with the next compound numbers, and each compound keeps its TIC
+        // peak's height.
         [Fact]
         public void FindByIntegrationAfterAnotherFindNumbersItsCompoundsOnWithTheirPeakHeights()
         {
             AppManager app = FindByMolecularFeature("Numbers.d", null);
+            PSetResultsOption options = (PSetResultsOption)((IParameterSet)app[QualDAMethod.ParamKeyFindCompoundsOptions]).Clone();
+            options.ClearOldResults = false;
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { options }));
 
             app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundByIntegration, null, null));
 
