@@ -98,7 +98,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyAbundanceThresholdNegative, PSetParameters.DoubleAbove(1000.0, DataValueType.Intensity, DataUnit.Counts, 0, 0, LimitType.Inclusive), "Negative ion threshold (counts)");
             PSetParameters.Put(this, KeyMzTolerance, PSetParameters.DoubleAbove(0.1, DataValueType.Mz, DataUnit.Mz, 4, 0, LimitType.Exclusive), "Precursor m/z tolerance");
             PSetParameters.Put(this, KeyRetentionTimeWindow, PSetParameters.DoubleAbove(0.5, DataValueType.RetentionTime, DataUnit.Minutes, 3, 0, LimitType.Exclusive), "Retention time window (min)");
-            PSetParameters.Put(this, KeyBackgroundSource, PSetParameters.Enum<BackgroundSourceType>(BackgroundSourceType.None), "Background");
+            PSetParameters.Put(this, KeyBackgroundSource, PSetParameters.Enum<BackgroundSourceType>(BackgroundSourceType.MSMS), "Background");
             PSetParameters.Put(this, KeyBackgroundThresholdMult, PSetParameters.DoubleAbove(3.0, DataValueType.Double, DataUnit.Dimensionless, 2, 0, LimitType.Inclusive), "Background threshold multiplier");
             PSetParameters.Put(this, KeyMaxBackgroundCnt, PSetParameters.LongAtLeast(10, 1), "Maximum background spectra");
             PSetParameters.Put(this, KeyEicMzExpansion, PSetParameters.DoubleAbove(0.5, DataValueType.Mz, DataUnit.Mz, 4, 0, LimitType.Exclusive), "EIC m/z expansion");

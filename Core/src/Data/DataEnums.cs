@@ -473,8 +473,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Average = 1,
         CustomScanRange = 2,
         SpecificScanNumber = 3,
-        UseMsBackground = 4,
-        MS = 5,
+        /// <summary>The MS background spectra (auto MS/MS names it MS in its settings, UseMsBackground in its algorithm).</summary>
+        MS = 4,
+        UseMsBackground = MS,
         MSMS = 6,
     }
 }
