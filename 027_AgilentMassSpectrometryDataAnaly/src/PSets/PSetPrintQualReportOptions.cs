@@ -52,7 +52,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyReportType, PSetParameters.Enum<ReportStyleType>(ReportStyleType.Analysis), "Report");
             PSetParameters.Put(this, KeyContentToInclude, PSetParameters.Enum<ContentToInclude>(ContentToInclude.AllResults), "Include");
             PSetParameters.Put(this, KeyPrintReport, PSetParameters.Bool(false), "Print report");
-            PSetParameters.Put(this, KeyPrinterName, PSetParameters.Str(string.Empty), "Printer");
+            PSetParameters.Put(this, KeyPrinterName, PSetParameters.Str(Properties.Resources.DefaultPrinter), "Printer");
             PSetParameters.Put(this, KeyPrintPreview, PSetParameters.Bool(false), "Print preview");
             PSetParameters.Put(this, KeySaveReport, PSetParameters.Bool(true), "Save report");
             PSetParameters.Put(this, KeySaveReportToPDF, PSetParameters.Bool(true), "Save to PDF");
