@@ -72,8 +72,9 @@ WEB_COLORS = ('Transparent AliceBlue AntiqueWhite Aqua Aquamarine Azure Beige Bi
 CHAR_W = 7
 MAX_H = 460
 # Forms whose layout was set by hand (a label beside the box it names where the code creates them in
-# another order): the places and sizes in their .resx are kept when it is written again.
-KEEP_LAYOUT = {'FormulaCalculatorParamsControl'}
+# another order; the report options' group boxes one under the other, as the code moves them): the places
+# and sizes in their .resx are kept when it is written again.
+KEEP_LAYOUT = {'FormulaCalculatorParamsControl', 'PrintQualReportOptionsUI'}
 KEPT = re.compile(r'<data name="([^"]+\.(?:Location|Size|ClientSize))" type="System\.Drawing\.(Point|Size),[^"]*"><value>([^<]*)</value>')
 
 

@@ -143,7 +143,7 @@ namespace Tests
         // Worklist Report: the section shows the method's printer, the box's default printer, as
         // it is: nothing changes the method's settings while the pane shows them (the change's
         // update reached the window while it walked its list of the pane's updates, "Collection
-        // was modified").
+        // was modified"); the printer box lies within its group, the groups within the section.
         [Fact]
         public void TheWorklistReportSectionShowsTheMethodsPrinterWithoutChangingTheSettings()
         {
@@ -153,7 +153,10 @@ namespace Tests
             using (SettingsEditor editor = Show(app, "Method_WorklistReport", delegate { updates++; }))
             {
                 PrintQualReportOptionsUI report = Find<PrintQualReportOptionsUI>(editor);
-                Assert.Equal("Default Printer", WindowDriver.Field<ComboBox>(report, "m_ComboPrinters").Text);
+                ComboBox printers = WindowDriver.Field<ComboBox>(report, "m_ComboPrinters");
+                Assert.Equal("Default Printer", printers.Text);
+                Assert.InRange(printers.Bottom, 0, WindowDriver.Field<GroupBox>(report, "m_GrpBoxPrintRpt").Height);
+                Assert.InRange(WindowDriver.Field<GroupBox>(report, "m_GrpBoxSaveRpt").Bottom, 0, report.Height);
             }
             Assert.Equal(0, updates);
         }
