@@ -25,7 +25,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private readonly Func<Control> m_createControl;
         private readonly Predicate<IDataItem> m_accepts;
         private readonly List<string> m_popupMenuKeys;
-        private readonly List<IActionItem> m_actionItems = new List<IActionItem>();
+        private List<IActionItem> m_actionItems = new List<IActionItem>();
         private Control m_control;
         private object m_tag;
         private string m_tableLayoutKey = string.Empty;
@@ -364,7 +364,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void ClearActionItemList()
         {
-            m_actionItems.Clear();
+            // A new list: a walk over the previous one (the window's, while an update it makes
+            // raises the next event) goes on over the items it was given.
+            m_actionItems = new List<IActionItem>();
         }
 
         public void AddActionItem(IActionItem actionItem)
