@@ -43,7 +43,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // coloured in one run get different colours.
                 ILineDefinition color = m_AppManager.CommonColorCycle.NextLine (typeof(CmdSetRandomDisplayColor).Name);
                 SetColor(di, color, GeneratedActions);
-                Analysis a = GetAnalysis(di.DataSourceID);
+                Analysis a = m_DataFilesTable[di.DataSourceID] as Analysis;
                 // Turning on SaveColors makes the analysis write its colours to the colour file;
                 // items with no analysis are still recoloured.
                 if (a != null)     //we colored one set of data - need to save it to the color file
