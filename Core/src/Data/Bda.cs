@@ -1391,7 +1391,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         #region Sample information
-        /// <summary>The sample information of a data folder in a category: one table (InternalName, DisplayName, DataValue, DisplayValue, Category).</summary>
+        /// <summary>The sample information of a data folder in a category: one table, Table1 (FileName, InternalName, DisplayName, DataValue, DisplayValue).</summary>
         public static DataSet GetSampleData(string path, SampleCategory category)
         {
             return SampleData(DataFolder.Open(path), category);
@@ -1422,12 +1422,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         internal static DataSet SampleData(DataFolder folder, SampleCategory category)
         {
             DataSet dataSet = new DataSet("SampleInfo");
-            DataTable table = dataSet.Tables.Add("Field");
+            DataTable table = dataSet.Tables.Add("Table1");
+            table.Columns.Add("FileName", typeof(string));
             table.Columns.Add("InternalName", typeof(string));
             table.Columns.Add("DisplayName", typeof(string));
             table.Columns.Add("DataValue", typeof(object));
             table.Columns.Add("DisplayValue", typeof(string));
-            table.Columns.Add("Category", typeof(string));
             foreach (SampleItem item in folder.SampleItems)
             {
                 if (category == SampleCategory.Default || item.Category == category)
@@ -1435,7 +1435,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // A date and time (e.g. AcqTime = 2024-05-01T10:30:00) is held as a DateTime.
                     DateTime time;
                     object value = DateTime.TryParseExact(item.Value, "s", CultureInfo.InvariantCulture, DateTimeStyles.None, out time) ? (object)time : item.Value;
-                    table.Rows.Add(item.Name, item.Name, value, item.Value, item.Category.ToString());
+                    table.Rows.Add(Path.GetFileName(folder.Path), item.Name, item.Name, value, item.Value);
                 }
             }
             return dataSet;

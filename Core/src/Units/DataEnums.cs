@@ -116,7 +116,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Report = 73,
         Result = 74,
         ResultSequence = 75,
-        Sample = 76,
+        // The sample information pane takes the analyses (data files) under this.
+        Sample = Analysis,
         Scan = 77,
         Section = 78,
         Sequence = 79,
