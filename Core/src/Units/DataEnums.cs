@@ -54,7 +54,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Category = Folder,
         CategoryNode = Folder,
         Chromatograms = 20,
-        Chromatographic = 21,
+        // Subtract Any Chromatogram asks for the highlighted chromatograms under this.
+        Chromatographic = Chromatogram,
         ChromPeak = 22,
         ComparativeBA = 23,
         ComparativeBAFlagged = 24,
