@@ -28,7 +28,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
- IAnalysis, Identification, Manual, ManualMinedSpectrum, Manual_New, MassSpectra,
+        // A found compound's chromatograms and spectra are filed under Analysis; Copy Compound Chromatogram
+        // to Results (and Clear Spectrum Results) name that group Identification. The members after it keep their values.
+ IAnalysis, Identification = Analysis, Manual = IAnalysis + 2, ManualMinedSpectrum, Manual_New, MassSpectra,
  Method, MethodCategory, MethodSettingsDocument, MsAnalysesRoot, MsCompoundResultsRoot,
  MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, PrecursorMsMsChrom,
  PredictedSpectrum, ProcessingMethod, Profile, ProgramSettings, QualFXData, QualResultCategory,
