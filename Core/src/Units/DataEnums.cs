@@ -54,7 +54,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Category = Folder,
         CategoryNode = Folder,
         Chromatograms = 20,
-        Chromatographic = 21,
+        // Subtract Any Chromatogram asks for the highlighted chromatograms under this.
+        Chromatographic = Chromatogram,
         ChromPeak = 22,
         ComparativeBA = 23,
         ComparativeBAFlagged = 24,
@@ -116,7 +117,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Report = 73,
         Result = 74,
         ResultSequence = 75,
-        Sample = 76,
+        // The sample information pane takes the analyses (data files) under this.
+        Sample = Analysis,
         Scan = 77,
         Section = 78,
         Sequence = 79,
