@@ -253,7 +253,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// pset must not be null, since Clone is called on it directly. All changes are made to the
-        /// clone, not to pset. For the six export operations listed, every flag is cleared and only
+        /// clone, not to pset. For the seven export operations listed, every flag is cleared and only
         /// the matching format is set. Any other operation keeps the stored flags as they are.
         /// </summary>
         private IPSetExportSelection GetExportSelection(IPSetExportSelection pset)
@@ -285,6 +285,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case AppOperations.ExportCSV:
                     exportSelection.ClearAllFlags();
                     exportSelection.SetExportFlag(ExportFormat.CSV, true);
+                    break;
+                case AppOperations.ExportMGF:
+                    exportSelection.ClearAllFlags();
+                    exportSelection.SetExportFlag(ExportFormat.Mgf, true);
                     break;
             }
             return exportSelection;

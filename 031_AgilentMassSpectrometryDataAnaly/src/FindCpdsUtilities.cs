@@ -708,7 +708,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>
     /// The peak of a chromatogram too short for the integrators: one peak over all its points,
     /// apex at the largest, area the trapezoid sum (x in minutes, area in counts x seconds as the
-    /// integrators give it); an empty list for a chromatogram without a positive point.
+    /// integrators give it) down to a baseline at zero, which the plot fills the peak down to; an
+    /// empty list for a chromatogram without a positive point.
     /// </summary>
     internal static IPeakList WholeChromatogramPeak(IChromatogram chromatogram)
     {
@@ -746,6 +747,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       peak.EndX = x[x.Length - 1];
       peak.StartIndex = 0;
       peak.EndIndex = x.Length - 1;
+      peak.BaselineCoefficients = new double[] { 0.0 };
       peaks.Add(peak);
       return peaks;
     }

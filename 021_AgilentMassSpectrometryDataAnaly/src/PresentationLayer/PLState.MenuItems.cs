@@ -149,6 +149,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             get { return FindNodes(IsCompound).Length > 0; }
         }
 
+        /// <summary>Whether an item of the type is anchored (the anchor commands set the flag, Close Anchor clears it).</summary>
+        private bool Anchored(ItemType type)
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.AnchorFlag, CompareOptions.Equal, true);
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, type);
+            return (m_appState.QueryForDataItems(query) ?? new IDataItem[0]).Length > 0;
+        }
+
         private static bool HasRanges(RangeCollection ranges)
         {
             return ranges != null && ranges.Count > 0;
@@ -270,7 +279,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void EnableAnchorChromMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedChromatograms); }
 
-        public void EnableCloseAnchorChromMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, m_presentationLayer != null && m_presentationLayer.ChromAnchorMode); }
+        public void EnableCloseAnchorChromMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, Anchored(ItemType.Chromatogram)); }
 
         public void EnableIntegrateChromatogramMenuItem(object tool, bool enable) { Enable(tool, enable && HighlightedChromatograms); }
 
@@ -363,7 +372,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         public void EnableAnchorSpectrumMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedSpectra); }
 
-        public void EnableCloseAnchorSpectrumMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, m_presentationLayer != null && m_presentationLayer.SpectraAnchorMode); }
+        public void EnableCloseAnchorSpectrumMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, Anchored(ItemType.Spectrum)); }
 
         public void EnableClearSpectrumResultsMenuItem(ToolBase tool) { EnableGenericMenuItem(tool, HighlightedSpectra); }
 

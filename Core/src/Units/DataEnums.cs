@@ -41,7 +41,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROMATOGRAM_EIC = 8,
         ExtractedIonChromatogram = CHROMATOGRAM_EIC,
         PeakSpectra = 9,
-        PeakSpectras = PeakSpectra,
+        // The clear anchor command takes the chromatograms under this (the window's Close Anchor Chrom names them Chromatogram).
+        PeakSpectras = Chromatogram,
         Folder = 10,
         DATAFOLDER = Folder,
         AccurateMassSpectrum = 11,
@@ -117,7 +118,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Result = 74,
         ResultSequence = 75,
         Sample = 76,
-        Scan = 77,
+        // The window's Close Anchor Spectrum names the spectra so.
+        Scan = Spectrum,
         Section = 78,
         Sequence = 79,
         SequenceCoverageCompound = 80,
@@ -318,7 +320,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The MS spectrum of a UV peak (extract MS spectra from UV peaks asks for it so) is a mass spectrum.
         MspSpecType = MassSpectrum,
         MSScanSpectrum = 58,
-        MSTSSpec = 59,
+        // The spectrum database search (and create compound from spectra) takes the spectra the main window extracts (MS) under this.
+        MSTSSpec = MS,
         NonAccum = 60,
         Normal = 61,
         NotSpectrum = 62,

@@ -300,14 +300,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return new UnitDictionary(this);
         }
 
+        /// <summary>The units as they stand when the enumeration starts: a kind's unit may be set while enumerating (a unit conversion does so).</summary>
         public IEnumerator<KeyValuePair<DataValueType, DataUnit>> GetEnumerator()
         {
-            return m_units.GetEnumerator();
+            return new List<KeyValuePair<DataValueType, DataUnit>>(m_units).GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return m_units.GetEnumerator();
+            return GetEnumerator();
         }
     }
 
