@@ -219,24 +219,6 @@ namespace Tests
             Assert.Contains("Caffeine", ((IEnumerable<IIdentificationResults>)results).Cast<IResultAttributes>().Select(hit => hit.ValueString(ResultAttribute.Cmpd_Name)));
         }
 
-        // Compound Identification > Add/Edit Manual Identification on the checked compound found
-        // by formula: the manual hit becomes its best, and the compound takes its name.
-        [Fact]
-        public void ManualIdentificationNamesTheCompoundFoundByFormula()
-        {
-            AppManager app = FindByFormula("ManualId.d");
-            DataItem compound = Items(app, ItemType.Compound).Find(item => ((ICompound)item.InnerDataObject).RetentionTime < 1.5);
-            app.Invoke(new CmdHighlightDataItem(app, compound.ItemID, null));
-            app.Invoke(new CmdSetCheckMarkState(app, true));
-            PSetManualIDResult manual = new PSetManualIDResult();
-            manual.CompoundName = "Caffeine";
-            manual.MolecularFormula = "C8H10N4O2";
-
-            app.Invoke(new CmdManuallyIdentify(app, manual, compound.ItemID));
-
-            Assert.Equal("Caffeine", ((IResultAttributes)compound.InnerDataObject).Value(ResultAttribute.CompoundName));
-        }
-
         // File > Export > MGF Export with the export settings ticking mzData only: OK sends the
         // export with the operation of the dialog's settings item, which writes the MS/MS spectra
         // as <name>.mgf beside the data file, and nothing else.

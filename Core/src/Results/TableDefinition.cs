@@ -221,10 +221,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     key = table.Rows.Count + 1;
                     row[link] = key;
                 }
-                // A row whose values hold no key is keyed by its result's number, else its own (the tables read each row's key).
+                // A row whose values hold no key is keyed by its number (the tables read each row's key).
                 if (table.Columns.Contains(definition.KeyAttribute.ToString()) && row.IsNull(definition.KeyAttribute.ToString()))
                 {
-                    row[definition.KeyAttribute.ToString()] = values is IdentificationResults ? ((IdentificationResults)values).ID : key;
+                    row[definition.KeyAttribute.ToString()] = key;
                 }
                 table.Rows.Add(row);
                 ITableDefinition nested = values as ITableDefinition;
