@@ -21,10 +21,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 			try
 			{
+				// The groups and types are those the data tree's items are made with: a data file's
+				// group is DATAFOLDER, a user chromatogram or spectrum is in its category's group.
 				switch(item.ItemGroup)
 				{
 					#region Results
-					case ItemGroup.Results:
+					case ItemGroup.DATAFOLDER:
 						// Tools are looked up by key on the toolbars manager, so each name here
 						// must match a tool key in that manager. The "as" cast yields null when
 						// the tool is not a PopupMenuTool, and the next line would then throw.
@@ -123,7 +125,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					#region Compounds
 					case ItemGroup.Compounds:
 
-						if (item.ItemType == ItemType.Compounds)
+						if (item.ItemType == ItemType.Compound)
 						{
 							toolToReturn = ultraToolbarsManager1.Tools["TreeviewCompoundPopup"] as Infragistics.Win.UltraWinToolbars.PopupMenuTool;
 							m_PLState.EnableDefinedColorMenuItem(toolToReturn.Tools["Assign Color Definition"]);
@@ -221,7 +223,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					#endregion
 
 					#region Chromatograms and UVChromatograms
-					case ItemGroup.Chromatograms:
+					case ItemGroup.UserChromatograms:
 
 						if (item.ItemType == ItemType.Chromatograms)
 						{
@@ -231,7 +233,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							m_PLState.EnableDeleteMenuItem(toolToReturn.Tools["Delete"]);
 							UpdateShowHideMenuItems(toolToReturn, item);
 						}
-						else if (item.ItemType == ItemType.UserChromatograms)
+						else if (item.ItemType == ItemType.Chromatogram)
 						{
 							// User chromatograms carry the extraction, smoothing, subtraction and
 							// integration commands. Items for highlighted chromatograms are
@@ -299,7 +301,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					#endregion
 					
 					#region UVSpectra
-					case ItemGroup.UVSpectra:
+					case ItemGroup.UserSpectra:
 
 						if (item.ItemType == ItemType.UVSpectra)
 						{
@@ -309,7 +311,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 							m_PLState.EnableDeleteMenuItem(toolToReturn.Tools["Delete"]);
 							UpdateShowHideMenuItems(toolToReturn, item);
 						}
-						else if (item.ItemType == ItemType.PeakSpectra)
+						else if (item.ItemType == ItemType.Spectrum)
 						{
 							// The spectrum kind picks the popup. UV evolve and non-accumulated
 							// spectra share the UV popup; every other kind gets the user-spectra

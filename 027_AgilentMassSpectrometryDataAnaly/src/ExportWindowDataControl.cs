@@ -265,6 +265,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
         case ReportContents.LibMatchSummary:
         case ReportContents.MSLibMatch:
         case ReportContents.MolFeaturePeaksView:
+        case ReportContents.SoftwareDefaultReport: // the contents the window's table exports ask for
           this.m_dialogFlavor = ExportDialogFlavor.ExportTable;
           break;
         case ReportContents.EntireTable:

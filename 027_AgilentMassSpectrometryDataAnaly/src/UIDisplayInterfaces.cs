@@ -330,8 +330,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         YAxis,
         IntegratedStickPeak,
         TreeControl,
+        /// <summary>The tree's empty space: the tree raises TreeviewSpace, the tree menu reads TreeControl.</summary>
+        TreeviewSpace = TreeControl,
         TreeviewItem,
-        TreeviewSpace,
         MethodExplorerNode,
         MethodExplorerSubstrateArea,
         SettingsEditorPanel,

@@ -64,8 +64,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             PSetParameters.Put(this, KeyAbsoluteRTTolerance, PSetParameters.DoubleAbove(0.3, DataValueType.RetentionTime, DataUnit.Minutes, 3, 0, LimitType.Inclusive), "Retention time tolerance (min)");
             PSetParameters.Put(this, KeyDoAbundNormalization, PSetParameters.Bool(false), "Normalize abundances");
             PSetParameters.Put(this, KeyUseStdsForNormalization, PSetParameters.Bool(false), "Use a standard for normalization");
-            PSetParameters.Put(this, KeyNormStdMass, PSetParameters.DoubleAbove(0.0, DataValueType.Mass, DataUnit.Daltons, 4, 0, LimitType.Inclusive), "Standard mass");
-            PSetParameters.Put(this, KeyNormStdRT, PSetParameters.DoubleAbove(0.0, DataValueType.RetentionTime, DataUnit.Minutes, 3, 0, LimitType.Inclusive), "Standard retention time");
+            PSetParameters.Put(this, KeyNormStdMass, PSetParameters.DoubleAbove(0.0, DataValueType.Mass, DataUnit.Daltons, 4, 0, LimitType.Inclusive), "Mass");
+            PSetParameters.Put(this, KeyNormStdRT, PSetParameters.DoubleAbove(0.0, DataValueType.RetentionTime, DataUnit.Minutes, 3, 0, LimitType.Inclusive), "RT");
             PSetParameters.Put(this, KeyMassRTs, new CollectionParameter<PSetMassRT>(new CoreList<PSetMassRT>(), new CoreList<PSetMassRT>()), "Retention time standards");
         }
 

@@ -85,11 +85,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         ASTM,
         AsciiDocumentWithHeader,
         CDF,
-        CommaTabText,
         DESTINATION_FILE,
         DefaultWindowsPrinter,
         Excel,
-        Excel2000File,
         File,
         Html,
         Mzml,
@@ -97,11 +95,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Preview,
         PreviewWithPrintDialogBox,
         Text,
-        TextFile,
-        Xls,
         Xml,
         XmlFile,
         mgf,
+
+        // The export dialog offers Excel and Text files; the tables write them as Excel2000File and
+        // TextFile, the export file names and settings call them Xls and CommaTabText. (In this
+        // order Mono names the values Excel and Text, as the dialog lists them.)
+        Excel2000File = Excel,
+        Xls = Excel,
+        TextFile = Text,
+        CommaTabText = Text,
     }
 
     /// <summary>The kind (template) of a report.</summary>

@@ -292,8 +292,13 @@ namespace Infragistics.Win.UltraWinGrid
             get { return AutoFitStyle == AutoFitStyle.ResizeAllColumns; }
             set { AutoFitStyle = value ? AutoFitStyle.ResizeAllColumns : AutoFitStyle.None; }
         }
-        /// <summary>How bands are laid out.</summary>
-        public ViewStyleBand ViewStyleBand { get; set; }
+        /// <summary>How bands are laid out: a child band's rows under their parent row, or beside its columns.</summary>
+        public ViewStyleBand ViewStyleBand
+        {
+            get { return m_viewStyleBand; }
+            set { m_viewStyleBand = value; if (m_grid != null) m_grid.RefreshView(); }
+        }
+        private ViewStyleBand m_viewStyleBand;
         /// <summary>Single or multiple bands.</summary>
         public ViewStyle ViewStyle { get; set; } = ViewStyle.MultiBand;
         /// <summary>How far the grid scrolls.</summary>

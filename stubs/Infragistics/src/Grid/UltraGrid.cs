@@ -672,7 +672,7 @@ namespace Infragistics.Win.UltraWinGrid
                 if (b.Index == 0) continue;
                 int n = 0;
                 foreach (UltraGridColumn c in b.Columns) if (!c.Hidden && !c.IsChaptered) n++;
-                extra = Math.Max(extra, n - columns.Count);
+                extra = Math.Max(extra, BandOffset(b, columns.Count) + n - columns.Count);
             }
             bool expander = m_layout.Bands.Count > 1;
             bool same = expander == m_hasExpander && columns.Count + extra + (expander ? 1 : 0) == m_view.ColumnCount && columns.Count == m_viewColumns.Count;
@@ -722,6 +722,18 @@ namespace Infragistics.Win.UltraWinGrid
                 if (col.Width != c.Width && c.Width > 0) col.Width = c.Width;
                 if (c.CellAppearance.TextHAlign == HAlign.Right) col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
                 else if (c.CellAppearance.TextHAlign == HAlign.Center) col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+            }
+            // Laid out horizontally, the columns past the first band's are those of the bands beside it.
+            for (int i = columns.Count + offset; i < m_view.ColumnCount; i++) m_view.Columns[i].HeaderText = string.Empty;
+            foreach (UltraGridBand b in m_layout.Bands)
+            {
+                if (b.Index == 0 || m_layout.ViewStyleBand != ViewStyleBand.Horizontal) continue;
+                List<UltraGridColumn> bandColumns = ColumnsOf(b);
+                for (int j = 0; j < bandColumns.Count; j++)
+                {
+                    int i = offset + BandOffset(b, columns.Count) + j;
+                    if (i >= columns.Count + offset && i < m_view.ColumnCount) m_view.Columns[i].HeaderText = bandColumns[j].Header.Caption;
+                }
             }
             ApplyColumnWidths();
             UltraGridBand b0 = band0;
@@ -825,8 +837,19 @@ namespace Infragistics.Win.UltraWinGrid
             if (columnIndex < offset) return null;
             UltraGridRow row = m_display[rowIndex];
             List<UltraGridColumn> cols = ColumnsOf(row.Band);
-            int i = columnIndex - offset;
-            return i < cols.Count ? row.Cells[cols[i]] : null;
+            int i = columnIndex - offset - BandOffset(row.Band, m_viewColumns.Count);
+            return i >= 0 && i < cols.Count ? row.Cells[cols[i]] : null;
+        }
+
+        /// <summary>
+        /// The view column (after the expander) a band's cells start at: the first one, the rows of a child band
+        /// under their parent row; laid out horizontally (ViewStyleBand), after the columns of its parent band.
+        /// </summary>
+        private int BandOffset(UltraGridBand band, int firstBandColumns)
+        {
+            UltraGridBand parent = band.ParentBand;
+            if (parent == null || m_layout.ViewStyleBand != ViewStyleBand.Horizontal) return 0;
+            return BandOffset(parent, firstBandColumns) + (parent.Index == 0 ? firstBandColumns : ColumnsOf(parent).Count);
         }
 
         internal UIElement HitTest(Point p)

@@ -262,8 +262,8 @@ namespace Infragistics.Win.UltraWinToolbars
         protected override ToolBase CreateInstance() { return new ButtonTool(Key); }
     }
 
-    /// <summary>A button that stays down or up; buttons of one option set are down one at a time.</summary>
-    public class StateButtonTool : ButtonToolBase
+    /// <summary>A button that stays down or up (a push button to the code that reads any button's tag); buttons of one option set are down one at a time.</summary>
+    public class StateButtonTool : ButtonTool
     {
         private bool m_checked;
         private string m_optionSetKey = string.Empty;

@@ -572,6 +572,23 @@ namespace Infragistics.Win.UltraWinTree
             try { base.OnMouseDown(e); }
             finally { UserInput--; }
         }
+        /// <summary>
+        /// Whether the view is taking the focus or a right button goes up: where no node is selected, Mono's TreeView
+        /// then selects one on its own (the top node, the node clicked).
+        /// </summary>
+        internal int SelectingOnItsOwn;
+        protected override void OnGotFocus(EventArgs e)
+        {
+            SelectingOnItsOwn++;
+            try { base.OnGotFocus(e); }
+            finally { SelectingOnItsOwn--; }
+        }
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right) SelectingOnItsOwn++;
+            try { base.OnMouseUp(e); }
+            finally { if (e.Button == MouseButtons.Right) SelectingOnItsOwn--; }
+        }
         protected override void OnKeyDown(KeyEventArgs e)
         {
             UserInput++;
@@ -623,8 +640,9 @@ namespace Infragistics.Win.UltraWinTree
             m_view.BeforeSelect += (s, e) =>
             {
                 if (m_syncing) return;
-                // The view selects a node on its own when first shown; only the user's selections count.
-                if (m_view.UserInput == 0) { e.Cancel = true; return; }
+                // The view selects a node on its own when first shown, when it takes the focus and on a right click;
+                // only the user's selections count.
+                if (m_view.UserInput == 0 || m_view.SelectingOnItsOwn > 0) { e.Cancel = true; return; }
                 UltraTreeNode n = NodeOf(e.Node);
                 if (n != null && !SetSelected(n, true, (ModifierKeys & Keys.Control) != 0)) e.Cancel = true;
             };
@@ -641,9 +659,11 @@ namespace Infragistics.Win.UltraWinTree
             };
             m_view.MouseLeave += (s, e) => { if (m_hoverNode != null) { RaiseMouseLeaveElement(new NodeSelectableAreaUIElement(null, Rectangle.Empty, m_hoverNode)); m_hoverNode = null; } };
             m_view.MouseDown += (s, e) => OnMouseDown(Translate(e));
-            m_view.MouseUp += (s, e) => OnMouseUp(Translate(e));
+            // A right click is a click wherever the button goes up, raised before the mouse up (Mono's
+            // TreeView raises it on a node only, as the button goes down).
+            m_view.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) OnMouseClick(Translate(e)); OnMouseUp(Translate(e)); };
             m_view.MouseMove += (s, e) => OnMouseMove(Translate(e));
-            m_view.MouseClick += (s, e) => OnMouseClick(Translate(e));
+            m_view.MouseClick += (s, e) => { if (e.Button != MouseButtons.Right) OnMouseClick(Translate(e)); };
             m_view.MouseDoubleClick += (s, e) => OnMouseDoubleClick(Translate(e));
             m_view.DoubleClick += (s, e) => OnDoubleClick(e);
             m_view.Click += (s, e) => OnClick(e);
