@@ -1,0 +1,280 @@
+extern alias p1;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Windows.Forms;
+using Agilent.MassSpectrometry.DataAnalysis;
+using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Infragistics.Win.UltraWinToolbars;
+using Xunit;
+using PLState = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLState;
+using PLMgrUtilities = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities;
+using UIWrapper = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.UIWrapper;
+
+namespace Tests
+{
+    // The main window's right-click menus (021): the navigator tree's node and space menus, the
+    // compound list's Display Tables Vertically and the tables' Export Window, and the dialogs
+    // the export and print menus open. The window's own handlers run on a window that holds only
+    // the menus (read from QualToolbars.xml as the window reads them) and the state they use.
+    public class ContextMenuTests : IDisposable
+    {
+        private readonly string m_root = Path.Combine(Path.GetTempPath(), "ContextMenuTests_" + Guid.NewGuid().ToString("N"));
+
+        public ContextMenuTests()
+        {
+            Directory.CreateDirectory(m_root);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(m_root, true);
+        }
+
+        // MS scans every 0.02 min over 3 min, a peak at m/z 195.0877 at 1.0 min.
+        private AppManager OpenDataFile(string name)
+        {
+            string folder = Path.Combine(m_root, name);
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder sb = new StringBuilder("Instrument = TOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 150; i++)
+            {
+                double t = i * 0.02;
+                sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n195.0877 {1}\n", t, 100 + 50000 * Math.Exp(-Math.Pow((t - 1.0) / 0.06, 2)));
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            return app;
+        }
+
+        /// <summary>The main window with its menus (as the window reads them: the root tools, the popups its panes open) and the state they ask.</summary>
+        private static Form Window(AppManager app, out UltraToolbarsManager menus, params string[] popups)
+        {
+            Type type = typeof(PLState).Assembly.GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualForm");
+            Form window = (Form)FormatterServices.GetUninitializedObject(type);
+            menus = new UltraToolbarsManager();
+            IQualToolbarManager reader = new QualToolbarManager(menus, new System.Resources.ResourceManager(
+                "Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties.QualToolbars.xml", type.Assembly));
+            reader.AddAllRootTools();
+            foreach (string popup in popups)
+            {
+                reader.GetPopupTool(popup);
+            }
+            List<UltraToolbarsManager> toolbars = new List<UltraToolbarsManager> { menus };
+            Set(window, "ultraToolbarsManager1", menus);
+            Set(window, "m_toolbars", toolbars);
+            Set(window, "m_PLState", new PLState(null, app, toolbars, null));
+            Set(window, "m_PLMgrUtilities", new PLMgrUtilities(menus, null));
+            // Every tool carries a menu tag, as the window gives them once its menus are read.
+            foreach (ToolBase tool in menus.Tools)
+            {
+                tool.SharedProps.Tag = new UIMenuTag(tool.Key);
+            }
+            return window;
+        }
+
+        private static void Set(object owner, string field, object value)
+        {
+            owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+        }
+
+        private static object Call(object owner, string method, params object[] args)
+        {
+            return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        /// <summary>A right click at a point of the navigator tree, as the mouse gives it: the tree takes the focus, the button goes down, then up.</summary>
+        private static UIDisplayContextMenuEventArgs RightClick(TreeViewUIControl tree, Point point)
+        {
+            UIDisplayContextMenuEventArgs asked = null;
+            UIUpdateContextMenuEventHandler handler = (sender, e) => asked = e;
+            tree.ShowContextMenuEvent += handler;
+            Control view = WindowDriver.Field<Control>(tree, "m_UltraTreeWrapper").Controls[0];
+            foreach (string on in new[] { "OnGotFocus", "OnMouseDown", "OnMouseUp" })
+            {
+                System.Reflection.MethodInfo raise = view.GetType().GetMethod(on, BindingFlags.NonPublic | BindingFlags.Instance, null,
+                    new[] { on == "OnGotFocus" ? typeof(EventArgs) : typeof(MouseEventArgs) }, null);
+                raise.Invoke(view, new object[] { on == "OnGotFocus" ? EventArgs.Empty : new MouseEventArgs(MouseButtons.Right, 1, point.X, point.Y, 0) });
+            }
+            tree.ShowContextMenuEvent -= handler;
+            return asked;
+        }
+
+        // A right click on the data file's node in the navigator asks for the tree's menu of that
+        // node (highlighting it first), a right click below the nodes for the tree's own menu; the
+        // window builds the data file's menu and the tree's menu for them. No menu opened: the tree
+        // raised no click below its nodes, the window's tree menu read another location for its
+        // space, and picked the data file's menu by a group no data file has.
+        [Fact]
+        public void RightClicksInTheNavigatorOpenTheDataFilesMenuAndTheTreesMenu()
+        {
+            AppManager app = OpenDataFile("Tree.d");
+            IDataItem file = app.QueryForDataItems(AnalysisQuery()).Single();
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(300, 400);
+                TreeViewUIControl tree = new TreeViewUIControl();
+                tree.Dock = DockStyle.Fill;
+                form.Controls.Add(tree);
+                form.Show();
+                foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId))
+                {
+                    ((IUIUpdateDisplay)tree).AddItem(item, false);
+                }
+                Application.DoEvents();
+                List<int> highlighted = new List<int>();
+                tree.ChangeHighlightEvent += (sender, e) => highlighted.Add(e.ElementId);
+                TreeView view = (TreeView)WindowDriver.Field<Control>(tree, "m_UltraTreeWrapper").Controls[0];
+                Rectangle node = view.Nodes[0].Bounds;
+
+                UIDisplayContextMenuEventArgs onFile = RightClick(tree, new Point(node.X + 5, node.Y + node.Height / 2));
+                UIDisplayContextMenuEventArgs onSpace = RightClick(tree, new Point(5, view.ClientSize.Height - 5));
+
+                Assert.Equal(new[] { file.ItemID }, highlighted);
+                Assert.Equal(ContextMenuLocation.TreeviewItem, onFile.Location);
+                Assert.Equal(file.ItemID, onFile.DataItem.ItemID);
+                Assert.Equal(ContextMenuLocation.TreeControl, onSpace.Location);
+                UltraToolbarsManager menus;
+                Form window = Window(app, out menus, "TreeviewPopupMenu", "TreeviewAnalysisPopup");
+                Assert.Equal("TreeviewAnalysisPopup", ((PopupMenuTool)Call(window, "TreeviewMenu_Opened", onFile)).Key);
+                Assert.Equal("TreeviewPopupMenu", ((PopupMenuTool)Call(window, "TreeviewMenu_Opened", onSpace)).Key);
+                form.Close();
+            }
+        }
+
+        private static DataItemQueryBuilder AnalysisQuery()
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Analysis);
+            return query;
+        }
+
+        // A user chromatogram (the TIC), a user spectrum (of its peak) and a found compound each
+        // get their menu: the window picks a node's menu by the item's group and type, and named
+        // groups and types the data items are not made with.
+        [Fact]
+        public void TheNavigatorsUserChromatogramUserSpectrumAndCompoundGetTheirMenus()
+        {
+            AppManager app = OpenDataFile("Menus.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, true, null));
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, null, null));
+            List<DataItem> items = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId);
+            DataItem tic = items.Single(i => i.ItemType == ItemType.Chromatogram && i.ItemGroup == ItemGroup.UserChromatograms);
+            DataItem spectrum = items.First(i => i.ItemType == ItemType.Spectrum && i.ItemGroup == ItemGroup.UserSpectra);
+            DataItem compound = items.First(i => i.ItemType == ItemType.Compound);
+            UltraToolbarsManager menus;
+            Form window = Window(app, out menus, "TreeviewUserChromPopup", "TreeviewUserSpectraPopup", "TreeviewCompoundPopup");
+            Set(window, "m_chromResultsWrapper", new UIWrapper((QualAppUIComponents)0, new Panel(), app, null, null, 0, 0, null, null));
+
+            Assert.Equal("TreeviewUserChromPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", tic)).Key);
+            Assert.Equal("TreeviewUserSpectraPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", spectrum)).Key);
+            Assert.Equal("TreeviewCompoundPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", compound)).Key);
+        }
+
+        // Compound list right-click > Display Tables Vertically switches the list's nesting: the
+        // handler read the tool's menu tag through a push button, and the tool is a state button
+        // (QualToolbars.xml), which was none.
+        [Fact]
+        public void DisplayTablesVerticallySwitchesTheCompoundListsLayout()
+        {
+            AppManager app = OpenDataFile("Vertical.d");
+            UltraToolbarsManager menus;
+            Form window = Window(app, out menus, "CompoundListPopupMenuTool");
+            UIWrapper list = new UIWrapper(QualAppUIComponents.CompoundTable, new Panel(), app, null, null, 0, 0,
+                () => new CombinedCompoundTable(), null, "CompoundListPopupMenuTool");
+            list.Create(null);
+            WindowDriver.Field<PLMgrUtilities>(window, "m_PLMgrUtilities").IUIWrappers[list.Id] = list;
+            PopupMenuTool menu = (PopupMenuTool)menus.Tools["CompoundListPopupMenuTool"];
+            // The menu's opening handler tags it with the list it opened on.
+            ((IUIMenuTag)menu.SharedProps.Tag).QualAppUIComponents = list.Id;
+            bool horizontal = list.IUINestedTableDisplay.NestHorizontally;
+
+            Call(window, "DisplayTablesVerticallyItemsMenuItem_Click", null, new ToolClickEventArgs(menu.Tools["Display Tables Vertically"], null));
+
+            Assert.NotEqual(horizontal, list.IUINestedTableDisplay.NestHorizontally);
+            list.Destroy();
+        }
+
+        // Export Window of the integration peak list (as of the compound list and the spectrum peak
+        // list): the Export Table dialog lays itself out for the contents the window's table export
+        // gives it (it threw on them), its file type is the stored one, and the table is written
+        // where the window's OK puts it. Text was a type the export's file naming and the table
+        // did not know.
+        [Fact]
+        public void ExportWindowOfAPeakListWritesTheTableTheExportTableDialogSetsUp()
+        {
+            AppManager app = OpenDataFile("Export.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, false, null));
+            PSetReportCommandTableExport original = new PSetReportCommandTableExport();
+            PSetReportCommandTableExport command = new PSetReportCommandTableExport();
+            command.SelectedContents = ReportContents.SoftwareDefaultReport;
+            using (ExportWindowDataControl dialog = new ExportWindowDataControl())
+            {
+                ((IParamControl)dialog).ParameterSets = new PSetReferences[] { new PSetReferences(original, command) };
+
+                Assert.Equal("All Rows", dialog.Controls.Find("m_RadioButtonAllResults", true)[0].Text);
+                Assert.Equal("Text", dialog.Controls.Find("m_ComboFileType", true)[0].Text);
+                ((IParamControl)dialog).Reset();
+            }
+            using (Form form = new Form())
+            {
+                IntegrationPeakListTable table = new IntegrationPeakListTable();
+                form.Controls.Add(table);
+                form.Show();
+                IDataItem[] highlighted = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId)
+                    .Where(i => i.ItemType == ItemType.Chromatogram).ToArray<IDataItem>();
+                p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities.LoadFirstIntoTable(highlighted, false, false, table, null);
+                Application.DoEvents();
+                command.DestinationPath = QualUtilities.AutoGenerateExportFilePath(command, (IAnalysis)app.QueryForDataItems(AnalysisQuery()).Single().DataObj);
+
+                ((IUITableDisplay)table).Export(command);
+
+                Assert.Equal(Path.Combine(m_root, "Export.CSV"), command.DestinationPath);
+                string[] lines = File.ReadAllLines(command.DestinationPath);
+                Assert.StartsWith("CENTERX,", lines[0]);
+                Assert.StartsWith("0.99", lines[1]);
+                form.Close();
+            }
+        }
+
+        // File > Export > ASR Export and File > Print > Print Analysis Report: the data file list
+        // of the dialog stays below the settings panel and above the buttons, whether the panel is
+        // smaller (OK and Cancel were cut off under the list) or larger (the list covered it).
+        [Fact]
+        public void TheExportAndPrintDialogsKeepTheirFileListBetweenThePanelAndTheButtons()
+        {
+            AppManager app = OpenDataFile("Dialogs.d");
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem[] sections = app.QueryForDataItems(query);
+            foreach (string key in new[] { "ExportASRAS", "PrintQualAnalysisReportOptions" })
+            {
+                ISettingsEditorItem item = sections.Select(i => i.DataObj as ISettingsEditorItem).First(e => e != null && e.SettingsEditorKey == key);
+                using (SelectAnalysisAndUIHostDialog dialog = new SelectAnalysisAndUIHostDialog(item, string.Empty))
+                {
+                    dialog.ShowButtons = DialogButtons.OK | DialogButtons.Cancel;
+                    dialog.Show();
+                    Application.DoEvents();
+                    Control panel = WindowDriver.Field<Panel>(dialog, "m_HostPanel");
+                    Control files = WindowDriver.Field<Control>(dialog, "m_selectAnalysisListControl");
+                    Control ok = WindowDriver.Field<Button>(dialog, "m_buttonOK");
+
+                    Assert.True(panel.Bottom <= WindowDriver.Field<Label>(dialog, "m_labelFiles").Top, key);
+                    Assert.True(files.Bottom <= ok.Top, key);
+                    Assert.True(ok.Bottom <= dialog.ClientSize.Height, key);
+                    dialog.Close();
+                }
+            }
+        }
+    }
+}
