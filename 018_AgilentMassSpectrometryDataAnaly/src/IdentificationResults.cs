@@ -166,6 +166,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set { m_id = value; }
         }
 
+        /// <summary>
+        /// Numbers a result added below this level that has no number yet, one above the largest
+        /// there: the commands pick a hit by its number (best hit, delete).
+        /// </summary>
+        protected override bool VAddingItem(IIdentificationResults item)
+        {
+            IdentificationResults result = item as IdentificationResults;
+            if (result != null && result.m_id == 0)
+            {
+                foreach (IIdentificationResults existing in this)
+                {
+                    IdentificationResults other = existing as IdentificationResults;
+                    result.m_id = other != null && other.m_id > result.m_id ? other.m_id : result.m_id;
+                }
+                result.m_id++;
+            }
+            return true;
+        }
+
         public bool Best
         {
             get { return m_best; }

@@ -345,9 +345,11 @@ namespace Tests
             }
         }
 
-        // Compound Identification > Run Compound DB Search on a compound found by formula: the
-        // window hands the command's changes to the navigator tree, whose node then reads the
-        // compound's new label; Edit > Undo and Redo hand the tree theirs.
+        // Compound Identification > Run Compound DB Search on a compound found by formula, then its
+        // database hit made the best one (the command of the hit tables' best-hit choice; the
+        // find-by-formula hit ranks first): the window hands the commands' changes to the navigator
+        // tree, whose node then reads the compound's new label; Edit > Undo and Redo hand the tree
+        // theirs.
         [Fact]
         public void TheNavigatorShowsTheNameADatabaseSearchGivesTheCompound()
         {
@@ -402,6 +404,9 @@ namespace Tests
                 Assert.Equal("Cpd 1: 1.000", node.Text);
 
                 handOver(app.Invoke(new CmdDBSearchCompound(app)));
+                ICombinedIDResultsPlus hits = (ICombinedIDResultsPlus)((ICompound)compound.InnerDataObject).ResultList.ResultOfType(typeof(ICombinedIDResultsPlus));
+                IMergedIDHitPlus found = new List<IMergedIDHitPlus>(hits.MergedIDHitsPlus).Find(hit => hit.IdentificationTechniques.Contains(CombineUtil.DBSearch_Tech));
+                handOver(app.Invoke(new CmdChangeCombinedResultBestHit(app, compound.ItemID, (int)found.ID, true)));
                 Assert.Equal("Cpd 1: Caffeine", node.Text);
 
                 handOver(app.Undo(1));
