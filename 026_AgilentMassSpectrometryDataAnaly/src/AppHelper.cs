@@ -103,6 +103,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return false;
                 case SpecType.MassSpec:
                 case SpecType.MS: // the type the main window extracts spectra as
+                case SpecType.CompoundSpectrum: // a found compound's (molecular feature's) spectrum
                 case SpecType.MassSpecPeakList:
                 case SpecType.MassSpecDeconvoluted:
                 case SpecType.MassSpecDeisotoped:

@@ -183,6 +183,22 @@ namespace Tests
             }
         }
 
+        // Compound Identification > Run Spectrum MFG on a molecular feature's spectrum (typed as a
+        // compound spectrum): a mass spectrum to the command, which gives it the formulas.
+        [Fact]
+        public void SpectrumMfgOfAMolecularFeaturesSpectrumGeneratesItsFormulas()
+        {
+            AppManager app = Open("FeatureMfg.d");
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, null, null));
+            DataItem spectrum = Items(app, ItemType.Spectrum).Find(item => ((ISpectrum)item.InnerDataObject).Description.SpecType == SpecType.CompoundSpectrum);
+            app.Invoke(new CmdHighlightDataItem(app, spectrum.ItemID, null));
+
+            app.Invoke(new CmdMFGSpectrum(app, new double[] { 195.0877 }));
+
+            ICombinedIDResultsPlus results = (ICombinedIDResultsPlus)((IFXData)spectrum.InnerDataObject).ResultList.ResultOfType(typeof(ICombinedIDResultsPlus));
+            Assert.Contains("C8H10N4O2", results.MergedIDHitsPlus.Select(hit => hit.SummaryMoleculeFormula.Replace(" ", "")));
+        }
+
         // Spectra > Run Spectrum DB Search on the spectrum the window extracts over the morphine
         // peak (as SpecType.MS): the .csv database names it.
         [Fact]
