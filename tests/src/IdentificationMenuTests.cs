@@ -199,6 +199,29 @@ namespace Tests
             Assert.Contains("C8H10N4O2", results.MergedIDHitsPlus.Select(hit => hit.SummaryMoleculeFormula.Replace(" ", "")));
         }
 
+        // The compound checked in the navigator (its check box sends CmdMarkDataItem), then the
+        // dialog's OK: the manual hit is the best of the compound's hits (its find-by-formula hit
+        // among them), so the compound takes its name; Edit > Undo gives the earlier name back.
+        [Fact]
+        public void ManualIdentificationNamesTheCompoundFoundByFormula()
+        {
+            AppManager app = FindByFormula("ManualId.d");
+            DataItem compound = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Find(
+                item => item.ItemType == ItemType.Compound && ((ICompound)item.InnerDataObject).RetentionTime < 1.5);
+            ICompound caffeine = (ICompound)compound.InnerDataObject;
+            string found = ((IResultAttributes)caffeine).ValueString(ResultAttribute.CompoundName);
+            app.Invoke(new CmdMarkDataItem(app, compound.ItemID));
+            PSetManualIDResult manual = new PSetManualIDResult();
+            manual.CompoundName = "Caffeine";
+            manual.MolecularFormula = "C8H10N4O2";
+            manual.IonSpecies = "(M+H)+";
+
+            app.Invoke(new CmdManuallyIdentify(app, manual, compound.ItemID));
+
+            Assert.Equal("Caffeine", ((IResultAttributes)caffeine).ValueString(ResultAttribute.CompoundName));
+            app.Undo(1);
+            Assert.Equal(found, ((IResultAttributes)caffeine).ValueString(ResultAttribute.CompoundName));
+        }
         // Spectra > Run Spectrum DB Search on the spectrum the window extracts over the morphine
         // peak (as SpecType.MS): the .csv database names it.
         [Fact]
