@@ -253,7 +253,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// pset must not be null, since Clone is called on it directly. All changes are made to the
-        /// clone, not to pset. For the seven export operations listed, every flag is cleared and only
+        /// clone, not to pset. For the nine export operations listed, every flag is cleared and only
         /// the matching format is set. Any other operation keeps the stored flags as they are.
         /// </summary>
         private IPSetExportSelection GetExportSelection(IPSetExportSelection pset)
@@ -289,6 +289,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case AppOperations.ExportMGF:
                     exportSelection.ClearAllFlags();
                     exportSelection.SetExportFlag(ExportFormat.Mgf, true);
+                    break;
+                case AppOperations.ExportASR:
+                    exportSelection.ClearAllFlags();
+                    exportSelection.SetExportFlag(ExportFormat.Asr, true);
+                    break;
+                case AppOperations.ExportInclusionList:
+                    exportSelection.ClearAllFlags();
+                    exportSelection.SetExportFlag(ExportFormat.ExportInclusionList, true);
                     break;
             }
             return exportSelection;
