@@ -225,7 +225,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 results = m_DataHierarchy.QueryForDataItems(queryBuilder);
                 // An item under another one found is deleted with it (the tree lists parents first).
                 List<DataItem> below = new List<DataItem>();
-                results = Array.FindAll(results, delegate(DataItem item) { bool top = !below.Contains(item); if (top) below.AddRange(m_DataHierarchy.GetSubtreeDataItems(item.ItemID)); return top; });
+                List<DataItem> top = new List<DataItem>();
+                foreach (DataItem item in results)
+                {
+                    if (!below.Contains(item))
+                    {
+                        top.Add(item);
+                        below.AddRange(m_DataHierarchy.GetSubtreeDataItems(item.ItemID));
+                    }
+                }
+                results = top.ToArray();
 
                 RemoveCpdLabelFromChrom(results, actions);
 

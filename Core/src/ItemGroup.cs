@@ -28,8 +28,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  DifferentialAnalysisResult, DifferentialBaseline, DifferentialRegions,
  DifferentialStructureIdDiffCpd, DifferentialStructureIdReference, EditData, EndPointSpectra,
  FindMolecularFeaturesFilter, FindMolecularFeaturesIonSeriesFilter,
-        // A found compound's chromatograms and spectra are filed under Analysis; Copy Compound Chromatogram
-        // to Results (and Clear Spectrum Results) name that group Identification. The members after it keep their values.
+// A found compound's chromatograms and spectra are filed under Analysis; Copy Compound Chromatogram
+// to Results (and Clear Spectrum Results) name that group Identification. The members after it keep their values.
  IAnalysis, Identification = Analysis, Manual = IAnalysis + 2, ManualMinedSpectrum, Manual_New, MassSpectra,
  Method, MethodCategory, MethodSettingsDocument, MsAnalysesRoot, MsCompoundResultsRoot,
  MsPeakResult, MyList, Outputs, PeakChromatogramsRoot, PrecursorMsMsChrom,
