@@ -301,6 +301,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					#endregion
 					
 					#region UVSpectra
+					case ItemGroup.ViewPreview:
 					case ItemGroup.UserSpectra:
 
 						if (item.ItemType == ItemType.UVSpectra)

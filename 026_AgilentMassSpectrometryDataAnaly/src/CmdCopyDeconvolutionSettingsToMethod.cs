@@ -164,7 +164,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
                 else
                 {
-                    resultItem = AddNewSpectrum(nextCopiedData.DataSourceID, theClone, ItemGroup.Analysis,
+                    resultItem = AddNewSpectrum(nextCopiedData.DataSourceID, theClone, ItemGroup.Results,
                         nextCopiedData.SourceItemId, nextCopiedData.SourceSubId, newTopLevelItem, GeneratedActions);
                     newTopLevelItem = false;
                 }

@@ -128,7 +128,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 case ItemGroup.BinaryMSSpecItemGroup:
                 case ItemGroup.ViewPreview:
-                case ItemGroup.Analysis: // the spectra Copy to User Spectra makes
                     return sAnalysis.UserSpectraId;
 
                 case ItemGroup.SpectrumSearchResultDataCategory:

@@ -140,7 +140,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 case ItemGroup.BinaryMSSpecItemGroup:
                 case ItemGroup.ViewPreview:
-                case ItemGroup.Analysis: // the spectra Copy to User Spectra makes
                     return m_userSpectraId;
 
                 case ItemGroup.SpectrumSearchResultDataCategory:

@@ -40,7 +40,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  Sample, SampleAnalysis, SampleSequenceMatch, SavedCrawlerTables,
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
  SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
- TargetFormulaLibraryResults, Temporary, UVSpectra, UserData, UserSpectrum,
+ TargetFormulaLibraryResults, Temporary, UVSpectra, UserSpectrum = UVSpectra + 2,
  CompoundIDTable,
         // The compare viewer reads the sample's data of a differential compound (its extraction
         // files it as the sample analysis's) under this name.
@@ -52,7 +52,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // Preview spectra (the TIC's spectra) are the temporary ones; the views file them with the
         // user spectra.
         ViewPreview = Temporary, TIC = Temporary,
-        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup,
+        BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup, UserData = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,
         // The deconvolution mirror plot and its spectra: its creator, invert, difference and offset

@@ -180,6 +180,37 @@ namespace Tests
             Assert.Equal("TreeviewCompoundPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", compound)).Key);
         }
 
+        // The spectrum of a range of the TIC, its copy (Spectra > Copy to User Spectra) and a
+        // background spectrum (Copy to Background Spectrum) each get their menu, the user spectra's
+        // Recalibrate taking the spectrum. None opened: the window takes user spectra under their
+        // category's group, background spectra under UserData and BackgroundSpectra, and the
+        // preview is made under ViewPreview, the copy under Analysis, the background under its
+        // category's group as a Spectrum.
+        [Fact]
+        public void TheNavigatorsPreviewCopiedAndBackgroundSpectraGetTheirMenus()
+        {
+            AppManager app = OpenDataFile("Spectra.d");
+            DataItem tic = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Single(i => i.ItemType == ItemType.Chromatogram);
+            RangeCollection range = new RangeCollection();
+            range.Add(new MinMaxRange(0.95, 1.05));
+            app.Invoke(new CmdExtractSpectrum(app, range, ExtractedSpectrumDestination.Preview, tic.ItemID, new int[] { tic.DataSourceID }, SpecType.MS));
+            app.Invoke(new CmdCopySelectedSpectraToUserSpectra(app));
+            List<DataItem> spectra = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Spectrum);
+            UltraToolbarsManager menus;
+            Form window = Window(app, out menus, "TreeviewUserSpectraPopup", "TreeviewBackgroundSpectraPopup");
+
+            Assert.Equal(2, spectra.Count);
+            foreach (DataItem spectrum in spectra)
+            {
+                Assert.Equal("TreeviewUserSpectraPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", spectrum)).Key);
+                Assert.Same(spectrum, ((IUIMenuTag)menus.Tools["Recalibrate"].SharedProps.Tag).IDataItem);
+            }
+            app.Invoke(new CmdHighlightDataItem(app, spectra[1].ItemID, null));
+            app.Invoke(new CmdSetBackgroundSpectrum(app));
+            DataItem background = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Single(i => i.ItemType == ItemType.Spectrum && i.ItemGroup == ItemGroup.Background);
+            Assert.Equal("TreeviewBackgroundSpectraPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", background)).Key);
+        }
+
         // Compound list right-click > Display Tables Vertically switches the list's nesting: the
         // handler read the tool's menu tag through a push button, and the tool is a state button
         // (QualToolbars.xml), which was none.

@@ -50,7 +50,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         AnalysisItem = 13,
         AppSettings = 14,
         AppSettingsImage = 15,
-        BackgroundSpectra = 16,
+        // The navigator's menu takes a background spectrum under this.
+        BackgroundSpectra = Spectrum,
         BottomSnapshotGraphics = 17,
         Category = Folder,
         CategoryNode = Folder,
