@@ -110,7 +110,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // try to retrieve selected spectrum
                 queryBuilder = new DataItemQueryBuilder();
                 queryBuilder.AddCondition(DataItemXMLAttrs.CheckMarkState, CompareOptions.EqualCaseSensitive, CheckMarkStatus.CheckedState);
-                queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Chromatogram);
+                queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualCaseSensitive, ItemType.Spectrum);
                 queryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.EqualCaseSensitive, ItemGroup.SpectraUnknown);
                 queryResult = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
                 if (queryResult.Length <= 0)

@@ -39,7 +39,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
  ResultCompoundsRoot, ResultFile, ResultsRoot, Route, Row, SOURCEMETHOD,
  Sample, SampleAnalysis, SampleSequenceMatch, SavedCrawlerTables,
  SavedMobilityTables, ScaledSpectrum, ScriptFormulaItem, Sequences, SettingFormulaItem, Smoothed,
- SpectraUnknown, SpectrumSearchResultDataCategory, Subtracted, Summed,
+ SpectrumSearchResultDataCategory = Smoothed + 2, Subtracted, Summed,
  TargetFormulaLibraryResults, Temporary, UVSpectra, UserSpectrum = UVSpectra + 2,
  CompoundIDTable,
         // The compare viewer reads the sample's data of a differential compound (its extraction
@@ -50,8 +50,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CHROMATOGRAM = BinaryCompoundChromItemGroup, User = BinaryCompoundChromItemGroup, ExtractedCharacteristics = BinaryCompoundChromItemGroup, Default = BinaryCompoundChromItemGroup, Unknown = BinaryCompoundChromItemGroup,
         Spectra = BinaryMSSpecItemGroup, SPECTRA = BinaryMSSpecItemGroup, Standard = BinaryMSSpecItemGroup, Results = BinaryMSSpecItemGroup, PeakSpectrum = BinaryMSSpecItemGroup, Spec_MS__Imported = BinaryMSSpecItemGroup,
         // Preview spectra (the TIC's spectra) are the temporary ones; the views file them with the
-        // user spectra.
-        ViewPreview = Temporary, TIC = Temporary,
+        // user spectra, and manual identification takes the checked ones under SpectraUnknown.
+        ViewPreview = Temporary, TIC = Temporary, SpectraUnknown = Temporary,
         BACKGROUNDFOLDER = BackgroundSpecItemGroup, Background = BackgroundSpecItemGroup, BackgroundSpectrum = BackgroundSpecItemGroup, BackGroundSpectrum = BackgroundSpecItemGroup, BackgroundSpectra = BackgroundSpecItemGroup, BackgroundSubtraction = BackgroundSpecItemGroup, UserData = BackgroundSpecItemGroup,
         // Found and imported compounds go under the analysis's compounds category.
         Compounds = CompoundCategory, FoundPeaks = CompoundCategory,

@@ -222,6 +222,38 @@ namespace Tests
             app.Undo(1);
             Assert.Equal(found, ((IResultAttributes)caffeine).ValueString(ResultAttribute.CompoundName));
         }
+
+        // Add/Edit Manual Identification on a checked user spectrum (the window's extraction over
+        // the caffeine peak, searched in the database): the manual hit becomes its best. "No
+        // compounds selected": the command took checked chromatograms of group SpectraUnknown, a
+        // group no item is made under.
+        [Fact]
+        public void ManualIdentificationNamesTheCheckedUserSpectrum()
+        {
+            AppManager app = Open("SpectrumManualId.d");
+            string database = Path.Combine(m_root, "Compounds.csv");
+            File.WriteAllText(database, "Formula,Mass,Compound name\nC8H10N4O2,194.08038,Caffeine\n");
+            PSetCpdDatabase db = (PSetCpdDatabase)((IParameterSet)app[QualDAMethod.ParamKeyCpdDBLocation]).Clone();
+            db.DatabasePath = database;
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { db }));
+            DataItem tic = Items(app, ItemType.Chromatogram)[0];
+            RangeCollection peak = new RangeCollection();
+            peak.Add(new MinMaxRange(0.98, 1.02));
+            app.Invoke(new CmdExtractSpectrum(app, peak, ExtractedSpectrumDestination.Preview, tic.ItemID, new int[] { tic.DataSourceID }, SpecType.MS));
+            DataItem spectrum = Items(app, ItemType.Spectrum)[0];
+            app.Invoke(new CmdDBSearchSpectrum(app, new double[] { 195.0877 }));
+            app.Invoke(new CmdMarkDataItem(app, spectrum.ItemID));
+            PSetManualIDResult manual = new PSetManualIDResult();
+            manual.CompoundName = "Guaranine";
+            manual.MolecularFormula = "C8H10N4O2";
+            manual.IonSpecies = "(M+H)+";
+
+            app.Invoke(new CmdManuallyIdentify(app, manual, spectrum.ItemID));
+
+            ICombinedIDResultsPlus results = (ICombinedIDResultsPlus)((IFXData)spectrum.InnerDataObject).ResultList.ResultOfType(typeof(ICombinedIDResultsPlus));
+            Assert.Equal("Guaranine", ((IResultAttributes)results.GetBest()).ValueString(ResultAttribute.Cmpd_Name));
+        }
+
         // Spectra > Run Spectrum DB Search on the spectrum the window extracts over the morphine
         // peak (as SpecType.MS): the .csv database names it.
         [Fact]
