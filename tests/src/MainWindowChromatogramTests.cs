@@ -258,5 +258,24 @@ namespace Tests
                 form.Close();
             }
         }
+
+        // Create Compound from Spectra (CmdCreateCompound) on the spectrum of a TIC peak after
+        // Clear Chromatogram Results: the compound is made, without the peak's values. It threw a
+        // NullReferenceException, as clearing the results left the TIC no peak list to look the
+        // peak up in.
+        [Fact]
+        public void ACompoundIsMadeFromAPeakSpectrumAfterItsChromatogramsResultsAreCleared()
+        {
+            AppManager app = OpenDataFile("Clear.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, true, null));
+            app.Invoke(new CmdHighlightDataItem(app, Chromatograms(app)[0].ItemID, null));
+            app.Invoke(new CmdClearChromProcessingResults(app, false));
+            DataItem spectrum = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).First(i => i.ItemType == ItemType.Spectrum);
+            app.Invoke(new CmdHighlightDataItem(app, spectrum.ItemID, null));
+
+            app.Invoke(new CmdCreateCompound(app, null, null));
+
+            Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Compound));
+        }
     }
 }

@@ -192,14 +192,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Drops the results; a spectrum keeps its peak list (the results are what was found on
-        /// its peaks). Returns whether anything was dropped.
+        /// its peaks), a chromatogram an empty one (its peaks are results; the peak spectra and
+        /// compounds made from them look their peaks up in it). Returns whether anything was
+        /// dropped.
         /// </summary>
         public bool ClearResults()
         {
-            IPeakList peaks = this is ISpectrum ? PeakList : null;
-            if (m_results.Count == (peaks == null ? 0 : 1))
+            IPeakList peaks = PeakList;
+            if (m_results.Count == (peaks == null ? 0 : 1) && (peaks == null || this is ISpectrum || peaks.Count == 0))
             {
                 return false;
+            }
+            if (peaks != null && !(this is ISpectrum))
+            {
+                peaks = peaks.Clone();
+                peaks.Clear();
             }
             m_results = new ResultList(true);
             PeakList = peaks;
