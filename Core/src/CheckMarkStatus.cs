@@ -19,7 +19,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>The item's check mark is clear.</summary>
         Unchecked,
         Clear = Unchecked,
-        UserCheckedUnMarked = Unchecked,
         TreeNotMarked = Unchecked,
 
         /// <summary>The item's check mark is set.</summary>
@@ -31,8 +30,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         TreeMarked = Checked,
         MarkedForExport = Checked,
 
-        /// <summary>The item is not exhibited.</summary>
+        /// <summary>The item is not exhibited (the user's Hide sets it: the panes drop the item).</summary>
         NoChange,
+        UserCheckedUnMarked = NoChange,
 
         /// <summary>A simple check mark: the item shows.</summary>
         Simple,

@@ -277,5 +277,44 @@ namespace Tests
 
             Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Compound));
         }
+
+        // Hide Highlighted (CmdSetCheckMarkState, false) on the TIC, its changes handed to the
+        // chromatogram pane as the window hands them, takes the TIC off the pane; Show All Items
+        // (CmdFind, ShowAll) brings it back. The pane kept drawing it: the user's unmark was the
+        // plain Unchecked state, which leaves an item exhibited.
+        [Fact]
+        public void HideHighlightedTakesTheTicOffTheChromatogramPaneAndShowAllItemsBringsItBack()
+        {
+            AppManager app = OpenDataFile("Hide.d");
+            using (Form form = new Form())
+            using (ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay())
+            {
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(Chromatograms(app)[0], false);
+                Action<object> handOver = delegate(object done)
+                {
+                    ActionItemCollection actions = (ActionItemCollection)done;
+                    plot.Pause();
+                    for (int i = 0; i < actions.Count; i++)
+                    {
+                        IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                        if (change != null && change.DataItem.ItemType == ItemType.Chromatogram)
+                        {
+                            plot.UpdateItem(change, false);
+                        }
+                    }
+                    plot.Resume();
+                };
+
+                handOver(app.Invoke(new CmdSetCheckMarkState(app, false)));
+                Assert.Equal(0, plot.Panes.RowCount);
+
+                handOver(app.Invoke(new CmdFind(app, null, FindActions.ShowAll)));
+                Assert.Equal(1, plot.Panes.RowCount);
+                form.Close();
+            }
+        }
     }
 }
