@@ -117,6 +117,102 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             return folder;
         }
 
+        /// <summary>
+        /// The export of a plot window (its Export Window, the Export Graphics dialog) as a file of
+        /// the type chosen: Text the points of the chromatograms (contents XIC) or spectra the
+        /// window shows (every one, or the highlighted ones) as lines of delimited text, Excel as
+        /// the rows of a workbook; each data file's to a file beside it, or all to the file
+        /// specified. Other types are no data export: false, the caller writes its report.
+        /// </summary>
+        protected bool ExportPlotData(IPSetReportCommand paramSet, IAnalysis[] analyses)
+        {
+            if (paramSet == null || (paramSet.SelectedDestination != ReportDestination.Text && paramSet.SelectedDestination != ReportDestination.Excel))
+            {
+                return false;
+            }
+            Dictionary<string, List<object[]>> files = new Dictionary<string, List<object[]>>();
+            foreach (IAnalysis analysis in analyses)
+            {
+                string path = paramSet.UseDefaultFilename ? QualUtilities.AutoGenerateExportFilePath(paramSet, analysis) : paramSet.DestinationPath;
+                List<object[]> rows;
+                if (!files.TryGetValue(path, out rows))
+                {
+                    files[path] = rows = new List<object[]>();
+                }
+                foreach (IDataItem item in ItemsOf(AnalysisItem(analysis)))
+                {
+                    IFXData data = item.InnerDataObject as IFXData;
+                    IPlotPreferences shown = item.DisplayPreferences as IPlotPreferences;
+                    if (data == null || shown == null || !shown.Exhibit || (data is IChromatogram) != (paramSet.SelectedContents == ReportContents.XIC)
+                        || (paramSet.ResultsToInclude == ContentToInclude.HighlightedRows && !shown.Highlighted))
+                    {
+                        continue;
+                    }
+                    if (rows.Count > 0)
+                    {
+                        rows.Add(new object[0]);
+                    }
+                    rows.Add(new object[] { shown.Description });
+                    rows.Add(new object[] { AxisTitle(shown.XAxisLabel, shown.XAxisUnitLabel), AxisTitle(shown.YAxisLabel, shown.YAxisUnitLabel) });
+                    for (int i = 0; i < data.Count; i++)
+                    {
+                        rows.Add(new object[] { data.XYStore.GetX(i), data.XYStore.GetY(i) });
+                    }
+                }
+            }
+            foreach (KeyValuePair<string, List<object[]>> file in files)
+            {
+                if (paramSet.SelectedDestination == ReportDestination.Excel)
+                {
+                    Infragistics.Excel.Workbook workbook = new Infragistics.Excel.Workbook();
+                    Infragistics.Excel.Worksheet sheet = workbook.Worksheets.Add(string.IsNullOrEmpty(paramSet.TableTitle) ? "Data" : paramSet.TableTitle);
+                    for (int r = 0; r < file.Value.Count; r++)
+                    {
+                        for (int c = 0; c < file.Value[r].Length; c++)
+                        {
+                            sheet.Rows[r].Cells[c].Value = file.Value[r][c];
+                        }
+                    }
+                    workbook.Save(file.Key);
+                }
+                else
+                {
+                    StringBuilder text = new StringBuilder();
+                    foreach (object[] row in file.Value)
+                    {
+                        for (int c = 0; c < row.Length; c++)
+                        {
+                            text.Append(c == 0 ? string.Empty : paramSet.Delimiter).Append(Convert.ToString(row[c], CultureInfo.InvariantCulture));
+                        }
+                        text.AppendLine();
+                    }
+                    File.WriteAllText(file.Key, text.ToString());
+                }
+                m_writtenFiles.Add(file.Key);
+            }
+            return true;
+        }
+
+        private static string AxisTitle(string label, string unit)
+        {
+            return string.IsNullOrEmpty(unit) ? label : label + " (" + unit + ")";
+        }
+
+        /// <summary>The data item of an analysis (null when none shows it).</summary>
+        private IDataItem AnalysisItem(IAnalysis analysis)
+        {
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Analysis);
+            foreach (IDataItem item in m_app == null ? new IDataItem[0] : m_app.QueryForDataItems(query))
+            {
+                if (AnalysesOf(new IDataItem[] { item }).Contains(analysis))
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+
         /// <summary>The folder a report of this kind and data file goes to (see the class remarks).</summary>
         protected string ReportFolder(string kind, IAnalysis analysis)
         {
@@ -737,7 +833,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <summary>
     /// The report generator of the report commands (AppManager.ReportGenerator): a report of the
     /// contents the command selects for the selected data files, written with the data file
-    /// report settings of the current method.
+    /// report settings of the current method; a plot window's Text or Excel export writes the
+    /// plotted data instead (<see cref="ReportGeneratorBase.ExportPlotData"/>).
     /// </summary>
     public class QualReportGenerator : ReportGeneratorBase, IReportGenerator, IInterruptAlgorithm
     {
@@ -760,6 +857,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             ReportContents contents = paramSet == null ? ReportContents.SoftwareDefaultReport : paramSet.SelectedContents;
             IAnalysis[] analyses = selectedAnalyses ?? new IAnalysis[0];
+            bool exported = ExportPlotData(paramSet, analyses);
             for (int i = 0; i < analyses.Length; i++)
             {
                 if (m_cancelIndicator.Cancel)
@@ -767,11 +865,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     return;
                 }
                 IAnalysis analysis = analyses[i];
-                WriteReport(contents.ToString(), analysis, writer =>
+                if (!exported)
                 {
-                    WriteSampleInformation(writer, analysis);
-                    WriteAcquisition(writer, analysis);
-                });
+                    WriteReport(contents.ToString(), analysis, writer =>
+                    {
+                        WriteSampleInformation(writer, analysis);
+                        WriteAcquisition(writer, analysis);
+                    });
+                }
                 ProgressEventHandler handler = ProgressEvent;
                 if (handler != null)
                 {

@@ -93,16 +93,7 @@ namespace Tests
         [Fact]
         public void TheProgressWindowClosesWhenTheSpectrumPlotsExportWindowHasWrittenItsReport()
         {
-            string folder = Path.Combine(m_root, "run1.d");
-            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
-            StringBuilder scans = new StringBuilder("Instrument = TOF\nStorage = Centroid\n");
-            for (int i = 0; i <= 20; i++)
-            {
-                scans.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n300.2 {1}\n", i * 0.1, 100 + 1000 * i);
-            }
-            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), scans.ToString());
-            AppManager app = Initialize();
-            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            AppManager app = OpenRun1();
             // As WindowExport_Plot sets the plot export settings for the spectrum pane.
             IPSetReportCommand export = (IPSetReportCommand)app.GetParameterSet(QualAppSettingsMethod.ParamKeyASPlotExportCommand).Clone();
             export.SelectedContents = ReportContents.PrintSpecData;
@@ -123,9 +114,47 @@ namespace Tests
                 app.Invoke(new CmdPlotWindowExport(app, export, null));
 
                 Assert.True(reports > 0);
-                Assert.Single(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
+                Assert.True(File.Exists(Path.Combine(m_root, "run1.CSV")));
                 Assert.False(progress.Visible);
             }
+        }
+
+        // The chromatogram pane's Export Window, type Text with the TAB delimiter in the Export
+        // Graphics dialog: the TIC the pane shows goes as its title, its axis titles and its points,
+        // one line each, to run1.TXT beside the data file. The report generator wrote its report
+        // (report.xml and a PDF) whatever type the dialog asked for.
+        [Fact]
+        public void TheChromatogramPlotsExportWindowAsTextWritesThePlottedPoints()
+        {
+            AppManager app = OpenRun1();
+            IPSetReportCommand export = (IPSetReportCommand)app.GetParameterSet(QualAppSettingsMethod.ParamKeyASPlotExportCommand).Clone();
+            export.SelectedContents = ReportContents.PrintChromatogram;
+            export.SelectedDestination = ReportDestination.Text;
+            export.Delimiter = "\t";
+
+            app.Invoke(new CmdPlotWindowExport(app, export, null));
+
+            string[] lines = File.ReadAllLines(Path.Combine(m_root, "run1.TXT"));
+            Assert.Equal(2 + 21, lines.Length);
+            Assert.Equal("Acquisition Time (min)\tCounts (counts)", lines[1]);
+            Assert.Equal("1\t10100", lines[2 + 10]);
+            Assert.Empty(Directory.GetFiles(m_root, "report.xml", SearchOption.AllDirectories));
+        }
+
+        // run1.d: MS scans every 0.1 min over 2 min, m/z 300.2 rising by 1000 counts a scan.
+        private AppManager OpenRun1()
+        {
+            string folder = Path.Combine(m_root, "run1.d");
+            Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
+            StringBuilder scans = new StringBuilder("Instrument = TOF\nStorage = Centroid\n");
+            for (int i = 0; i <= 20; i++)
+            {
+                scans.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n300.2 {1}\n", i * 0.1, 100 + 1000 * i);
+            }
+            File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), scans.ToString());
+            AppManager app = Initialize();
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            return app;
         }
     }
 }
