@@ -258,5 +258,63 @@ namespace Tests
                 form.Close();
             }
         }
+
+        // Create Compound from Spectra (CmdCreateCompound) on the spectrum of a TIC peak after
+        // Clear Chromatogram Results: the compound is made, without the peak's values. It threw a
+        // NullReferenceException, as clearing the results left the TIC no peak list to look the
+        // peak up in.
+        [Fact]
+        public void ACompoundIsMadeFromAPeakSpectrumAfterItsChromatogramsResultsAreCleared()
+        {
+            AppManager app = OpenDataFile("Clear.d");
+            app.Invoke(new CmdIntegrateSelectedChromatograms(app, true, null));
+            app.Invoke(new CmdHighlightDataItem(app, Chromatograms(app)[0].ItemID, null));
+            app.Invoke(new CmdClearChromProcessingResults(app, false));
+            DataItem spectrum = app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).First(i => i.ItemType == ItemType.Spectrum);
+            app.Invoke(new CmdHighlightDataItem(app, spectrum.ItemID, null));
+
+            app.Invoke(new CmdCreateCompound(app, null, null));
+
+            Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Compound));
+        }
+
+        // Hide Highlighted (CmdSetCheckMarkState, false) on the TIC, its changes handed to the
+        // chromatogram pane as the window hands them, takes the TIC off the pane; Show All Items
+        // (CmdFind, ShowAll) brings it back. The pane kept drawing it: the user's unmark was the
+        // plain Unchecked state, which leaves an item exhibited.
+        [Fact]
+        public void HideHighlightedTakesTheTicOffTheChromatogramPaneAndShowAllItemsBringsItBack()
+        {
+            AppManager app = OpenDataFile("Hide.d");
+            using (Form form = new Form())
+            using (ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay())
+            {
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(Chromatograms(app)[0], false);
+                Action<object> handOver = delegate(object done)
+                {
+                    ActionItemCollection actions = (ActionItemCollection)done;
+                    plot.Pause();
+                    for (int i = 0; i < actions.Count; i++)
+                    {
+                        IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                        if (change != null && change.DataItem.ItemType == ItemType.Chromatogram)
+                        {
+                            plot.UpdateItem(change, false);
+                        }
+                    }
+                    plot.Resume();
+                };
+
+                handOver(app.Invoke(new CmdSetCheckMarkState(app, false)));
+                Assert.Equal(0, plot.Panes.RowCount);
+
+                handOver(app.Invoke(new CmdFind(app, null, FindActions.ShowAll)));
+                Assert.Equal(1, plot.Panes.RowCount);
+                form.Close();
+            }
+        }
     }
 }
