@@ -415,7 +415,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         NeutralFormulaUIS = 376,
         // A compound's mass is its neutral mass.
         NeutralMass = Mass,
-        NoneResultAttribute = 378,
+        NoneResultAttribute = None,
         Notes = 379,
         NOTES = Notes,
         NumSpecPeaks = 380,
