@@ -194,6 +194,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             EnumParameter<LinePreference> parameter = new EnumParameter<LinePreference>(value);
             parameter.ValueChoices = new LinePreference[] { LinePreference.UseColour, LinePreference.Fragment, LinePreference.BGRW };
+            parameter.RestrictValueToChoices = true;
             return parameter;
         }
 
