@@ -7,9 +7,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         None,
         FindCompounds,
+        // The results panel (HighlightResultsControl) names find compounds' processing so.
+        AutoPeakProcess = FindCompounds,
         MassLists,
         PeakSpectraClearAll,
-        AutoPeakProcess,
         Blank_Subtract,
         PeakIdentification,
         ExtractMsSpectrum,
