@@ -634,7 +634,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // m_lblNormStdRT
       // 
       this.m_lblNormStdRT.AutoSize = true;
-      this.m_lblNormStdRT.Location = new System.Drawing.Point(182, 88);
+      this.m_lblNormStdRT.Location = new System.Drawing.Point(192, 88);
       this.m_lblNormStdRT.Name = "m_lblNormStdRT";
       this.m_lblNormStdRT.Size = new System.Drawing.Size(25, 13);
       this.m_lblNormStdRT.TabIndex = 3;
@@ -661,7 +661,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       // m_lblDA
       // 
       this.m_lblDA.AutoSize = true;
-      this.m_lblDA.Location = new System.Drawing.Point(140, 88);
+      this.m_lblDA.Location = new System.Drawing.Point(123, 88);
       this.m_lblDA.Name = "m_lblDA";
       this.m_lblDA.Size = new System.Drawing.Size(22, 13);
       this.m_lblDA.TabIndex = 28;
