@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
@@ -85,6 +86,140 @@ namespace Tests
                 PSetReferences labelSets = Array.Find(dialog.ParameterSets, r => r.CurrentPSet is PSetMsPeakLabel);
                 Assert.Equal(ResultAttribute.Height, ((PSetMsPeakLabel)labelSets.CurrentPSet).PrimaryPeakLabel);
             }
+        }
+
+        // Deconvolution Results > Display Properties (DeconSpectraDisplayOptions): a plot line setting
+        // chosen, OK applies it and closes. OK refused ("Secondary peak label: NoneResultAttribute is
+        // not one of the allowed choices"): the program settings reset that label to a value of its
+        // own, not None; and the Plot Lines list was empty, its line preference not restricted to
+        // its choices (the panel lists them only then).
+        [Fact]
+        public void DeconvolutedSpectrumDisplayOptionsOkAppliesAChosenPlotLineSetting()
+        {
+            AppManager app = Initialize();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem node = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
+            {
+                ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
+                return editor != null && editor.SettingsEditorKey == "DeconSpectraDisplayOptions";
+            });
+            ISettingsEditorItem settings = (ISettingsEditorItem)node.DataObj;
+
+            List<string> messages = null;
+            List<string> lines = null;
+            Exception failure = null;
+            using (UIHostDialog dialog = new UIHostDialog(settings, string.Empty))
+            using (Timer driver = new Timer { Interval = 100 })
+            {
+                dialog.ShowButtons = settings.ShowButtons;
+                driver.Tick += delegate
+                {
+                    driver.Stop();
+                    try
+                    {
+                        Control panel = WindowDriver.Field<TabControl>(dialog, "m_tabsControl").TabPages[0].Controls[0];
+                        ComboBox plotLines = WindowDriver.Field<ComboBox>(panel, "m_ComboPlotLines");
+                        lines = plotLines.Items.Cast<string>().ToList();
+                        plotLines.SelectedIndex = lines.Count - 1;
+                        messages = WindowDriver.Dialogs(dialog, delegate { WindowDriver.Field<Button>(dialog, "m_buttonOK").PerformClick(); });
+                    }
+                    catch (Exception e)
+                    {
+                        failure = e;
+                    }
+                    if (dialog.Visible && dialog.DialogResult == DialogResult.None)
+                    {
+                        dialog.DialogResult = DialogResult.Cancel;
+                    }
+                };
+                driver.Start();
+                DialogResult result = dialog.ShowDialog();
+
+                Assert.Null(failure);
+                Assert.Equal(3, lines.Count);
+                Assert.Empty(messages);
+                Assert.Equal(DialogResult.OK, result);
+                PSetReferences lineSets = Array.Find(dialog.ParameterSets, r => r.CurrentPSet is PSetLineDefinitions);
+                Assert.Equal(LinePreference.BGRW, ((PSetLineDefinitions)lineSets.CurrentPSet).DeconvolutedMsLinePreference);
+            }
+        }
+
+        /// <summary>The controls under parent that cover a sibling, and the labels, check boxes and radio buttons whose text is blank or cut.</summary>
+        private static List<string> LayoutFaults(Control parent)
+        {
+            List<string> faults = new List<string>();
+            List<Control> shown = parent.Controls.Cast<Control>().Where(c => c.Visible).ToList();
+            for (int i = 0; i < shown.Count; i++)
+            {
+                for (int j = i + 1; j < shown.Count; j++)
+                {
+                    // A group box behind a control (later in the z-order) frames it.
+                    bool framed = shown[j] is GroupBox && shown[j].Bounds.Contains(shown[i].Bounds);
+                    if (shown[i].Bounds.IntersectsWith(shown[j].Bounds) && !framed)
+                    {
+                        faults.Add(shown[i].Name + " covers " + shown[j].Name);
+                    }
+                }
+                // A check box or radio button draws its text after its 13-pixel box (Mono gives their
+                // preferred size as their size).
+                if ((shown[i] is Label || shown[i] is CheckBox || shown[i] is RadioButton) && (string.IsNullOrEmpty(shown[i].Text) ||
+                    (shown[i] is Label ? shown[i].PreferredSize.Width : TextRenderer.MeasureText(shown[i].Text, shown[i].Font).Width + 13) > shown[i].Width))
+                {
+                    faults.Add(shown[i].Name + " cuts \"" + shown[i].Text + "\"");
+                }
+                if (shown[i] is GroupBox || shown[i] is Panel || shown[i] is TabControl || shown[i] is UserControl)
+                {
+                    faults.AddRange(LayoutFaults(shown[i]));
+                }
+            }
+            return faults;
+        }
+
+        // Spectrum Display Options (Spectra), Compound Correlation (both tabs), the method's Results
+        // section and Integrate (MS)'s Results tab as their dialogs show them: no control covers
+        // another, no text is cut. "Da (middle)" covered "RT" (Normalization), the spectra panel's
+        // "Show expanded title", the Results section's radio buttons (also blank: the first commit
+        // marks find compounds' results FindCompounds, the panel names AutoPeakProcess) and
+        // "Delete previous results" were cut.
+        [Fact]
+        public void TheDisplayAndResultsDialogsShowEveryLabelBesideItsBoxInFull()
+        {
+            AppManager app = Initialize();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem[] sections = app.QueryForDataItems(query);
+            List<string> faults = new List<string>();
+            foreach (KeyValuePair<string, int[]> dialogTabs in new Dictionary<string, int[]> {
+                { "SpectrumDisplayOptions", new[] { 0 } }, { "CpdCorrelation", new[] { 0, 1 } },
+                { "Method_HighlightResults", new int[0] }, { "Method_IntegrateMS", new[] { 2 } } })
+            {
+                ISettingsEditorItem settings = (ISettingsEditorItem)Array.Find(sections, delegate(IDataItem item)
+                {
+                    ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
+                    return editor != null && editor.SettingsEditorKey == dialogTabs.Key;
+                }).DataObj;
+                using (UIHostDialog dialog = new UIHostDialog(settings, string.Empty))
+                {
+                    dialog.Show();
+                    TabControl tabs = WindowDriver.Field<TabControl>(dialog, "m_tabsControl");
+                    foreach (int tab in dialogTabs.Value)
+                    {
+                        tabs.SelectedIndex = tab;
+                        Application.DoEvents();
+                        faults.AddRange(LayoutFaults(tabs.TabPages[tab]).Select(f => dialogTabs.Key + ": " + f));
+                    }
+                    if (dialogTabs.Value.Length == 0)
+                    {
+                        Application.DoEvents();
+                        faults.AddRange(LayoutFaults(dialog).Select(f => dialogTabs.Key + ": " + f));
+                    }
+                    dialog.Close();
+                }
+            }
+            Assert.Equal(string.Empty, string.Join("; ", faults));
         }
 
         // The window shows its progress window while a command reports progress and hands it every
