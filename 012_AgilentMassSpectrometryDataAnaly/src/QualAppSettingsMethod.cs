@@ -329,7 +329,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 //don't clear the primary because it is independently specifiable.
                 PSetMsPeakLabel deconvolutedPeakLabel = psetToInitialize as PSetMsPeakLabel;
                 // Only the secondary label is reset to None.
-                deconvolutedPeakLabel.SecondaryPeakLabel = ResultAttribute.NoneResultAttribute;
+                deconvolutedPeakLabel.SecondaryPeakLabel = ResultAttribute.None;
             }
         }
         public override object Clone()

@@ -415,7 +415,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         NeutralFormulaUIS = 376,
         // A compound's mass is its neutral mass.
         NeutralMass = Mass,
-        NoneResultAttribute = None,
+        NoneResultAttribute = 378,
         Notes = 379,
         NOTES = Notes,
         NumSpecPeaks = 380,
