@@ -184,5 +184,37 @@ namespace Tests
             DataItem user = Items(app).Single(i => i.ItemType == ItemType.Chromatogram && i.ItemGroup == ItemGroup.User && i.ItemID > eic.ItemID);
             Assert.Contains("195.0877", ((IFXData)user.InnerDataObject).Title);
         }
+
+        // Spectra > Subtract Any Spectrum, then Add Any Spectrum (the modes the window sends), with
+        // the morphine compound's spectrum highlighted: each enters its mode, and the caffeine
+        // compound's spectrum clicked then is subtracted from, then added to it (a result under
+        // it). The mode check asked for the spectra as ItemType.Spectral, a value of its own, and
+        // refused; Add Any Spectrum sent GraphicalAddChromatogram, a mode the command had no case for.
+        [Fact]
+        public void SubtractAndAddAnySpectrumTakeTheSpectrumClickedInTheirMode()
+        {
+            AppManager app = Start();
+            PSetFindCpdsFormula pset = (PSetFindCpdsFormula)((IParameterSet)app[QualDAMethod.ParamKeyFindCompoundsFormula]).Clone();
+            pset.FormulaSourceToConfirm = FormulaSource.Formulas;
+            pset.SpecifiedFormulas = new CoreList<string>();
+            pset.SpecifiedFormulas.Add("C17H19NO3");
+            pset.SpecifiedFormulas.Add("C8H10N4O2");
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { pset }));
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsByFormula, null, null));
+            DataItem[] spectra = Items(app).Where(i => i.ItemType == ItemType.Compound).OrderBy(c => ((ICompound)c.InnerDataObject).RetentionTime)
+                .Select(c => app.DataHeirarchy.GetChildDataItems(c.ItemID).Single(i => i.ItemType == ItemType.Spectrum)).ToArray();
+
+            foreach (AppMode mode in new AppMode[] { AppMode.GraphicalBackgroundForSpectrum, AppMode.GraphicalAddChromatogram })
+            {
+                app.Invoke(new CmdHighlightDataItem(app, spectra[1].ItemID, null));
+                app.Invoke(new CmdChangeAppMode(app, mode, true));
+                Assert.Equal(mode, app.GetCurrentAppMode());
+                app.Invoke(new CmdHighlightDataItem(app, spectra[0].ItemID, null));
+            }
+
+            Assert.Equal(AppMode.Default, app.GetCurrentAppMode());
+            Assert.Equal(new[] { "+ Scan (2 min) Find Compound (1) Subtract (1)", "+ Scan (2 min) Find Compound (1) Add (1)" },
+                app.DataHeirarchy.GetChildDataItems(spectra[1].ItemID).Select(i => ((IFXData)i.InnerDataObject).Title));
+        }
     }
 }

@@ -137,7 +137,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SettingsEditor = 87,
         SettingsEditorItem = Section,
         Spectra = Spectrum,
-        Spectral = 90,
+        // Subtract and Add Any Spectrum and the best-hit change ask for the spectra under this.
+        Spectral = Spectrum,
         SpectrumItem = Spectrum,
         TargetCompoundResult3 = 92,
         TopSnapshotGraphics = 93,

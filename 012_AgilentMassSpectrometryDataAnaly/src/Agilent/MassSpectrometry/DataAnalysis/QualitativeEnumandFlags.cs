@@ -166,6 +166,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         Add = AddSpectrumMode,
         AddSpectrum = AddSpectrumMode,
         AddAnySpectrum = AddSpectrumMode,
+        GraphicalAddChromatogram = AddSpectrumMode,
 
         /// <summary>
         /// Subtract a chromatrogram from one chromatrogram to another, used by CPN generator
@@ -186,11 +187,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         SubtractAnyDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
         GraphicalSubtractDeconvolutedSpectrum = SubtractDeconvolutedSpectrumMode,
         MultipleSpecSubtract = SubtractDeconvolutedSpectrumMode,
-
-        /// <summary>
-        /// Add a chromatogram to another (the main window offers it; the logic has no such mode).
-        /// </summary>
-        GraphicalAddChromatogram
     }
 
     /// <summary>
