@@ -549,6 +549,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 this.m_PLState.EnableRedoMenuItem(mainToolbar.Tools["Redo Container"], m_AppManager.GetRedoDescriptionList());
                 /// Navigate by Association
                 SetCheckOn_ToolbarStateButton(this.ultraToolbarsManager1, "Navigate by Association", this.m_PLState.NavigationMode == AppNavigationMode.Association);
+                /// Subtract and Add modes (a refused entry keeps the mode, not the check its click set)
+                SetCheckOn_ToolbarStateButton(this.ultraToolbarsManager1, "Subtract Any Spectrum", this.m_PLState.CurrentAppLogicMode == AppMode.SubtractSpectrum);
+                SetCheckOn_ToolbarStateButton(this.ultraToolbarsManager1, "Subtract Any (Deconvoluted) Spectrum", this.m_PLState.CurrentAppLogicMode == AppMode.SubtractSpectrumDecon);
+                SetCheckOn_ToolbarStateButton(this.ultraToolbarsManager1, "Add Any Spectrum", this.m_PLState.CurrentAppLogicMode == AppMode.AddSpectrum);
+                SetCheckOn_ToolbarStateButton(this.ultraToolbarsManager1, "Subtract Any Chromatogram", this.m_PLState.CurrentAppLogicMode == AppMode.SubtractChrom);
 
                 /// General Form Update
                 IDataItem[] nodes = this.m_PLState.MethodCategoryNode;
