@@ -216,5 +216,25 @@ namespace Tests
             Assert.Equal(new[] { "+ Scan (2 min) Find Compound (1) Subtract (1)", "+ Scan (2 min) Find Compound (1) Add (1)" },
                 app.DataHeirarchy.GetChildDataItems(spectra[1].ItemID).Select(i => ((IFXData)i.InnerDataObject).Title));
         }
+
+        // Navigator right-click on the data file (which highlights it) > UnCheck Mark Analysis
+        // Data, then Check Mark Analysis Data: the data file loses its check mark, then takes it.
+        // The command asked for the data file nodes as ItemType.Node, a value of its own, and said
+        // "No analysis nodes selected".
+        [Fact]
+        public void CheckMarkAnalysisDataUnticksAndTicksTheDataFile()
+        {
+            AppManager app = Start();
+            app.Invoke(new CmdHighlightDataItem(app, Items(app).Single(i => i.ItemType == ItemType.Analysis).ItemID, null));
+            DataItemQueryBuilder ticked = new DataItemQueryBuilder();
+            ticked.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Analysis);
+            ticked.AddCondition(DataItemXMLAttrs.CheckMarkState, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, CheckMarkStatus.Checked);
+
+            app.Invoke(new CmdSetCheckMarkStateForAnalysisNodes(app, false));
+            Assert.Empty(app.QueryForDataItems(ticked));
+
+            app.Invoke(new CmdSetCheckMarkStateForAnalysisNodes(app, true));
+            Assert.Single(app.QueryForDataItems(ticked));
+        }
     }
 }

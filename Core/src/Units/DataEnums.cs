@@ -110,7 +110,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MSData = 64,
         MsPeak = 65,
         MSWorkFlow = 66,
-        Node = 67,
+        // The analysis node commands (check marks, colours) take the data file nodes under this.
+        Node = Analysis,
         PeakList = 69,
         PrimaryResultData = 70,
         ProfileCorrelationResults = 71,
