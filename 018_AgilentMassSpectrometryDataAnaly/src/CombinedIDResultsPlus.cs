@@ -283,7 +283,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// Among find-by-formula hits, only those with an FBF_Score compete on overall score. If
+        /// Among find-by-formula hits, only those with a Tgt_Match_Score compete on overall score. If
         /// none has a score, the first is returned and the FBF source is removed from all of them,
         /// so this method changes data as well as reading it.
         /// </summary>
@@ -307,7 +307,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 foreach (IMergedIDHitPlus iMergedIDHitPlus in hits)
                 {
                     iRA = iMergedIDHitPlus as IResultAttributes;
-                    if (iRA.HasValue(ResultAttribute.FBF_Score) && iMergedIDHitPlus.MergedIDHitOverallScore > score)
+                    if (iRA.HasValue(ResultAttribute.Tgt_Match_Score) && iMergedIDHitPlus.MergedIDHitOverallScore > score)
                     {
                         score = iMergedIDHitPlus.MergedIDHitOverallScore;
                         hit = iMergedIDHitPlus;

@@ -258,6 +258,23 @@ namespace Tests
             Assert.Contains("Caffeine", ((IEnumerable<IIdentificationResults>)results).Cast<IResultAttributes>().Select(hit => hit.ValueString(ResultAttribute.Cmpd_Name)));
         }
 
+        // Compounds > Find by Formula, then Compound Identification > Run Compound DB Search on
+        // morphine: its find-by-formula hit keeps find by formula as its identification source.
+        // The combined results looked for the hit's score as FBF_Score, which no hit writes (it
+        // takes its score as Tgt_Match_Score), and took find by formula out of every such hit.
+        [Fact]
+        public void FindByFormulaHitKeepsItsIdentificationSourceAfterADatabaseSearch()
+        {
+            AppManager app = FindByFormula("FbfSource.d");
+            DataItem compound = Items(app, ItemType.Compound).Find(item => ((ICompound)item.InnerDataObject).RetentionTime > 1.5);
+            app.Invoke(new CmdHighlightDataItem(app, compound.ItemID, null));
+
+            app.Invoke(new CmdDBSearchCompound(app));
+
+            IEnumerable<IIdentificationResults> hits = (ICombinedIDResultsPlus)((ICompound)compound.InnerDataObject).ResultList.ResultOfType(typeof(ICombinedIDResultsPlus));
+            Assert.Equal(new[] { CombineUtil.DBSearch_Tech, CombineUtil.FBF_Tech }.OrderBy(t => t), hits.Cast<IMergedIDHitPlus>().Select(hit => hit.IdentificationTechniques).OrderBy(t => t));
+        }
+
         // File > Export > MGF Export with the export settings ticking mzData only: OK sends the
         // export with the operation of the dialog's settings item, which writes the MS/MS spectra
         // as <name>.mgf beside the data file, and nothing else.
