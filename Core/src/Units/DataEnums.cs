@@ -111,7 +111,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MSData = 64,
         MsPeak = 65,
         MSWorkFlow = 66,
-        Node = 67,
+        // The analysis node commands (check marks, colours) take the data file nodes under this.
+        Node = Analysis,
         PeakList = 69,
         PrimaryResultData = 70,
         ProfileCorrelationResults = 71,
@@ -138,7 +139,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SettingsEditor = 87,
         SettingsEditorItem = Section,
         Spectra = Spectrum,
-        Spectral = 90,
+        // Subtract and Add Any Spectrum and the best-hit change ask for the spectra under this.
+        Spectral = Spectrum,
         SpectrumItem = Spectrum,
         TargetCompoundResult3 = 92,
         TopSnapshotGraphics = 93,
