@@ -101,22 +101,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             difference.HighlightedOnly = true;
             m_differenceResultsWrapper = AddWrapper(difference, DifferenceResultsMenuItem_Show);
 
+            // A table lists the menus its entries are chosen from, submenus included: the window finds the
+            // pane of an entry by the key of the menu that owns it (the header menu, the level submenus).
             UIWrapper compoundList = new UIWrapper(QualAppUIComponents.CompoundTable, compoundTablePanel, appState,
                 PaneTitle("Compound List State"), "Compound List State", QualHelpIds.IDH_CombinedCompoundListWindow, DisplayCategory.MultiItem,
                 () => new CombinedCompoundTable(), IsCompound,
-                "CompoundListPopupMenuTool", "Copy Column to Clipboard PopupMenu");
+                "CompoundListPopupMenuTool", "Copy Column to Clipboard PopupMenu", "SampleInfoHeaderPopupMenuTool", "Add SampleInfo Columns",
+                "DisplayLevelsPopupMenuTool", "ExpandPopupMenuTool", "CollapsePopupMenuTool");
             compoundList.PSetParamKey_TableLayout = PSetQualWindowLayout.KeyCombinedCompoundTableLayout;
             compoundList.AutoShowSupported = true;
             m_combinedCompoundTableWrapper = AddWrapper(compoundList, CompoundListMenuItem_Show);
 
             UIWrapper compoundId = TableWrapper(new UIWrapperCompoundIdTable(QualAppUIComponents.CompoundIdTable, librarySearchPanel, appState,
                 PaneTitle("Compound Id State"), "Compound Id State", QualHelpIds.IDH_CompoundIdListWindow, DisplayCategory.SiblingDocs,
-                () => new CompoundIdTable(), IsCompound, "Copy Column to Clipboard PopupMenu"), PSetQualWindowLayout.KeyCompoundIdTableLayout);
+                () => new CompoundIdTable(), IsCompound, "Copy Column to Clipboard PopupMenu", "SampleInfoHeaderPopupMenuTool", "Add SampleInfo Columns",
+                "DisplayLevelsPopupMenuTool", "ExpandPopupMenuTool", "CollapsePopupMenuTool"), PSetQualWindowLayout.KeyCompoundIdTableLayout);
             m_compoundIdTableWrapper = AddWrapper(compoundId, CompoundIdTableMenuItem_Show);
 
             UIWrapper spectrumId = TableWrapper(new UIWrapper(QualAppUIComponents.SpectrumIdTable, spectrumIdPanel, appState,
                 PaneTitle("Spectrum Id State"), "Spectrum Id State", QualHelpIds.IDH_SpectrumIdResultsWindow, DisplayCategory.SiblingDocs,
-                () => new SpectrumIdTable(), item => IsSpectrum(item) && IsMassSpectrum(item), "Copy Column to Clipboard PopupMenu"),
+                () => new SpectrumIdTable(), item => IsSpectrum(item) && IsMassSpectrum(item), "Copy Column to Clipboard PopupMenu", "SampleInfoHeaderPopupMenuTool", "Add SampleInfo Columns",
+                "DisplayLevelsPopupMenuTool", "ExpandPopupMenuTool", "CollapsePopupMenuTool"),
                 PSetQualWindowLayout.KeySpectrumIdTableLayout);
             m_spectrumIdTableWrapper = AddWrapper(spectrumId, SpectrumIdListMenuItem_Show);
 
@@ -148,7 +153,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             UIWrapper sampleInfo = new UIWrapperSampleInfo(QualAppUIComponents.SampleInfoTable, sampleInfoPanel, appState,
                 PaneTitle("Sample Information State"), "Sample Information State", QualHelpIds.IDH_SampleInfoWindow, DisplayCategory.SiblingDocs,
                 () => new SampleInfoTable(), item => item.ItemType == ItemType.Analysis,
-                "SampleInfoPopupMenuTool", "SampleInfoHeaderPopupMenuTool", "Add SampleInfo Columns", "Copy Column to Clipboard PopupMenu");
+                "SampleInfoPopupMenuTool", "SampleInfoHeaderPopupMenuTool", "Add SampleInfo Columns", "Copy Column to Clipboard PopupMenu",
+                "DisplayLevelsPopupMenuTool", "ExpandPopupMenuTool", "CollapsePopupMenuTool");
             sampleInfo.PSetParamKey_TableLayout = PSetQualWindowLayout.KeySampleInfoTableLayout;
             m_sampleInfoTableWrapper = AddWrapper(sampleInfo, SampleInfoMenuItem_Show);
 

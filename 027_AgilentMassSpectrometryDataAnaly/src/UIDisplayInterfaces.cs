@@ -315,7 +315,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         Unknown,
         Title,
         Header,
-        ColumnHeader,
+        /// <summary>A column header under its two names: the tables raise ColumnHeader, most table menus read Header.</summary>
+        ColumnHeader = Header,
         Cell,
         Legend,
         LegendItem,

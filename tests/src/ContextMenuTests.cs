@@ -11,6 +11,7 @@ using System.Text;
 using System.Windows.Forms;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
+using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
 using PLState = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLState;
@@ -37,8 +38,9 @@ namespace Tests
             Directory.Delete(m_root, true);
         }
 
-        // MS scans every 0.02 min over 3 min, a peak at m/z 195.0877 at 1.0 min.
-        private AppManager OpenDataFile(string name)
+        // MS scans every 0.02 min over 3 min, a peak at m/z 195.0877 at 1.0 min (with its 13C
+        // isotope at a tenth of its height, when asked).
+        private AppManager OpenDataFile(string name, bool isotope = false)
         {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
@@ -47,6 +49,10 @@ namespace Tests
             {
                 double t = i * 0.02;
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n195.0877 {1}\n", t, 100 + 50000 * Math.Exp(-Math.Pow((t - 1.0) / 0.06, 2)));
+                if (isotope)
+                {
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "196.0911 {0}\n", 10 + 5000 * Math.Exp(-Math.Pow((t - 1.0) / 0.06, 2)));
+                }
             }
             File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
             AppManager app = new AppManager();
@@ -80,6 +86,55 @@ namespace Tests
                 tool.SharedProps.Tag = new UIMenuTag(tool.Key);
             }
             return window;
+        }
+
+        /// <summary>
+        /// The main window as its constructor builds it up to its panes (InitializeComponent, then
+        /// InitializeOurWrappers: the menus and the panes with the menus each lists), on the application given.
+        /// </summary>
+        private static Form StartedWindow(AppManager app)
+        {
+            Type type = typeof(PLState).Assembly.GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualForm");
+            Form window = (Form)FormatterServices.GetUninitializedObject(type);
+            typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(window, null);
+            Call(window, "InitializeComponent");
+            List<UltraToolbarsManager> toolbars = type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(f => f.FieldType == typeof(UltraToolbarsManager)).Select(f => (UltraToolbarsManager)f.GetValue(window)).ToList();
+            Set(window, "m_AppManager", app);
+            Set(window, "m_toolbars", toolbars);
+            Set(window, "m_PLState", new PLState(window, app, toolbars, null));
+            Set(window, "m_PLMgrUtilities", new PLMgrUtilities(WindowDriver.Field<UltraToolbarsManager>(window, "ultraToolbarsManager1"), null));
+            Call(window, "InitializeOurWrappers");
+            return window;
+        }
+
+        /// <summary>Caffeine found by formula in the data file and searched in a .csv database: the compound has hit rows.</summary>
+        private AppManager FoundAndSearched(string name)
+        {
+            AppManager app = OpenDataFile(name, true);
+            string database = Path.Combine(m_root, "Compounds.csv");
+            File.WriteAllText(database, "Formula,Mass,Compound name\nC8H10N4O2,194.08038,Caffeine\n");
+            PSetFindCpdsFormula formula = (PSetFindCpdsFormula)((IParameterSet)app[QualDAMethod.ParamKeyFindCompoundsFormula]).Clone();
+            formula.FormulaSourceToConfirm = FormulaSource.Formulas;
+            formula.SpecifiedFormulas = new CoreList<string>();
+            formula.SpecifiedFormulas.Add("C8H10N4O2");
+            PSetCpdDatabase db = (PSetCpdDatabase)((IParameterSet)app[QualDAMethod.ParamKeyCpdDBLocation]).Clone();
+            db.DatabasePath = database;
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { formula, db }));
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsByFormula, null, null));
+            app.Invoke(new CmdHighlightDataItem(app, Compound(app).ItemID, null));
+            app.Invoke(new CmdDBSearchCompound(app));
+            return app;
+        }
+
+        private static IDataItem Compound(AppManager app)
+        {
+            return app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Single(i => i.ItemType == ItemType.Compound);
+        }
+
+        private static UIDisplayTableContextMenuEventArgs RightClick(ContextMenuLocation location, IDataItem item)
+        {
+            return new UIDisplayTableContextMenuEventArgs(location, item, null, 0, new string[0], new string[0], string.Empty, null);
         }
 
         private static void Set(object owner, string field, object value)
@@ -202,6 +257,50 @@ namespace Tests
 
             Assert.NotEqual(horizontal, list.IUINestedTableDisplay.NestHorizontally);
             list.Destroy();
+        }
+
+        // Compound list right-click > Expand > Expand All Rows, and Collapse > Collapse All Rows,
+        // expand and collapse the list's rows: the window finds the pane of an entry by the key of
+        // the menu that owns it, here the submenu, which no pane listed (the entries did nothing).
+        [Fact]
+        public void TheExpandAndCollapseEntriesOfTheCompoundListsMenuExpandAndCollapseItsRows()
+        {
+            AppManager app = FoundAndSearched("Expand.d");
+            using (Form window = StartedWindow(app))
+            {
+                UIWrapper list = WindowDriver.Field<UIWrapper>(window, "m_combinedCompoundTableWrapper");
+                list.Create(null);
+                list.IUIUpdateDisplay.AddItem(Compound(app), false);
+                UltraGridRow row = WindowDriver.Field<UltraGrid>(list.IUIUpdateDisplay, "m_TableGrid").Rows[0];
+                PopupMenuTool menu = (PopupMenuTool)Call(window, "CmpdTableMenu_Opened", RightClick(ContextMenuLocation.Cell, Compound(app)));
+
+                Call(window, "ExpandRowsMenuItem_Clicked", null, new ToolClickEventArgs(((PopupMenuTool)menu.Tools["ExpandPopupMenuTool"]).Tools["Expand All Rows"], null), true);
+                Assert.True(row.Expanded);
+                Call(window, "CollapseRowsMenuItem_Clicked", null, new ToolClickEventArgs(((PopupMenuTool)menu.Tools["CollapsePopupMenuTool"]).Tools["Collapse All Rows"], null), true);
+                Assert.False(row.Expanded);
+            }
+        }
+
+        // A right click on a column header of Sample Information (the tables raise ColumnHeader)
+        // opens the header menu, whose Auto Fit Columns fits the table's columns; the compound
+        // list's header menu opens too. The menus read Header, which was another value (the row
+        // menu opened), and the compound list's header menu lacked Hide Empty Columns (Key not found).
+        [Fact]
+        public void AColumnHeaderRightClickOpensTheHeaderMenuWhoseAutoFitColumnsFitsTheTable()
+        {
+            AppManager app = FoundAndSearched("Header.d");
+            using (Form window = StartedWindow(app))
+            {
+                UIWrapper info = WindowDriver.Field<UIWrapper>(window, "m_sampleInfoTableWrapper");
+                info.Create(null);
+                PopupMenuTool menu = (PopupMenuTool)Call(window, "SampleInfoMenu_Opened", RightClick(ContextMenuLocation.ColumnHeader, app.QueryForDataItems(AnalysisQuery()).Single()));
+
+                Assert.Equal("SampleInfoHeaderPopupMenuTool", menu.Key);
+                Call(window, "AutoFitColumnsMenuItem_Click", null, new ToolClickEventArgs(menu.Tools["Auto Fit Columns"], null));
+                Assert.True(info.IUITableDisplay.AutoFitHeaders);
+                WindowDriver.Field<UIWrapper>(window, "m_combinedCompoundTableWrapper").Create(null);
+                Assert.Equal(menu, Call(window, "CmpdTableMenu_Opened", RightClick(ContextMenuLocation.ColumnHeader, Compound(app))));
+            }
         }
 
         // Export Window of the integration peak list (as of the compound list and the spectrum peak
