@@ -303,6 +303,41 @@ namespace Tests
             }
         }
 
+        /// <summary>The compound list reading its data set's layout from the schema shipped beside the program (and the tests).</summary>
+        private class ShippedLayoutCompoundTable : CombinedCompoundTable
+        {
+            protected override void CreateDataSet()
+            {
+                m_DataSet = new System.Data.DataSet();
+                m_DataSet.ReadXmlSchema(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "cpdtbl_dataset_schema.xsd"));
+            }
+        }
+
+        // Compound list > Hide Empty Columns with a compound's hit rows expanded hides the empty
+        // columns of the hits' ion species too: the list's data set (keyed by compound) gave its
+        // nested tables no relation, so the grid had no band for them ("Index was out of range"
+        // where their rows outnumbered the bands, else their columns were not looked at).
+        [Fact]
+        public void HideEmptyColumnsWithHitRowsExpandedHidesTheEmptyColumnsOfTheIonSpecies()
+        {
+            AppManager app = FoundAndSearched("HideEmpty.d");
+            using (Form form = new Form())
+            using (ShippedLayoutCompoundTable list = new ShippedLayoutCompoundTable())
+            {
+                form.Controls.Add(list);
+                form.Show();
+                ((IUIUpdateDisplay)list).AddItem(Compound(app), false);
+                ((IUINestedTableDisplay)list).ExpandRows(true);
+
+                ((IUITableDisplay)list).HideEmptyColumns();
+
+                UltraGridBand species = WindowDriver.Field<UltraGrid>(list, "m_TableGrid").DisplayLayout.Bands["MergedIDHitPlus_to_IonSpeciesPlus"];
+                Assert.True(species.Columns["FragmentMatchScore"].Hidden);
+                Assert.False(species.Columns["IonSpecies"].Hidden);
+                form.Close();
+            }
+        }
+
         // Export Window of the integration peak list (as of the compound list and the spectrum peak
         // list): the Export Table dialog lays itself out for the contents the window's table export
         // gives it (it threw on them), its file type is the stored one, and the table is written

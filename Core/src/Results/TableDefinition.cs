@@ -25,8 +25,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// <summary>Builds data sets (for reports and exports) from results that show as tables.</summary>
     internal static class TableDataSets
     {
-        internal const string ParentKeyColumn = "ParentKey";
-
         internal static DataSet Create(string dataSetName, string externalKeyName, object externalID, ITableDefinition definition, DataSet existing, int limitOnRows)
         {
             DataSet dataSet = existing ?? new DataSet(dataSetName);
@@ -143,8 +141,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Adds the table of a level (and of the levels below it). Below a parent table, the table
-        /// is the child of a relation from the parent's key (the top table's Id, else a row number);
-        /// in a caller's data set (an external key) a nested level holds its parent's key instead.
+        /// is the child of a relation from the parent's key (the top table's Id, else a row number),
+        /// in a caller's data set (an external key) too.
         /// </summary>
         private static void BuildTables(DataSet dataSet, ITableDefinition definition, string externalKeyName, ITableDefinition parent, DataTable parentTable)
         {
@@ -156,10 +154,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (externalKeyName != null)
                 {
                     table.Columns.Add(externalKeyName, typeof(int));
-                }
-                if (parent != null && parentTable == null)
-                {
-                    table.Columns.Add(ParentKeyColumn, typeof(object));
                 }
                 foreach (ResultAttribute attribute in Columns(definition))
                 {
@@ -174,14 +168,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (parentTable.PrimaryKey.Length == 0)
                 {
-                    parentTable.PrimaryKey = new DataColumn[] { parentTable.Columns.Add(LinkColumn(parentTable), typeof(int)) };
+                    // Numbers the parent's rows (over every external key's rows: a refresh removes some).
+                    DataColumn link = new DataColumn(LinkColumn(parentTable), typeof(int)) { AutoIncrement = true, AutoIncrementSeed = 1 };
+                    parentTable.Columns.Add(link);
+                    parentTable.PrimaryKey = new DataColumn[] { link };
                 }
                 table.Columns.Add(LinkColumn(parentTable), typeof(int));
                 dataSet.Relations.Add(parentTable.TableName + "_to_" + name, parentTable.PrimaryKey[0], table.Columns[LinkColumn(parentTable)]);
             }
             if (definition.NextLevel != null)
             {
-                BuildTables(dataSet, definition.NextLevel, externalKeyName, definition, externalKeyName == null ? table : null);
+                BuildTables(dataSet, definition.NextLevel, externalKeyName, definition, table);
             }
         }
 
@@ -216,7 +213,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 object key = values.HasValue(definition.KeyAttribute) ? values.Value(definition.KeyAttribute) : count;
                 string link = LinkColumn(table);
-                if (table.Columns.Contains(link))
+                // In a caller's data set (an external key) the link numbers the rows of every key; a
+                // row keeps its number below its parent.
+                if (table.Columns.Contains(link) && externalKeyName == null)
                 {
                     key = table.Rows.Count + 1;
                     row[link] = key;
@@ -230,7 +229,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ITableDefinition nested = values as ITableDefinition;
                 if (definition.NextLevel != null && nested != null)
                 {
-                    Fill(dataSet, definition.NextLevel, nested.RowValues, externalKeyName, externalID, externalKeyName == null ? link : ParentKeyColumn, key, 0);
+                    Fill(dataSet, definition.NextLevel, nested.RowValues, externalKeyName, externalID, link, table.Columns.Contains(link) ? row[link] : key, 0);
                 }
             }
         }
