@@ -329,9 +329,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             return AttrDefDictionary.IsSupported(attribute);
         }
 
+        /// <summary>The definitions of the results nested below (the tables name their levels' columns by them).</summary>
         IResultAttributeDefinitions IResultAttributeDefinitions.NextLevel
         {
-            get { return AttrDefDictionary.NextLevel; }
+            get { return (IResultAttributeDefinitions)FirstNested ?? AttrDefDictionary.NextLevel; }
         }
 
         bool IResultAttributeDefinitions.SuitableForObjectLabel(ResultAttribute attribute)

@@ -338,6 +338,41 @@ namespace Tests
             }
         }
 
+        // The Compound Id pane's toolbar shows its column buttons with their captions (their
+        // images are blank placeholders: shown by the image alone they could not be seen), and
+        // Hide MFG Columns hides the hits' formula generation columns (the hits' columns had no
+        // category: the combined results named no definitions for the level below them).
+        [Fact]
+        public void TheCompoundIdToolbarShowsItsColumnButtonsAndHideMfgColumnsHidesTheFormulaColumns()
+        {
+            AppManager app = FoundAndSearched("CompoundId.d");
+            using (Form window = StartedWindow(app))
+            using (Form form = new Form())
+            {
+                Call(window, "LoadAllBitmaps");
+                UltraToolbarsManager toolbar = WindowDriver.Field<UltraToolbarsManager>(window, "compoundIdToolbarMgr");
+                toolbar.Refresh();
+                List<ToolStripItem> buttons = WindowDriver.Field<Panel>(window, "librarySearchPanel").Controls.Cast<Control>()
+                    .SelectMany(area => area.Controls.OfType<ToolStrip>()).SelectMany(strip => strip.Items.Cast<ToolStripItem>()).ToList();
+                foreach (string key in new[] { "Hide Empty Columns", "Show MFG Columns", "Hide MFG Columns", "Show DB Columns", "Hide DB Columns", "Show Lib Columns", "Hide Lib Columns" })
+                {
+                    Assert.Equal(ToolStripItemDisplayStyle.ImageAndText, buttons.Single(b => b.Name == key + " - Compound Id").DisplayStyle);
+                }
+                UIWrapper compoundId = WindowDriver.Field<UIWrapper>(window, "m_compoundIdTableWrapper");
+                compoundId.Create(null);
+                form.Controls.Add((Control)compoundId.IUIUpdateDisplay);
+                form.Show();
+                compoundId.IUIUpdateDisplay.AddItem(Compound(app), false);
+
+                Call(window, "compoundIdToolbarMgr_ToolClick", null, new ToolClickEventArgs(toolbar.Toolbars["compoundIdToolbar"].Tools["Hide MFG Columns - Compound Id"], null));
+
+                UltraGridBand hits = WindowDriver.Field<UltraGrid>(compoundId.IUIUpdateDisplay, "m_TableGrid").DisplayLayout.Bands["CombinedIDResults_to_MergedIDHitPlus"];
+                Assert.True(hits.Columns["MassMatchProbability"].Hidden);
+                Assert.False(hits.Columns["CpdName"].Hidden);
+                form.Close();
+            }
+        }
+
         // Export Window of the integration peak list (as of the compound list and the spectrum peak
         // list): the Export Table dialog lays itself out for the contents the window's table export
         // gives it (it threw on them), its file type is the stored one, and the table is written
