@@ -17,7 +17,7 @@ using UIWrapper = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.UIWrappe
 namespace Tests
 {
     // The main window's (021) Recalibrate item (the Spectra menu and the right-click menus that open
-    // the Recalibrate pane) and the Method Explorer pane that Show All Windows fills again.
+    // the Recalibrate pane) and the Method Explorer and compound list panes that Show All Windows fills again.
     public class RecalibrateMenuTests : IDisposable
     {
         private readonly string m_root;
@@ -137,6 +137,28 @@ namespace Tests
                 }
                 Assert.True(bar.Groups.Count > 1);
                 Assert.Equal(keys.Distinct().Count(), keys.Count);
+            }
+        }
+
+        // View > Show All Windows with the compound list open: the pane is filled again with the
+        // found compound, and lists it once. It added the compound's row again ("Column 'ItemID'
+        // is constrained to be unique").
+        [Fact]
+        public void FillingTheCompoundListAgainListsEachCompoundOnce()
+        {
+            AppManager app = OpenDataFile();
+            app.Invoke(new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, null, null));
+            using (Panel panel = new Panel())
+            {
+                UIWrapper list = new UIWrapper(QualAppUIComponents.CompoundTable, panel, app, "Compound List", "Compound List State",
+                    QualHelpIds.IDH_CombinedCompoundListWindow, DisplayCategory.MultiItem, () => new CombinedCompoundTable(),
+                    item => item.ItemType == ItemType.Compound);
+                list.Create(null);
+                list.FillNewControl();
+                list.FillNewControl();
+
+                Assert.Single(WindowDriver.Field<Infragistics.Win.UltraWinGrid.UltraGrid>(list.IUIUpdateDisplay, "m_TableGrid").Rows.All);
+                list.Destroy();
             }
         }
     }

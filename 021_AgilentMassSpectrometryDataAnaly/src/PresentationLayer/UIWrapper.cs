@@ -236,7 +236,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// Hands a new control the pane's data items: all of them to a pane of many items, the first
-        /// (and the second to the sibling pane) to a pane of one.
+        /// (and the second to the sibling pane) to a pane of one. A pane filled again (Show All Windows
+        /// on an open pane) is emptied first, as a pane of one is.
         /// </summary>
         public virtual void FillNewControl()
         {
@@ -252,6 +253,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 display.Pause();
                 try
                 {
+                    display.Reset();
                     foreach (IDataItem item in items)
                     {
                         display.AddItem(item, false);
