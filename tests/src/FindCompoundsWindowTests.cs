@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -457,6 +458,68 @@ namespace Tests
                 // (the link named the compounds' key column by its caption: it threw).
                 handOver();
                 Assert.True(dataSet.Relations.Contains("Compound_to_MergedIdHit"));
+            }
+        }
+
+        // The compound list (Display Tables Vertically, the default) after Run Compound MFG, the
+        // compound expanded: its hit rows are headed by the hits' captions, and clicks on the
+        // compound, a hit row and the compound again select the row clicked. The hit rows stood
+        // under the compound's captions, and the selection handed the list the rows of both
+        // bands ("Key not found: ItemID").
+        [Fact]
+        public void TheCompoundListsHitRowsShowTheirCaptionsAndAreSelectedByThemselves()
+        {
+            AppManager app = FindByMolecularFeature("Hits.d", null);
+            using (Form form = new Form())
+            using (CombinedCompoundTable list = new CombinedCompoundTable())
+            {
+                form.ClientSize = new System.Drawing.Size(800, 400);
+                list.Dock = DockStyle.Fill;
+                form.Controls.Add(list);
+                form.Show();
+                IUIUpdateDisplay listDisplay = list;
+                listDisplay.Pause();
+                foreach (IDataItem item in app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.ItemType == ItemType.Compound))
+                {
+                    listDisplay.AddItem(item, false);
+                }
+                listDisplay.Resume();
+                ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdMFGCompound(app));
+                UltraGrid grid = WindowDriver.Field<UltraGrid>(list, "m_TableGrid");
+                // Handed on before and after the compound is expanded, as in the test above: without the
+                // shipped schema the second links the hits to the compounds.
+                for (int pass = 0; pass < 2; pass++)
+                {
+                    listDisplay.Pause();
+                    for (int i = 0; i < actions.Count; i++)
+                    {
+                        IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                        if (change != null && change.DataItem.ItemType == ItemType.Compound)
+                        {
+                            listDisplay.UpdateItem(change, false);
+                        }
+                    }
+                    listDisplay.Resume();
+                    grid.Rows[0].Expanded = true;
+                    Application.DoEvents();
+                }
+
+                DataGridView view = (DataGridView)grid.Controls[0];
+                UltraGridChildBand hits = grid.Rows[0].ChildBands.Cast<UltraGridChildBand>().First(band => band.Rows.Count > 0);
+                List<object> captions = new List<object>();
+                for (int c = 0; c < view.ColumnCount; c++)
+                {
+                    captions.Add(view.Rows[1].Cells[c].FormattedValue);
+                }
+                int formula = captions.IndexOf(hits.Band.Columns["Formula"].Header.Caption);
+                Assert.Equal("C8H10N4O2", view.Rows[2].Cells[formula].FormattedValue);
+
+                foreach (int row in new int[] { 0, 2, 0 })
+                {
+                    WindowDriver.ClickCell(view, 2, row);
+                    Assert.Equal(row == 0 ? grid.Rows[0] : hits.Rows[0], Assert.Single(grid.Selected.Rows.All));
+                }
+                form.Close();
             }
         }
     }

@@ -647,7 +647,8 @@ namespace Infragistics.Win.UltraWinGrid
             }
             if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded)
             {
-                // A column (or relation) added to the bound data shows as a column (or child band).
+                // A column (or relation) added to the bound data shows as a column (or child band, under the rows there).
+                foreach (UltraGridRow r in m_rows) r.ResetChildren();
                 if (m_grid != null && m_band != null) m_grid.AddNewColumns(m_band, m_list);
                 return;
             }

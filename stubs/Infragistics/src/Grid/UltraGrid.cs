@@ -417,7 +417,8 @@ namespace Infragistics.Win.UltraWinGrid
             if (m_view.RowCount == 0) return rows;
             int first = Math.Max(0, m_view.FirstDisplayedScrollingRowIndex);
             int count = Math.Max(1, m_view.DisplayedRowCount(true));
-            for (int i = first; i < Math.Min(m_display.Count, first + count); i++) rows.Add(m_display[i]);
+            for (int i = first; i < Math.Min(m_display.Count, first + count); i++)
+                if (!(m_display[i] is BandHeaderLine)) rows.Add(m_display[i]);
             return rows;
         }
 
@@ -609,6 +610,7 @@ namespace Infragistics.Win.UltraWinGrid
                 m_rows.Sync();
                 List<UltraGridRow> display = new List<UltraGridRow>();
                 foreach (UltraGridRow r in m_rows) AddDisplay(r, display);
+                if (m_layout.ViewStyleBand != ViewStyleBand.Horizontal) display = HeadBandBreaks(display);
                 m_display = display;
                 m_displayIndex = new Dictionary<UltraGridRow, int>();
                 for (int i = 0; i < display.Count; i++) m_displayIndex[display[i]] = i;
@@ -657,6 +659,30 @@ namespace Infragistics.Win.UltraWinGrid
             foreach (UltraGridChildBand cb in row.ChildBands)
                 if (!cb.Band.Hidden)
                     foreach (UltraGridRow child in cb.Rows) AddDisplay(child, display);
+        }
+
+        /// <summary>
+        /// Laid out vertically, the bands' rows stand in the same columns: rows that follow rows of another band
+        /// are headed by a line of their band's captions (the first band's stand under the view's header).
+        /// </summary>
+        private static List<UltraGridRow> HeadBandBreaks(List<UltraGridRow> display)
+        {
+            List<UltraGridRow> headed = new List<UltraGridRow>(display.Count);
+            UltraGridBand last = display.Count > 0 ? display[0].Band : null;
+            foreach (UltraGridRow r in display)
+            {
+                if (r.Band != last && r.Band.ColHeadersVisible) headed.Add(new BandHeaderLine(r.Band));
+                last = r.Band;
+                headed.Add(r);
+            }
+            return headed;
+        }
+
+        /// <summary>A line of the view that shows a band's column captions (no row of the grid).</summary>
+        private sealed class BandHeaderLine : UltraGridRow
+        {
+            internal BandHeaderLine(UltraGridBand band) : base(null, band, null, null) { }
+            public override bool IsDataRow { get { return false; } }
         }
 
         private void BuildViewColumns()
@@ -723,11 +749,12 @@ namespace Infragistics.Win.UltraWinGrid
                 if (c.CellAppearance.TextHAlign == HAlign.Right) col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
                 else if (c.CellAppearance.TextHAlign == HAlign.Center) col.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
             }
-            // Laid out horizontally, the columns past the first band's are those of the bands beside it.
+            // Laid out horizontally, the columns past the first band's are those of the bands beside it whose rows show
+            // (a band beside another, with no rows shown, would cover its captions).
             for (int i = columns.Count + offset; i < m_view.ColumnCount; i++) m_view.Columns[i].HeaderText = string.Empty;
             foreach (UltraGridBand b in m_layout.Bands)
             {
-                if (b.Index == 0 || m_layout.ViewStyleBand != ViewStyleBand.Horizontal) continue;
+                if (b.Index == 0 || m_layout.ViewStyleBand != ViewStyleBand.Horizontal || !m_display.Exists(r => r.Band == b)) continue;
                 List<UltraGridColumn> bandColumns = ColumnsOf(b);
                 for (int j = 0; j < bandColumns.Count; j++)
                 {
@@ -836,9 +863,16 @@ namespace Infragistics.Win.UltraWinGrid
             int offset = m_hasExpander ? 1 : 0;
             if (columnIndex < offset) return null;
             UltraGridRow row = m_display[rowIndex];
-            List<UltraGridColumn> cols = ColumnsOf(row.Band);
-            int i = columnIndex - offset - BandOffset(row.Band, m_viewColumns.Count);
-            return i >= 0 && i < cols.Count ? row.Cells[cols[i]] : null;
+            UltraGridColumn column = row is BandHeaderLine ? null : ColumnAt(row.Band, columnIndex);
+            return column == null ? null : row.Cells[column];
+        }
+
+        /// <summary>The column of a band that a view column shows (null: none).</summary>
+        private UltraGridColumn ColumnAt(UltraGridBand band, int columnIndex)
+        {
+            List<UltraGridColumn> cols = ColumnsOf(band);
+            int i = columnIndex - (m_hasExpander ? 1 : 0) - BandOffset(band, m_viewColumns.Count);
+            return i >= 0 && i < cols.Count ? cols[i] : null;
         }
 
         /// <summary>
@@ -860,7 +894,7 @@ namespace Infragistics.Win.UltraWinGrid
             UIElement root = m_layout.UIElement;
             if (hit.Type == DataGridViewHitTestType.Cell || hit.Type == DataGridViewHitTestType.RowHeader)
             {
-                if (hit.RowIndex < 0 || hit.RowIndex >= m_display.Count) return null;
+                if (hit.RowIndex < 0 || hit.RowIndex >= m_display.Count || m_display[hit.RowIndex] is BandHeaderLine) return null;
                 UltraGridRow row = m_display[hit.RowIndex];
                 Rectangle rowRect = m_view.GetRowDisplayRectangle(hit.RowIndex, false);
                 RowUIElement rowElement = new RowUIElement(root, rowRect, row);
@@ -893,6 +927,12 @@ namespace Infragistics.Win.UltraWinGrid
         {
             if (e.RowIndex < 0 || e.RowIndex >= m_display.Count) return;
             UltraGridRow row = m_display[e.RowIndex];
+            if (row is BandHeaderLine)
+            {
+                UltraGridColumn column = ColumnAt(row.Band, e.ColumnIndex);
+                e.Value = column == null || m_view.Columns[e.ColumnIndex] is DataGridViewCheckBoxColumn ? null : column.Header.Caption;
+                return;
+            }
             if (m_hasExpander && e.ColumnIndex == 0)
             {
                 string indent = new string(' ', 2 * row.Band.Index);
@@ -937,6 +977,14 @@ namespace Infragistics.Win.UltraWinGrid
             if (e.RowIndex < 0 || e.RowIndex >= m_display.Count) return;
             UltraGridRow row = m_display[e.RowIndex];
             Appearance a = new Appearance();
+            if (row is BandHeaderLine)
+            {
+                m_layout.Override.HeaderAppearance.MergeOnto(a);
+                row.Band.Override.HeaderAppearance.MergeOnto(a);
+                e.CellStyle.BackColor = e.CellStyle.SelectionBackColor = SystemColors.Control;
+                e.CellStyle.ForeColor = e.CellStyle.SelectionForeColor = a.ForeColor.IsEmpty ? SystemColors.ControlText : a.ForeColor;
+                return;
+            }
             m_layout.Override.RowAppearance.MergeOnto(a);
             row.Band.Override.RowAppearance.MergeOnto(a);
             if (row.AppearanceOrNull != null) row.AppearanceOrNull.MergeOnto(a);
@@ -1028,9 +1076,11 @@ namespace Infragistics.Win.UltraWinGrid
         /// <summary>Whether the view handles the user's mouse or keys (only these change the selection).</summary>
         internal int m_userInput;
 
+        private bool m_raisingSelectChange;
+
         internal void View_SelectionChanged()
         {
-            if (m_syncingSelection || m_viewDirty) return;
+            if (m_syncingSelection || m_viewDirty || m_raisingSelectChange) return;
             if (m_userInput == 0)
             {
                 // The view selects on its own (when first shown, or when rows change): keep the grid's selection.
@@ -1051,6 +1101,11 @@ namespace Infragistics.Win.UltraWinGrid
                     if (c.RowIndex >= 0 && c.RowIndex < m_display.Count && !rows.Contains(m_display[c.RowIndex])) rows.Add(m_display[c.RowIndex]);
             }
             rows.Sort((a, b) => DisplayIndexOf(a).CompareTo(DisplayIndexOf(b)));
+            // The rows of one band are selected at a time, that of the row picked last (or else of the first);
+            // a line of captions is none. The view is told when it selected others.
+            UltraGridRow picked = rows.Find(r => !(r is BandHeaderLine) && !m_selected.Rows.Contains(r)) ?? rows.Find(r => !(r is BandHeaderLine));
+            int viewSelected = rows.Count;
+            rows.RemoveAll(r => r is BandHeaderLine || r.Band != picked.Band);
             bool same = rows.Count == m_selected.Rows.Count;
             for (int i = 0; same && i < rows.Count; i++) same = m_selected.Rows.Contains(rows[i]);
             if (!same)
@@ -1060,7 +1115,10 @@ namespace Infragistics.Win.UltraWinGrid
                     Selected proposed = new Selected(null);
                     proposed.Rows.m_rows.AddRange(rows);
                     BeforeSelectChangeEventArgs e = new BeforeSelectChangeEventArgs(typeof(UltraGridRow), proposed);
-                    BeforeSelectChange(this, e);
+                    // What the handler sets off (a pane laid out anew) may move the view's selection: not the user's.
+                    m_raisingSelectChange = true;
+                    try { BeforeSelectChange(this, e); }
+                    finally { m_raisingSelectChange = false; }
                     if (e.Cancel)
                     {
                         m_syncingSelection = true;
@@ -1074,13 +1132,19 @@ namespace Infragistics.Win.UltraWinGrid
                 if (AfterSelectChange != null && m_eventManager.IsEnabled(GridEventIds.AfterSelectChange))
                     AfterSelectChange(this, new AfterSelectChangeEventArgs(typeof(UltraGridRow)));
             }
+            if (!same || rows.Count != viewSelected)
+            {
+                m_syncingSelection = true;
+                try { PushSelectionToView(); }
+                finally { m_syncingSelection = false; }
+            }
         }
 
         internal void View_CurrentCellChanged()
         {
             if (m_syncingSelection || m_viewDirty || m_userInput == 0) return;
             DataGridViewCell current = m_view.CurrentCell;
-            if (current == null || current.RowIndex < 0 || current.RowIndex >= m_display.Count) return;
+            if (current == null || current.RowIndex < 0 || current.RowIndex >= m_display.Count || m_display[current.RowIndex] is BandHeaderLine) return;
             UltraGridRow row = m_display[current.RowIndex];
             UltraGridCell cell = CellAt(current.RowIndex, current.ColumnIndex);
             if (cell != null && cell != m_activeCell && !RaiseBeforeCellActivate(cell)) return;
@@ -1090,7 +1154,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal void View_CellClick(DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0 || e.RowIndex >= m_display.Count) return;
+            if (e.RowIndex < 0 || e.RowIndex >= m_display.Count || m_display[e.RowIndex] is BandHeaderLine) return;
             UltraGridRow row = m_display[e.RowIndex];
             if (m_hasExpander && e.ColumnIndex == 0 && row.HasChild())
             {
@@ -1107,7 +1171,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal void View_CellDoubleClick(DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0 || e.RowIndex >= m_display.Count) return;
+            if (e.RowIndex < 0 || e.RowIndex >= m_display.Count || m_display[e.RowIndex] is BandHeaderLine) return;
             if (DoubleClickRow != null && m_eventManager.AllEventsEnabled)
                 DoubleClickRow(this, new DoubleClickRowEventArgs(m_display[e.RowIndex]));
         }
