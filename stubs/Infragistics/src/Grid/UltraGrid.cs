@@ -1,8 +1,9 @@
 // Stand-in for the third-party data grid (namespace Infragistics.Win.UltraWinGrid): the grid control. It
 // binds a DataTable, DataView, DataSet (with its relations as child bands), BindingSource, list of objects
 // (list properties as child bands) or UltraDataSource; shows the rows in a Windows Forms DataGridView
-// (child rows under their expanded parent, indented), sorts and filters them, keeps the selection and
-// raises the events the program handles. Written from the program's callers only.
+// (child rows under their expanded parent, indented, headed by their band's captions), sorts and filters
+// them, keeps the selection (the rows of one band) and raises the events the program handles. Written from
+// the program's callers only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
