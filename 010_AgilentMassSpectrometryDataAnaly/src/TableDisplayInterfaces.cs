@@ -73,14 +73,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>What kind of choice the user made.</summary>
         public enum ChangeCategoryFlag
         {
-            None,
-            All,
-            FormulaChanged,
             BestItemChange,
             HighlightedItemChange,
             CollisionEnergyChange,
             LibraryHitRow,
             CECompoundMSDescriptors,
+            // The user chose a hit as the best: the compound id table sends All, the compound list None
+            // (a click on the hit's best cell), the spectrum id table FormulaChanged; the window reads BestItemChange.
+            All = BestItemChange, None = BestItemChange, FormulaChanged = BestItemChange,
         }
 
         private readonly IDataItem m_dataItem;

@@ -50,7 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 }
 
                 // mark the analysis so that its colors are saved
-                Analysis analysis = GetAnalysis(dataItem.DataSourceID);
+                Analysis analysis = m_DataFilesTable[dataItem.DataSourceID] as Analysis;
 
                 // Marks the owning analysis so the colours go into its results file; items without
                 // an analysis are only coloured.

@@ -82,7 +82,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SubjectUpdateStructureHighlightClear, SubjectUpdateStructureLowlight,
         SubjectUpdateStructureLowlightClear, Subtract, TableEverHadData, TableNoData,
         TableRefreshAllAction, TableRowSelectionChangedAction, ToggleExhibit, Unchanged,
-        UndoCleanupRangeBetweenSpectralBinningG1834B, Unmark, UnselectAllAction, UpdateColor,
+        UndoCleanupRangeBetweenSpectralBinningG1834B, Unmark, UnselectAllAction,
         UpdateHighlightingAddHighlight, UpdateHighlightingClearHighlight,
         UpdateHighlightingRemoveHighlight, UpdateHighlightingReplaceHighlight, UpdatePurity,
         UpdateResultPreferences, UpdateSelections, UpdateSettingsFile, UserAdded, Visible,
@@ -127,7 +127,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         SetDisplayPreferencesLogarithmicIntensity = ChangedMSDisplayZoomState,
         SetLineDefinition = CalculatedTic,
         ApplyNamingRangeTransformation = ChangedDataObject, DataItemSetDataObj = ChangedDataObject, DataObject = ChangedDataObject,
-        SetLabelDefinition = ChangedLineDefinition, DataItemSetDisplayColor = ChangedLineDefinition,
+        // A colour change: the data item records it as DataItemSetDisplayColor, the tree redraws the node's box on UpdateColor.
+        SetLabelDefinition = ChangedLineDefinition, DataItemSetDisplayColor = ChangedLineDefinition, UpdateColor = ChangedLineDefinition,
         AutoscaleX = ChangedXWindow, DataItemSetPrimaryXZoomRange = ChangedXWindow,
         ZoomOutX = ChangedChildXWindow, DataItemSetPrimaryXZoomRangeOfCompound = ChangedChildXWindow,
         AutoscaleY = ChangedYWindow, DataItemSetPrimaryYZoomRange = ChangedYWindow,

@@ -364,7 +364,7 @@ namespace Tests
 
                 UltraGridBand species = WindowDriver.Field<UltraGrid>(list, "m_TableGrid").DisplayLayout.Bands["MergedIDHitPlus_to_IonSpeciesPlus"];
                 Assert.True(species.Columns["FragmentMatchScore"].Hidden);
-                Assert.False(species.Columns["IonSpecies"].Hidden);
+                Assert.False(species.Columns[ResultAttribute.IonSpecies.ToString()].Hidden);
                 form.Close();
             }
         }

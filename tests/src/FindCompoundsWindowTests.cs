@@ -453,7 +453,7 @@ namespace Tests
                 Assert.True(caffeine.HasChild());
                 caffeine.Expanded = true;
                 System.Data.DataSet dataSet = WindowDriver.Field<System.Data.DataSet>(list, "m_DataSet");
-                Assert.Equal("C8H10N4O2", dataSet.Tables["MergedIDHitPlus"].Select("Identification_Best = true")[0]["Formula"]);
+                Assert.Equal("C8H10N4O2", dataSet.Tables["MergedIDHitPlus"].Select(ResultAttribute.Identification_Best + " = true")[0]["Formula"]);
                 // Without the shipped schema the next change links the hit table to the compounds
                 // (the link named the compounds' key column by its caption: it threw).
                 handOver();

@@ -254,6 +254,65 @@ namespace Tests
             Assert.Equal("Guaranine", ((IResultAttributes)results.GetBest()).ValueString(ResultAttribute.Cmpd_Name));
         }
 
+        // Clicks the first cell that matches where the grid's view shows it, as the mouse does.
+        private static void ClickCell(UltraGrid grid, Func<UltraGridCell, bool> which)
+        {
+            DataGridView view = (DataGridView)grid.Controls[0];
+            System.Reflection.MethodInfo cellAt = typeof(UltraGrid).GetMethod("CellAt", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            for (int row = 0; row < view.RowCount; row++)
+            {
+                for (int column = 0; column < view.ColumnCount; column++)
+                {
+                    UltraGridCell cell = (UltraGridCell)cellAt.Invoke(grid, new object[] { row, column });
+                    if (cell != null && which(cell))
+                    {
+                        WindowDriver.ClickCell(view, column, row);
+                        return;
+                    }
+                }
+            }
+            Assert.True(false, "no such cell");
+        }
+
+        // View > Compound Id after Run Compound DB Search on the found compound the window highlights
+        // (caffeine): a click on the database hit's Best cell asks for it as the compound's best hit
+        // in the value the window's handler sends CmdChangeCombinedResultBestHit on; the compound
+        // then takes its name, and Edit > Undo gives the earlier name back. The table compared the
+        // clicked column with CombinedIDResultBestHit, a column no hit has (their flag is
+        // Identification_Best), and would have asked with ChangeCategoryFlag.All, which the
+        // handler does not act on.
+        [Fact]
+        public void ClickingTheDatabaseHitsBestCellInTheCompoundIdPaneMakesItTheBestHit()
+        {
+            AppManager app = FindByFormula("BestHit.d");
+            app.Invoke(new CmdDBSearchCompound(app));
+            DataItem compound = Items(app, ItemType.Compound).Find(item => item.DisplayPreferences.Highlighted);
+            IResultAttributes caffeine = (IResultAttributes)compound.InnerDataObject;
+            string found = caffeine.ValueString(ResultAttribute.CompoundName);
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(1600, 300);
+                CompoundIdTable table = new CompoundIdTable();
+                table.Dock = DockStyle.Fill;
+                form.Controls.Add(table);
+                form.Show();
+                ((IUIUpdateDisplay)table).AddItem(compound, false);
+                Application.DoEvents();
+                UIFormulaSelectedChangedEventArgs asked = null;
+                ((IUIFormulaResultsDisplay)table).ChangeSelectedFormulaEvent += (sender, e) => asked = e;
+
+                ClickCell(WindowDriver.Field<UltraGrid>(table, "m_TableGrid"), cell => cell.Column.Key == ResultAttribute.Identification_Best.ToString()
+                    && "Caffeine".Equals(cell.Row.Cells[ResultAttribute.Cmpd_Name.ToString()].Value));
+
+                Assert.NotNull(asked);
+                Assert.Equal(UIFormulaSelectedChangedEventArgs.ChangeCategoryFlag.BestItemChange, asked.ChangeCategory);
+                app.Invoke(new CmdChangeCombinedResultBestHit(app, asked.Ids[0], asked.Ids[1], true));
+                Assert.Equal("Caffeine", caffeine.ValueString(ResultAttribute.CompoundName));
+                app.Undo(1);
+                Assert.Equal(found, caffeine.ValueString(ResultAttribute.CompoundName));
+            }
+        }
+
         // Spectra > Run Spectrum DB Search on the spectrum the window extracts over the morphine
         // peak (as SpecType.MS): the .csv database names it.
         [Fact]

@@ -96,6 +96,53 @@ namespace Tests
             Assert.NotEqual(before, Tic(app).DisplayPreferences.LineDefinition.Color);
         }
 
+        // Edit > Assign Color Definition (a colour chosen) with the TIC highlighted (and the method
+        // section the window highlights): the TIC takes the colour, and the navigator, handed the
+        // command's changes as the window hands them, redraws the TIC's box in it. The command
+        // looked up the section's data file with GetAnalysis, which throws for an item of none
+        // ("Analysis id not found in hash table"); the data item records a colour change as
+        // DataItemSetDisplayColor, while the tree redrew the box on UpdateColor, a value of its own.
+        [Fact]
+        public void AssignColorDefinitionColoursTheHighlightedTicAndItsBoxInTheNavigator()
+        {
+            AppManager app = Start();
+            ILineDefinition magenta = ((PSetLineDefinitions)app[CommonAppSettingsMethod.ParamKeyLineDefinitions]).GetLineDefinition(3);
+            using (Form form = new Form())
+            using (TreeViewUIControl tree = new TreeViewUIControl())
+            {
+                form.ClientSize = new Size(400, 800);
+                tree.Dock = DockStyle.Fill;
+                form.Controls.Add(tree);
+                form.Show();
+                IUIUpdateDisplay display = tree;
+                Infragistics.Win.UltraWinTree.UltraTree nodes = WindowDriver.Field<Infragistics.Win.UltraWinTree.UltraTree>(tree, "m_UltraTreeWrapper");
+                display.Pause();
+                foreach (IDataItem item in Items(app).Where(i => i.DataSourceID == Tic(app).DataSourceID))
+                {
+                    display.AddItem(item, false);
+                }
+                nodes.ExpandAll();
+                display.Resume();
+                Application.DoEvents();
+
+                ActionItemCollection actions = (ActionItemCollection)app.Invoke(new CmdSetDisplayColor(app, magenta));
+                display.Pause();
+                for (int i = 0; i < actions.Count; i++)
+                {
+                    IDataActionItem change = actions.ActionItem(i) as IDataActionItem;
+                    if (change != null)
+                    {
+                        display.UpdateItem(change, false);
+                    }
+                }
+                display.Resume();
+
+                Assert.Equal(magenta.Color, Tic(app).DisplayPreferences.LineDefinition.Color);
+                Infragistics.Win.UltraWinTree.UltraTreeNode node = nodes.GetNodeByKey(Tic(app).ItemID.ToString());
+                Assert.Equal(magenta.Color.ToArgb(), ((Bitmap)node.LeftImages[0]).GetPixel(8, 8).ToArgb());
+            }
+        }
+
         // View > Sample Information: the pane takes the data files (as the window's pane does) and
         // lists the information text of each under its row.
         [Fact]
