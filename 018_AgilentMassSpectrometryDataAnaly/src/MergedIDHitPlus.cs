@@ -1400,11 +1400,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         ValueDictionary[ResultAttribute.Cmpd_SpProtId] = fbfResult.DbSwissProtId;
                     }
                 }
-                // Unlike the constructor, this reads and writes Tgt_FormulaByAuto without mapping
-                // it.
-                if (!iRA.HasValue(ResultAttribute.Tgt_FormulaByAuto)&&fbfResult.TargetFormula != null)
+                if (!iRA.HasValue(GetMappedResultAttribute(ResultAttribute.Tgt_FormulaByAuto))&&fbfResult.TargetFormula != null)
                 {
-                        ValueDictionary[ResultAttribute.Tgt_FormulaByAuto] = Molecule.SpacedFormula(fbfResult.BareFormula);
+                        ValueDictionary[GetMappedResultAttribute(ResultAttribute.Tgt_FormulaByAuto)] = Molecule.SpacedFormula(fbfResult.BareFormula);
                 }
                 if (!iRA.HasValue(ResultAttribute.Tgt_RT_Assigned)&&!double.IsNaN(fbfResult.DbRT))
                 {

@@ -507,7 +507,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     DataColumnCollection columns = dt.Columns;
                     string columnName;
                     // Database columns are looked up by the ResultAttribute enum names, so a
-                    // column is read only when the table has one spelled exactly like the member;
+                    // column is read only when the table has one spelled exactly like the member
+                    // (the name: by the one the table has of the names the accessors give it);
                     // missing columns and DBNull values leave the field unset.
                     columnName = Enum.GetName(typeof(ResultAttribute), ResultAttribute.CasExactMass);
                     if (columns.Contains(columnName))
@@ -529,7 +530,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             retResult.DbRT = Convert.ToDouble(rtObj, CultureInfo.CurrentUICulture);
                         }
                     }
-                    columnName = Enum.GetName(typeof(ResultAttribute), ResultAttribute.CommonName);
+                    columnName = DbColumnName(dt, ResultAttribute.CommonName, ResultAttribute.CompoundName, ResultAttribute.DisplayName, ResultAttribute.ProteinName);
                     if (columns.Contains(columnName))
                     {
                         object nameObj = cpdRow[columnName];

@@ -157,6 +157,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                                       m_fbfp.CompoundGroups);
       return ValidateAndFillMissingInformation(cpdList);
       }    
+    // The column of a database table that holds a value: the first of the names given that the
+    // table has. Each accessor names it by a ResultAttribute of its own (a .csv Formula, DisplayName,
+    // AccurateMass, RetentionTime; a .cdb or .xml ReferenceMolecularFormula, CompoundName,
+    // ReferenceMass, ReferenceRetentionTime; a .L MolWeight; BioPAX ProteinName, ExactMass, Rt).
+    private static string DbColumnName(DataTable table, params ResultAttribute[] names)
+      {
+      foreach (ResultAttribute name in names)
+        {
+        if (table.Columns.Contains(name.ToString()))
+          {
+          return name.ToString();
+          }
+        }
+      return names[0].ToString();
+      }
     private List<FbfTarget> GetTargetsFromDatabase()
       {
       List<FbfTarget> targets = new List<FbfTarget>();
@@ -190,7 +205,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           DataRow row = table.Rows[rowIdx];
           tgt.DatabaseRow = row;
 
-          string formula = row[ResultAttribute.CompoundFormula.ToString()].ToString();
+          string formula = row[DbColumnName(table, ResultAttribute.CompoundFormula, ResultAttribute.Formula, ResultAttribute.ReferenceMolecularFormula)].ToString();
           double monoIsotopicMass = double.NaN;
           if (formula != null && formula != string.Empty)
             {
@@ -226,12 +241,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
               }
             }
 
-          tgt.CpdName = row[ResultAttribute.CompoundName.ToString()].ToString();
+          tgt.CpdName = row[DbColumnName(table, ResultAttribute.CompoundName, ResultAttribute.DisplayName, ResultAttribute.ProteinName)].ToString();
 
           object objectValue;
 
           bool mwSet = false;
-          objectValue = row[ResultAttribute.MolWeight.ToString()];
+          objectValue = row[DbColumnName(table, ResultAttribute.MolWeight, ResultAttribute.AccurateMass, ResultAttribute.ReferenceMass, ResultAttribute.ExactMass)];
           if (!Convert.IsDBNull(objectValue))
             {
             tgt.NeutralMass = Convert.ToDouble(objectValue, CultureInfo.InvariantCulture);
@@ -259,7 +274,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_databaseHasInvalidEntries = true;
             }
 
-          objectValue = row[ResultAttribute.Rt.ToString()];
+          objectValue = row[DbColumnName(table, ResultAttribute.Rt, ResultAttribute.RetentionTime, ResultAttribute.ReferenceRetentionTime)];
           if (!Convert.IsDBNull(objectValue))
             {
             tgt.RT = Convert.ToDouble(objectValue, CultureInfo.InvariantCulture);
