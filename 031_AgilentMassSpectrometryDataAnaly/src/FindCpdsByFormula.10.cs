@@ -507,8 +507,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     DataColumnCollection columns = dt.Columns;
                     string columnName;
                     // Database columns are looked up by the ResultAttribute enum names, so a
-                    // column is read only when the table has one spelled exactly like the member
-                    // (the name: by the one the table has of the names the accessors give it);
+                    // column is read only when the table has one spelled exactly like the member;
                     // missing columns and DBNull values leave the field unset.
                     columnName = Enum.GetName(typeof(ResultAttribute), ResultAttribute.CasExactMass);
                     if (columns.Contains(columnName))
@@ -530,7 +529,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             retResult.DbRT = Convert.ToDouble(rtObj, CultureInfo.CurrentUICulture);
                         }
                     }
-                    columnName = DbColumnName(dt, ResultAttribute.CommonName, ResultAttribute.CompoundName, ResultAttribute.DisplayName, ResultAttribute.ProteinName);
+                    columnName = Enum.GetName(typeof(ResultAttribute), ResultAttribute.CommonName);
                     if (columns.Contains(columnName))
                     {
                         object nameObj = cpdRow[columnName];
