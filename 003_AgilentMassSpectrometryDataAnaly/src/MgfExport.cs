@@ -22,22 +22,36 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     return;
                 }
-                MGFExport export = new MGFExport();
-                export.CancelIndicator = m_CancelIndicator;
-                export.AppState = m_AppState;
-                export.InputFileName = analysis.FilePath;
-                export.PsetChargeStateAssignment = (PSetChargeStateAssignment)p.MsmsChargeStateAssignment;
-                export.PsetMSPeakFilter = (PSetMSPeakFilter)p.MsmsPeakFilter;
-                export.PsetTofPeakFinder = (PSetTofPeakFinder)p.TofPeakFinder;
-                export.PsetExportContent = (PSetExportContent)p.ExportContent;
-                // The analysis' data file stays open: the writer form of the export neither opens
-                // nor closes it.
                 using (StreamWriter writer = new StreamWriter(GetOutputFile(p, analysis, ".mgf")))
                 {
-                    export.ExportToMGF(writer, analysis.DataAccess);
+                    Export(p, analysis, null, writer);
                 }
             }
             NotifyProgress(ProgressStage.End, string.Empty, 100);
+        }
+
+        /// <summary>
+        /// Writes to the writer the spectra Export writes for the analysis, or the spectra given
+        /// (a plot window's, of that analysis) with the same settings.
+        /// </summary>
+        public void Export(IExportSettings p, IAnalysis analysis, IMassSpectrum[] spectra, StreamWriter writer)
+        {
+            MGFExport export = new MGFExport();
+            export.CancelIndicator = m_CancelIndicator;
+            export.AppState = m_AppState;
+            export.InputFileName = analysis.FilePath;
+            export.PsetChargeStateAssignment = (PSetChargeStateAssignment)p.MsmsChargeStateAssignment;
+            export.PsetMSPeakFilter = (PSetMSPeakFilter)p.MsmsPeakFilter;
+            export.PsetTofPeakFinder = (PSetTofPeakFinder)p.TofPeakFinder;
+            export.PsetExportContent = (PSetExportContent)p.ExportContent;
+            if (spectra != null)
+            {
+                export.ExportToMGF(writer, spectra);
+                return;
+            }
+            // The analysis' data file stays open: the writer form of the export neither opens
+            // nor closes it.
+            export.ExportToMGF(writer, analysis.DataAccess);
         }
     }
 }

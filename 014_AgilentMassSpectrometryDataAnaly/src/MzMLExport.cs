@@ -29,91 +29,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 throw new ArgumentNullException("exportParams");
             }
             m_ExportParams = exportParams;
-            string outputFile = GetOutputFilePath(exportParams, DefaultExtension(exportParams));
 
             OpenDataFile(exportParams.FileName);
             try
             {
                 IBDAChromData tic = ReadScanTimes();
                 NotifyProgress(ProgressStage.Start, 0);
-                XmlWriterSettings settings = new XmlWriterSettings();
-                settings.Indent = true;
-                settings.Encoding = new UTF8Encoding(false);
-                string software = GetType().Assembly.GetName().Name;
-                using (XmlWriter writer = XmlWriter.Create(outputFile, settings))
+                WriteFile(tic.TotalDataPoints, writer =>
                 {
-                    writer.WriteStartDocument();
-                    writer.WriteStartElement("mzML", MzMLNamespace);
-                    writer.WriteAttributeString("version", "1.1.0");
-
-                    writer.WriteStartElement("cvList");
-                    writer.WriteAttributeString("count", "2");
-                    WriteCv(writer, "MS", "Proteomics Standards Initiative Mass Spectrometry Ontology", "4.1.0",
-                        "https://raw.githubusercontent.com/HUPO-PSI/psi-ms-CV/master/psi-ms.obo");
-                    WriteCv(writer, "UO", "Unit Ontology", "09:04:2014",
-                        "https://raw.githubusercontent.com/bio-ontology-research-group/unit-ontology/master/unit.obo");
-                    writer.WriteEndElement();
-
-                    writer.WriteStartElement("fileDescription");
-                    writer.WriteStartElement("fileContent");
-                    WriteCvParam(writer, "MS:1000579", "MS1 spectrum", null);
-                    if (m_ExportParams.MSLevelValue != MSLevel.MS)
-                    {
-                        WriteCvParam(writer, "MS:1000580", "MSn spectrum", null);
-                    }
-                    writer.WriteEndElement();
-                    writer.WriteStartElement("sourceFileList");
-                    writer.WriteAttributeString("count", "1");
-                    writer.WriteStartElement("sourceFile");
-                    string source = Path.GetFullPath(exportParams.FileName).TrimEnd(Path.DirectorySeparatorChar);
-                    writer.WriteAttributeString("id", "SF1");
-                    writer.WriteAttributeString("name", Path.GetFileName(source));
-                    writer.WriteAttributeString("location", new Uri(Path.GetDirectoryName(source) + Path.DirectorySeparatorChar).AbsoluteUri);
-                    WriteCvParam(writer, "MS:1000545", "Agilent MassHunter format", null);
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-
-                    writer.WriteStartElement("softwareList");
-                    writer.WriteAttributeString("count", "1");
-                    writer.WriteStartElement("software");
-                    writer.WriteAttributeString("id", software);
-                    writer.WriteAttributeString("version", GetType().Assembly.GetName().Version.ToString());
-                    WriteCvParam(writer, "MS:1000799", "custom unreleased software tool", software);
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-
-                    writer.WriteStartElement("instrumentConfigurationList");
-                    writer.WriteAttributeString("count", "1");
-                    writer.WriteStartElement("instrumentConfiguration");
-                    writer.WriteAttributeString("id", "IC1");
-                    WriteCvParam(writer, "MS:1000031", "instrument model", null);
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-
-                    writer.WriteStartElement("dataProcessingList");
-                    writer.WriteAttributeString("count", "1");
-                    writer.WriteStartElement("dataProcessing");
-                    writer.WriteAttributeString("id", "DP1");
-                    writer.WriteStartElement("processingMethod");
-                    writer.WriteAttributeString("order", "1");
-                    writer.WriteAttributeString("softwareRef", software);
-                    WriteCvParam(writer, "MS:1000544", "Conversion to mzML", null);
-                    if (m_ExportParams.PeakDetectProfileData)
-                    {
-                        WriteCvParam(writer, "MS:1000035", "peak picking", null);
-                    }
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-
-                    writer.WriteStartElement("run");
-                    writer.WriteAttributeString("id", Path.GetFileNameWithoutExtension(source));
-                    writer.WriteAttributeString("defaultInstrumentConfigurationRef", "IC1");
-                    writer.WriteAttributeString("defaultSourceFileRef", "SF1");
-                    writer.WriteStartElement("spectrumList");
-                    writer.WriteAttributeString("count", tic.TotalDataPoints.ToString(CultureInfo.InvariantCulture));
-                    writer.WriteAttributeString("defaultDataProcessingRef", "DP1");
                     int index = 0;
                     for (int i = 0; i < tic.TotalDataPoints; i++)
                     {
@@ -128,16 +51,123 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         NotifyProgress(ProgressStage.Continue, (int)(100.0 * (i + 1) / tic.TotalDataPoints));
                     }
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-                    writer.WriteEndElement();
-                    writer.WriteEndDocument();
-                }
+                });
                 NotifyProgress(ProgressStage.End, 100);
             }
             finally
             {
                 CloseDataFile();
+            }
+        }
+
+        /// <summary>
+        /// Writes spectra the program holds (a plot window's, of the data file exportParams names)
+        /// into the mzML file DoExportDataFile would write, each spectrum as it writes a scan: its
+        /// first scan's id and its start time.
+        /// </summary>
+        public void ExportSpectra(IExportParams exportParams, IMassSpectrum[] spectra)
+        {
+            m_ExportParams = exportParams;
+            WriteFile(spectra.Length, writer =>
+            {
+                for (int i = 0; i < spectra.Length; i++)
+                {
+                    IMSDetails details = spectra[i].Description.MSDetails;
+                    IFXArrayStore store = (IFXArrayStore)((IFXData)spectra[i]).XYStore;
+                    BDASpecData spectrum = new BDASpecData(store.GetXArray(), store.GetYArray(), null, details.IonPolarity, details.MSStorageMode, null);
+                    spectrum.MSDetails = details as MSDetails;
+                    WriteSpectrum(writer, i, details.ScanID, spectra[i].Description.OverallAcqTimeRange.Start, spectrum);
+                }
+            });
+        }
+
+        /// <summary>The mzML file of the export parameters, its spectrum list written by writeSpectra.</summary>
+        private void WriteFile(int count, Action<XmlWriter> writeSpectra)
+        {
+            string outputFile = GetOutputFilePath(m_ExportParams, DefaultExtension(m_ExportParams));
+            XmlWriterSettings settings = new XmlWriterSettings();
+            settings.Indent = true;
+            settings.Encoding = new UTF8Encoding(false);
+            string software = GetType().Assembly.GetName().Name;
+            using (XmlWriter writer = XmlWriter.Create(outputFile, settings))
+            {
+                writer.WriteStartDocument();
+                writer.WriteStartElement("mzML", MzMLNamespace);
+                writer.WriteAttributeString("version", "1.1.0");
+
+                writer.WriteStartElement("cvList");
+                writer.WriteAttributeString("count", "2");
+                WriteCv(writer, "MS", "Proteomics Standards Initiative Mass Spectrometry Ontology", "4.1.0",
+                    "https://raw.githubusercontent.com/HUPO-PSI/psi-ms-CV/master/psi-ms.obo");
+                WriteCv(writer, "UO", "Unit Ontology", "09:04:2014",
+                    "https://raw.githubusercontent.com/bio-ontology-research-group/unit-ontology/master/unit.obo");
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("fileDescription");
+                writer.WriteStartElement("fileContent");
+                WriteCvParam(writer, "MS:1000579", "MS1 spectrum", null);
+                if (m_ExportParams.MSLevelValue != MSLevel.MS)
+                {
+                    WriteCvParam(writer, "MS:1000580", "MSn spectrum", null);
+                }
+                writer.WriteEndElement();
+                writer.WriteStartElement("sourceFileList");
+                writer.WriteAttributeString("count", "1");
+                writer.WriteStartElement("sourceFile");
+                string source = Path.GetFullPath(m_ExportParams.FileName).TrimEnd(Path.DirectorySeparatorChar);
+                writer.WriteAttributeString("id", "SF1");
+                writer.WriteAttributeString("name", Path.GetFileName(source));
+                writer.WriteAttributeString("location", new Uri(Path.GetDirectoryName(source) + Path.DirectorySeparatorChar).AbsoluteUri);
+                WriteCvParam(writer, "MS:1000545", "Agilent MassHunter format", null);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("softwareList");
+                writer.WriteAttributeString("count", "1");
+                writer.WriteStartElement("software");
+                writer.WriteAttributeString("id", software);
+                writer.WriteAttributeString("version", GetType().Assembly.GetName().Version.ToString());
+                WriteCvParam(writer, "MS:1000799", "custom unreleased software tool", software);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("instrumentConfigurationList");
+                writer.WriteAttributeString("count", "1");
+                writer.WriteStartElement("instrumentConfiguration");
+                writer.WriteAttributeString("id", "IC1");
+                WriteCvParam(writer, "MS:1000031", "instrument model", null);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("dataProcessingList");
+                writer.WriteAttributeString("count", "1");
+                writer.WriteStartElement("dataProcessing");
+                writer.WriteAttributeString("id", "DP1");
+                writer.WriteStartElement("processingMethod");
+                writer.WriteAttributeString("order", "1");
+                writer.WriteAttributeString("softwareRef", software);
+                WriteCvParam(writer, "MS:1000544", "Conversion to mzML", null);
+                if (m_ExportParams.PeakDetectProfileData)
+                {
+                    WriteCvParam(writer, "MS:1000035", "peak picking", null);
+                }
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("run");
+                writer.WriteAttributeString("id", Path.GetFileNameWithoutExtension(source));
+                writer.WriteAttributeString("defaultInstrumentConfigurationRef", "IC1");
+                writer.WriteAttributeString("defaultSourceFileRef", "SF1");
+                writer.WriteStartElement("spectrumList");
+                writer.WriteAttributeString("count", count.ToString(CultureInfo.InvariantCulture));
+                writer.WriteAttributeString("defaultDataProcessingRef", "DP1");
+                writeSpectra(writer);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+                writer.WriteEndDocument();
             }
         }
 

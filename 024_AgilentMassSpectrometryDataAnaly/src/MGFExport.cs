@@ -50,6 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         CancelIndicator m_CancelIndicator = null;
         PSetExportContent m_psetExportContent = null;
         IAppState m_appState = null;
+        bool m_WriteWithoutPrecursor = false;
 
         public MGFExport()
         {
@@ -436,16 +437,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 strPrecursorMass += SPACE;
             }
             
-            // A spectrum with no precursor m/z writes nothing and returns false. Only the
-            // highlighted-export path treats false as a failure.
-            if(string.IsNullOrEmpty(strPrecursorMass))
+            // A spectrum with no precursor m/z writes nothing and returns false (only the
+            // highlighted-export path treats false as a failure), unless the spectra of a plot
+            // window are written: its block then has no PEPMASS line and no precursor in its title.
+            if(string.IsNullOrEmpty(strPrecursorMass) && !m_WriteWithoutPrecursor)
             {
                 //skip if the precursor m/z is not available
                 return false;
             }
 
             m_swMgf.WriteLine(BEGIN_IONS);
-            m_swMgf.WriteLine(PEPMASS + strPrecursorMass);
+            if (strPrecursorMass.Length > 0)
+            {
+                m_swMgf.WriteLine(PEPMASS + strPrecursorMass);
+            }
 
             int nPrecursorChargeState;
             // Sign goes after the number: 2 becomes "2+" and -1 becomes "1-".
@@ -470,8 +475,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
            
             m_swMgf.WriteLine(TITLE + Path.GetFileName(m_InputFileName) 
-                                + COMMA
-                                + MSMSOF  + strPrecursorMass + strPrecursorChargeState 
+                                + (strPrecursorMass.Length == 0 ? string.Empty : COMMA
+                                + MSMSOF  + strPrecursorMass + strPrecursorChargeState)
                                 + AT  + retentionTime.ToString(CultureInfo.InvariantCulture) +MINS);
             // Retention times are in minutes here. For example, 1.5 minutes is written as 90
             // seconds.
@@ -784,6 +789,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Items are matched against the file path the data access reports, not against
                 // InputFileName.
                 ExportHighlightedData(dataAccess.DataFileName);
+            }
+        }
+
+        /// <summary>
+        /// Exports the given spectra (a plot window's) into a MGF file, each written as the
+        /// highlighted export writes a spectrum item, those without precursor m/z too.
+        /// </summary>
+        public void ExportToMGF(StreamWriter writer, IMassSpectrum[] spectra)
+        {
+            m_swMgf = writer;
+            m_WriteWithoutPrecursor = true;
+            foreach (IMassSpectrum spectrum in spectra)
+            {
+                if (((IFXData)spectrum).Count > 0)
+                {
+                    WriteScanData(spectrum, spectrum.Description.OverallAcqTimeRange.Start);
+                }
             }
         }
 

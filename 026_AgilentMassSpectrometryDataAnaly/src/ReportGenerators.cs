@@ -122,10 +122,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// the type chosen: Text the points of the chromatograms (contents XIC) or spectra the
         /// window shows (every one, or the highlighted ones) as lines of delimited text, Excel as
         /// the rows of a workbook; each data file's to a file beside it, or all to the file
-        /// specified. Other types are no data export: false, the caller writes its report.
+        /// specified; mgf and ASCII mzML as <see cref="ExportPlotSpectra"/> writes them. Other
+        /// types are no data export: false, the caller writes its report.
         /// </summary>
         protected bool ExportPlotData(IPSetReportCommand paramSet, IAnalysis[] analyses)
         {
+            if (paramSet != null && (paramSet.SelectedDestination == ReportDestination.mgf || paramSet.SelectedDestination == ReportDestination.ASCIIMzML))
+            {
+                return ExportPlotSpectra(paramSet, analyses);
+            }
             if (paramSet == null || (paramSet.SelectedDestination != ReportDestination.Text && paramSet.SelectedDestination != ReportDestination.Excel))
             {
                 return false;
@@ -196,6 +201,75 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private static string AxisTitle(string label, string unit)
         {
             return string.IsNullOrEmpty(unit) ? label : label + " (" + unit + ")";
+        }
+
+        /// <summary>
+        /// The export of a plot window as mgf or ASCII mzML: the mass spectra the window shows
+        /// (chosen as for Text) through the program's writers, MGF as File > Export's MGF writes a
+        /// spectrum (for chromatograms, the spectra it writes for their data file), mzML as the
+        /// export program writes a data file (one file a data file, named after it). Each data
+        /// file's goes to its report folder when the name is generated, else to the mgf file or
+        /// into the mzML folder specified.
+        /// </summary>
+        private bool ExportPlotSpectra(IPSetReportCommand paramSet, IAnalysis[] analyses)
+        {
+            MgfExport mgf = new MgfExport(m_app);
+            ExportSettings settings = new ExportSettings();
+            settings.ExportContent = (IPSetExportContent)m_app.GetParameterSetNoValidate(QualAppSettingsMethod.ParamKeyExportContentAS);
+            settings.TofPeakFinder = (IPSetTofPeakFinder)m_app.GetParameterSetNoValidate(QualAppSettingsMethod.ParamKeyTofPeakFinderAS);
+            settings.MsmsChargeStateAssignment = (IPSetChargeStateAssignment)m_app.GetParameterSetNoValidate(QualAppSettingsMethod.ParamKeyMSMSChargeStateAssignmentAS);
+            settings.MsmsPeakFilter = (IPSetPeakFilter)m_app.GetParameterSetNoValidate(QualAppSettingsMethod.ParamKeyMzDataMSMSPeakFiltersAS);
+            Dictionary<string, StreamWriter> files = new Dictionary<string, StreamWriter>();
+            try
+            {
+                foreach (IAnalysis analysis in analyses)
+                {
+                    List<IDataItem> items = ItemsOf(AnalysisItem(analysis)).FindAll(item =>
+                    {
+                        IFXData data = item.InnerDataObject as IFXData;
+                        IPlotPreferences shown = item.DisplayPreferences as IPlotPreferences;
+                        return data != null && shown != null && shown.Exhibit && (data is IChromatogram) == (paramSet.SelectedContents == ReportContents.XIC)
+                            && (paramSet.ResultsToInclude != ContentToInclude.HighlightedRows || shown.Highlighted);
+                    });
+                    if (items.Count == 0)
+                    {
+                        continue;
+                    }
+                    IMassSpectrum[] spectra = paramSet.SelectedContents == ReportContents.XIC ? null
+                        : items.ConvertAll(item => item.InnerDataObject as IMassSpectrum).FindAll(spectrum => spectrum != null).ToArray();
+                    string path = paramSet.UseDefaultFilename ? ReportFolder(paramSet.SelectedContents.ToString(), analysis) : paramSet.DestinationPath;
+                    if (paramSet.SelectedDestination == ReportDestination.ASCIIMzML)
+                    {
+                        Directory.CreateDirectory(path);
+                        ExportParams mzML = new ExportParams();
+                        mzML.FileName = analysis.FilePath;
+                        mzML.DestinationPath = path;
+                        mzML.MSLevelValue = MSLevel.All;
+                        new MzMLExport().ExportSpectra(mzML, spectra);
+                        continue;
+                    }
+                    if (paramSet.UseDefaultFilename)
+                    {
+                        path = Path.Combine(path, Path.GetFileNameWithoutExtension(analysis.FilePath.TrimEnd('\\', '/')) + ".mgf");
+                    }
+                    StreamWriter writer;
+                    if (!files.TryGetValue(path, out writer))
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(path));
+                        files[path] = writer = new StreamWriter(path);
+                        m_writtenFiles.Add(path);
+                    }
+                    mgf.Export(settings, analysis, spectra, writer);
+                }
+            }
+            finally
+            {
+                foreach (StreamWriter writer in files.Values)
+                {
+                    writer.Dispose();
+                }
+            }
+            return true;
         }
 
         /// <summary>The data item of an analysis (null when none shows it).</summary>
@@ -833,8 +907,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <summary>
     /// The report generator of the report commands (AppManager.ReportGenerator): a report of the
     /// contents the command selects for the selected data files, written with the data file
-    /// report settings of the current method; a plot window's Text or Excel export writes the
-    /// plotted data instead (<see cref="ReportGeneratorBase.ExportPlotData"/>).
+    /// report settings of the current method; a plot window's Text, Excel, mgf or ASCII mzML
+    /// export writes the plotted data instead (<see cref="ReportGeneratorBase.ExportPlotData"/>).
     /// </summary>
     public class QualReportGenerator : ReportGeneratorBase, IReportGenerator, IInterruptAlgorithm
     {
