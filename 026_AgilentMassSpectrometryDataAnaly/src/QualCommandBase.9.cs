@@ -590,9 +590,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             DataItemQueryBuilder qbd = new DataItemQueryBuilder();
             qbd.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Spectrum);
-            // Deconvoluted and calculated spectra are excluded from this query by their item
-            // group.
-            qbd.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqual, ItemGroup.Deconvoluted);
+            // Calculated spectra are excluded from this query by their item group; deconvoluted
+            // ones are told apart by their spectrum type below.
             qbd.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqual, ItemGroup.Calculated);
             qbd.AddCondition(DataItemXMLAttrs.Highlight, CompareOptions.Equal, true);
             DataItem[] highLightedItems = m_DataHierarchy.QueryForDataItems(qbd);

@@ -264,6 +264,36 @@ namespace Tests
                 app.DataHeirarchy.GetChildDataItems(spectra[1].ItemID).Select(i => ((IFXData)i.InnerDataObject).Title));
         }
 
+        // Spectra > Subtract Any (Deconvoluted) Spectrum (the mode the window sends) with the
+        // deconvoluted spectrum of the spectrum a double-click on the TIC at 1 min extracts (Spectra >
+        // Deconvolute RI) highlighted: it enters its mode, and the deconvoluted spectrum at 2 min
+        // clicked then is subtracted from it (a result under it). The mode check asked for a
+        // spectrum of SpecType.Uncal, a value of its own, and refused; the click left out the
+        // spectra filed as deconvolution results, so nothing was subtracted.
+        [Fact]
+        public void SubtractAnyDeconvolutedSpectrumTakesTheDeconvolutedSpectrumClickedInItsMode()
+        {
+            AppManager app = Start();
+            List<DataItem> deconvoluted = new List<DataItem>();
+            foreach (double time in new double[] { 1.0, 2.0 })
+            {
+                RangeCollection range = new RangeCollection();
+                range.Add(new MinMaxRange(time, time));
+                app.Invoke(new CmdExtractSpectrum(app, range, ExtractedSpectrumDestination.Preview, Tic(app).ItemID, new int[] { Tic(app).DataSourceID }, SpecType.MS));
+                app.Invoke(new CmdResolvedIsotopeDeconvolute(app));
+                deconvoluted.Add(Items(app).Last(i => i.ItemGroup == ItemGroup.Deconvoluted));
+            }
+            app.Invoke(new CmdHighlightDataItem(app, deconvoluted[0].ItemID, null));
+
+            app.Invoke(new CmdChangeAppMode(app, AppMode.GraphicalSubtractDeconvolutedSpectrum, true));
+            Assert.Equal(AppMode.GraphicalSubtractDeconvolutedSpectrum, app.GetCurrentAppMode());
+            app.Invoke(new CmdHighlightDataItem(app, deconvoluted[1].ItemID, null));
+
+            Assert.Equal(AppMode.Default, app.GetCurrentAppMode());
+            Assert.Equal(new[] { "+ESI Scan (1 min) Deconvolute (1) Subtract (1)" },
+                app.DataHeirarchy.GetChildDataItems(deconvoluted[0].ItemID).Select(i => ((IFXData)i.InnerDataObject).Title));
+        }
+
         // Navigator right-click on the data file (which highlights it) > UnCheck Mark Analysis
         // Data, then Check Mark Analysis Data: the data file loses its check mark, then takes it.
         // The command asked for the data file nodes as ItemType.Node, a value of its own, and said
