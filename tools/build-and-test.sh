@@ -29,4 +29,6 @@ dotnet build Analysis.slnx -c Debug -nologo -v q
 export MONO_IOMAP=all
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 cd tests/bin/Debug
-xvfb-run -a mono "$runner" Tests.dll -noshadow -parallel none
+# The runner runs from beside the tests: the main window reads its splash image beside the running program.
+cp "$(dirname "$runner")"/xunit.console.exe* "$(dirname "$runner")"/xunit.runner.*.dll .
+xvfb-run -a mono xunit.console.exe Tests.dll -noshadow -parallel none

@@ -15,6 +15,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         RangeSelection = None,
         MouseRangeSelect = None,
         Region = None,
+        Cursor = None,
         SelectPeak = 1,
         PeakSelect = SelectPeak,
         PeakSelectTool = SelectPeak,
@@ -43,7 +44,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         MouseCalliper = DeltaMassCaliper,
         DmsCreation = DeltaMassCaliper,
         Zoom = 7,
-        Cursor = 8,
         Highlight = 9,
         Selection = 10,
         AreaSelect = 11,
@@ -72,8 +72,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         OverlaidDifference = 5,
         OverlaidChromatogram = 6,
         ScrollablePanes = 7,
-        TraditionalView = 8,
-        DoubleView = 9,
+        TraditionalView = Overlaid,
+        DoubleView = List,
     }
 
     /// <summary>

@@ -18,8 +18,8 @@ namespace Tests
 {
     // The main window's Chromatograms menu (021): the command each item's handler sends, and its
     // result handed to the chromatogram pane and the integration peak list as the window hands
-    // them. (The window itself reads its splash image beside the running program, which in a
-    // test is the test runner.)
+    // them. (The window reads its splash image beside the running program: the tests run the test
+    // runner from beside them.)
     public class MainWindowChromatogramTests : IDisposable
     {
         private readonly string m_root;
@@ -39,6 +39,16 @@ namespace Tests
         // over a background of 300 that wanders by up to 50 counts.
         private AppManager OpenDataFile(string name)
         {
+            string folder = WriteDataFile(name);
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
+            return app;
+        }
+
+        private string WriteDataFile(string name)
+        {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
             StringBuilder sb = new StringBuilder("Instrument = QTOF\nStorage = Centroid\n");
@@ -50,12 +60,57 @@ namespace Tests
                 sb.AppendFormat(CultureInfo.InvariantCulture, "Scan RT={0} Level=1 Polarity=+\n195.0877 {1}\n", t, y);
             }
             File.WriteAllText(Path.Combine(folder, "AcqData", "MSScan.txt"), sb.ToString());
+            return folder;
+        }
 
-            AppManager app = new AppManager();
-            app.AppExecutionMode = AppExecutionMode.Headless;
-            app.Invoke(new CmdInitializeApplication(app));
-            app.Invoke(new CmdOpenAnalysisFile(app, new string[] { folder }, AnalysisMethodLoadOptions.LoadMethodOnly, false, false));
-            return app;
+        // The program started on a data file as Program.Main starts it (the window made for the
+        // command line, then shown): a double-click on the TIC at 1.0 min, the first thing done,
+        // extracts the spectrum there. The plot took the mouse only once its mouse tool had been
+        // read (a menu opened): the start gives each plot pane its tool as it loads the pane.
+        [Fact]
+        public void ADoubleClickOnTheTicRightAfterTheStartExtractsTheSpectrum()
+        {
+            WriteDataFile("Start.d");
+            System.Reflection.Assembly program = System.Reflection.Assembly.Load("ObroNex");
+            object args = Activator.CreateInstance(program.GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualArgs", true), true);
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = m_root;
+            try
+            {
+                args.GetType().GetMethod("Parse").Invoke(args, new object[] { new string[] { "Start.d" } });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+
+            using (Form window = (Form)Activator.CreateInstance(program.GetType("Agilent.MassSpectrometry.DataAnalysis.Qualitative.QualForm", true), args))
+            {
+                try
+                {
+                    Assert.Empty(WindowDriver.Dialogs(window, delegate { window.Show(); Application.DoEvents(); }));
+                    ChromatogramUIUpdateDisplay plot = WindowDriver.Field<Panel>(window, "chromPanel").Controls.OfType<ChromatogramUIUpdateDisplay>().Single();
+                    Pane pane = plot.Panes[0, 0];
+                    Point at = pane.PanePointToControlPoint(pane.DataToPoint(1.0, 1000.0));
+                    foreach (string on in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnDoubleClick", "OnMouseUp" })
+                    {
+                        object e = on == "OnDoubleClick" ? EventArgs.Empty : new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
+                        typeof(Control).GetMethod(on, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(plot, new object[] { e });
+                    }
+                    Application.DoEvents();
+
+                    AppManager app = WindowDriver.Field<AppManager>(window, "m_AppManager");
+                    DataItem spectrum = Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.InnerDataObject is ISpectrum));
+                    Assert.InRange(((ISpectrum)spectrum.InnerDataObject).Description.AcqTimeRanges[0].Center, 0.98, 1.02);
+                }
+                finally
+                {
+                    // The window leaves without the exit's saves; the later tests run without its idle and error handlers.
+                    Application.Idle -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), window, "OnQualFormIdleEvent");
+                    Application.ThreadException -= (System.Threading.ThreadExceptionEventHandler)Delegate.CreateDelegate(
+                        typeof(System.Threading.ThreadExceptionEventHandler), window, "OnQualFormThreadExceptionEvent");
+                }
+            }
         }
 
         private static List<DataItem> Chromatograms(AppManager app)

@@ -307,9 +307,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
 
-        /// <summary>Sets the table layout kept in the window layout.</summary>
+        /// <summary>Sets the plot's mouse tool and overlay mode kept in the state, or the table layout kept in the window layout.</summary>
         public virtual void LoadProperties(IPLState plState)
         {
+            IQualPlotControlBase plot = IQualPlotControlBase;
+            if (plot != null)
+            {
+                LoadPlotProperties(plot, plState);
+            }
+
             IUITableDisplay table = IUITableDisplay;
             if (!Exists || table == null || m_tableLayoutKey.Length == 0 || plState.PSetPresentationLayer == null)
             {
@@ -321,6 +327,56 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (!string.IsNullOrEmpty(text))
             {
                 table.TableLayout = (MemoryStream)CoreUtilities.StringToStream(text);
+            }
+        }
+
+        /// <summary>
+        /// The pane's mouse tool and overlay mode as the state keeps them (each plot pane's by its
+        /// name). A plot the state keeps no tool for keeps its own: read first, it is the default tool.
+        /// </summary>
+        private void LoadPlotProperties(IQualPlotControlBase plot, IPLState plState)
+        {
+            MouseTool tool = plot.MouseTool;
+            PSetQualWindowLayout layout = plState.PSetPresentationLayer == null ? null : plState.PSetPresentationLayer.QualWindowLayout;
+            if (layout == null)
+            {
+                return;
+            }
+
+            bool? overlaid = null;
+            switch (m_id)
+            {
+                case QualAppUIComponents.Chrom:
+                    tool = plState.ChromMouseTool;
+                    overlaid = layout.ChromOverlaid;
+                    break;
+                case QualAppUIComponents.Spectrum:
+                    tool = plState.SpectraMouseTool;
+                    overlaid = layout.SpectraOverlaid;
+                    break;
+                case QualAppUIComponents.DataView:
+                    overlaid = layout.ViewOverlaid;
+                    break;
+                case QualAppUIComponents.UV:
+                    tool = plState.UVMouseTool;
+                    overlaid = layout.UVOverlaid;
+                    break;
+                case QualAppUIComponents.Decon:
+                    tool = plState.DeconvolutionMouseTool;
+                    overlaid = layout.DeconOverlaid;
+                    break;
+                case QualAppUIComponents.DiffSpectra:
+                    tool = plState.DifferenceMouseTool;
+                    break;
+            }
+
+            if (tool != plot.MouseTool)
+            {
+                plot.MouseTool = tool;
+            }
+            if (overlaid.HasValue)
+            {
+                plot.PaneMode = overlaid.Value ? PaneMode.Overlaid : PaneMode.List;
             }
         }
 
