@@ -11,6 +11,7 @@ using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Agilent.MassSpectrometry.GUI.Plot;
 using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinToolbars;
 using Xunit;
 using PLMgrUtilities = p1::Agilent.MassSpectrometry.DataAnalysis.Qualitative.PLMgrUtilities;
 
@@ -92,6 +93,10 @@ namespace Tests
                     ChromatogramUIUpdateDisplay plot = WindowDriver.Field<Panel>(window, "chromPanel").Controls.OfType<ChromatogramUIUpdateDisplay>().Single();
                     Pane pane = plot.Panes[0, 0];
                     Point at = pane.PanePointToControlPoint(pane.DataToPoint(1.0, 1000.0));
+                    // The pane's toolbar checks the one tool the plot acts with.
+                    UltraToolbarsManager toolbar = WindowDriver.Field<UltraToolbarsManager>(window, "chromToolbarMgr");
+                    Func<string[]> checkedTools = () => toolbar.Tools.OfType<StateButtonTool>().Where(t => t.Key.Contains("Mouse Tool") && t.Checked).Select(t => t.Key).ToArray();
+                    Assert.Equal(new[] { "Range Select Mouse Tool - Chrom" }, checkedTools());
                     foreach (string on in new[] { "OnMouseDown", "OnMouseUp", "OnMouseDown", "OnDoubleClick", "OnMouseUp" })
                     {
                         object e = on == "OnDoubleClick" ? EventArgs.Empty : new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0);
@@ -102,6 +107,13 @@ namespace Tests
                     AppManager app = WindowDriver.Field<AppManager>(window, "m_AppManager");
                     DataItem spectrum = Assert.Single(app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).FindAll(i => i.InnerDataObject is ISpectrum));
                     Assert.InRange(((ISpectrum)spectrum.InnerDataObject).Description.AcqTimeRanges[0].Center, 0.98, 1.02);
+
+                    // Another tool chosen on the toolbar is the plot's, and the only one checked.
+                    WindowDriver.Field<Panel>(window, "chromPanel").Controls.OfType<UltraToolbarsDockArea>().SelectMany(a => a.Controls.OfType<ToolStrip>())
+                        .SelectMany(strip => strip.Items.OfType<ToolStripButton>()).Single(b => b.Name == "Peak Select Mouse Tool - Chrom").PerformClick();
+                    Application.DoEvents();
+                    Assert.Equal(MouseTool.PeakSelect, plot.MouseTool);
+                    Assert.Equal(new[] { "Peak Select Mouse Tool - Chrom" }, checkedTools());
                 }
                 finally
                 {

@@ -273,8 +273,20 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>A state button in an option set.</summary>
         public StateButtonTool(string key, string optionSetKey) : base(key) { m_optionSetKey = optionSetKey ?? string.Empty; }
 
-        /// <summary>Key of the option set (empty: none).</summary>
-        public string OptionSetKey { get { return m_optionSetKey; } set { m_optionSetKey = value ?? string.Empty; } }
+        /// <summary>Key of the option set (empty: none), shared by every instance of the tool.</summary>
+        public string OptionSetKey
+        {
+            get { return m_optionSetKey; }
+            set
+            {
+                foreach (ToolBase t in AllInstances())
+                {
+                    StateButtonTool sb = t as StateButtonTool;
+                    if (sb != null) sb.m_optionSetKey = value ?? string.Empty;
+                }
+                m_optionSetKey = value ?? string.Empty;
+            }
+        }
         /// <summary>How the state shows in a menu.</summary>
         public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
 
