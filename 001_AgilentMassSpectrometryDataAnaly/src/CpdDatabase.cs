@@ -363,7 +363,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// NaN marks "no retention time"; SearchAllSpecies throws if an RT search meets NaN,
 			// which is why RT-required is refused above.
 			double rt = Double.NaN;
-			ICpdDbSearchResults results = ((ICpdDatabase)this).SearchMassAndRT(mass, rt, psetDatabase, psetSearch, psetIdScoring, psetSpecies);
+			IPSetCpdDbSearch psetSearchNoRt = psetSearch;
+			if (DoSearchByRtOptional(psetSearch))
+			{
+				psetSearchNoRt = psetSearch.Clone();
+				psetSearchNoRt.SearchFields = psetSearch.SearchFields & ~CpdDbSearchFields.RetentionTimeOptional;
+			}
+			ICpdDbSearchResults results = ((ICpdDatabase)this).SearchMassAndRT(mass, rt, psetDatabase, psetSearchNoRt, psetIdScoring, psetSpecies);
 
 			return results;
 		}
@@ -1009,9 +1015,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			}
 			RangeCollection acqRanges = specDescription.AcqTimeRanges;
 			// A representative RT exists only for exactly one acquisition range: the midpoint,
-			// e.g. 2.0–3.0 gives 2.5. Zero or several ranges give NaN. This throws if
-			// AcqTimeRanges is null.
-			if (1 == acqRanges.Count)
+			// e.g. 2.0–3.0 gives 2.5. Zero or several ranges, or no
+			// AcqTimeRanges at all, give NaN.
+			if (null != acqRanges && 1 == acqRanges.Count)
 			{
 				IRange range = acqRanges[0];
 				rt = (range.Start + range.End) / 2.0;
