@@ -177,6 +177,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       return (m_hasValues.ContainsKey(attribute) && m_hasValues[attribute]);
       }
 
+    private static bool HasSerializedEntry(SerializationInfo info, string name)
+      {
+      foreach (SerializationEntry entry in info)
+        if (entry.Name == name)
+          return true;
+      return false;
+      }
+
     #region Serialization
     /// <summary>
     /// Writes the fixed fields first, then each value field only when its flag is set. The
@@ -267,6 +275,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         info.AddValue(preString + "m_SequenceType", m_SequenceType);
       if (ValueExists(ResultAttribute.MetlinId))
         info.AddValue(preString + "m_dbMetlinId", m_dbMetlinId);
+      if (ValueExists(ResultAttribute.AgilentId))
+        info.AddValue(preString + "m_dbAgilentId", m_dbAgilentId);
       }
 
     private readonly int m_version = 3;
@@ -374,6 +384,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_dbMetlinId = info.GetString(preString + "m_dbMetlinId");
           }
 
+        if (ValueExists(ResultAttribute.AgilentId) && HasSerializedEntry(info, preString + "m_dbAgilentId"))
+          m_dbAgilentId = info.GetInt32(preString + "m_dbAgilentId");
+
         // Forces the next UpdatePrecision to re-check display precision for the reloaded values.
         m_lastPrecisionUpdate = DateTime.MinValue;
         }
@@ -457,6 +470,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       foreach (var item in source.m_unitDict)
         m_unitDict.Add(item.Key, item.Value);
       
+      m_dbAgilentId = source.m_dbAgilentId;
       m_dbCasId = source.m_dbCasId;
       m_dbMolecularFormula = source.m_dbMolecularFormula;
       m_dbHmpId = source.m_dbHmpId;
@@ -1040,10 +1054,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
         if (!((IResultAttributes)this).HasValue(ResultAttribute.MassDifference))
           throw new System.InvalidOperationException(Resources.Cannot_Return_Value_For_MassDifference + "  " + Resources.NoValue_Set_For_ReferenceMass);
-        // Result in ppm. The numerator uses the stored m_mass, and the divisor uses the Mass
-        // getter, which may apply the ion shift. Example: (300.1000 - 300.0985) / 300.0985 * 1e6 ≈
+        // Result in ppm. The numerator and the divisor both use the Mass getter, which may apply
+        // the ion shift. Example: (300.1000 - 300.0985) / 300.0985 * 1e6 ≈
         // 5.0.
-        return ((m_dbMass - m_mass) / ((ICpdDbSearchHit)this).Mass)*1.0e6;
+        return ((m_dbMass - ((ICpdDbSearchHit)this).Mass) / ((ICpdDbSearchHit)this).Mass)*1.0e6;
         }
       }
 
@@ -2069,6 +2083,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           break;
         case ResultAttribute.IsotopeSpacingMatch:
           me.IsotopeSpacingMatch = (double)value;
+          break;
+        case ResultAttribute.MassMatch:
+          me.MassMatch = (double)value;
+          break;
+        case ResultAttribute.RetentionTimeMatch:
+          me.RetentionTimeMatch = (double)value;
           break;
         case ResultAttribute.MatchScore:
           me.MatchScore = (double)value;
