@@ -1089,7 +1089,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // m_unitDict has no Clear() method because the units
             // needs to hang around
 
-            foreach (KeyValuePair<ResultAttribute, bool> pair in m_hasValues)
+            foreach (KeyValuePair<ResultAttribute, bool> pair in
+                new List<KeyValuePair<ResultAttribute, bool>>(m_hasValues))
             {
                 switch (pair.Key)
                 {
