@@ -340,6 +340,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                         {
                                             this.m_dbVersion = line.Substring(10);
                                             foundVersion = true;
+                                            savedLine = string.Empty;
                                         }
                                     }
                                 }
