@@ -103,11 +103,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
             // Comparing NaN with Equals is true for NaN itself, so this runs only when a mass was
-            // set above. It then always sets the relative (ppm) tolerance value, even when the
-            // absolute option was chosen, while massUnits stays as set above.
+            // set above. It then sets the tolerance value that matches the units chosen above.
             if (!(Mass.Equals(double.NaN)))
             {
-                query.massTolerance = cpdParams.RelativeMassTolerance;
+                query.massTolerance = cpdParams.UseAbsoluteMassTolerance ? cpdParams.AbsoluteMassTolerance : cpdParams.RelativeMassTolerance;
             }
 
             cdbDataSet = GetSingleSearchResults(query);
@@ -138,9 +137,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_CDBData.SetDatabase(libPath);
 
             Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet cdbDataSet = new Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet();
-            // A single query object is reused for every row. Fields set for one row stay set for
-            // later rows whose matching cell is empty, so a later row can be searched with
-            // criteria from an earlier one.
+            // A fresh query object is made for every row, so criteria from one row do not carry
+            // over to later rows.
             Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBCompoundsQuery query = new Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBCompoundsQuery();
 
 
@@ -149,6 +147,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // returned.
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
+                query = new Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBCompoundsQuery();
                 if (ds.Tables[0].Rows[i][COMPOUNDNAME].ToString() != string.Empty)
                 {
                     query.CompoundName = ds.Tables[0].Rows[i][COMPOUNDNAME].ToString();
@@ -237,6 +236,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // Add all user selected compounds to library.
                     // Add all user selected spectra to library
                     int compoundID = AddNewCompound(ds, cdbData);
+                    if (compoundID == -1)
+                    {
+                        return false;
+                    }
 
                     foreach (ISpectrum sp in spec)
                     {
@@ -313,8 +316,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     }
                                 }
 
-                                // Write failures are swallowed inside CommitSpectraChanges, so
-                                // this method still returns true.
+                                // Write failures inside CommitSpectraChanges are passed on to
+                                // the caller.
                                 CommitSpectraChanges(conflictingLibEntries, cdbData);
                             }
                         }
@@ -383,8 +386,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="cdbData"></param>
         private void CommitSpectraChanges(Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet conflictingLibEntries, Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBData cdbData)
         {
-            // The HasChanges results are ignored. Any exception from the update is discarded, so a
-            // failed commit does not stop the caller.
+            // The HasChanges results are ignored. Any exception from the update is passed on to
+            // the caller.
             conflictingLibEntries.HasChanges();
             try
             {
@@ -395,6 +398,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -486,11 +490,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     CDBCompoundsQuery query = new CDBCompoundsQuery();
                     query.CompoundID = cid;
 
-                    // The local dataset is replaced by each query, so a row created in an earlier
-                    // pass is dropped from this set and is not written by the single update at the
-                    // end.
-                    cdbDataSet = libData.Query(query);
-                    if (0 == cdbDataSet.Compounds.Count)
+                    // Each query result is merged into the local dataset, so a row created in an
+                    // earlier pass stays in this set and is written by the single update at the end.
+                    Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet queryDataSet = libData.Query(query);
+                    cdbDataSet.Merge(queryDataSet);
+                    if (0 == queryDataSet.Compounds.Count)
                     {
                         // no compound to modify so create a new compound
                         isNew = true;
@@ -578,9 +582,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                         libValue = string.Empty;
                         tableValue = ds.Tables[0].Rows[i][CASID].ToString();
-                        // This compares the string itself with DBNull. It is never equal, so the
-                        // stored CAS number is always used.
-                        if (sr.CASNumber.Equals(System.DBNull.Value) == false)
+                        // A null stored CAS number is read as empty.
+                        if (sr.IsNull(CASID) == false)
                         {
                             libValue = sr.CASNumber;
                         }
