@@ -275,7 +275,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             AcqDataSource acSrc = ((IDescription)massSpec.Description).DataSource as AcqDataSource;
                             // The cast uses as, so a data source that is not an AcqDataSource
                             // leaves acSrc null here.
-                            if (acSrc.DeviceType != DeviceType.Unknown)
+                            if (acSrc != null && acSrc.DeviceType != DeviceType.Unknown)
                             {
                                 string s = CDDataLib.BaseUtilities.GetEnumString(acSrc.DeviceType, false); // Use friendly names                            
                                 specFileWriter.WriteLine("SYNONYM:$:06" + s); // Bypass enum limitations of NIST
@@ -601,38 +601,38 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void CreateTable(DataTable dt, CDBDataSet cdbDs)
         {
-            // Column types here come from GetType on the DataColumn, not from its DataType.
+            // Column types here come from the DataType of each source column.
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["CompoundID"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["CompoundID"].GetType());
+                cdbDs.Tables["Compounds"].Columns["CompoundID"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["CompoundName"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["CompoundName"].GetType());
+                cdbDs.Tables["Compounds"].Columns["CompoundName"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["Description"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["Description"].GetType());
+                cdbDs.Tables["Compounds"].Columns["Description"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["Formula"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["Formula"].GetType());
+                cdbDs.Tables["Compounds"].Columns["Formula"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["Mass"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["Mass"].GetType());
+                cdbDs.Tables["Compounds"].Columns["Mass"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["RetentionTime"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["RetentionTime"].GetType());
+                cdbDs.Tables["Compounds"].Columns["RetentionTime"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["CASNumber"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["CASNumber"].GetType());
+                cdbDs.Tables["Compounds"].Columns["CASNumber"].DataType);
 
             dt.Columns.Add(
                 cdbDs.Tables["Compounds"].Columns["BestFit"].ToString(),
-                cdbDs.Tables["Compounds"].Columns["BestFit"].GetType());
+                cdbDs.Tables["Compounds"].Columns["BestFit"].DataType);
 
             dt.Columns.Add(
                 "AddToLibrary",
