@@ -1047,8 +1047,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			}
 			else if (key == KeyMaxRTPenalty)
 			{
-				// A lookup of MaxRTPenalty repairs the RTPenalty parameter rather than
-				// MaxRTPenalty itself, and it only tests whether MaxRTPenalty is present.
+				// A lookup of MaxRTPenalty repairs the RTPenalty parameter and adds MaxRTPenalty
+				// with its default value when it is missing.
 				if (ContainsKey(KeyMaxRTPenalty))
 				{
 					EnumParameter<RTPenalty> rtPenalty = GetParameter(KeyRTPenalty)
@@ -1057,8 +1057,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				}
 				else
 				{
-					CreateRTPenaltyType(null);
+					EnumParameter<RTPenalty> rtPenalty = ContainsKey(KeyRTPenalty)
+							? GetParameter(KeyRTPenalty) as EnumParameter<RTPenalty> : null;
+					CreateRTPenaltyType(rtPenalty);
 
+					DoubleParameter maxRTPenalty = new DoubleParameter(20.0, 20.0, DataValueType.Double, DataUnit.None,
+						DisplayPrecisionType.DecimalPlaces, 2);
+					SetParameter(KeyMaxRTPenalty, maxRTPenalty);
+					maxRTPenalty = GetParameter(KeyMaxRTPenalty) as DoubleParameter;
+					DoubleParameterLimit maxRTPenaltyLimit = new DoubleParameterLimit(0, double.MaxValue,
+					  LimitType.HardAccept, LimitType.None);
+					maxRTPenalty.ConversionSupport = ConversionSupport.None;
+					maxRTPenalty.SetLimits(maxRTPenaltyLimit);
+					maxRTPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_MaxRTPenalty;
 				}
 			}
 			else if (key == KeySingleMzExpansionMode)
