@@ -727,6 +727,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The new flag defaults to true, which matches the constructor.
         exclude = new BoolParameter(true);
         this.SetParameter(KeyExcludePrecursorInReverseScore, exclude);
+        exclude = this.GetParameter(KeyExcludePrecursorInReverseScore) as BoolParameter;
         exclude.ConversionSupport = ConversionSupport.None;
       }
       exclude.DisplayName = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.PSetLibrarySearchLC_ExcludePrecursorInReverseScore;
@@ -739,6 +740,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // The new percentage defaults to 90 and is shown in percent with two decimals.
         percent = new DoubleParameter(90.0, 90.0, DataValueType.General, DataUnit.Percent, DisplayPrecisionType.DigitsAfterDecimal, 2);
         this.SetParameter(PSetLibrarySearchLC.KeyExcludePrecursorReverseScorePercentage, percent);
+        percent = this.GetParameter(PSetLibrarySearchLC.KeyExcludePrecursorReverseScorePercentage) as DoubleParameter;
       }
       var limits = new DoubleParameterLimit(0, 100, LimitType.Inclusive, LimitType.Inclusive);
       percent.SetLimits(limits);
