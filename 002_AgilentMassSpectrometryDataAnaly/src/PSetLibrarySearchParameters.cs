@@ -893,11 +893,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			// This lookup runs before the base lookup, so a set loaded without one of the keys
 			// below gets that entry created with its defaults before the read. A set that already
 			// has the entry keeps its stored value and only has its default value reapplied.
-			if (KeyMaxRTPenalty == key)
+			if (KeyRTPenalty == key || KeyMaxRTPenalty == key)
 			{
-				// Looking up the max penalty key also makes sure the RT penalty type entry exists
-				// and carries its default. The max penalty entry itself is not created here.
-				if (this.ContainsKey(PSetLibrarySearchParameters.KeyMaxRTPenalty))
+				// Looking up either penalty key makes sure the RT penalty type entry exists and
+				// carries its default, and creates a missing max penalty entry with its defaults.
+				if (this.ContainsKey(PSetLibrarySearchParameters.KeyRTPenalty))
 				{
 					EnumParameter<RTPenalty> rtPenalty = this.GetParameter(KeyRTPenalty) as EnumParameter<RTPenalty>;
 					this.CreateRTPenaltyType(rtPenalty);
@@ -905,6 +905,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				else
 				{
 					this.CreateRTPenaltyType(null);
+				}
+				if (!this.ContainsKey(PSetLibrarySearchParameters.KeyMaxRTPenalty))
+				{
+					DoubleParameter maxRTPenalty = new DoubleParameter(20, 20, DataValueType.None, DataUnit.None, DisplayPrecisionType.None, 2);
+					this.SetParameter(PSetLibrarySearchParameters.KeyMaxRTPenalty, maxRTPenalty);
+					maxRTPenalty = this.GetParameter(KeyMaxRTPenalty) as DoubleParameter;
+					maxRTPenalty.ConversionSupport = ConversionSupport.None;
+					maxRTPenalty.SetLimits(new DoubleParameterLimit(0.0, double.MaxValue, LimitType.Inclusive, LimitType.Exclusive));
+					maxRTPenalty.DisplayName = Properties.Resources.PSetLibrarySearch_MaxRTPenalty;
 				}
 			}
 			else if (KeySingleMzExpansionMode == key)
