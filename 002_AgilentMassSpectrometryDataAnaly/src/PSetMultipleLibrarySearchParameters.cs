@@ -393,6 +393,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     // fire the event if the subclass has copied their stuff properly
                     base.VCopyFrom(source, fireChangedEvent);
+
+                    // Point each order slot at the stored copy and follow its changes.
+                    for (int i = 1; i <= m_OrderPSetMap.Count; i++)
+                    {
+                        var stored = GetParameter(m_OrderPSetMap[i].UsageKey) as IPSetLibrarySearchParameters;
+                        if (stored != null)
+                        {
+                            RegisterForPSetLibrarySearchParametersValueChanged(stored);
+                            m_OrderPSetMap[i] = stored;
+                        }
+                    }
                 }
             }
             finally
