@@ -380,6 +380,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // Runs after the order map is rebuilt, so a change event fired by the base
                     // sees the new map.
                     base.VCopyFrom(source, fireChangedEvent);
+
+                    // Point each order entry at the stored parameter with the same usage key, so
+                    // lookups by key and by order reach the same object.
+                    for (int cnt = 1; cnt <= m_OrderPSetMap.Count; cnt++)
+                    {
+                        m_OrderPSetMap[cnt] = GetParameter(m_OrderPSetMap[cnt].UsageKey) as IPSetLibrarySelection;
+                    }
                 }
             }
             finally
