@@ -13,7 +13,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
         /// <summary>
         /// Static state is shared by all instances. Search writes the peak filter into these
-        /// parameters before each use, so concurrent searches can overwrite each other's filter.
+        /// parameters before each use while holding a lock on them, so searches run one at a time here.
         /// </summary>
         private static FindPeaksMSParameters s_peakFinderParams;
         private static IFindPeaks s_peakFinder;
@@ -201,10 +201,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // find the peaklist for processed spectrum
                 IPeakList pkList = null;
-                s_peakFinderParams.PeakFilterParameters = searchSettings.PeakFilter;
-                // The peak list is also stored on the caller's spectrum, so the input object is
-                // changed.
-                s_peakFinder.FindPeaks(massSpec, s_peakFinderParams, ref pkList);
+                lock (s_peakFinderParams)
+                {
+                    s_peakFinderParams.PeakFilterParameters = searchSettings.PeakFilter;
+                    // The peak list is also stored on the caller's spectrum, so the input object is
+                    // changed.
+                    s_peakFinder.FindPeaks(massSpec, s_peakFinderParams, ref pkList);
+                }
 
                 // add peaklist to spectrum
                 massSpec.PeakList = pkList;
