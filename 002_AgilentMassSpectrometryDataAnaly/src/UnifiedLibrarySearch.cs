@@ -218,14 +218,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							(libHit as SpectralLibrarySearchHit).SetYArray(ConvertToFloat(yy));
 
 							rval.Add(libHit);
-
-                            // This runs once per unit-mass hit added, so the delay shift is
-                            // applied to the whole result repeatedly, not once.
-                            if (this.m_appDelayTime != 0)
-                            {
-                                rval.AdjustDelayTime(0.0, this.m_appDelayTime);
-                            }
                         }
+                    }
+
+                    // This runs once after all hits are added, so the delay shift is
+                    // applied to the whole result once.
+                    if (this.m_appDelayTime != 0)
+                    {
+                        rval.AdjustDelayTime(0.0, this.m_appDelayTime);
                     }
                 }
             }
@@ -247,13 +247,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             double matchfactor1 = -1;
             double matchfactor2 = -1;
-            if (o1.CandidateHit != null)
-            {
-                matchfactor1 = o1.CandidateHit.MatchFactor;
-            }
-            else if (o1.AccurateMassHit != null)
+            if (o1.AccurateMassHit != null)
             {
                 matchfactor1 = o1.AccurateMassHit.MatchFactor;
+            }
+            else if (o1.CandidateHit != null)
+            {
+                matchfactor1 = o1.CandidateHit.MatchFactor;
             }
             else
             {
@@ -261,13 +261,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
 			
-			if (o2.CandidateHit != null)
-            {
-                matchfactor2 = o2.CandidateHit.MatchFactor;
-            }
-            else if (o2.AccurateMassHit != null)
+			if (o2.AccurateMassHit != null)
             {
                 matchfactor2 = o2.AccurateMassHit.MatchFactor;
+            }
+            else if (o2.CandidateHit != null)
+            {
+                matchfactor2 = o2.CandidateHit.MatchFactor;
             }
             else
             {
