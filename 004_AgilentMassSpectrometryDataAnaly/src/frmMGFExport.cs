@@ -205,6 +205,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_TextAbsTolerance.Validating += new CancelEventHandler(m_TextAbsTolerance_Validating);
             m_TxtBoxMaxChargeState.Validating += new CancelEventHandler(m_TxtBoxMaxChargeState_Validating);
             m_CheckBoxRestrictToC13.Click += new EventHandler(m_CheckBoxRestrictToC13_Click);
+            m_CheckBoxComputeDeisotope.Click += new EventHandler(m_CheckBoxComputeDeisotope_Click);
             m_CheckBoxLimitChargeState.Click += new EventHandler(m_CheckBoxLimitChargeState_Click);
 
             m_TxtBoxFileName.Validating += new CancelEventHandler(m_TxtBoxFileName_Validating);
@@ -243,6 +244,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private void m_CheckBoxRestrictToC13_Click(Object sender, EventArgs e)
         {
             m_PsetChargeState.RestrictToC13 = m_CheckBoxRestrictToC13.Checked;
+            CheckForErrorIcons();
+        }
+
+        private void m_CheckBoxComputeDeisotope_Click(Object sender, EventArgs e)
+        {
+            m_PsetChargeState.Deisotope = m_CheckBoxComputeDeisotope.Checked;
             CheckForErrorIcons();
         }
 
