@@ -139,6 +139,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
                 // The message is built but not shown or returned; the caller only sees the null
                 // result.
                 String message = String.Format("Cannot access database information for:\n\n{0}\n\n{1} ", dbFile, x.Message);
+                OpenDatabaseFile(tmpFile);
                 return null;
             }
         }
@@ -146,7 +147,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
         public bool IsMaster(string databaseName)
         {
             CDBLibraryInfo libInfo = GetDatabaseInfo(databaseName);
-            return libInfo.Master;
+            return libInfo != null && libInfo.Master;
         }
 
         public bool IsMaster()
@@ -180,10 +181,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
               throw new System.Exception("The application is not authorized to access a compounds database");
 
             // This check passes whenever a path has been recorded, even if it is not open.
-            // QueryDatabase then runs against m_sqlConn as it stands.
+            // A recorded path that is not open yet is opened before QueryDatabase runs.
             if (m_IsOpen == false && m_Database.Length == 0)
             {
                 throw new Exception("No database has been specified.");
+            }
+
+            if (m_IsOpen == false)
+            {
+                OpenDatabaseFile(m_Database);
             }
 
             System.Data.DataSet result = QueryDatabase(sqlQueryString);
@@ -1045,7 +1051,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             }
             cmd.Dispose();
 
-            return results.ToString();
+            return results == null ? String.Empty : results.ToString();
         }
 
         /// <summary>
@@ -1083,7 +1089,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             }
             cmd.Dispose();
 
-            return results.ToString();
+            return results == null ? String.Empty : results.ToString();
         }
 
         /// <summary>
@@ -2183,7 +2189,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
                         include1 = true;
                         break;
                     case CDBQuery.CDBField.CompoundID:
-                        conditionPart = "CompoundID ";
+                        conditionPart = "Compounds.CompoundID ";
                         include0 = true;
                         numeric = false;
                         break;
@@ -2258,17 +2264,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
                         numeric = false;
                         break;
                     case CDBQuery.CDBField.CreationDateTime:
-                        conditionPart = "CreationDateTime ";
+                        conditionPart = "Compounds.CreationDateTime ";
                         include0 = true;
                         numeric = false;
                         break;
                     case CDBQuery.CDBField.LastEditDateTime:
-                        conditionPart = "LastEditDateTime ";
+                        conditionPart = "Compounds.LastEditDateTime ";
                         include0 = true;
                         numeric = false;
                         break;
                     case CDBQuery.CDBField.CompoundSpecID:
-                        conditionPart = "CompoundID ";
+                        conditionPart = "Spectra.CompoundID ";
                         include1 = true;
                         numeric = true;
                         break;
@@ -2318,12 +2324,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
                         numeric = false;
                         break;
                     case CDBQuery.CDBField.SpecCreationDateTime:
-                        conditionPart = "CreationDateTime ";
+                        conditionPart = "Spectra.CreationDateTime ";
                         include1 = true;
                         numeric = false;
                         break;
                     case CDBQuery.CDBField.SpecLastEditDateTime:
-                        conditionPart = "LastEditDateTime ";
+                        conditionPart = "Spectra.LastEditDateTime ";
                         include1 = true;
                         numeric = false;
                         break;
