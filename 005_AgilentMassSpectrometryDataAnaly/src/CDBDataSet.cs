@@ -266,12 +266,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             string columnName = strColumnName;
             // The column is added only where DbFilePresentInTable reports it for that table, so
             // Compounds and Spectra can end up with different dynamic columns.
-            if (DbFilePresentInTable(columnName.Trim(), "Compounds"))
+            if (DbFilePresentInTable(columnName.Trim(), "Compounds") && !Tables["Compounds"].Columns.Contains(columnName))
             {
               try
               {
                 // Dynamic columns are always typed as string, whatever type the database column
-                // has. Adding a name that already exists throws, and that exception is rewrapped
+                // has. A name that already exists is skipped, and any add failure is rewrapped
                 // below.
                 Tables["Compounds"].Columns.Add(new DataColumn(columnName, typeof(string)));
               }
@@ -285,7 +285,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
               }
             }
 
-            if (DbFilePresentInTable(columnName.Trim(), "Spectra"))
+            if (DbFilePresentInTable(columnName.Trim(), "Spectra") && !Tables["Spectra"].Columns.Contains(columnName))
             {
               try
               {
@@ -364,7 +364,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
     }
 
     /// <summary>
-    /// Loads a single source file. Unlike the multi-file constructor, a column is added to each
+    /// Loads a single source file. As in the multi-file constructor, a column is added to each
     /// table only if that table does not already contain it, so a repeated name is skipped instead
     /// of throwing.
     /// </summary>
