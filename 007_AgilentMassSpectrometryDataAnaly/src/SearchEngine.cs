@@ -455,7 +455,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
             // if SearchType is reverse, swap xyVals with libVals since we should be matching the lib against the query
             // if it's forward, swap is not needed
 
-            if ((option.SearchType == SearchType.Reverse) && (libPrecursor != -1))
+            if (option.SearchType == SearchType.Reverse)
             {
                 xyvals_x = libXvals;
                 xyvals_y = libYvals;
@@ -463,7 +463,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
                 lib_y = unknownYvals;
                 bool precursorExcluded = false;
 
-                if (option.ExcludePrecursorFromReverseScore)
+                if (option.ExcludePrecursorFromReverseScore && (libPrecursor != -1))
                 {
                     // exclude precursor peaks
 
