@@ -27,7 +27,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.strName = string.Copy(szName);
             this.strLossFormula = string.Copy(szLossFormula);
             this.strGainFormula = string.Copy(szGainFormula);
-            this.strSpecificity = string.Copy(szSepcificity);
+            this.strSpecificity = szSepcificity == null ? null : string.Copy(szSepcificity);
             this.dblDeltaMass = dDeltaMass;
             this.dblDeltaAvgMass = dDeltaAvgMass;
             this.eType = eType;
