@@ -534,6 +534,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.FileDialogControls
                         m_radioBtnLoadFromResults.Enabled = true;
                         // Auto-check method from result
                         m_radioBtnLoadFromResults.Checked = true;
+                        m_CurrentPSetFileLocations.LoadMethodWithAnalysis = AnalysisMethodLoadOptions.LoadFromResults;
                     }
                     else
                     {
@@ -547,6 +548,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.FileDialogControls
                         m_radioBtnLoadFromWorklist.Enabled = true;
                         // Auto-check method from Worklist
                         m_radioBtnLoadFromWorklist.Checked = true;
+                        m_CurrentPSetFileLocations.LoadMethodWithAnalysis = AnalysisMethodLoadOptions.LoadFromWorklist;
                     }
                     else
                     {
@@ -555,13 +557,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.FileDialogControls
                         m_radioBtnLoadFromWorklist.Checked = false;
                     }
 
-					// Whatever the two branches above checked, a single selection always ends on
+					// When neither source above is available, a single selection ends on
 					// the currently loaded method. The three radio buttons are siblings in one
-					// container, so checking this one clears the other two. Setting Checked from
-					// code raises no Click, so the parameter set is written here directly to keep
-					// it in step with the buttons.
-					m_CurrentPSetFileLocations.LoadMethodWithAnalysis = AnalysisMethodLoadOptions.UseCurrentlyLoaded;
-                    m_radioBtnUseCurrentlyLoaded.Checked = true;
+					// container, so checking one clears the other two. Setting Checked from
+					// code raises no Click, so the parameter set is written beside each check
+					// to keep it in step with the buttons.
+                    if(!hasResults && !hasWorklist)
+                    {
+					    m_CurrentPSetFileLocations.LoadMethodWithAnalysis = AnalysisMethodLoadOptions.UseCurrentlyLoaded;
+                        m_radioBtnUseCurrentlyLoaded.Checked = true;
+                    }
 
                     try
                     {
