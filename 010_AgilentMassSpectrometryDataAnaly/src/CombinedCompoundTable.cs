@@ -1305,7 +1305,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         Resource1.InvalidRptDest, this.m_psetReportCommand.SelectedDestination.ToString()));
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                Trace.WriteLineIf(ts.TraceError, Tm.Caught, ex.Message);
+                throw;
+            }
         }
 
 
