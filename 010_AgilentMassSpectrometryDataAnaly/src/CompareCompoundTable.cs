@@ -326,7 +326,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
           SetColumnHeaderCaptionAndTooltips(m_KeyTranslator_Ref.ResultAttributeDefinitions, 0, m_KeyTranslator_Ref);
         }
-        else if (m_KeyTranslator_Samp.ResultAttributeDefinitions != null)
+        if (m_KeyTranslator_Samp.ResultAttributeDefinitions != null)
         {
           SetColumnHeaderCaptionAndTooltips(m_KeyTranslator_Samp.ResultAttributeDefinitions, 0, m_KeyTranslator_Samp);
         }
