@@ -148,9 +148,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 }
                 // So far we have not returned, therefore, the display action must immediately be shown needs to come.
-                // We have already updated m_DataItem with the dataItem, therefore, it is not necessary to 
-                //  pass in the Arguments.Item here.
-                this.LoadPSetSeqDefIntoGrid(null);
+                // The sequence list of the dataItem reloads the current sequence, or the first one
+                //  when no sequence is held yet; a current sequence no longer in the list leaves the grid empty.
+                if (psetSeqList != null)
+                {
+                    ICoreList<PSetSequenceDefinition> coreList = psetSeqList.GetSequenceDefinitions<PSetSequenceDefinition>();
+                    if (coreList.Count > 0)
+                    {
+                        string currentSequence = ((IUISequenceTableDisplay)this).CurrentSequence;
+                        this.LoadPSetSeqDefIntoGrid(null);
+                        FindPSetSeqDefFromUsageKey(coreList, currentSequence);
+                    }
+                    else
+                    {
+                        this.LoadPSetSeqDefIntoGrid(null);
+                    }
+                }
+                else
+                {
+                    this.LoadPSetSeqDefIntoGrid(null);
+                }
             }
             catch (Exception ex)
             {
