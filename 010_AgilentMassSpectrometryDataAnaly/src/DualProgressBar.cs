@@ -104,13 +104,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 case ProgressStage.Started:
                   m_FileLabelText = appProgressItem.StageMessage;
                   this.m_FileProgressBar.Visible = true;
-                  this.m_FileProgressBar.Value = appProgressItem.PercentComplete;
+                  if(appProgressItem.PercentComplete <= 100)
+                    this.m_FileProgressBar.Value = appProgressItem.PercentComplete;
                   break;
 
                 case ProgressStage.Updated:
                   m_FileLabelText = appProgressItem.StageMessage;
                   this.m_FileProgressBar.Visible = true;
-                  this.m_FileProgressBar.Value = appProgressItem.PercentComplete;
+                  if(appProgressItem.PercentComplete <= 100)
+                    this.m_FileProgressBar.Value = appProgressItem.PercentComplete;
                   break;
        
                 default:
