@@ -183,7 +183,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // The bounds check guards against the row count having dropped while paused.
             if (m_activeRowIndex != -1 && m_activeRowIndex < m_TableGrid.Rows.Count)
             {
-                foreach (UltraGridRow rw in m_TableGrid.Selected.Rows)
+                foreach (UltraGridRow rw in m_TableGrid.Selected.Rows.Cast<UltraGridRow>().ToList())
                     rw.Selected = false;
                 m_TableGrid.Rows[m_activeRowIndex].Activate();
                 m_TableGrid.Rows[m_activeRowIndex].Selected = true;
