@@ -356,6 +356,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if (m_ExportContentsCurrentParamSet != null && m_CurrentParamSet != null)
                     {
                         PopulateUIControl();
+                        DisableEventHandlers();
                         CheckForChangesAndSetIcon();
                         ValidateCurrentParameterSet();
                     }
