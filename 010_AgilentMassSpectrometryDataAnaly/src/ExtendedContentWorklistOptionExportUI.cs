@@ -283,6 +283,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         // Runs only when both a destination and a content set are held. That can
                         // include sets kept from an earlier assignment.
                         PopulateUIControl();
+                        DisableEventHandlers();
                         CheckForChangesAndSetIcon();
                         ValidateCurrentParameterSet();
                     }
