@@ -168,8 +168,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 m_ExportContentsCurrentParamSet.ExportOnlyHighlighted = !radioBtns.Checked;
 
                 CheckForChangesAndSetIcon();
-                // Only the base validation runs here.
-                base.ValidateCurrentParameterSet();
+                // Validates the destination set and the export-content set.
+                ValidateCurrentParameterSet();
             }
         } 
 
