@@ -171,7 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 								m_CurrentPSetExportInclusionList = currentPSet;
 
                                 // The original priorities are captured once per assignment.
-                                // PopulateGrid and the grid change check both read this snapshot.
+                                // The grid change check reads this snapshot.
                                 m_originalChargeStatePsets = m_OriginalPSetExportInclusionList.GetChargeStatePriorities<PSetChargeStatePriority>();
 
 								m_PSets[0].OriginalPSet = m_OriginalPSetExportInclusionList;
@@ -424,7 +424,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
         /// <summary>
         /// Builds exactly five rows: charge 1, 2, 3, &gt;3 and unknown. Row i reads entry i of the
-        /// original priorities, so that list must hold at least five entries.
+        /// current priorities, so that list must hold at least five entries.
         /// </summary>
         private void PopulateGrid()
         {
@@ -436,6 +436,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             m_grdCSPriorities.Rows[2].Cells[0].Value = "3";
             m_grdCSPriorities.Rows[3].Cells[0].Value = ">3";
             m_grdCSPriorities.Rows[4].Cells[0].Value = Resource1.Unknown;
+            ICoreList<PSetChargeStatePriority> currentChargeStatePsets = m_CurrentPSetExportInclusionList.GetChargeStatePriorities<PSetChargeStatePriority>();
 
             for (int i = 0; i < m_grdCSPriorities.Rows.Count; i++)
             {
@@ -448,9 +449,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     priority.Items.Add(j.ToString());
                 }
                 // A null entry or a priority of 0 both show as Unused.
-                if (m_originalChargeStatePsets[i] != null && m_originalChargeStatePsets[i].Priority != 0)
+                if (currentChargeStatePsets[i] != null && currentChargeStatePsets[i].Priority != 0)
                 {
-                    priority.Value = m_originalChargeStatePsets[i].Priority.ToString();
+                    priority.Value = currentChargeStatePsets[i].Priority.ToString();
                 }
                 else
                 {
