@@ -239,11 +239,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
     private void ValidateCurrentParameterSet()
     {
-      // The error and warning providers are updated only when Validate returns true. On false, the
-      // existing icons are left as they are.
-      if((this.m_CurrentPSetExportInclusionList as Parameter).Validate())
+      // The error and warning providers are cleared after Validate runs, and on false each
+      // control whose parameter is invalid shows its error.
+      if(this.m_CurrentPSetExportInclusionList != null)
       {
+        bool isValid = (this.m_CurrentPSetExportInclusionList as Parameter).Validate();
         UIControlUtilities.SetErrorAndWarningProviderForControls(this.m_ListOfKeys , this.m_ListOfControls, m_ErrorProvider, m_WarningProvider);
+        if(!isValid)
+        {
+          foreach(Control control in this.m_ListOfControls)
+          {
+            UIControlUtilities.ProcessInvalidParameter(this.m_CurrentPSetExportInclusionList, control, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref this.m_ErrorInfo, m_ToolTip);
+          }
+        }
       }
     }
 
