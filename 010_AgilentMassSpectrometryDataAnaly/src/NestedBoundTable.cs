@@ -238,14 +238,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             get
             {
-                // "Nest horizontally" maps to the OutlookGroupBy band style, and the vertical
+                // "Nest horizontally" maps to the Horizontal band style, and the vertical
                 // style is the alternative.
-                return m_TableGrid.DisplayLayout.ViewStyleBand == ViewStyleBand.OutlookGroupBy;
+                return m_TableGrid.DisplayLayout.ViewStyleBand == ViewStyleBand.Horizontal;
             }
             set
             {
                 if (value)
-                    m_TableGrid.DisplayLayout.ViewStyleBand = ViewStyleBand.OutlookGroupBy;
+                    m_TableGrid.DisplayLayout.ViewStyleBand = ViewStyleBand.Horizontal;
                 else
                     m_TableGrid.DisplayLayout.ViewStyleBand = ViewStyleBand.Vertical;
             }
