@@ -797,7 +797,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     if (m_TableGrid.Selected.Rows.Count > 0) // turn off previous selections
                     {
+                        List<UltraGridRow> rowsToClear = new List<UltraGridRow>();
                         foreach (UltraGridRow gridRow in m_TableGrid.Selected.Rows)
+                        {
+                            rowsToClear.Add(gridRow);
+                        }
+                        foreach (UltraGridRow gridRow in rowsToClear)
                         {
                             gridRow.Selected = false;
                         }
