@@ -379,9 +379,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         ILibHitPerCE ceLibHit = libHitCollection.First();
                         LibHitPerCE ceLibHitResults = ceLibHit as LibHitPerCE;
-                        // The presence check uses LibraryCompoundName, but the value read next is
-                        // CompoundName, so a dictionary with only the first key throws here.
-                        if (ceLibHitResults.ValueDictionary.ContainsKey(ResultAttribute.LibraryCompoundName))
+                        // The presence check uses the same CompoundName key as the value read next.
+                        if (ceLibHitResults.ValueDictionary.ContainsKey(ResultAttribute.CompoundName))
                         {
                             string ceHitCompound = (string)ceLibHitResults.ValueDictionary[ResultAttribute.CompoundName];
                             // Doubles are matched after scaling by 100 and truncating, so they
@@ -518,10 +517,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 QualPlotDataActionItem addItem1 = new QualPlotDataActionItem(m_SpectrumQualDataItem as IDataItem, DataAction.Set);
                 QualPlotDataActionItem addItem2 = new QualPlotDataActionItem(m_MirrorPosQualDataItem as IDataItem, DataAction.Set);
-                // Insert is used for the mirror and hit items, while Set is used for the two that
-                // carry the target clone.
-                QualPlotDataActionItem addItem3 = new QualPlotDataActionItem(m_MirrorNegQualDataItem as IDataItem, DataAction.Insert);
-                QualPlotDataActionItem addItem4 = new QualPlotDataActionItem(m_HitQualDataItem  as IDataItem, DataAction.Insert);
+                // Set is used for all four items, as each already exists in the display.
+                QualPlotDataActionItem addItem3 = new QualPlotDataActionItem(m_MirrorNegQualDataItem as IDataItem, DataAction.Set);
+                QualPlotDataActionItem addItem4 = new QualPlotDataActionItem(m_HitQualDataItem  as IDataItem, DataAction.Set);
 
                 m_spectrumUpdateDisplay.Pause();                
 
