@@ -1251,21 +1251,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         DataTable tableCopy = table.Copy();
                         try
                         {
-                            int rIdx = 0;
-                            // Indices stay aligned only because rows are walked in data order: a
-                            // hidden row is removed at the current index, so the next row slides
-                            // into it and the index advances only for visible rows. Example: rows
-                            // A, B, C with B hidden removes index 1 once, leaving A and C.
+                            List<int> hiddenRowIndices = new List<int>();
+                            // Each hidden grid row is mapped to its data row's index in the table,
+                            // so grid sorting or grouping does not affect which rows are removed.
+                            // Removal runs from the highest index down so earlier indices stay valid.
                             foreach (UltraGridRow row in this.m_TableGrid.DisplayLayout.Bands[band.Key].GetRowEnumerator(GridRowType.DataRow))
                             {
-                                if (row.Hidden == true)
+                                DataRowView rowView = row.ListObject as DataRowView;
+                                if (row.Hidden == true && rowView != null)
                                 {
-                                    tableCopy.Rows.RemoveAt(rIdx);
+                                    hiddenRowIndices.Add(table.Rows.IndexOf(rowView.Row));
                                 }
-                                else
-                                {
-                                    ++rIdx;
-                                }
+                            }
+                            foreach (int hiddenIdx in hiddenRowIndices.Where(x => x >= 0).Distinct().OrderByDescending(x => x))
+                            {
+                                tableCopy.Rows.RemoveAt(hiddenIdx);
                             }
 
                             if (tableCopy.Columns.Contains(col.Key))
@@ -1833,8 +1833,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // callback
                 base.VExportTable(psetReportCommand);
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                Trace.WriteLineIf(ts.TraceError, Tm.Caught, exception.Message);
+                throw;
             }
         }
 
