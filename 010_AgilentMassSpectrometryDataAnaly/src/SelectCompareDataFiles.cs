@@ -985,10 +985,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             if (m_listBoxSampleFiles.Items.Count >= 0)
             {
-                foreach (int i in m_listBoxSampleFiles.SelectedIndices)
-                {
-                    MoveOutSampleFile(i);
-                }
+                MoveOutAllSampleFiles();
 
                 m_CurrentPSetQualCompareDataFiles.OpenedFiles.Sort();
                 ChangeButtonsState();
