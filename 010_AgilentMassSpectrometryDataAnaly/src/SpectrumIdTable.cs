@@ -367,7 +367,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // For other item types the grid keeps its current data source.
                     if (dataItem.ItemType == ItemType.Spectrum)
                     {
-                        if (!bRefreshDataOnly)
+                        if (!bRefreshDataOnly || result == null)
                         {
                             // no identification results found, there is no data to be displayed
                             if (result == null || result.Count == 0)
