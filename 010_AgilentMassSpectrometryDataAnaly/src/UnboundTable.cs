@@ -531,15 +531,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // Fill in the rest of the table:
             IResultAttributeDefinitions attributeDefinitions = resultAttributes as IResultAttributeDefinitions;
 
-            // The supported-attribute list comes from the first item filled and is reused for
-            // every later item. ResetTable does not clear it, so it carries over after a reset
-            // too.
+            // Each item's own supported-attribute list is walked. The list from the first item
+            // filled is still kept in m_supportedAttributes, and ResetTable does not clear it.
             if (m_supportedAttributes == null)
             {
                 m_supportedAttributes = attributeDefinitions.SupportedAttributes;
             }
 
-            foreach (ResultAttribute attribute in m_supportedAttributes)
+            foreach (ResultAttribute attribute in attributeDefinitions.SupportedAttributes)
             {
                 // Each attribute has its own try block. An exception skips only that cell, and the
                 // rest of the row is still filled.
@@ -1522,7 +1521,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             if (rowCount > 0)
                             {
 								// handle ALT-A
-                                if (e.NewSelections.Cells[0].Band.Index > 0)
+                                if (m_TableGrid.Selected.Rows[0].Band.Index > 0)
                                 {
                                     cancel = false;
                                 }
