@@ -784,8 +784,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 if (e.Tool.OwningMenu == null || (e.Tool.OwningMenu != null && e.Tool.OwningMenu.Key == "Edit"))
                 {
                     DockableControlPane pane = this.m_mainWindow.UltraDockManager.ActivePane;
-                    // ActivePane can be null, and its Tag is expected to hold a component id.
-                    // Either case throws here, and the exception is rethrown below.
+                    // ActivePane can be null, in which case nothing is copied. Its Tag is expected
+                    // to hold a component id; otherwise the cast throws and is rethrown below.
+                    if (pane == null)
+                        return;
                     id = (QualAppUIComponents)pane.Tag;
                     sourceWrapper = this.m_PLMgrUtilities.FindWrapperFrom_UIComponentId(id);
                 }
