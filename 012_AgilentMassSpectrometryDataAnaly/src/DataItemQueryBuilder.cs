@@ -111,7 +111,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
       stringBuilder.Append(string.Join(m_OrConditions ? " or " : " and ", conditions.ToArray()));
 
-      // With no other conditions the query ends in an empty predicate "[]".
+      // With no other conditions the predicate is "true()", so every DataItem matches.
+      if (conditions.Count == 0)
+        stringBuilder.Append("true()");
       stringBuilder.Append("]");
       return (stringBuilder.ToString());
       }
