@@ -418,17 +418,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     }
 
     /// <summary>
-    /// Attaches change handlers to the items currently stored, before the new list is assigned.
-    /// Items in the incoming list are not attached here.
+    /// Detaches change handlers from the items currently stored, assigns the new list and then
+    /// attaches change handlers to the items of the new list.
     /// </summary>
     public void SetChargeStatePriorities<T>(ICoreList<T> chargeStatePrioritiesList) where T : IPSetChargeStatePriority
     {
-      this.SubscribeToChargeStatePrioritiesValueChangeEvent();
-
       var chargeStatePrioritiesParameter = this[KeyChargeStatePriorities] as CollectionParameter<PSetChargeStatePriority>;
+      foreach (var chargeStatePriority in chargeStatePrioritiesParameter.Value)
+      {
+        chargeStatePriority.ValueChangedEvent -= this.pset_ValueChangedEvent;
+      }
       // A list that is not an ICoreList<PSetChargeStatePriority> casts to null and is stored as
       // the value.
       chargeStatePrioritiesParameter.Value = chargeStatePrioritiesList as ICoreList<PSetChargeStatePriority>;
+
+      if (chargeStatePrioritiesParameter.Value != null)
+        this.SubscribeToChargeStatePrioritiesValueChangeEvent();
     }
 
     /// <summary>
