@@ -757,6 +757,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     {
       // We want these to be reportable
       this[KeySeparationLC].IsReportable = true;
+      this[KeySeparationGC].IsReportable = true;
       // The reportable flags feed the methods that persist this data, so changing one here changes
       // what is written out.
       this[KeySeparationNone].IsReportable = true;
@@ -770,7 +771,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       this[KeyFeaturesAdvanced].IsReportable = true;
 
       // We don't want these to be reportable
-      this[KeySeparationGC].IsReportable = false;
       this[KeyIonizationHard].IsReportable = false;
       this[KeyIonizationSoft].IsReportable = false;
       this[KeyBioConfirmInstalled].IsReportable = false;
