@@ -612,12 +612,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             // Every chromatogram definition set starts with one MS-level, all-scan, mixed-polarity
-            // ion chromatogram with cycle sum turned on.
+            // total ion chromatogram with cycle sum turned on.
             IPSetChromDefinitions pset = psetToInitialize as IPSetChromDefinitions;
             if (pset != null)
             {
                 IPSetExtractChrom tic = new PSetExtractChrom ();
-                tic.ChromatogramType = ChromType.IonMasses;
+                tic.ChromatogramType = ChromType.TIC;
                 tic.MSLevelFilter = MSLevel.MS;
                 tic.MSScanTypeFilter = MSScanType.AllMS;
                 tic.IonPolarityFilter = IonPolarity.Mixed;
@@ -1070,17 +1070,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataUnit units = psetFormulaCalculator.MzErrorUnits;
             if (units == DataUnit.mDa)
             {
-                psetFormulaCalculator.MsMassCoeffMDa = 5.0;
-                psetFormulaCalculator.MsMassCoeffPpm = massError;
-                psetFormulaCalculator.MsMsMassCoeffMDa = 5.0;
-                psetFormulaCalculator.MsMsMassCoeffPpm = massError;
-            }
-            else // This assumes that default state MzErrorUnit is set to "Ppm"
-            {
                 psetFormulaCalculator.MsMassCoeffMDa = massError;
                 psetFormulaCalculator.MsMassCoeffPpm = 6.0;
                 psetFormulaCalculator.MsMsMassCoeffMDa = massError;
                 psetFormulaCalculator.MsMsMassCoeffPpm = 6.0;
+            }
+            else // This assumes that default state MzErrorUnit is set to "Ppm"
+            {
+                psetFormulaCalculator.MsMassCoeffMDa = 5.0;
+                psetFormulaCalculator.MsMassCoeffPpm = massError;
+                psetFormulaCalculator.MsMsMassCoeffMDa = 5.0;
+                psetFormulaCalculator.MsMsMassCoeffPpm = massError;
             }
            
             #endregion IDScoringDefaults
