@@ -475,7 +475,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       CheckForValidKey( key );
 
       // Ensure that the old and new values are of type PSetReferences.
-      CheckForValidValue( oldValue );
+      if( oldValue != null )
+        CheckForValidValue( oldValue );
       CheckForValidValue( newValue );
       }
 
