@@ -202,11 +202,11 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <returns>true if the specified System.Object is equal to the current System.Object, otherwise, false.</returns>
 		public static bool operator==(SequenceModification loc1, SequenceModification loc2)
 		{
-			// Two null references compare as not equal, so "x == null" is false even when x is
-			// null; test for null with a cast to object instead.
+			// Two null references compare as equal; a null and a non-null reference compare as
+			// not equal.
 			if ( (object)loc1 == null ) 
 			{
-				return false;
+				return (object)loc2 == null;
 			}
 			if ( (object)loc2 == null ) 
 			{
@@ -224,8 +224,7 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <returns>true if the specified System.Object is not equal to the current System.Object, otherwise, false.</returns>
 		public static bool operator!=(SequenceModification loc1, SequenceModification loc2)
 		{
-			// Because == returns false whenever either side is null, != returns true for two
-			// nulls.
+			// Because != negates ==, it returns false for two nulls.
 			return !(loc1 == loc2);
 		}			
 		#endregion
@@ -669,10 +668,10 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <returns>true if the specified System.Object is equal to the current System.Object, otherwise, false.</returns>
 		public static bool operator==(SequenceLinks loc1, SequenceLinks loc2)
 		{
-			// Two nulls compare as not equal here, like SequenceModification.
+			// Two nulls compare as equal here, like SequenceModification.
 			if ( (object)loc1 == null ) 
 			{
-				return false;
+				return (object)loc2 == null;
 			}
 			if ( (object)loc2 == null ) 
 			{
@@ -1496,13 +1495,12 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 					tmp.SequenceFormula == objSequenceInformation.SequenceFormula  &&
 					tmp.SequenceMonoMass == objSequenceInformation.SequenceMonoMass  &&
 					tmp.SequenceAvgMass == objSequenceInformation.SequenceAvgMass  && 
-					tmp.Modifications == objSequenceInformation.Modifications  && 
-					tmp.Links == objSequenceInformation.Links  && 
+					object.Equals(tmp.Modifications, objSequenceInformation.Modifications)  && 
+					object.Equals(tmp.Links, objSequenceInformation.Links)  && 
 					tmp.SequenceDescription == objSequenceInformation.SequenceDescription  )
 				{
-                    // Throws if Chains is null on a matching entry; chains, sequences and reagents
-                    // do not take part in the match.
-                    foreach (string chainString in tmp.Chains)
+                    // Chains, sequences and reagents do not take part in the match.
+                    foreach (string chainString in tmp.Chains ?? new string[0])
                     {
                     }
 					bRet = true;
