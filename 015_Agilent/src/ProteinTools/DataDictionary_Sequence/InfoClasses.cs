@@ -519,11 +519,11 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 			{
 				if((objFragmentIonInformation1.AAonCTerm.Equals(objFragmentIonInformation.AAonCTerm))
 					&&(objFragmentIonInformation1.AAonNTerm.Equals(objFragmentIonInformation.AAonNTerm))
-					&&(objFragmentIonInformation1.FragmentIonDetails.Equals(objFragmentIonInformation.FragmentIonDetails))
+					&&(DetailsEqual(objFragmentIonInformation1.FragmentIonDetails, objFragmentIonInformation.FragmentIonDetails))
 					&&(objFragmentIonInformation1.FragmentIonMass.Equals(objFragmentIonInformation.FragmentIonMass))
 					&&(objFragmentIonInformation1.FragmentIonName.Equals(objFragmentIonInformation.FragmentIonName))
 					&&(objFragmentIonInformation1.FragmentIonSequence.Equals(objFragmentIonInformation.FragmentIonSequence))
-					&&(objFragmentIonInformation1.precursorIon.Equals(objFragmentIonInformation.precursorIon)))
+					&&(PrecursorEqual(objFragmentIonInformation1.precursorIon, objFragmentIonInformation.precursorIon)))
 				{
 					bMatched = true;
 					break;
@@ -531,6 +531,34 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 			}
 			return(bMatched);
 		}
+		private static bool DetailsEqual(FragmentIonInfoDetailsCollection a, FragmentIonInfoDetailsCollection b)
+		{
+			if (ReferenceEquals(a, b)) return true;
+			if (a == null || b == null || a.Count != b.Count) return false;
+			for (int i = 0; i < a.Count; i++)
+			{
+				FragmentIonInfoDetails d1 = a[i];
+				FragmentIonInfoDetails d2 = b[i];
+				if (ReferenceEquals(d1, d2)) continue;
+				if (d1 == null || d2 == null) return false;
+				if (!(d1.Comments.Equals(d2.Comments)
+					&& d1.FragmentIonMZ.Equals(d2.FragmentIonMZ)
+					&& d1.FragmentIonZ.Equals(d2.FragmentIonZ))) return false;
+			}
+			return true;
+		}
+
+		private static bool PrecursorEqual(PrecursorIonInformation a, PrecursorIonInformation b)
+		{
+			if (ReferenceEquals(a, b)) return true;
+			if (a == null || b == null) return false;
+			return a.PrecursorMonoMass.Equals(b.PrecursorMonoMass)
+				&& a.PrecursorMZ.Equals(b.PrecursorMZ)
+				&& a.PrecursorZ.Equals(b.PrecursorZ)
+				&& a.Sequence.Equals(b.Sequence)
+				&& a.SequenceName.Equals(b.SequenceName);
+		}
+
 		public int IndexOf(FragmentIonInformation objFragmentIonInformation)
 		{
 			return(List.IndexOf(objFragmentIonInformation));
