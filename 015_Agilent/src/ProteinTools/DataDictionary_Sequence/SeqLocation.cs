@@ -492,6 +492,8 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
                 {
                     this.digestLocationName = (string)info.GetValue(key + "digestLocationName", typeof(string));
                 }
+
+                this.arrPredictedModification = new ModificationCollection();
             }
             catch
             {
