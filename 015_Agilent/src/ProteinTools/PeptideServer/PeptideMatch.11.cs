@@ -138,7 +138,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                 // Precursor m/z is (M + z*H)/|z|, with H taken as the average mass
                                 // from the formula lookup. Example: M = 1000.0 and z = 2 give
                                 // (1000.0 + 2*1.008)/2 = 501.008.
-                                scanMzOfSequenceforPrecursor = (seq.SequenceMonoMass + (scanPrecursorCharge * sAtMass)) / (Math.Abs(scanPrecursorCharge));
+                                scanMzOfSequenceforPrecursor = (seq.SequenceMonoMass + (scanPrecursorCharge * sAvgAtMass)) / (Math.Abs(scanPrecursorCharge));
                             }
                             else
                             {
