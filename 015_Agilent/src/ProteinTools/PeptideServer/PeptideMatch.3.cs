@@ -778,12 +778,16 @@ namespace Agilent.ProteinTools.PeptideServer
         /// <param name="results"></param>
         private void DoLegacySingleMatchModification(MatchParameters matchParams, string[] arrProteinPredictedMods, SyntheticInformationCollection proteinSequencesInfo, ref CompoundInformationCollection arrCompMatchList, ref SyntheticMatchInformationCollection results)
         {
-            SyntheticInformationCollection proteinPredictedMods = null;
-            // The out parameter is overwritten on each pass, so only the last sequence's predicted
-            // modifications reach DoSyntheticMatch.
+            SyntheticInformationCollection proteinPredictedMods = new SyntheticInformationCollection();
+            // The predicted modifications of every sequence are collected before DoSyntheticMatch.
             foreach (SyntheticInformation sequenceLocationInformation in proteinSequencesInfo)
             {
-                GetIntactProteinVariableModificationTargetList(sequenceLocationInformation, arrProteinPredictedMods, out proteinPredictedMods);
+                SyntheticInformationCollection sequencePredictedMods;
+                GetIntactProteinVariableModificationTargetList(sequenceLocationInformation, arrProteinPredictedMods, out sequencePredictedMods);
+                foreach (SyntheticInformation predictedMod in sequencePredictedMods)
+                {
+                    proteinPredictedMods.Add(predictedMod);
+                }
             }
 
             bool getMinimalPairMatches = true;
