@@ -42,6 +42,11 @@ namespace Agilent.ProteinTools.PeptideServer
 
                 string strEndPos = (string)removedLink.LinkEndPosition.Substring(0, 1);
                 string strEndPosChainName = (string)GetChainName(seqInfo, strEndPos);
+                if (strStartPosChainName == strEndPosChainName)
+                {
+                    bBreakChains = false;
+                    return;
+                }
 
                 int iChainsLength = seqInfo.Chains.Length;
                 // One list per chain, in the order of seqInfo.Chains, holding the names of the
@@ -449,9 +454,9 @@ namespace Agilent.ProteinTools.PeptideServer
                         {
                             dataDictPeptide.GetFormulaMass(strTempFormula, out dMonoMass, out dAverMass, out dNumIsotopes);
                         }
-                        // Only the monoisotopic mass starts from the intact value plus the extra
-                        // residue. TheoreticalAvgMass is not set from synInfoIntact here.
+                        // Both masses start from the intact values plus the extra residue.
                         synInfoTemp.TheoreticalMass = synInfoIntact.TheoreticalMass + dMonoMass;
+                        synInfoTemp.TheoreticalAvgMass = synInfoIntact.TheoreticalAvgMass + dAverMass;
 
 
                         string strSubSequTemp = synInfoIntact.SyntheticLocations[n].SubSequence;
@@ -490,10 +495,8 @@ namespace Agilent.ProteinTools.PeptideServer
                                 }
                             }
                             {
-                                // Positions are only shifted when some modification sits on the
-                                // duplicated residue. Otherwise every position in the copy stays
-                                // as it was.
-                                if (bMatched == true)
+                                // Positions after the duplicated residue are shifted whether or
+                                // not a modification sits on it.
                                 {
                                     int intNumOfSM2 = synInfoTemp.Modifications.Count;
                                     string strChainName = null;
@@ -519,12 +522,16 @@ namespace Agilent.ProteinTools.PeptideServer
                                         }
                                     }
 
-                                    // The modification on the duplicated residue moves one place
-                                    // to account for the inserted copy. It is then added to the
-                                    // list again, and its delta mass is added a second time to
-                                    // both masses.
+                                    // A copy of the modification on the duplicated residue is
+                                    // placed one position later, on the inserted copy. It is then
+                                    // added to the list, and its delta mass is added a second time
+                                    // to both masses.
                                     if (sModificaiton != null)
                                     {
+                                        SequenceModification sModificaitonCopy = new SequenceModification();
+                                        sModificaitonCopy.ModificationName = sModificaiton.ModificationName;
+                                        sModificaitonCopy.ModificationPosition = sModificaiton.ModificationPosition;
+                                        sModificaitonCopy.IsVariableModification = sModificaiton.IsVariableModification;
                                         string strModificaiton = sModificaiton.ModificationPosition;
                                         string strFirstCharOfSM = strModificaiton.Substring(0, 1);
                                         string strRestOfSM = strModificaiton.Substring(1);
@@ -534,10 +541,10 @@ namespace Agilent.ProteinTools.PeptideServer
                                         {
                                             int iSMLocation = Convert.ToInt32(strRestOfSM) + 1;
                                             string strRestOfSMNew = strFirstCharOfSM + iSMLocation.ToString();
-                                            sModificaiton.ModificationPosition = strRestOfSMNew;
+                                            sModificaitonCopy.ModificationPosition = strRestOfSMNew;
                                         }
 
-                                        synInfoTemp.Modifications.Add(sModificaiton);
+                                        synInfoTemp.Modifications.Add(sModificaitonCopy);
                                         double dMonoMassModification = _dataDictionary.GetModification(sModificaiton.ModificationName).ModificationDeltaMass;
                                         synInfoTemp.TheoreticalMass = synInfoTemp.TheoreticalMass + dMonoMassModification;
                                         double dAvgMassModification = _dataDictionary.GetModification(sModificaiton.ModificationName).ModificationDeltaAvgMass;
