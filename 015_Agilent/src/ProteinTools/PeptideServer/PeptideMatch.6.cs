@@ -61,8 +61,8 @@ namespace Agilent.ProteinTools.PeptideServer
             
                 IModification[] arrDictModList = _dataDictionary.GetAllModification();
                 // This pass only traces a warning for names missing from the dictionary.
-                // Processing goes on, and GetModification later runs on the same name, so a
-                // missing name may fail there.
+                // Processing goes on, and a missing name is skipped when the targets are
+                // built below.
                 for (int i = 0; i < arrModificationName.Length; i++)
                 {
                     bool bTargetInList = false;
@@ -83,6 +83,10 @@ namespace Agilent.ProteinTools.PeptideServer
 
                     for (int i = 0; i < arrModificationName.Length; i++)
                     {
+                        if (_dataDictionary.GetModification(arrModificationName[i]) == null)
+                        {
+                            continue;
+                        }
                         ArrayList arrAssociatedAA = new ArrayList();
                         // The target residues for each modification come from ModAATable rows
                         // whose ModName matches. "^" marks the N-terminus, "$" the C-terminus, and
