@@ -670,10 +670,10 @@ namespace Agilent.ProteinTools.PeptideServer
                     // A single-nucleotide subsequence yields no truncations.
                     if (intSyntheticIDLength > 1)// if we have more than one nt
                     {
-                        // curPosition runs from 1 to the full length, so the last pass removes
-                        // every nucleotide and leaves an empty subsequence. For "ACG" the passes
-                        // remove "A", "AC" and "ACG", leaving "CG", "G" and "".
-                        for (int k = 0; k < intSyntheticIDLength; k++)
+                        // curPosition runs from 1 to one less than the full length, so the last pass
+                        // leaves a single nucleotide. For "ACG" the passes
+                        // remove "A" and "AC", leaving "CG" and "G".
+                        for (int k = 0; k < intSyntheticIDLength - 1; k++)
                         {
                             SyntheticInformation newSynInfo = new SyntheticInformation();   // create new oligomatch-obj, which is subest of orginal one.
 
