@@ -256,6 +256,7 @@ namespace Agilent.ProteinTools.PeptideServer
                             // Each candidate starts from the mass of the form it was derived from,
                             // which may already lack some variable modifications.
                             synInformation.TheoreticalMass = synInfo.TheoreticalMass;
+                            synInformation.TheoreticalAvgMass = synInfo.TheoreticalAvgMass;
 
                             //set the missed cleavage type of match.
                             synInformation.Description = E_MATCH_MASS_SETS.HighMass_MSMS_Missing_Target;
@@ -305,6 +306,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                 cfe.GetFormulaMass(formula, out mainIso, out avgMainIso, out monoisoAvgMainIso);
 
                             synInformation.TheoreticalMass = synInformation.TheoreticalMass - mainIso; ;
+                            synInformation.TheoreticalAvgMass = synInformation.TheoreticalAvgMass - avgMainIso;
                             string subSeq = inSubSeq.Remove(i, 1);
                             subSeq = subSeq.Trim();
                             // Only the chain being scanned is shortened. The other chains keep
@@ -347,9 +349,8 @@ namespace Agilent.ProteinTools.PeptideServer
                             }
                             //works with regular modification
                             //re-adjust modification 
-                            if (bFoundMod)
                             {
-                                if (foundModification != null)
+                                if (bFoundMod && foundModification != null)
                                 {
                                     synInformation.Modifications.Remove(foundModification);
                                     // Get the mono isotopic form of modfication.
@@ -387,7 +388,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                 }
                             }
                             //works with xlink
-                            else
+                            if (!bFoundMod)
                             {
                                 //find the links intersecting with the missing element
                                 int linksNum = synInfo.Links.Count;
