@@ -57,6 +57,7 @@ namespace Agilent.ProteinTools.PeptideServer
         public static char DigestRuleNotSymbol = '^';
         public static char DigestRuleDashSymbol = '-';
         private static SequenceInformation m_seqInfo;
+        private SequenceInformation _seqInfo;			// sequence owned by this instance
         private static int locationCounter = 1;
         private static IChemDataDictionary _dataDictionary = ChemDataDictionaryStore.Dictionary;
         protected static readonly int s_maxLinkedPeptides = BaseUtilities.GetAppConfigSetting(MaxLinkedPeptidesKey, MaxLinkedPeptides);
@@ -73,6 +74,7 @@ namespace Agilent.ProteinTools.PeptideServer
                 throw new ArgumentNullException("seqInfo object is null");
             }
             m_seqInfo = seqInfo;
+            _seqInfo = seqInfo;
             _done = false;
             _nonSpecificDigest = false;
             if (IsNonspecificDigest(m_seqInfo.Reagents))
@@ -91,6 +93,7 @@ namespace Agilent.ProteinTools.PeptideServer
         /// </summary>
         public DigestInformationCollection DigestForDisplayInUI()
         {
+            m_seqInfo = _seqInfo;
             // Nonspecific digest yields every substring, so the UI gets an empty list.
             if (IsNonspecificDigest(m_seqInfo.Reagents))
             {
@@ -108,6 +111,7 @@ namespace Agilent.ProteinTools.PeptideServer
         /// </summary>
         public DigestInformationCollection Digest()
         {
+            m_seqInfo = _seqInfo;
             if (_done)
             {
                 return null;
