@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.Diagnostics;
+using System.Globalization;
 
 using System.Data;
 
@@ -257,9 +258,8 @@ namespace Agilent.ProteinTools.PeptideServer
                     // Mass Match Window 
                     XmlElement massWinNode = doc.CreateElement("MassMatchWindow");
                     double dMassWin = seqInfo.MassMatchWindow;
-                    // Same culture issue as MissedCleavage: the window is read back with
-                    // XmlConvert.ToInt64, so a fractional window such as 0.5 causes a
-                    // FormatException on load.
+                    // Written in the current culture; loading reads it back as a double in the
+                    // current culture or, failing that, as invariant text.
                     string strMassWin = dMassWin.ToString();
                     massWinNode.AppendChild(doc.CreateTextNode(strMassWin));
                     mainNode.AppendChild(massWinNode);
@@ -520,9 +520,14 @@ namespace Agilent.ProteinTools.PeptideServer
                                     XmlNode seqMassWinNode = doc.SelectSingleNode("/Sequence_Info/MassMatchWindow");
                                     if (seqMassWinNode != null)
                                     {
-                                        // Same parsing rule as MissedCleavage: a fractional window
-                                        // saved as "0.5" fails here.
-                                        seqInfo.MassMatchWindow = XmlConvert.ToInt64(seqMassWinNode.InnerText);
+                                        // Read as a double in the current culture, falling back to
+                                        // invariant text.
+                                        double dMassWin;
+                                        if (!double.TryParse(seqMassWinNode.InnerText, NumberStyles.Float, CultureInfo.CurrentCulture, out dMassWin))
+                                        {
+                                            dMassWin = XmlConvert.ToDouble(seqMassWinNode.InnerText);
+                                        }
+                                        seqInfo.MassMatchWindow = dMassWin;
                                     }
 
                                     // Mass Match Sets
@@ -997,12 +1002,12 @@ namespace Agilent.ProteinTools.PeptideServer
                 #region compute more exactly infomation if possible
                 else
                 {
-                    // When the fragment spans the whole chain, both flags are true but only this
-                    // N-terminal branch runs, so the C-terminal '$' residue and its modification
-                    // are never added in that case.
+                    // When the fragment spans the whole chain, both flags are true and both
+                    // terminal branches run, adding the '^' and '$' residues and their modifications.
                     if (bStartAA == true)
                     {
                         // add hydroxy
+                        if (bEndAA == false)
                         {
                             IChemDataDictionary objChemDataDict = ChemDataDictionaryStore.Dictionary;
                             // An N-terminal fragment keeps the chain's N terminus, so only the
@@ -1061,9 +1066,10 @@ namespace Agilent.ProteinTools.PeptideServer
                             }
                         }
                     }
-                    else if (bEndAA == true)
+                    if (bEndAA == true)
                     {
                         // add hydrogen
+                        if (bStartAA == false)
                         {
                             IChemDataDictionary objChemDataDict = ChemDataDictionaryStore.Dictionary;
                             // A C-terminal fragment keeps the chain's C terminus, so only the
@@ -1109,8 +1115,8 @@ namespace Agilent.ProteinTools.PeptideServer
                                         Trace.WriteLineIf(PeptideServer.Sequence.ts.TraceVerbose, strErr);
                                         throw new ArgumentOutOfRangeException(strErr);
                                     }
-                                    dResModDelta = mod.ModificationDeltaMass;
-                                    dResModAvgDelta = mod.ModificationDeltaAvgMass;
+                                    dResModDelta += mod.ModificationDeltaMass;
+                                    dResModAvgDelta += mod.ModificationDeltaAvgMass;
                                     break;
                                 }
                             }
