@@ -24,10 +24,18 @@ namespace Agilent.ProteinTools.MixMatchModifications
         public void AddConstraint(int numberOfSites, string[] modNames)
         {
 
-            // A group with the same indices is added only once; the first site count given for it
-            // stands.
+            // A group with the same indices is added only once; a later call for it can only lower
+            // its site count.
             if (ConstraintExists(modNames))
             {
+                MixMatchModificationCombination.IntegerArrayComparer existingComparer
+                    = new MixMatchModificationCombination.IntegerArrayComparer();
+                var existingIdxs = ModificationNamesToIdx(modNames);
+                for (int i = 0; i < _length; i++)
+                {
+                    if (existingComparer.Equals(_competingSpeciesIdx[i], existingIdxs))
+                        _totalSitesAvailable[i] = Math.Min(_totalSitesAvailable[i], numberOfSites);
+                }
                 return;
             }
 
