@@ -56,7 +56,7 @@ namespace Agilent.ProteinTools.MixMatchModifications {
 
         public int GetNumberOfCombinations() {
             if( _tooManyCombinations ) {
-                return _maxNumberOfCombinations;
+                return _memoizedCombinations.Length;
             }
             // Throws when no recovery or too-many-matches step has assigned the array first.
             return _memoizedCombinations.Length;
