@@ -14,9 +14,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 		public static void CreateCombinedIDResultsPlusFromCompound(ICompound cpd)
 		{
-            // A compound that already has results is left untouched, so this only builds a
-            // combined result from the compound's own attributes.
-            if (cpd.ResultList != null && cpd.ResultList.Count > 0)
+            // A compound that already has results, or has no result list, is left untouched, so
+            // this only builds a combined result from the compound's own attributes.
+            if (cpd.ResultList == null || cpd.ResultList.Count > 0)
             {
                 return;
             }
@@ -311,6 +311,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     for (int iMultResCount = 0; iMultResCount < combinedIDResList.Count; iMultResCount++)
                     {
                         var multiResPlus = combinedIDResList.MergedIDHitsPlus[iMultResCount] as MergedIDHitPlus;
+                        bool hitMatches = false;
                         // Bio results merge into existing hits only if DB search ran; otherwise
                         // every bio hit becomes a new hit.
                         if (ID_Ran.Keys.Contains(CombineUtil.DBSearch_Tech))
@@ -327,7 +328,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     String.Compare(bioHit.LocationString, locString)               == 0 &&
                                     String.Compare(bioHit.LinksString, linkString)                 == 0)
                                 {
-                                    msSequenceMatch = true;
+                                    hitMatches = true;
                                 }
                             }
                             else
@@ -338,12 +339,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 // mass of 1000.000 accepts hit masses from 999.995 to 1000.005.
                                 if (bioHit.Mass <= (peptideMass + 0.005) && bioHit.Mass >= (peptideMass - 0.005))
                                 {
-                                    msSequenceMatch = true;
+                                    hitMatches = true;
                                 }
                             }
 
-                            if (msSequenceMatch)
+                            if (hitMatches)
                             {
+                                msSequenceMatch = true;
                                 resAttributes = bioHit as IResultAttributes;
 
                                 foreach (ResultAttribute attrib in resAttributes.ValuedAttributes)
@@ -452,9 +454,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (!acqHits.Any())
                 {
                     // An acquisition result with no hits records MFG, not the acquisition
-                    // technique, as run without hits. Add throws if MFG has already put that key,
-                    // so the MFG merge must run first only when it leaves no key behind.
-                    ID_Ran.Add(CombineUtil.MFG_Tech, false); //Since there is no way to tell just init results we claim MFG was false.
+                    // technique, as run without hits. The key is added only if MFG has not already
+                    // put it.
+                    if (!ID_Ran.ContainsKey(CombineUtil.MFG_Tech))
+                    {
+                        ID_Ran.Add(CombineUtil.MFG_Tech, false); //Since there is no way to tell just init results we claim MFG was false.
+                    }
                     return;
                 }
 
@@ -555,6 +560,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             for (int i = 0; i < matchedMergedIDHitPlus.Count; i++)
                             {
                                 MergedIDHitPlus eachMergedIDHitPlus = matchedMergedIDHitPlus[i];
+                                newResSpeciesForMergedHit = null;
                                 
                                 // An existing hit with an MFG score is updated only when the new
                                 // overall score is not below any adduct score on its species. A
@@ -598,10 +604,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     UpdateWithNewIonSpecies(resHitSpecies, ionSpecies);
                                 }
 
-                                // This variable is not reset between matched hits, so after the
-                                // first hit it is never null, and a later hit lacking this ion
-                                // species gets its isotopes added to the species found on an
-                                // earlier hit.
+                                // This variable is reset for each matched hit, so a hit lacking
+                                // this ion species gets the new species added to it.
                                 if (newResSpeciesForMergedHit == null)
                                 {
                                     newResSpeciesForMergedHit = resHitSpecies;
