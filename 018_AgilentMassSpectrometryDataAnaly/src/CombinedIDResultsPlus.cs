@@ -187,28 +187,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             hit = IsThereAcqID();
             if (hit != null)
             {
-                ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
+                if (!hit.Best)
+                    ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
                 return hit;
             }
 
             hit = IsThereManualID();
             if (hit != null)
             {
-                ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
+                if (!hit.Best)
+                    ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
                 return hit;
             }
 
             hit = IsThereFinfByFormulaID();
             if (hit != null)
             {
-                ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
+                if (!hit.Best)
+                    ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
                 return hit;
             }
 
             hit = IsThereAllIonsQualified();
             if (hit != null)
             {
-                ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
+                if (!hit.Best)
+                    ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
                 return hit;
             }
 
@@ -223,11 +227,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     hit = iMergedIDHit;
                 }
             }
-            // SetAsBest toggles, so a hit that is already Best has its flag cleared by this call
-            // even though it is returned.
+            // SetAsBest toggles, so it is called only when the hit is not already Best.
             if (hit != null)
             {
-                ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
+                if (!hit.Best)
+                    ((ICombinedIDResultsPlus)this).SetAsBest(hit.ID);
                 return hit;
             }
             return null;
