@@ -269,14 +269,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (!isoAtt.HasValue(ResultAttribute.Height)) hasAbundance = false;
             }
             double MaxCalculatedAbundance = double.NaN, CalculatedAbundanceSum = double.NaN, maxAbundance = double.NaN, abundanceSum = double.NaN;
-            if (hasCalculatedAbundance)
+            if (hasCalculatedAbundance && isolist.Count > 0)
             {
-                // With no isotopes the flags stay true, and LINQ Max over an empty sequence of
-                // doubles throws.
+                // With no isotopes the flags stay true, so the count is checked because LINQ Max
+                // over an empty sequence of doubles throws.
                 MaxCalculatedAbundance = isolist.Max(a => a.CalculatedHeight);
                 CalculatedAbundanceSum = isolist.Sum(a => a.CalculatedHeight);
             }
-            if (hasAbundance)
+            if (hasAbundance && isolist.Count > 0)
             {
                 maxAbundance = isolist.Max(a => a.Height);
                 abundanceSum = isolist.Sum(a => a.Height);
