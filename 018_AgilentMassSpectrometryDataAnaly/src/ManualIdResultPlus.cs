@@ -293,7 +293,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       foreach (IManualIdHitPlus hit in this)
       {
-        if (hit.Best)
+        if ((hit as IResultAttributes).HasValue(ResultAttribute.Best) && hit.Best)
         {
           return true;
         }
