@@ -376,7 +376,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     if (!m_s_attrSkipList.Contains(attr)&&(m_attrDefs.IsSupported(GetMappedResultAttribute(attr))))
                     {
-                        if (overwriteExistingValues || !ValueDictionary.ContainsKey(attr))
+                        if (overwriteExistingValues || !ValueDictionary.ContainsKey(GetMappedResultAttribute(attr)))
                         {
                             ValueDictionary[GetMappedResultAttribute(attr)] = iRA.Value(attr);
                         }
