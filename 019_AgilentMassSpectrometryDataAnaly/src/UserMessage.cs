@@ -13,7 +13,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// Text of the message and origin code module. Type of message is defined
     /// by UserMessageType
     /// </summary>
-    public class UserMessage : MarshalByRefObject, IUserMessage
+    [Serializable]
+    public class UserMessage : MarshalByRefObject, IUserMessage, ISerializable
     {
         /// <summary>
         /// Minus one means no help topic. Only the help-file constructor and SetHelpId change it.
