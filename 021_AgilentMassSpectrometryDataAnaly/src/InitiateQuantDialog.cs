@@ -38,15 +38,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
         }
 
         /// <summary>
-        /// Runs on both check and uncheck and ignores the Checked state. For each radio pair, the
-        /// property therefore holds whatever the last event in a switch wrote.
+        /// Runs on both check and uncheck but writes only when its button is checked. For each radio
+        /// pair, the property therefore follows the checked button.
         /// </summary>
         private void onlyHighlightedRadioButton_CheckedChanged(object sender, System.EventArgs e) {
-            AllCompounds = false;
+            if (onlyHighlightedRadioButton.Checked) AllCompounds = false;
         }
 
         private void allCompoundsRadioButton_CheckedChanged(object sender, System.EventArgs e) {
-            AllCompounds = true;
+            if (allCompoundsRadioButton.Checked) AllCompounds = true;
         }
 
         /// <summary>
@@ -57,11 +57,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
         }
 
         private void appendRadioButton_CheckedChanged(object sender, System.EventArgs e) {
-            AppendExisting = true;
+            if (appendRadioButton.Checked) AppendExisting = true;
         }
 
         private void clearExistingRadioButton_CheckedChanged(object sender, System.EventArgs e) {
-            AppendExisting = false;
+            if (clearExistingRadioButton.Checked) AppendExisting = false;
         }
 
         private void checkBoxQualifiedOnly_CheckedChanged(object sender, System.EventArgs e) {
