@@ -79,7 +79,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			try
 			{
 				// A constructor failure is reported but not rethrown, so qualForm stays null and
-				// the next step still runs.
+				// the message loop is skipped.
 				qualForm = new QualForm(cmdLineArgs);
 			}
 			catch (Exception ex)
@@ -90,9 +90,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
 			try
 			{
-				// If construction failed, this receives null and the exception is reported here,
-				// so the END trace lines are still written.
-				Application.Run(qualForm);
+				// If construction failed, no message loop is started, and the END trace lines
+				// are still written.
+				if (qualForm != null)
+				{
+					Application.Run(qualForm);
+				}
 			}
 			catch (Exception ex)
 			{
