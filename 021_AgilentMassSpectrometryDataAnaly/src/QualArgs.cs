@@ -107,7 +107,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 								}
 							}
 						}
-						else if (arg.Contains(".d") || arg.Contains(".D"))
+						else if (arg.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).EndsWith(".d", StringComparison.OrdinalIgnoreCase))
 						{
 							this.m_analysisFile = Path.GetFullPath(arg);
 							if (!Directory.Exists(arg))
