@@ -96,9 +96,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 						  else if (range is ICenterWidthRange)
 						  {
 							  ICenterWidthRange inputRange = range as ICenterWidthRange;
-							  // A center/width input keeps its own width. Start is used as the
-							  // center as read from the range, after any clamping.
-							  signalWavelengthRange = new CenterWidthRange(start, inputRange.Width);
+							  // A center/width input keeps its own width. The center is the
+							  // midpoint of start and end, after any clamping.
+							  signalWavelengthRange = new CenterWidthRange((start + end) / 2.0, inputRange.Width);
 						  }
 						  else
 						  {
