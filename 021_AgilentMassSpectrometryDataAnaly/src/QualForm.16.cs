@@ -706,8 +706,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 IDataItem[] thefiles = m_PLState.AnalysisFileNodes;
                 IDataItem[] highlightedFiles = m_PLState.AnalysisFileExhibitOnNodes;
 
-                // Unlike RecalibrateClearMenuItem_Click, this handler has no branch for a project
-                // with a single analysis, so there no command is sent.
+                // As in RecalibrateClearMenuItem_Click, a project with a single analysis passes
+                // null ids for the whole project.
                 if (thefiles.Length > 1)
                 {
                     SelectAnalysisDialog sad = new SelectAnalysisDialog();
@@ -732,6 +732,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                         SendAsyncToAppLayer (recalibrationClear);
                     }
+                }
+                else
+                {
+                    CmdClearRecalibrationInAnalysis recalibrationClear = new CmdClearRecalibrationInAnalysis(this.m_AppManager, null);
+                    recalibrationClear.Description = e.Tool.ToolTipTextResolved;
+
+                    SendAsyncToAppLayer (recalibrationClear);
                 }
             }
             catch (Exception exc)
