@@ -328,7 +328,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                         // Both lists are cleared and then both pointed at the same new list, so
                         // SelectedFiles and MethodFileLocation share one instance from here on.
-                        psetFileLocations.SelectedFiles.Clear();
+                        if (psetFileLocations.SelectedFiles != null)
+                        {
+                            psetFileLocations.SelectedFiles.Clear();
+                        }
                         psetFileLocations.MethodFileLocation.Clear();
                         ICoreList<String> analyFiles = new CoreList<String>();
 
