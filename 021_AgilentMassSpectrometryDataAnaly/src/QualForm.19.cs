@@ -95,8 +95,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 method.ReadMethod(filename);
                 PSetQualWindowLayout layoutSet = method[QualLayoutMethod.ParamKeyQualWindowLayout] as PSetQualWindowLayout;
                 // This replaces the presentation layout wholesale. If the file has no
-                // window-layout entry, the 'as' cast stores null here.
-                m_PLState.PSetPresentationLayer.QualWindowLayout = layoutSet;
+                // window-layout entry, the layout the state already holds is kept.
+                if (layoutSet != null)
+                {
+                    m_PLState.PSetPresentationLayer.QualWindowLayout = layoutSet;
+                }
 
                 method = null;
             }
@@ -577,7 +580,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
             finally
             {
-                ((TreeViewUIControl)m_treeviewWrapper.IUIUpdateDisplay).Focus();
+                if (m_treeviewWrapper.Exists)
+                {
+                    ((TreeViewUIControl)m_treeviewWrapper.IUIUpdateDisplay).Focus();
+                }
 
                 Trace.WriteLineIf(traceSwitch.TraceInfo, TraceMessages.Finish);
             }
