@@ -294,17 +294,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					// that is not visible in the toolbar may still be present and valid when
 					// this code is invoked, from a window close event (and don't want it to
 					// close making it invalid when Action Items get processed.
-					m_PLMgrUtilities.AdjustOurPane(m_msActualsTableWrapper, show, activate);
-					
-					if (m_msActualsTableWrapper.Create(m_helpProvider))
+					if (this.m_PLState.MSActualsMode != MsActualsExtractionMode.Off)
 					{
-						m_msActualsTableWrapper.IUIUpdateDisplay.ShowContextMenuEvent += 
-							m_delegateShowContextMenu;
-						m_msActualsTableWrapper.IUIUpdateDisplay.DeleteEvent +=
-							m_delegateDeleteEvent;
+						m_PLMgrUtilities.AdjustOurPane(m_msActualsTableWrapper, show, activate);
+					
+						if (m_msActualsTableWrapper.Create(m_helpProvider))
+						{
+							m_msActualsTableWrapper.IUIUpdateDisplay.ShowContextMenuEvent += 
+								m_delegateShowContextMenu;
+							m_msActualsTableWrapper.IUIUpdateDisplay.DeleteEvent +=
+								m_delegateDeleteEvent;
 
-						setProperties = true;
-						loadingData = true;
+							setProperties = true;
+							loadingData = true;
+						}
 					}
 					
 				}
