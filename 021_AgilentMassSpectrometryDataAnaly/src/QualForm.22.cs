@@ -42,6 +42,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     case "CompoundListPopupMenuTool":
                     case "PeakListPopupMenuTool":
                     case "MSActualsPopupMenuTool":
+                    case "Print":
                         { //print as table
                             // This is the default for every table; the two MS peak tables override
                             // it with PrintWithLimit.
