@@ -210,8 +210,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 {
                                     // Bound tables export once, to a path generated from their own
                                     // source file. This relies on cFile found above.
-                                    outParams.DestinationPath = QualUtilities.AutoGenerateExportFilePath(outParams, cFile.DataObj as IAnalysis);
-                                    wrapper.IUITableDisplay.Export(outParams);
+                                    if (cFile != null)
+                                    {
+                                        outParams.DestinationPath = QualUtilities.AutoGenerateExportFilePath(outParams, cFile.DataObj as IAnalysis);
+                                        wrapper.IUITableDisplay.Export(outParams);
+                                    }
                                 }
                                 else
                                 {
@@ -323,8 +326,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         else if (wrapper.IUIToolDisplay != null)
                         {
                             // Tool and settings displays copy by acting out a keystroke or button
-                            // press with ParamControlButtons.Paste, not by calling a copy method.
-                            ClipboardTextBoxHelper.ProcessKeyStroke(wrapper.Panel, ParamControlButtons.Paste);
+                            // press with ParamControlButtons.Copy, not by calling a copy method.
+                            ClipboardTextBoxHelper.ProcessKeyStroke(wrapper.Panel, ParamControlButtons.Copy);
                         }
                         else if (wrapper.IUITableDisplay != null)
                         {
@@ -332,7 +335,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         }
                         else if (wrapper.IUISettingsDisplay != null)
                         {
-                            UISettingsButtonPressEventArgs ue = new UISettingsButtonPressEventArgs(null, ParamControlButtons.Paste);
+                            UISettingsButtonPressEventArgs ue = new UISettingsButtonPressEventArgs(null, ParamControlButtons.Copy);
                             wrapper.IUISettingsDisplay.OnButton_Click(this, ue);
                         }
                         else if (wrapper.IUISequenceDisplay != null)
