@@ -219,6 +219,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
           // The tag gets the event args before the state check, so the command knows which row was
           // clicked.
           buttonTool = ultraToolbarsManager1.Tools["Add/Edit Manual Identification"] as ButtonTool;
+          popupMenu.Tools["Add/Edit Manual Identification"].InstanceProps.Visible = DefaultableBoolean.True;
           ((IUIMenuTag)buttonTool.SharedProps.Tag).UIDisplayContextMenuEventArgs =
             (UIDisplayContextMenuEventArgs)e;
           m_PLState.EnableAddEditManualIdentificationMenuItem(buttonTool);
