@@ -265,7 +265,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             valueListItem1.DisplayText =
                             BaseUtilities.GetEnumString(E_MASSWINDOWTYPE.DA, true);
             valueListItem1.DataValue = valueListItem1.DisplayText;
-            valueListItem1.Tag = CaliperMeasureMode.ApexToApex;
+            valueListItem1.Tag = E_MASSWINDOWTYPE.DA;
 
             if (m_PLState.PSetPresentationLayer.DeconvolutionCaliperMassWindowType == E_MASSWINDOWTYPE.PPM)
             {
