@@ -296,11 +296,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         }
                                         break;
                                     case DisplayCategory.ToolComponent:
-                                        // Every ToolComponent wrapper routes to the recalibration
-                                        // wrapper; if it has items it may be processed once per
-                                        // ToolComponent wrapper in the loop.
-                                        if (m_recalibrationWrapper.ActionItemList().Count > 0) {
-                                            ProcessToolComponents(m_recalibrationWrapper);
+                                        // Each ToolComponent wrapper processes its own items once.
+                                        if (wrapper.ActionItemList().Count > 0) {
+                                            ProcessToolComponents(wrapper);
                                         }
                                         break;
                                     default:
