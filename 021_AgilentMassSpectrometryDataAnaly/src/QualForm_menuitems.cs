@@ -268,6 +268,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     ((e.Tool.OwningMenu != null) && (e.Tool.OwningMenu.Key == "Edit")))
                 {
                     DockableControlPane pane = this.ultraDockManager1.ActivePane;
+                    if (pane == null)
+                        return;
                     id = (QualAppUIComponents)pane.Tag;
                     IUIWrapper wrapper = this.m_PLMgrUtilities.FindWrapperFrom_UIComponentId(id);
                     if (wrapper != null && wrapper.Exists)
@@ -341,6 +343,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     ((e.Tool.OwningMenu != null) && (e.Tool.OwningMenu.Key == "Edit")))
                 {
                     DockableControlPane pane = this.ultraDockManager1.ActivePane;
+                    if (pane == null)
+                        return;
                     id = (QualAppUIComponents)pane.Tag;
                     IUIWrapper wrapper = this.m_PLMgrUtilities.FindWrapperFrom_UIComponentId(id);
                     if (wrapper != null && wrapper.Exists)
