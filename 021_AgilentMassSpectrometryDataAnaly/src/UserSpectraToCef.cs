@@ -72,9 +72,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             set
             {
                 // The new path is kept in memory and also written to disk, even when it has not
-                // changed.
+                // changed. If the disk denies access, the path is kept in memory only.
                 m_lastFilePath = value;
-                WriteLastFilePath(value);
+                try
+                {
+                    WriteLastFilePath(value);
+                }
+                catch (System.UnauthorizedAccessException)
+                {
+                }
             }
         }
         private static void WriteLastFilePath(string path)
