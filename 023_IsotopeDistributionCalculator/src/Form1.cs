@@ -417,8 +417,8 @@ namespace IsotopeDistributionCalculator
         }
       }
 
-      // If the clipboard has no spectrum format, these arrays are empty. PlotGraph then returns an
-      // empty, non-null list.
+      // If the clipboard has no spectrum format, these arrays are empty. PlotGraph then returns
+      // null.
       m_xSpectrum = xSpectrum.ToArray();
       m_ySpectrum = ySpectrum.ToArray();
 
@@ -464,7 +464,7 @@ namespace IsotopeDistributionCalculator
       PointPairList myPointList = null;
 
       //Spectrum values
-      myPointList = new PointPairList();
+      if (m_numPoints > 0) myPointList = new PointPairList();
       for (int i = 0; i < m_numPoints; i++)
       {
         double xValue = i + 1;
@@ -705,7 +705,7 @@ namespace IsotopeDistributionCalculator
 
         if (pattern == null)
         {
-          MessageBox.Show(Resources.IsotopeDistributionCalculator_EnterFormula);
+          MessageBox.Show(title);
           return;
         }
 

@@ -59,7 +59,7 @@ namespace Tests
         public void EmptyOrInvalidFormulaShowsTheFormsMessageAndPlotsNothing()
         {
             Enter("", "1");
-            Assert.Equal(new[] { "Enter Formula" }, Dialogs(m_form, () => Field<Button>(m_form, "btnCalculate").PerformClick()));
+            Assert.Equal(new[] { "Formula needed" }, Dialogs(m_form, () => Field<Button>(m_form, "btnCalculate").PerformClick()));
             Enter("Xx3", "1");
             Assert.Equal(new[] { "The isotope pattern cannot be calculated for this formula and ion species." },
                 Dialogs(m_form, () => Field<Button>(m_form, "btnCalculate").PerformClick()));
