@@ -851,6 +851,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void EnableEventHandlers()
         {
+            m_txtCompoundName.KeyPress += new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            m_txtCompoundName.Validating += new CancelEventHandler(this.TextBox_Validating);
+            m_txtDescription.KeyPress += new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            m_txtDescription.Validating += new CancelEventHandler(this.TextBox_Validating);
             m_txtFormula.KeyPress += new KeyPressEventHandler(ThrowPartialDataChangeEvent);
             m_txtFormula.Validating += new CancelEventHandler(m_TxtBoxFormulas_Validating);
             m_txtCasId.KeyPress += new KeyPressEventHandler(ThrowPartialDataChangeEvent);
@@ -982,7 +986,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // to.
                 if (m_CurrentPSetAddToLibraryUserSpectraLC.UseAbsoluteMassTolerance == true)
                 {
-                    m_cmbDataUnit.SelectedItem = BaseUtilities.GetEnumString(DataUnit.Mass, DataValueType.None, StringType.LanguageSpecific, StringCasing.AsIs, true);
+                    m_cmbDataUnit.SelectedItem = BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.None, StringType.Abbreviation, StringCasing.AsIs, true);
                 }
                 else
                 {
@@ -1205,6 +1209,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             // and the text box goes back to the previous path.
                             MessageBox.Show(Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.LibReadOnly, Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.ReadOnlyCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             m_txtSpectralLibraryPath.Text = prevDbPath;
+                            m_CurrentPSetAddToLibraryUserSpectraLC.SpectralLibraryPath = prevDbPath;
                         }
 
                     }
@@ -1215,6 +1220,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 catch (IOException)
                 {
                     m_txtSpectralLibraryPath.Text = prevDbPath;
+                    m_CurrentPSetAddToLibraryUserSpectraLC.SpectralLibraryPath = prevDbPath;
 
                     // When the parameter set itself is invalid, the normal error display is used;
                     // otherwise the access failure is shown as a timed warning on the path box.
@@ -1241,6 +1247,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     //Reset text box to previous value
                     m_txtSpectralLibraryPath.Text = prevDbPath;
+                    m_CurrentPSetAddToLibraryUserSpectraLC.SpectralLibraryPath = prevDbPath;
 
                     bool isValid = m_CurrentPSetAddToLibraryUserSpectraLC.Validate();
                     if (!isValid)
@@ -1287,9 +1294,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             if (m_txtMass.Text != string.Empty)
             {
-                // The combo text is compared with the MassUnits.Mass name to choose absolute (mDa)
+                // The combo text is compared with the displayed mass unit text to choose absolute (mDa)
                 // or relative (ppm) tolerance.
-                if (m_cmbDataUnit.SelectedItem.ToString() == MassUnits.Mass.ToString())
+                if (m_cmbDataUnit.SelectedItem.ToString() == BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.None, StringType.Abbreviation, StringCasing.AsIs, true))
                 {
                     PSet.UseAbsoluteMassTolerance = true;
                     PSet.AbsoluteMassTolerance = Convert.ToDouble(m_txtMassTolerance.Text);
@@ -1348,7 +1355,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (m_txtMass.Text != string.Empty)
             {
                 m_CurrentPSetAddToLibraryUserSpectraLC.Mass = Convert.ToDouble(m_txtMass.Text);
-                if (m_cmbDataUnit.SelectedItem.ToString() == MassUnits.Mass.ToString())
+                if (m_cmbDataUnit.SelectedItem.ToString() == BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.None, StringType.Abbreviation, StringCasing.AsIs, true))
                 {
                     m_CurrentPSetAddToLibraryUserSpectraLC.UseAbsoluteMassTolerance = true;
                     m_CurrentPSetAddToLibraryUserSpectraLC.AbsoluteMassTolerance = Convert.ToDouble(m_txtMassTolerance.Text);
@@ -1518,7 +1525,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 string[] strFiles = fileDlg.SelectedFilePaths;
                 string fileName = strFiles[0];
                 FileInfo fileInformation = new FileInfo(fileName);
-                m_CurrentPSetAddToLibraryUserSpectraLC.SpectralLibraryPath = fileName;
                 m_txtSpectralLibraryPath.Text = fileName;
                 m_btnSearch.Enabled = true;
 
@@ -1691,7 +1697,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // refilled from the matching key so later edits go to that key.
                 if (strValue == PSetAddToLibraryUserSpectraLC.KeyUseAbsoluteMassTolerance)
                 {
-                    if (m_cmbDataUnit.SelectedItem.Equals(BaseUtilities.GetEnumString(DataUnit.Mass, DataValueType.None, StringType.LanguageSpecific, StringCasing.AsIs, true)))
+                    if (m_cmbDataUnit.SelectedItem.Equals(BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.None, StringType.Abbreviation, StringCasing.AsIs, true)))
                     {
                         m_CurrentPSetAddToLibraryUserSpectraLC.UseAbsoluteMassTolerance = true;
 
@@ -1744,7 +1750,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         // ImportRow copies values by column name from the grid's table into the
                         // table built by CreateDataTable, so both must share column names.
-                        newTable.ImportRow(((DataTable)dataGridView1.DataSource).Rows[i]);
+                        newTable.ImportRow(((DataRowView)dataGridView1.Rows[i].DataBoundItem).Row);
                         // Only one row is exported even if several are marked.
                         break;
                     }
