@@ -237,8 +237,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Add keys and corresponding controls to list
             m_ListOfKeys.Add(PSetLibrarySearchLC.KeyMinForwardMatchScore);
             m_ListOfKeys.Add(PSetLibrarySearchLC.KeyMinReverseMatchScore);
-            m_ListOfControls.Add(m_radioBtnForward);
-            m_ListOfControls.Add(m_radioBtnReverse);
+            m_ListOfControls.Add(m_txtFwdScore);
+            m_ListOfControls.Add(m_txtRevScore);
         }
         /// <summary>
         /// UI related methods.
@@ -308,6 +308,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void ValidateCurrentParameterSet()
         {
+            if (m_CurrentPSetLibrarySearchLC == null)
+            {
+                return;
+            }
+
             if (m_CurrentPSetLibrarySearchLC.Validate())
             {
                 UIControlUtilities.SetErrorAndWarningProviderForControls(m_ListOfKeys, m_ListOfControls, m_ErrorProvider, m_WarningProvider);
