@@ -53,9 +53,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_GroupSingleMz.Text = Properties.Resource.MSMSsearch;
             
 
-            // The ParameterSets setter fills these two slots, indexed by parameter set type; it
+            // The ParameterSets setter fills these three slots, indexed by parameter set type; it
             // assigns into the existing elements rather than creating new ones.
-            m_PSets = new PSetReferences[2];
+            m_PSets = new PSetReferences[3];
             
             m_Timer.Tick += new EventHandler(OnTimerTick);
         }
@@ -192,8 +192,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     {
                                         m_OriginalPSetSearchLibraryOption = orig3;
                                         m_CurrentPSetSearchLibraryOption = curr3;
-                                        m_PSets[1].OriginalPSet = m_OriginalPSetSearchLibraryOption;
-                                        m_PSets[1].CurrentPSet = m_CurrentPSetSearchLibraryOption;
+                                        m_PSets[2].OriginalPSet = m_OriginalPSetSearchLibraryOption;
+                                        m_PSets[2].CurrentPSet = m_CurrentPSetSearchLibraryOption;
                                     }
                                 }
                             }
@@ -704,6 +704,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_CurrentLibrarySelection.SpectralLibraryPath = currentFileName;
                 m_txtSpectralLibraryPath.Text = currentFileName;
                 m_chkApplyToDatabase.Enabled = true;
+
+                // Choosing a library switches unit mass search off.
+                if (m_CurrentPSetSearchLibraryOption != null)
+                    m_CurrentPSetSearchLibraryOption.PerformUnitMassLibrarySearch = false;
             }
             
             // This runs whether or not the dialog was accepted, so icons and validation reflect
@@ -711,10 +715,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             CheckForChangesAndSetIcon();
             ValidateCurrentParameterSet();
 
-            // Choosing a library switches unit mass search off, so the call below enables the LC
+            // After a library is chosen, unit mass search is off, so the call below enables the LC
             // tolerance fields again.
-            if (m_CurrentPSetSearchLibraryOption != null)
-                m_CurrentPSetSearchLibraryOption.PerformUnitMassLibrarySearch = false;
             EnableDisableControls();
         }
 
