@@ -718,7 +718,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Tracing starts.
             Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
 
-            // Clearing the list may fire the selection handler before the indexes are reset.
+            // Clearing the list may fire the selection handler, so no index is held to save first.
+            m_previousIndex = -1;
             m_lstBoxLibrarySelection.Items.Clear();
             // Both indexes are reset before the list is rebuilt. After the loop m_latestIndex is
             // Count - 1, for example 2 for three libraries, and it stays -1 when there are none.
