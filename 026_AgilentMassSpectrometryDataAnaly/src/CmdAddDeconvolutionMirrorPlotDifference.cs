@@ -71,7 +71,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             // When no difference item exists and none could be built, existingDifferencePlotItem
             // is still null here.
-            Description = String.Format(AppLogic.Resources.CommandDescriptions.AddDeconvolutionMirrorPlotDifference_0, existingDifferencePlotItem.ItemID);
+            Description = String.Format(AppLogic.Resources.CommandDescriptions.AddDeconvolutionMirrorPlotDifference_0,
+                existingDifferencePlotItem != null ? existingDifferencePlotItem.ItemID : childPlot.ItemID);
         }
 
         /// <summary>
