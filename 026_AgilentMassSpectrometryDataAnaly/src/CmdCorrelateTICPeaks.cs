@@ -182,13 +182,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                         if ((cpd1.RetentionTime >= chromPeak.StartX) &&
                                                      (cpd1.RetentionTime <= chromPeak.EndX))
                                                         {
-                                                            // A compound inside this peak's bounds but between
-                                                            // the next peak's centre and end, and nearer that
-                                                            // centre, is left for the next peak. For example,
-                                                            // with centres 2.0 and 2.6 and a compound at 2.5, it
-                                                            // goes to the next peak.
+                                                            // A compound inside this peak's bounds and also inside
+                                                            // the next peak's, and nearer the next peak's centre,
+                                                            // is left for the next peak. For example, with centres
+                                                            // 2.0 and 2.6 and a compound at 2.5 inside both peaks,
+                                                            // it goes to the next peak.
                                                             if ((nextChromPeak != null) &&
-                                                                (cpd1.RetentionTime >= nextChromPeak.CenterX) &&
+                                                                (cpd1.RetentionTime >= nextChromPeak.StartX) &&
                                                                 (cpd1.RetentionTime <= nextChromPeak.EndX) &&
                                                                 (Math.Abs(cpd1.RetentionTime - chromPeak.CenterX) >
                                                                    Math.Abs(cpd1.RetentionTime - nextChromPeak.CenterX)))
