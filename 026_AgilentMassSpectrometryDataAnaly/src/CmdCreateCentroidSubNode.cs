@@ -55,7 +55,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 IMassSpectrum spectrum = item.InnerDataObject as IMassSpectrum;
                 
-                if (spectrum.IsProfile)
+                if (spectrum != null && spectrum.IsProfile)
                 {
                     IPeakList peaks = null;
                     findpks.FindPeaks(spectrum, fpp, ref peaks);
