@@ -115,7 +115,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             /// 
             /// Then check that selection is sufficient to proceed:
             /// 
-            if (dataSelected.ItemType == ItemType.Spectrum &&
+            if (dataSelected != null && dataSelected.ItemType == ItemType.Spectrum &&
                 dataSelected.ItemGroup != ItemGroup.AutoAnnotation)
             {
                 /// 
@@ -124,7 +124,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 data = dataSelected;
                 return true;
             }
-            else if (dataSelected.ItemGroup == ItemGroup.AutoAnnotation)
+            else if (dataSelected != null && dataSelected.ItemGroup == ItemGroup.AutoAnnotation)
             {
                 reasonIfNotAllowed = new QualUserMessage(QualMessage.NotAllowedOnCompoundSpectra);
                 return false;
