@@ -82,9 +82,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // current best hit is left as it is.
             if (hitDeleted)
             {
-                GeneratedActions.StartDataItemUpdate(DataAction.DeleteMergedIdHitsPost, dtSelected);
+                DataActionItem deleteMergedIdHitsPostDataActionItem = GeneratedActions.StartDataItemUpdate(DataAction.DeleteMergedIdHitsPost, dtSelected);
                 resultsPlus.SuggestBest();
-                GeneratedActions.EndDataItemUpdate(deleteMergedIdHitsDataActionItem);
+                GeneratedActions.EndDataItemUpdate(deleteMergedIdHitsPostDataActionItem);
             }
             // Runs whether or not a hit was deleted, so the spectrum label and the isotope pattern
             // always match whatever GetBest now returns.
