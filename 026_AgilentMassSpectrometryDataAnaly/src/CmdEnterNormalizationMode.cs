@@ -36,9 +36,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public override object[] GetParameters() 
         {
 
-            // m_specType is not included, so a command rebuilt from these parameters does not
-            // carry the spectrum type.
-            return new object[]{m_normalizationMode,m_itemType,m_xRange};
+            // m_specType is included, so a command rebuilt from these parameters
+            // carries the spectrum type.
+            return new object[]{m_normalizationMode,m_itemType,m_xRange,m_specType};
         }
 
 
