@@ -122,7 +122,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 string ordinalNum = GetDevNameAndSignalNames(fileInfo, analogSignalsDevTable, i, out deviceName, 
                     out signalName, StoredDataType.AnalogSignals);
 
-                for (int j = 0; j < signalName.Length; j++)
+                for (int j = 0; signalName != null && j < signalName.Length; j++)
                 {
                     IChromatogram chromatogram = ExtractNonMSChromFromGivenDevice(ChromType.AnalogSignal,
                            signalName[j], deviceName, ordinalNum, analysis.DataBusinessManager);
@@ -179,7 +179,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 string ordinalNum = GetDevNameAndSignalNames(fileInfo, instrumentStatusDevTable, i, out deviceName, out signalName, StoredDataType.StatusLog);
                 Agilent.MassSpectrometry.DataAnalysis.IChromatogram chromatogram = null;
 
-                if (signalName.Length > 0)
+                if (signalName != null && signalName.Length > 0)
                 {
                     for (int j = 0; j < signalName.Length; j++)
                     {
