@@ -564,7 +564,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     {
       IGenieFindPeaksParameters peakFinderParams = new GenieFindPeaksParameters();
       peakFinderParams.Filter = peakFilter;
-      peakFinderParams.Parameters = peakFilter as IPSetGenieIntegrator;
+      peakFinderParams.Parameters = pSetPeakFind as IPSetGenieIntegrator;
       peakFinderParams.TimeRangeRestrictions = pSetTimeRanges;
       return peakFinderParams;
     }
