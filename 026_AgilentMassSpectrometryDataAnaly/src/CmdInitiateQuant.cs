@@ -474,6 +474,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     exitEvent.WaitOne(LogTimeout);
                     WriteToLog(procOutput.ToString());
                 }
+                catch (Exception ex)
+                {
+                    string message = string.Format("CmdInitiateQuant.QuantWorker.DoWork exception: {0}", ex.Message);
+                    Trace.WriteLineIf(Ts.TraceError, message);
+                }
                 finally
                 {
                     // Runs even if Start or logging throws. Deletion errors are swallowed because
