@@ -49,9 +49,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <returns>m_massToCharge converted to list of objects. </returns>
         public override object[] GetParameters()
         {
-            // Only the m/z values are returned, so a command rebuilt from these parameters always
-            // uses the Cluster interpretation.
-            return new object[] { m_massToCharge };
+            // The m/z values and the interpretation are returned, so a command rebuilt from these
+            // parameters uses the same interpretation.
+            return new object[] { m_massToCharge, m_mzInterpretation };
         }
 
         /// <summary>
