@@ -170,7 +170,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             Analysis analysis = null;
             if (filePath.Length == 0)
             {
-                Trace.WriteLineIf(ts.TraceError, "DataFileName is empty");
+                Trace.WriteLineIf(Ts.TraceError, "DataFileName is empty");
                 throw new ArgumentException("Data file name is empty");
             }
 
