@@ -71,6 +71,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 for (int j = 0; j < m_filePaths.Length; j++)
                 {
+                    if (this.CancelCommandIndicator.Cancel) break;
                     try
                     {
                         // The analysis is registered in the data hierarchy before its compounds
