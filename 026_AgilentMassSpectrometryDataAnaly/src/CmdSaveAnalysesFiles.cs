@@ -172,9 +172,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // new file format
             IFormatter formatter = new BinaryFormatter();
 
-            // OpenOrCreate does not truncate, so a new stream shorter than an existing file leaves
-            // old bytes at its end.
-            Stream stream = new FileStream(cgFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+            // Create truncates an existing file, so no old bytes remain after the new stream.
+            Stream stream = new FileStream(cgFilePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
 
             ProgressTracker progress = new ProgressTracker(m_appManager, ProgressCategory.Saving);
             progress.ReportProgress(ProgressStage.Starting, 0, new QualUserMessage(QualMessage.OperationStarting));
