@@ -53,6 +53,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		internal override void DoSpecialized()
 		{
 			XmlTextReader xmlReader = new XmlTextReader(m_file);
+			try
+			{
 			// No resolver, so external entities and DTD references in the file are not fetched.
 			xmlReader.XmlResolver = null;
 			// First read moves past the XML declaration or first node before the loop starts.
@@ -73,6 +75,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         m_AppManager.SetParameterSet(parameterSet, true, this, GeneratedActions);
 					}
 				}
+			}
+			}
+			finally
+			{
+				xmlReader.Close();
 			}
 		}
 		#endregion
