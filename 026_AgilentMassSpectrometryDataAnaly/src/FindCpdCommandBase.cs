@@ -723,8 +723,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
             else if (peakFindPSet is IPSetCoreAgile)
             {  // CoreAgileFindPeaks
-                // The Agile branch is built without the time ranges computed above.
-                integratorParams = SetAgileIntegratorParams(dataAccess, null);
+                // The Agile branch is built with the time ranges computed above.
+                integratorParams = SetAgileIntegratorParams(dataAccess, psetTimeRange);
             }
             else
             {
