@@ -702,11 +702,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                        
                     }
                 }
-                // The early exit does not wait for the MS/MS or confirmation spectra. If they
-                // appear after this point they are not seen, and their flags are still added.
+                // The early exit waits until every role, including the MS/MS and confirmation
+                // spectra, has been filled.
                 if (sourceSpec != null && deconSpec != null 
                     && msEic != null && idMsEic != null
-                    && confirmNoCEMsSpec != null && idMsSpec != null)
+                    && confirmNoCEMsSpec != null && idMsSpec != null
+                    && msmsDeconSpec != null && confirmSpec != null)
                 {
                     break;
                 }
