@@ -119,14 +119,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             var ms1diList = childDIs.Where(di => (di.InnerDataObject as IMassSpectrum).Description.MSDetails.MSStage == 1);
             if (ms1diList.Any())
             {
-                // The MS1 pick searches all spectrum children, not only the MS stage 1 list, so a
-                // MahSum or MsmsSum child wins even when its stage is above 1.
-                diMS1Spectrum = childDIs.Where(di => (di.InnerDataObject as IMassSpectrum).Description.SpecType == SpecType.MahSum || (di.InnerDataObject as IMassSpectrum).Description.SpecType == SpecType.MsmsSum).FirstOrDefault();
+                // The MS1 pick searches only the MS stage 1 list, where a MahSum or MsmsSum
+                // child wins.
+                diMS1Spectrum = ms1diList.Where(di => (di.InnerDataObject as IMassSpectrum).Description.SpecType == SpecType.MahSum || (di.InnerDataObject as IMassSpectrum).Description.SpecType == SpecType.MsmsSum).FirstOrDefault();
                 if (diMS1Spectrum == null)
                 {
-                    // Falls back to the first spectrum child in hierarchy order, which need not be
-                    // one of the stage 1 spectra that made this branch run.
-                    diMS1Spectrum = childDIs.FirstOrDefault();
+                    // Falls back to the first stage 1 spectrum child in hierarchy order.
+                    diMS1Spectrum = ms1diList.FirstOrDefault();
                 }
                 if (diMS1Spectrum != null)
                 {
