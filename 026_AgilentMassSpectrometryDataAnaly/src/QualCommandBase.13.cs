@@ -841,10 +841,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
             		if (difAnalysis.SampleDataSourceID == analysisToClose.DataSourceID ||
                         difAnalysis.ReferenceDataSourceID == analysisToClose.DataSourceID)
                     {
-                        // Only the first comparison analysis that uses this file as sample or
-                        // reference is deleted; the break stops the loop there.
+                        // Every comparison analysis that uses this file as sample or
+                        // reference is deleted.
                         DeleteSubtree(dataItems[i], actions,true);
-                        break;
+                        continue;
             		}
             	}
                 //call on close file only after cleanup of diff analysis for which it was open.
