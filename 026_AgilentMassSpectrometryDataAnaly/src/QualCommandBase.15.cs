@@ -309,7 +309,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             int startPercent, int endPercent, ActionItemCollection actions)
         {
             List<DataItem> retDataItem = new List<DataItem>();
-            // Background checks and the deletion of old results apply to the MS chromatogram,
+            // Background checks apply to the MS chromatogram,
             // because that is where the spectra come from.
             DataItem[] validDataItemForPeakExtraction = new DataItem[] { msChromatogramItem };
             EnsureBackgroudPresentFromPeakExtraction(QualDataType.Unknown, validDataItemForPeakExtraction);
@@ -331,9 +331,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     DataItemQueryBuilder dataItemQueryBuilder = new DataItemQueryBuilder();
                     dataItemQueryBuilder.ClearConditions();
-                    // Deletion targets spectra generated from the MS item. New spectra are
+                    // Deletion targets spectra generated from the UV item. New spectra are
                     // parented to the UV item, which is set as SourceItemId below.
-                    dataItemQueryBuilder.AddCondition(DataItemXMLAttrs.ItemId, CompareOptions.Matches, msChromatogramItem.ItemID);
+                    dataItemQueryBuilder.AddCondition(DataItemXMLAttrs.ItemId, CompareOptions.Matches, uvChromatogramItem.ItemID);
                     dataItemQueryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.Matches, ItemGroup.PeakSpectrum);
                     DataItem[] generatedFromItems = m_DataHierarchy.QueryForDataItems(dataItemQueryBuilder);
                     DeleteNodes(generatedFromItems, actions, false);
