@@ -386,10 +386,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			if (results != null)
                 results.Clear();
 
-			ms.ResultList.Add(resultFormula);
-
-            // The added results are cleared right after being added to the result list.
-            resultFormula.Clear();
+			if (resultFormula != null)
+				ms.ResultList.Add(resultFormula);
 
 			// The peak list is labelled before the data update is closed, so the labels are part
 			// of the same action.
