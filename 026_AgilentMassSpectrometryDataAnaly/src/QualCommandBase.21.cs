@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     }
                     if (signalName == "ADC")
                     {
-                        sb.AppendFormat(AppLogic.Resources.CommandDescriptions.NoPeakFound_OnADC_WithRTRange, signalName, string.Format("{0:0.00}", eicRT), psetPurity.RTWindow.ToString());
+                        sb.AppendFormat(AppLogic.Resources.CommandDescriptions.NoPeakFound_OnADC_WithRTRange, string.Format("{0:0.00}", eicRT), psetPurity.RTWindow.ToString());
                     }
                     break;
                 case ChromType.Twc:
