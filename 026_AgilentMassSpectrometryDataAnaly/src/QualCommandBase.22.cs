@@ -237,7 +237,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 // Runs only when a differing species was found, so every spectrum is rewritten to
                 // that species.
-                if (resolveComplexCpdSpectraSpecies && changeSpecies != iSpeciesCpdSpec && !compoundSpectrumWithMultipleSpecies)
+                if (resolveComplexCpdSpectraSpecies && changeSpecies != string.Empty && changeSpecies != iSpeciesCpdSpec && !compoundSpectrumWithMultipleSpecies)
                 {
                     for (index = 0; index < specDataItem.Length; index++)
                     {
@@ -274,13 +274,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         
                         IMfeEvidenceResults resultCopy = null; 
                         resultCopy = UpdateIonSpeciesInMFEEvidence(changeSpecies, mfeSpectrumOfIncorrectSpecies);
-                        // The evidence is moved only when both spectra were found; the result
-                        // removed from the cleaned spectrum is the one read from the receiving
-                        // spectrum.
+                        // The evidence is moved only when both spectra were found; the receiving
+                        // spectrum's earlier evidence is replaced by the copy.
                         if (resultCopy != null && mfeSpectrum != null)
                         {                            
                             IMfeEvidenceResults incorrectSpeciesResult = mfeSpectrum.ResultList.ResultOfType(typeof(IMfeEvidenceResults)) as IMfeEvidenceResults;
-                            mfeSpectrumOfIncorrectSpecies.ResultList.Remove(incorrectSpeciesResult);                              
+                            mfeSpectrum.ResultList.Remove(incorrectSpeciesResult);                              
                             mfeSpectrum.ResultList.Add(resultCopy.Clone());                             
                         }
                     }
