@@ -195,9 +195,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     }
 
                     CreateMatchPsets(matchInfoList, out pSetSeqMatchSource, out pSetSeqList);
-                    // An analysis whose rows produced no imported sequence is passed over here,
-                    // before any progress is reported for it.
-                    if (pSetSeqList == null || pSetSeqList.Count == 0)
+                    // An analysis whose rows produced no imported sequence and no masses is passed
+                    // over here, before any progress is reported for it.
+                    if ((pSetSeqList == null || pSetSeqList.Count == 0) && !pSetSeqMatchSource.UseMasses)
                         continue;
 
                     // update the overall analyses progress tracker
