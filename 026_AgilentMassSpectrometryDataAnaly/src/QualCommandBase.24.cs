@@ -81,8 +81,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         }
 
         /// <summary>
-        /// Highlighting here applies to every compound with a best hit, whether or not it matched
-        /// the mass; only the source link depends on the match.
+        /// Links each compound whose best hit matches the given mass to the result-sequence item
+        /// and highlights it.
         /// </summary>
         private void SetSourceItemIDForCpdForMassMatch(double mass, DataItem resultSequence, DataItem[] compoundList, ActionItemCollection actions)
         {
@@ -98,9 +98,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if (bestFormula != null)
                     {
                         if (EqualToMatchedMass(bestFormula, mass))
+                        {
                             dItem.SetSourceItemId(resultSequence.ItemID, actions);
                         
-                        ChangeHighlight(dItem, true, false, false, false, actions);
+                            ChangeHighlight(dItem, true, false, false, false, actions);
+                        }
                     }
                 }
             }
