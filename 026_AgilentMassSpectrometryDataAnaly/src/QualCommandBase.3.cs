@@ -511,13 +511,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                     containNoneDigestType = FindPSetSeqDefsOfNonDigestType(parmSeqSettings, ref listSequencesNoDigest);
                                 }
 
-                                // The analysis passed here comes from the first selected item, not
-                                // the current loop analysis. The data items, however, are only
-                                // those of the current analysis.
+                                // The analysis passed here is the current loop analysis, and the
+                                // data items are only those of the current analysis.
                                 if (containNoneDigestType || parmMatchSource.UseMasses)
                                 {
                                     //Perform Full Sequence matching
-                                    CalculateIntactProteinSyntheticPeptideMatches(GetAnalysis(diCpds[0].DataSourceID),
+                                    CalculateIntactProteinSyntheticPeptideMatches(GetAnalysis(analysis.DataSourceID),
                                                 GeneratedActions, listDataItems.ToArray(), listSequencesNoDigest, parmMatchSource);
                                 }
                             }
