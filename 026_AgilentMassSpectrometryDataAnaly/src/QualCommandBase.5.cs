@@ -33,7 +33,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ICombinedIDResultsPlus fcResult = spectrum.ResultList.ResultOfType(typeof(ICombinedIDResultsPlus)) as ICombinedIDResultsPlus;
             // Only the merged hit's COMBINED_FORMULA entry is read. With no hit or no entry,
             // bestFormula stays empty and only a warning is traced.
-            MergedIDHitPlus bestHit = fcResult.GetBest() as MergedIDHitPlus;
+            MergedIDHitPlus bestHit = null != fcResult ? fcResult.GetBest() as MergedIDHitPlus : null;
 
             string bestFormula = string.Empty;
             if(null != bestHit && bestHit.ValueDictionary.ContainsKey(ResultAttribute.COMBINED_FORMULA))
@@ -229,7 +229,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             IEnumerable<DataItem> cpdFragmentSpectra = null;
 
             // all ion spectrum exist?
-            if (combinedIDResults.ContainAllIonsResults())
+            if (null != combinedIDResults && combinedIDResults.ContainAllIonsResults())
             {
                 // When all-ions results exist, only all-ion fragmentation spectra count as
                 // fragment spectra, and MS stage is not checked.
