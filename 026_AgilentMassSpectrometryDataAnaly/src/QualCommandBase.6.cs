@@ -110,7 +110,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         double zoomMzMax = double.MinValue;
                         float maxAbundance = float.MinValue;
                         double maxAbundMz = -1;
-                        bool expandView = true;
+                        bool expandView = false;
                         //for each ionSpecies
                         double scaleFactor;
                         foreach (ISpecies species in mergedIDHit.IonSpeciesList)
@@ -157,9 +157,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             //check which isotope match 
                             int firstMatchIdx = -1, lastMatchIdx = -1;
                             GetRangeOfOverlap(species2.IsotopeList, pattern.Peaks, out firstMatchIdx, out lastMatchIdx);
-                            // expandView starts true, so this OR never clears it. The
-                            // pattern-relative scaling under !expandView below is only reached if
-                            // the starting value is changed.
+                            // expandView starts false and becomes true once a species has no
+                            // overlapping isotopes. The pattern-relative scaling under !expandView
+                            // below is used while no such species has been seen.
                             expandView |= (firstMatchIdx == -1 && lastMatchIdx == -1);
                             //scale such that the base peak is the same as the base peak of the spectrum
                             scaleFactor = -1;
