@@ -128,7 +128,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             // For xArray {100, 101, 102}, an end of 101.5 is not found and the complement gives
-            // index 2. The point at 102, just past the end, is then part of the scan.
+            // index 2. Stepping back one gives index 1, the last point at or below the end.
             int bottomIndexFound = Array.BinarySearch(xArray, rangeEndMz);
 
             // The BinarySearch method will return a values >= 0 if the specific value is in the array.
@@ -136,9 +136,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // to find the nearest element that is larger than the one you are searching for
             if (bottomIndexFound < 0)
             {
-                bottomIndexFound = ~bottomIndexFound; // found value larger than searched value, get nearest larger value
-                // An end above the last m/z would give xArray.Length. Stepping back one keeps the
-                // index on the last point, so the loop never reads past the array.
+                bottomIndexFound = ~bottomIndexFound - 1; // found value larger than searched value, get nearest smaller value
+                // An end above the last m/z gives the last point, so the loop never reads past
+                // the array.
                 if (bottomIndexFound > indexFinal) // but do not allow wander too far
                 {
                     bottomIndexFound--;
@@ -146,7 +146,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             // False when the start lies beyond all data or the end lies below the start, for
-            // example when both fall in the same gap with the end's next point before the start's.
+            // example when both fall in the same gap or below the first point.
             if (topIndexFound < 0 || bottomIndexFound < topIndexFound)
             {
                 return false;
