@@ -614,9 +614,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
 
             noUVDataItems = FilterHighLightedMassSpectrum(highLightedItems, out uvDataItems);
-            // ToArray never returns null, so for a profile operand this branch is always taken,
-            // even when the UV list is empty.
-            if (specType == SpecType.Profile && uvDataItems != null)
+            // For a profile operand this branch is taken only when there are UV spectra to use.
+            if (specType == SpecType.Profile && uvDataItems != null && uvDataItems.Length > 0)
             {
                 SubtractNonDeconvolutedSpectra(spectrum2, uvDataItems, busMgr, actions);
                 return;
