@@ -395,10 +395,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             endPercent = 100;
                         }
-                        // A main-range extraction with no include mass range cannot produce a
+                        // An extracted-ion extraction with no include mass range cannot produce a
                         // chromatogram. It is skipped with a user message and the remaining sets
                         // still run.
-                        if (paramSets[j].ChromatogramType == ChromType.MainRange)
+                        if (paramSets[j].ChromatogramType == ChromType.ExtractedIon)
                         {
                             if (paramSets[j].IncludeMassRanges == null || paramSets[j].IncludeMassRanges.IsEmpty())
                             {
