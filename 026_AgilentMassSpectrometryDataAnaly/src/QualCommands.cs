@@ -305,8 +305,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         }
                     }
                 }
-                // A compound with no qualifying spectra keeps the array from the previous
-                // compound, because the field is not reset inside the loop.
+                // A compound with no qualifying spectra is added with a null array, because the
+                // field is reset inside the loop.
+                m_spectrum = null;
                 if (spectra.Count > 0)
                 {
                     m_spectrum = new ISpectrum[spectra.Count];
