@@ -148,6 +148,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					// A live weak target may not carry the label set while it was weak, so the
 					// cached label is applied again.
 					ifxData.Compoundlabel = m_compoundLabel;
+					ifxData.XYProcessingHistory = m_processingHistory;
 				}
 				else // needs reconstruction
 				{
@@ -193,9 +194,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		{
 			this.m_itemGroup = ifxData.m_itemGroup;
 			KeepRequiredStrongReferences(ifxData);
-			// Clone is called on the strong reference with no null check, so a source that holds
-			// only a weak reference fails here.
-			this.m_strongRefToFXData = ifxData.m_strongRefToFXData.Clone();
+			// Clone is called on the real data, which is reaccessed or reconstructed when the source
+			// holds only a weak reference or none.
+			this.m_strongRefToFXData = ifxData.RealFXData.Clone();
 			this.m_weakRefToFXData = ifxData.m_weakRefToFXData;
 			this.m_dataExtractor = ifxData.m_dataExtractor;
 			this.m_processingHistory = ifxData.XYProcessingHistory;
