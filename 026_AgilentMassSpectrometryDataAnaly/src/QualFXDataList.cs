@@ -51,6 +51,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
             m_memoryManager = source.m_memoryManager;
             m_dataExctractor = source.m_dataExctractor;
+            m_plotPreferences = new List<IPlotPreferences>(source.m_plotPreferences);
         }
 
         #region ICoreList<IFXData> Members
@@ -64,11 +65,33 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         public void Reverse()
         {
             m_coreList.Reverse();
+            m_plotPreferences.Reverse();
         }
 
         public void Sort(IComparer<IFXData> comparer)
         {
+            IFXData[] before = m_coreList.ToArray();
             m_coreList.Sort(comparer);
+            ReorderPlotPreferences(before);
+        }
+
+        private void ReorderPlotPreferences(IFXData[] before)
+        {
+            List<IPlotPreferences> oldPrefs = new List<IPlotPreferences>(m_plotPreferences);
+            bool[] used = new bool[before.Length];
+            IFXData[] after = m_coreList.ToArray();
+            for (int i = 0; i < after.Length && i < m_plotPreferences.Count; i++)
+            {
+                for (int j = 0; j < before.Length; j++)
+                {
+                    if (!used[j] && ReferenceEquals(before[j], after[i]))
+                    {
+                        used[j] = true;
+                        m_plotPreferences[i] = j < oldPrefs.Count ? oldPrefs[j] : null;
+                        break;
+                    }
+                }
+            }
         }
 
         public void Sort()
@@ -162,7 +185,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
             set
             {
-                ((IList<IFXData>)m_coreList)[index] = value;
+                ISpectrum setSpectrum = SetupSpectrum(value);
+                if (setSpectrum != null)
+                {
+                    ((IList<IFXData>)m_coreList)[index] = new QualFXData(setSpectrum, ItemGroup.QualFXData, m_dataExctractor, m_memoryManager);
+                    m_plotPreferences[index] = m_dataExctractor.SetupSpectrumAndPlotPreferences(setSpectrum, new DisplayPreferences(), ItemGroup.QualFXData);
+                }
+                else
+                {
+                    ((IList<IFXData>)m_coreList)[index] = value;
+                    m_plotPreferences[index] = null;
+                }
             }
         }
 
