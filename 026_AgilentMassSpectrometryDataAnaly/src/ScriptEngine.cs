@@ -332,9 +332,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 continue;
               }
 
-              // The "Cmd" prefix is added to the name used for the method, and that same name is
-              // used as the type name in the generated "new" expression. This only compiles when
-              // the class really carries that name and its namespace is imported.
+              // The "Cmd" prefix is added to the name used for the method. The generated "new"
+              // expression uses the command class's own full type name.
               if( !commandName.StartsWith("Cmd", StringComparison.CurrentCulture))
               {
                   commandName = "Cmd" + commandName;
@@ -403,7 +402,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       }
       // A single snippet holds two statements. The generator appends the final semicolon, giving
       // "T m_T = new T(args); m_T.Execute();".
-      string script = commandName + " m_" + commandName + " = new " + commandName + "(" + sb.ToString() + ");";
+      string typeName = m_provider.GetTypeOutput(new CodeTypeReference(commandType));
+      string script = typeName + " m_" + commandName + " = new " + typeName + "(" + sb.ToString() + ");";
       script += " m_" + commandName + ".Execute()";
       method.Statements.Add(new CodeSnippetExpression(script));
       typeClass.Members.Add(method);
