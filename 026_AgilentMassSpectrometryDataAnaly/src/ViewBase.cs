@@ -668,12 +668,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		/// <returns>the xml node representing the data item</returns>
 		private XmlNode FindXmlNode(int dataItemId)
 		{
-			// Id 0 always maps to the root element; any other id missing from the lookup throws
-			// KeyNotFoundException instead of returning null.
+			// Id 0 always maps to the root element; any other id missing from the lookup gives
+			// null.
 			if (dataItemId == RootItemId){
 				return m_xmlRoot;
 			} else 
-				return m_idToNode[dataItemId];
+			{
+				XmlNode node;
+				m_idToNode.TryGetValue(dataItemId, out node);
+				return node;
+			}
 		}
 
 		/// <summary>
