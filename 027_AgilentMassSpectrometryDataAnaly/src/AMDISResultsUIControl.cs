@@ -23,7 +23,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             EnableEventHandlers();
 
-            // Only slot 0 is written by the ParameterSets setter.
+            // Slot 0 holds the AMDIS settings pair and slot 1 the results-option pair.
             m_PSets = new PSetReferences[2];
         }
 
@@ -171,9 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     PSetResultsOption currentResultsOption = null;
 
                     // Each entry counts only when its original and current sets have the same
-                    // type. The loop stops at the first AMDIS settings pair, so entries after it
-                    // are never examined here. The whole array is still handed to the
-                    // find-compounds control below.
+                    // type. The whole array is still handed to the find-compounds control below.
                     foreach (PSetReferences pRefItem in value)
                     {
                         // Get references to both the original and current Psets.
@@ -208,8 +206,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                                 // Cleared each time a new AMDIS settings pair is loaded.
                                 m_EventRaised = false;
-
-                                break;
                             }
                         }
 
@@ -222,8 +218,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 m_OriginalResultsOption = originalResultsOption;
                                 m_CurrentResultsOption  = currentResultsOption;
 
-                                m_PSets[0].OriginalPSet = m_OriginalResultsOption;
-                                m_PSets[0].CurrentPSet = m_CurrentResultsOption;
+                                m_PSets[1].OriginalPSet = m_OriginalResultsOption;
+                                m_PSets[1].CurrentPSet = m_CurrentResultsOption;
                             }
                         }
                     }
