@@ -227,15 +227,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_ListOfControls.Add(m_ChkBoxShowSpectra);
             m_ListOfControls.Add(m_ChkBoxShowChromPkTable);
             m_ListOfControls.Add(m_ChkBoxShowSpecPkTable);
-            m_ListOfControls.Add(m_ChkBoxShowCpdChroms);
-
             m_ListOfControls.Add(m_ChkBoxShowSigToNoiseTables);
+            m_ListOfControls.Add(m_ChkBoxShowLibSpectrum);
+            m_ListOfControls.Add(m_ChkBoxShowDiffSpectrum);
             m_ListOfControls.Add(m_ChkBoxShowCpdChroms);
             m_ListOfControls.Add(m_ChkBoxShowCpdSpectra);
             m_ListOfControls.Add(m_ChkBoxShowCpdChromPkTables);
             m_ListOfControls.Add(m_ChkBoxShowCpdSpectraPkTables);
-            m_ListOfControls.Add(m_ChkBoxShowLibSpectrum);
-            m_ListOfControls.Add(m_ChkBoxShowDiffSpectrum);
         }
 
         /// <summary>
