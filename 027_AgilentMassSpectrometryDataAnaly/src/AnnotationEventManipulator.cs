@@ -676,6 +676,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 DAPlotDataItem da1 = (plotData1 != null) ? plotData1.GetHighlightItem() : null;
                 if (da1 != null)
                 {
+                    if (m_throwChangeEvent == true)
+                    {
+                        // throw a change event when the drag moving or resizing is complete so that the annotation may be persisted
+                        plot.ThrowChangeAnnotationEvent(new UIUpdateAnnotationEventArgs(da1.IDataItem.ItemID, da1.DAPlotDataItemPreferences.AnnotationList, false));
+                        m_throwChangeEvent = false;
+                    }
                     // A rectangle at (-1, -1) with zero size stands for "no selection rectangle".
                     da1.SelectionRectangle = new Rectangle(-1, -1, 0, 0);
                     da1.CrossPoints = null;
