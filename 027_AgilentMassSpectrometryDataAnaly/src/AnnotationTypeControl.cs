@@ -888,6 +888,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       txtX.KeyPress -= new KeyPressEventHandler(OnTxtBoxKeyPress);
       txtY.KeyPress -= new KeyPressEventHandler(OnTxtBoxKeyPress);
       chkBoxShowPointer.Click -= new EventHandler(chkBoxShowPointer_Click);
+      cmdPointerHead.SelectedIndexChanged -= new EventHandler(cmdPointerHead_SelectedIndexChanged);
       txtPtrX.Validating -= new System.ComponentModel.CancelEventHandler(txtPtrX_Validating);
       txtPtrX.KeyPress -= new KeyPressEventHandler(OnTxtBoxKeyPress);
       txtPtrX.Validating -= new System.ComponentModel.CancelEventHandler(txtPtrX_Validating);
@@ -897,6 +898,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       txtRelativeX.KeyPress -= new KeyPressEventHandler(OnTxtBoxKeyPress);
       txtRelativeY.Validating -= new System.ComponentModel.CancelEventHandler(txtRelativeY_Validating);
       m_Timer.Tick -= new EventHandler(m_Timer_Tick);
+      m_ComboColor.SelectedIndexChanged -= new EventHandler(m_ComboColor_SelectedIndexChanged);
       m_ComboPattern.SelectedIndexChanged -= new EventHandler(m_ComboPattern_SelectedIndexChanged);
       m_ComboWeight.SelectedIndexChanged -= new EventHandler(m_ComboWeight_SelectedIndexChanged);
     }
