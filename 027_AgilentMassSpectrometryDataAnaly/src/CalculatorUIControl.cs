@@ -611,7 +611,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     // if there were no new entry then update this control from stack
                     // that has last modified entry
-                    int stackCount = m_CurrentStackPset.Count;
+                    int stackCount = (m_CurrentStackPset != null) ? m_CurrentStackPset.Count : 0;
                     if (stackCount > 0)
                     {
                         // The inner controls edit a clone, so the stack entry changes only when
