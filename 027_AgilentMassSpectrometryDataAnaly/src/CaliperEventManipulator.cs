@@ -473,10 +473,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (control == null) { return; }
 
             HitTestInfo hitTestInfo = control.HitTest(e.Location);
-            if (hitTestInfo == null) { return; }
-
-            Pane pane = hitTestInfo.Pane;
-            if (pane == null) { return; }
+            Pane pane = (hitTestInfo != null) ? hitTestInfo.Pane : null;
 
 
             Pane selectedPane = control.GetSelectedPane();
