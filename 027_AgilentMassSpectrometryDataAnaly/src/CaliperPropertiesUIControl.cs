@@ -316,7 +316,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, "0");
                 m_ChangeProvider.SetError(txtBox, string.Empty);
                 m_WarningProvider.SetError(txtBox, message);
-                txtBox.Text = m_goodValue;
+                txtBox.Text = lastGoodValueString;
                 m_Timer.Enabled = true;
                 m_Timer.Start();
                 m_ctrlWithWarning = txtBox;
@@ -438,6 +438,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // float.Parse throws FormatException on non-numeric text, which is handled
                     // below.
                     float newVal = float.Parse(cmbFontSize.Text);
+                    if (newVal <= 0)
+                    {
+                        throw new FormatException();
+                    }
                     m_currentAnnotation.FontSize = newVal;
                     m_WarningProvider.SetError(cmbFontSize, string.Empty);
                 }
