@@ -467,8 +467,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private void m_BtnChange_Click(object sender, EventArgs e)
         {
             int indexTobeEdited = m_ListChroms.SelectedIndex;
-            IPSetExtractChrom ec = m_ExtractParamControl.ParameterSets[0].CurrentPSet as IPSetExtractChrom;
-            // This overwrites the selected slot with the editor's current set. The row text is
+            IPSetExtractChrom ec = (m_ExtractParamControl.ParameterSets[0].CurrentPSet as IParameter).Clone() as IPSetExtractChrom;
+            // This overwrites the selected slot with a copy of the editor's current set. The row text is
             // then read back from what was stored, so the list shows the stored description.
             m_CurrentChromDef.SetPSetExtractChrom(indexTobeEdited, ec);
             IPSetExtractChrom oldEc = m_CurrentChromDef.GetPSetExtractChrom(indexTobeEdited);
