@@ -860,7 +860,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         // Clear out  Area Filters in case the user has chosen ht.
         const PeakFilterType areaParams = PeakFilterType.AbsolutePeakArea | PeakFilterType.RelativePeakArea;
-        m_CurrentParamSet.PeakFilter = m_CurrentParamSet.LastPeakFilter & ~(areaParams);
+        m_CurrentParamSet.PeakFilter = (m_CurrentParamSet.LastPeakFilter & ~(areaParams | PeakFilterType.LeastPeaksFound)) | (temp & PeakFilterType.LeastPeaksFound);
 
         // temp holds PeakFilter from before the reassignment. Storing it last is what lets a later
         // area click restore it.
@@ -915,7 +915,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         // Clear out ht filters in case the user has chosen area.
         const PeakFilterType htParams = PeakFilterType.AbsolutePeakHeight | PeakFilterType.RelativePeakHeight;
-        m_CurrentParamSet.PeakFilter = m_CurrentParamSet.LastPeakFilter & ~(htParams);
+        m_CurrentParamSet.PeakFilter = (m_CurrentParamSet.LastPeakFilter & ~(htParams | PeakFilterType.LeastPeaksFound)) | (temp & PeakFilterType.LeastPeaksFound);
 
         // temp is the pre-swap PeakFilter, so a later height click restores it.
         m_CurrentParamSet.LastPeakFilter = temp;
