@@ -361,8 +361,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 m_txtRightMZDelta.Text = paramSet[PSetAMDISSettings.KeyRightMZDelta].ValueString;
 
                 // Items are rebuilt on every populate, so repeated loads do not duplicate entries.
-                // Clearing and reselecting can raise SelectedIndexChanged, which writes the unit
-                // back into the current set.
+                // The selection handler is detached while items are cleared and reselected, so the
+                // unit in the current set is not overwritten.
+                m_cmbBoxMzDeltaUnits.SelectedIndexChanged -= new EventHandler(m_cmbBoxMzDeltaUnits_SelectedIndexChanged);
                 m_cmbBoxMzDeltaUnits.Items.Clear();
                 EnumParameter<MzDeltaUnits> param = paramSet[PSetAMDISSettings.KeyMzDeltaUnits] as EnumParameter<MzDeltaUnits>;
                 for (int i = 0; i < param.ValueChoices.Length; i++)
@@ -377,6 +378,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // The selection is also set from the display string, which matches the string
                 // items added above.
                 m_cmbBoxMzDeltaUnits.Text = BaseUtilities.GetEnumString((paramSet[PSetAMDISSettings.KeyMzDeltaUnits] as EnumParameter<MzDeltaUnits>).Value, true);
+                m_cmbBoxMzDeltaUnits.SelectedIndexChanged += new EventHandler(m_cmbBoxMzDeltaUnits_SelectedIndexChanged);
 
                 m_chkBoxUseLargestPeakShape.Checked = paramSet.UseLargestPeakShape;
                 m_txtModelShapePercentile.Text = paramSet[PSetAMDISSettings.KeyModelShapePercentile].ValueString;
@@ -712,8 +714,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // de-DE. Each character of a multi-character separator splits on its own. Empty pieces
             // are dropped, so "100,,207" gives two values.
             string[] arrSplit = m_txtExcludedMZs.Text.Split(CultureInfo.CurrentCulture.TextInfo.ListSeparator.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-            // Empty text, or text made only of separators, writes nothing. The stored exclusion
-            // list, the icons and the focus all stay as they were.
+            // Empty text, or text made only of separators, stores an empty exclusion list and
+            // leaves the focus as it was.
             if (arrSplit.Length > 0)
             {
                 try
@@ -758,6 +760,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     m_Timer.Start();
                     e.Cancel = true;
                 }
+            }
+            else
+            {
+                m_CurrentParamSet.ExcludeMz = lstExMZs;
+                CheckForChangesAndSetIcon();
+                ValidateCurrentParameterSet();
             }
         }
         #endregion
