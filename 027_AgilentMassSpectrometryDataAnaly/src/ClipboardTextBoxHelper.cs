@@ -40,10 +40,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
               {
                 Clipboard.SetText(focusTextBox.SelectedText);
               } 
-              else
+              else if (focusTextBox.Text.Length > 0)
               {
                 // With no selection the whole text is copied. Clipboard.SetText rejects an empty
-                // string with ArgumentNullException, which the catch passes on to the caller.
+                // string, so an empty text box copies nothing.
                 Clipboard.SetText(focusTextBox.Text );
               }
             }
@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                   Clipboard.SetText(focusComboBox.SelectedText);
                 } 
-                else
+                else if (focusComboBox.Text.Length > 0)
                 {
                   Clipboard.SetText(focusComboBox.Text);
                 }
