@@ -300,7 +300,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     float[] ys = array.GetYArray();
 
-                    double min = ys.Min();
+                    double min = ys.Where(y => y != 0).DefaultIfEmpty(0).Min();
 
                     // Zero ratios are ignored for the minimum, since they cannot be shown on a log
                     // axis.
