@@ -689,6 +689,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					delimiter = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 				}
 
+				//create a string for containing our output
+				StringBuilder clipboardText = new StringBuilder();
+
 				//for each of the specified column names
 				foreach (string theColumnName in columns)
 				{
@@ -709,9 +712,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							{
 								numRows++;
 							}
-
-							//create a string for containing our output
-							StringBuilder clipboardText = new StringBuilder();
 
 							//counter containing number of rows
 							int rowCount = 0;
@@ -744,13 +744,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							//append a new line and carriage return
 							clipboardText.Append(Environment.NewLine);
 
-							//set the clipboard text
-							Clipboard.SetText( clipboardText.ToString() );
-
 							//we can break now since we've handled our request
 							break;
 						}
 					}
+				}
+
+				//set the clipboard text
+				if (clipboardText.Length > 0)
+				{
+					Clipboard.SetText( clipboardText.ToString() );
 				}
 			}
 			catch(Exception ex)
@@ -1763,7 +1766,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					}
 					finally
 					{
-						if(writer != null)
+						// The using block has already closed the file stream, and Flush or Close
+						// on a writer over a closed stream throws.
+						if(writer != null && writer.BaseStream != null && writer.BaseStream.CanWrite)
 						{
 							writer.Flush();
 							writer.Close();
