@@ -509,10 +509,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Rows.Count before the key is taken.
             PSetMassRT newPSetRT = new PSetMassRT();
             m_CurrentPSetCpdCorrelation.AddNewMassRT(newPSetRT);
-            // The key is the row count including the blank row, so with three rows shown the new
-            // entry gets "4". It is set before the grid is rebuilt because rows are matched to
-            // entries by key.
-            newPSetRT.UsageKey = m_dataGridViewRTMass.Rows.Count.ToString();
+            // The key starts at the row count including the blank row, so with three rows shown
+            // the new entry gets "4" unless that key is already held by a current or original
+            // entry, in which case the next free number is taken. It is set before the grid is
+            // rebuilt because rows are matched to entries by key.
+            ICoreList<PSetMassRT> currRTs = m_CurrentPSetCpdCorrelation.GetMassRTs<PSetMassRT>();
+            ICoreList<PSetMassRT> origRTs = m_OriginalPSetCpdCorrelation.GetMassRTs<PSetMassRT>();
+            int keyNum = m_dataGridViewRTMass.Rows.Count;
+            string newKey = keyNum.ToString();
+            while (currRTs.Exists(p => p != newPSetRT && p.UsageKey == newKey) ||
+                   (origRTs != null && origRTs.Exists(p => p.UsageKey == newKey)))
+            {
+                keyNum++;
+                newKey = keyNum.ToString();
+            }
+            newPSetRT.UsageKey = newKey;
             PopulateMassRTGrid();
             int rowNum = m_dataGridViewRTMass.Rows.Count - 1;
             m_dataGridViewRTMass.CurrentCell =
