@@ -427,11 +427,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             RangeCollection regions = prefs.BoldXRegions;
             IFXStore store = this.IFXStore;            
             INormalizationInfo normInfo = this.INormalizationInfo;
-            // store is dereferenced here before the null check below, so a null store fails at
-            // this line.
-            int count = store.Limits.Count;
+            // A null store gives a count of 0, and no bold regions are drawn without points.
+            int count = null == store ? 0 : store.Limits.Count;
             Pen regionPen;
-            if (null != store && null != regions && 0 < regions.Count)
+            if (null != store && 0 < count && null != regions && 0 < regions.Count)
             {
                // Bit 0 of LinePreference selects colour; when it is clear the line colour is
                // converted to grayscale. The bold pen is one unit wider than the normal line.
