@@ -595,10 +595,10 @@ foreach ( Pane p in m_control.Panes )
       // If adding anchored row then add one less pane each column is wide
       // If number of visible items does not fill all rows, reduce them
       if ( m_control.NumColumnsPerPage != m_control.Panes.ColumnCount
-        || m_visibleDataItems.Count / m_control.NumColumnsPerPage !=  m_control.Panes.RowCount )
+        || ( m_visibleDataItems.Count + m_control.NumColumnsPerPage - 1 ) / m_control.NumColumnsPerPage !=  m_control.Panes.RowCount )
       {
-        // Integer division: 6 visible items in 3 columns give 2 rows.
-        m_control.Panes.SetDimension( m_visibleDataItems.Count / m_control.NumColumnsPerPage, m_control.NumColumnsPerPage, true, false );
+        // Rounded up: 6 visible items in 3 columns give 2 rows, 7 give 3.
+        m_control.Panes.SetDimension( ( m_visibleDataItems.Count + m_control.NumColumnsPerPage - 1 ) / m_control.NumColumnsPerPage, m_control.NumColumnsPerPage, true, false );
       }
 
       int itemIndex = -1;
