@@ -104,8 +104,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// Places the label centered above the marker. The label uses the raw Y coordinate rather
-        /// than the normalized one passed in as dy.
+        /// Places the label centered above the marker. The label uses the Y coordinate passed in
+        /// as dy, the same one the marker uses.
         /// </summary>
         private static void DrawSymbolLabel(Graphics graphics,
             Agilent.MassSpectrometry.GUI.Plot.Pane pane,
@@ -116,7 +116,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             int margin = 12;
             int x = pane.AxisX.DataToCoordinate(dx) + paneRect.Left;
-            int y = pane.AxisY.DataToCoordinate(symbol.YCoordinate) + paneRect.Top;
+            int y = pane.AxisY.DataToCoordinate(dy) + paneRect.Top;
 
             SizeF size = graphics.MeasureString(symbol.Label, pane.PlotControl.Font);
 
