@@ -216,7 +216,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (pane != null)
                 {
-                    DataItemPlotDataBase plotData = pane.PlotData as DataItemPlotDataBase;
+                    DataItemPlotDataBase plotData = pane.MarkerData as DataItemPlotDataBase;
                     if (plotData != null)
                     {
                         plotData.Selections.Clear();
