@@ -239,7 +239,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // get series
                 DataItemPlotDataBase plotData = pane.PlotData as DataItemPlotDataBase;
-                int seriesCount = plotData.GetSeriesCount();
+                int seriesCount = (plotData != null) ? plotData.GetSeriesCount() : 0;
                 // No break, so if the item shows up more than once the last matching series wins.
                 for (int i = 0; i < seriesCount; i++)
                 {
