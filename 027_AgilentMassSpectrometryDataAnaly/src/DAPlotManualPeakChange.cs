@@ -643,6 +643,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         gridDataPoint.x = spectraX;
         gridDataPoint.y = spectraY;
+        verticalDataPoint = gridDataPoint;
         needsVerticalLine = false;
         return true;
       }
@@ -694,6 +695,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         gridDataPoint.x = dataX;
         gridDataPoint.y = dataY;
+        verticalDataPoint = gridDataPoint;
         needsVerticalLine = false;
         return true;
       }
