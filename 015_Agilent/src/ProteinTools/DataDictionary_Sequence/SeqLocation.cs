@@ -149,15 +149,14 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
         }
 
         /// <summary>
-        /// Returns false when either side is null, including when both are null. As a result, "x ==
-        /// null" is never true and "x != null" is always true. Test for null with "(object)x ==
-        /// null" instead.
+        /// Two null references compare as equal; a null and a non-null reference compare as not
+        /// equal.
         /// </summary>
         public static bool operator ==(DigestSeqLocation loc1, DigestSeqLocation loc2)
         {
             if ((object)loc1 == null)
             {
-                return false;
+                return (object)loc2 == null;
             }
             if ((object)loc2 == null)
             {
@@ -538,14 +537,14 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		}
 
         /// <summary>
-        /// Returns false when either side is null, including when both are null. Test for null with
-        /// "(object)x == null".
+        /// Two null references compare as equal; a null and a non-null reference compare as not
+        /// equal.
         /// </summary>
         public static bool operator ==(DigestInformation loc1, DigestInformation loc2)
         {
             if ((object)loc1 == null)
             {
-                return false;
+                return (object)loc2 == null;
             }
             if ((object)loc2 == null)
             {
