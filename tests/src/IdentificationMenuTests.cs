@@ -366,6 +366,20 @@ namespace Tests
             Assert.Equal(new[] { CombineUtil.DBSearch_Tech, CombineUtil.FBF_Tech }.OrderBy(t => t), hits.Cast<IMergedIDHitPlus>().Select(hit => hit.IdentificationTechniques).OrderBy(t => t));
         }
 
+        // Combined results of a compound whose formula generation and acquisition method
+        // identification both ran without hits: MFG is recorded once, as run without hits.
+        [Fact]
+        public void CombiningMfgAndAcquisitionResultsWithoutHitsRecordsMfgOnce()
+        {
+            Compound compound = new Compound();
+            compound.ResultList.Add(new FormulaCalculatorResults());
+            compound.ResultList.Add(new AcqMethodIdentificationResults());
+
+            ICombinedIDResultsPlus combined = new CombineIDResultAlgoPlus().CombineIdResults(compound, new PSetMergeIDSettings(), new PSetUnits(), true);
+
+            Assert.Equal(CombineUtil.MFG_Tech, ((IResultAttributes)combined).Value(ResultAttribute.SolvingOptions));
+        }
+
         // File > Export > MGF Export with the export settings ticking mzData only: OK sends the
         // export with the operation of the dialog's settings item, which writes the MS/MS spectra
         // as <name>.mgf beside the data file, and nothing else.

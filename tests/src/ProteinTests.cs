@@ -54,6 +54,15 @@ namespace Tests
             Assert.Equal(562.2751, twek.TargetMass, 3);
         }
 
+        [Fact]
+        public void EachDigesterDigestsItsOwnSequence()
+        {
+            // A digester made before another one still digests its own sequence.
+            ProteinDigest first = new ProteinDigest(ProteinInfo(0));
+            new ProteinDigest(ProteinInfo(1));
+            Assert.Equal(new[] { "GASKPLLR", "GGR", "TWEK" }, Peptides(first.Digest()));
+        }
+
         static PSetSequenceDefinition DigestDefinition()
         {
             PSetSequenceDefinition definition = new PSetSequenceDefinition();
