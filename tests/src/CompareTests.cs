@@ -179,6 +179,30 @@ namespace Tests
             Assert.Equal(MSCalculator.CalculateIsotopePattern(ExtraFormula, new SpeciesDefinition(1, -1, 1, "H")).Peaks[0].CentroidMZ - 1.007276, extra.SampleCompound.Mass, 2);
         }
 
+        // P1 compares one reference with two samples and closes the reference: both comparisons
+        // that use it go with it.
+        [Fact]
+        public void ClosingTheReference_RemovesEveryComparisonThatUsesIt()
+        {
+            string reference = WriteDataFolder(m_root, "Reference.d", ReferenceFormulas);
+            string sample1 = WriteDataFolder(m_root, "Sample1.d", ReferenceFormulas[0], ReferenceFormulas[1], ExtraFormula);
+            string sample2 = WriteDataFolder(m_root, "Sample2.d", ReferenceFormulas[0], ExtraFormula);
+
+            AppManager app = new AppManager();
+            new CmdInitializeApplication(app).Execute();
+            new CmdOpenAnalysisFile(app, new string[] { reference, sample1, sample2 }, AnalysisMethodLoadOptions.DoNotLoadMethod, false, false).Execute();
+            int referenceId = AnalysisId(app, reference);
+            int[] sampleIds = { AnalysisId(app, sample1), AnalysisId(app, sample2) };
+            new CmdFindCompounds(app, AppOperations.ExtractCompoundsMassHunterMSMS, new int[] { referenceId, sampleIds[0], sampleIds[1] }, null).Execute();
+            new CmdCompareAnalysis(app, referenceId, sampleIds).Execute();
+            Assert.Equal(2, Items(app, ItemType.DifferentialAnalysis).Length);
+
+            new CmdCloseAllFiles(app, new int[] { referenceId }).Execute();
+
+            Assert.Empty(Items(app, ItemType.DifferentialAnalysis));
+            Assert.Equal(2, Items(app, ItemType.Analysis).Length);
+        }
+
         // P2 opens what P1 saved: the compare results written into the sample folder load into a
         // new session (as the viewer starts on that folder) with the same difference.
         [Fact]
