@@ -1408,7 +1408,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     /// </summary>
     void IResultAttributes.ClearAllValues()
       {
-      foreach (var attr in m_hasValues)
+      foreach (var attr in new List<KeyValuePair<ResultAttribute, bool>>(m_hasValues))
         {
         if (attr.Key == ResultAttribute.MassDifference || attr.Key == ResultAttribute.RelativeMassDifference || attr.Key == ResultAttribute.RetentionTimeDifference)
           continue;
