@@ -905,7 +905,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       void IResultAttributes.ClearAllValues()
       {
-         foreach (KeyValuePair<ResultAttribute, bool> item in m_hasValues)
+         foreach (KeyValuePair<ResultAttribute, bool> item in
+            new List<KeyValuePair<ResultAttribute, bool>>(m_hasValues))
          {
             switch (item.Key)
             {
