@@ -1045,10 +1045,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					CreateSinglePpmWidthParameter(null);
 				}
 			}
-			else if (key == KeyMaxRTPenalty)
+			else if (key == KeyRTPenalty || key == KeyMaxRTPenalty)
 			{
-				// A lookup of MaxRTPenalty repairs the RTPenalty parameter and adds MaxRTPenalty
-				// with its default value when it is missing.
+				// A lookup of RTPenalty or MaxRTPenalty repairs the RTPenalty parameter and adds
+				// MaxRTPenalty with its default value when it is missing.
 				if (ContainsKey(KeyMaxRTPenalty))
 				{
 					EnumParameter<RTPenalty> rtPenalty = GetParameter(KeyRTPenalty)
