@@ -204,6 +204,26 @@ namespace Tests
             QualFeatureConfig.InitializeAppFeatureConfig();
         }
 
+        // Method Explorer > Find by Chromatogram Deconvolution, Settings tab: emptying the excluded
+        // m/z box (leaving it validates it) clears the excluded masses of the set.
+        [Fact]
+        public void EmptyingTheExcludedMzBoxOfChromDeconvolutionClearsTheExcludedMasses()
+        {
+            PSetAMDISSettings original = new PSetAMDISSettings();
+            original.ExcludeMz = new CoreList<double>(new double[] { 73.0, 207.0 });
+            PSetAMDISSettings current = (PSetAMDISSettings)original.Clone();
+            using (ChromatogramDeconvolutionUIControl control = new ChromatogramDeconvolutionUIControl())
+            {
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                TextBox excluded = (TextBox)control.Controls.Find("m_txtExcludedMZs", true)[0];
+                excluded.Text = string.Empty;
+                typeof(Control).GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(excluded, new object[] { new CancelEventArgs() });
+
+                Assert.Empty(current.ExcludeMz);
+                Assert.Equal(2, original.ExcludeMz.Count);
+            }
+        }
+
         // The window shows its progress window while a command reports progress and hands it
         // every report; the find's last report closes it.
         [Fact]
