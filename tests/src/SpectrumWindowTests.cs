@@ -258,6 +258,44 @@ namespace Tests
             }
         }
 
+        // Delta mass caliper tool: a left drag over the spectrum released outside any pane still
+        // ends the drag, so the preview caliper (Id -1) is replaced by the new caliper and the
+        // change is announced for saving.
+        [Fact]
+        public void ACaliperDragReleasedOutsideThePaneAddsTheCaliperAndDropsThePreview()
+        {
+            AppManager app = OpenDataFile();
+            DataItem spectrum = Items(app, ItemType.Spectrum).Find(item => item.ItemGroup != ItemGroup.Temporary);
+            spectrum.DisplayPreferences.Exhibit = true;
+            spectrum.DisplayPreferences.Highlighted = true;
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(600, 400);
+                SpectrumUIUpdateDisplay plot = new SpectrumUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(spectrum, false);
+                Application.DoEvents();
+                plot.MouseTool = MouseTool.DeltaMassCaliper;
+                UIUpdateAnnotationEventArgs changed = null;
+                plot.ChangeAnnotationEvent += (sender, e) => changed = e;
+
+                int y = plot.Height / 2;
+                foreach (Tuple<string, int, int> step in new[] { Tuple.Create("OnMouseDown", plot.Width / 3, y), Tuple.Create("OnMouseMove", 2 * plot.Width / 3, y), Tuple.Create("OnMouseUp", -20, -20) })
+                {
+                    typeof(Control).GetMethod(step.Item1, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(plot, new object[] { new MouseEventArgs(MouseButtons.Left, step.Item1 == "OnMouseMove" ? 0 : 1, step.Item2, step.Item3, 0) });
+                }
+
+                Assert.NotNull(changed);
+                Assert.DoesNotContain(changed.AnnotationList.Annotations, a => a.Id == -1);
+                Assert.Single(changed.AnnotationList.Annotations, a => a is DeltaMassCaliper);
+                form.Close();
+            }
+        }
+
         // Clear Spectrum Results (ClearSpectrumResultsMenuItem_Click) clears the processing
         // results of the checked spectra and then the compound values of their peaks: clearing
         // the results dropped the peak list too, so the command failed on every spectrum.
