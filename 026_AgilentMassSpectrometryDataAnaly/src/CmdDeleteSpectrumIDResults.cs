@@ -259,13 +259,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataItem dtSpectrum = appState.DataHeirarchy.GetDataItem(dataItemId);
             // Only non-compound spectra are accepted. A compound spectrum gets its own message,
             // and any other item type is told to select a single spectrum.
-            if (dtSpectrum.ItemType == ItemType.Spectrum
+            if (dtSpectrum != null && dtSpectrum.ItemType == ItemType.Spectrum
                 && dtSpectrum.ItemGroup != ItemGroup.CompoundSpectrum)
             {
                 data = dtSpectrum;
                 return true;
             }
-            if (dtSpectrum.ItemGroup == ItemGroup.CompoundSpectrum)
+            if (dtSpectrum != null && dtSpectrum.ItemGroup == ItemGroup.CompoundSpectrum)
             {
                 reasonIfNotAllowed = new QualUserMessage(QualMessage.NotAllowedOnCompoundSpectra);
                 return false;
