@@ -166,6 +166,26 @@ namespace Tests
             Assert.Equal(2, CountChromatograms(again));
         }
 
+        // The command log of the chromatogram pane's Scale All runs again as a script. The log
+        // wrote it as a comment, as its parameters lacked the spectrum type its constructor takes.
+        [Fact]
+        public void TheCommandLogOfANormalizationRunsAgainAsAScript()
+        {
+            string data = WriteDataFolder("Scale.d");
+            AppManager app = OpenApplication(data);
+            TextLogListener log = new TextLogListener();
+            app.RegisterLogListener(log);
+            app.Invoke(new CmdEnterNormalizationMode(app, NormalizationModes.Plot, ItemType.EicChrom, null, SpecType.Unspecified));
+            string script = Path.Combine(m_root, "scale.txt");
+            File.WriteAllText(script, log.Text.ToString());
+            AppManager again = OpenApplication(data);
+            Assert.NotEqual(NormalizationModes.Plot, again.NormalizationSettings[ItemType.Chromatogram].NormalizationMode);
+
+            again.Invoke(new CmdRunScript(again, QualScripts.Others, new QualScriptParameters(), script));
+
+            Assert.Equal(NormalizationModes.Plot, again.NormalizationSettings[ItemType.Chromatogram].NormalizationMode);
+        }
+
         [Fact]
         public void AScriptThatDoesNotCompileReportsItsErrors()
         {
