@@ -68,7 +68,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			data = null;
 			reasonIfNotAllowed = null;
 			DataItem dataItem = appState.DataHeirarchy.GetDataItem(dataItemId);
-			if (dataItem.ItemType == ItemType.Compound) {
+			if (dataItem != null && dataItem.ItemType == ItemType.Compound) {
 				data = dataItem;
 				return true;
 			}
