@@ -241,7 +241,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 			data = null;
 			reasonIfNotAllowed = null;
 			DataItem dataItem = appState.DataHeirarchy.GetDataItem(dataItemId);
-			if (dataItem.ItemType == ItemType.Compound || dataItem.ItemType == ItemType.Spectral)
+			if (dataItem != null && (dataItem.ItemType == ItemType.Compound || dataItem.ItemType == ItemType.Spectral))
 			{
 				data = dataItem;
 				return true;
