@@ -123,7 +123,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             data = null;
             reasonIfNotAllowed = null;
             DataItem dataItemSelected = appState.DataHeirarchy.GetDataItem(dataItemId);
-            if (dataItemSelected.ItemType == ItemType.Spectrum || dataItemSelected.ItemType == ItemType.Compound)
+            if (dataItemSelected != null && (dataItemSelected.ItemType == ItemType.Spectrum || dataItemSelected.ItemType == ItemType.Compound))
             {
                 data = dataItemSelected;
                 return true;
