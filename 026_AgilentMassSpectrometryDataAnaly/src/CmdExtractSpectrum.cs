@@ -309,11 +309,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             data = null;
             reasonIfNotAllowed = null;
             DataItem dtChrom = appState.DataHeirarchy.GetDataItem(chromId);
-            // A non-chromatogram id is a caller error and throws, unlike the other checks which
+            // A non-chromatogram item is a caller error and throws, unlike the other checks which
             // return a reason.
-            if (dtChrom.ItemType != Agilent.MassSpectrometry.DataAnalysis.ItemType.CHROM)
+            if (dtChrom != null && dtChrom.ItemType != Agilent.MassSpectrometry.DataAnalysis.ItemType.CHROM)
                 throw new Exception("Chromatogram data Item expected");
-            if (dtChrom.SupportsSpectrumExtraction == false)
+            if (dtChrom == null || dtChrom.SupportsSpectrumExtraction == false)
             {
                 data = null;
                 reasonIfNotAllowed = new QualUserMessage(
