@@ -138,7 +138,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             reasonIfNotAllowed = null;
 
             DataItem di = appState.DataHeirarchy.GetDataItem(dataItemId);
-            if (di.ItemType == ItemType.Spectrum || di.ItemType == ItemType.Compound)
+            if (di != null && (di.ItemType == ItemType.Spectrum || di.ItemType == ItemType.Compound))
             {
                 data = di;
                 return true;
