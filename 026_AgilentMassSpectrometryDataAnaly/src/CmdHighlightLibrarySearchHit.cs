@@ -129,12 +129,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
       data = null;
       reasonIfNotAllowed = null;
 
-      // An unknown id is not handled here; the item type is read directly from whatever
-      // GetDataItem returns.
+      // GetDataItem returns null for an unknown id, which is refused below like any other
+      // item that is not a spectrum or compound.
       DataItem selectedItem = appState.DataHeirarchy.GetDataItem(dataItemId);
 
       // The selected item is a spectrum or compound
-      if (selectedItem.ItemType == ItemType.Spectrum || selectedItem.ItemType == ItemType.Compound) {
+      if (selectedItem != null && (selectedItem.ItemType == ItemType.Spectrum || selectedItem.ItemType == ItemType.Compound)) {
         data = selectedItem;
         return true;
       }
