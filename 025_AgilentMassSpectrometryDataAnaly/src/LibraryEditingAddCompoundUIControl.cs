@@ -491,7 +491,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (m_txtMass.Text != string.Empty)
             {
                 if (m_cmbDataUnit.SelectedItem.ToString() ==
-                    MassUnits.Absolute.ToString())
+                    BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.Unspecified, StringType.Abbreviation, StringCasing.AsIs, true))
                 {
                     psetAddToLibraryLC.UseAbsoluteMassTolerance = true;
                     psetAddToLibraryLC.AbsoluteMassTolerance = Convert.ToDouble(m_txtMass.Text);
@@ -1101,7 +1101,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (m_txtMass.Text != string.Empty)
             {
                 if (m_cmbDataUnit.SelectedItem.ToString() == 
-                    MassUnits.Absolute.ToString())                    
+                    BaseUtilities.GetEnumString(DataUnit.mDa, DataValueType.Unspecified, StringType.Abbreviation, StringCasing.AsIs, true))                    
                 {
                     m_CurrentPSetAddToLibraryCompoundLC.UseAbsoluteMassTolerance = true;
                     m_CurrentPSetAddToLibraryCompoundLC.AbsoluteMassTolerance = Convert.ToDouble(m_txtMass.Text);
