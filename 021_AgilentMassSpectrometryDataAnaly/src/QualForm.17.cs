@@ -516,7 +516,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         // CmdSetParameters before the save, so the application layer sees the new
                         // locations first.
                         fileLocations = saveMethodDialogControl.ParameterSets[0].CurrentPSet as PSetFileLocations;
-                        fileLocations.SelectedFiles.Clear();  // Clear out previous paths.
+                        if (fileLocations.SelectedFiles != null)
+                        {
+                            fileLocations.SelectedFiles.Clear();  // Clear out previous paths.
+                        }
 
                         fileLocations.MethodFileLocation.Clear();
                         
@@ -682,7 +685,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     Trace.WriteLineIf(traceSwitch.TraceInfo, "Open file (directory) " + fileLocations.AnalysisFileLocation);
                     fileLocations = qualFileDialogControl.ParameterSets[0].CurrentPSet as PSetFileLocations;
-                    fileLocations.SelectedFiles.Clear();  // Clear out previous paths.
+                    if (fileLocations.SelectedFiles != null)
+                    {
+                        fileLocations.SelectedFiles.Clear();  // Clear out previous paths.
+                    }
                     fileLocations.AnalysisFileLocation.Clear();  // Clear out previous paths.
 
                     ICoreList<string> selectedFiles = new CoreList<string>();
