@@ -173,7 +173,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     try
                     {
                         layoutMethod.ReadMethod(windowLayoutFile.ToString());
-                        windowLayout = layoutMethod[QualLayoutMethod.ParamKeyQualWindowLayout] as PSetQualWindowLayout;
+                        PSetQualWindowLayout fileLayout = layoutMethod[QualLayoutMethod.ParamKeyQualWindowLayout] as PSetQualWindowLayout;
+                        if (fileLayout != null)
+                        {
+                            windowLayout = fileLayout;
+                        }
                     }
                     catch (Exception)
                     {
