@@ -311,6 +311,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // The active pane is used because it has to be the same pane that was
                     // right-clicked.
                     DockableControlPane controlPane = ultraDockManager1.ActivePane; //we use the active control pane as it has to be same as the one on which we right clicked
+                    if (controlPane == null)
+                        return;
                     // The pane Tag must hold a QualAppUIComponents value, or this cast throws.
                     tag = (QualAppUIComponents)controlPane.Tag;
                     IUIWrapper wrapper = m_PLMgrUtilities.FindWrapperFrom_UIComponentId(tag);
