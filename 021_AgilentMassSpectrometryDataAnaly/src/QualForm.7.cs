@@ -107,7 +107,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         }
                     }
 
-                    m_PLMgrUtilities.SetTitleOnWindowPane(m_recalibrationWrapper);
+                    m_PLMgrUtilities.SetTitleOnWindowPane(wrapper);
                 }
             }
             catch (Exception e)
