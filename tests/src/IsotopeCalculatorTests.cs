@@ -66,6 +66,37 @@ namespace Tests
             Assert.Empty(Pane.CurveList);
         }
 
+        // An ion species that removes more atoms than the formula holds: the message names why.
+        [Fact]
+        public void TooFewAtomsToRemoveShowsTheReason()
+        {
+            Enter("CO2", "-1");
+            Assert.Equal(new[] { "Cannot subtract 1 atoms of H from the neutral formula CO2" },
+                Dialogs(m_form, () => Field<Button>(m_form, "btnCalculate").PerformClick()));
+        }
+
+        // Paste Spectrum with no spectrum on the clipboard leaves the calculated pattern as drawn.
+        [Fact]
+        public void PasteWithoutASpectrumLeavesThePatternAsIs()
+        {
+            Enter("C6H12O6", "1");
+            Field<Button>(m_form, "btnCalculate").PerformClick();
+            double top = Top(Pane.CurveList[0].Points);
+            Clipboard.SetText("no spectrum");
+            m_form.Menu.MenuItems[0].MenuItems[0].PerformClick();
+
+            Assert.Single(Pane.CurveList);
+            Assert.Equal(top, Top(Pane.CurveList[0].Points));
+        }
+
+        static double Top(IPointList points)
+        {
+            double top = 0;
+            for (int i = 0; i < points.Count; i++)
+                top = Math.Max(top, points[i].Y);
+            return top;
+        }
+
         [Fact]
         public void PastedSpectrumIsOverlaidAndUnzoomShowsBoth()
         {

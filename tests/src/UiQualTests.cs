@@ -134,6 +134,30 @@ namespace Tests
             }
         }
 
+        // The Add Spectra to Library dialog's table sorted by a column header: the row marked Best
+        // is the compound handed on, whatever its place in the unsorted table.
+        [Fact]
+        public void AddSpectraPanelHandsOnTheBestRowOfASortedTable()
+        {
+            using (Form form = new Form())
+            {
+                LibraryEditingAddSpectraUIControl panel = new LibraryEditingAddSpectraUIControl();
+                form.Controls.Add(panel);
+                form.Show();
+                ((ILibraryEdit)panel).LibraryDataSet = null;
+                DataGridView view = WindowDriver.Field<DataGridView>(panel, "dataGridView1");
+                DataTable table = (DataTable)view.DataSource;
+                table.Rows.Add(false, -1, "Theophylline", "", "C7H8N4O2", 180.0647, 1.5, "");
+                table.Rows.Add(false, -1, "Caffeine", "", "C8H10N4O2", 194.0804, 1.2, "");
+                Application.DoEvents();
+
+                view.Sort(view.Columns["CompoundName"], System.ComponentModel.ListSortDirection.Ascending);
+                view.Rows[0].Cells["Best"].Value = true;
+
+                Assert.Equal("Caffeine", ((ILibraryEdit)panel).LibraryDataSet.Tables["Compound"].Rows[0]["CompoundName"]);
+            }
+        }
+
         /// <summary>A result as the program's data tree hands it to a window.</summary>
         class ResultItem : IDataItem
         {
