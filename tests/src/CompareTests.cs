@@ -249,5 +249,37 @@ namespace Tests
                 Assert.NotEqual(item.ItemID, item.ParentID);
             }
         }
+
+        // Compare Data Files: double-clicking the sample list with two samples selected moves both
+        // back to the opened files (each move shifted the selected indices still to be walked, so
+        // the second was skipped or the walk threw).
+        [Fact]
+        public void DoubleClickingTheSampleListMovesEverySelectedSampleBackToTheOpenedFiles()
+        {
+            PSetQualCompareDataFiles original = new PSetQualCompareDataFiles();
+            PSetQualCompareDataFiles current = new PSetQualCompareDataFiles();
+            foreach (string name in new[] { "A.d", "B.d", "C.d" })
+            {
+                current.SampleFiles.Add(Path.Combine(m_root, name));
+            }
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            using (SelectCompareDataFiles control = new SelectCompareDataFiles())
+            {
+                form.Controls.Add(control);
+                form.Show();
+                ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                System.Windows.Forms.ListBox samples = WindowDriver.Field<System.Windows.Forms.ListBox>(control, "m_listBoxSampleFiles");
+                samples.SetSelected(0, true);
+                samples.SetSelected(2, true);
+
+                typeof(SelectCompareDataFiles).GetMethod("m_listBoxSampleFiles_DoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { samples, EventArgs.Empty });
+
+                Assert.Equal(new[] { Path.Combine(m_root, "B.d") }, current.SampleFiles);
+                Assert.Equal(new[] { Path.Combine(m_root, "A.d"), Path.Combine(m_root, "C.d") }, current.OpenedFiles);
+                Assert.Equal(new object[] { "B.d" }, System.Linq.Enumerable.Cast<object>(samples.Items));
+                form.Close();
+            }
+        }
     }
 }
