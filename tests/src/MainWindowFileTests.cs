@@ -400,5 +400,29 @@ namespace Tests
                 Assert.Equal(perform.Text, find.Text);
             }
         }
+
+        // File > Open Data File, options: selecting one data file whose results hold a method
+        // preselects loading the method from the results, and the stored choice the open takes
+        // follows it (the selection always ended on the currently loaded method).
+        [Fact]
+        public void SelectingADataFileWithAResultsMethodPreselectsLoadingTheMethodFromTheResults()
+        {
+            string folder = Path.Combine(m_root, "Results.d");
+            Directory.CreateDirectory(Path.Combine(Path.Combine(Path.Combine(Path.Combine(folder, "Results"), "Qual"), "Version3"), "Default.m"));
+            PSetFileLocations original = new PSetFileLocations();
+            PSetFileLocations current = new PSetFileLocations();
+            // The choice an earlier open stored.
+            current.LoadMethodWithAnalysis = AnalysisMethodLoadOptions.UseCurrentlyLoaded;
+            using (Agilent.MassSpectrometry.DataAnalysis.FileDialogControls.QualFileDialogOptionsControl options = new Agilent.MassSpectrometry.DataAnalysis.FileDialogControls.QualFileDialogOptionsControl())
+            {
+                ((IParamControl)options).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                options.Initialize();
+
+                options.LoadFileOptions(new string[] { folder });
+
+                Assert.True(((RadioButton)options.Controls.Find("m_radioBtnLoadFromResults", true)[0]).Checked);
+                Assert.Equal(AnalysisMethodLoadOptions.LoadFromResults, current.LoadMethodWithAnalysis);
+            }
+        }
     }
 }
