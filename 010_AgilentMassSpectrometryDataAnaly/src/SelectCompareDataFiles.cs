@@ -1144,7 +1144,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     m_CurrentPSetFileLocations = fileDialogOptionsCtrl.ParameterSets[0].CurrentPSet as PSetFileLocations;
                     // The file-location set comes back from index 0 of the options control's sets,
                     // while this control keeps it at index 1 of m_PSets.
-                    m_CurrentPSetFileLocations.SelectedFiles.Clear();
+                    if (m_CurrentPSetFileLocations.SelectedFiles != null)
+                    {
+                        m_CurrentPSetFileLocations.SelectedFiles.Clear();
+                    }
 
                     // Store the Selected files in the UC.
                     CoreList<string> selectedFiles = new CoreList<string>();
