@@ -158,10 +158,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
                     DAPlotEventManipulatorBase.SelectPanes(ctrl, e, false);
                 }
 
-                if ((!wasDragging) && ((MouseButtons.Left == e.Button) && (!m_doubleClick)))
+                if ((ctrl != null) && (!wasDragging) && ((MouseButtons.Left == e.Button) && (!m_doubleClick)))
                 {
-                    // ctrl is not checked for null here, so a sender that is not a
-                    // UIUpdateDisplayPlotControlBase will throw.
+                    // ctrl is checked for null above, so a sender that is not a
+                    // UIUpdateDisplayPlotControlBase skips peak selection.
                     HitTestInfo info = ctrl.HitTest(e.Location);
                     if ((info != null) && (HitTestType.DataItem == info.Type) && (info.Pane != null))
                     {
