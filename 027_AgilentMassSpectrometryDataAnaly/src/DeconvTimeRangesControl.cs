@@ -293,6 +293,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           return;
          //check box
         m_checkBoxUseRanges.Checked = currentPSet.UseRanges;
+        this.m_GridRanges.Enabled = currentPSet.UseRanges;
 
         //ranges
         this.m_GridRanges.Rows.Clear();
@@ -601,11 +602,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       else
         return;
 
-      // Parsing uses the UI culture, so the decimal separator follows the user's language
-      // settings. Text that does not parse leaves the stored range untouched and falls through to
+      // Parsing uses the current culture, so the decimal separator follows the user's regional
+      // number settings. Text that does not parse leaves the stored range untouched and falls through to
       // the warning path below.
       double result;
-      bool value = double.TryParse(e.FormattedValue.ToString(),System.Globalization.NumberStyles.Float ,System.Globalization.CultureInfo.CurrentUICulture,out result);
+      bool value = double.TryParse(e.FormattedValue.ToString(),System.Globalization.NumberStyles.Float ,System.Globalization.CultureInfo.CurrentCulture,out result);
       switch (e.ColumnIndex)
       {
         case 0:
