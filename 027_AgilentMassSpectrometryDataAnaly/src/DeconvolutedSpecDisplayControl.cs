@@ -440,6 +440,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (psetPrecision != null)
                 {
+                    // The range is widened again before loading, since an earlier load left it at 0..20.
+                    m_UpDownPrecValue.Minimum = long.MinValue;
+                    m_UpDownPrecValue.Maximum = long.MaxValue;
                     IPSetPrecision ipsetPrec = psetPrecision;
                     // Digits are formatted and parsed with the same culture, so the round trip to
                     // decimal keeps the value.
