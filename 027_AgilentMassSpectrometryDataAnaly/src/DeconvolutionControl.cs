@@ -262,6 +262,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_ListOfKeys.Add(PSetDeconvolution.KeyBaselineCutOffFactor);
 
             m_ListOfControls.Add(m_ComboIonSpecies);
+            m_ListOfControls.Add(m_ComboIsotopeWidthType);
             m_ListOfControls.Add(m_ChkBoxLimitMz);
             m_ListOfControls.Add(m_TextMassRange);
             m_ListOfControls.Add(m_TextMassStep);
@@ -812,26 +813,26 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             ISpeciesDefinition value = null;
 
-            // Compares against fixed English names, not the resource strings shown in the combo.
+            // Compares against the resource strings shown in the combo.
             // Text that matches none returns null, and the caller then leaves IonSpecies
             // unchanged.
-            if (str == "Proton")
+            if (str == Properties.Resources.Proton)
             {
                 value = new SpeciesDefinition(1, -1, 1, "H", true);
             }
-            else if (str == "Ammonium")
+            else if (str == Properties.Resources.Ammonium)
             {
                 value = new SpeciesDefinition(1, -1, 1, "NH4", true);
             }
-            else if (str == "Potassium")
+            else if (str == Properties.Resources.Potassium)
             {
                 value = new SpeciesDefinition(1, -1, 1, "K", true);
             }
-            else if (str == "Sodium")
+            else if (str == Properties.Resources.Sodium)
             {
                 value = new SpeciesDefinition(1, -1, 1, "Na", true);
             }
-            else if (str == "Proton Loss")
+            else if (str == Properties.Resources.ProtonLoss)
             {
                 value = new SpeciesDefinition(1, 1, -1, "H", true);
             }
