@@ -188,6 +188,7 @@ public class DelayTimeInfoControl :
   {
     m_ErrorProvider.SetError(m_RTTextBox,     String.Empty);
     m_ErrorProvider.SetError(m_DelayTimeTextBox,     String.Empty);
+    m_ErrorProvider.SetError(m_UseDelayCheckBox,     String.Empty);
   }
 
 
