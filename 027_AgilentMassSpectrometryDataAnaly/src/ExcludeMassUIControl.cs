@@ -441,7 +441,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     CheckValidation(PSetExcludeMass.KeyExcludeMasses, m_RadioBtnDontExclude);
                     CheckValidation(PSetExcludeMass.KeyExcludeMasses, m_RadioBtnExcludeMasses);
                     CheckValidation(PSetExcludeMass.KeySingleMzExpansionMode, m_ComboSingleMzExpMode);
-                    CheckValidation(PSetExcludeMass.KeySingleMzWidth, m_ComboSingleWidth);
+                    CheckValidation(m_CurrentParamSet.SingleMzExpansionMode == SingleMzExpansionMode.constant_ppm ? PSetExcludeMass.KeySinglePpmWidth : PSetExcludeMass.KeySingleMzWidth, m_ComboSingleWidth);
                     CheckValidation(PSetExcludeMass.KeyExcludeMassRange, m_TextBoxMassRange);
                     // Visible reads false whenever a parent is hidden. These low/high checks are
                     // therefore skipped outside asymmetric mode and also while the control itself
