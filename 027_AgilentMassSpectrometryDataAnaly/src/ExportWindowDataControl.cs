@@ -442,12 +442,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
 
       string selected = BaseUtilities.GetEnumString(this.m_CurrentParamSet.SelectedDestination, true);
       // Setting SelectedItem fires OnComboFileType_SelectedIndexChanged. If the stored destination
-      // is not offered, ASTM is selected and also written back to the set.
+      // is not offered, ASTM (or Text where ASTM is not offered) is selected and also written back to the set.
       if (m_ComboFileType.Items.Contains(selected)) {
         m_ComboFileType.SelectedItem = selected;
       } else {
-        m_ComboFileType.SelectedItem = BaseUtilities.GetEnumString(ReportDestination.ASTM, true);
-        this.m_CurrentParamSet.SelectedDestination = ReportDestination.ASTM;
+        ReportDestination fallback = m_ComboFileType.Items.Contains(BaseUtilities.GetEnumString(ReportDestination.ASTM, true)) ? ReportDestination.ASTM : ReportDestination.Text;
+        m_ComboFileType.SelectedItem = BaseUtilities.GetEnumString(fallback, true);
+        this.m_CurrentParamSet.SelectedDestination = fallback;
       }
     }
 
@@ -962,12 +963,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
 
     /// <summary>
     /// File types use the save dialog, whose result is handled in OnSaveFileDialog_FileOk. Folder
-    /// types use the folder browser. If the path is in error, the dialog starts from the stored
-    /// path instead of the typed text.
+    /// types use the folder browser. If the path is in error or empty, the save dialog starts from
+    /// the stored path instead of the typed text.
     /// </summary>
     private void OnBrowseBtn_Click(object sender, EventArgs e) {
       if (this.ExtensionString(this.m_CurrentParamSet.SelectedDestination).Length > 0) {
-        if (this.m_DestPathErrorStatus != FilenameStatus.Error) {
+        if (this.m_DestPathErrorStatus != FilenameStatus.Error && this.m_TextFileName.Text.Length > 0) {
           this.m_saveFileDialog.InitialDirectory = System.IO.Path.GetFullPath(this.m_TextFileName.Text);
         } else {
           this.m_saveFileDialog.InitialDirectory = this.m_CurrentParamSet.DestinationPath;
