@@ -322,13 +322,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
                 
-                // The combo position is taken as the position in ValueChoices.
+                // The combo text is matched against the display text of each entry in ValueChoices.
                 int selectedIndex = m_ComboChromType.SelectedIndex;
                 EnumParameter<ChromType> chromParam = m_CurrentExtractChrom[PSetExtractChrom.KeyChromatogramType] as EnumParameter<ChromType>;
                 if (chromParam.RestrictValueToChoices == true)
                 {
                     ChromType[] Chromtypes = chromParam.ValueChoices;
-                    m_CurrentExtractChrom.ChromatogramType = Chromtypes[selectedIndex];
+                    string selectedText = m_ComboChromType.SelectedItem as string;
+                    for (int i = 0; i < Chromtypes.Length; ++i)
+                    {
+                        string text;
+                        if (Chromtypes[i] == ChromType.UVAbsorbance || Chromtypes[i] == ChromType.OtherDevices || Chromtypes[i] == ChromType.Adc)
+                        {
+                            text = m_NonMSDisplayString;
+                        }
+                        else
+                        {
+                            text = BaseUtilities.GetEnumString(Chromtypes[i], DataValueType.Default, StringType.Chemstation, StringCasing.TitleCase, true);
+                        }
+                        if (text == selectedText)
+                        {
+                            m_CurrentExtractChrom.ChromatogramType = Chromtypes[i];
+                            break;
+                        }
+                    }
                 }
                 // Tabs follow the type stored in the set. When choices are unrestricted, the
                 // stored type is left unchanged.
@@ -375,6 +392,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void ResetErrorState()
         {
+            m_ErrorInfo = string.Empty;
             m_ErrorProvider.SetError(m_ComboChromType, string.Empty);
             m_ErrorProvider.SetError(m_CheckBoxIntegrate, string.Empty);
         }
