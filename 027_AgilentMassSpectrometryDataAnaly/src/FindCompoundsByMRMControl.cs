@@ -154,9 +154,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     // Loading a new pair of sets refreshes the buttons, change icons and
                     // validation in the same order as Default and Reset.
-                    PopulateUIControl(m_CurrentPSetMRMSettings);
-                    CheckForChangesAndSetIcon();
-                    ValidateCurrentParameterSet();
+                    if (m_CurrentPSetMRMSettings != null && m_OriginalPSetMRMSettings != null)
+                    {
+                        PopulateUIControl(m_CurrentPSetMRMSettings);
+                        CheckForChangesAndSetIcon();
+                        ValidateCurrentParameterSet();
+                    }
 
                     m_EventRaised = false;
                 }
