@@ -284,7 +284,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // that assign values and mark errors are handed the control, not the key.
             m_txtMSMassMDa.Tag = PSetFormulaCalculator.KeyMsMassCoeffMDa;
             m_txtMSMassPpm.Tag = PSetFormulaCalculator.KeyMsMassCoeffPpm;
-            m_txtMSAbundance.Tag = PSetFormulaCalculator.KeyMsAbundancePct;
+            m_txtMSAbundance.Tag = PSetIdentityScoring.KeyMsAbundSigmaPct;
             m_txtMSMSMassMDa.Tag = PSetFormulaCalculator.KeyMsMsMassCoeffMDa;
             m_txtMSMSMassPpm.Tag = PSetFormulaCalculator.KeyMsMsMassCoeffPpm;
             m_txtSpacingScore.Tag = PSetIdentityScoring.KeyIsoSpacingWt;
