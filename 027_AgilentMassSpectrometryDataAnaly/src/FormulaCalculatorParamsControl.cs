@@ -423,7 +423,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
       // SelectedItem is non-null after a committed selection. The items are doubles added by
       // MassValues, so this parse round-trips in the current UI culture.
-      string strMass = combo.SelectedItem.ToString();
+      string strMass = Convert.ToString(combo.SelectedItem, CultureInfo.CurrentUICulture);
       double currentMz = Convert.ToDouble(strMass, CultureInfo.CurrentUICulture);
 
       // The event is raised only on a real change, so picking the same item again notifies no
