@@ -202,11 +202,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // stack. Update your ui only
                 if (current != null)
                 {
-					matchedPSet = current.Clone() as PSetFormulaCalculator;
+					matchedPSet = current.Clone() as PSetStandaloneFormulaCalculator;
                 }
                 else
                 {
-                    matchedPSet = new PSetFormulaCalculator();
+                    matchedPSet = new PSetStandaloneFormulaCalculator();
                 }
             }
             // A mass found on the stack brings that entry to the top and shows it. An unknown mass
