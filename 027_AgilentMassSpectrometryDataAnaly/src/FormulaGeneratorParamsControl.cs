@@ -615,6 +615,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // table and the list by OnDeleteRow.
             e.DisplayPromptMsg = false;
             OnDeleteRow();
+            e.Cancel = true;
         }
 		void m_TableElementLimits_AfterSelectChange(object sender, Infragistics.Win.UltraWinGrid.AfterSelectChangeEventArgs e)
         {
