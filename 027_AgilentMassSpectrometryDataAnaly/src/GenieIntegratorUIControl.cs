@@ -333,10 +333,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             PSetIntegrationEvent newPset = new PSetIntegrationEvent();
             m_CurrentParamSet.AddNewIntegrationEvent(newPset);
-            // The row count after the Rows.Add above gives the key. With 2 rows shown, the new key
-            // is "3". The added row itself is discarded when PopulateTimeEventsGrid rebuilds the
-            // grid.
-            newPset.UsageKey = m_grdTimedEvents.Rows.Count.ToString();
+            // The row count after the Rows.Add above is the first key tried, and it is raised until
+            // no current or original event uses it. The added row itself is discarded when
+            // PopulateTimeEventsGrid rebuilds the grid.
+            int keyNumber = m_grdTimedEvents.Rows.Count;
+            ICoreList<PSetIntegrationEvent> currentEvents = m_CurrentParamSet.GetIntegrationEvents<PSetIntegrationEvent>();
+            ICoreList<PSetIntegrationEvent> originalEvents = m_OriginalParamSet.GetIntegrationEvents<PSetIntegrationEvent>();
+            while (currentEvents.Exists(p => p != newPset && p.UsageKey == keyNumber.ToString()) ||
+                   (originalEvents != null && originalEvents.Exists(p => p.UsageKey == keyNumber.ToString())))
+            {
+                keyNumber++;
+            }
+            newPset.UsageKey = keyNumber.ToString();
             PopulateTimeEventsGrid();
 
             int rowIndex = m_grdTimedEvents.Rows.Count - 1;
@@ -348,6 +356,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void DisableEventHandlers()
         {
+            m_cmbBoxShoulderDetection.Click -= new EventHandler(m_cmbBoxShoulderDetection_Click);
+
             m_txtThreshold.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
             m_txtThreshold.Validating -= new CancelEventHandler(TextBox_Validating);
 
@@ -358,12 +368,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_txtPeakWidth.Validating -= new CancelEventHandler(TextBox_Validating);
 
             m_btnAdd.Click -= new EventHandler(m_btnAdd_Click);
+            m_btnDelete.Click -= new EventHandler(m_btnDelete_Click);
 
             m_grdTimedEvents.CellPainting -= new DataGridViewCellPaintingEventHandler(m_grdTimedEvents_CellPainting);
             m_grdTimedEvents.CellValidated -= new DataGridViewCellEventHandler(m_grdTimedEvents_CellValidated);
             m_grdTimedEvents.CellValidating -= new DataGridViewCellValidatingEventHandler(m_grdTimedEvents_CellValidating);
             m_grdTimedEvents.CellErrorTextChanged -= new DataGridViewCellEventHandler(m_grdTimedEvents_CellErrorTextChanged);
             m_grdTimedEvents.SelectionChanged -= new EventHandler(m_grdTimedEvents_SelectionChanged);
+            m_grdTimedEvents.DataError -= new DataGridViewDataErrorEventHandler(m_grdTimedEvents_DataError);
         }
 
         private void PopulateUIControl(PSetGenieIntegratorSettings paramSet) 
