@@ -216,7 +216,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     if (string.IsNullOrEmpty(m_currentAnnotation.FilePath))
                     {
-                        if (string.Compare(Path.GetExtension(imgFilename), ".mol") != 0)
+                        if (string.Compare(Path.GetExtension(imgFilename).ToLower(), ".mol") != 0)
                         {
                             Image image = new Bitmap(imgFilename);
                             m_currentAnnotation.BodyH = image.Height;
@@ -232,7 +232,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         // Size is re-read only when the path really changes. Revalidating the same
                         // path keeps any width, height or scale the user already typed.
-                        if ((string.Compare(m_currentAnnotation.FilePath, imgFilename) != 0 && string.Compare(Path.GetExtension(imgFilename), ".mol") != 0))
+                        if ((string.Compare(m_currentAnnotation.FilePath, imgFilename) != 0 && string.Compare(Path.GetExtension(imgFilename).ToLower(), ".mol") != 0))
                         {
                             Image image = new Bitmap(imgFilename);
                             m_currentAnnotation.BodyH = image.Height;
@@ -421,7 +421,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 string msg = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, "0");
                 m_ChangeProvider.SetError(txtBox, string.Empty);
                 m_WarningProvider.SetError(txtBox, msg);
-                txtBox.Text = m_goodValue;
+                txtBox.Text = lastGoodValueString;
                 m_Timer.Enabled = true;
                 m_Timer.Start();
 
