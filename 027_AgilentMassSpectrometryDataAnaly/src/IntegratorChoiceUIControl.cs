@@ -184,6 +184,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (ResetUIControl())
             {
                 PopulateUIControl();
+                SetIntegratorSelectionUI();
                 CheckForChangesAndSetIcon();
             }
             ((IParamControl)m_RTEIntegratorUIControl2).Reset();
