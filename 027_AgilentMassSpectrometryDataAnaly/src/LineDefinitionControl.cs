@@ -276,8 +276,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         if (m_OriginalPSet != null)
                         {
                             // Remembers whether a set was already on display. If not, the list is
-                            // always filled. If so, it is refilled only when the new current set
-                            // equals the original.
+                            // always filled. If so, it is refilled when a different set is assigned
+                            // or when the new current set equals the original.
                             PSetLineDefinitions tmpPSet = m_CurrentPSet;
                             m_CurrentPSet = referencesSet.CurrentPSet as
                                 PSetLineDefinitions;
@@ -289,7 +289,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 if (tmpPSet != null)
                                 {
                                     //if the displayed PSet is changed by somebody else.
-                                    if (
+                                    if (!ReferenceEquals(tmpPSet, m_CurrentPSet) ||
                                         m_CurrentPSet.Equals(
                                             m_OriginalPSet))
                                     {
