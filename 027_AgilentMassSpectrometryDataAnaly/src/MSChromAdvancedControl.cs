@@ -530,8 +530,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 EnumParameter<IonizationMode> enumParam = paramSet[PSetExtractChrom.KeyIonizationMode] as EnumParameter<IonizationMode>;
                 if (enumParam.RestrictValueToChoices == true)
                 {
-                    // m_ComboIonization_SelectedIndexChanged uses the combo index directly into
-                    // ValueChoices, so the items must keep the order of ValueChoices.
+                    // m_ComboIonization_SelectedIndexChanged maps the combo index back to
+                    // ValueChoices by this order, so the items must keep the order of ValueChoices.
                     IonizationMode[] enumValues = enumParam.ValueChoices;
                     for (int x = 0; x < enumValues.Length; ++x)
                     {
@@ -594,7 +594,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// The combo index is used directly as an index into ValueChoices, without mapping.
+        /// The combo index is mapped to ValueChoices, counting NoIonMode and ElectrosprayIon as the
+        /// single "Any" entry.
         /// </summary>
         private void m_ComboIonization_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -606,7 +607,25 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (enumParam.RestrictValueToChoices == true)
                 {
                     IonizationMode[] enumValues = enumParam.ValueChoices;
-                    m_CurrentParamSet.IonizationMode = enumValues[index];
+                    int item = -1;
+                    bool isAnySourceCounted = false;
+                    for (int x = 0; x < enumValues.Length; ++x)
+                    {
+                        bool isAnySource = enumValues[x] == IonizationMode.NoIonMode || enumValues[x] == IonizationMode.ElectrosprayIon;
+                        if (!isAnySource || !isAnySourceCounted)
+                        {
+                            ++item;
+                        }
+                        if (isAnySource)
+                        {
+                            isAnySourceCounted = true;
+                        }
+                        if (item == index)
+                        {
+                            m_CurrentParamSet.IonizationMode = enumValues[x];
+                            break;
+                        }
+                    }
                 }
                 this.CheckForChangesAndSetIcon();
                 this.ValidateCurrentParameterSet();
