@@ -100,6 +100,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         graphics.ReleaseHdc(hdc);
                     }
+                    using (metafile)
                     if (metafile != null)
                     {
                         using (Graphics g = Graphics.FromImage(metafile))
