@@ -810,6 +810,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         m_CurrentPSet.PModPeakWidthOption = PeakWidthOption.TheoreticalWidth;
                         m_rdBtnPeakHeigth.Enabled = true;
+                        m_rdBtnPeakArea.Enabled = true;
                     }
 
                     else if (radBtn == m_rdBtnUncertainty)
@@ -855,6 +856,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // refresh.
                 if (radBtn != null && radBtn.Checked)
                 {
+                    m_CurrentPSet.AllowHeight = (radBtn == m_rdBtnPeakHeigth);
                     
 
                     CheckForChangesAndSetIcon();
