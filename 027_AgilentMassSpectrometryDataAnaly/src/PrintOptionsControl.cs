@@ -27,6 +27,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private IPSetReportCommand m_CurrentParamSet;
         private PrintDialogFlavor m_dialogFlavor;
         private string m_lastResultOption;  // We store the last result option as it would mark the current parmeter dirty when we chage it to "Chromatograms Above Scale" 
+        private int m_contentsFullHeight;   // Height of the contents group box before any flavor resizes it
 
         /// <summary>
         /// if event value has been rasied.
@@ -484,6 +485,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Measured before any group box is resized so that the same gap can be restored
                 // below the contents box.
                 int bottomDiff = this.m_destinationGroupBox.Top - this.m_contentsGroupBox.Bottom; // Space between contents and destindation
+                if (this.m_contentsFullHeight == 0)
+                {
+                    this.m_contentsFullHeight = this.m_contentsGroupBox.Height;
+                }
                 switch (this.m_dialogFlavor)
                 {
                     case PrintDialogFlavor.PrintAnalysisReport:
@@ -516,7 +521,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         this.m_RadioButtonAllResults.Text = Properties.Resources.AllChromatograms;
                         this.m_RadioButtonHighlightedResults.Text = Properties.Resources.HighlightedChromatograms;
 
-                        this.m_contentsGroupBox.Height -= this.m_spectraLimitRadioBtn.Bottom;
+                        this.m_contentsGroupBox.Height = this.m_contentsFullHeight - this.m_spectraLimitRadioBtn.Bottom;
                         this.m_destinationGroupBox.Top = this.m_contentsGroupBox.Bottom + bottomDiff;
                         break;
 
@@ -530,7 +535,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         this.m_RadioButtonAllResults.Text = Properties.Resources.AllPeaks;
                         this.m_RadioButtonHighlightedResults.Text = Properties.Resources.HighlightedPeaks;
 
-                        this.m_contentsGroupBox.Height -= this.m_spectraLimitRadioBtn.Bottom;
+                        this.m_contentsGroupBox.Height = this.m_contentsFullHeight - this.m_spectraLimitRadioBtn.Bottom;
                         this.m_destinationGroupBox.Top = this.m_contentsGroupBox.Bottom + bottomDiff;
                         break;
 
@@ -544,7 +549,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         this.m_RadioButtonAllResults.Text = Properties.Resources.AllRows;
                         this.m_RadioButtonHighlightedResults.Text = Properties.Resources.HighlightedRows;
 
-                        this.m_contentsGroupBox.Height -= this.m_spectraLimitRadioBtn.Bottom;
+                        this.m_contentsGroupBox.Height = this.m_contentsFullHeight - this.m_spectraLimitRadioBtn.Bottom;
                         this.m_destinationGroupBox.Top = this.m_contentsGroupBox.Bottom + bottomDiff;
                         break;
 
@@ -558,7 +563,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         this.m_RadioButtonAllResults.Text = Properties.Resources.AllSpectra;
                         this.m_RadioButtonHighlightedResults.Text = Properties.Resources.HighlightedSpectra;
 
-                        this.m_contentsGroupBox.Height -= this.m_spectraLimitRadioBtn.Bottom;
+                        this.m_contentsGroupBox.Height = this.m_contentsFullHeight - this.m_spectraLimitRadioBtn.Bottom;
                         this.m_destinationGroupBox.Top = m_contentsGroupBox.Bottom + bottomDiff;
                         break;
 
