@@ -1210,9 +1210,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private void OnPrinterComboDropDown(object sender, EventArgs e)
         {
-            // Refilling on each drop-down picks up printers installed since the last fill. It also
-            // makes the selection described in FillPrinterComboBox.
+            // Refilling on each drop-down picks up printers installed since the last fill. The
+            // selection handler is detached meanwhile and the stored printer is selected again.
+            m_ComboPrinters.SelectedIndexChanged -= OnComboSelectedIndexChanged;
             FillPrinterComboBox();
+            int index = m_ComboPrinters.Items.IndexOf(m_CurrentParamSet.PrinterName);
+            if (index >= 0)
+            {
+                m_ComboPrinters.SelectedIndex = index;
+            }
+            m_ComboPrinters.SelectedIndexChanged += OnComboSelectedIndexChanged;
         }
 
         /// <summary>
