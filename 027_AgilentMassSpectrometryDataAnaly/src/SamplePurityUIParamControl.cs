@@ -785,11 +785,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         SamplePurityAlgorithms[] SupportedAlgorithmToShow = selectedAlgoForQualication.ValueChoices;
 
-                        // The combo index is used directly as an index into ValueChoices, so this
-                        // mapping relies on the combo being filled in ValueChoices order. When the
+                        // The combo index is used as an index into ValueChoices with None left out,
+                        // so this mapping relies on the combo being filled in ValueChoices order. When the
                         // parameter does not restrict to choices, nothing is written here, but the
                         // change check still runs.
-                        this.m_CurrentParamSet.AlgorithmForQualification = (SamplePurityAlgorithms)SupportedAlgorithmToShow[ind];
+                        List<SamplePurityAlgorithms> shownAlgorithms = new List<SamplePurityAlgorithms>(SupportedAlgorithmToShow);
+                        shownAlgorithms.RemoveAll(delegate(SamplePurityAlgorithms algo) { return algo == SamplePurityAlgorithms.None; });
+                        this.m_CurrentParamSet.AlgorithmForQualification = shownAlgorithms[ind];
                     }
                     // CheckBoxClick passes false so that it can run a single change check and
                     // validation after it has finished its own updates.
