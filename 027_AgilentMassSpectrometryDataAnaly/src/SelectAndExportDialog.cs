@@ -143,11 +143,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             get
             {
-                return m_selectAnalysisListControl.Visible;
+                return m_selectAnalysisListControl.SingleSelect;
             }
             set
             {
-                m_selectAnalysisListControl.Visible = value;
+                m_selectAnalysisListControl.SingleSelect = value;
             }
         }
 
