@@ -495,7 +495,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           }
           else
           {
-              Convert.ToDouble(this.cmbFontSize.Text);
+              if (Convert.ToDouble(this.cmbFontSize.Text) <= 0)
+                  throw new FormatException();
               this.m_currentAnnotation.FontSize = float.Parse(this.cmbFontSize.Text);
               m_WarningProvider.SetError(cmbFontSize, string.Empty);
           }
