@@ -548,8 +548,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (i < 0)
                 {
                     // The stored algorithm is not in the allowed list, so index 1 is selected
-                    // instead; this assumes the combo holds at least two entries.
-                    i = DefaultOrdinal;
+                    // instead, or the last entry when the combo holds fewer than two.
+                    i = Math.Min(DefaultOrdinal, m_AllowedAlgorithms.Length - 1);
                 }
                 // find the integrator based on its enum
                 m_cmbIntegrator.SelectedIndex = i;
