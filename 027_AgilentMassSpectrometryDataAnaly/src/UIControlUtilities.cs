@@ -98,11 +98,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 StringBuilder builder = new StringBuilder();
 
                 // The first empty MinMax or center range stops the loop, so later ranges are
-                // dropped and a trailing comma may already be written.
+                // dropped and a trailing separator may already be written.
                 for (int index = 0; index < rangeColl.Count; index++)
                 {
                     // Only the exact types tested here are written, so any other range type adds
-                    // no text but still gets a separating comma.
+                    // no text but still gets a separator.
                     if (rangeColl[index].GetType() == typeof(MinMaxRange))
                     {
                         if (rangeColl[index].IsEmpty())
@@ -146,11 +146,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         builder.Append(asymmRange.Center);
                     }
-                    // A comma follows each entry but the last, whatever the culture's list
-                    // separator, which is what CreateRangeCollection splits on.
+                    // The culture's list separator follows each entry but the last, which is
+                    // what CreateRangeCollection splits on.
                     if (index < rangeColl.Count - 1)
                     {
-                        builder.Append(",");
+                        builder.Append(CultureInfo.CurrentCulture.TextInfo.ListSeparator);
                     }
                 }
                 return builder.ToString();
@@ -174,7 +174,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             for (int index = 0; index < rangeColl.Count; index++)
             {
                 // This overload formats only MinMax and center-width ranges, so ppm and asymmetric
-                // ranges add just a comma.
+                // ranges add just a separator.
                 if (rangeColl[index].GetType() == typeof(MinMaxRange))
                 {
                     if (rangeColl[index].IsEmpty())
@@ -198,7 +198,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (index < rangeColl.Count - 1)
                 {
-                    builder.Append(",");
+                    builder.Append(CultureInfo.CurrentCulture.TextInfo.ListSeparator);
                 }
             }
             return builder.ToString();
