@@ -89,8 +89,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
 		/// puts them into the tab control or UI host panel as appropriate
 		/// </summary>
     protected void UpdateComponent() {
-			// The empty catch below swallows everything, including the MissingAttributeExceptions
-			// thrown here. A failed build still returns, with the dialog half populated.
+			// The catch below passes everything on to the caller, including the MissingAttributeExceptions
+			// thrown here.
 			try {
 				this.SuspendLayout();
         // This resets any earlier ShowButtons value each time the component is rebuilt.
@@ -201,6 +201,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis {
 				UpdateTabIconDisplay();
 			}
 			catch (Exception) {
+				throw;
 			}
 			finally {
 				this.ResumeLayout();
