@@ -1155,14 +1155,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             VProcessStructureActions(dataActionItem, initiatedHere);
 
-            // While paused, a highlighted data update is only recorded for scrolling at Resume and
-            // the rest of the update is skipped.
+            // While paused, a highlighted data update is also recorded for scrolling at Resume.
             if ((DataAction.Data == dataActionItem.Action) && pause)
             {
                 if (dataItem.DisplayPreferences.Highlighted)
                 {
                     m_highlightedItemIdsWhilePaused.Add(dataItem.ItemID);
-                    return;
                 }
                 else if ((MouseTool.AddAnnotation == MouseTool) || (MouseTool.DeltaMassCaliper == MouseTool))
                 {
@@ -4539,6 +4537,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 ldm.Add(temp as DeltaMassCaliper);
                             }
                         }
+                        if (ldm.Count == 0)
+                            return mergedAnnotation;
                         bool hasUniqueAttribute = false;
                         for (int i = 1; i < ldm.Count; i++)
                         {
@@ -4773,7 +4773,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 if (updatedannotation.BodyW != double.PositiveInfinity)
                                 {
                                     if (updatedannotation.LockAspectRatio)
-                                        temp.BodyH = updatedannotation.BodyW * aspectRatio;
+                                    {
+                                        temp.BodyH = updatedannotation.BodyW * temp.BodyH / temp.BodyW;
+                                        temp.BodyW = updatedannotation.BodyW;
+                                    }
                                     else
                                         temp.BodyW = updatedannotation.BodyW;
                                 }
