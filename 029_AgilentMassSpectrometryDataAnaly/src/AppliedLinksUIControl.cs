@@ -291,6 +291,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					PSetSequenceLinks link = SeqLinks[i];
 
 					ListViewItem Item = new ListViewItem(link.LinkName);
+					Item.Tag = i;
 					Item.SubItems.Add(link.StartPosition);
 					Item.SubItems.Add(link.EndPosition);
 
@@ -378,8 +379,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				List<int> selectedIndices = new List<int>(selectedItems);
 				for(int i = 0; i < selectedItems; i++)
 				{
-					selectedIndices.Add(m_lstViewLink.SelectedIndices[i]);
+					selectedIndices.Add((int)m_lstViewLink.SelectedItems[i].Tag);
 				}
+				selectedIndices.Sort();
 					
 				// Removes items from high index to low to avoid the problem with index shifting
 				for(int j = (selectedItems-1); j >= 0 ; j--)
