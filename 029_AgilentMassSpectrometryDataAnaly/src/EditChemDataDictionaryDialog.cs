@@ -228,6 +228,7 @@ namespace  Agilent.MassSpectrometry.DataAnalysis
 				// With errors present the user is only asked whether to close. The default button
 				// is No.
 				result = MessageBox.Show(this, Properties.Resources.DD_Error, this.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Error, MessageBoxDefaultButton.Button2);
+				cancelButton = true;
 				return (result == DialogResult.Yes);
 			}
 
@@ -415,7 +416,7 @@ namespace  Agilent.MassSpectrometry.DataAnalysis
 			foreach (IModificationCategory newCat in newModCat)
 			{
 				IModificationCategory orgCat = this.m_OrgDataDictionary.GetModificationCategory(newCat.ModificationCategoryName);
-				if (false == newCat.ModificationNames.SequenceEqual<string>(orgCat.ModificationNames))
+				if (orgCat == null || false == newCat.ModificationNames.SequenceEqual<string>(orgCat.ModificationNames))
 				{
 					if (modChanges.Length > 0)
 						modChanges += ",";
