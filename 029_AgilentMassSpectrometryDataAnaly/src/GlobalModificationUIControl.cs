@@ -96,14 +96,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 this.m_listViewModifications.Items.Add(lvi);
             }
-            // Selecting the first item fills the amino-acid list through the selection handler,
-            // which is attached only after this method returns; without a parameter set, Apply
-            // would fail.
+            // The selection handler is attached only after this method returns, so it is called
+            // directly to fill the amino-acid list; Apply stays disabled until a parameter set is
+            // given, since without one it would fail.
             if (this.m_listViewModifications.Items.Count > 0)
             {
                 this.m_listViewModifications.Items[0].Selected = true;
                 this.m_listViewModifications.Items[0].EnsureVisible();
             }
+            this.m_listViewModifications_SelectedIndexChanged(this, EventArgs.Empty);
+            this.m_buttonApply.Enabled = false;
         }
 
         private void EnableEventHandlers()
