@@ -482,6 +482,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             // the one recomputed by the dictionary.
                             link = this.m_currentDD.GetLink(text);
                             this.m_textBoxDeltaMass.Text = string.Format("{0:F6}", link.LinkDeltaMass);
+                            this.m_textBoxAvgMass.Text = string.Format("{0:F6}", link.LinkDeltaAvgMass);
                         }
                     }
                     else
@@ -762,7 +763,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             this.m_currentDD.AddLink(link);
                             this.DisableEventHandlers();
                             this.FillOtherControls(e.Label);
-                            this.m_listViewLinks.SelectedItems[0].Text = e.Label;
+                            this.m_listViewLinks.Items[e.Item].Text = e.Label;
+                            this.m_listViewLinks.Items[e.Item].Selected = true;
                             // The item text is set directly above, so the edit is cancelled. This
                             // stops the list view from applying the label a second time.
                             e.CancelEdit = true;
