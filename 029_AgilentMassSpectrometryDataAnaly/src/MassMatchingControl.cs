@@ -421,9 +421,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       }
       else
       {
-        // Only the MS text box and unit combo are passed to ProcessInvalidParameter here.
+        // The MS and MS/MS text boxes and unit combos are passed to ProcessInvalidParameter here.
         UIControlUtilities.ProcessInvalidParameter(m_CurrentParamSet, m_TxtBoxAccuracy, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
         UIControlUtilities.ProcessInvalidParameter(m_CurrentParamSet, m_ComboAccuracyUnit, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
+        UIControlUtilities.ProcessInvalidParameter(m_CurrentParamSet, m_TxtBoxMSMSTolerance, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
+        UIControlUtilities.ProcessInvalidParameter(m_CurrentParamSet, m_ComboMSMSToleranceUnit, m_ErrorProvider, m_ChangeProvider, m_WarningProvider, ref m_ErrorInfo, m_ToolTip);
       }
     }
 
