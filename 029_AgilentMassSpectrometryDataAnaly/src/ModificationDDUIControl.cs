@@ -576,7 +576,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
                 var mod = m_currentDD.GetModification(m_currentModification.ModificationName);
                 // May have been deleted
-                var origMod = m_orgininalDD.GetModification(mod.ModificationName);
+                var origMod = mod == null ? null : m_orgininalDD.GetModification(mod.ModificationName);
                 if (origMod != null)
                 {
 					ClearIcons(m_textBoxLosses);
@@ -1767,8 +1767,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		{
 			var hasFolder = false;
 			var hasMods = false;
-            // Reads the existing selection, not e.NewSelections.
-            foreach (var node in m_ultraTreeProfiles.SelectedNodes)
+            // Reads the selection that is about to take effect.
+            foreach (var node in e.NewSelections)
 			{
 				if (node.Parent == null)
 				{
