@@ -289,7 +289,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 foreach (Agilent.ProteinTools.DataDictionary_Sequence.DigestSeqLocation loc in sampleResult.locations)
                 {
-                    if (sequenceDefinitionUIControl1.objSequenceBox.GetBackColor(loc.SeqStartPosition, loc.SeqEndPosition) == m_ColorReferenceMatch)
+                    if (IsReferenceMatch(refResult, loc.SeqStartPosition, loc.SeqEndPosition))
                     {
                         sequenceDefinitionUIControl1.objSequenceBox.SetCustomTextColor(loc.SeqStartPosition, loc.SeqEndPosition, m_ColorBothMatch);
                     }
@@ -297,7 +297,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         for (int i = loc.SeqStartPosition; i < loc.SeqEndPosition+1; i++)
                         {
-                            if (sequenceDefinitionUIControl1.objSequenceBox.GetBackColor(i, i) == m_ColorReferenceMatch)
+                            if (IsReferenceMatch(refResult, i, i))
                                 sequenceDefinitionUIControl1.objSequenceBox.SetCustomTextColor(i, i, m_ColorBothMatch);
                             else
                                 sequenceDefinitionUIControl1.objSequenceBox.SetCustomTextColor(i, i, m_ColorSampleMatch);
@@ -305,6 +305,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                 }
             }
+        }
+
+        private static bool IsReferenceMatch(ISequenceCoverageResults refResult, int start, int end)
+        {
+            if (refResult == null)
+                return false;
+            for (int i = start; i <= end; i++)
+            {
+                bool found = false;
+                foreach (Agilent.ProteinTools.DataDictionary_Sequence.DigestSeqLocation loc in refResult.locations)
+                {
+                    if (i >= loc.SeqStartPosition && i <= loc.SeqEndPosition)
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+                if (!found)
+                    return false;
+            }
+            return true;
         }
         #endregion
 
