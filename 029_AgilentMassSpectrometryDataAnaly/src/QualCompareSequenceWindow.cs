@@ -60,10 +60,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 foreach (DigestSeqLocation loc in m_ReferenceMatchResult.locations)
                 {
-                    // RichTextBox.Select takes a start and a length, but the second argument here
-                    // is the converted end position. Check ConvertSeqIndexToTxtIndex before
-                    // changing this call.
-                    m_txtSeqWindow.Select(ConvertSeqIndexToTxtIndex(loc.SeqStartPosition), ConvertSeqIndexToTxtIndex(loc.SeqEndPosition));
+                    // RichTextBox.Select takes a start and a length. Positions are 1-based and
+                    // inclusive, so the range runs from Convert(start - 2) to Convert(end - 1), as in
+                    // SetCustomTextColor. Check ConvertSeqIndexToTxtIndex before changing this call.
+                    m_txtSeqWindow.Select(ConvertSeqIndexToTxtIndex(loc.SeqStartPosition - 2), ConvertSeqIndexToTxtIndex(loc.SeqEndPosition - 1) - ConvertSeqIndexToTxtIndex(loc.SeqStartPosition - 2));
                     m_txtSeqWindow.SelectionBackColor = m_ColorReferenceMatch;
                 }
             }
@@ -72,7 +72,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 foreach (DigestSeqLocation loc in m_SampleMatchResult.locations)
                 {
-                    m_txtSeqWindow.Select(ConvertSeqIndexToTxtIndex(loc.SeqStartPosition), ConvertSeqIndexToTxtIndex(loc.SeqEndPosition));
+                    m_txtSeqWindow.Select(ConvertSeqIndexToTxtIndex(loc.SeqStartPosition - 2), ConvertSeqIndexToTxtIndex(loc.SeqEndPosition - 1) - ConvertSeqIndexToTxtIndex(loc.SeqStartPosition - 2));
                     // This colour test only spots overlap because every reference range is painted
                     // before any sample range. If the two loops are swapped, shared regions get
                     // the reference colour, not the overlap colour.
