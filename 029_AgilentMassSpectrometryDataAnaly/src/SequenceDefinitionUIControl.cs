@@ -995,7 +995,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 this.SelectedChain = this.m_cmbChain.SelectedIndex;
                 ((PSetSequenceDefinition)m_CurrentSeqDef).ActiveChainIndex = SelectedChain;
-                ChainChanged(sender, e);
+                if (ChainChanged != null)
+                {
+                    ChainChanged(sender, e);
+                }
 
                 string sequence = m_CurrentSeqDef.ChainSequences[objSequenceBox.CurrentChainIndex];
 
