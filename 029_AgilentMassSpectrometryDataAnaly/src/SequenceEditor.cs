@@ -638,9 +638,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			try
 			{
 				// This flag makes ShowDialogControls pass the sub-sequence search set into the
-				// dialog; the dialog clears it only when it returns OK.
+				// dialog; it is cleared once the dialog returns, whatever the result.
 				m_flagMassSubsequence = true;
 				DialogResult dlgResult = ShowDialogControls(false);
+				m_flagMassSubsequence = false;
 				if (dlgResult == DialogResult.OK)
 				{
 					m_sequenceDefinitionUIControl1.SubSequenceSearch = m_arrMassSubsequence[1] as IPSetSubSequenceSearch;
