@@ -550,6 +550,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					// index is also its combo index.
 					int index = this.m_DataItem1.IndexOf(dataItem);
 					this.m_cmbSequenceList.SelectedIndex = index;
+					this.m_SelectedSeqDefIndex = index;
 				}
 			}
 			this.m_cmbSequenceList.SelectedIndexChanged +=new EventHandler(m_cmbSequenceList_SelectedIndexChanged);
@@ -738,6 +739,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				m_flagMassSubsequence = true;
 				dlgResult = ShowDialogControls(true);
+				m_flagMassSubsequence = false;
 				if (dlgResult == DialogResult.OK)
 				{
 					this.sequenceDefinitionUIControl1.SubSequenceSearch = m_arrMassSubsequence[1] as IPSetSubSequenceSearch;
@@ -937,8 +939,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 						if (m_flagMassSubsequence == true)
 						{
 							m_arrMassSubsequence = dlgSettings.massSubsequence;
-							// The flag is reset only on OK; after a cancel it stays set and the
-							// next dialog opens in subsequence mode.
+							// The flag is also reset by the caller after the dialog closes,
+							// whatever the result.
 							m_flagMassSubsequence = false;
 						}
 					}
