@@ -254,11 +254,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if (link.StartPosition.Substring(0, 1) == chainID)
                 {
                     string linkNo = link.StartPosition.Substring(1);
-                    if (linkNo == "^" || linkNo == "$")
-                        continue;
-                    int startPos = int.Parse(linkNo);
-                    if (startPos > nSartIndex)
+                    if (linkNo != "^" && linkNo != "$" && int.Parse(linkNo) > nSartIndex)
                     {
+                        int startPos = int.Parse(linkNo);
                         if (IsTextAddded)
                             startPos = startPos + nOffset;
                         else
@@ -333,8 +331,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 bool bDeleted = false;
                 if (link.StartPosition.Substring(0, 1) == chainID)
                 {
-                    int linkStartPos = int.Parse(link.StartPosition.Substring(1));
-                    if (linkStartPos > nFromIndex && linkStartPos <= nToIndex)
+                    int linkStartPos;
+                    if (int.TryParse(link.StartPosition.Substring(1), out linkStartPos) && linkStartPos > nFromIndex && linkStartPos <= nToIndex)
                     {
                         linkCollection.RemoveAt(i);
                         iCount = linkCollection.Count;
@@ -345,8 +343,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     if (link.EndPosition.Substring(0, 1) == chainID)
                     {
-                        int linkEndPos = int.Parse(link.EndPosition.Substring(1));
-                        if (linkEndPos > nFromIndex && linkEndPos <= nToIndex)
+                        int linkEndPos;
+                        if (int.TryParse(link.EndPosition.Substring(1), out linkEndPos) && linkEndPos > nFromIndex && linkEndPos <= nToIndex)
                         {
                             linkCollection.RemoveAt(i);
                             iCount = linkCollection.Count;
@@ -1222,7 +1220,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {                    
                     int nIndex = ConvertTxtIndexToSeqIndex(index);
                     String chainId = m_sequenceData.Chains[CurrentChainIndex].Substring(0, 1);
-                    String sStrPos = chainId + Convert.ToString(nIndex);
+                    String sStrPos = chainId + Convert.ToString(nIndex + 1);
                     m_curtooltip = string.Empty;
                     // A negative index is the N-term label. An index past the sequence length, but
                     // still inside the text, is the C-term label.
@@ -2840,10 +2838,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				length = m_txtSeqWindow.SelectionLength;
 
 				// With no selection, copy takes the whole sequence. It is bounded by the first and
-				// last occurrence of the end residues in the text.
+				// last residues in the text, outside the terminal labels.
 				if(length == 0) //length = 0 means last line is selected
 				{
-					startIndex = m_txtSeqWindow.Text.IndexOf(m_stringSequence[0]);
+					startIndex = m_txtSeqWindow.Text.IndexOf(m_stringSequence[0], m_txtboxWordSize);
 				}
 				seqIndex = ConvertTxtIndexToSeqIndex(startIndex);
 				endIndex = startIndex + length;
@@ -2851,7 +2849,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				if(length == 0)// for last line selection
 				{
 					lastChar = m_stringSequence[m_stringSequence.Length -1];
-					endIndex = m_txtSeqWindow.Text.LastIndexOf(lastChar) + 1;
+					endIndex = m_txtSeqWindow.Text.LastIndexOf(lastChar, ConvertSeqIndexToTxtIndex(m_stringSequence.Length - 2)) + 1;
 				}
 				int seqEndIndex = ConvertTxtIndexToSeqIndex(endIndex);
 				seqCharLength = seqEndIndex - seqIndex;
@@ -3059,11 +3057,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				if(link.StartPosition.Substring(0,1) == chainID)
 				{
 					string linkNo = link.StartPosition.Substring(1);
-					if(linkNo == "^" || linkNo == "$") continue;
-					int startPos = int.Parse(linkNo);
-					if(startPos > startIndex)
+					if(linkNo != "^" && linkNo != "$" && int.Parse(linkNo) > startIndex)
 					{
-						startPos = startPos + offset;
+						int startPos = int.Parse(linkNo) + offset;
 						link.StartPosition = chainID + startPos.ToString();
 					}
 				}
@@ -3224,6 +3220,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 int index = 0;
                 arrEmfNames = new string[numEmf +1];
+                Brush blueBrush = new SolidBrush(System.Drawing.Color.Blue);
+                Brush foreBrush = new SolidBrush(this.ForeColor);
                 for (int loop = 0; loop <= numEmf; loop++)
                 {
                     if (index >= arrSequence.Length)
@@ -3258,10 +3256,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             Color newColor;
                             Font newfont;
                             GetStyle(index, chain, out newColor, out newfont);
+                            Brush newBrush = new SolidBrush(newColor);
                             if (i == 0)
                             {
                                 int numVal = index + 1;
-                                metaFileGraphics.DrawString(numVal.ToString(), drawFont, new SolidBrush(System.Drawing.Color.Blue), pointf);
+                                metaFileGraphics.DrawString(numVal.ToString(), drawFont, blueBrush, pointf);
                                 pointf.X = pointf.X + (drawFont.Size * 6);
                                 // Each row starts with its first residue number in six cells, and
                                 // i jumps forward to match.
@@ -3270,11 +3269,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             //For the first one contains N-term
                             if (loop == 0 && j == 0 && i == 6)
                             {
-                                metaFileGraphics.DrawString(this.m_stringNterm, newfont, new SolidBrush(newColor), pointf);
+                                metaFileGraphics.DrawString(this.m_stringNterm, newfont, newBrush, pointf);
                                 pointf.X = pointf.X + (drawFont.Size * 2 * 6);
                                 i = i + 6;
                             }
-                            metaFileGraphics.DrawString(arrSequence[index].ToString(), newfont, new SolidBrush(newColor), pointf);
+                            metaFileGraphics.DrawString(arrSequence[index].ToString(), newfont, newBrush, pointf);
+                            newBrush.Dispose();
+                            if (newfont != this.Font)
+                                newfont.Dispose();
                             // A digest cut is drawn as a blue bar after the residue, and not after
                             // the last residue.
                             if (index + 1 != arrSequence.Length && -1 < IsDigestPresentAfter(chain, index + 1))
@@ -3283,7 +3285,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 dPoint.X += (int)drawFont.Size;
                                 newColor = System.Drawing.Color.Blue;
                                 newfont = new Font(drawFont, FontStyle.Bold);
-                                metaFileGraphics.DrawString("|", newfont, new SolidBrush(newColor), dPoint);
+                                metaFileGraphics.DrawString("|", newfont, blueBrush, dPoint);
+                                newfont.Dispose();
                             }
                                 
                             // An extra cell after every fifth residue gives the groups of five
@@ -3299,7 +3302,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             if (i == (numOfLetters - 1))
                             {
                                 int val = index;
-                                metaFileGraphics.DrawString(val.ToString(), drawFont, new SolidBrush(System.Drawing.Color.Blue), pointf);
+                                metaFileGraphics.DrawString(val.ToString(), drawFont, blueBrush, pointf);
                                 if (endPt.X == 0)
                                     endPt.X = pointf.X;
                             }
@@ -3320,16 +3323,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 }
                                 if (i == (numOfLetters - 1))
                                 {
-                                    metaFileGraphics.DrawString(index.ToString(), drawFont, new SolidBrush(System.Drawing.Color.Blue), pointf);
+                                    metaFileGraphics.DrawString(index.ToString(), drawFont, blueBrush, pointf);
                                     pointf.X = 5;
                                     pointf.X = pointf.X + (drawFont.Size * 6);
                                     i = 6;
                                     pointf.Y = pointf.Y + drawFont.Height;
-                                    metaFileGraphics.DrawString(this.m_stringCterm, drawFont, new SolidBrush(this.ForeColor), pointf);							
+                                    metaFileGraphics.DrawString(this.m_stringCterm, drawFont, foreBrush, pointf);
                                 }
                                 else 
                                 {
-                                    metaFileGraphics.DrawString(this.m_stringCterm, drawFont, new SolidBrush(this.ForeColor), pointf);
+                                    metaFileGraphics.DrawString(this.m_stringCterm, drawFont, foreBrush, pointf);
                                     i = i + 6;
                                     pointf.X = pointf.X + (drawFont.Size * 2 * 6);
                                     if (endPt.X == 0)
@@ -3339,7 +3342,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     }
                                     else
                                         pointf.X = endPt.X;
-                                    metaFileGraphics.DrawString(index.ToString(), drawFont, new SolidBrush(System.Drawing.Color.Blue), pointf);
+                                    metaFileGraphics.DrawString(index.ToString(), drawFont, blueBrush, pointf);
                                 }
                                 break;
                             }
@@ -3351,6 +3354,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     metafile.Dispose();
                 }
                 graphics.ReleaseHdc(hdc);
+                blueBrush.Dispose();
+                foreBrush.Dispose();
+                graphics.Dispose();
+                drawFont.Dispose();
                 return arrEmfNames;
             }
             return new string[0];
