@@ -527,6 +527,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				SetErrorIcon( where );
 			}
+			catch ( OverflowException )
+			{
+				SetErrorIcon( where );
+			}
 		}
 
 		#region Control Events
