@@ -299,14 +299,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_MzDataWriter.WriteEndElement();
             this.m_MzDataWriter.WriteStartElement("dataProcessing");
             this.m_MzDataWriter.WriteStartElement("software");
-            // The unboxing cast requires an AcqTime row holding a DateTime. A null result, from a
-            // missing table or row, throws NullReferenceException. A DBNull value throws
-            // InvalidCastException.
-            System.DateTime acqTime = (System.DateTime)GetTypedSampleValue("AcqTime");
+            // The AcqTime value is written only when it holds a DateTime. A missing table or row,
+            // or a DBNull value, leaves completionTime out.
+            object acqTimeValue = GetTypedSampleValue("AcqTime");
             string strformat = "s";
             // The "s" format gives a sortable yyyy-MM-ddTHH:mm:ss value with no time zone offset.
-            strTemp = acqTime.ToString(strformat, CultureInfo.InvariantCulture);
-            this.m_MzDataWriter.WriteAttributeString("completionTime", strTemp);
+            if (acqTimeValue is System.DateTime)
+            {
+                strTemp = ((System.DateTime)acqTimeValue).ToString(strformat, CultureInfo.InvariantCulture);
+                this.m_MzDataWriter.WriteAttributeString("completionTime", strTemp);
+            }
             this.m_MzDataWriter.WriteElementString("name", this.m_AssemblyName);
             this.m_MzDataWriter.WriteElementString("version", this.m_AssemblyVersion);
             this.m_MzDataWriter.WriteElementString("comments", "");
