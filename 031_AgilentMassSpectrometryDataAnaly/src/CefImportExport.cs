@@ -58,7 +58,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             : this()
         {
             CompoundList = compoundList;
-            m_bRTOverride = bRTOverride;
+            m_bRTOverrideRequested = bRTOverride;
         }
 
         public CefImportExport(IList<ICpdResult> cpdResultList)
@@ -131,34 +131,41 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             }
 
+            m_bRTOverride = m_bRTOverrideRequested;
             XmlTextWriter W = new XmlTextWriter(filePath, Encoding.UTF8);
-            W.Formatting = Formatting.Indented;
-            W.IndentChar = ' ';
-            W.Indentation = 2;
-
-            W.WriteStartElement("CEF");
-            W.WriteAttributeString("version", m_version);
-
-            W.WriteStartElement("CompoundList");
-            int compoundCount = m_cpdResultList.Count;
-            for (int n = 0; n < compoundCount; n++)
+            try
             {
-                // On cancel, the method returns without closing the writer, leaving the file open
-                // and the XML unterminated.
-                if ((m_CancelIndicator != null) && (m_CancelIndicator.Cancel)) return;
-                // Reports a percentage from 1 to 100, for example compound 3 of 8 gives 37; the
-                // loop does not run for an empty list, so no progress event is fired and no
-                // division by zero can happen.
-                NotifyFunctionProgress(ProgressStage.INSPECTING_RESULTS, string.Empty, ((n + 1) * 100 / compoundCount));
+                W.Formatting = Formatting.Indented;
+                W.IndentChar = ' ';
+                W.Indentation = 2;
 
-                WriteCpdResult(m_cpdResultList[n], W);
+                W.WriteStartElement("CEF");
+                W.WriteAttributeString("version", m_version);
+
+                W.WriteStartElement("CompoundList");
+                int compoundCount = m_cpdResultList.Count;
+                for (int n = 0; n < compoundCount; n++)
+                {
+                    // On cancel, the method returns early; the writer is closed below, which
+                    // also ends any open elements.
+                    if ((m_CancelIndicator != null) && (m_CancelIndicator.Cancel)) return;
+                    // Reports a percentage from 1 to 100, for example compound 3 of 8 gives 37; the
+                    // loop does not run for an empty list, so no progress event is fired and no
+                    // division by zero can happen.
+                    NotifyFunctionProgress(ProgressStage.INSPECTING_RESULTS, string.Empty, ((n + 1) * 100 / compoundCount));
+
+                    WriteCpdResult(m_cpdResultList[n], W);
+                }
+                W.WriteEndElement(); // CompoundList
+
+                W.WriteEndElement(); // CEF
+
+                W.Flush();
             }
-            W.WriteEndElement(); // CompoundList
-
-            W.WriteEndElement(); // CEF
-
-            W.Flush();
-            W.Close();
+            finally
+            {
+                W.Close();
+            }
         }
 
         public void Import(string filePath)
@@ -930,9 +937,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.RETENTIONTIME, W, "rt");
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.PEAKSTARTTIME, W, "rts");
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.PEAKENDTIME, W, "rte");
-                    // Width is written with the current culture's number format, unlike the
-                    // culture-independent values of the other attributes.
-                    W.WriteAttributeString("rtw", p.WidthInMinutes.ToString());
+                    // Width is written with the invariant culture's number format.
+                    W.WriteAttributeString("rtw", p.WidthInMinutes.ToString(CultureInfo.InvariantCulture));
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.A, W, "a");
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.SNRATIO, W, "sn");
                     WriteResultAttrAsXmlAttr(peak, ResultAttribute.PURITY, W, "purity");
@@ -958,8 +964,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private static void WriteLocation(ICompound compound, XmlTextWriter W)
         {
             W.WriteStartElement("Location");
-            // m_bRTOverride is static, so building one instance with the override turns it on for
-            // every later export until another instance sets it again.
+            // m_bRTOverride is static; Export sets it from the exporting instance before writing.
             if (m_bRTOverride)
             {
                 WriteResultAttrAsXmlAttr(compound, ResultAttribute.MonoisotopicMass, W, "m");
@@ -1293,9 +1298,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                // A SequenceType value other than the three recognised ones reaches the switch
-                // below without opening an element, and the final WriteEndElement then closes the
-                // caller's element.
+                // A SequenceType value other than the three recognised ones is handled by the
+                // default case of the switch below, which writes nothing.
                 return false;
             }
 
@@ -1329,6 +1333,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     W.WriteEndElement(); // protein
                     W.WriteEndElement(); // protein list
                     break;
+                default:
+                    return false;
             }                        
             W.WriteEndElement();
             return true;
@@ -1529,6 +1535,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private static string FINDBYFORMULA = BaseUtilities.GetEnumString(CpdMiningAlgorithm.FindByFormula, true);
         private static IAcqMetaData m_hackMetaData = null;
         private static bool m_bRTOverride = false;
+        private bool m_bRTOverrideRequested = false;
         #endregion
     }
 }
