@@ -87,7 +87,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             info.AddValue(toAdd + "m_posSpecFilter", m_posSpecFilter);
             info.AddValue(toAdd + "m_negSpecFilter", m_negSpecFilter);
             info.AddValue(toAdd + "m_dataSource", m_dataSource);
-            info.AddValue(toAdd + "m_integratorParams", m_integratorParams);
+            info.AddValue(toAdd + "m_integratorParams", IntegratorParameters);
             info.AddValue(toAdd + "m_psetSmoothing", m_psetSmoothing);
             info.AddValue(toAdd + "m_posMsMsScanInfo", m_posMsMsScanInfo);
             info.AddValue(toAdd + "m_negMsMsScanInfo", m_negMsMsScanInfo);
@@ -260,15 +260,22 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             if (version >= 6)
             {
-                // These empty lists last only if GetValue returns. A missing key throws to the
-                // outer catch and leaves the field as it was when that exception occurs.
+                // These empty lists last only if GetValue returns. A missing key sets the field
+                // to null.
                 m_PosIonTargets = new List<IonSpeciesTarget>();
                 m_NegIonTargets = new List<IonSpeciesTarget>();
 
-                // The writer omits each list when it is null, so a stream with a null positive
-                // list throws here and the negative list is never read.
-                m_PosIonTargets = (List<IonSpeciesTarget>)info.GetValue(toAdd + "m_PosIonTargets", typeof(List<IonSpeciesTarget>));
-                m_NegIonTargets = (List<IonSpeciesTarget>)info.GetValue(toAdd + "m_NegIonTargets", typeof(List<IonSpeciesTarget>));
+                // The writer omits each list when it is null, so each list is read on its own.
+                try
+                {
+                    m_PosIonTargets = (List<IonSpeciesTarget>)info.GetValue(toAdd + "m_PosIonTargets", typeof(List<IonSpeciesTarget>));
+                }
+                catch { m_PosIonTargets = null; }
+                try
+                {
+                    m_NegIonTargets = (List<IonSpeciesTarget>)info.GetValue(toAdd + "m_NegIonTargets", typeof(List<IonSpeciesTarget>));
+                }
+                catch { m_NegIonTargets = null; }
             }
 
             }
