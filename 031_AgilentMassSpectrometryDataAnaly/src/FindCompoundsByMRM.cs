@@ -759,7 +759,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							{
 								SetPeakList (cgram, p);
 
-								if (mrmCpdInfo.Chromatogram != null)
+								if (mrmCpdInfo.Chromatogram != null && mrmCpdInfo.Chromatogram.PeakList != null)
 								{
 									// this peaklist is in CDA decimal minutes.
 									IPeakList peaks = mrmCpdInfo.Chromatogram.PeakList.Clone();
