@@ -568,7 +568,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
             IUnitsConverter converter = dataAccess.AcquisitionMetaData;
-            FXDataBase.UnitConverterDelayChange(ref converter, 0);
+            double converterDelay = FXDataBase.UnitConverterDelayChange(ref converter, 0.0);
 
             #endregion
 
@@ -651,6 +651,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 returnList.Add(dataObject);
             }
+
+            if (delayChanged)
+            {
+                dataAccess.UpdateDelayInformation(new PSetDeviceDelayInfo(deviceType, 1, msDeviceDelay));
+            }
+            if (unitsChanged)
+            {
+                dataAccess.SetUnitValue(origUnits);
+            }
+            FXDataBase.UnitConverterDelayRestore(converter, converterDelay);
 
             return returnList;
         }
@@ -1786,9 +1796,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     findPeaks.FindPeaks(PositiveSpectrum, parameters, ref peaks);
                     // Findpeaks returns a sorted peaklist
                     int index = peaks.NearestPeak(ResultAttribute.Height, val, ClosestType.X);
-                    // Abundance is set only when NearestPeak returns an index above zero.
+                    // Abundance is set only when NearestPeak returns an index of zero or above.
                     // Otherwise it keeps its earlier value.
-                    if (index > 0)
+                    if (index >= 0)
                     {
                         cpdInfo.Compound.Abundance = peaks[index].Height;
                     }
