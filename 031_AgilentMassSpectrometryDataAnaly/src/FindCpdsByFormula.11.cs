@@ -658,9 +658,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         // must parse as a formula, otherwise Molecule.Parse fails for the whole worklist.
         if (IsSimpleNumber(text))
           {
-          // The number is parsed with the UI culture even though IsSimpleNumber accepts only the
-          // invariant '.'.
-          double target = Convert.ToDouble(text, CultureInfo.CurrentUICulture);
+          // The number is parsed with the invariant culture, matching the invariant '.' that
+          // IsSimpleNumber accepts.
+          double target = Convert.ToDouble(text, CultureInfo.InvariantCulture);
           tgt.NeutralMass = target;
           tgt.TargetType = TargetType.NeutralMass;
           }
