@@ -395,12 +395,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         // Scores only peaks whose time range overlaps the candidate's range. Peaks
                         // that merely touch at an edge count as not overlapping. Peaks outside the
-                        // range keep whatever coelutionScore they already held, possibly from an
-                        // earlier candidate.
+                        // range get a coelutionScore of 0 for this candidate.
                         if (!(peak.pk.StartX >= itemsWithinRTLimit[index].pk.EndX || peak.pk.EndX <= itemsWithinRTLimit[index].pk.StartX))
                         {
                             peak.coelutionScore = ComputeCoelutionScore(itemsWithinRTLimit[index].pk.StartX,
                                 itemsWithinRTLimit[index].pk.EndX,timeValue, yValue, peak.eic);
+                        }
+                        else
+                        {
+                            peak.coelutionScore = 0;
                         }
                     }
 
@@ -559,15 +562,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
 
-            // Picks peaks with the candidate's m/z whose start and end both differ from the
-            // candidate's. The candidate's own peak is therefore excluded, and the first such peak
+            // Picks peaks with the candidate's m/z whose start and end both match the
+            // candidate's. The candidate's own peak is therefore included, and the first such peak
             // in mzPkLists becomes refIonMZPk. If none exists, the result is empty.
             var idxLists =
             from sp in mzPkLists.Select((value, indx) => new { value, indx })
             where
                         sp.value.mz == refIonPkCandidate.mz &&
-                        sp.value.pk.StartX != refIonPkCandidate.pk.StartX &&
-              sp.value.pk.EndX != refIonPkCandidate.pk.EndX
+                        sp.value.pk.StartX == refIonPkCandidate.pk.StartX &&
+              sp.value.pk.EndX == refIonPkCandidate.pk.EndX
             select sp.indx;
 
 
