@@ -599,14 +599,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         IChromatogram eicForFi_filtered = null;
                         try
                             {
-                            // If building the EIC fails, eicForFi_filtered stays null and is still
-                            // added to FxDataList below.
+                            // If building the EIC fails, the fragment is marked unconfirmed and
+                            // skipped.
                             eicForFi_filtered = CreateEic(extractedChromData[j], pkListFrag, CpdAllIonsBinMap[i].cpd.CompoundNumber);
 
                             }
                         catch (Exception)
                             {
                             consolidatedfragIonList[j].ionConfirmed = false;
+                            continue;
                             }
 
                         ConvertAllIonsFXDataToAppUnitsDelayTime(eicForFi_filtered);
