@@ -249,7 +249,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     consolidatedfragIonList[i].notes += BaseUtilities.GetResourceString("AllIons_SplitPeak");
                 }
 
-                if (mzListtargetPks[maxIndex].bGoodPkSymmetry && consolidatedfragIonList[i].notes == string.Empty)
+                if (!mzListtargetPks[maxIndex].bGoodPkSymmetry && consolidatedfragIonList[i].notes == string.Empty)
                 {
                     consolidatedfragIonList[i].notes += BaseUtilities.GetResourceString("AllIons_BadSymmetry");
                 }
