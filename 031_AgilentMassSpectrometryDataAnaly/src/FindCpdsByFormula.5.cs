@@ -153,6 +153,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         continue;
                     }
                 }
+                if (fragIonsInLib == null)
+                    continue;
                 foreach (double library_mz in fragIonsInLib)
                 {
                     double mz = (double)library_mz;
