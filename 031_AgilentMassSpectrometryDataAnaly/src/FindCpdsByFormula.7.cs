@@ -116,12 +116,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				if (msResultExtraction || partialMsResultExtraction)
 				{
 					// EIC or spectrum extraction needs m/z ranges and integrator parameters;
-					// spectra derived from the peak-spectrum parameters also need at least one
-					// stored spectrum filter.
+					// spectra without a stored spectrum filter are rebuilt from the peak-spectrum
+					// parameters below.
 					if ((fbfResultOptions.MzRangeCollection == null)
-						|| ((fbfResultOptions.PosSpecFilter == null && fbfResultOptions.NegSpecFilter == null
-						&& fbfResultOptions.PSetAPSE != null)
-						|| (fbfResultOptions.IntegratorParameters == null)))
+						|| (fbfResultOptions.IntegratorParameters == null))
 					{
 						UserMessage e = new UserMessage(0, string.Empty, ProgramModule.CCCoreCtrls,
 							FindCpdsMessages.Cannot_Extract_Complete_Result_Set);
@@ -130,8 +128,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				}
 
 
-				bool msHEnergyResultExtraction = ((type & CpdDataObjectType.FragIonFormulaChroms) > 0);
-				bool chromHEnergyResultExtraction = ((type & CpdDataObjectType.MsHighECorrection) > 0);
+				bool msHEnergyResultExtraction = ((type & CpdDataObjectType.MsHighECorrection) > 0);
+				bool chromHEnergyResultExtraction = ((type & CpdDataObjectType.FragIonFormulaChroms) > 0);
 
 				bool cleanMsResultExtraction = false;  // clean ms review
 				// Cleaned high-energy spectra are only offered when at least one fragment ion was
@@ -307,7 +305,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							posEic = ReextractEIC(dataAccess, fbfResultOptions, IonPolarity.Positive);
 							eic = posEic;
 							if (fbfResultOptions.ManualEICRange != null)
-								chromPeaks = IntegrateEICManually(eic, integrator, new RangeCollection() { fbfResultOptions.ManualEICRange });
+								chromPeaks = posChromPeaks = IntegrateEICManually(eic, integrator, new RangeCollection() { fbfResultOptions.ManualEICRange });
 							else
 							{
 								chromPeaks = posChromPeaks = integrator.FindChromPeaks(findPeaksParameters, posEic);
@@ -325,7 +323,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							negEic = ReextractEIC(dataAccess, fbfResultOptions, IonPolarity.Negative);
 							eic = negEic;
 							if (fbfResultOptions.ManualEICRange != null)
-								chromPeaks = IntegrateEICManually(eic, integrator, new RangeCollection() { fbfResultOptions.ManualEICRange });
+								chromPeaks = negChromPeaks = IntegrateEICManually(eic, integrator, new RangeCollection() { fbfResultOptions.ManualEICRange });
 							else
 							{
 								chromPeaks = negChromPeaks = integrator.FindChromPeaks(findPeaksParameters, negEic);
@@ -419,6 +417,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								var findPeaksParameter = daToBDAConversion.ToBdaPeakSpectrumParameters(bdaFilter, filter, posEic, posChromPeaks, (int)0);
 								var specDatas = bda.ReadSpectrum(findPeaksParameter);
 								bdaPosCompleteMassSpec = specDatas[0];
+								// The filter used for this spectrum is stored back on the details
+								// so later requests can read the positive spectrum directly.
+								fbfResultOptions.PosSpecFilter = bdaPosCompleteMassSpec.SpecFilter;
 							}
 							if (bdaPosCompleteMassSpec != null)
 							{
@@ -511,9 +512,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							}
 						}
 
-						// The peak-spectrum parameters are cleared once spectra have been read,
-						// which removes this compound's details from the rebuild path on later
-						// requests.
+						// The peak-spectrum parameters are cleared once spectra have been read;
+						// later requests read the spectrum filters stored above.
 						fbfResultOptions.PSetAPSE = null;
 					}
 
