@@ -732,7 +732,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // malformed, or the range falls outside the data.
             y1 = y2 = 0.0;
 
-            if (cgram == null || cgram.XArray == null || cgram.XArray.Length != cgram.YArray.Length)
+            if (cgram == null || cgram.XArray == null || cgram.XArray.Length != cgram.YArray.Length || cgram.XArray.Length == 0)
                 return;
 
             double[] xa = cgram.XArray;
