@@ -522,10 +522,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     }
                                     else
                                     {
-                                        // results is added here without a null check. This branch
-                                        // is reached when the best polarity is positive and
-                                        // alternateResult was set.
-                                        massSpec.ResultList.Add(results);
+                                        // results is added here only when it was set. This branch
+                                        // is reached when the best polarity is positive.
+                                        if (results != null)
+                                            massSpec.ResultList.Add(results);
                                     }
                                 }
 
@@ -551,7 +551,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     }
                                     else
                                     {
-                                        rawSpec.ResultList.Add(results);
+                                        if (results != null)
+                                            rawSpec.ResultList.Add(results);
                                     }
                                 }
 
