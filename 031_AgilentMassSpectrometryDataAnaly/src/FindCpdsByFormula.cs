@@ -318,6 +318,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     {
                         flagIdx = cpd.TgtFlagString.IndexOf(s_DisQualified); ;
                         cpd.TgtFlagString = cpd.TgtFlagString.Remove(flagIdx, s_DisQualified.Length);
+                        if (cpd.TgtFlagString.Length == 0)
+                        {
+                            cpd.TgtFlagString = s_Qualified;
+                            cpd.TgtFlagSeverity = TgtFlagSeverity.NONE;
+                        }
                     }
 
                     // The Qualified flag is added only when the string already holds some other
