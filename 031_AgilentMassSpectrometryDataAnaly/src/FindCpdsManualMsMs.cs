@@ -121,7 +121,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
             // Determine whether we are extracting a library or not
-            if(localParams.FindCpdsPSet.GenerateLibrarySpectra)
+            if(localParams.FindCpdsPSet != null && localParams.FindCpdsPSet.GenerateLibrarySpectra)
             {
                 // Library mode skips the whole targeted search. It returns a single result holding
                 // one cleaned spectrum per nonzero collision energy.
@@ -190,7 +190,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 List<double> endAllowedRangesInMinutes = new List<double>();
 
                 IPSetRangeCollection rangeCollectionPSet = iFindPksParams.ParameterSetByType(typeof(PSetTimeRangeCollection)) as IPSetRangeCollection;
-                DataUnit rcUnitType = rangeCollectionPSet.Ranges.DataUnit;
+                DataUnit rcUnitType = (rangeCollectionPSet != null) ? rangeCollectionPSet.Ranges.DataUnit : DataUnit.Minutes;
 
                 RangeCollection masterRangeList;
                 if ( rangeCollectionPSet != null && rangeCollectionPSet.UseRanges && rangeCollectionPSet.Ranges.Count > 0 )
@@ -1109,6 +1109,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     cgramMzFilter.SetEmpty();
                     cgramMzFilter.Add(cgramMz);
                     extractFilter.MzOfInterestFilter = cgramMzFilter;
+                    extractFilter.CollisionEnergy.SetEmpty();
                     // The scan-type setup can change other filter fields, so polarity is set again
                     // after it.
                     FilterPropagator.SetupExtractChromForMSScanType (extractFilter, cpdInfo.ScanType);
