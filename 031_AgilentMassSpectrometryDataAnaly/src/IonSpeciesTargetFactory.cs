@@ -410,8 +410,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             issTarget.SpeciesString = String.Format(CultureInfo.InvariantCulture,
                                 "{0}[-{1}]", speciesTarget.SpeciesString, neutralLossFormula);
                             // Loss targets take their mz from the parent minus the monoisotopic
-                            // mass of the loss, without dividing by charge.
-                            issTarget.LowestMz = speciesTarget.LowestMz - neutralLossMolecule.MonoisotopicMass;
+                            // mass of the loss divided by the charge.
+                            issTarget.LowestMz = speciesTarget.LowestMz - neutralLossMolecule.MonoisotopicMass / Math.Max(1, Math.Abs(speciesTarget.Z));
                             issTarget.BaseMz = issTarget.LowestMz; // bandments are corrected inside of mscalc method
                             issTarget.AbsMzToleranceMultiplier = speciesTarget.AbsMzToleranceMultiplier; // inherit from parent.
                             issTarget.Z = speciesTarget.Z;
