@@ -470,6 +470,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                         case "KEGG ID":
                                             c.KeggId = val;
                                             break;
+                                        case "LIPID ID":
                                         case "Lipid ID":
                                             c.LipidId = val;
                                             break;
@@ -732,16 +733,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             replacements.Add(ResultAttribute.DbScore, ResultAttribute.NeutralFormulaUIS);
             replacements.Add(ResultAttribute.MfgScore, ResultAttribute.NeutralFormulaMFG);
             bool found = false;
-            // The formula attribute comes from the first score attribute that is both supported
-            // and valued, tried in the order the keys were added: overall, target, database, then
-            // formula generation.
+            // The formula attribute is the neutral formula mapped to the first score attribute
+            // that is both supported and valued, tried in the order the keys were added: overall,
+            // target, database, then formula generation.
             foreach (ResultAttribute attr in attrNames.Keys)
             {
                 if (compound.SupportedAttributes.Contains(attr))
                 {
                     if (compound.HasValue(attr))
                     {
-                        WriteResultAttrAsXmlAttr(compound, attr, W, "formula");
+                        WriteResultAttrAsXmlAttr(compound, replacements[attr], W, "formula");
                         found = true;
                         break;
                     }
@@ -924,7 +925,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     W.WriteEndElement(); // Protein List
                     break;
                 default:
-                    break;
+                    return false;
             }
             // Closes the Protein or Peptide element; a digest closes its nested ProteinList and
             // Protein first.
