@@ -49,8 +49,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       {
         return m_sortDirectionFactor;
       }
-      else if (rangeX == null ||
-        (rangeX.IsEmpty() && rangeY != null && !rangeY.IsEmpty()))
+      else if ((rangeX == null || rangeX.IsEmpty()) &&
+        rangeY != null && !rangeY.IsEmpty())
       {
         return -1 * m_sortDirectionFactor;
       }
