@@ -614,14 +614,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
        
         
         /// <summary>
-        /// Returns the grid index of the first row whose file name matches exactly, or -1 if none
-        /// does.
+        /// Returns the grid index of the first row whose file name matches ignoring letter case,
+        /// or -1 if none does.
         /// </summary>
         private int GetRowIndexInFileGrid(string fileName)
         {
             for (int rowIndex = 0; rowIndex < m_FileGrid.Rows.Count; rowIndex++)
             {
-                if (Convert.ToString(m_FileGrid.Rows[rowIndex].Cells[COLUMNFILENAME_KEY].Value).Equals(fileName))
+                if (string.Compare(Convert.ToString(m_FileGrid.Rows[rowIndex].Cells[COLUMNFILENAME_KEY].Value), fileName, true, m_DataTable.Locale) == 0)
                 {
                     return rowIndex;
                 }
@@ -642,15 +642,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
        /// <summary>
-       /// Compares with exact, case sensitive string equality, so the same path in other letter
-       /// case counts as a new file.
+       /// Compares ignoring letter case, like the table's primary key, so the same path in other
+       /// letter case counts as an existing file.
        /// </summary>
        private bool IsFileAlreadyExists(string fileName)
         {
 
             for (int fileIndex = 0; fileIndex < m_DataTable.Rows.Count; fileIndex++)
             {
-                if (m_DataTable.Rows[fileIndex][COLUMNFILENAME_KEY].Equals(fileName))
+                if (string.Compare(Convert.ToString(m_DataTable.Rows[fileIndex][COLUMNFILENAME_KEY]), fileName, true, m_DataTable.Locale) == 0)
                 {
                     return true;
                 }
