@@ -345,7 +345,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 m_FileAccessException = true;
                 m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Tag = true;
-                if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
+                if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes.Count > 0 && m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
                 {
                     m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Remove();
                 }
@@ -354,7 +354,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 m_FileAccessException = true;
                 m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Tag = true;
-                if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
+                if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes.Count > 0 && m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
                 {
                     m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Remove();
                 }
@@ -789,8 +789,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (Convert.ToBoolean(Pnode.Tag))
                 {
-                    foreach (UltraTreeNode Cnode in Pnode.Nodes)
+                    for (int i = Pnode.Nodes.Count - 1; i >= 0; i--)
                     {
+                        UltraTreeNode Cnode = Pnode.Nodes[i];
                         if (!Directory.Exists(Cnode.Key) && !File.Exists(Cnode.Key))
                         {
                             Pnode.Nodes.Remove(Cnode);
