@@ -582,6 +582,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				}
 			}
 
+			// The running worker keeps its interrupt reference when the close is cancelled.
+			bool isClosing = !e.Cancel;
+
 			//Save app settings, even if export is in progress
 			try
 			{
@@ -594,7 +597,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				//problem saving app settings......this is not a critical error and should not stop our exiting
 			}
-			m_InterruptEvent = null;
+			if (isClosing)
+				m_InterruptEvent = null;
 		}
 
 
@@ -1292,8 +1296,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 			//Instantiate the interrupt algorithm object only if the object supports IInterruptAlgorithm
 			m_InterruptEvent = exportObject as IInterruptAlgorithm;
-			if (m_InterruptEvent != null)
-				m_InterruptEvent.CancelIndicator.Cancel = false;
+			IInterruptAlgorithm interruptEvent = m_InterruptEvent;
+			if (interruptEvent != null)
+				interruptEvent.CancelIndicator.Cancel = false;
 
 			// Initialise the progress bar and panel initially with all the file details as not started
 			for (int fileCount = 0; fileCount < exportParamsObject.DataFilesToExport.Length; fileCount++)
@@ -1379,8 +1384,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 								// The dialog is shown from inside the DoWork handler with this
 								// form as its owner, so the export loop waits until the user
 								// answers.
-								OverWriteDialogBox dlg = new OverWriteDialogBox(exportParamsObject.OutputFileName);
-								dlg.ShowDialog(this);
+								OverWriteDialogBox dlg = null;
+								this.Invoke((MethodInvoker)delegate
+								{
+									dlg = new OverWriteDialogBox(exportParamsObject.OutputFileName);
+									dlg.ShowDialog(this);
+								});
 								switch ((ClickResult)dlg.Result)
 								{
 									//overwrite the output file
@@ -1449,7 +1458,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 							// The cancel flag is checked after the call returns. A run stopped
 							// part way through is reported as STOPPED, not COMPLETED, and keeps
 							// percentage 1.
-							if (m_InterruptEvent.CancelIndicator.Cancel)
+							if (interruptEvent != null && interruptEvent.CancelIndicator.Cancel)
 							{
 								exportStatus.ExportState = FileExportState.STOPPED;
 							}
@@ -1534,7 +1543,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				}
 
 				//Break if cancel export is pressed
-				if (m_InterruptEvent.CancelIndicator.Cancel)
+				if (interruptEvent != null && interruptEvent.CancelIndicator.Cancel)
 					break;
 
 			}
