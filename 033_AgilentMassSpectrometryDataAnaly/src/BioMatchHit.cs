@@ -50,8 +50,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       get
       {
-        // Each call builds and replaces s_attrDefs again under the lock. Dictionaries created
-        // earlier keep the old instance.
+        // The definitions are built once; later calls return the same shared instance.
         InitializeAttributeDefinitions();
         return s_attrDefs;
       }
@@ -67,10 +66,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     private static AttributeDefinitions InitializeAttributeDefinitions()
     {
-        // The lock stops two threads from replacing and filling s_attrDefs at the same time.
-        // Readers outside the lock can still see a definition set that is only partly filled.
+        // The lock stops two threads from filling s_attrDefs at the same time. Once built, the
+        // same definition set is returned and never replaced.
         lock (m_threadLock)
         {
+          if (s_attrDefs != null)
+            return s_attrDefs;
           string className = "BioMatchHit";
           s_attrDefs = new AttributeDefinitions(className);
           // ID is the only attribute flagged true in the last argument, which matches the ID
