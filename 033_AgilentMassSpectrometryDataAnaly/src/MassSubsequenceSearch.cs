@@ -387,6 +387,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             IChemDataDictionary chemDic = ChemDataDictionaryStore.Dictionary;
             IAminoAcid[] aminodata = chemDic.GetAllAminoAcid();
             AminoAcid skimaminodata;
+            dictAverageMass.Clear();
+            dictMIMass.Clear();
             foreach (IAminoAcid aminoacid in aminodata)
             {
                 skimaminodata = (AminoAcid)aminoacid;
