@@ -861,16 +861,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 foreach (string chain in chains)
                 {
-                    // The first character is read without a length check. Chain names are expected
+                    // An empty name is treated as having no leading letter. Chain names are expected
                     // in the form "<letter>:<text>", for example "A:Heavy".
-                    char first_char = chain[0];  //get the first char of chain
+                    char first_char = chain.Length > 0 ? chain[0] : '\0';  //get the first char of chain
                     if (!char.IsLetter(first_char)) // check the first char must be a letter
                     {
                         errorMessage = string.Format(CultureInfo.CurrentUICulture, Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.Err_First_Char_Must_Be_Alphabet);
                         retVal = false;
                         break;
                     }
-                    else if (!chain[1].Equals(':')) // since checked first char is a letter, the second index char must be ':'
+                    else if (chain.Length < 2 || !chain[1].Equals(':')) // since checked first char is a letter, the second index char must be ':'
                     {
                         errorMessage = string.Format(CultureInfo.CurrentUICulture, Agilent.MassSpectrometry.DataAnalysis.Properties.Resource.Err_Second_Char_Must_Be_Colon);
                         retVal = false;
@@ -982,7 +982,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     foreach (string chain in chainList)
                     {
-                        char chainFirstChar = chain[0];
+                        char chainFirstChar = chain.Length > 0 ? chain[0] : '\0';
                         bool result = false;
                         for (int i = 0; i < linkList.Count; i++)
                         {
@@ -1086,7 +1086,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             foreach (string chain in chainsList)
             {
                 int chainIndex = index++;
-                if (chain[0].Equals(chain_id))
+                if (chain.Length > 0 && chain[0].Equals(chain_id))
                 {
                         string currChainSeq = chainSeqList[chainIndex];
                         if (fromModification)
@@ -1635,11 +1635,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     // The reader skips forward past the version element until it reaches the
                     // ParameterSet start element, because ReadXml expects to start there. If the
-                    // file has a Version but no ParameterSet, Read keeps going to the end of the
-                    // stream.
+                    // file has a Version but no ParameterSet, the import stops with an
+                    // XmlException at the end of the stream.
                     while (xr.LocalName != "ParameterSet")
                     {
-                        xr.Read();
+                        if (!xr.Read())
+                        {
+                            throw new XmlException("The file has no ParameterSet element.");
+                        }
                     }
                     ReadXml(xr);
                 }
