@@ -192,7 +192,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           if (seqDef.Equals(psetSeq))
           {
             // Get the sequence definition key and return
-            return int.Parse(psetSeq.UsageKey);
+            return int.Parse(seqDef.UsageKey);
           }
         }
       }
