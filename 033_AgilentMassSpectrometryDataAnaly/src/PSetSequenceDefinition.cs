@@ -1079,6 +1079,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             bool isValid = true;
             // A position is a chain letter followed by a 1-based residue index, as in "B7".
             // Modifications may also use "^" for the N-terminus or "$" for the C-terminus.
+            if (pos.Length == 0) // an empty position names no residue
+            {
+                return false;
+            }
             char chain_id = pos[0]; 
             string position = pos.Substring(1, pos.Length - 1); // remove the chain_id
             int index = 0;

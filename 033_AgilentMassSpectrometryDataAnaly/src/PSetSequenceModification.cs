@@ -103,8 +103,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
     /// <summary>
     /// Name and position must be given together. If only one of them is set, the set is invalid.
-    /// When both are set, or both are empty, the name is looked up in the chemistry dictionary, and
-    /// an unknown name makes the set invalid.
+    /// When both are set, the name is looked up in the chemistry dictionary, and an unknown name
+    /// makes the set invalid. When both are empty, no lookup is made.
     /// </summary>
     public override bool Validate()
     {
@@ -127,10 +127,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           // is set on the position parameter.
           this[KeyModificationName].ValidationMessage = string.Format(CultureInfo.CurrentUICulture, Properties.Resource.Err_ModificationPosEmpty, name);
         }
-        else
+        else if (name != string.Empty)
         {
-          // This lookup also runs when both fields are empty, so the empty name is checked against
-          // the dictionary as well.
+          // This lookup runs only when both fields are set.
           IChemDataDictionary db = ChemDataDictionaryStore.Dictionary;
           IModification modification = null;
             modification = db.GetModification(name);
