@@ -695,6 +695,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 if (psetPrecision != null)
                 {
+                    m_UpDownPrecValue.Minimum = Int64.MinValue;
+                    m_UpDownPrecValue.Maximum = Int64.MaxValue;
+                    m_UpDownPrecMassValue.Minimum = Int64.MinValue;
+                    m_UpDownPrecMassValue.Maximum = Int64.MaxValue;
                     m_UpDownPrecValue.Value = psetPrecision.XMsMzPrecisionDigits;
                     // Text is set after Value so the spinner shows the parameter's own value
                     // string, not the number NumericUpDown would format itself.
