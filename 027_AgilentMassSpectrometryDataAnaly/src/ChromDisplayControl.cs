@@ -790,6 +790,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // other than the three listed leaves the precision control and its Tag unchanged.
                 if (psetUnits != null)
                 {
+                    m_UpDownPrecValue.Minimum = long.MinValue;
+                    m_UpDownPrecValue.Maximum = long.MaxValue;
                     if (psetUnits.ChromXValueUnitType == DataUnit.RetentionTimeMinutes)
                     {
                         m_RadioBtnMin.Checked = true;
