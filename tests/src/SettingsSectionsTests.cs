@@ -160,5 +160,34 @@ namespace Tests
             }
             Assert.Equal(0, updates);
         }
+
+        // The deconvolution sections' panels keep what the user picks: Deconvolute (Maximum
+        // Entropy)'s charge carrier "(Proton Loss)", the list's own text (the panel matched fixed
+        // names and ignored it), and the time ranges' grid, editable again when Reset brings back
+        // the ranges the user had switched off (it stayed disabled).
+        [Fact]
+        public void TheDeconvolutionPanelsTakeTheProtonLossCarrierAndReenableTheTimeRangesOnReset()
+        {
+            PSetDeconvolution deconvolution = new PSetDeconvolution();
+            using (DeconvolutionControl panel = new DeconvolutionControl())
+            {
+                ((IParamControl)panel).ParameterSets = new[] { new PSetReferences(new PSetDeconvolution(), deconvolution) };
+                WindowDriver.Field<ComboBox>(panel, "m_ComboIonSpecies").SelectedItem = "(Proton Loss)";
+            }
+            Assert.Equal(new SpeciesDefinition(1, 1, -1, "H", true), deconvolution.IonSpecies[0]);
+
+            PSetTimeRangeCollection original = new PSetTimeRangeCollection();
+            original.UseRanges = true;
+            original.Ranges.Add(new MinMaxRange(1.0, 2.0));
+            using (DeconvTimeRangesControl panel = new DeconvTimeRangesControl())
+            {
+                ((IParamControl)panel).ParameterSets = new[] { new PSetReferences(original, original.Clone()), new PSetReferences(new PSetExtractChrom(), new PSetExtractChrom()) };
+                WindowDriver.Field<CheckBox>(panel, "m_checkBoxUseRanges").Checked = false;
+                ((IParamControl)panel).Reset();
+
+                Assert.True(WindowDriver.Field<CheckBox>(panel, "m_checkBoxUseRanges").Checked);
+                Assert.True(WindowDriver.Field<DataGridView>(panel, "m_GridRanges").Enabled);
+            }
+        }
     }
 }
