@@ -446,6 +446,33 @@ namespace Tests
             }
         }
 
+        // The Export Table dialog on stored settings of a type tables do not offer (ASTM) takes
+        // Text (the type box was left empty on ASTM); with Specified file and the path box empty,
+        // Browse opens the save dialog (it threw on the empty path).
+        [Fact]
+        public void TheExportTableDialogTakesTextForAnUnofferedTypeAndBrowsesFromAnEmptyPath()
+        {
+            PSetReportCommandTableExport command = new PSetReportCommandTableExport();
+            command.SelectedContents = ReportContents.SoftwareDefaultReport;
+            command.SelectedDestination = ReportDestination.ASTM;
+            command.UseDefaultFilename = false;
+            command.DestinationPath = string.Empty;
+            using (Form form = new Form())
+            using (ExportWindowDataControl dialog = new ExportWindowDataControl())
+            {
+                form.Controls.Add(dialog);
+                form.Show();
+                ((IParamControl)dialog).ParameterSets = new PSetReferences[] { new PSetReferences(new PSetReportCommandTableExport(), command) };
+
+                Assert.Equal("Text", WindowDriver.Field<ComboBox>(dialog, "m_ComboFileType").Text);
+                Assert.Equal(ReportDestination.Text, command.SelectedDestination);
+                Assert.Equal(string.Empty, WindowDriver.Field<TextBox>(dialog, "m_TextFileName").Text);
+                List<string> opened = WindowDriver.Dialogs(form, delegate { WindowDriver.Field<Button>(dialog, "m_BrowseBtn").PerformClick(); });
+                Assert.Single(opened);
+                form.Close();
+            }
+        }
+
         // File > Export > ASR Export and File > Print > Print Analysis Report: the data file list
         // of the dialog stays below the settings panel and above the buttons, whether the panel is
         // smaller (OK and Cancel were cut off under the list) or larger (the list covered it).
