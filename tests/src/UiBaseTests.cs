@@ -232,6 +232,49 @@ namespace Tests
             Assert.Single(messages);
             Assert.False(current.Validate());
         }
+
+        // ---- method editor panels (027) ----
+
+        /// <summary>Shows the panel in a window on a copy of the set (as the host dialog hands it) and runs the action.</summary>
+        static void OnPanel<T>(UserControl panel, T original, Action<T> action) where T : IParameterSet
+        {
+            T current = (T)original.Clone();
+            using (Form form = new Form())
+            {
+                form.Controls.Add(panel);
+                form.Show();
+                ((IParamControl)panel).ParameterSets = new[] { new PSetReferences(original, current) };
+                Application.DoEvents();
+                action(current);
+                form.Close();
+            }
+        }
+
+        // Integration > Genie integrator's timed events: Add, Add, delete the first, Add again; a
+        // time typed into the new (second) row is that event's time, not the other's.
+        [Fact]
+        public void TheGenieIntegratorsTimedEventsKeepTheirOwnTimes()
+        {
+            GenieIntegratorUIControl genie = new GenieIntegratorUIControl();
+            OnPanel(genie, new PSetGenieIntegratorSettings(), delegate (PSetGenieIntegratorSettings current)
+            {
+                DataGridView grid = WindowDriver.Field<DataGridView>(genie, "m_grdTimedEvents");
+                Button add = WindowDriver.Field<Button>(genie, "m_btnAdd");
+                add.PerformClick();
+                add.PerformClick();
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                WindowDriver.Field<Button>(genie, "m_btnDelete").PerformClick();
+                add.PerformClick();
+
+                grid.CurrentCell = grid.Rows[1].Cells[0];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "2.5";
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Assert.Equal(new[] { 0.0, 2.5 }, grid.Rows.Cast<DataGridViewRow>().Select(r => ((PSetIntegrationEvent)r.Tag).Time));
+            });
+        }
+
             // ---- the plot control (027 on the plot library) ----
 
         /// <summary>A plotted item as the program's data tree hands it to a display.</summary>
