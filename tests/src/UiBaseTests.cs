@@ -275,6 +275,25 @@ namespace Tests
             });
         }
 
+        // Deconvolute (Maximum Entropy) > Peak Modeling: the peak intensity choice is kept, and
+        // area can be chosen again after half theoretical width (height only) is left for
+        // theoretical width.
+        [Fact]
+        public void ThePeakWidthFilterPanelKeepsThePeakIntensityChoice()
+        {
+            PmodPeakWidthFilterControl panel = new PmodPeakWidthFilterControl();
+            OnPanel(panel, new PSetPModChromPeakFilter(), delegate (PSetPModChromPeakFilter current)
+            {
+                RadioButton area = WindowDriver.Field<RadioButton>(panel, "m_rdBtnPeakArea");
+                area.Checked = true;
+                Assert.False(current.AllowHeight);
+                WindowDriver.Field<RadioButton>(panel, "m_rdBtnHalfTheoreticalWidth").Checked = true;
+                Assert.True(current.AllowHeight);
+                WindowDriver.Field<RadioButton>(panel, "m_rdBtnTheoreticalWidth").Checked = true;
+                Assert.True(area.Enabled);
+            });
+        }
+
             // ---- the plot control (027 on the plot library) ----
 
         /// <summary>A plotted item as the program's data tree hands it to a display.</summary>
