@@ -343,6 +343,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_ComboDispersion.Validating -= new CancelEventHandler(this.m_ComboDispersion_Validating);
             this.m_ComboFragmentor.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
             this.m_ComboSingleWidth.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            this.m_GroupSingleMz.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
             this.m_TextWidthLow.Validating -= new CancelEventHandler(this.m_TextWidthLow_Validating);
             this.m_TextWidthHigh.Validating -= new CancelEventHandler(this.m_TextWidthHigh_Validating);
             this.m_TextWidthLow.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
