@@ -369,6 +369,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_chkMaxMSMass.Click -= new EventHandler(this.OnCheckBoxClick);
             m_chkRequireDBE.Click -= new EventHandler(this.OnCheckBoxClick);
             m_chkMaxHits.Click -= new EventHandler(this.OnCheckBoxClick);
+            this.groupBox1.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
+            this.groupBox3.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
         }
 
         /// <summary>
