@@ -34,7 +34,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             // EnableEventHandlers has just attached these three handlers. Removing them leaves the
             // group boxes and timer without them until EnableEventHandlers runs again, as
-            // PopulateMassRTGrid does; DisableEventHandlers does not remove them.
+            // PopulateMassRTGrid does.
             m_grpBoxRetentionTimeCorrection.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
             m_grpBoxCompoundAlignment.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
             m_Timer.Tick -= new EventHandler(OnTimerTick);
@@ -300,8 +300,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_txtAbsoluteRTAlignWindow.Validating -= new CancelEventHandler(this.TextBox_Validating);
             m_txtAbsoluteRTAlignWindow.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
             m_txtRelativeMassAlignWindow1.Validating -= new CancelEventHandler(this.TextBox_Validating);
+            m_txtRelativeMassAlignWindow1.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
+            m_txtRelativeMassAlignWindow2.Validating -= new CancelEventHandler(this.TextBox_Validating);
             m_txtRelativeMassAlignWindow2.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
             m_txtAbsoluteMassAlignWindow1.Validating -= new CancelEventHandler(this.TextBox_Validating);
+            m_txtAbsoluteMassAlignWindow1.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
+            m_txtAbsoluteMassAlignWindow2.Validating -= new CancelEventHandler(this.TextBox_Validating);
             m_txtAbsoluteMassAlignWindow2.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
             m_chkBoxDoRTCorrection.Click -= new EventHandler(m_chkBoxDoRTCorrection_Click);
             m_txtRelativeRTTolerance.Validating -= new CancelEventHandler(this.TextBox_Validating);
@@ -310,6 +314,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_txtAbsoluteRTTolerance.KeyPress -= new KeyPressEventHandler(this.ThrowPartialDataChangeEvent);
             m_radioBtnUseStdsForRTCorrection1.Click -= new EventHandler(m_radioBtnUseStdsForRTCorrection1_Click);
             m_radioBtnUseStdsForRTCorrection2.Click -= new EventHandler(m_radioBtnUseStdsForRTCorrection2_Click);
+            m_grpBoxRetentionTimeCorrection.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
+            m_grpBoxCompoundAlignment.MouseDown -= new MouseEventHandler(OnMouseDownOnGroupBox);
+            m_Timer.Tick -= new EventHandler(OnTimerTick);
             m_btnAdd.Click -= new EventHandler(m_btnAdd_Click);
             m_btnDelete.Click -= new EventHandler(m_btnDelete_Click);
             m_dataGridViewRTMass.CellPainting -= new DataGridViewCellPaintingEventHandler(this.m_grdMassRT_CellPainting);
