@@ -285,6 +285,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_TxtPeakToValleyRatio.Validating -= new System.ComponentModel.CancelEventHandler(OnTextValidating);
             m_TxtSkimValleyRatio.Validating -= new System.ComponentModel.CancelEventHandler(OnTextValidating);
             m_TxtTailPeakSkimRatio.Validating -= new System.ComponentModel.CancelEventHandler(OnTextValidating);
+
+            m_TxtFrontPeakSkimRatio.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            m_TxtPeakToValleyRatio.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            m_TxtSkimValleyRatio.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
+            m_TxtTailPeakSkimRatio.KeyPress -= new KeyPressEventHandler(ThrowPartialDataChangeEvent);
         }
 
         private void ValidateCurrentParameterSet()
