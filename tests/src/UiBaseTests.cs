@@ -379,6 +379,52 @@ namespace Tests
             }
         }
 
+        /// <summary>A data update of an item, as the window hands a command's updates to a plot.</summary>
+        class DataUpdate : IDataActionItem
+        {
+            public DataAction Action { get { return DataAction.Data; } }
+            public IDataItem DataItem { get; set; }
+        }
+
+        // The window pauses a plot while it hands it a command's updates (QualForm.7): the new data
+        // of a highlighted chromatogram, handed over while paused, is what the plot shows at Resume.
+        [Fact]
+        public void APlotShowsTheDataOfAHighlightedChromatogramUpdatedWhilePaused()
+        {
+            Func<int, Chromatogram> trace = delegate (int points)
+            {
+                double[] x = new double[points];
+                float[] y = new float[points];
+                for (int i = 0; i < points; i++)
+                {
+                    x[i] = 2.0 + i * 0.05;
+                    y[i] = i;
+                }
+                Chromatogram chromatogram = new Chromatogram();
+                chromatogram.XYStore = new FXArrayStore(x, y, new DataUnits(DataValueType.RetentionTime, DataUnit.Minutes, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+                return chromatogram;
+            };
+
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(600, 400);
+                ChromatogramUIUpdateDisplay plot = new ChromatogramUIUpdateDisplay();
+                plot.Dock = DockStyle.Fill;
+                form.Controls.Add(plot);
+                form.Show();
+                plot.AddItem(new PlotItem(1, trace(101)), false);
+                Application.DoEvents();
+
+                plot.Pause();
+                plot.UpdateItem(new DataUpdate { DataItem = new PlotItem(1, trace(51)) }, false);
+                plot.Resume();
+                Application.DoEvents();
+
+                Assert.Equal(51, plot.Panes[0, 0].PlotData.GetPointCount(0));
+                form.Close();
+            }
+        }
+
         /// <summary>Hands the plot a mouse event as its window does.</summary>
         static void Mouse(Control control, string on, MouseButtons button, System.Drawing.Point point)
         {
