@@ -207,6 +207,40 @@ namespace Tests
             }
         }
 
+        // The Text panel of that dialog refuses a font size of 0, as its warning says (greater than
+        // 0): the annotation keeps its size (a size of 0 made the text's font throw when drawn).
+        [Fact]
+        public void TheTextAnnotationDialogRefusesAFontSizeOfZero()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
+            IDataItem settings = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
+            {
+                ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
+                return editor != null && editor.SettingsEditorKey == "TextAnnotationSettings";
+            });
+            TextAnnotation annotation = new TextAnnotation();
+            float size = annotation.FontSize;
+
+            using (GenericHostDialog dialog = new GenericHostDialog((ISettingsEditorItem)settings.DataObj, string.Empty,
+                annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty))
+            {
+                Control text = ((TabControl)dialog.Controls.Find("m_tabsControl", true)[0]).TabPages[0].Controls[0];
+                ComboBox box = WindowDriver.Field<ComboBox>(text, "cmbFontSize");
+                box.Text = "0";
+                System.ComponentModel.CancelEventArgs leave = new System.ComponentModel.CancelEventArgs();
+                text.GetType().GetMethod("cmbFontSize_Validating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(text, new object[] { box, leave });
+
+                Assert.Equal(size, annotation.FontSize);
+                Assert.True(leave.Cancel);
+            }
+        }
+
         // With a range selected (the range select tool, the plot's own default, is the one the
         // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
         // extracts to the spectrum results pane, which shows all but the preview spectra.
