@@ -145,6 +145,39 @@ namespace Tests
             }
         }
 
+        // Where the list separator is a semicolon (German: "100-200;300"), the m/z box shows the set's
+        // ranges with that separator, so the box read again keeps them (joined by a comma, they were
+        // read as one range of 100 to 200.3).
+        [Fact]
+        public void TheMzBoxKeepsItsRangesWhereTheListSeparatorIsASemicolon()
+        {
+            PSetExtractChrom original = new PSetExtractChrom();
+            PSetExtractChrom current = (PSetExtractChrom)original.Clone();
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (MSChromControl control = new MSChromControl())
+                {
+                    ((IParamControl)control).ParameterSets = new PSetReferences[] { new PSetReferences(original, current) };
+                    TextBox masses = (TextBox)control.Controls.Find(PSetExtractChrom.KeyIncludeMassRanges, true)[0];
+                    masses.Text = "100-200;300";
+                    for (int leave = 0; leave < 2; leave++)
+                    {
+                        typeof(PlainParamPanel).GetMethod("OnTextValidating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                            .Invoke(control, new object[] { masses, new System.ComponentModel.CancelEventArgs() });
+                    }
+
+                    Assert.Equal(2, current.IncludeMassRanges.Count);
+                    Assert.Equal(200.0, current.IncludeMassRanges[0].Max);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // Extract Highlighted Chromatograms From Files (ExtractChromFromFiles_Click) extracts the
         // highlighted chromatogram's definition from each open file.
         [Fact]
