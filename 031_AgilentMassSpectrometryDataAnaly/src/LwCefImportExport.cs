@@ -631,9 +631,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                     W.WriteStartElement("p");
                     WriteResultAttrAsXmlAttr(attributedPeak, ResultAttribute.RetentionTime, W, "rt");
-                    // Peak width is written with the current culture's number format, unlike the
-                    // fixed culture used for reading.
-                    W.WriteAttributeString("rtw", peak.WidthInMinutes.ToString());
+                    W.WriteAttributeString("rtw", peak.WidthInMinutes.ToString(US_ENGLISH));
                     WriteResultAttrAsXmlAttr(attributedPeak, ResultAttribute.Area, W, "a");
                     WriteResultAttrAsXmlAttr(attributedPeak, ResultAttribute.SignalToNoise, W, "sn");
                     WriteResultAttrAsXmlAttr(attributedPeak, ResultAttribute.Purity, W, "purity");
