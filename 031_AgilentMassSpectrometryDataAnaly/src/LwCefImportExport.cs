@@ -503,26 +503,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void Export(String filePath)
         {
             XmlTextWriter W = new XmlTextWriter(filePath, System.Text.Encoding.UTF8);
-            W.Formatting = Formatting.Indented;
-            W.IndentChar = ' ';
-            W.Indentation = 2;
-            W.WriteStartElement("CEF");
-            W.WriteAttributeString("version", m_version);
-            W.WriteStartElement("CompoundList");
-            int count = m_cpdResultList.Count;
-            for (int n = 0; n < count; n++)
+            try
             {
-                if ((m_CancelIndicator != null) && (m_CancelIndicator.Cancel))
+                W.Formatting = Formatting.Indented;
+                W.IndentChar = ' ';
+                W.Indentation = 2;
+                W.WriteStartElement("CEF");
+                W.WriteAttributeString("version", m_version);
+                W.WriteStartElement("CompoundList");
+                int count = m_cpdResultList.Count;
+                for (int n = 0; n < count; n++)
                 {
-                    break;
+                    if ((m_CancelIndicator != null) && (m_CancelIndicator.Cancel))
+                    {
+                        break;
+                    }
+                    NotifyFunctionProgress(ProgressStage.INSPECTING_RESULTS, String.Empty, ((n + 1) * 100 / count));
+                    WriteLwCpdResult(m_cpdResultList[n], W);
                 }
-                NotifyFunctionProgress(ProgressStage.INSPECTING_RESULTS, String.Empty, ((n + 1) * 100 / count));
-                WriteLwCpdResult(m_cpdResultList[n], W);
+                W.WriteEndElement(); // CompoundList
+                W.WriteEndElement(); // CEF
+                W.Flush();
             }
-            W.WriteEndElement(); // CompoundList
-            W.WriteEndElement(); // CEF
-            W.Flush();
-            W.Close();
+            finally
+            {
+                W.Close();
+            }
             m_filePath = filePath;
         }
         private static void WriteLwCpdResult(LwCpdResult r, XmlTextWriter W)
