@@ -28,7 +28,7 @@ namespace Tests
 
         // Three centroided scans: two MS scans (m/z 150.5, 200.25, 300.125) and, between them, an
         // MS/MS scan of precursor 300.125 (charge 2) with fragments 120.0625 and 180.5.
-        private string WriteDataFolder(string name)
+        private string WriteDataFolder(string name, bool acqTime = true)
         {
             string folder = Path.Combine(m_root, name);
             Directory.CreateDirectory(Path.Combine(folder, "AcqData"));
@@ -38,7 +38,7 @@ namespace Tests
                 "Scan RT=0.51 Level=2 Polarity=+ Precursor=300.125 Charge=2 CE=20 Fragmentor=120\n120.0625 800\n180.5 400\n" +
                 "Scan RT=0.6 Level=1 Polarity=+\n150.5 1100\n200.25 5200\n300.125 2600\n");
             File.WriteAllText(Path.Combine(folder, "AcqData", "Sample.txt"),
-                "Sample Name = Mix 1\nAcqTime = 2024-05-01T10:30:00\n");
+                "Sample Name = Mix 1\n" + (acqTime ? "AcqTime = 2024-05-01T10:30:00\n" : ""));
             return folder;
         }
 
@@ -163,6 +163,32 @@ namespace Tests
             string[] lines = File.ReadAllLines(Path.Combine(m_root, "Run5.mgf"));
             Assert.Equal(new[] { "BEGIN IONS", "PEPMASS=300.125 ", "CHARGE=2+" }, lines.Take(3).ToArray());
             Assert.Equal(new[] { "120.0625\t800", "180.5\t400", "END IONS" }, lines.Skip(lines.Length - 3).ToArray());
+        }
+
+        // mzData of a data file whose sample information holds no acquisition time: every scan,
+        // valid against the schema.
+        [Fact]
+        public void MzDataExportOfADataFileWithoutAcquisitionTimeHoldsEveryScan()
+        {
+            IDataAccess dataAccess = new DataAccess();
+            dataAccess.OpenDataFile(WriteDataFolder("Run8.d", false));
+            MzDataExportParameter p = new MzDataExportParameter();
+            p.UseDefaultFileName = false;
+            p.FileName = Path.Combine(m_root, "Run8");
+            p.MsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsMsChargeStateParameters = new PSetChargeStateAssignment();
+            p.MsPeakFilters = new PSetMSPeakFilter();
+            p.MsMsPeakFilters = new PSetMSPeakFilter();
+            p.TofPeakFindParameters = new PSetTofPeakFinder();
+            p.MzDataExportOptions = new PSetMzDataExportOptions();
+
+            ((IMzDataExport)new MzDataExport()).ExportToMzData(dataAccess, p);
+
+            string file = Assert.Single(Directory.GetFiles(m_root, "Run8*"));
+            new MzDataWriter().ValidateFile(file);
+            XmlDocument doc = new XmlDocument();
+            doc.Load(file);
+            Assert.Equal(3, doc.SelectNodes("/mzData/spectrumList/spectrum").Count);
         }
 
         [Fact]
