@@ -144,6 +144,23 @@ namespace Tests
             }
         }
 
+        // A data file added again with its path in other letter case is the file already listed: one row.
+        [Fact]
+        public void DataFileAddedAgainInOtherLetterCaseKeepsOneRow()
+        {
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                FileList list = WindowDriver.Field<FileList>(form, "m_ControlExportFileList");
+                string folder = DataFolder("Run.d");
+                list.AddFile(new ArrayList { folder });
+                list.AddFile(new ArrayList { folder.Substring(0, folder.Length - 5) + "RUN.D" });
+                Application.DoEvents();
+                Assert.Equal(new[] { folder }, list.GetFileList());
+            }
+        }
+
         // The browser's expanded folders are saved when the window closes and expanded at the next start:
         // the root's key ("" for "/") names a folder only with its separator, and the list dropped it.
         [Fact]
