@@ -217,6 +217,51 @@ namespace Tests
         }
 
         [Fact]
+        public void ChainNamedWithoutLetterAndColonIsReportedInvalid()
+        {
+            // A chain renamed to its letter alone, or to nothing: the check reports it, as any bad chain name.
+            foreach (string chain in new[] { "A", "" })
+            {
+                PSetSequenceDefinition definition = DigestDefinition();
+                definition.Chains = new CoreList<string>(new[] { chain });
+                Assert.False(definition.Validate());
+                Assert.False(definition[PSetSequenceDefinition.KeyChains].IsValid);
+                Assert.NotEqual("", definition[PSetSequenceDefinition.KeyChains].ValidationMessage);
+            }
+        }
+
+        [Fact]
+        public void PsqFileWithAVersionButNoSettingsIsRefused()
+        {
+            string psq = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".psq");
+            File.WriteAllText(psq, "<Sequence_Info><Version>1</Version></Sequence_Info>");
+            try
+            {
+                SequenceIdentifier identifier = new SequenceIdentifier();
+                identifier.SetByFileName(psq);
+                System.Threading.Tasks.Task import = System.Threading.Tasks.Task.Run(() =>
+                    new PSetSequenceDefinition().ImportSequenceAndModProfile(identifier, new List<ModificationProfileIdentifier>()));
+                Assert.True(((IAsyncResult)import).AsyncWaitHandle.WaitOne(10000), "the import did not end");
+                Assert.IsType<System.Xml.XmlException>(import.Exception.InnerException);
+            }
+            finally
+            {
+                File.Delete(psq);
+            }
+        }
+
+        [Fact]
+        public void AddingASequenceEqualToOneInTheListGivesTheListedKey()
+        {
+            // As a sequence imported twice: the second, equal to the first, is not added again.
+            PSetSequenceList list = new PSetSequenceList();
+            list.AddNewSequence(null);
+            int key = list.AddNewSequence(DigestDefinition());
+            Assert.Equal(key, list.AddNewSequence(DigestDefinition()));
+            Assert.Equal(2, list.GetSequenceDefinitions<PSetSequenceDefinition>().Count);
+        }
+
+        [Fact]
         public void DeletingTheFirstOfTwoSequencesOnTheSequencesTabKeepsTheSecond()
         {
             PSetSequenceList list = new PSetSequenceList();
