@@ -579,6 +579,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_TxtBoxRptDestination.EnabledChanged -= OnControlEnableChanged;
             m_RadioBtnOverwrite.EnabledChanged -= OnControlEnableChanged;
             m_RadioBtnAutoGenerate.EnabledChanged -= OnControlEnableChanged;
+            m_ComboPrinters.DropDown -= OnPrinterComboDropDown;
             m_ChkBoxSeperateRptPerDataFile.Click -= OnChkBoxClicked;
             m_GrpBoxOverwrite.MouseDown -= OnMouseDownOnControl;
             m_GrpBoxPrintRpt.MouseDown -= OnMouseDownOnControl;
