@@ -328,7 +328,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           {
               string text = string.Format(Properties.Resources.mesg_InvalidValue, txtBox.Text) + string.Format(Properties.Resources.Val_Must_Be_Number_GreaterThan, "0");
               m_WarningProvider.SetError(txtBox, text);
-              txtBox.Text = m_goodValue;
+              txtBox.Text = lastGoodValueString;
               m_Timer.Enabled = true;
               m_Timer.Start();
               this.m_ctrlWithWarning = txtBox;
