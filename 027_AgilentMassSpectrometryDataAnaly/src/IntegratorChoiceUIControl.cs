@@ -361,13 +361,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         break;
                     }
                 }
-                // An algorithm that is not among the allowed ones falls back to the second entry.
+                // An algorithm that is not among the allowed ones falls back to the second entry, or
+                // the last one when fewer than two are allowed.
                 // With the unrestricted list, that is ChemStation. If the handler is attached at
                 // this point, as when called from Default, the change event also writes the
                 // fallback into the current set.
                 if (index < 0)
                 {
-                    index = 1;
+                    index = Math.Min(1, m_AllowedAlgorithms.Length - 1);
                 }
 
                 m_cmbIntegrator.SelectedIndex = index;
