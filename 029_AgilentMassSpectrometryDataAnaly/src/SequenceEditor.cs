@@ -111,6 +111,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_groupBox1.MouseDown -= new System.Windows.Forms.MouseEventHandler(OnMouseDown);
 			((Control)m_sequenceDefinitionUIControl1).MouseDown -= new System.Windows.Forms.MouseEventHandler(OnMouseDown);
 			m_sequenceDefinitionUIControl1.ChainChanged -= new System.EventHandler(m_sequenceDefinitionUIControl1_ChainChanged);
+			((Parameter)m_sequenceDefinitionUIControl1.objSequenceBox.m_link).ValueChangedEvent -= new ValueChangeEventHandler(m_link_ValueChangedEvent);
+			m_sequenceDefinitionUIControl1.objSequenceBox.ModeChanged -= new System.EventHandler(objSequenceBox_ModeChanged);
 			this.MouseDown -= new System.Windows.Forms.MouseEventHandler(OnMouseDown);
 		}
 
