@@ -693,7 +693,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (sb.Length > 0)
                 {
-                    sb.Append(", ");
+                    sb.Append(CultureInfo.CurrentCulture.TextInfo.ListSeparator).Append(' ');
                 }
                 int d;
                 sb.Append(extended ? shown.ExtendedValueString(false, out d) : shown.ValueString(false, out d));
