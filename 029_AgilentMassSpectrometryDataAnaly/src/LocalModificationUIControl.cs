@@ -638,6 +638,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 
                 Trace.WriteLine(ex.Message);
             }
+            catch (OverflowException ex)
+            {
+                SetErrorIcon();
+                Trace.WriteLine(ex.Message);
+            }
          }
 
         private void SetErrorIcon()
