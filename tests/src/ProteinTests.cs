@@ -333,6 +333,96 @@ namespace Tests
             }
         }
 
+        static PSetSequenceLinks SequenceLink(string name, string start, string end)
+        {
+            PSetSequenceLinks link = new PSetSequenceLinks();
+            link.LinkName = name;
+            link.StartPosition = start;
+            link.EndPosition = end;
+            return link;
+        }
+
+        static void ShowWithSequence(Form form, Control control, PSetSequenceDefinition definition)
+        {
+            form.Controls.Add(control);
+            form.Show();
+            PSetReferences[] psets = new PSetReferences[1];
+            psets[0].CurrentPSet = definition;
+            psets[0].OriginalPSet = definition.Clone();
+            ((IParamControl)control).ParameterSets = psets;
+        }
+
+        [Fact]
+        public void DeletingTheSelectedRowOfTheAppliedLinksRemovesThatLink()
+        {
+            // Stored out of name order: the list shows Disulfide first.
+            ChemDataDictionaryStore.Dictionary.AddLink(new Link("Test thioether", "H2S", "", "C", 0, 0, E_ITEMTYPE.Custom));
+            try
+            {
+                PSetSequenceDefinition definition = DigestDefinition();
+                definition.SetSequenceLinks(new CoreList<PSetSequenceLinks>(new[] { SequenceLink("Test thioether", "A3", "A9"), SequenceLink("Disulfide", "A1", "A2") }));
+                using (Form form = new Form())
+                {
+                    AppliedLinksUIControl control = new AppliedLinksUIControl();
+                    ShowWithSequence(form, control, definition);
+                    ListView links = WindowDriver.Field<ListView>(control, "m_lstViewLink");
+                    links.Items.Cast<ListViewItem>().Single(item => item.Text == "Disulfide").Selected = true;
+                    WindowDriver.Field<Button>(control, "m_btnDelete").PerformClick();
+
+                    Assert.Equal("Test thioether", definition.GetSequenceLinks<PSetSequenceLinks>().Single().LinkName);
+                }
+            }
+            finally
+            {
+                ChemDataDictionaryStore.Dictionary.DeleteLink("Test thioether");
+            }
+        }
+
+        [Fact]
+        public void APositionOfManyDigitsInTheLinkAndModificationBoxesIsMarkedInvalid()
+        {
+            // The program's features, which switch the panels' error icons on.
+            QualFeatureConfig.InitializeAppFeatureConfig();
+            using (Form form = new Form())
+            {
+                UpdateLinksUIControl links = new UpdateLinksUIControl();
+                ShowWithSequence(form, links, DigestDefinition());
+                WindowDriver.Field<TextBox>(links, "m_txtFromIndex").Text = "123456789012";
+                Assert.NotEmpty(WindowDriver.Field<ErrorProvider>(links, "m_ErrorProvider").GetError(WindowDriver.Field<TextBox>(links, "m_txtFromIndex")));
+            }
+            using (Form form = new Form())
+            {
+                LocalModificationUIControl modifications = new LocalModificationUIControl();
+                ShowWithSequence(form, modifications, DigestDefinition());
+                WindowDriver.Field<TextBox>(modifications, "m_txtPosition").Text = "123456789012";
+                Assert.NotEmpty(WindowDriver.Field<ErrorProvider>(modifications, "m_ErrorProvider").GetError(WindowDriver.Field<TextBox>(modifications, "m_txtPosition")));
+            }
+        }
+
+        [Fact]
+        public void DeletingAResidueInTheSequenceBoxMovesTheEndOfALinkFromTheNTerminus()
+        {
+            PSetSequenceDefinition definition = DigestDefinition();
+            definition.SetSequenceLinks(new CoreList<PSetSequenceLinks>(new[] { SequenceLink("Disulfide", "A^", "A6") }));
+            using (Form form = new Form())
+            {
+                form.ClientSize = new System.Drawing.Size(800, 600);
+                SequenceWindowControl box = new SequenceWindowControl();
+                box.Dock = DockStyle.Fill;
+                form.Controls.Add(box);
+                form.Show();
+                box.SequenceData = definition;
+                box.CurrentChainIndex = 0;
+
+                // The caret on the third residue (the N-term label word is 11 characters, each residue 2), Del.
+                WindowDriver.Field<RichTextBox>(box, "m_txtSeqWindow").Select(15, 0);
+                box.SequenceDelete();
+
+                Assert.Equal("GAKPLLRTWEKGGR", definition.ChainSequences[0]);
+                Assert.Equal("A5", definition.GetSequenceLinks<PSetSequenceLinks>().Single().EndPosition);
+            }
+        }
+
         [Fact]
         public void ModificationPutOnANewTypedSequenceInTheModificationsDialogPassesItsCheck()
         {
@@ -422,6 +512,34 @@ namespace Tests
                 Assert.Equal("Disulfide", links.Items[0].Text);
                 Assert.Contains(reagents.Items.Cast<ListViewItem>(), item => item.Text == "Trypsin");
                 dialog.Close();
+            }
+        }
+
+        [Fact]
+        public void LinkAndCategoryAddedInTheChemistryDictionaryEditorAreListedAsItCloses()
+        {
+            using (EditChemDataDictionaryDialog dialog = new EditChemDataDictionaryDialog("", new[] { "", "", "", "", "" }))
+            {
+                dialog.Show();
+                Application.DoEvents();
+
+                // Links tab: Disulfide selected, Add, the new row named.
+                WindowDriver.Field<TabControl>(dialog, "m_tabControl").SelectedTab = WindowDriver.Field<TabPage>(dialog, "m_tabPageLinks");
+                object linksTab = WindowDriver.Field<object>(dialog, "m_linksDDUIControl");
+                ListView links = WindowDriver.Field<ListView>(linksTab, "m_listViewLinks");
+                links.Items[0].Selected = true;
+                WindowDriver.Field<Button>(linksTab, "m_buttonAdd").PerformClick();
+                int added = links.Items.Cast<ListViewItem>().Single(item => item.Text == "").Index;
+                typeof(ListView).GetMethod("OnAfterLabelEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(links, new object[] { new LabelEditEventArgs(added, "Thioether") });
+                Assert.Equal(new[] { "Disulfide", "Thioether" }, links.Items.Cast<ListViewItem>().Select(item => item.Text));
+
+                // A category new to the dictionary (as a glycan library import adds one), then close: the
+                // question lists the changes.
+                WindowDriver.Field<IChemDataDictionary>(dialog, "m_CurrentDataDictionary").ModifyModificationCategory(new ModificationCategory("Test glycans", 9, new string[0]));
+                List<string> questions = WindowDriver.Dialogs(dialog, () => dialog.Close());
+                Assert.Contains("Test glycans", questions.Single());
+                Assert.Contains("Thioether", questions.Single());
             }
         }
 
