@@ -214,13 +214,9 @@ namespace Tests
             }
         }
 
-        // Add Text Annotation (AddAnnotation) edits the new annotation in the dialog of the text
-        // annotation settings: its panels (Text, Position) one tab each.
-        [Fact]
-        public void TheTextAnnotationDialogShowsItsTextAndPositionPanels()
+        /// <summary>The settings section of the text annotation dialog, as loaded by the application.</summary>
+        static ISettingsEditorItem TextAnnotationSettings(AppManager app)
         {
-            AppManager app = OpenDataFile();
-            app.Invoke(new CmdLoadSettingsDataItems(app));
             DataItemQueryBuilder query = new DataItemQueryBuilder();
             query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
             IDataItem settings = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
@@ -228,9 +224,19 @@ namespace Tests
                 ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
                 return editor != null && editor.SettingsEditorKey == "TextAnnotationSettings";
             });
+            return (ISettingsEditorItem)settings.DataObj;
+        }
+
+        // Add Text Annotation (AddAnnotation) edits the new annotation in the dialog of the text
+        // annotation settings: its panels (Text, Position) one tab each.
+        [Fact]
+        public void TheTextAnnotationDialogShowsItsTextAndPositionPanels()
+        {
+            AppManager app = OpenDataFile();
+            app.Invoke(new CmdLoadSettingsDataItems(app));
             TextAnnotation annotation = new TextAnnotation();
 
-            using (GenericHostDialog dialog = new GenericHostDialog((ISettingsEditorItem)settings.DataObj, string.Empty,
+            using (GenericHostDialog dialog = new GenericHostDialog(TextAnnotationSettings(app), string.Empty,
                 annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty))
             {
                 TabControl tabs = (TabControl)dialog.Controls.Find("m_tabsControl", true)[0];
@@ -249,17 +255,10 @@ namespace Tests
             app.AppExecutionMode = AppExecutionMode.Headless;
             app.Invoke(new CmdInitializeApplication(app));
             app.Invoke(new CmdLoadSettingsDataItems(app));
-            DataItemQueryBuilder query = new DataItemQueryBuilder();
-            query.AddCondition(DataItemXMLAttrs.ItemTypeStr, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Section);
-            IDataItem settings = Array.Find(app.QueryForDataItems(query), delegate(IDataItem item)
-            {
-                ISettingsEditorItem editor = item.DataObj as ISettingsEditorItem;
-                return editor != null && editor.SettingsEditorKey == "TextAnnotationSettings";
-            });
             TextAnnotation annotation = new TextAnnotation();
             float size = annotation.FontSize;
 
-            using (GenericHostDialog dialog = new GenericHostDialog((ISettingsEditorItem)settings.DataObj, string.Empty,
+            using (GenericHostDialog dialog = new GenericHostDialog(TextAnnotationSettings(app), string.Empty,
                 annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty))
             {
                 Control text = ((TabControl)dialog.Controls.Find("m_tabsControl", true)[0]).TabPages[0].Controls[0];
