@@ -1,4 +1,4 @@
-// Device-layer stand-in (DESIGN.md rule 4): the reader of the instrument's data files can't be
+// Device-layer stand-in: the reader of the instrument's data files can't be
 // had, so this reads a plain text form of a ".d" data folder that a person can write by hand,
 // and computes from its scans what the program asks of the device layer (TIC, base peak and
 // extracted ion chromatograms, summed or averaged spectra, scan records, time segments).

@@ -1,6 +1,6 @@
-// Device-layer stand-in (DESIGN.md rule 4): the enums of the instrument data reader that the
+// Device-layer stand-in: the enums of the instrument data reader that the
 // program's parts share (the reader itself is DataFolder.cs). Enum members that callers spell
-// several ways are members of the same value (DESIGN.md rule 5), except where one switch of the
+// several ways are members of the same value, except where one switch of the
 // program names two of the spellings: those get values of their own.
 using System;
 

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Compare analyses (P1.16) and the compare results the viewer (P2) opens: two .d folders in
+    // Compare analyses (P1) and the compare results the viewer (P2) opens: two .d folders in
     // the device layer's text form, a reference with two compounds and a sample with the same two
     // and one more, each an (M+H)+ isotope cluster eluting as a Gaussian peak.
     public class CompareTests : IDisposable

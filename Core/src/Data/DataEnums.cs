@@ -1,7 +1,7 @@
 using System;
 
-// Enums of the data model. Members that callers spell several ways are members of the same value
-// (DESIGN.md rule 5), except where one switch of the program names two of the spellings.
+// Enums of the data model. Members that callers spell several ways are members of the same value,
+// except where one switch of the program names two of the spellings.
 namespace Agilent.MassSpectrometry.DataAnalysis
 {
     /// <summary>The algorithm (or step) that made a compound or data object.</summary>
