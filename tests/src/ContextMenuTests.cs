@@ -228,7 +228,7 @@ namespace Tests
             DataItem compound = items.First(i => i.ItemType == ItemType.Compound);
             UltraToolbarsManager menus;
             Form window = Window(app, out menus, "TreeviewUserChromPopup", "TreeviewUserSpectraPopup", "TreeviewCompoundPopup");
-            Set(window, "m_chromResultsWrapper", new UIWrapper((QualAppUIComponents)0, new Panel(), app, null, null, 0, 0, null, null));
+            Set(window, "m_chromResultsWrapper", new UIWrapper(QualAppUIComponents.None, new Panel(), app, null, null, 0, 0, null, null));
 
             Assert.Equal("TreeviewUserChromPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", tic)).Key);
             Assert.Equal("TreeviewUserSpectraPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", spectrum)).Key);
