@@ -261,10 +261,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       }
 
       // Compound Group Table Auto Show Columns.
-      CreateCompoundListAutoShowColumnsParameter();
+      CreateCompoundGroupTableAutoShowColumnsParameter();
 
       // Compound Details Table Auto Show Columns.
-      CreateCompoundIdAutoShowColumnsParameter();
+      CreateCompoundDetailsTableAutoShowColumnsParameter();
     }
 
     /// <summary>
@@ -310,13 +310,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
       // the default value true instead of failing.
       if (key == KeyCompoundGroupTableAutoShowColumns && !ContainsKey(key))
       {
-        CreateCompoundListAutoShowColumnsParameter();
+        CreateCompoundGroupTableAutoShowColumnsParameter();
       }
       // This is a separate check rather than an else branch, because either key can be missing
       // independently of the other.
       if (key == KeyCompoundDetailsTableAutoShowColumns && !ContainsKey(key))
       {
-        CreateCompoundIdAutoShowColumnsParameter();
+        CreateCompoundDetailsTableAutoShowColumnsParameter();
       }
       // Every other key goes straight to the base lookup, with no creation on demand, so a missing
       // key behaves however the base class handles it.
@@ -774,7 +774,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <remarks>
     /// The default is true.
     /// </remarks>
-    private void CreateCompoundListAutoShowColumnsParameter()
+    private void CreateCompoundGroupTableAutoShowColumnsParameter()
     {
       // The compound group flag is registered under its key and then fetched back, just as in the
       // constructor blocks. When this is called from VGetParameter, it adds the key that the
@@ -799,7 +799,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <remarks>
     /// The default is true.
     /// </remarks>
-    private void CreateCompoundIdAutoShowColumnsParameter()
+    private void CreateCompoundDetailsTableAutoShowColumnsParameter()
     {
       // This mirrors the compound group helper, but for the compound details key. Change both
       // together so that the two flags keep the same defaults.
