@@ -48,21 +48,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             bp.DefaultValue = false;
             bp.DisplayName = m_DispWorklist;
 
-            BoolParameter bp2 = new BoolParameter();
-            SetParameter(m_KeySeparateExportPerDataFile, bp2);
-            bp2 = GetParameter(m_KeySeparateExportPerDataFile) as BoolParameter;
+            BoolParameter separateExportParam = new BoolParameter();
+            SetParameter(m_KeySeparateExportPerDataFile, separateExportParam);
+            separateExportParam = GetParameter(m_KeySeparateExportPerDataFile) as BoolParameter;
             // With these defaults, export goes to each data file's own location, one export per
             // data file.
-            bp2.Value = true;
-            bp2.DefaultValue = true;
-            bp2.DisplayName = m_DispSeparateExportPerDataFile;
+            separateExportParam.Value = true;
+            separateExportParam.DefaultValue = true;
+            separateExportParam.DisplayName = m_DispSeparateExportPerDataFile;
 
-            BoolParameter bp1 = new BoolParameter();
-            SetParameter(m_KeyExportToDataFileLocation, bp1);
-            bp1 = GetParameter(m_KeyExportToDataFileLocation) as BoolParameter;
-            bp1.Value = true;
-            bp1.DefaultValue = true;
-            bp1.DisplayName = m_DispExportToDataFileLocation;
+            BoolParameter dataFileLocationParam = new BoolParameter();
+            SetParameter(m_KeyExportToDataFileLocation, dataFileLocationParam);
+            dataFileLocationParam = GetParameter(m_KeyExportToDataFileLocation) as BoolParameter;
+            dataFileLocationParam.Value = true;
+            dataFileLocationParam.DefaultValue = true;
+            dataFileLocationParam.DisplayName = m_DispExportToDataFileLocation;
 
             StringParameter sp = new StringParameter();
             SetParameter(m_KeySpecifiedExportDirectory, sp);
@@ -75,19 +75,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             sp.DefaultValue = sp.Value;
             sp.DisplayName = m_DispSpecifiedExportDirectory;
 
-            StringParameter sp2 = new StringParameter();
-            SetParameter(m_KeySpecifiedExportFileName, sp2);
-            sp2 = GetParameter(m_KeySpecifiedExportFileName) as StringParameter;
-            sp2.Value = "c:\\temp\\exportFile";
-            sp2.DefaultValue = "c:\\temp\\exportFile";
-            sp2.DisplayName = m_DispSpecifiedExportFileName;
+            StringParameter exportFileNameParam = new StringParameter();
+            SetParameter(m_KeySpecifiedExportFileName, exportFileNameParam);
+            exportFileNameParam = GetParameter(m_KeySpecifiedExportFileName) as StringParameter;
+            exportFileNameParam.Value = "c:\\temp\\exportFile";
+            exportFileNameParam.DefaultValue = "c:\\temp\\exportFile";
+            exportFileNameParam.DisplayName = m_DispSpecifiedExportFileName;
 
-            BoolParameter bp4 = new BoolParameter();
-            SetParameter(m_KeyOverwriteExistingData, bp4);
-            bp4 = GetParameter(m_KeyOverwriteExistingData) as BoolParameter;
-            bp4.Value = false;
-            bp4.DefaultValue = false;
-            bp4.DisplayName = m_DispOverwriteExistingData;
+            BoolParameter overwriteParam = new BoolParameter();
+            SetParameter(m_KeyOverwriteExistingData, overwriteParam);
+            overwriteParam = GetParameter(m_KeyOverwriteExistingData) as BoolParameter;
+            overwriteParam.Value = false;
+            overwriteParam.DefaultValue = false;
+            overwriteParam.DisplayName = m_DispOverwriteExistingData;
 
             // Must run after all six parameters exist, because it indexes every key.
             UpdateReportableFlags();
