@@ -262,18 +262,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     base.ParameterSets = value;
 
-                    PSetExportDestination temp1 = null;
-                    PSetExportDestination temp2 = null;
+                    PSetExportDestination originalDestination = null;
+                    PSetExportDestination currentDestination = null;
 
                     foreach (PSetReferences pset in value)
                     {
                         // Only the first reference whose original and current sets are both
                         // PSetExportDestination is used. If none match, the fields and the display
                         // keep their earlier state.
-                        if ((temp1 = pset.OriginalPSet as PSetExportDestination) != null && (temp2 = pset.CurrentPSet as PSetExportDestination) != null)
+                        if ((originalDestination = pset.OriginalPSet as PSetExportDestination) != null && (currentDestination = pset.CurrentPSet as PSetExportDestination) != null)
                         {
-                            m_OriginalParamSet = temp1;
-                            m_CurrentParamSet = temp2;
+                            m_OriginalParamSet = originalDestination;
+                            m_CurrentParamSet = currentDestination;
                             m_PSets[0].OriginalPSet = m_OriginalParamSet;
                             m_PSets[0].CurrentPSet = m_CurrentParamSet;
                             this.PopulateUIControl();
