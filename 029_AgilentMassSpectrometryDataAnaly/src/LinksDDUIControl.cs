@@ -335,7 +335,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                bool flag = false;
+                bool linksChanged = false;
                 LInksNameComparer comparer = new LInksNameComparer();
                 // Both arrays are sorted with the same comparer so that the same index pairs links
                 // of the same name. Any name, formula or specificity difference marks the list as
@@ -346,11 +346,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     if ((linkArray[i].LinkType == E_ITEMTYPE.eCustom) && (((linkArray[i].LinkName != linkArray2[i].LinkName) || (linkArray[i].LinkGainFormula != linkArray2[i].LinkGainFormula)) || ((linkArray[i].LinkLossFormula != linkArray2[i].LinkLossFormula) || (linkArray[i].LinkSpecificity != linkArray2[i].LinkSpecificity))))
                     {
-                        flag = true;
+                        linksChanged = true;
                         break;
                     }
                 }
-                if (flag)
+                if (linksChanged)
                 {
                     this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                 }
@@ -383,13 +383,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             if ((this.m_listViewLinks.SelectedItems.Count > 0) && (this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text).LinkType == E_ITEMTYPE.eCustom))
             {
-                ArrayList left = new ArrayList();
-                bool flag = false;
+                ArrayList invalidElements = new ArrayList();
+                bool isValid = false;
                 // An empty formula is always accepted and is not validated.
                 if (this.m_textBoxGains.Text != string.Empty)
                 {
-                    flag = SequenceFormula.ValidateSequenceFormula(this.m_textBoxGains.Text, ref left);
-                    if (!flag)
+                    isValid = SequenceFormula.ValidateSequenceFormula(this.m_textBoxGains.Text, ref invalidElements);
+                    if (!isValid)
                     {
                         this.ClearIcons(this.m_textBoxGains);
                         this.ClearIcons(this.m_listViewLinks);
@@ -400,8 +400,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (this.m_textBoxLosses.Text != string.Empty)
                 {
-                    flag = SequenceFormula.ValidateSequenceFormula(this.m_textBoxLosses.Text, ref left);
-                    if (!flag)
+                    isValid = SequenceFormula.ValidateSequenceFormula(this.m_textBoxLosses.Text, ref invalidElements);
+                    if (!isValid)
                     {
                         this.ClearIcons(this.m_textBoxLosses);
                         this.ClearIcons(this.m_listViewLinks);
@@ -453,12 +453,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void m_textBoxLosses_Validating(object sender, CancelEventArgs e)
         {
-            string text = string.Empty;
+            string linkName = string.Empty;
             if (this.m_listViewLinks.SelectedItems.Count > 0)
             {
-                text = this.m_listViewLinks.SelectedItems[0].Text;
+                linkName = this.m_listViewLinks.SelectedItems[0].Text;
             }
-            if ((text != null) && (text != string.Empty))
+            if ((linkName != null) && (linkName != string.Empty))
             {
                 // Re-enabling the group box here undoes the lock set when the formula was last
                 // invalid.
@@ -466,21 +466,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.m_grpboxLinks.Enabled = true;
                 if (this.m_textBoxLosses.Text.Length != 0)
                 {
-                    ArrayList arr = new ArrayList();
-                    bool flag = false;
+                    ArrayList invalidElements = new ArrayList();
+                    bool isValid = false;
                     // Only a formula that passes validation is written to the dictionary. An
                     // invalid one leaves the stored formula unchanged and locks the link group.
-                    flag = SequenceFormula.ValidateSequenceFormula(this.m_textBoxLosses.Text, ref arr);
-                    if (flag)
+                    isValid = SequenceFormula.ValidateSequenceFormula(this.m_textBoxLosses.Text, ref invalidElements);
+                    if (isValid)
                     {
-                        ILink link = this.m_currentDD.GetLink(text);
+                        ILink link = this.m_currentDD.GetLink(linkName);
                         if (link != null)
                         {
                             link.LinkLossFormula = this.m_textBoxLosses.Text;
                             this.m_currentDD.ModifyLink(link.LinkName, link);
                             // The link is fetched again after ModifyLink so that the mass shown is
                             // the one recomputed by the dictionary.
-                            link = this.m_currentDD.GetLink(text);
+                            link = this.m_currentDD.GetLink(linkName);
                             this.m_textBoxDeltaMass.Text = string.Format("{0:F6}", link.LinkDeltaMass);
                             this.m_textBoxAvgMass.Text = string.Format("{0:F6}", link.LinkDeltaAvgMass);
                         }
@@ -500,7 +500,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     ILink link = this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text);
                     link.LinkLossFormula = string.Empty;
                     this.m_currentDD.ModifyLink(link.LinkName, link);
-                    link = this.m_currentDD.GetLink(text);
+                    link = this.m_currentDD.GetLink(linkName);
                     this.m_textBoxDeltaMass.Text = string.Format("{0:F6}", link.LinkDeltaMass);
                     this.m_textBoxAvgMass.Text = string.Format("{0:F6}", link.LinkDeltaAvgMass);
                 }
@@ -511,30 +511,30 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void m_textBoxGains_Validating(object sender, CancelEventArgs e)
         {
-            string text = string.Empty;
+            string linkName = string.Empty;
             if (this.m_listViewLinks.SelectedItems.Count > 0)
             {
-                text = this.m_listViewLinks.SelectedItems[0].Text;
+                linkName = this.m_listViewLinks.SelectedItems[0].Text;
             }
-            if ((text != null) && (text != string.Empty))
+            if ((linkName != null) && (linkName != string.Empty))
             {
                 this.ClearIcons(this.m_textBoxGains);
                 this.m_grpboxLinks.Enabled = true;
                 if (this.m_textBoxGains.Text.Length != 0)
                 {
-                    ArrayList arr = new ArrayList();
-                    bool flag = false;
+                    ArrayList invalidElements = new ArrayList();
+                    bool isValid = false;
                     // Same rules as the loss box: a valid formula is stored and the masses are
                     // refreshed; an invalid one locks the link group.
-                    flag = SequenceFormula.ValidateSequenceFormula(this.m_textBoxGains.Text, ref arr);
-                    if (flag)
+                    isValid = SequenceFormula.ValidateSequenceFormula(this.m_textBoxGains.Text, ref invalidElements);
+                    if (isValid)
                     {
                         ILink link = this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text);
                         if (link != null)
                         {
                             link.LinkGainFormula = this.m_textBoxGains.Text;
                             this.m_currentDD.ModifyLink(link.LinkName, link);
-                            link = this.m_currentDD.GetLink(text);
+                            link = this.m_currentDD.GetLink(linkName);
                             this.m_textBoxDeltaMass.Text = string.Format("{0:F6}", link.LinkDeltaMass);
                             this.m_textBoxAvgMass.Text = string.Format("{0:F6}", link.LinkDeltaAvgMass);
                         }
@@ -552,7 +552,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     ILink link = this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text);
                     link.LinkGainFormula = string.Empty;
                     this.m_currentDD.ModifyLink(link.LinkName, link);
-                    link = this.m_currentDD.GetLink(text);
+                    link = this.m_currentDD.GetLink(linkName);
                     this.m_textBoxDeltaMass.Text = string.Format("{0:F6}", link.LinkDeltaMass);
                     this.m_textBoxAvgMass.Text = string.Format("{0:F6}", link.LinkDeltaAvgMass);
                 }
@@ -615,17 +615,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (this.m_listViewLinks.SelectedItems.Count > 0)
             {
                 int index = this.m_listViewLinks.SelectedIndices[0];
-                int num2 = this.m_listViewLinks.Items.Count;
-                string text = this.m_listViewLinks.SelectedItems[0].Text;
+                int itemCount = this.m_listViewLinks.Items.Count;
+                string linkName = this.m_listViewLinks.SelectedItems[0].Text;
                 // Only custom links can be deleted.
-                if (this.m_currentDD.GetLink(text).LinkType == E_ITEMTYPE.eCustom)
+                if (this.m_currentDD.GetLink(linkName).LinkType == E_ITEMTYPE.eCustom)
                 {
-                    this.m_currentDD.DeleteLink(text);
+                    this.m_currentDD.DeleteLink(linkName);
                     this.m_listViewLinks.Items.RemoveAt(index);
                     // After the last item is removed, the previous item is selected. Otherwise the
                     // item that moved into the same index is selected. This assumes at least one
                     // item remains.
-                    if (index == (num2 - 1))
+                    if (index == (itemCount - 1))
                     {
                         index--;
                     }
@@ -700,7 +700,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                bool flag = false;
+                bool nameExists = false;
                 int count = this.m_listViewLinks.Items.Count;
                 // A name must start with a letter or digit and be at most 256 (0x100) characters
                 // long. A rejected name on the placeholder removes it, as an empty name does.
@@ -718,17 +718,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     for (int i = 0; i < count; i++)
                     {
-                        string strB = e.Label.Trim();
+                        string newName = e.Label.Trim();
                         // Duplicates are checked case-insensitively against every item, including
                         // the one being edited. So "abc" is refused while another item is named
                         // "ABC".
-                        if (string.Compare(strB, this.m_listViewLinks.Items[i].Text, true) == 0)
+                        if (string.Compare(newName, this.m_listViewLinks.Items[i].Text, true) == 0)
                         {
-                            flag = true;
+                            nameExists = true;
                             break;
                         }
                     }
-                    if (flag)
+                    if (nameExists)
                     {
                         MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, "{0}{1}{2}", BaseUtilities.GetResourceString("Link", true), e.Label, BaseUtilities.GetResourceString("AlreadyExist_Give_Different_Name", true)));
                         e.CancelEdit = true;

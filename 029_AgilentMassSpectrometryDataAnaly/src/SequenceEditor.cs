@@ -315,16 +315,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 for (int i = m_ArrSeqList.Count - 1; i >= 0; i--)
                 {
                     psetSeqDef = m_ArrSeqList[i] as PSetSequenceDefinition;
-                    bool flag = true;
+                    bool isStale = true;
                     foreach (PSetSequenceDefinition p in arrCurSeqDef)
                     {
                         if (psetSeqDef.UsageKey.Equals(p.UsageKey))
                         {
-                            flag = false;
+                            isStale = false;
                             break;
                         }
                     }
-                    if (flag)
+                    if (isStale)
                         m_ArrSeqList.Remove(psetSeqDef);
                 }
             }

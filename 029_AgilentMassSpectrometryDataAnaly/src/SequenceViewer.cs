@@ -329,7 +329,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                         if(dataItem.ItemGroup == ItemGroup.Compound)
                         {
-                            bool flag = false;
+                            bool isListed = false;
                             // A highlighted, exhibited compound is removed from the list only if
                             // it has no BioMatch result list and is already stored.
                             if (dataItem.DisplayPreferences.Highlighted && dataItem.DisplayPreferences.Exhibit)
@@ -347,14 +347,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                         {
                                             if (m_CompoundList[i].ItemID == dataItem.ItemID)
                                             {
-                                                flag = true;
+                                                isListed = true;
                                                 break;
                                             }
                                         }
                                     }
                                 }
                             }
-                            if (flag)
+                            if (isListed)
                             {
                                 m_CompoundList.Remove(dataItem);
                             }
@@ -390,19 +390,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         else
                         {
-                            bool flag = false;
+                            bool shown = false;
 						    for(int i = 0; i < m_DataItem1.Count; i++)
 						    {
 							    if (m_DataItem1[i].DisplayPreferences.Highlighted && m_DataItem1[i].DisplayPreferences.Exhibit)
 							    {
 								    PopulateUIControl(m_DataItem1[i]);  
-								    flag = true;
+								    shown = true;
 								    break;
 							    }
 						    }
 						    // Fallback: when nothing is highlighted, the first exhibited sequence
 						    // is shown instead.
-						    if (!flag)
+						    if (!shown)
 						    {
 							    for(int i = 0; i < m_DataItem1.Count; i++)
 							    {
@@ -456,7 +456,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 if (item != null)
                 {
-                    bool flag = false;
+                    bool isListed = false;
                     IBioMatchResultList bioMatchResultList = item.ResultList.ResultOfType(typeof(IBioMatchResultList)) as IBioMatchResultList;
 
                     if (bioMatchResultList != null)
@@ -465,12 +465,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             if (dataItem.ItemID == m_CompoundList[i].ItemID)
                             {
-                                flag = true;
+                                isListed = true;
                                 break;
                             }
                         }
 
-                        if (!flag)
+                        if (!isListed)
                         {
                             m_CompoundList.Add(dataItem);                            
                         }
@@ -1037,7 +1037,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             else
             {
-                bool flag = false;
+                bool shown = false;
 
                 if (m_DataItem1.Contains(dataItem))
                 {
@@ -1059,12 +1059,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                 if (m_DataItem1[nIndex].DisplayPreferences.Highlighted && m_DataItem1[nIndex].DisplayPreferences.Exhibit)
                                 {
                                     PopulateUIControl(m_DataItem1[nIndex]);
-                                    flag = true;
+                                    shown = true;
                                     break;
                                 }
                             }
 
-                            if (!flag)
+                            if (!shown)
                             {
                                 nIndex = 0;
 
@@ -1073,7 +1073,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                     if (m_DataItem1[nIndex].DisplayPreferences.Exhibit)
                                     {
                                         PopulateUIControl(m_DataItem1[nIndex]);
-                                        flag = true;
+                                        shown = true;
                                         break;
                                     }
                                 }
