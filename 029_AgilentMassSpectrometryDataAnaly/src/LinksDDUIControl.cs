@@ -51,15 +51,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // The single column fills the list width, and the header is hidden. It is resized
             // again when the list client size changes.
             this.m_columnHeaderLinks.Width = this.m_listViewLinks.ClientSize.Width;
-            Bitmap sourceImage = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.DELETE;
-            sourceImage.MakeTransparent();
-            this.m_buttonDelete.Image = sourceImage;
-            Bitmap bitmap2 = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.Edit;
-            bitmap2.MakeTransparent();
-            this.m_buttonEdit.Image = bitmap2;
-            Bitmap bitmap3 = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.Restore;
-            bitmap3.MakeTransparent();
-            this.m_buttonRestore.Image = bitmap3;
+            Bitmap deleteImage = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.DELETE;
+            deleteImage.MakeTransparent();
+            this.m_buttonDelete.Image = deleteImage;
+            Bitmap editImage = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.Edit;
+            editImage.MakeTransparent();
+            this.m_buttonEdit.Image = editImage;
+            Bitmap restoreImage = Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.Restore;
+            restoreImage.MakeTransparent();
+            this.m_buttonRestore.Image = restoreImage;
             this.linkNameMapping = new Dictionary<string, string>();
             ToolTip toolTip = new ToolTip();
             // Tooltips stay 5000 ms (0x1388) and appear after 1000 ms (0x3e8).
