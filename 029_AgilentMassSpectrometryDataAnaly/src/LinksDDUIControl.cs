@@ -62,9 +62,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             this.m_buttonRestore.Image = restoreImage;
             this.linkNameMapping = new Dictionary<string, string>();
             ToolTip toolTip = new ToolTip();
-            // Tooltips stay 5000 ms (0x1388) and appear after 1000 ms (0x3e8).
-            toolTip.AutoPopDelay = 0x1388;
-            toolTip.InitialDelay = 0x3e8;
+            // Tooltips stay 5000 ms and appear after 1000 ms.
+            toolTip.AutoPopDelay = 5000;
+            toolTip.InitialDelay = 1000;
             toolTip.ReshowDelay = 500;
             toolTip.ShowAlways = true;
             toolTip.SetToolTip(this.m_buttonAdd, BaseUtilities.GetResourceString("LinkDDUI_AddNewLink", true));
@@ -702,9 +702,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 bool nameExists = false;
                 int count = this.m_listViewLinks.Items.Count;
-                // A name must start with a letter or digit and be at most 256 (0x100) characters
+                // A name must start with a letter or digit and be at most 256 characters
                 // long. A rejected name on the placeholder removes it, as an empty name does.
-                if (!this.IsAlphaNumeric(e.Label.Substring(0, 1)) || (e.Label.Length > 0x100))
+                if (!this.IsAlphaNumeric(e.Label.Substring(0, 1)) || (e.Label.Length > 256))
                 {
                     e.CancelEdit = true;
                     if (this.m_listViewLinks.Items[e.Item].Text == "")
