@@ -262,42 +262,42 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 // A link missing from the original dictionary (one added in this session) gets no
                 // per-field icons. Only the list-level check below applies.
-                ILink link2 = this.m_orgininalDD.GetLink(link.LinkName);
-                if (link2 != null)
+                ILink originalLink = this.m_orgininalDD.GetLink(link.LinkName);
+                if (originalLink != null)
                 {
-                    if (!link.LinkLossFormula.Equals(link2.LinkLossFormula))
+                    if (!link.LinkLossFormula.Equals(originalLink.LinkLossFormula))
                     {
-                        if (link2.LinkLossFormula == string.Empty)
+                        if (originalLink.LinkLossFormula == string.Empty)
                         {
                             this.m_ChangeProvider.SetError(this.m_textBoxLosses, BaseUtilities.GetResourceString("ValueChange_OrigValEmpty", true));
                         }
                         else
                         {
-                            this.m_ChangeProvider.SetError(this.m_textBoxLosses, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + link2.LinkLossFormula);
+                            this.m_ChangeProvider.SetError(this.m_textBoxLosses, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + originalLink.LinkLossFormula);
                         }
                         this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                     }
-                    if (!link.LinkGainFormula.Equals(link2.LinkGainFormula))
+                    if (!link.LinkGainFormula.Equals(originalLink.LinkGainFormula))
                     {
-                        if (link2.LinkGainFormula == string.Empty)
+                        if (originalLink.LinkGainFormula == string.Empty)
                         {
                             this.m_ChangeProvider.SetError(this.m_textBoxGains, BaseUtilities.GetResourceString("ValueChange_OrigValEmpty", true));
                         }
                         else
                         {
-                            this.m_ChangeProvider.SetError(this.m_textBoxGains, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + link2.LinkGainFormula);
+                            this.m_ChangeProvider.SetError(this.m_textBoxGains, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + originalLink.LinkGainFormula);
                         }
                         this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                     }
-                    if (!link.LinkSpecificity.Equals(link2.LinkSpecificity))
+                    if (!link.LinkSpecificity.Equals(originalLink.LinkSpecificity))
                     {
-                        if (link2.LinkSpecificity == string.Empty)
+                        if (originalLink.LinkSpecificity == string.Empty)
                         {
                             this.m_ChangeProvider.SetError(this.m_comboBoxSpecificity, BaseUtilities.GetResourceString("ValueChange_OrigValEmpty", true));
                         }
                         else
                         {
-                            this.m_ChangeProvider.SetError(this.m_comboBoxSpecificity, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + link2.LinkSpecificity);
+                            this.m_ChangeProvider.SetError(this.m_comboBoxSpecificity, BaseUtilities.GetResourceString("ValueChange_OrigWas", true) + originalLink.LinkSpecificity);
                         }
                         this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                     }
@@ -305,10 +305,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 this.ClearIcons(this.m_listViewLinks);
                 // ChangeMessage reflects the change icons set so far. A non-empty message means
                 // this link differs, so Restore is enabled without scanning the whole list.
-                IIndicatorIcon link3 = this;
-                if (link3 != null)
+                IIndicatorIcon indicator = this;
+                if (indicator != null)
                 {
-                    if (link3.ChangeMessage != string.Empty)
+                    if (indicator.ChangeMessage != string.Empty)
                     {
                         this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                         this.m_buttonRestore.Enabled = true;
@@ -325,11 +325,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             this.ClearIcons(this.m_listViewLinks);
             // Only custom links are compared, because presets cannot be edited in this panel.
-            ILink[] linkArray = Array.FindAll<ILink>(this.m_currentDD.GetAllLink(), lnk => lnk.LinkType == E_ITEMTYPE.eCustom);
-            ILink[] linkArray2 = Array.FindAll<ILink>(this.m_orgininalDD.GetAllLink(), lnk => lnk.LinkType == E_ITEMTYPE.eCustom);
+            ILink[] currentLinks = Array.FindAll<ILink>(this.m_currentDD.GetAllLink(), lnk => lnk.LinkType == E_ITEMTYPE.eCustom);
+            ILink[] originalLinks = Array.FindAll<ILink>(this.m_orgininalDD.GetAllLink(), lnk => lnk.LinkType == E_ITEMTYPE.eCustom);
             // A different count of custom links means links were added or deleted, so no per-item
             // comparison is needed.
-            if (linkArray.Length != linkArray2.Length)
+            if (currentLinks.Length != originalLinks.Length)
             {
                 this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
             }
@@ -340,11 +340,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 // Both arrays are sorted with the same comparer so that the same index pairs links
                 // of the same name. Any name, formula or specificity difference marks the list as
                 // changed.
-                Array.Sort<ILink>(linkArray, comparer);
-                Array.Sort<ILink>(linkArray2, comparer);
-                for (int i = 0; i < linkArray.Length; i++)
+                Array.Sort<ILink>(currentLinks, comparer);
+                Array.Sort<ILink>(originalLinks, comparer);
+                for (int i = 0; i < currentLinks.Length; i++)
                 {
-                    if ((linkArray[i].LinkType == E_ITEMTYPE.eCustom) && (((linkArray[i].LinkName != linkArray2[i].LinkName) || (linkArray[i].LinkGainFormula != linkArray2[i].LinkGainFormula)) || ((linkArray[i].LinkLossFormula != linkArray2[i].LinkLossFormula) || (linkArray[i].LinkSpecificity != linkArray2[i].LinkSpecificity))))
+                    if ((currentLinks[i].LinkType == E_ITEMTYPE.eCustom) && (((currentLinks[i].LinkName != originalLinks[i].LinkName) || (currentLinks[i].LinkGainFormula != originalLinks[i].LinkGainFormula)) || ((currentLinks[i].LinkLossFormula != originalLinks[i].LinkLossFormula) || (currentLinks[i].LinkSpecificity != originalLinks[i].LinkSpecificity))))
                     {
                         linksChanged = true;
                         break;
@@ -355,10 +355,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     this.m_ChangeProvider.SetError(this.m_listViewLinks, BaseUtilities.GetResourceString("ValueChange", true));
                 }
             }
-            IIndicatorIcon tree = this;
-            if (tree != null)
+            IIndicatorIcon indicator = this;
+            if (indicator != null)
             {
-                if (tree.ChangeMessage != string.Empty)
+                if (indicator.ChangeMessage != string.Empty)
                 {
                     this.m_buttonRestore.Enabled = true;
                 }
@@ -593,12 +593,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     this.m_currentDD.DeleteLink(allLink[i].LinkName);
                 }
             }
-            ILink[] linkArray2 = this.m_orgininalDD.GetAllLink();
-            for (int j = 0; j < linkArray2.Length; j++)
+            ILink[] originalLinks = this.m_orgininalDD.GetAllLink();
+            for (int j = 0; j < originalLinks.Length; j++)
             {
-                if (linkArray2[j].LinkType == E_ITEMTYPE.eCustom)
+                if (originalLinks[j].LinkType == E_ITEMTYPE.eCustom)
                 {
-                    this.m_currentDD.AddLink(linkArray2[j]);
+                    this.m_currentDD.AddLink(originalLinks[j]);
                 }
             }
             // Repopulating disables Restore and reselects the first item. The icons are cleared
@@ -779,24 +779,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         else
                         {
-                            ILink link2 = this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text);
-                            if ((link2 != null) && (link2.LinkType == E_ITEMTYPE.eCustom))
+                            ILink renamedLink = this.m_currentDD.GetLink(this.m_listViewLinks.SelectedItems[0].Text);
+                            if ((renamedLink != null) && (renamedLink.LinkType == E_ITEMTYPE.eCustom))
                             {
-                                link2.LinkName = e.Label;
+                                renamedLink.LinkName = e.Label;
                                 // linkNameMapping is keyed by a link's current name and holds the
                                 // name it had before this rename. If the new name is already a
                                 // key, that entry is removed instead.
-                                if (this.linkNameMapping.ContainsKey(link2.LinkName))
+                                if (this.linkNameMapping.ContainsKey(renamedLink.LinkName))
                                 {
-                                    this.linkNameMapping.Remove(link2.LinkName);
+                                    this.linkNameMapping.Remove(renamedLink.LinkName);
                                 }
                                 else
                                 {
-                                    this.linkNameMapping.Add(link2.LinkName, this.m_listViewLinks.SelectedItems[0].Text);
+                                    this.linkNameMapping.Add(renamedLink.LinkName, this.m_listViewLinks.SelectedItems[0].Text);
                                 }
                                 // The link is modified under its old name, which is still the item
                                 // text at this point, before the item is relabelled.
-                                this.m_currentDD.ModifyLink(this.m_listViewLinks.SelectedItems[0].Text, link2);
+                                this.m_currentDD.ModifyLink(this.m_listViewLinks.SelectedItems[0].Text, renamedLink);
                                 this.DisableEventHandlers();
                                 this.m_listViewLinks.SelectedItems[0].Text = e.Label;
                                 e.CancelEdit = true;
