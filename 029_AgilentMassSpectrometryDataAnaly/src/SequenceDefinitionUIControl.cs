@@ -124,9 +124,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     if (this.m_NucleotideList != null)
                     {
-                        foreach (string str in this.m_NucleotideList)
+                        foreach (string nucleotide in this.m_NucleotideList)
                         {
-                            item = new ListViewItem(str);
+                            item = new ListViewItem(nucleotide);
                             item.SubItems.Add(string.Empty);
                             item.SubItems.Add(Convert.ToString(cnt));
                             this.listAminoAcids.Items.Add(item);
@@ -136,18 +136,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 else
                 {
                     IChemDataDictionary dictionary = ChemDataDictionaryStore.Dictionary;
-                    IAminoAcid[] acidArray = dictionary.GetAllAminoAcid();
-                    for (int i = 0; i < acidArray.Length; i++)
+                    IAminoAcid[] aminoAcids = dictionary.GetAllAminoAcid();
+                    for (int i = 0; i < aminoAcids.Length; i++)
                     {
                         // Amino acids are filtered by the nucleotide list only when that list is
                         // set. A null list lists them all.
                         if ((this.m_NucleotideList == null) ||
-                            this.m_NucleotideList.Contains(acidArray[i].AminoAcidSingleLetterSymbol))
+                            this.m_NucleotideList.Contains(aminoAcids[i].AminoAcidSingleLetterSymbol))
                         {
-                            item = new ListViewItem(acidArray[i].AminoAcidSingleLetterSymbol);
+                            item = new ListViewItem(aminoAcids[i].AminoAcidSingleLetterSymbol);
                             if (this.m_CurrentSeqDef.ProteinSequenceType != SequenceType.LinearOligonucleotide)
                             {
-                                item.SubItems.Add(acidArray[i].AminoAcidThreeLetterSymbol);
+                                item.SubItems.Add(aminoAcids[i].AminoAcidThreeLetterSymbol);
                             }
                             else
                             {
