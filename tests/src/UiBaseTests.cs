@@ -386,7 +386,7 @@ namespace Tests
             public IDataItem DataItem { get; set; }
         }
 
-        // The window pauses a plot while it hands it a command's updates (QualForm.7): the new data
+        // The window pauses a plot while it hands it a command's updates (QualForm.ComponentUpdates.cs): the new data
         // of a highlighted chromatogram, handed over while paused, is what the plot shows at Resume.
         [Fact]
         public void APlotShowsTheDataOfAHighlightedChromatogramUpdatedWhilePaused()
