@@ -31,28 +31,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         // If the key is missing, the "as" cast yields null and setting Checked
                         // throws. The catch reports this to the user, and the finally turns events
                         // back on.
-                        StateButtonTool t1 = spectraToolbarMgr.Tools["Range Select Mouse Tool - Spectra"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool rangeSelectTool = spectraToolbarMgr.Tools["Range Select Mouse Tool - Spectra"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(rangeSelectTool);
                         AdjustAnnotationToolbars_Spectra(tool);
                         // Events are switched off only around the Checked change, so the toolbar's
                         // click handlers do not run again for a state that is being mirrored
                         // rather than chosen by the user.
                         spectraToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        rangeSelectTool.Checked = true;
                         break;
                     case MouseTool.DeltaMass:
-                        StateButtonTool t2 = spectraToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Spectra"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool caliperTool = spectraToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Spectra"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(caliperTool);
                         AdjustAnnotationToolbars_Spectra(tool);
                         spectraToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        caliperTool.Checked = true;
                         break;
                     case MouseTool.Annotation:
-                        StateButtonTool t3 = spectraToolbarMgr.Tools["Annotation Mouse Tool - Spectra"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t3);
+                        StateButtonTool annotationTool = spectraToolbarMgr.Tools["Annotation Mouse Tool - Spectra"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(annotationTool);
                         AdjustAnnotationToolbars_Spectra(tool);
                         spectraToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t3.Checked = true;
+                        annotationTool.Checked = true;
                         break;
 
                 }
@@ -81,19 +81,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     case MouseTool.Zoom:
                     default:
-                        StateButtonTool t1 = uvToolbarMgr.Tools["Range Select Mouse Tool - UV"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool rangeSelectTool = uvToolbarMgr.Tools["Range Select Mouse Tool - UV"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(rangeSelectTool);
                         AdjustAnnotationToolbars_UV(tool);
                         uvToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        rangeSelectTool.Checked = true;
                         break;
 
 					case MouseTool.Annotation:
-						StateButtonTool t2 = uvToolbarMgr.Tools["Annotation Mouse Tool - UV"] as StateButtonTool;
-						m_PLState.EnableGenericMenuItem(t2);
+						StateButtonTool annotationTool = uvToolbarMgr.Tools["Annotation Mouse Tool - UV"] as StateButtonTool;
+						m_PLState.EnableGenericMenuItem(annotationTool);
 						AdjustAnnotationToolbars_UV(tool);
 						uvToolbarMgr.EventManager.AllEventsEnabled = false;
-						t2.Checked = true;
+						annotationTool.Checked = true;
 						break;
                 }
             }
@@ -125,35 +125,35 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     case MouseTool.HorizontalAreaSelect:
                     case MouseTool.Zoom:
                     default:
-                        StateButtonTool t1 = deconToolbarMgr.Tools["Range Select Mouse Tool - Decon"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool rangeSelectTool = deconToolbarMgr.Tools["Range Select Mouse Tool - Decon"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(rangeSelectTool);
                         AdjustAnnotationToolbars_Decon(tool);
                         deconToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        rangeSelectTool.Checked = true;
                         break;
 
                     case MouseTool.DeltaMass:
-                        StateButtonTool t2 = deconToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Decon"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool caliperTool = deconToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Decon"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(caliperTool);
                         AdjustAnnotationToolbars_Decon(tool);
                         deconToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        caliperTool.Checked = true;
                         break;
 
 					case MouseTool.Annotation:
-						StateButtonTool t3 = deconToolbarMgr.Tools["Annotation Mouse Tool - Decon"] as StateButtonTool;
-						m_PLState.EnableGenericMenuItem(t3);
+						StateButtonTool annotationTool = deconToolbarMgr.Tools["Annotation Mouse Tool - Decon"] as StateButtonTool;
+						m_PLState.EnableGenericMenuItem(annotationTool);
 						AdjustAnnotationToolbars_Decon(tool);
 						deconToolbarMgr.EventManager.AllEventsEnabled = false;
-						t3.Checked = true;
+						annotationTool.Checked = true;
 						break;
 
 					case MouseTool.ManualPeakChange:
-						StateButtonTool t4 = deconToolbarMgr.Tools["Manual Peak Change Mouse Tool - Decon"] as StateButtonTool;
-						m_PLState.EnableGenericMenuItem(t4);
+						StateButtonTool manualPeakChangeTool = deconToolbarMgr.Tools["Manual Peak Change Mouse Tool - Decon"] as StateButtonTool;
+						m_PLState.EnableGenericMenuItem(manualPeakChangeTool);
 						AdjustAnnotationToolbars_Decon(tool);
 						deconToolbarMgr.EventManager.AllEventsEnabled = false;
-						t4.Checked = true;
+						manualPeakChangeTool.Checked = true;
 						break;
                 }
             }
@@ -181,27 +181,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 {
                     case MouseTool.Zoom:
                     default:
-                        StateButtonTool t1 = differenceToolbarMgr.Tools["Range Select Mouse Tool - Difference"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool rangeSelectTool = differenceToolbarMgr.Tools["Range Select Mouse Tool - Difference"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(rangeSelectTool);
                         AdjustAnnotationToolbars_Difference(tool);
                         differenceToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        rangeSelectTool.Checked = true;
                         break;
 
                     case MouseTool.DeltaMass:
-                        StateButtonTool t2 = differenceToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Difference"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool caliperTool = differenceToolbarMgr.Tools["Delta Mass Caliper Mouse Tool - Difference"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(caliperTool);
                         AdjustAnnotationToolbars_Difference(tool);
                         differenceToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        caliperTool.Checked = true;
                         break;
 
 					case MouseTool.Annotation:
-						StateButtonTool t3 = differenceToolbarMgr.Tools["Annotation Mouse Tool - Difference"] as StateButtonTool;
-						m_PLState.EnableGenericMenuItem(t3);
+						StateButtonTool annotationTool = differenceToolbarMgr.Tools["Annotation Mouse Tool - Difference"] as StateButtonTool;
+						m_PLState.EnableGenericMenuItem(annotationTool);
 						AdjustAnnotationToolbars_Difference(tool);
 						differenceToolbarMgr.EventManager.AllEventsEnabled = false;
-						t3.Checked = true;
+						annotationTool.Checked = true;
 						break;
 
                 }
@@ -229,19 +229,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     case PaneMode.Overlaid:		
                     case PaneMode.OverlaidDifference: // Difference Explorer uses same toolbar item as Overlaid Spectra
                     default:
-                        StateButtonTool t1 = chromToolbarMgr.Tools["Overlaid mode - Chrom"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool overlaidModeTool = chromToolbarMgr.Tools["Overlaid mode - Chrom"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(overlaidModeTool);
                         chromToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        overlaidModeTool.Checked = true;
                         break;
                     case PaneMode.List:
                     // Unified shares the List button here, while the other pane-mode methods map
                     // it to Overlaid.
                     case PaneMode.Unified:
-                        StateButtonTool t2 = chromToolbarMgr.Tools["List mode - Chrom"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool listModeTool = chromToolbarMgr.Tools["List mode - Chrom"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(listModeTool);
                         chromToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        listModeTool.Checked = true;
                         break;
                 }
             }
@@ -265,27 +265,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             try
             {
-                StateButtonTool t2 = null;
+                StateButtonTool autoSizeTool = null;
                 switch (component)
                 {
                     case QualAppUIComponents.UIT_SubTableCombinedCompound:
-                        t2 = compoundTableToolbarMgr.Tools["Auto Size Columns - Combined Compound"] as StateButtonTool;
+                        autoSizeTool = compoundTableToolbarMgr.Tools["Auto Size Columns - Combined Compound"] as StateButtonTool;
                         compoundTableToolbarMgr.EventManager.AllEventsEnabled = false;
                         break;
                     case QualAppUIComponents.UIT_SubTableMSPepSearch:
-                        t2 = compoundIdToolbarMgr.Tools["Auto Size Columns - Compound Id"] as StateButtonTool;
+                        autoSizeTool = compoundIdToolbarMgr.Tools["Auto Size Columns - Compound Id"] as StateButtonTool;
                         compoundIdToolbarMgr.EventManager.AllEventsEnabled = false;
                         break;
                     case QualAppUIComponents.UIT_SubTableSpectrumIdTable:
-                        t2 = spectrumIdToolbarMgr.Tools["Auto Size Columns - Spectrum Id"] as StateButtonTool;
+                        autoSizeTool = spectrumIdToolbarMgr.Tools["Auto Size Columns - Spectrum Id"] as StateButtonTool;
                         spectrumIdToolbarMgr.EventManager.AllEventsEnabled = false;
                         break;
                 }
                 // Stays null for components that have no auto-size button, and also when the key
                 // holds something other than a state button.
-                if (t2 != null)
+                if (autoSizeTool != null)
                 {
-                    t2.Checked = buttonIsChecked;
+                    autoSizeTool.Checked = buttonIsChecked;
                 }
             }
             catch (Exception ex)
@@ -323,18 +323,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 switch (paneMode)
                 {
                     case PaneMode.List:		
-                        StateButtonTool t1 = viewToolbarMgr.Tools["List mode - View"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool listModeTool = viewToolbarMgr.Tools["List mode - View"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(listModeTool);
                         viewToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        listModeTool.Checked = true;
                         break;
                     case PaneMode.Overlaid:
                     case PaneMode.Unified:
                     default:
-                        StateButtonTool t2 = viewToolbarMgr.Tools["Overlaid mode - View"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool overlaidModeTool = viewToolbarMgr.Tools["Overlaid mode - View"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(overlaidModeTool);
                         viewToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        overlaidModeTool.Checked = true;
                         break;
                 }
             }
@@ -355,18 +355,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 switch (paneMode)
                 {
                     case PaneMode.List:
-                        StateButtonTool t1 = spectraToolbarMgr.Tools["List mode - Spectra"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool listModeTool = spectraToolbarMgr.Tools["List mode - Spectra"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(listModeTool);
                         spectraToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        listModeTool.Checked = true;
                         break;
                     case PaneMode.Overlaid:
                     case PaneMode.Unified:
                     default:
-                        StateButtonTool t2 = spectraToolbarMgr.Tools["Overlaid mode - Spectra"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool overlaidModeTool = spectraToolbarMgr.Tools["Overlaid mode - Spectra"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(overlaidModeTool);
                         spectraToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        overlaidModeTool.Checked = true;
                         break;
                 }
             }
@@ -389,18 +389,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     case PaneMode.List:		
                         // UV keys capitalise "Mode", unlike the other toolbars. A lookup must
                         // match that spelling exactly.
-                        StateButtonTool t1 = uvToolbarMgr.Tools["List Mode - UV"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool listModeTool = uvToolbarMgr.Tools["List Mode - UV"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(listModeTool);
                         uvToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        listModeTool.Checked = true;
                         break;
                     case PaneMode.Overlaid:
                     case PaneMode.Unified:
                     default:
-                        StateButtonTool t2 = uvToolbarMgr.Tools["Overlaid Mode - UV"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool overlaidModeTool = uvToolbarMgr.Tools["Overlaid Mode - UV"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(overlaidModeTool);
                         uvToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        overlaidModeTool.Checked = true;
                         break;
                 }
             }
@@ -421,18 +421,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 switch (paneMode)
                 {
                     case PaneMode.List:		
-                        StateButtonTool t1 = deconToolbarMgr.Tools["List mode - Decon"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t1);
+                        StateButtonTool listModeTool = deconToolbarMgr.Tools["List mode - Decon"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(listModeTool);
                         deconToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t1.Checked = true;
+                        listModeTool.Checked = true;
                         break;
                     case PaneMode.Overlaid:
                     case PaneMode.Unified:
                     default:
-                        StateButtonTool t2 = deconToolbarMgr.Tools["Overlaid mode - Decon"] as StateButtonTool;
-                        m_PLState.EnableGenericMenuItem(t2);
+                        StateButtonTool overlaidModeTool = deconToolbarMgr.Tools["Overlaid mode - Decon"] as StateButtonTool;
+                        m_PLState.EnableGenericMenuItem(overlaidModeTool);
                         deconToolbarMgr.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        overlaidModeTool.Checked = true;
                         break;
                 }
             }
@@ -455,10 +455,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             try
             {
-                StateButtonTool t = null;
+                StateButtonTool stateButton = null;
                 try
                 {
-                    t = toolbarMgr.Tools[key] as StateButtonTool;
+                    stateButton = toolbarMgr.Tools[key] as StateButtonTool;
                 }
                 catch (Exception)
                 {
@@ -466,21 +466,21 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // message that the outer catch would show.
                     return; // a polite way to handle the possibility that the key is not found
                 }
-                if (t == null)
+                if (stateButton == null)
                 {
                     return;
                 }
-                m_PLState.EnableGenericMenuItem(t);
+                m_PLState.EnableGenericMenuItem(stateButton);
                 // Returning when the state already matches means events are never turned off, and
                 // no change is raised, for a no-op.
-                if (t.Checked == checkedState)
+                if (stateButton.Checked == checkedState)
                     return;
                 try
                 {
                     // Events are turned off on the manager that was passed in, because that is the
                     // one that owns the button.
                     toolbarMgr.EventManager.AllEventsEnabled = false;
-                    t.Checked = checkedState;
+                    stateButton.Checked = checkedState;
                 }
                 catch (Exception ex)
                 {
@@ -499,23 +499,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
         }
         /// <summary>
-        /// Unlike the toolbar version, a missing key is not treated quietly. A null t2 throws on
+        /// Unlike the toolbar version, a missing key is not treated quietly. A null button throws on
         /// the Checked read, and the outer catch reports it.
         /// </summary>
         private void SetCheckOn_MenuStateButton(PopupMenuTool popup, string key, bool checkedState)
         {
             try
             {
-                StateButtonTool t2 = popup.Tools[key] as StateButtonTool;
-                m_PLState.EnableGenericMenuItem(t2);
-                if (t2.Checked == checkedState)
+                StateButtonTool stateButton = popup.Tools[key] as StateButtonTool;
+                m_PLState.EnableGenericMenuItem(stateButton);
+                if (stateButton.Checked == checkedState)
                     return;
                 try
                 {
                     // Events are turned off on ultraToolbarsManager1, not on a manager taken from
                     // the popup. The popup's tools are expected to belong to that main manager.
                     ultraToolbarsManager1.EventManager.AllEventsEnabled = false;
-                    t2.Checked = checkedState;
+                    stateButton.Checked = checkedState;
                 }
                 catch (Exception ex)
                 {
@@ -541,17 +541,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             try
             {
-                StateButtonTool t2 = null;
+                StateButtonTool colorModeTool = null;
 				if (mode == AppColorMode.ByAnalysis)
 				{
-					t2 = ultraToolbarsManager1.Tools["Color Mode By Analysis"] as StateButtonTool;
+					colorModeTool = ultraToolbarsManager1.Tools["Color Mode By Analysis"] as StateButtonTool;
 				}
 				else if (mode == AppColorMode.ByCycle)
 				{
-					t2 = ultraToolbarsManager1.Tools["Color Mode By Cycle"] as StateButtonTool;
+					colorModeTool = ultraToolbarsManager1.Tools["Color Mode By Cycle"] as StateButtonTool;
 				}
 
-                if (t2 != null)
+                if (colorModeTool != null)
                 {
                     bool controlImages = false;
                     // Images are controlled only when the presentation uses dual navigation. The
@@ -561,15 +561,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         controlImages = true;
                     }
-                    m_PLState.EnableGenericMenuItem(t2, controlImages);
+                    m_PLState.EnableGenericMenuItem(colorModeTool, controlImages);
                     // Already checked means nothing changes, so events stay enabled and no handler
                     // runs.
-                    if (t2.Checked)
+                    if (colorModeTool.Checked)
                         return;
                     try
                     {
                         ultraToolbarsManager1.EventManager.AllEventsEnabled = false;
-                        t2.Checked = true;
+                        colorModeTool.Checked = true;
                     }
                     catch (Exception ex)
                     {

@@ -157,9 +157,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					  }
 					  else if (ranges.Count > 0)
 					  {
-						  List<double> radial00 = new List<double>();
-                          radial00.Add(ranges[0].Start);
-						  extractParameters.SetIncludeMassRanges(radial00);
+						  List<double> singleMass = new List<double>();
+                          singleMass.Add(ranges[0].Start);
+						  extractParameters.SetIncludeMassRanges(singleMass);
 					  }
 					  else
 					  {

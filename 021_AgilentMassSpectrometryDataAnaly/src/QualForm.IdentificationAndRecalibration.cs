@@ -799,19 +799,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             if (dialogResult == DialogResult.Yes)
             {
                 // No item ids are passed when all analysis files are used.
-                int[] array = null;
+                int[] analysisIds = null;
                 // Ids are passed only when the selection is a subset of all analyses. For example,
                 // 2 of 3 files gives an array of two ids, and all 3 of 3 gives null.
                 if (thefiles.Length != count)
                 {
-                    array = new int[thefiles.Length];
+                    analysisIds = new int[thefiles.Length];
                     for (int i = 0; i < thefiles.Length; i++)
                     {
-                        array[i] = thefiles[i].ItemID;
+                        analysisIds[i] = thefiles[i].ItemID;
                     }
 
                 }
-                CmdBioMatch cmd = new CmdBioMatch(m_AppManager, array);
+                CmdBioMatch cmd = new CmdBioMatch(m_AppManager, analysisIds);
                 cmd.Description = e.Tool.ToolTipTextResolved;
                 SendAsyncToAppLayer(cmd);
             }

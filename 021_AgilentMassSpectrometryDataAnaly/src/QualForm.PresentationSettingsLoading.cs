@@ -25,12 +25,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 				{
 					NormalizationModes chromMode = MapToNormalizationModes(m_PLState.ChromNormalize);
 					IRange chromRangeMinMax = null;
-					RangeCollection ccrs = m_PLState.ChromNormalizeRanges;
+					RangeCollection chromNormalizeRanges = m_PLState.ChromNormalizeRanges;
 					// Only the first saved range is used. A null or empty collection sends a null
 					// range with the mode.
-					if ((ccrs != null) && (ccrs.Count > 0))
+					if ((chromNormalizeRanges != null) && (chromNormalizeRanges.Count > 0))
 					{
-						chromRangeMinMax = ccrs[0];
+						chromRangeMinMax = chromNormalizeRanges[0];
 					}
 					String chromStr = MapToNormalizationMenuKeyString(ItemType.Chromatogram, m_PLState.ChromNormalize);
 					// The toolbar check is set before the command is sent. The button then shows

@@ -8,23 +8,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 		#region Helper Functions
 		private QualMenuDropDownListBox ReInitializeRunListBox()
 		{
-			QualMenuDropDownListBox QUMCLB = new QualMenuDropDownListBox();
+			QualMenuDropDownListBox newRunListBox = new QualMenuDropDownListBox();
 
-			QUMCLB.AutoSize = true;
-			QUMCLB.Location = new System.Drawing.Point(0, 0);
-			QUMCLB.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
-            QUMCLB.Size = new System.Drawing.Size(301, 133);
-			QUMCLB.TabIndex = 0;
-			QUMCLB.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            QUMCLB.Name = "runListBox";
-			m_helpProvider.SetShowHelp(QUMCLB, true);
+			newRunListBox.AutoSize = true;
+			newRunListBox.Location = new System.Drawing.Point(0, 0);
+			newRunListBox.Margin = new System.Windows.Forms.Padding(2, 2, 2, 2);
+            newRunListBox.Size = new System.Drawing.Size(301, 133);
+			newRunListBox.TabIndex = 0;
+			newRunListBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            newRunListBox.Name = "runListBox";
+			m_helpProvider.SetShowHelp(newRunListBox, true);
 
 			// Copied from the current runListBox, so this must run before that field is replaced
 			// with the returned box.
-			QUMCLB.PSetDynamicStrings = runListBox.PSetDynamicStrings;
-			QUMCLB.SettingsEditorItem = runListBox.SettingsEditorItem;
+			newRunListBox.PSetDynamicStrings = runListBox.PSetDynamicStrings;
+			newRunListBox.SettingsEditorItem = runListBox.SettingsEditorItem;
 
-			return QUMCLB;
+			return newRunListBox;
 		}
 
 		#endregion

@@ -86,9 +86,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         // entries.
                                         highlightedAnalyses = new DataItem[applicableAnalyses.Length];
                                         int index1 = 0;
-                                        foreach (IDataItem obj in applicableAnalyses)
-                                            if (obj.DisplayPreferences.Exhibit)
-                                                highlightedAnalyses[index1++] = obj;
+                                        foreach (IDataItem analysis in applicableAnalyses)
+                                            if (analysis.DisplayPreferences.Exhibit)
+                                                highlightedAnalyses[index1++] = analysis;
                                         break;
 
                                     case AppOperations.ListMasses:
@@ -98,9 +98,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         // with the unused tail left null.
                                         highlightedAnalyses = new DataItem[applicableAnalyses.Length];
                                         int index2 = 0;
-                                        foreach (IDataItem obj in applicableAnalyses)
-                                            if (obj.DisplayPreferences.Exhibit)
-                                                highlightedAnalyses[index2++] = obj;
+                                        foreach (IDataItem analysis in applicableAnalyses)
+                                            if (analysis.DisplayPreferences.Exhibit)
+                                                highlightedAnalyses[index2++] = analysis;
                                         break;
 
                                     case AppOperations.FindCompounds:
@@ -118,9 +118,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         // with the unused tail left null.
                                         highlightedAnalyses = new DataItem[applicableAnalyses.Length];
                                         int index3 = 0;
-                                        foreach (IDataItem obj in applicableAnalyses)
-                                            if (obj.DisplayPreferences.Exhibit)
-                                                highlightedAnalyses[index3++] = obj;
+                                        foreach (IDataItem analysis in applicableAnalyses)
+                                            if (analysis.DisplayPreferences.Exhibit)
+                                                highlightedAnalyses[index3++] = analysis;
                                         if (m_chromResultsWrapper.Exists)
                                         {
                                             RangeCollection rc = m_chromResultsWrapper.IUIGraphicsDisplay.RetrieveSelectedRanges(0);

@@ -250,10 +250,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                     // If files is empty, nothing is exported and no message is
                                     // shown.
-                                    foreach (IDataItem item2 in files)
+                                    foreach (IDataItem fileItem in files)
                                     {
-                                        outParams.DestinationPath = QualUtilities.AutoGenerateExportFilePath(outParams, item2.DataObj as IAnalysis);
-                                        outParams.DataItemID = item2.DataSourceID;
+                                        outParams.DestinationPath = QualUtilities.AutoGenerateExportFilePath(outParams, fileItem.DataObj as IAnalysis);
+                                        outParams.DataItemID = fileItem.DataSourceID;
                                         // In mixed color mode only the filtered rows for each file
                                         // are exported, so rows from other files stay out of its
                                         // output.

@@ -24,7 +24,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataDef.IFXData clone;
             DataDef.IPeakList peakList;
             DataDef.IFXStore store;
-            DataDef.IFXArrayStore store2;
+            DataDef.IFXArrayStore arrayStore;
             DataDef.IFXLimits limits;
             double[] peakCenters;
             float[] peakHeights;
@@ -63,8 +63,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             // that is not an array store therefore still ends up marked as an X
                             // list while keeping its old points.
                             store.XSamplingType = DataDef.XSamplingType.XList;
-                            store2 = store as DataDef.IFXArrayStore;
-                            if (store2 != null)
+                            arrayStore = store as DataDef.IFXArrayStore;
+                            if (arrayStore != null)
                             {
                                 limits = store.Limits;
 
@@ -96,7 +96,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                 // rather than a start plus a fixed spacing, which matches the
                                 // XList sampling type set above. Peak centers from a peak search
                                 // are not evenly spaced.
-                                store2.SetData(
+                                arrayStore.SetData(
                                     peakCenters,
                                     peakHeights,
                                     -1, // peak search yields non-equally spaced

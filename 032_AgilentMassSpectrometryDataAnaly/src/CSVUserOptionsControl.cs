@@ -1265,17 +1265,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 return new MinMaxRange();
             }
             IRange newRange = null;
-            String[] ss3 = userstring.Split(new char[] { '-' }, 2);
-            if (ss3.Length == 1)
+            String[] rangeParts = userstring.Split(new char[] { '-' }, 2);
+            if (rangeParts.Length == 1)
             {
                 //single value
-                double val = Convert.ToDouble(ss3[0]);
+                double val = Convert.ToDouble(rangeParts[0]);
                 newRange = new MinMaxRange(val, val);
             }
             else
             {
-                double start = Convert.ToDouble(ss3[0]);
-                double end = Convert.ToDouble(ss3[1]);
+                double start = Convert.ToDouble(rangeParts[0]);
+                double end = Convert.ToDouble(rangeParts[1]);
                 newRange = new MinMaxRange(start, end);
             }
 
