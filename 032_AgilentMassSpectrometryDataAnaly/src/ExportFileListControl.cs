@@ -188,7 +188,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         }
 
         /// <summary>
-        /// Listeners get flag true when at least one row is selected, plus the export details of
+        /// Listeners get AnyRowSelected true when at least one row is selected, plus the export details of
         /// every selected row.
         /// </summary>
         private void OnRowSelectionChange(object sender, AfterSelectChangeEventArgs e)
@@ -197,11 +197,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             RowSelectionChangeEventArguments rowSelectionChangeEventArg = new RowSelectionChangeEventArguments();
             if (m_FileGrid.Selected.Rows.Count == 0)
             {
-                rowSelectionChangeEventArg.flag = false;
+                rowSelectionChangeEventArg.AnyRowSelected = false;
             }
             else if (m_FileGrid.Selected.Rows.Count > 0)
             {
-                rowSelectionChangeEventArg.flag = true;
+                rowSelectionChangeEventArg.AnyRowSelected = true;
 
             }
             rowSelectionChangeEventArg.ExportStatusDetails = FillExportStatusDetails();
@@ -390,10 +390,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
 
-            // After deletion listeners always get flag false and no details, whatever rows remain.
+            // After deletion listeners always get AnyRowSelected false and no details, whatever rows remain.
             RowSelectionChangeEventArguments args = new RowSelectionChangeEventArguments();
                         
-            args.flag = false;
+            args.AnyRowSelected = false;
             args.ExportStatusDetails = null;
             
             EventHelper.FireEventSynchronously(RowsSelectionChangeEvent, new object[] { this, args });

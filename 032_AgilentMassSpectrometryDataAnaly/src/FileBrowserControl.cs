@@ -294,9 +294,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="forceSearch"></param>
         private void LoadFiles(string searchDir, bool forceSearch)
         {
-            // This is a local flag despite its m_ prefix. It is set when listing the folder threw,
-            // which skips adding children.
-            bool m_FileAccessException = false;
+            // Set when listing the folder threw, which skips adding children.
+            bool fileAccessFailed = false;
 
             string[] files = null;
 
@@ -343,7 +342,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (UnauthorizedAccessException)
             {
-                m_FileAccessException = true;
+                fileAccessFailed = true;
                 m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Tag = true;
                 if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes.Count > 0 && m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
                 {
@@ -352,7 +351,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (System.IO.IOException)
             {
-                m_FileAccessException = true;
+                fileAccessFailed = true;
                 m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Tag = true;
                 if (m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes.Count > 0 && m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).Nodes[0].Key.Equals("Dummy" + m_TreeFiles.GetNodeByKey(searchDir.Substring(0, searchDir.Length - 1)).FullPath))
                 {
@@ -360,7 +359,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
             }
             // Files are added before directories, so within one folder the files appear first.
-            if (!m_FileAccessException)
+            if (!fileAccessFailed)
             {
                 for (int i = 0; i < files.Length; i++)
                 {
@@ -1035,12 +1034,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             NodesSelectionEventArguments nodesSelectionEventArgs = new NodesSelectionEventArguments();
             if (m_ListSelectedNodes.Count == 1)
             {
-                nodesSelectionEventArgs.flag = true;
+                nodesSelectionEventArgs.AnyNodeSelected = true;
                 EventHelper.FireEventSynchronously(this.NodesSelectionEvent, new object[] { this, nodesSelectionEventArgs });
             }
             if (m_ListSelectedNodes.Count == 0)
             {
-                nodesSelectionEventArgs.flag = false;
+                nodesSelectionEventArgs.AnyNodeSelected = false;
                 EventHelper.FireEventSynchronously(this.NodesSelectionEvent, new object[] { this, nodesSelectionEventArgs });
             }
         }

@@ -189,19 +189,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			//read the state of the deletefamily
 			//Note: we have decided to disable the deleterows functionality onExport start. However, we need to restore the state of delete row button after the 
 			//completion of export.
-			m_DeleteRowsOptionState = rowSelectionChangEventArgs.flag;
+			m_DeleteRowsOptionState = rowSelectionChangEventArgs.AnyRowSelected;
 
 			if (m_ControlExportFileList.Active)
 			{
 				//Enable/Disbale the delete rows toolbar button
-				m_ToolbarsManager_ExportFileList.Tools[m_DELETEROWS_KEY].SharedProps.Enabled = rowSelectionChangEventArgs.flag;
+				m_ToolbarsManager_ExportFileList.Tools[m_DELETEROWS_KEY].SharedProps.Enabled = rowSelectionChangEventArgs.AnyRowSelected;
 
 				//Enable/Disbale the delete rows context menu
-				m_ExportFileListContextMenu.Items[m_DELETEROWS_KEY].Enabled = rowSelectionChangEventArgs.flag;
+				m_ExportFileListContextMenu.Items[m_DELETEROWS_KEY].Enabled = rowSelectionChangEventArgs.AnyRowSelected;
 
-				m_ExportFileListContextMenu.Items[m_CHECKFILES_KEY].Enabled = rowSelectionChangEventArgs.flag;
+				m_ExportFileListContextMenu.Items[m_CHECKFILES_KEY].Enabled = rowSelectionChangEventArgs.AnyRowSelected;
 
-				m_ExportFileListContextMenu.Items[m_UNCHECKFILES_KEY].Enabled = rowSelectionChangEventArgs.flag;
+				m_ExportFileListContextMenu.Items[m_UNCHECKFILES_KEY].Enabled = rowSelectionChangEventArgs.AnyRowSelected;
 			}
 
 			//If no row is selected the update the export status panel with empty details
@@ -221,7 +221,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			NodesSelectionEventArguments nodesSelectionEventArgs = (NodesSelectionEventArguments)e;
 
 			//read the state Enable/Disable the confirm changes toolbar button 
-			if (nodesSelectionEventArgs.flag)
+			if (nodesSelectionEventArgs.AnyNodeSelected)
 			{
 				//Set the flag to indicate atleast one node is selected in file browsr tree view
 				m_IsAnyNodeSelectedInTreeview = true;

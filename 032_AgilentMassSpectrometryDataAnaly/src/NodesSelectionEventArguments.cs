@@ -10,6 +10,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// True when at least one node of the file browser is selected.
         /// </summary>
-        public bool flag;
+        public bool AnyNodeSelected;
     }
 }

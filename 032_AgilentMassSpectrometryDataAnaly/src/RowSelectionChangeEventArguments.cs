@@ -9,9 +9,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     public class RowSelectionChangeEventArguments : EventArgs
     {
         /// <summary>
-        /// Flag to indicate if this is initial component load.
+        /// True when at least one row of the file list is selected.
         /// </summary>
-        public bool flag;
+        public bool AnyRowSelected;
 
         /// <summary>
         /// Export status details of the rows.
