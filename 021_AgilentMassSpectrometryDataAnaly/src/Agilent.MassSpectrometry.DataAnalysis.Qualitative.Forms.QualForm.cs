@@ -39,7 +39,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // same flush opens every toolbar handler in this file.
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     // The tool keys are the literal strings set on the toolbar tools; renaming a
                     // tool key without changing the matching case makes the click silently fall to
@@ -78,7 +78,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     default:
                         break;
@@ -96,7 +96,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Open Settings - Settings":
                         {
@@ -134,7 +134,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         {
                             if (e.Tool.OwningMenu != null)
                             {
-                                string key = (string)e.Tool.OwningMenu.Key;
+                                string key = e.Tool.OwningMenu.Key;
 
                                 switch (key)
                                 {
@@ -165,7 +165,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "CalcApply":
                         {
@@ -209,7 +209,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Run - MassCalc":
                         {
@@ -233,7 +233,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             {
                 this.FlushUserDataFromEditors(e);
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Run - FormulaCalc":
                         {
@@ -266,7 +266,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 bool checkedState = GetToolState(e.Tool);
                 checkedState = !checkedState;
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Auto Show Columns - Spectrum Id":
                         {
@@ -348,7 +348,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 bool checkedState = GetToolState(e.Tool);
                 checkedState = !checkedState;
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Auto Show Columns - Combined Compound":
                         {
@@ -439,7 +439,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 bool checkedState = GetToolState(e.Tool);
                 checkedState = !checkedState;
 
-                switch ((string)e.Tool.Key)
+                switch (e.Tool.Key)
                 {
                     case "Auto Show Columns - Compound Id":
                         {

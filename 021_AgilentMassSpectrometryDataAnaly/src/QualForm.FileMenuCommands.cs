@@ -258,7 +258,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if  (psetFileLocations.MethodFileLocation.Count > 0)
                     {
                         FileLocation
-                            = (string)psetFileLocations.MethodFileLocation[0];
+                            = psetFileLocations.MethodFileLocation[0];
                         dirToStartInSource
                             = Directory.GetParent(FileLocation).FullName;
                     }
@@ -347,7 +347,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         // set AnalysisFileLocation to the set analysis file's directory
                         // for later use when user does save operation
                         if (  psetFileLocations.SelectedFiles != null
-                        && (string)psetFileLocations.SelectedFiles[0] != null
+                        && psetFileLocations.SelectedFiles[0] != null
                         )
                         {
                             System.Diagnostics.Trace.WriteLineIf(
