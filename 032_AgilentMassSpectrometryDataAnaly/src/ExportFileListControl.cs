@@ -825,14 +825,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     if (currentRow != null)
                     {
                         ExportStatus detail = new ExportStatus();
-                        detail.FileName = Convert.ToString(currentRow.ItemArray[1]);
-                        detail.ErrMessage = Convert.ToString(currentRow.ItemArray[4].ToString());
-                        detail.ErrDetails = Convert.ToString(currentRow.ItemArray[6].ToString());
+                        detail.FileName = Convert.ToString(currentRow.ItemArray[COLUMNFILENAME_KEY]);
+                        detail.ErrMessage = Convert.ToString(currentRow.ItemArray[COLUMNERROR_KEY].ToString());
+                        detail.ErrDetails = Convert.ToString(currentRow.ItemArray[COLUMNERRDETAILS_KEY].ToString());
                         // The cell holds a FileExportState value; unboxing it as int works only
                         // while int is that enum's underlying type.
-                        currentFileStatus = (int)currentRow.ItemArray[7];
+                        currentFileStatus = (int)currentRow.ItemArray[COLUMNExportSTATUS_KEY];
                         detail.ExportState = ((FileExportState)Enum.ToObject(typeof(FileExportState), currentFileStatus));
-                        string timeString = Convert.ToString(currentRow.ItemArray[5]);
+                        string timeString = Convert.ToString(currentRow.ItemArray[COLUMNTRTIME_KEY]);
                         detail.ExportTime = ConvertStringToTimeSpanObject(timeString);
                         exportDetails.Add(detail);
                     }
