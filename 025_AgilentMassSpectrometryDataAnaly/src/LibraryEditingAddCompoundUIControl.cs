@@ -42,7 +42,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// as Partial Data Event need not be raised multiple times.
         private bool m_EventRaised;
 
-        private bool flag;
+        private bool m_duplicatesChecked;
         private bool m_isEdited;
         //
         /// Use this ListOfKeys to hold key values of relavent parameters
@@ -1020,7 +1020,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             // Marking the grid as edited lets VContinueOKButtonPress accept OK without asking,
             // once a duplicate check has run.
-            flag = true;
+            m_duplicatesChecked = true;
             m_isEdited = true;
             DataSet dsNew = new DataSet();
             IPSetAddToLibraryCompoundLC ips = new PSetAddToLibraryCompoundLC();

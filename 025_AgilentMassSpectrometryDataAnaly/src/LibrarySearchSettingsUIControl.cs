@@ -482,17 +482,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// To change the visible property of controls based on bool value.
         /// </summary>
-        private void ChangeVisible(bool flag)
+        private void ChangeVisible(bool showAsymmetricWidths)
         {
-            // When the flag is true, the separate minus and plus widths are shown. When it is
+            // When showAsymmetricWidths is true, the separate minus and plus widths are shown. When it is
             // false, the single combo width and its operator label are shown instead. The two
             // layouts never show together.
-            m_LabelPlus.Visible = flag;
-            m_LabelMinus.Visible = flag;
-            m_TextWidthLow.Visible = flag;
-            m_TextWidthHigh.Visible = flag;
-            m_ComboSingleWidth.Visible = !flag;
-            m_LabelOp.Visible = !flag;
+            m_LabelPlus.Visible = showAsymmetricWidths;
+            m_LabelMinus.Visible = showAsymmetricWidths;
+            m_TextWidthLow.Visible = showAsymmetricWidths;
+            m_TextWidthHigh.Visible = showAsymmetricWidths;
+            m_ComboSingleWidth.Visible = !showAsymmetricWidths;
+            m_LabelOp.Visible = !showAsymmetricWidths;
         }
 
 

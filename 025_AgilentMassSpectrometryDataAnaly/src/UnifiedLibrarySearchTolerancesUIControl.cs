@@ -761,20 +761,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// ChangeVisible
         /// </summary>
-        /// <param name="flag"></param>
-        private void ChangeVisible(bool flag, bool flag2)
+        /// <param name="showAsymmetricWidths"></param>
+        private void ChangeVisible(bool showAsymmetricWidths, bool showFixedWidthLabel)
         {
-            // When flag is true, the low and high width boxes and their labels are shown and the
-            // single width combo box is hidden; when it is false, the opposite holds. flag2
-            // controls only m_lblDA1.
-            m_LabelPlus2.Visible = flag;
-            m_LabelMinus.Visible = flag;
-            m_TextWidthLow.Visible = flag;
-            m_TextWidthHigh.Visible = flag;
-            m_lslDA2.Visible = flag;
-            m_lblDA1.Visible = flag2;
-            m_ComboSingleWidth.Visible = !flag;
-            m_LabelOp.Visible = !flag;
+            // When showAsymmetricWidths is true, the low and high width boxes and their labels are
+            // shown and the single width combo box is hidden; when it is false, the opposite holds.
+            // showFixedWidthLabel controls only m_lblDA1.
+            m_LabelPlus2.Visible = showAsymmetricWidths;
+            m_LabelMinus.Visible = showAsymmetricWidths;
+            m_TextWidthLow.Visible = showAsymmetricWidths;
+            m_TextWidthHigh.Visible = showAsymmetricWidths;
+            m_lslDA2.Visible = showAsymmetricWidths;
+            m_lblDA1.Visible = showFixedWidthLabel;
+            m_ComboSingleWidth.Visible = !showAsymmetricWidths;
+            m_LabelOp.Visible = !showAsymmetricWidths;
         }
 
         /// <summary>

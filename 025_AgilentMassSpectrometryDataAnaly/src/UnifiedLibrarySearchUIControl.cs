@@ -816,11 +816,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                // The forward cell's ReadOnly flag depends on the library type, so it is swapped
                // along with the value. Otherwise a non-standard library's "-" cell would become
                // editable.
-               bool val1 = m_GridLibSelection.Rows[selRowIndex - 1].Cells[1].ReadOnly;
+               bool forwardCellReadOnly = m_GridLibSelection.Rows[selRowIndex - 1].Cells[1].ReadOnly;
                m_GridLibSelection.Rows[selRowIndex - 1].Cells[1].Value = m_GridLibSelection.Rows[selRowIndex].Cells[1].Value;
                m_GridLibSelection.Rows[selRowIndex - 1].Cells[1].ReadOnly = m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly;
                m_GridLibSelection.Rows[selRowIndex].Cells[1].Value = val;
-               m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly = val1;
+               m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly = forwardCellReadOnly;
                val = m_GridLibSelection.Rows[selRowIndex - 1].Cells[2].Value;
                m_GridLibSelection.Rows[selRowIndex - 1].Cells[2].Value = m_GridLibSelection.Rows[selRowIndex].Cells[2].Value;
                m_GridLibSelection.Rows[selRowIndex].Cells[2].Value = val;
@@ -866,11 +866,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                m_GridLibSelection.Rows[selRowIndex + 1].Cells[0].Value = m_GridLibSelection.Rows[selRowIndex].Cells[0].Value;
                m_GridLibSelection.Rows[selRowIndex].Cells[0].Value = val;
                val = m_GridLibSelection.Rows[selRowIndex + 1].Cells[1].Value;
-               bool val1 = m_GridLibSelection.Rows[selRowIndex + 1].Cells[1].ReadOnly;
+               bool forwardCellReadOnly = m_GridLibSelection.Rows[selRowIndex + 1].Cells[1].ReadOnly;
                m_GridLibSelection.Rows[selRowIndex + 1].Cells[1].Value = m_GridLibSelection.Rows[selRowIndex].Cells[1].Value;
                m_GridLibSelection.Rows[selRowIndex + 1].Cells[1].ReadOnly = m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly;
                m_GridLibSelection.Rows[selRowIndex].Cells[1].Value = val;
-               m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly = val1;
+               m_GridLibSelection.Rows[selRowIndex].Cells[1].ReadOnly = forwardCellReadOnly;
                val = m_GridLibSelection.Rows[selRowIndex + 1].Cells[2].Value;
                m_GridLibSelection.Rows[selRowIndex + 1].Cells[2].Value = m_GridLibSelection.Rows[selRowIndex].Cells[2].Value;
                m_GridLibSelection.Rows[selRowIndex].Cells[2].Value = val;
