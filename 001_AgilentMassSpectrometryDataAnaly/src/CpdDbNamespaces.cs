@@ -1,5 +1,5 @@
-// Namespaces of outside libraries that 001's files import but take no type from; declared here so
-// that their using directives resolve.
+// Namespaces of outside libraries that the compound database files import but take no type from;
+// declared here so that their using directives resolve.
 namespace Agilent.MassSpectrometry.DataAccess.MetlinDSL
 {
 }

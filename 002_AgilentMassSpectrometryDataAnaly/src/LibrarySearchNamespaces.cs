@@ -1,5 +1,5 @@
-// Namespaces of outside libraries that 002's files import but take no type from; declared here so
-// that their using directives resolve.
+// Namespaces of outside libraries that the library search files import but take no type from;
+// declared here so that their using directives resolve.
 namespace Agilent.AssayDev.Core.CrossCuttingInt
 {
 }

@@ -54,7 +54,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             SpecLastEditDateTime,
             Species,
 
-            // The names other versions of the callers give the same fields (007, 002).
+            // The names other versions of the callers (the spectral search engine, the unified
+            // library search) give the same fields.
             CpdId = CompoundID,
             SpecId = SpectrumID,
             PrecursorMass = SelectedMz,
@@ -90,7 +91,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Compounds
             GreaterThan = 8,
             Not = 16,
 
-            // The names other versions of the callers give the same comparisons (007, 002).
+            // The names other versions of the callers (the spectral search engine, the unified
+            // library search) give the same comparisons.
             Equal = Equals,
             equal = Equals,
             NotEqual = Not,

@@ -33,7 +33,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         InternalError,
 
-        // The spellings of the export program (032).
+        // The spellings of the data file export program.
         ERROR = Error,
         WARNING = Warning,
         INFORMATION = Information,

@@ -114,7 +114,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         TOF_CSV,
         MZXML,
         MZML,
-        // The spellings of the export program (032): its options control, its main form and
+        // The spellings of the data file export program: its options control, its main form and
         // the file type its settings keep.
         OfflineTransform = CSV,
         OfflineCSV = TOF_CSV,
@@ -146,7 +146,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         COMMA,
         COLON,
         SEMICOLON,
-        // The spellings of the export program (032).
+        // The spellings of the data file export program.
         Space = SPACE,
         Tab = TAB,
         Comma = COMMA,

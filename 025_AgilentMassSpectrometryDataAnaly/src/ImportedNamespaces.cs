@@ -1,5 +1,5 @@
-// Namespaces that files of 025 import but take no type from (they name libraries and parts that are
-// not in the first commit); declared here so that their using directives resolve.
+// Namespaces that the library search panels import but take no type from (they name libraries and
+// parts that are not in this code); declared here so that their using directives resolve.
 namespace Agilent.MassSpectrometry.CoreServices
 {
 }
