@@ -404,8 +404,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
 
                 // Other entries match if they are within tolerance plus or minus of specified retention time.
-                var row2 = new CenterWidthRange(timeIn, retentionTimeTolerance * 2);
-                if (retentionTimeToMatch < row2.Start || retentionTimeToMatch > row2.End)
+                var timeRange = new CenterWidthRange(timeIn, retentionTimeTolerance * 2);
+                if (retentionTimeToMatch < timeRange.Start || retentionTimeToMatch > timeRange.End)
                     dt.Rows.RemoveAt(i);
                 }
 

@@ -765,10 +765,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             Boolean attributesConvertedOK = false;
             foreach (KeyValuePair<ResultAttribute, ResultAttributeInfo>
-                     item2 in m_s_AttributesDictionary)
+                     attributeEntry in m_s_AttributesDictionary)
             {
-               ResultAttribute a = item2.Key;
-               ResultAttributeInfo ai = item2.Value;
+               ResultAttribute a = attributeEntry.Key;
+               ResultAttributeInfo ai = attributeEntry.Value;
                // Only attributes of the data value type being converted are changed; attributes
                // without a value are skipped but still receive the new unit.
                if (ai.DataValueType != dvType) continue;
@@ -781,27 +781,27 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                   attributesConvertedOK = true;
 
-                  object o1 = ((IResultAttributes)this).Value(a);
-                  object o2 = o1;
+                  object value = ((IResultAttributes)this).Value(a);
+                  object convertedValue = value;
 
                   // And convert the value.
                   if (ai.Type == typeof(double))
                   {
-                     double db1 = (double)o1;
+                     double db1 = (double)value;
                      double db2 = converter.Convert(oldUnit, newUnit, db1);
-                     o2 = db2;
+                     convertedValue = db2;
                   }
                   else if (ai.Type == typeof(int))
                   {
                      // The int value is widened so that the converter's long overload is used.
                      Int64 il1 =
-                        Convert.ToInt64(o1, CultureInfo.CurrentUICulture);
+                        Convert.ToInt64(value, CultureInfo.CurrentUICulture);
                      Int64 il2 = converter.Convert(oldUnit, newUnit, il1);
-                     o2 = il2;
+                     convertedValue = il2;
                   }
 
                   // And store the converted value in its attribute.
-                  SetValueForAttribute(o2, a);
+                  SetValueForAttribute(convertedValue, a);
                }
             }
 

@@ -348,10 +348,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <returns>boolean returns true if file exists else false</returns>
         private bool CheckLibraryPath(string libFileName)
         {
-            bool flag = true;
+            bool pathIsValid = true;
             if (string.IsNullOrEmpty(libFileName))
             {
-                flag = false;
+                pathIsValid = false;
                 IUserMessage um = new UserMessage(ProgramModule.MassSpectralSearch, SpectralLibrarySearchMessages.EmptyPath_0, string.Empty);
 
                 // notify user that no library path was given
@@ -370,13 +370,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (System.IO.FileNotFoundException fl)
             {
-                flag = false;
+                pathIsValid = false;
                 IUserMessage um = new UserMessage(ProgramModule.MassSpectralSearch, SpectralLibrarySearchMessages.InvalidLibraryFile_0, fl.Message);
 
                 // notify user that the library file was not found
                 throw new MSDAApplicationException(um);
             }
-            return flag;
+            return pathIsValid;
         }
 
         /// <summary>

@@ -359,12 +359,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.MsMsSpectralSearch
             if (option.SearchType == SearchType.Both)
             {
                 int nPeaksMatchedForward;
-                bool tmp;
+                bool forwardPrecursorIonMatchOnly;
                 // SearchType on the shared option object is changed temporarily so that
                 // ComputeMatchScore picks its mode. Every exit path must restore Both, or later
                 // rows would be scored in the wrong mode.
                 option.SearchType = SearchType.Forward;
-                double forwardScore = ComputeMatchScore(xvals, yvals, libXvals, libYvals, libPrecursor, option, mzLowLimit, mzHighLimit, ppmScaleToDalton, out nPeaksMatchedForward, out tmp);
+                double forwardScore = ComputeMatchScore(xvals, yvals, libXvals, libYvals, libPrecursor, option, mzLowLimit, mzHighLimit, ppmScaleToDalton, out nPeaksMatchedForward, out forwardPrecursorIonMatchOnly);
                 if (forwardScore < option.ScoreForwardCutoff)
                 {
                     // put it back to the default

@@ -1644,7 +1644,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     int ver = info.GetInt32(s + "m_version");
 
                     // get m_highlighted
-                    bool temp = info.GetInt32(s + "m_highlighted") == 0 ? false : true;
+                    bool highlighted = info.GetInt32(s + "m_highlighted") == 0 ? false : true;
 
 
                     // Get m_structure
