@@ -1556,8 +1556,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         {
                             double MassActual = (double)(ValueDictionary[ResultAttribute.Mass_Actual]);
                             double Delta = (double)(ValueDictionary[id]) - MassActual;
-                            double DeltaPPM = Delta * 1000.0;
-                            return DeltaPPM;
+                            double DeltaMilliDa = Delta * 1000.0;
+                            return DeltaMilliDa;
                         }
                     }
                     return Double.NaN;
