@@ -129,16 +129,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         else
                         {
                             childDataItems = this.QueryForAllFragmentSpectra(di);
-                            foreach (DataItem item2 in childDataItems)
+                            foreach (DataItem fragmentSpectrumItem in childDataItems)
                             {
-                                IMassSpectrum spectrum = item2.InnerDataObject as IMassSpectrum;
+                                IMassSpectrum spectrum = fragmentSpectrumItem.InnerDataObject as IMassSpectrum;
                                 if (spectrum.Description.SpecSubType == SpecSubType.GCMS_Fragment)
                                 {
-                                    this.AnnotateFragmentUsingBestHit(bestMergedIDhit, null, null, item2);
+                                    this.AnnotateFragmentUsingBestHit(bestMergedIDhit, null, null, fragmentSpectrumItem);
                                 }
                                 else
                                 {
-                                    this.AnnotateFragmentUsingBestHit(bestMergedIDhit, lossMatchFragmentAnnotationPeakFilters, lossMatchFragmentAnnotationPeakFilters, item2);
+                                    this.AnnotateFragmentUsingBestHit(bestMergedIDhit, lossMatchFragmentAnnotationPeakFilters, lossMatchFragmentAnnotationPeakFilters, fragmentSpectrumItem);
                                 }
                             }
                         }
@@ -149,9 +149,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     case CpdMiningAlgorithm.MFEToMSMS:
                     {
                         childDataItems = this.QueryForAllCpdMsMsSpectra(di);
-                        foreach (DataItem item3 in childDataItems)
+                        foreach (DataItem msmsSpectrumItem in childDataItems)
                         {
-                            this.AnnotateFragmentUsingBestHit(bestMergedIDhit, lossMatchFragmentAnnotationPeakFilters, lossMatchFragmentAnnotationPeakFilters, item3);
+                            this.AnnotateFragmentUsingBestHit(bestMergedIDhit, lossMatchFragmentAnnotationPeakFilters, lossMatchFragmentAnnotationPeakFilters, msmsSpectrumItem);
                         }
                         break;
                     }

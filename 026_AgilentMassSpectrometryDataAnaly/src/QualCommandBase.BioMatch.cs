@@ -59,12 +59,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // no chromatogram child of that type, and then finds nothing.
             if (chrom == null)
             {
-                IMSChromatogram chrom2 = dtItem.InnerDataObject as IMSChromatogram;
-                if (chrom2 != null)
+                IMSChromatogram itemChrom = dtItem.InnerDataObject as IMSChromatogram;
+                if (itemChrom != null)
                 {
-                    if (chrom2.Description.ChromType == ChromType.ExtAccurateCmpd)
+                    if (itemChrom.Description.ChromType == ChromType.ExtAccurateCmpd)
                     {
-                        chrom = chrom2;
+                        chrom = itemChrom;
                         di = dtItem;
                     }
                 }

@@ -262,8 +262,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 break;
                 
                 case QualAppAction.ChangeNavigationMode:
-                    AppNavigationMode originalMode2 = (AppNavigationMode)actionItem.OriginalState;
-                    m_AppManager.SetNavigationMode(originalMode2, undoActions);
+                    AppNavigationMode originalNavigationMode = (AppNavigationMode)actionItem.OriginalState;
+                    m_AppManager.SetNavigationMode(originalNavigationMode, undoActions);
                 break;
 
                 case QualAppAction.ChangeSpectraColorCycle:

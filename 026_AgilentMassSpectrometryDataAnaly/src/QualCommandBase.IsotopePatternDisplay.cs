@@ -115,8 +115,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         double scaleFactor;
                         foreach (ISpecies species in mergedIDHit.IonSpeciesList)
                         {
-                            IonSpeciesPlus species2 = (IonSpeciesPlus)species;
-                            ISpeciesDefinition speciesDef = SpeciesDefinition.Parse(species2.IonSpecies);
+                            IonSpeciesPlus ionSpecies = (IonSpeciesPlus)species;
+                            ISpeciesDefinition speciesDef = SpeciesDefinition.Parse(ionSpecies.IonSpecies);
                             //Check if ion species matches polarity of spectrum
                             if (selectedSpectrum.Description.MSDetails.IonPolarity == IonPolarity.Positive &&
                                 speciesDef.ElectronCount > 0)
@@ -156,7 +156,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                             //check which isotope match 
                             int firstMatchIdx = -1, lastMatchIdx = -1;
-                            GetRangeOfOverlap(species2.IsotopeList, pattern.Peaks, out firstMatchIdx, out lastMatchIdx);
+                            GetRangeOfOverlap(ionSpecies.IsotopeList, pattern.Peaks, out firstMatchIdx, out lastMatchIdx);
                             // expandView starts false and becomes true once a species has no
                             // overlapping isotopes. The pattern-relative scaling under !expandView
                             // below is used while no such species has been seen.
@@ -164,19 +164,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                             //scale such that the base peak is the same as the base peak of the spectrum
                             scaleFactor = -1;
                             // Skip scaling for manual ID
-                            if (!mergedIDHit.ContainsManualIDResults && species2.IsotopeList.Any())
+                            if (!mergedIDHit.ContainsManualIDResults && ionSpecies.IsotopeList.Any())
                             {
                                 ICombineIsotope bp = null;
                                 // Measured isotopes take priority for the reference peak.
                                 // Calculated heights are used only when no isotope carries a
                                 // measured m/z.
-                                if (species2.IsotopeList.Any(p => ((p as IResultAttributes).HasValue(ResultAttribute.Mz_Measured))))
+                                if (ionSpecies.IsotopeList.Any(p => ((p as IResultAttributes).HasValue(ResultAttribute.Mz_Measured))))
                                 {
-                                    bp = species2.IsotopeList.OrderByDescending(i => i.Height).First();
+                                    bp = ionSpecies.IsotopeList.OrderByDescending(i => i.Height).First();
                                 }
-                                else if(species2.IsotopeList.Any(p => ((p as IResultAttributes).HasValue(ResultAttribute.CalculatedMass))))
+                                else if(ionSpecies.IsotopeList.Any(p => ((p as IResultAttributes).HasValue(ResultAttribute.CalculatedMass))))
                                 {
-                                    bp = species2.IsotopeList.OrderByDescending(i => i.CalculatedHeight).First();
+                                    bp = ionSpecies.IsotopeList.OrderByDescending(i => i.CalculatedHeight).First();
                                 }
 
                                 if (null != bp)
@@ -189,10 +189,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                         baseAbund = bp.Height;
                                         //check for the highest weight isotope calculated
 
-                                        if (species2.IsotopeList.Where(i=>((i as IResultAttributes).HasValue(ResultAttribute.CalculatedMass))).Any())
+                                        if (ionSpecies.IsotopeList.Where(i=>((i as IResultAttributes).HasValue(ResultAttribute.CalculatedMass))).Any())
                                         {
                                             ICombineIsotope cv =
-                                                species2.IsotopeList.OrderByDescending(i => i.CalculatedHeight).First();
+                                                ionSpecies.IsotopeList.OrderByDescending(i => i.CalculatedHeight).First();
                                             // When a computed isotope height is above the tallest
                                             // measured height, the computed isotope becomes the
                                             // reference. Its m/z and height then set the scale.
@@ -261,16 +261,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                             // The abundance stored on the species is the scale factor, not a
                             // measured peak height.
-                            species2.Abundance = scaleFactor;
+                            ionSpecies.Abundance = scaleFactor;
                             //Store the calculated values within the mergedidhit
-                            if (null != species2 && !species2.Any())
+                            if (null != ionSpecies && !ionSpecies.Any())
                             {
                                 for (int i = 0; i < newIsotopePatternY.Length; i++)
                                 {
                                     IsotopePlus isotope = new IsotopePlus();
                                     isotope.CalculatedMz = pattern.Peaks[i].CentroidMZ;
                                     isotope.CalculatedHeight = newIsotopePatternY[i];
-                                    species2.Add(isotope);
+                                    ionSpecies.Add(isotope);
                                 }
                             }
                             // The symbol width grows slowly with m/z. For example, at m/z 500 the

@@ -106,12 +106,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // I want to reset the formula part of the spectra
                     List<DataItem> spectraItems = m_DataHierarchy.GetChildDataItems(dtItem.ItemID, null);
                     Analysis analysis = GetAnalysis(dtItem.DataSourceID);
-                    foreach (DataItem item2 in spectraItems)
+                    foreach (DataItem spectrumItem in spectraItems)
                     {
-                        IMassSpectrum iSpectrum = item2.InnerDataObject as IMassSpectrum;
+                        IMassSpectrum iSpectrum = spectrumItem.InnerDataObject as IMassSpectrum;
                         if (iSpectrum != null)
                         {
-                            FindPeaksInPlot(item2, null, analysis.DataBusinessManager, actions);
+                            FindPeaksInPlot(spectrumItem, null, analysis.DataBusinessManager, actions);
                         }
                     }
                 }
