@@ -29,13 +29,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             double targetMZvalue = pattern.MZAtClusterMaxHeight;
             double delta = 0.5;
     
-            foundTarget = FindSpectrumPeakInRange2(targetMZvalue - delta, targetMZvalue + delta, actualSpectrum, out targetYValue);
+            foundTarget = FindSpectrumPeakInRangeByBinarySearch(targetMZvalue - delta, targetMZvalue + delta, actualSpectrum, out targetYValue);
             if (!foundTarget)
             {
                 //check if the range of actualSpectrum contain target mz
                     double firstPeakMZ = pattern.Peaks.First().CentroidMZ;
                     double lastPeakMZ = pattern.Peaks.Last().CentroidMZ;
-                    foundTarget = FindSpectrumPeakInRange2(firstPeakMZ - delta, lastPeakMZ + delta, actualSpectrum, out targetYValue);
+                    foundTarget = FindSpectrumPeakInRangeByBinarySearch(firstPeakMZ - delta, lastPeakMZ + delta, actualSpectrum, out targetYValue);
             }
             if (!foundTarget)
             {
@@ -53,7 +53,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Uses a linear nearest-point search instead of binary search. Indexes at 0 for both ends
         /// are treated as no data. The end index is excluded by Take.
         /// </summary>
-        private bool findSpectrumPeakInRange(double rangeStartMz, double rangeEndMz, IMassSpectrum actualSpectrum, out double foundSpectrumYMax)
+        private bool FindSpectrumPeakInRangeByNearestPoints(double rangeStartMz, double rangeEndMz, IMassSpectrum actualSpectrum, out double foundSpectrumYMax)
         {
             if (actualSpectrum == null)
             {
@@ -87,7 +87,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// <summary>
         /// Finds the highest peak in range using binary search.
         /// </summary>
-        private bool FindSpectrumPeakInRange2(double rangeStartMz, double rangeEndMz, IMassSpectrum actualSpectrum, out double foundSpectrumYMax)
+        private bool FindSpectrumPeakInRangeByBinarySearch(double rangeStartMz, double rangeEndMz, IMassSpectrum actualSpectrum, out double foundSpectrumYMax)
         {
             if (actualSpectrum == null)
             {

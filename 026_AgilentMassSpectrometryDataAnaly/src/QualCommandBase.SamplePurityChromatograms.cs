@@ -36,7 +36,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// Stores the percentage in the field for the algorithm. A null result, or EICTIC being the
         /// only unusual case aside, any algorithm without a case, is ignored.
         /// </summary>
-        private void SetPurityResult2(SamplePurityAlgorithms algo, IPurityAlgoResults cpdPurityRes, double purityPct)
+        private void SetPurityResult(SamplePurityAlgorithms algo, IPurityAlgoResults cpdPurityRes, double purityPct)
         {
             if (cpdPurityRes == null)
             {
