@@ -785,8 +785,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             get
             {
-                IAppState temp = m_AppManager;
-                return (temp);
+                return m_AppManager;
             }
         }
 
