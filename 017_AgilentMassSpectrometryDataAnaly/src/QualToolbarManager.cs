@@ -624,9 +624,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 					AddPopup(popupNode, null);	//new request creates requested control
 			}
 
-			PopupMenuTool rqst = m_UltraToolbarsManager.Tools[key] as PopupMenuTool;
-
-			return rqst;
+			return m_UltraToolbarsManager.Tools[key] as PopupMenuTool;
         }
 
         /// <summary>
@@ -1067,7 +1065,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if (toolBase.ShortcutResolved != Shortcut.None)
                     {
                         menuXML.WriteAttributeString("shortcut",
-                                (((Shortcut)toolBase.ShortcutResolved)).ToString());
+                                toolBase.ShortcutResolved.ToString());
                     }
 
                     if ((tag.BitmapResourceName != null) && (tag.BitmapResourceName != string.Empty))
@@ -1077,12 +1075,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                     if (ElementName == QualToolbarXmlElementNames.StateButtonTool)
                     {
-                        StateButtonTool optSet = toolBase as StateButtonTool;
+                        StateButtonTool stateButton = toolBase as StateButtonTool;
 
-                        if (optSet.OptionSetKey != string.Empty)
+                        if (stateButton.OptionSetKey != string.Empty)
                         {
                             menuXML.WriteAttributeString("optionSetKey",
-                                    (toolBase as StateButtonTool).OptionSetKey.ToString());
+                                    stateButton.OptionSetKey.ToString());
                         }
                     }
                     break;
@@ -1194,12 +1192,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                                 if (ElementName == QualToolbarXmlElementNames.StateButtonTool)
                                 {
-                                    StateButtonTool optSet = baseObj as StateButtonTool;
+                                    StateButtonTool stateButton = baseObj as StateButtonTool;
 
-                                    if (optSet.OptionSetKey != string.Empty)
+                                    if (stateButton.OptionSetKey != string.Empty)
                                     {
                                         menuXML.WriteAttributeString("optionSetKey",
-                                                (baseObj as StateButtonTool).OptionSetKey.ToString());
+                                                stateButton.OptionSetKey.ToString());
                                     }
                                 }
                                 break;
