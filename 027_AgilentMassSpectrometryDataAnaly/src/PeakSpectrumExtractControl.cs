@@ -122,17 +122,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public bool AreParameterSetsEqual()
         {
-            bool flag;
+            bool equal;
             try
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
-                flag = this.AreAllParameterSetsEqual();
+                equal = this.AreAllParameterSetsEqual();
             }
             finally
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Finish);
             }
-            return flag;
+            return equal;
         }
 
         /// <summary>
@@ -381,20 +381,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private IRange CreateRange(string userstring, string paramKey)
         {
-            IRange range2;
+            IRange emptyRange;
             if (userstring == string.Empty)
             {
-                range2 = new MinMaxRange();
-                this.AssignUnitsAndPrecision(range2, (this.m_PSets[0].CurrentPSet[paramKey] as IRangeParameter).Value);
-                return range2;
+                emptyRange = new MinMaxRange();
+                this.AssignUnitsAndPrecision(emptyRange, (this.m_PSets[0].CurrentPSet[paramKey] as IRangeParameter).Value);
+                return emptyRange;
             }
             char[] separator = new char[] { '-' };
             string[] strArray = userstring.Split(separator, 2, StringSplitOptions.None);
             IRange range = null;
             if (strArray.Length == 1)
             {
-                double num2 = Convert.ToDouble(strArray[0], CultureInfo.CurrentUICulture);
-                range = new MinMaxRange(num2, num2);
+                double singleValue = Convert.ToDouble(strArray[0], CultureInfo.CurrentUICulture);
+                range = new MinMaxRange(singleValue, singleValue);
             }
             else
             {
@@ -454,17 +454,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         public bool IsCurrentSetValid()
         {
-            bool flag;
+            bool valid;
             try
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
-                flag = this.AreCurrentSetsValid();
+                valid = this.AreCurrentSetsValid();
             }
             finally
             {
                 Trace.WriteLineIf(ts.TraceInfo, Tm.Finish);
             }
-            return flag;
+            return valid;
         }
 
         private void m_ChkBoxEmptySpectrum_CheckedChanged(object sender, EventArgs e)
@@ -572,15 +572,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             if (this.m_PSets[0].CurrentPSet != null)
             {
-                string str = this.m_TextMzRange.Text;
+                string enteredText = this.m_TextMzRange.Text;
                 try
                 {
                     Trace.WriteLineIf(ts.TraceInfo, Tm.Start);
-                    if (str == string.Empty)
+                    if (enteredText == string.Empty)
                     {
                         throw new FormatException(Properties.Resources.FieldNotBlank);
                     }
-                    (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges = this.CreateRangeCollection(str, (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges);
+                    (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges = this.CreateRangeCollection(enteredText, (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges);
                     // The stored ranges are formatted again and compared with the typed text. A
                     // match with a warning still showing keeps focus while the timer from the last
                     // failure runs. Once that timer has stopped, the warning is cleared instead.
@@ -605,19 +605,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // ahead of the general one. The assignment from CreateRangeCollection never
                     // happened on failure, so this restores the text of the last accepted ranges.
                     this.m_TextMzRange.Text = (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges.ValueString(0, false);
-                    string str2 = (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction)[this.m_TextMzRange.Tag.ToString()].LimitString(true);
-                    string str3 = string.Empty;
+                    string limits = (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction)[this.m_TextMzRange.Tag.ToString()].LimitString(true);
+                    string errorText = string.Empty;
                     // A whitespace-only entry gets the blank-field wording plus the allowed
                     // limits. Any other entry is echoed back with the limits.
-                    if (str.Trim().Length == 0)
+                    if (enteredText.Trim().Length == 0)
                     {
-                        str3 = exception.Message + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { str2 });
+                        errorText = exception.Message + string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { limits });
                     }
                     else
                     {
-                        str3 = str + Properties.Resources.IsNotValidValMustBe + str2;
+                        errorText = enteredText + Properties.Resources.IsNotValidValMustBe + limits;
                     }
-                    this.UpdateOnException(this.m_TextMzRange, str3);
+                    this.UpdateOnException(this.m_TextMzRange, errorText);
                     // The timer runs for one interval only, because its Tick stops it. That
                     // interval is the window in which validating the restored text keeps focus
                     // rather than clearing the warning.
@@ -625,10 +625,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     this.m_Timer.Start();
                     e.Cancel = true;
                 }
-                catch (SystemException exception2)
+                catch (SystemException exception)
                 {
                     this.m_TextMzRange.Text = (this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).TofSaturationMzRanges.ValueString(0, false);
-                    this.UpdateOnException(this.m_TextMzRange, (str + Properties.Resources.IsNotAValidValue) + exception2.Message);
+                    this.UpdateOnException(this.m_TextMzRange, (enteredText + Properties.Resources.IsNotAValidValue) + exception.Message);
                     this.m_Timer.Enabled = true;
                     this.m_Timer.Start();
                     e.Cancel = true;
@@ -711,23 +711,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, string.Empty);
                 (this.m_PSets[0].CurrentPSet[key] as IRangeParameter).Value = defaultRange;
-                int num2 = defaultRange.PrecisionDigits;
+                int restoredDecimals = defaultRange.PrecisionDigits;
                 // Both the parameter and the box go back to the previous range, so the box never
                 // shows a value that was not stored.
-                box.Text = defaultRange.ValueString(false, out num2);
+                box.Text = defaultRange.ValueString(false, out restoredDecimals);
                 this.ClearIcons(box);
                 // The allowed limits shown come from the original set's parameter, not the current
                 // one.
-                string str2 = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { this.m_PSets[0].OriginalPSet[key].LimitString(true) });
+                string validRange = string.Format(CultureInfo.CurrentUICulture, Properties.Resources.ExcludeMassUIControl_ValMustBe, new object[] { this.m_PSets[0].OriginalPSet[key].LimitString(true) });
                 if (userstring == string.Empty)
                 {
-                    this.m_WarningProvider.SetError(box, this.m_BlankStringErr + str2);
-                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, this.m_BlankStringErr + str2);
+                    this.m_WarningProvider.SetError(box, this.m_BlankStringErr + validRange);
+                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, this.m_BlankStringErr + validRange);
                 }
                 else
                 {
-                    this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + str2);
-                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + str2);
+                    this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + validRange);
+                    UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + validRange);
                 }
                 this.m_Timer.Enabled = true;
                 this.m_Timer.Start();
@@ -737,8 +737,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 Trace.WriteLineIf(ts.TraceError, Tm.Caught, exception.Message);
                 (this.m_PSets[0].CurrentPSet[key] as IRangeParameter).Value = defaultRange;
-                int num3 = defaultRange.PrecisionDigits;
-                box.Text = defaultRange.ValueString(false, out num3);
+                int restoredDecimals = defaultRange.PrecisionDigits;
+                box.Text = defaultRange.ValueString(false, out restoredDecimals);
                 this.ClearIcons(box);
                 this.m_WarningProvider.SetError(box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
                 UIControlUtilities.SetToolTip(this.m_ToolTip, box, string.Format(CultureInfo.CurrentUICulture, Properties.Resources.IsNotValidValue, new object[] { userstring }) + exception.Message);
@@ -915,20 +915,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // than the group box it holds. For other types the group ends 11 pixels below the
             // time-range box, and the check box is hidden.
             int panelSpacing = 11;
-            int num2 = 0;
+            int groupHeight = 0;
             if ((this.m_PSets[0].CurrentPSet as PSetPeakSpectrumExtraction).PeakSpectrumType == PeakSpectrumDataType.MS)
             {
                 Point location = this.m_ChkBoxNoBackground.Location;
-                num2 = (location.Y + this.m_ChkBoxNoBackground.Size.Height) + panelSpacing;
-                this.groupBox2.Height = num2;
-                this.panel3.Height = num2 + 5;
+                groupHeight = (location.Y + this.m_ChkBoxNoBackground.Size.Height) + panelSpacing;
+                this.groupBox2.Height = groupHeight;
+                this.panel3.Height = groupHeight + 5;
             }
             else
             {
                 this.m_ChkBoxNoBackground.Visible = false;
-                num2 = (this.m_textTimeRange.Location.Y + this.m_textTimeRange.Size.Height) + panelSpacing;
-                this.groupBox2.Height = num2;
-                this.panel3.Height = num2 + 5;
+                groupHeight = (this.m_textTimeRange.Location.Y + this.m_textTimeRange.Size.Height) + panelSpacing;
+                this.groupBox2.Height = groupHeight;
+                this.panel3.Height = groupHeight + 5;
             }
             // decimals is an out argument that the call overwrites, so its starting value is never
             // used.
@@ -1305,28 +1305,28 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // the compare-exchange. Concurrent subscribers are not lost, and no lock is taken.
             add
             {
-                ParamControlPartialDataEventHandler handler2;
+                ParamControlPartialDataEventHandler previous;
                 ParamControlPartialDataEventHandler changed = this.Changed;
                 do
                 {
-                    handler2 = changed;
-                    ParamControlPartialDataEventHandler handler3 = (ParamControlPartialDataEventHandler) Delegate.Combine(handler2, value);
-                    changed = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.Changed, handler3, handler2);
+                    previous = changed;
+                    ParamControlPartialDataEventHandler combined = (ParamControlPartialDataEventHandler) Delegate.Combine(previous, value);
+                    changed = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.Changed, combined, previous);
                 }
-                while (changed != handler2);
+                while (changed != previous);
             }
             // Removal uses the same retry loop, so a concurrent add or remove is not overwritten.
             remove
             {
-                ParamControlPartialDataEventHandler handler2;
+                ParamControlPartialDataEventHandler previous;
                 ParamControlPartialDataEventHandler changed = this.Changed;
                 do
                 {
-                    handler2 = changed;
-                    ParamControlPartialDataEventHandler handler3 = (ParamControlPartialDataEventHandler) Delegate.Remove(handler2, value);
-                    changed = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.Changed, handler3, handler2);
+                    previous = changed;
+                    ParamControlPartialDataEventHandler reduced = (ParamControlPartialDataEventHandler) Delegate.Remove(previous, value);
+                    changed = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.Changed, reduced, previous);
                 }
-                while (changed != handler2);
+                while (changed != previous);
             }
         }
 
