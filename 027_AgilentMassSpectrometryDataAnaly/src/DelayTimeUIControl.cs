@@ -11,7 +11,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private PSetDeviceDelayInfo                 m_OriginalDeviceDelayInfoPSet;
         private PSetDeviceDelayInfo                 m_CurrentDeviceDelayInfoPSet;
 
-        private ParamControlPartialDataEventHandler cq;
+        private ParamControlPartialDataEventHandler m_PartialDataChangeHandler;
 
         private static TraceSwitch                  ts = new TraceSwitch("DelayTimeUIControl", "DelayTimeUIControl");
         private bool m_ShowErrorProviderIcons = true;
@@ -210,32 +210,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             add
             {
-                ParamControlPartialDataEventHandler _q;
-                ParamControlPartialDataEventHandler _p;
+                ParamControlPartialDataEventHandler previous;
+                ParamControlPartialDataEventHandler combined;
 
-                // Lock-free subscribe: if another thread swaps cq between the read and the
+                // Lock-free subscribe: if another thread swaps the handler field between the read and the
                 // exchange, the compare fails and the combine is retried on the newer list, so no
                 // handler is lost.
                 do
                 {
-                    _q = cq;
-                    _p = (ParamControlPartialDataEventHandler)Delegate.Combine(_q, value);
+                    previous = m_PartialDataChangeHandler;
+                    combined = (ParamControlPartialDataEventHandler)Delegate.Combine(previous, value);
                 }
-                while (Interlocked.CompareExchange(ref cq, _p, _q) != _q);
+                while (Interlocked.CompareExchange(ref m_PartialDataChangeHandler, combined, previous) != previous);
             }
             remove
             {
-                ParamControlPartialDataEventHandler _q;
-                ParamControlPartialDataEventHandler _p;
+                ParamControlPartialDataEventHandler previous;
+                ParamControlPartialDataEventHandler reduced;
 
                 // Unsubscribe follows the same retry loop as add, so a concurrent add or remove is
                 // never overwritten.
                 do
                 {
-                    _q = cq;
-                    _p = (ParamControlPartialDataEventHandler)Delegate.Remove(_q, value);
+                    previous = m_PartialDataChangeHandler;
+                    reduced = (ParamControlPartialDataEventHandler)Delegate.Remove(previous, value);
                 }
-                while (Interlocked.CompareExchange(ref cq, _p, _q) != _q);
+                while (Interlocked.CompareExchange(ref m_PartialDataChangeHandler, reduced, previous) != previous);
             }
         }
         #endregion
@@ -367,7 +367,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             // A change in any row is forwarded asynchronously to this control's listeners, with
             // this control as sender.
-            EventHelper.FireEventAsynchronously(cq, this, EventArgs.Empty);
+            EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, this, EventArgs.Empty);
         }
 
         private void OnMouseDownOnGroupBox(object sender, MouseEventArgs e)

@@ -32,7 +32,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         private List<string> m_ListOfKeys = new List<string>();
         private List<Control> m_ListOfControls = new List<Control>();
-        private ParamControlPartialDataEventHandler cl;
+        private ParamControlPartialDataEventHandler m_PartialDataChangeHandler;
 
         bool m_ShowErrorProviderIcons = true;
 
@@ -252,24 +252,24 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {  
             add             
             {
-                ParamControlPartialDataEventHandler cL;
-                ParamControlPartialDataEventHandler origV;
-                // Retries until no other thread has replaced cl between the read and the swap.
+                ParamControlPartialDataEventHandler combined;
+                ParamControlPartialDataEventHandler previous;
+                // Retries until no other thread has replaced the handler field between the read and the swap.
                 // This keeps concurrent subscriptions and removals from being lost.
                 do {
-                    origV = cl;
-                    cL = (ParamControlPartialDataEventHandler) Delegate.Combine(origV, value);
-                } while (System.Threading.Interlocked.CompareExchange(ref cl, cL, origV) != origV);
+                    previous = m_PartialDataChangeHandler;
+                    combined = (ParamControlPartialDataEventHandler) Delegate.Combine(previous, value);
+                } while (System.Threading.Interlocked.CompareExchange(ref m_PartialDataChangeHandler, combined, previous) != previous);
             }
 
             remove 
             {
-                ParamControlPartialDataEventHandler cL;
-                ParamControlPartialDataEventHandler origV;
+                ParamControlPartialDataEventHandler reduced;
+                ParamControlPartialDataEventHandler previous;
                 do {
-                    origV = cl;
-                    cL = (ParamControlPartialDataEventHandler) Delegate.Remove(origV, value);
-                } while (System.Threading.Interlocked.CompareExchange(ref cl, cL, origV) != origV);
+                    previous = m_PartialDataChangeHandler;
+                    reduced = (ParamControlPartialDataEventHandler) Delegate.Remove(previous, value);
+                } while (System.Threading.Interlocked.CompareExchange(ref m_PartialDataChangeHandler, reduced, previous) != previous);
             }
         }
         #endregion
@@ -604,7 +604,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 ClearIcons(sourceControl);
 
                 // Throw partial data event
-                EventHelper.FireEventAsynchronously(cl, new object[] { this, System.EventArgs.Empty });
+                EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, new object[] { this, System.EventArgs.Empty });
                 // This path raises the event on every press that finds an icon and does not set
                 // m_EventRaised. Once the icons are cleared, the next press falls through to the
                 // once-per-set check below.
@@ -615,7 +615,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // Raised at most once per assignment of parameter sets; only the ParameterSets
                 // setter clears the flag.
-                EventHelper.FireEventAsynchronously(cl, new object[] { this, System.EventArgs.Empty });
+                EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, new object[] { this, System.EventArgs.Empty });
                 m_EventRaised = true;
             }
 

@@ -32,7 +32,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// Backing delegate for PartialDataChangeEvent. It is only ever replaced through the
         /// CompareExchange loops in add and remove.
         /// </summary>
-        private ParamControlPartialDataEventHandler dh;
+        private ParamControlPartialDataEventHandler m_PartialDataChangeHandler;
         private bool m_ShowErrorProviderIcons = true;
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 //Remove the icons if error
                 ClearIcons(control);
                 //Fire event
-                EventHelper.FireEventAsynchronously(dh, new object[] { this, EventArgs.Empty });
+                EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, new object[] { this, EventArgs.Empty });
             }
             else
             {
@@ -425,7 +425,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     // The event is raised asynchronously, so handlers may run after this method
                     // returns. The flag is set after the fire call.
-                    EventHelper.FireEventAsynchronously(dh, new object[] { this, EventArgs.Empty });
+                    EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, new object[] { this, EventArgs.Empty });
                     m_EventRaised = true;
                 }
             }
@@ -650,31 +650,31 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public event ParamControlPartialDataEventHandler PartialDataChangeEvent
         {
-            // Lock-free add. If another thread changed dh between the read and CompareExchange,
+            // Lock-free add. If another thread changed the handler field between the read and CompareExchange,
             // the exchange returns the other value and the loop retries with it. Delegate.Combine
-            // with a null dh yields just the new handler.
+            // with a null handler field yields just the new handler.
             add
             {
-                ParamControlPartialDataEventHandler currentHandler = dh;
+                ParamControlPartialDataEventHandler currentHandler = m_PartialDataChangeHandler;
                 ParamControlPartialDataEventHandler tempHandler;
                 do
                 {
                     tempHandler = currentHandler;
                     ParamControlPartialDataEventHandler newHandler = (ParamControlPartialDataEventHandler)(Delegate.Combine(tempHandler, value));
-                    currentHandler = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.dh, newHandler, tempHandler);
+                    currentHandler = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeHandler, newHandler, tempHandler);
                 } while (tempHandler != currentHandler);
             }
 
-            // Lock-free remove with the same retry rule. Removing the last handler leaves dh null.
+            // Lock-free remove with the same retry rule. Removing the last handler leaves the handler field null.
             remove
             {
-                ParamControlPartialDataEventHandler currentHandler = dh;
+                ParamControlPartialDataEventHandler currentHandler = m_PartialDataChangeHandler;
                 ParamControlPartialDataEventHandler tempHandler;
                 do
                 {
                     tempHandler = currentHandler;
                     ParamControlPartialDataEventHandler newHandler = (ParamControlPartialDataEventHandler)(Delegate.Remove(tempHandler, value));
-                    currentHandler = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.dh, newHandler, tempHandler);
+                    currentHandler = Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeHandler, newHandler, tempHandler);
                 } while (tempHandler != currentHandler);
             }
 

@@ -29,7 +29,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// control for generating PartialDataChangeEvent
         /// </summary>
-        private ParamControlPartialDataEventHandler er;
+        private ParamControlPartialDataEventHandler m_PartialDataChangeHandler;
         /// <summary>
         /// list of keys 
         /// </summary>
@@ -218,8 +218,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// </summary>
         public event ParamControlPartialDataEventHandler PartialDataChangeEvent
         {
-            add { er += value; }
-            remove { er -= value; }
+            add { m_PartialDataChangeHandler += value; }
+            remove { m_PartialDataChangeHandler -= value; }
         }
 
         #endregion

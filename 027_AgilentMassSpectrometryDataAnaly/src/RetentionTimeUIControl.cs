@@ -31,7 +31,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
 		bool m_EventRaised;
 
-		private ParamControlPartialDataEventHandler ev;
+		private ParamControlPartialDataEventHandler m_PartialDataChangeHandler;
 
 		#region Windows Form Designer generated code
 		/// <summary> 
@@ -317,8 +317,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		///<summary>Event in which a listener gets notified whenever a change is detected that will invalidate a merge.</summary>
 		public event ParamControlPartialDataEventHandler PartialDataChangeEvent
 		{
-			add { ev += value; }
-			remove { ev -= value; }
+			add { m_PartialDataChangeHandler += value; }
+			remove { m_PartialDataChangeHandler -= value; }
 		}
 		#endregion
 
@@ -728,12 +728,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 				this.ClearIcons(ctrl);
 				// Listeners run asynchronously, so they may see the control after this handler has
 				// returned.
-				EventHelper.FireEventAsynchronously(ev, 
+				EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, 
 					new object[] { this, EventArgs.Empty});
 			}
 			else if(!m_EventRaised)
 			{
-				EventHelper.FireEventAsynchronously(ev, 
+				EventHelper.FireEventAsynchronously(m_PartialDataChangeHandler, 
 					new object[] { this, EventArgs.Empty});
 				m_EventRaised = true;
 			}
