@@ -875,7 +875,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 m_lastReportedPct = pctRounded;
                 ProgressEventArgs e = new ProgressEventArgs(stage, message, pctRounded);
-                EventHelper.FireEventSynchronously(am, this, e);
+                EventHelper.FireEventSynchronously(m_progressEventHandler, this, e);
             }
         }
 

@@ -649,7 +649,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 		/// <summary>
 		/// The handlers of ProgressEvent.
 		/// </summary>
-		private ProgressEventHandler am;
+		private ProgressEventHandler m_progressEventHandler;
 
 		/// <summary>
 		/// Event used for notification of progress for this IInterruptAlgorithm
@@ -660,16 +660,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				// Use safe approach rather than the += operator.
 				ProgressEventHandler progressEvent;
-				ProgressEventHandler current = am;
+				ProgressEventHandler current = m_progressEventHandler;
 				do
 				{
 					progressEvent = current;
-					ProgressEventHandler val = progressEvent + value;
+					ProgressEventHandler combined = progressEvent + value;
 					// CompareExchange stores the combined delegate only if the field still holds
 					// the instance read at the start of this pass. If another thread changed the
 					// field in the meantime, the loop takes the new value and combines again, so
 					// no subscription is lost.
-					current = System.Threading.Interlocked.CompareExchange(ref am, val, progressEvent);
+					current = System.Threading.Interlocked.CompareExchange(ref m_progressEventHandler, combined, progressEvent);
 				}
 				while ((object) current != (object) progressEvent);
 			}
@@ -677,14 +677,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			{
 				// Use safe approach rather than the -= operator.
 				ProgressEventHandler progressEvent;
-				ProgressEventHandler current = am;
+				ProgressEventHandler current = m_progressEventHandler;
 				do
 				{
 					progressEvent = current;
-					ProgressEventHandler val = progressEvent - value;
+					ProgressEventHandler reduced = progressEvent - value;
 					// Removal uses the same retry loop as add. The returned value is compared by
 					// reference, which is why both sides are cast to object.
-					current = System.Threading.Interlocked.CompareExchange(ref am, val, progressEvent);
+					current = System.Threading.Interlocked.CompareExchange(ref m_progressEventHandler, reduced, progressEvent);
 				}
 				while ((object) current != (object) progressEvent);
 			}
