@@ -391,8 +391,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Key-press handler. While the control shows an error or warning icon, every key press
-        /// clears that icon and fires gc again. Without an icon, gc fires only while m_EventRaised
-        /// is false, and then the flag is set.
+        /// clears that icon and fires PartialDataChangeEvent again. Without an icon, the event fires
+        /// only while m_EventRaised is false, and then the flag is set.
         /// </summary>
         private void ThrowPartialDataChangeEvent(object sender, KeyPressEventArgs e)
         {
