@@ -142,7 +142,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 // A null value or an array with no matching entry leaves the previously loaded
                 // sets and UI unchanged.
-                if ((object)value != null)
+                if (value != null)
                 {
                     PSetFileSaveOptions originalPSet = null;
                     PSetFileSaveOptions currentPSet = null;
@@ -151,10 +151,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     foreach (PSetReferences psets in value)
                     {
                         originalPSet = psets.OriginalPSet as PSetFileSaveOptions;
-                        if ((object)originalPSet != null)
+                        if (originalPSet != null)
                         {
                             currentPSet = psets.CurrentPSet as PSetFileSaveOptions;
-                            if ((object)currentPSet != null)
+                            if (currentPSet != null)
                             {
                                 // Both fields must be assigned before the calls below, since those
                                 // calls read m_CurrentParamSet and m_OriginalParamSet.
@@ -228,7 +228,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             // Click handlers are detached while the buttons are set from the parameter set and
             // reattached afterwards. A null set leaves both buttons as they were.
             DisableEventHandlers();
-            if ((object)paramSet != null)
+            if (paramSet != null)
             {
                 // Checking one button unchecks the other because both sit in the same group box.
                 if (paramSet.SaveCompleteResults)
@@ -360,7 +360,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             // Clicks are ignored until a parameter set is loaded. The set is updated first so that
             // the icon check and validation see the new value.
-            if ((object)m_CurrentParamSet != null)
+            if (m_CurrentParamSet != null)
             {
                 m_CurrentParamSet.SaveCompleteResults = true;
                 CheckForChangesAndSetIcon();
@@ -370,7 +370,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         private void m_RadioBtnSaveMinimalResults_Click(object sender, EventArgs e)
         {
-            if ((object)m_CurrentParamSet != null)
+            if (m_CurrentParamSet != null)
             {
                 m_CurrentParamSet.SaveCompleteResults = false;
                 CheckForChangesAndSetIcon();

@@ -910,7 +910,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 {
                     string format = string.Format(CultureInfo.CurrentUICulture, Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.Is_not_a_valid_value, new object[1]
                         {
-                            (object) e.FormattedValue.ToString()
+                            e.FormattedValue.ToString()
                         });
                     string message = format + ex.Message;
                     m_WarningCellTimedEvent = m_GridTimedEvents.Rows[e.RowIndex].Cells[e.ColumnIndex];
