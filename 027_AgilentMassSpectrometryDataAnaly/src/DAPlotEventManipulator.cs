@@ -158,13 +158,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 if ((MouseButtons.Left == e.Button) && (pane.MarkerData as DataItemPlotDataBase != null))
                 {
                     Point point = pane.ControlPointToPanePoint(new Point(e.X, e.Y));
-                    double num = ((Axis)pane.AxisX).CoordinateToData(point.X);
+                    double dataX = ((Axis)pane.AxisX).CoordinateToData(point.X);
                     DataItemPlotDataBase markerData = (DataItemPlotDataBase)pane.MarkerData;
                     DAPlotDataItem highlightItem = markerData.GetHighlightItem();
                     // Pressing down outside every existing selection, with neither Ctrl nor Shift
                     // held, starts a fresh selection. Pressing inside a selection keeps it, so a
                     // following double-click can extract it.
-                    if (!markerData.Selections.Overlaps(num, num) && ((pressedKeys & Keys.Control) == 0) && ((pressedKeys & Keys.Shift) == 0))
+                    if (!markerData.Selections.Overlaps(dataX, dataX) && ((pressedKeys & Keys.Control) == 0) && ((pressedKeys & Keys.Shift) == 0))
                     {
                         markerData.Selections.Clear();
                         pane.Invalidate();

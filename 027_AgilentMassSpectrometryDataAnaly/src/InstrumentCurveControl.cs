@@ -399,8 +399,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             m_ComboSignal.Items.Clear();
             for ( int loopID = 0; loopID < signalName.Length; loopID++ )
             {
-                ListMember obj = new ListMember( signalName[loopID], signalDesc[loopID] );
-                m_ComboSignal.Items.Add( obj );
+                ListMember signalItem = new ListMember( signalName[loopID], signalDesc[loopID] );
+                m_ComboSignal.Items.Add( signalItem );
             }
         }
 

@@ -770,8 +770,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="checkedKnownMasses">list of known masses</param>
         private void GetMassesForCalculation(out double[] checkedMeasuredMasses, out double[] checkedKnownMasses)
 		{
-			List<double> list = new List<double>();
-			List<double> list2 = new List<double>();
+			List<double> measuredList = new List<double>();
+			List<double> knownList = new List<double>();
             // Calculate only for valid checked masses
 			for (int i = 0; i < m_DataSource.Rows.Count; i++)
 			{
@@ -790,17 +790,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					{
 						double massvalue = Convert.ToDouble(m_DataSource.Rows[i].GetCellValue(MEASURED_MASS_COL_KEY),
 							CultureInfo.CurrentUICulture.NumberFormat);
-						list.Add(massvalue);
+						measuredList.Add(massvalue);
 						massvalue = Convert.ToDouble(m_DataSource.Rows[i].GetCellValue(KNOWN_MASS_COL_KEY),
 							CultureInfo.CurrentUICulture.NumberFormat);
-						list2.Add(massvalue);
+						knownList.Add(massvalue);
 					}
 				}
 			}
-			checkedMeasuredMasses = new double[list.Count];
-			checkedMeasuredMasses = list.ToArray();
-			checkedKnownMasses = new double[list2.Count];
-			checkedKnownMasses = list2.ToArray();
+			checkedMeasuredMasses = new double[measuredList.Count];
+			checkedMeasuredMasses = measuredList.ToArray();
+			checkedKnownMasses = new double[knownList.Count];
+			checkedKnownMasses = knownList.ToArray();
 		}
         /// <summary>
         /// Gets the mean value of double array list of values

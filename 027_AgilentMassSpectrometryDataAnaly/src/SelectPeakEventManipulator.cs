@@ -277,8 +277,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     double x, y;        // x for peak time, y unused
                     pane.PointToData(panePoint, out x, out y);  // get the data coordinate
 
-                    int num = peakList.Count;
-                    for (int i = 0; i < num; i++)
+                    int peakCount = peakList.Count;
+                    for (int i = 0; i < peakCount; i++)
                     {
                       IPeak peak = peakList[i];
 
@@ -353,8 +353,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       List<ItemStateChange> changes = new List<ItemStateChange>();
 
       // Go through all the peaks.
-      int num = peakList.Count;
-      for (int i = 0; i < num; i++)
+      int peakCount = peakList.Count;
+      for (int i = 0; i < peakCount; i++)
       {
         IPeak peak = peakList[i];
 

@@ -26,13 +26,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             StringBuilder title = new StringBuilder();
             bool addExtraSpace = false;
-            DataItemPlotDataBase obj = pane.PlotData as DataItemPlotDataBase;
-            if (obj != null && obj.GetSeriesCount() >= 2)
+            DataItemPlotDataBase plotData = pane.PlotData as DataItemPlotDataBase;
+            if (plotData != null && plotData.GetSeriesCount() >= 2)
             {
-                DAPlotDataItem item1 = obj.GetDataItem(0);
+                DAPlotDataItem item1 = plotData.GetDataItem(0);
                 IFXData data1 = item1 != null ? item1.IFXData : null;
 
-                DAPlotDataItem item2 = obj.GetDataItem(1);
+                DAPlotDataItem item2 = plotData.GetDataItem(1);
                 IFXData data2 = item2 != null ? item2.IFXData : null;
 
                 if (data1 != null)
@@ -91,18 +91,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (pane == null)
                 return new GUI.Plot.PlotRange(double.MaxValue, double.MinValue);
 
-            DataItemPlotDataBase obj = pane.PlotData as DataItemPlotDataBase;
-            if (obj == null)
+            DataItemPlotDataBase plotData = pane.PlotData as DataItemPlotDataBase;
+            if (plotData == null)
                 return new GUI.Plot.PlotRange(double.MaxValue, double.MinValue);
-            if (obj.GetSeriesCount() == 0)
+            if (plotData.GetSeriesCount() == 0)
                 return new GUI.Plot.PlotRange(double.MaxValue, double.MinValue);
 
             double min = double.MaxValue;
             double max = double.MinValue;
 
-            for (int i = 0; i < obj.GetSeriesCount(); i++)
+            for (int i = 0; i < plotData.GetSeriesCount(); i++)
             {
-                DAPlotDataItem item = obj.GetDataItem(i);
+                DAPlotDataItem item = plotData.GetDataItem(i);
                 if (item != null)
                 {
                     IFXStore store = item.IFXStore;
@@ -185,15 +185,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             GUI.Plot.Pane pane = e.Pane;
             DAPlotDataItem tmp = null;
-            DataItemPlotDataBase obj;
+            DataItemPlotDataBase plotData;
             // Annotations belong to series 1, the downward spectrum. With fewer than two series
             // there is nothing to mirror.
             if (pane != null)
             {
-                obj = pane.PlotData as DataItemPlotDataBase;
-                if (obj != null && obj.GetSeriesCount() > 1)
+                plotData = pane.PlotData as DataItemPlotDataBase;
+                if (plotData != null && plotData.GetSeriesCount() > 1)
                 {
-                    tmp = obj.GetDataItem(1);
+                    tmp = plotData.GetDataItem(1);
                 }
                 else
                 {
@@ -382,8 +382,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             pane.PointToData(e.Location, out x, out y);
             // Positive Y chooses the upper series 0, and negative Y chooses the mirrored series 1.
             int index = (y >= 0) ? 0 : 1;
-            DataItemPlotDataBase obj = pane != null ? pane.PlotData as DataItemPlotDataBase : null;
-            DAPlotDataItem plotDataItem = obj != null ? obj.GetDataItem(index) : null;
+            DataItemPlotDataBase plotData = pane != null ? pane.PlotData as DataItemPlotDataBase : null;
+            DAPlotDataItem plotDataItem = plotData != null ? plotData.GetDataItem(index) : null;
             return plotDataItem;
         }
 
