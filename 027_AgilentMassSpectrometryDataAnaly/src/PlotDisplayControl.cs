@@ -265,32 +265,32 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             add
             {
-                ParamControlPartialDataEventHandler handler;
+                ParamControlPartialDataEventHandler previous;
                 // Lock-free subscribe. Read the field, build the combined delegate, and swap it in
                 // only if the field still holds what was read. Otherwise retry with the newer
                 // value, so a concurrent add or remove is not lost.
-                ParamControlPartialDataEventHandler handler2 = this.m_PartialDataChangeEventHandler;
+                ParamControlPartialDataEventHandler current = this.m_PartialDataChangeEventHandler;
                 do
                 {
-                    handler = handler2;
-                    ParamControlPartialDataEventHandler handler3 = (ParamControlPartialDataEventHandler)Delegate.Combine(handler, value);
-                    handler2 = System.Threading.Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeEventHandler, handler3, handler);
+                    previous = current;
+                    ParamControlPartialDataEventHandler combined = (ParamControlPartialDataEventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeEventHandler, combined, previous);
                 }
-                while (handler2 != handler);
+                while (current != previous);
             }
             remove
             {
-                ParamControlPartialDataEventHandler handler;
-                ParamControlPartialDataEventHandler handler2 = this.m_PartialDataChangeEventHandler;
+                ParamControlPartialDataEventHandler previous;
+                ParamControlPartialDataEventHandler current = this.m_PartialDataChangeEventHandler;
                 do
                 {
-                    handler = handler2;
+                    previous = current;
                     // Removing a handler that is not subscribed leaves the delegate unchanged, and
                     // the loop still ends after one pass.
-                    ParamControlPartialDataEventHandler handler3 = (ParamControlPartialDataEventHandler)Delegate.Remove(handler, value);
-                    handler2 = System.Threading.Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeEventHandler, handler3, handler);
+                    ParamControlPartialDataEventHandler reduced = (ParamControlPartialDataEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<ParamControlPartialDataEventHandler>(ref this.m_PartialDataChangeEventHandler, reduced, previous);
                 }
-                while (handler2 != handler);
+                while (current != previous);
             }
         }
 
