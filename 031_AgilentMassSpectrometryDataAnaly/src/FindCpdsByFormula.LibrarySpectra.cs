@@ -261,18 +261,18 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
             }
 
-            int num = 0;
+            int ionCount = 0;
             if (bFromLibSpec)
-                num = m_fbfp.NumOfIonsFromLibrary;
+                ionCount = m_fbfp.NumOfIonsFromLibrary;
             else
-                num = m_fbfp.NumOfIonsFromSpectrum;
+                ionCount = m_fbfp.NumOfIonsFromSpectrum;
 
             bool isSimilar = false;
             SinglePoint currPoint = null;
 
-            // Stops once num ions are chosen or the list runs out, so fewer than num may be
+            // Stops once ionCount ions are chosen or the list runs out, so fewer than ionCount may be
             // returned.
-            while (eqStopCount < num && startEndPosition >= 0)
+            while (eqStopCount < ionCount && startEndPosition >= 0)
             {
                 currPoint = mzAbundanceList[startEndPosition];
                 // Skips the EI target ion already added above so it is not counted twice.

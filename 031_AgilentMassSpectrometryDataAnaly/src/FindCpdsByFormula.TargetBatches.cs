@@ -224,12 +224,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     else
                     {
                         // Even split by count. For example, 450 targets with a limit of 200 give
-                        // num 3 and size 150. Clamping size keeps the last GetRange inside the
+                        // batchCount 3 and size 150. Clamping size keeps the last GetRange inside the
                         // list when the ceiling overshoots.
-                        int num = (int)Math.Ceiling((double)allTargets.Count / (double)m_maxEicExtractBatchSize);
-                        int size = (int)Math.Ceiling((double)allTargets.Count / (double)num);
+                        int batchCount = (int)Math.Ceiling((double)allTargets.Count / (double)m_maxEicExtractBatchSize);
+                        int size = (int)Math.Ceiling((double)allTargets.Count / (double)batchCount);
 
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < batchCount; i++)
                         {
                             if (size > allTargets.Count)
                                 size = allTargets.Count;
