@@ -210,17 +210,17 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         private void AssignBitmap( List<Assembly> usefulAssemblies, List<ResourceManager> usefulResourceManagers, ToolBase toolBase, string resourceName ) 
         {
-            object obj = null;
+            object image = null;
             try
             {
                 try
                 {
-                    obj = QualUtilities.DetectAndConvertToResourceObject( resourceName, usefulAssemblies, usefulResourceManagers );
+                    image = QualUtilities.DetectAndConvertToResourceObject( resourceName, usefulAssemblies, usefulResourceManagers );
                 }
                 catch ( Exception  ) { throw; }
 
                 // The shared props apply to every instance of the tool across toolbars and menus.
-                toolBase.SharedProps.AppearancesSmall.Appearance.Image = obj;
+                toolBase.SharedProps.AppearancesSmall.Appearance.Image = image;
             }
             catch ( Exception  ) { throw; }
         }
@@ -229,19 +229,19 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         /// </summary>
         private void AssignBitmap( List<Assembly> usefulAssemblies, DockableControlPane pane, string resourceName )
         {
-            object obj = null;
+            object image = null;
             try
             {
                 try
                 {
-                    obj = QualUtilities.DetectAndConvertToResourceObject( resourceName, usefulAssemblies );
+                    image = QualUtilities.DetectAndConvertToResourceObject( resourceName, usefulAssemblies );
                 }
                 catch ( Exception  ) { throw; }
 
                 // A new Appearance replaces any appearance the pane already had, not just its
                 // image.
                 Infragistics.Win.Appearance appearance = new Infragistics.Win.Appearance();
-                appearance.Image = obj;
+                appearance.Image = image;
                 pane.Settings.Appearance = appearance;
             }
             catch ( Exception  ) { throw; }

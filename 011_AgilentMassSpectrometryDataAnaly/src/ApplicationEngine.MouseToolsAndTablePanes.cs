@@ -282,7 +282,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             // Annotations, spectra
             UltraToolbar tb = null;
 
-            bool b = false;
+            bool oneItemHighlighted = false;
 
             try
             {
@@ -294,37 +294,37 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     // shown again, because the Adjust methods call back into this method.
                     if (tb.Visible)
                     {
-                        b = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.SpectrumWrapper);
+                        oneItemHighlighted = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.SpectrumWrapper);
 
                         // The "all" commands need at least one annotation. The "selected" and
                         // "properties" commands need at least one highlighted annotation. With no
                         // annotations at all, every command here ends up disabled.
                         m_PLState.EnableGenericMenuItem(tb.Tools["Select All Annotations - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete All Annotations - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete Selected Annotations - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Annotation Properties - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                     }
 
                     tb = m_mainWindow.tbMgrSpectrumWindow.Toolbars["CaliperToolbar - Spectra"];
 
                     if (tb.Visible)
                     {
-                        b = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.SpectrumWrapper);
+                        oneItemHighlighted = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.SpectrumWrapper);
 
                         // The caliper commands use the same annotation-existence flags of the
                         // spectrum wrapper as the annotation commands.
                         m_PLState.EnableGenericMenuItem(tb.Tools["Select All Calipers - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete All Calipers - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete Selected Calipers - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Caliper Properties - Spectra"],
-                            b && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.SpectrumWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                     }
                 }
             }
@@ -342,16 +342,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                     if (tb.Visible)
                     {
-                        b = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.ChromatogramWrapper);
+                        oneItemHighlighted = IsOnlyOneDataItemHighlightedInUIComponent(m_mainWindow.ChromatogramWrapper);
 
                         m_PLState.EnableGenericMenuItem(tb.Tools["Select All Annotations - Chrom"],
-                            b && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete All Annotations - Chrom"],
-                            b && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Delete Selected Annotations - Chrom"],
-                            b && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                         m_PLState.EnableGenericMenuItem(tb.Tools["Annotation Properties - Chrom"],
-                            b && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
+                            oneItemHighlighted && m_mainWindow.ChromatogramWrapper.IUIPlotAnnotations.AnyHighlightedAnnotationsExist);
                     }
                 }
             }
@@ -387,7 +387,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // always do trace statement
                 System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceInfo, Tm.Start);
 
-                bool b1 = loadData;
+                bool dataLoaded = loadData;
 
                 if (show)
                 {
@@ -405,7 +405,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         setProperties = true;
 
                         // make sure to load data too
-                        b1 = true;
+                        dataLoaded = true;
                     }
                 }
 
@@ -419,7 +419,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     m_mainWindow.PeakListOneTableWrapper.LoadProperties(m_PLState);
                 }
 
-                if (b1)
+                if (dataLoaded)
                 {
                     // Pending action items are cleared before the reload, so entries from the
                     // previous data do not carry over.
@@ -460,7 +460,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // always do trace statement
                 System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceInfo, Tm.Start);
 
-                bool b1 = loadData;
+                bool dataLoaded = loadData;
 
                 if (show)
                 {
@@ -477,7 +477,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         setProperties = true;
 
                         // make sure to load data too
-                        b1 = true;
+                        dataLoaded = true;
                     }
                 }
 
@@ -489,7 +489,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     m_mainWindow.PeakListTwoTableWrapper.LoadProperties(m_PLState);
                 }
 
-                if (b1)
+                if (dataLoaded)
                 {
                     m_mainWindow.PeakListTwoTableWrapper.ClearActionItemList();
 
@@ -527,7 +527,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // always do trace statement
                 System.Diagnostics.Trace.WriteLineIf(traceSwitch.TraceInfo, Tm.Start);
 
-                bool b1 = loadData;
+                bool dataLoaded = loadData;
 
                 if (show)
                 {
@@ -545,7 +545,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         setProperties = true;
 
                         // make sure to load data too
-                        b1 = true;
+                        dataLoaded = true;
                     }
                 }
 
@@ -557,7 +557,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     m_mainWindow.SequenceViewerWrapper.LoadProperties(m_PLState);
                 }
 
-                if (b1)
+                if (dataLoaded)
                 {
                     m_mainWindow.SequenceViewerWrapper.ClearActionItemList();
 
@@ -609,9 +609,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 
                 // An empty array means every setting is applied. For example, a psets of length 0
                 // always updates the pane count.
-                bool b1 = psets.Length == 0;
+                bool applyAllSettings = psets.Length == 0;
 
-                if (!b1)
+                if (!applyAllSettings)
                 {
                     // The loop does not stop at the first match. A duplicated pane-count set gives
                     // the same result as a single one.
@@ -631,7 +631,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 // this method throws.
                 m_mainWindow.tbMgrMsMsSpectrumWindow.EventManager.AllEventsEnabled = false;
 
-                if (b1 || paneSettingChanged)
+                if (applyAllSettings || paneSettingChanged)
                 {
                     // A missing or differently typed pane-count setting makes argsSetting null, so
                     // the next use throws and the exception is rethrown.

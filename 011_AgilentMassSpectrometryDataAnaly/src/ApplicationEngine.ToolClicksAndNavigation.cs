@@ -299,23 +299,23 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         private IUIWrapper FindWrapper(QualAppUIComponents qualAppUIComponents)
         {
             // Stays null when no wrapper has a matching Id.
-            IUIWrapper UIWrapper = null;
-            foreach (IUIWrapper findWrapper in m_PLMgrUtilities.IUIWrappers.Values)
+            IUIWrapper foundWrapper = null;
+            foreach (IUIWrapper wrapper in m_PLMgrUtilities.IUIWrappers.Values)
             {
-                if (qualAppUIComponents == findWrapper.Id)
+                if (qualAppUIComponents == wrapper.Id)
                 {
                     // The first wrapper with a matching Id decides the result: if it does not
                     // exist the search stops and null is returned, without looking at later
                     // wrappers with the same Id.
-                    if (findWrapper.Exists != true)
+                    if (wrapper.Exists != true)
                     {
                         break;
                     }
-                    UIWrapper = findWrapper;
+                    foundWrapper = wrapper;
                     break;
                 } 
             }
-            return UIWrapper;
+            return foundWrapper;
         }
 
         /// <summary>

@@ -252,20 +252,20 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ComboBoxTool cmbpanecount = e.Tool as ComboBoxTool;
             PSetPaneCount pPaneCount  = m_applicationEngine.AppLogic[QualAppSettingsMethod.ParamKeyPaneCount] as PSetPaneCount;
 
-            short s = (short)pPaneCount.SpecResultsPlots;
+            short newPaneCount = (short)pPaneCount.SpecResultsPlots;
 
             try
             {
                // Parsing uses the current culture. Text that is not a number, or is outside the
                // short range, throws and falls through to the reset below, so the stored count is
                // never changed by bad input.
-               s = short.Parse(cmbpanecount.Value.ToString(), System.Globalization.NumberFormatInfo.CurrentInfo);
+               newPaneCount = short.Parse(cmbpanecount.Value.ToString(), System.Globalization.NumberFormatInfo.CurrentInfo);
 
                // A command is sent only when the count actually changes. Re-selecting the current
                // value sends nothing to the app layer.
-               if (s != (short)pPaneCount.SpecResultsPlots)
+               if (newPaneCount != (short)pPaneCount.SpecResultsPlots)
                {
-                  pPaneCount.SpecResultsPlots = s;
+                  pPaneCount.SpecResultsPlots = newPaneCount;
                   CmdSetParameters cmd = new CmdSetParameters(m_applicationEngine.AppLogic, new IParameterSet[] { pPaneCount });
                   cmd.Description      = m_applicationEngine.IPLMgrUtilities.FormatDescription_CmdSetParams(pPaneCount);
                   m_applicationEngine.SendAsyncToAppLayer(cmd, true);
