@@ -215,15 +215,15 @@ namespace NorvoTra
                 if (analysisFiles.Count > 0)
                 {
                     // Both refresh flags are off for this headless open.
-                    var UpdaterefreshSessionOnly = false;
-                    var UpdaterefreshFilterState = false;
-                    var UpdateCmdOpenAnalysisFile
+                    var refreshSessionOnly = false;
+                    var refreshFilterState = false;
+                    var cmdOpenAnalysisFile
                             = new CmdOpenAnalysisFile(qualAppLogic,
                             analysisFiles.ToArray(),
                             methodLoadOptions,
-                            UpdaterefreshSessionOnly,
-                            UpdaterefreshFilterState);
-                    ExecuteCommand(qualAppLogic, UpdateCmdOpenAnalysisFile);
+                            refreshSessionOnly,
+                            refreshFilterState);
+                    ExecuteCommand(qualAppLogic, cmdOpenAnalysisFile);
                 }
 
                 // Run the script with the selected time ranges
@@ -273,17 +273,17 @@ namespace NorvoTra
         private static void ExecuteCommand(
             AppManager qualAppLogic, IQualCommand cmdQualCommand)
         {
-            IActionItemCollection itemCollectionMessageForOpenAnalysisFile
+            IActionItemCollection actionItems
                 = qualAppLogic.Invoke(cmdQualCommand)
                 as IActionItemCollection;
 
             foreach (IUserMessage message
-                in itemCollectionMessageForOpenAnalysisFile.UserMessages)
+                in actionItems.UserMessages)
             {
-                String MessageWarming
+                String warningMessage
                     = string.Format(Resource.Warning_Message_0, message.Message);
                     
-                Console.WriteLine(MessageWarming);
+                Console.WriteLine(warningMessage);
             }
         }
 
@@ -296,13 +296,13 @@ namespace NorvoTra
 
             // Time ranges stored in the loaded method are passed to the script only when the
             // method enables them.
-            IPSetRangeCollection RangeCollection
+            IPSetRangeCollection selectedTimeRanges
                    = qualAppLogic[
                         QualDAMethod.ParamKeyAutomationSelectedTimeRanges]
                         as IPSetRangeCollection;
-            if (RangeCollection.UseRanges)
+            if (selectedTimeRanges.UseRanges)
             {
-                scriptParameter.SelectedRetentionTimes = RangeCollection.Ranges;
+                scriptParameter.SelectedRetentionTimes = selectedTimeRanges.Ranges;
             }
 
             // The full raw argument list is handed to the script, including the method, data file
