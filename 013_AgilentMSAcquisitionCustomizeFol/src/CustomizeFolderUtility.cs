@@ -217,15 +217,15 @@ namespace Agilent.MSAcquisition.CustomizeFolderUtility
         /// </summary>
         ArrayList SearchDirs(string dirPath, string endWith)
         {
-            string[] dirName = null;
+            string[] subDirectories = null;
             ArrayList directoryArrayList = new ArrayList();
 
             try
             {
                 //Get the sub directories
-                dirName = Directory.GetDirectories(dirPath);
+                subDirectories = Directory.GetDirectories(dirPath);
 
-                foreach (string dir in dirName)
+                foreach (string dir in subDirectories)
                 {
                     try
                     {
@@ -271,7 +271,7 @@ namespace Agilent.MSAcquisition.CustomizeFolderUtility
         /// </summary>
         string GetCustomerHomeFromReg()
         {
-            string pictureFolderPath = "";
+            string dataFolderPath = "";
            
             try
             {
@@ -280,7 +280,7 @@ namespace Agilent.MSAcquisition.CustomizeFolderUtility
                 Microsoft.Win32.RegistryKey agtMassHunterKey = localMachine.OpenSubKey(Globals.AGTPIC_CUST_HOME_REGISTRY_SUBKEY);
                 // "Data" is appended with no separator, so CustomerHome must end with a backslash:
                 // "D:\Home\" gives "D:\Home\Data".
-                pictureFolderPath = (string)agtMassHunterKey.GetValue("CustomerHome") + "Data";
+                dataFolderPath = (string)agtMassHunterKey.GetValue("CustomerHome") + "Data";
             }
             catch (SecurityException securityException)
             {
@@ -290,7 +290,7 @@ namespace Agilent.MSAcquisition.CustomizeFolderUtility
             {
                 Console.WriteLine("Error : " + exception.Message);
             }
-            return pictureFolderPath;
+            return dataFolderPath;
         }
          
         void PrintHelpInfo()
