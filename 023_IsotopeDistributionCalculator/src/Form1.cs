@@ -89,8 +89,8 @@ namespace IsotopeDistributionCalculator
       m_previousCharge = Convert.ToInt32(cboCharge.Text, CultureInfo.CurrentUICulture);
 
       // Set Icon
-      object item = BaseUtilities.GetResourceObjectForAssembly(Assembly.GetExecutingAssembly(), @"CalculatorIcon", false);
-      this.Icon = (Icon)item;
+      object calculatorIcon = BaseUtilities.GetResourceObjectForAssembly(Assembly.GetExecutingAssembly(), @"CalculatorIcon", false);
+      this.Icon = (Icon)calculatorIcon;
     }
 
     #endregion
@@ -263,10 +263,10 @@ namespace IsotopeDistributionCalculator
     private void CreateHelpMenu()
     {
       // Add Help Menu
-      MenuItem menuItem2 = this.mainMenu.MenuItems.Add(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_Help", true));
+      MenuItem helpMenu = this.mainMenu.MenuItems.Add(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_Help", true));
 
       // Create Sub Menu Help->About
-      menuItem2.MenuItems.Add(new MenuItem(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_About", true), new System.EventHandler(FileAbout_Clicked), Shortcut.CtrlA));
+      helpMenu.MenuItems.Add(new MenuItem(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_About", true), new System.EventHandler(FileAbout_Clicked), Shortcut.CtrlA));
     }
 
     /// <summary>
@@ -275,12 +275,12 @@ namespace IsotopeDistributionCalculator
     private void CreateFileMenu()
     {
       // Add First Menu
-      MenuItem menuItem = this.mainMenu.MenuItems.Add(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_File", true));
-      m_menuFile = menuItem;
+      MenuItem fileMenu = this.mainMenu.MenuItems.Add(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_File", true));
+      m_menuFile = fileMenu;
 
-      menuItem.MenuItems.Add(new MenuItem("Paste Spectrum", new System.EventHandler(FileImport_Clicked), Shortcut.None));
-      menuItem.MenuItems.Add(new MenuItem("Clear Spectrum", new System.EventHandler(FileClearImport_Clicked), Shortcut.None));
-      menuItem.MenuItems.Add(new MenuItem(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_Exit", true), new System.EventHandler(FileExit_Clicked), Shortcut.CtrlX));
+      fileMenu.MenuItems.Add(new MenuItem("Paste Spectrum", new System.EventHandler(FileImport_Clicked), Shortcut.None));
+      fileMenu.MenuItems.Add(new MenuItem("Clear Spectrum", new System.EventHandler(FileClearImport_Clicked), Shortcut.None));
+      fileMenu.MenuItems.Add(new MenuItem(BaseUtilities.GetResourceString("IsotopeDistributionCalculator_Exit", true), new System.EventHandler(FileExit_Clicked), Shortcut.CtrlX));
     }
 
     private void FileExit_Clicked(object sender, EventArgs e)
@@ -351,7 +351,7 @@ namespace IsotopeDistributionCalculator
         // External entity resolution is turned off for the pasted XML.
         xmlDoc.XmlResolver = null;
 
-        XmlNodeList node;
+        XmlNodeList detailsNodes;
         string xmlSubSpectra = "";
 
         m_SpectrumProfile = false;
@@ -365,8 +365,8 @@ namespace IsotopeDistributionCalculator
 
         xmlDoc.LoadXml(xmlSubSpectra);
 
-        node = xmlDoc.GetElementsByTagName("details");
-        XmlNode rootNode = node[0];
+        detailsNodes = xmlDoc.GetElementsByTagName("details");
+        XmlNode rootNode = detailsNodes[0];
 
         if (rootNode == null)
         {
@@ -866,8 +866,8 @@ namespace IsotopeDistributionCalculator
         if (species.ModifierCount < 0)
         {
           Molecule mHMolecule = Molecule.Parse(compactFormula);
-          int n = mHMolecule.GetAtomCountOf(species.ModifierFormula);
-          if (n < Math.Abs(species.ModifierCount))
+          int atomCount = mHMolecule.GetAtomCountOf(species.ModifierFormula);
+          if (atomCount < Math.Abs(species.ModifierCount))
           {
             title = string.Format("Cannot subtract {0} atoms of {1} from the neutral formula {2}", Math.Abs(species.ModifierCount), species.ModifierFormula, compactFormula);
             return null;
@@ -878,9 +878,9 @@ namespace IsotopeDistributionCalculator
       IsotopePattern pattern = MSCalculator.CalculateIsotopePattern(compactFormula, species, widthModel);
 
       // Update title
-      double max_MZ = pattern.Peaks[0].CentroidMZ;
+      double firstPeakMz = pattern.Peaks[0].CentroidMZ;
 
-      title = string.Format(CultureInfo.CurrentUICulture, "{0} ({1:F6})", compactFormula, max_MZ);
+      title = string.Format(CultureInfo.CurrentUICulture, "{0} ({1:F6})", compactFormula, firstPeakMz);
 
       return pattern;
     }
@@ -1045,9 +1045,9 @@ namespace IsotopeDistributionCalculator
     {
       // The dictionary is keyed by peak height in ascending order, so walking the array from the
       // end tries the tallest calculated peak first.
-      int n = m_IsotopeDistributionPeaks_Sorted.Values.Count;
-      SpectralPeak[] keyArray = new SpectralPeak[n];
-      m_IsotopeDistributionPeaks_Sorted.Values.CopyTo(keyArray, 0);
+      int peakCount = m_IsotopeDistributionPeaks_Sorted.Values.Count;
+      SpectralPeak[] peaksByHeight = new SpectralPeak[peakCount];
+      m_IsotopeDistributionPeaks_Sorted.Values.CopyTo(peaksByHeight, 0);
 
       // find tallest peak in spectrum from isotope cluster within +- m_xPeakHalfWidth of the centroid,
       // where m_xPeakHalfWidth is the width in m/z used for calculating the isotope distributions
@@ -1055,9 +1055,9 @@ namespace IsotopeDistributionCalculator
       bool found = false;
       // Returns the tallest spectrum intensity within one half-width of the first isotope peak
       // that has any spectrum point near it. That value becomes the scale factor.
-      for (int i = n - 1; i >= 0; i--)
+      for (int i = peakCount - 1; i >= 0; i--)
       {
-        found = findSpectrumPeakInRange(keyArray[i], m_xCalculatedPeakHalfWidth, out spectrumYMax);
+        found = findSpectrumPeakInRange(peaksByHeight[i], m_xCalculatedPeakHalfWidth, out spectrumYMax);
         if (found)
         {
           return (spectrumYMax);
