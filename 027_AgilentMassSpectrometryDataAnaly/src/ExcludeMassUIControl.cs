@@ -312,14 +312,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// True shows the low/high boxes and their labels and hides the width combo and its label;
         /// false does the opposite. Exactly one width editor is visible at a time.
         /// </summary>
-        private void ChangeVisible(bool flag)
+        private void ChangeVisible(bool showAsymmetricWidths)
         {
-            m_LabelPlus.Visible = flag;
-            m_LabelMinus.Visible = flag;
-            m_TextWidthLow.Visible = flag;
-            m_TextWidthHigh.Visible = flag;
-            m_ComboSingleWidth.Visible = !flag;
-            m_LabelOp.Visible = !flag;
+            m_LabelPlus.Visible = showAsymmetricWidths;
+            m_LabelMinus.Visible = showAsymmetricWidths;
+            m_TextWidthLow.Visible = showAsymmetricWidths;
+            m_TextWidthHigh.Visible = showAsymmetricWidths;
+            m_ComboSingleWidth.Visible = !showAsymmetricWidths;
+            m_LabelOp.Visible = !showAsymmetricWidths;
         }
 
         /// <summary>

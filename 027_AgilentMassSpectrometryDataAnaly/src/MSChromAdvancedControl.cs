@@ -1447,14 +1447,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// shows the single width combo with its operator label. The two layouts are never shown
         /// together.
         /// </summary>
-        private void ChangeVisible(bool flag)
+        private void ChangeVisible(bool showAsymmetricWidths)
         {
-            m_LabelPlus.Visible = flag;
-            m_LabelMinus.Visible = flag;
-            m_TextWidthLow.Visible = flag;
-            m_TextWidthHigh.Visible = flag;
-            m_ComboSingleWidth.Visible = !flag;
-            m_LabelOp.Visible = !flag;
+            m_LabelPlus.Visible = showAsymmetricWidths;
+            m_LabelMinus.Visible = showAsymmetricWidths;
+            m_TextWidthLow.Visible = showAsymmetricWidths;
+            m_TextWidthHigh.Visible = showAsymmetricWidths;
+            m_ComboSingleWidth.Visible = !showAsymmetricWidths;
+            m_LabelOp.Visible = !showAsymmetricWidths;
         }
 
         /// <summary>
