@@ -10,7 +10,7 @@ alignments, list view items, image list streams) gets a value of the type its ca
 import base64, os, re, subprocess, sys, tempfile
 from resxlib import ROOT, read, part_files, words, write_resx
 
-PARTS = {'Core': ['004_*', '010_*', '025_*', '027_*', '029_*'], '011_*': ['011_*'], '021_*': ['021_*'], '032_*': ['032_*']}
+PARTS = {'Core': ['Core'], 'EvteNo': ['EvteNo'], 'ObroNex': ['ObroNex'], 'ExportDataFileUI': ['ExportDataFileUI']}
 
 # ---------------------------------------------------------------- control kinds
 CAPTIONED = {'Label', 'LinkLabel', 'Button', 'CheckBox', 'RadioButton', 'GroupBox', 'TabPage', 'UltraButton',

@@ -11,60 +11,58 @@ from resxlib import (ROOT, read, part_files, name_text, add_placeholders, placeh
                      format_arity, write_resx, write_props)
 import make_form_resx
 
-CORE_PARTS = ['001_*', '002_*', '003_*', '004_*', '005_*', '006_*', '007_*', '008_*', '010_*', '012_*', '014_*',
-              '015_*', '016_*', '017_*', '018_*', '019_*', '020_*', '022_*', '024_*', '025_*', '026_*', '027_*',
-              '029_*', '030_*', '031_*', '033_*', 'Core/src']
+CORE_PARTS = ['Core']
 NS = 'Agilent.MassSpectrometry.DataAnalysis'
 
 # One entry per resource set (manifest name): the designer classes whose ResourceManager reads it
 # (several where parts' classes of one name are joined), the message enums whose <Enum>_<n> texts
 # it holds, and the assembly it goes into ('Core' or a program folder).
 SETS = [
-    dict(name=NS + '.Properties.Resources', out='027_*/src/Properties/Resources.resx', asm='Core',
-         designers=['027_*/src/Properties/Resources.Designer.cs', '001_*/src/Resources.Designer.cs',
-                    '002_*/src/Properties/Resources.cs', '020_*/src/Resources.Designer.cs',
-                    '029_*/src/Properties/Resources.Designer.cs'],
-         enums=[('002_*/src/SpectralLibrarySearchMessages.cs', 'SpectralLibrarySearchMessages'),
-                ('001_*/src/CoreDBSearchMessages.cs', 'CoreDBSearchMessages'),
-                ('020_*/src/CoreScdaMessages.cs', 'CoreScdaMessages'),
-                ('027_*/src/DACoreUIMessages.cs', 'DACoreUIMessages')]),
-    dict(name=NS + '.Properties.Resource', out='025_*/src/Properties/Resource.resx', asm='Core',
-         designers=['025_*/src/Properties/Resource.Designer.cs', '033_*/src/Properties/Resource.Designer.cs'],
-         enums=[('033_*/src/BioConfirmMessages.cs', 'BioConfirmMessages')]),
-    dict(name=NS + '.Resource', out='024_*/src/Resource.resx', asm='Core',
-         designers=['024_*/src/Resource.Designer.cs']),
-    dict(name=NS + '.Qualitative.Properties.Resources', out='012_*/src/Resources.resx', asm='Core',
-         designers=['012_*/src/Resources.Designer.cs'],
-         enums=[('012_*/src/Enumerations_All.cs', 'PLMessage')]),
+    dict(name=NS + '.Properties.Resources', out='Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resources.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resources.Designer.cs', 'Core/Agilent.MassSpectrometry.DataAnalysis/Resources.Designer.cs',
+                    'Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resources.cs', 'Core/Agilent.MassSpectrometry.DataAnalysis/Resources.Integrator.Designer.cs',
+                    'Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resources.Sequence.Designer.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis/SpectralLibrarySearchMessages.cs', 'SpectralLibrarySearchMessages'),
+                ('Core/Agilent.MassSpectrometry.DataAnalysis/CoreDBSearchMessages.cs', 'CoreDBSearchMessages'),
+                ('Core/Agilent.MassSpectrometry.DataAnalysis/CoreScdaMessages.cs', 'CoreScdaMessages'),
+                ('Core/Agilent.MassSpectrometry.DataAnalysis/DACoreUIMessages.cs', 'DACoreUIMessages')]),
+    dict(name=NS + '.Properties.Resource', out='Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resource.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resource.Designer.cs', 'Core/Agilent.MassSpectrometry.DataAnalysis.Properties/Resource.BioConfirm.Designer.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis/BioConfirmMessages.cs', 'BioConfirmMessages')]),
+    dict(name=NS + '.Resource', out='Core/Agilent.MassSpectrometry.DataAnalysis/Resource.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis/Resource.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.Resources', out='Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/Resources.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/Resources.Designer.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/Enumerations_All.cs', 'PLMessage')]),
     # 010's Properties.Resources asks for the bare base name "Resources".
-    dict(name='Resources', out='010_*/src/Properties/Resources.resx', asm='Core',
-         designers=['010_*/src/Properties/Resources.cs'],
-         enums=[('010_*/src/QualDataManagerInterface.cs', 'QualUIMessages')]),
-    dict(name=NS + '.Qualitative.Resource1', out='010_*/src/Resource1.resx', asm='Core',
-         designers=['010_*/src/Resource1.Designer.cs']),
-    dict(name=NS + '.DAPlotResources.DAPlotResources', out='027_*/src/DAPlotResources.resx', asm='Core',
-         designers=['027_*/src/DAPlotResources.Designer.cs']),
-    dict(name=NS + '.RecalibrationUIResource', out='027_*/src/RecalibrationUIResource.resx', asm='Core',
-         designers=['027_*/src/RecalibrationUIResource.Designer.cs']),
-    dict(name=NS + '.Compounds.CDBResource', out='005_*/src/CDBResource.resx', asm='Core',
-         designers=['005_*/src/CDBResource.Designer.cs']),
-    dict(name='AppLogic.Resources.CommandDescriptions', out='026_*/src/AppLogic/Resources/CommandDescriptions.resx',
-         asm='Core', designers=['026_*/src/AppLogic/Resources/*.CommandDescriptions.Designer.cs'],
-         enums=[('026_*/src/QualMessage.cs', 'QualMessage')]),
-    dict(name=NS + '.ErrorDialog.ErrorDialogResource', out='027_*/src/ErrorDialog/ErrorDialogResource.resx',
-         asm='Core', designers=['027_*/src/ErrorDialog/ErrorDialogResource.cs']),
-    dict(name='CoreFindCompounds.Properties.Resource', out='031_*/src/CoreFindCompounds/Properties/Resource.resx',
-         asm='Core', designers=['031_*/src/CoreFindCompounds/Properties/Resource.Designer.cs'],
-         enums=[('031_*/src/FindCpdsMessages.cs', 'FindCpdsMessages')]),
+    dict(name='Resources', out='Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties/Resources.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative.Properties/Resources.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/QualDataManagerInterface.cs', 'QualUIMessages')]),
+    dict(name=NS + '.Qualitative.Resource1', out='Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/Resource1.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/Resource1.Designer.cs']),
+    dict(name=NS + '.DAPlotResources.DAPlotResources', out='Core/Agilent.MassSpectrometry.DataAnalysis.DAPlotResources/DAPlotResources.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.DAPlotResources/DAPlotResources.Designer.cs']),
+    dict(name=NS + '.RecalibrationUIResource', out='Core/Agilent.MassSpectrometry.DataAnalysis/RecalibrationUIResource.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis/RecalibrationUIResource.Designer.cs']),
+    dict(name=NS + '.Compounds.CDBResource', out='Core/Agilent.MassSpectrometry.DataAnalysis.Compounds/CDBResource.resx', asm='Core',
+         designers=['Core/Agilent.MassSpectrometry.DataAnalysis.Compounds/CDBResource.Designer.cs']),
+    dict(name='AppLogic.Resources.CommandDescriptions', out='Core/AppLogic.Resources/CommandDescriptions.resx',
+         asm='Core', designers=['Core/AppLogic.Resources/*.CommandDescriptions.Designer.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis.Qualitative/QualMessage.cs', 'QualMessage')]),
+    dict(name=NS + '.ErrorDialog.ErrorDialogResource', out='Core/Agilent.MassSpectrometry.DataAnalysis.ErrorDialog/ErrorDialogResource.resx',
+         asm='Core', designers=['Core/Agilent.MassSpectrometry.DataAnalysis.ErrorDialog/ErrorDialogResource.cs']),
+    dict(name='CoreFindCompounds.Properties.Resource', out='Core/CoreFindCompounds.Properties/Resource.resx',
+         asm='Core', designers=['Core/CoreFindCompounds.Properties/Resource.Designer.cs'],
+         enums=[('Core/Agilent.MassSpectrometry.DataAnalysis/FindCpdsMessages.cs', 'FindCpdsMessages')]),
     # programs
-    dict(name=NS + '.Qualitative.Properties.Resources', out='011_*/src/Properties/Resources.resx', asm='011_*',
-         designers=['011_*/src/Properties/Resources.Designer.cs']),
-    dict(name=NS + '.Qualitative.Properties.Resources', out='021_*/src/Properties/Resources.resx', asm='021_*',
-         designers=['021_*/src/Properties/Resources.Designer.cs']),
-    dict(name=NS + '.Qualitative.Properties.QualToolbars.xml', out='021_*/src/Properties/QualToolbars.xml.resx',
-         asm='021_*', designers=['021_*/src/Properties/QualToolbars.xml.cs']),
-    dict(name='ExportDataFileUI.Resources.Resource', out='032_*/src/ExportDataFileUI/Resources/Resource.resx',
-         asm='032_*', designers=['032_*/src/ExportDataFileUI/Resources/Resource.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.Resources', out='EvteNo/src/Properties/Resources.resx', asm='EvteNo',
+         designers=['EvteNo/src/Properties/Resources.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.Resources', out='ObroNex/src/Properties/Resources.resx', asm='ObroNex',
+         designers=['ObroNex/src/Properties/Resources.Designer.cs']),
+    dict(name=NS + '.Qualitative.Properties.QualToolbars.xml', out='ObroNex/src/Properties/QualToolbars.xml.resx',
+         asm='ObroNex', designers=['ObroNex/src/Properties/QualToolbars.xml.cs']),
+    dict(name='ExportDataFileUI.Resources.Resource', out='ExportDataFileUI/src/ExportDataFileUI/Resources/Resource.resx',
+         asm='ExportDataFileUI', designers=['ExportDataFileUI/src/ExportDataFileUI/Resources/Resource.Designer.cs']),
 ]
 
 # Texts the code gives elsewhere than in a "Looks up" comment (a summary or a comment in the getter).
@@ -260,7 +258,7 @@ def toolbar_texts():
     """{resrc__menu_<base>_Caption/_Tooltip: text} for every tool key of the main window's QualToolbars.xml,
     named as 017's QualToolbarManager looks them up; the text is the key without its pane suffix."""
     out = {}
-    for path in glob.glob(os.path.join(ROOT, '021_*', 'QualToolbars.xml')):
+    for path in glob.glob(os.path.join(ROOT, 'ObroNex', 'QualToolbars.xml')):
         for key in re.findall(r'<(?!Toolbar\b)\w+Tool\s+key="([^"]+)"', read(path)):
             key = html.unescape(key)
             base = re.sub(r'[ &\(\)/\\\-:]', '', key.strip()).replace('...', '')
@@ -338,7 +336,7 @@ def main():
                 s['entries'][key] = add_placeholders(name_text(member, False), ar.get(member, 0))
 
     # Captions and tooltips of the main window's tools (021's QualToolbars.xml).
-    qt = sets[('021_*', NS + '.Qualitative.Properties.QualToolbars.xml')]
+    qt = sets[('ObroNex', NS + '.Qualitative.Properties.QualToolbars.xml')]
     qt['entries'].update(toolbar_texts())
 
     # DisplayTextResource keys go into the set their enum names.
@@ -347,25 +345,23 @@ def main():
         for key, text in pairs:
             s['entries'].setdefault(key, text)
 
-    # BaseUtilities.GetResourceString keys: each one that no set holds goes into the set of the
-    # part that asks for it (programs: the program's own Resources).
-    part_set = {'001': NS + '.Properties.Resources', '002': NS + '.Properties.Resources',
-                '020': NS + '.Properties.Resources', '027': NS + '.Properties.Resources',
-                '029': NS + '.Properties.Resources', '025': NS + '.Properties.Resource',
-                '033': NS + '.Properties.Resource', '024': NS + '.Resource',
-                '031': 'CoreFindCompounds.Properties.Resource', '026': 'AppLogic.Resources.CommandDescriptions'}
+    # BaseUtilities.GetResourceString keys: each one that no set holds goes into a set of the
+    # assembly that asks for it (its lookup searches all of the assembly's sets): in Core, the
+    # Properties.Resources of the namespace folder that holds the asking file, else Qualitative's
+    # (programs: the program's own Resources).
+    folder_set = {'Agilent.MassSpectrometry.DataAnalysis': NS + '.Properties.Resources'}
     for asm, files in asm_files.items():
         held = set()
         for (a, n), s in sets.items():
             if a == asm:
                 held |= {k.lower() for k in s['entries']}
         for f in files:
-            part = os.path.relpath(f, ROOT)[:3]
+            folder = os.path.relpath(f, ROOT).split(os.sep)[1]
             for key in literal_keys([f], 'BaseUtilities.GetResourceString'):
                 if key.lower() in held:
                     continue
                 if asm == 'Core':
-                    target = sets[('Core', part_set.get(part, NS + '.Qualitative.Properties.Resources'))]
+                    target = sets[('Core', folder_set.get(folder, NS + '.Qualitative.Properties.Resources'))]
                 else:
                     target = sets[(asm, NS + '.Qualitative.Properties.Resources')]
                 target['entries'][key] = GIVEN.get(key) or add_placeholders(name_text(key), arity[asm].get((None, key), 0))
@@ -381,7 +377,7 @@ def main():
         if key.lower() not in held:
             target['entries'][key] = name_text(key)
             held.add(key.lower())
-    images |= set(bitmap_names(asm_files['021_*']))
+    images |= set(bitmap_names(asm_files['ObroNex']))
     for key in sorted(images):       # toolbar images (QualToolbarManager: image="...")
         if key.lower() not in held:
             target['entries'][key] = ('Bitmap', '')
