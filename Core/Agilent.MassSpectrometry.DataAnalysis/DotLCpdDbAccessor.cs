@@ -392,9 +392,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             {
                 LibraryDataSet.CompoundRow compRow = libData.Compound[j];
 
-                // The spectra come from the whole library, not from compRow. Each spectrum is
-                // tagged with the requested cpdId.
-                LibraryDataSet.SpectrumRow[] specRows = m_library.GetSpectra();
+                // The spectra of compRow, as the selection holds them. Each spectrum is tagged
+                // with the requested cpdId.
+                LibraryDataSet.SpectrumRow[] specRows = (LibraryDataSet.SpectrumRow[])libData.Spectrum.Select("CompoundID = " + compRow.CompoundID);
                 foreach (LibraryDataSet.SpectrumRow specRow in specRows)
                 {
                     LibSpectrumInfo sInfo = new LibSpectrumInfo();

@@ -180,7 +180,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>Returns spectrum information in an LCMS2 library.</summary>
         /// <param name="cpdId">Compound ID.</param>
-        /// <returns>The spectra and spectrum information of the library.</returns>
+        /// <returns>The spectra and spectrum information of the compound.</returns>
         List<LibSpectrumInfo> ICpdDbAccessor.SearchSpectrumByID(int cpdId)
         {
             CheckForOpOnDisposedObject();
@@ -193,10 +193,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             for (int i = 0; i < ds.Compound.Count; i++)
             {
                 LibraryDataSet.CompoundRow cpdRow = ds.Compound[i];
-                // GetSpectra is called with no compound filter. Every spectrum in the library is
-                // added for each matching compound row, and each is tagged with cpdId. The spectra
-                // are not limited to that compound's own spectra.
-                LibraryDataSet.SpectrumRow[] spectra = m_library.GetSpectra();
+                // The spectra of cpdRow, as the selection holds them; each is tagged with cpdId.
+                LibraryDataSet.SpectrumRow[] spectra = (LibraryDataSet.SpectrumRow[])ds.Spectrum.Select("CompoundID = " + cpdRow.CompoundID);
                 foreach (LibraryDataSet.SpectrumRow spectraRow in spectra)
                 {
                     LibSpectrumInfo info = new LibSpectrumInfo();
