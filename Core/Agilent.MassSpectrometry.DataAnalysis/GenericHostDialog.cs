@@ -301,6 +301,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             StringBuilder errors = new StringBuilder();
             bool isValid = true;
+            bool allValid = true;
             foreach (IUIParamAnnotationControl control in m_annotationControls)
             {
                 if (!string.IsNullOrEmpty(control.ErrorMessage))
@@ -334,6 +335,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 if (!isValid)
                 {
+                    allValid = false;
                     UserControl userControl = control as UserControl;
                     string errorMessage = control.ErrorMessage;
                     if (errorMessage != null && errorMessage.Length > 0)
@@ -345,7 +347,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     }
                 }
             }
-            if (!isValid)
+            if (!allValid)
             {
                 // Setting None keeps the modal dialog open so the user can correct the input.
                 DialogResult = DialogResult.None;

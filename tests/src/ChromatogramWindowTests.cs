@@ -273,6 +273,29 @@ namespace Tests
             }
         }
 
+        // OK with the text left blank: the Text panel's error keeps the dialog open, though the
+        // Position panel after it has none.
+        [Fact]
+        public void TheTextAnnotationDialogStaysOpenOnABlankText()
+        {
+            AppManager app = new AppManager();
+            app.AppExecutionMode = AppExecutionMode.Headless;
+            app.Invoke(new CmdInitializeApplication(app));
+            app.Invoke(new CmdLoadSettingsDataItems(app));
+            TextAnnotation annotation = new TextAnnotation();
+
+            using (GenericHostDialog dialog = new GenericHostDialog(TextAnnotationSettings(app), string.Empty,
+                annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty))
+            {
+                Button ok = (Button)dialog.Controls.Find("m_buttonOK", true)[0];
+                dialog.Show();
+                List<string> messages = WindowDriver.Dialogs(dialog, delegate { ok.PerformClick(); });
+
+                Assert.Equal(new[] { "Text:Field cannot be left blank" + Environment.NewLine }, messages);
+                Assert.Equal(DialogResult.None, dialog.DialogResult);
+            }
+        }
+
         // With a range selected (the range select tool, the plot's own default, is the one the
         // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
         // extracts to the spectrum results pane, which shows all but the preview spectra.
