@@ -435,11 +435,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     case IntegrationEventType.Negative:
                         if ((bool)psEventInfo.EventValue)
                         {
-                            timedEvent.EventCode = TimedEventType.NegativePeaksOff;
+                            timedEvent.EventCode = TimedEventType.NegativePeaks;
                         }
                         else
                         {
-                            timedEvent.EventCode = TimedEventType.NegativePeaks;
+                            timedEvent.EventCode = TimedEventType.NegativePeaksOff;
                         }
                         break;
                     case IntegrationEventType.Area_Percent:

@@ -837,6 +837,38 @@ namespace Tests
             }
         }
 
+        // A dip of 800 below a level of 1000 at 1.0 min, and the timed event that turns negative
+        // peak detection on at 0 min: the ChemStation integrator integrates the dip.
+        [Fact]
+        public void TheChemStationIntegratorsFindTheNegativePeakThatTheTimedEventTurnsOn()
+        {
+            List<double> x = new List<double>();
+            List<float> y = new List<float>();
+            for (int i = 0; i <= 200; i++)
+            {
+                x.Add(i * 0.01);
+                y.Add((float)(1000 - Gauss(i * 0.01, 1.0, 0.03, 800)));
+            }
+            PSetChemStationIntegratorSettings settings = new PSetChemStationIntegratorSettings();
+            settings.AddNewTimedEvent(new PSetIntegrationEvent(IntegrationEventType.Negative, 0.0, true));
+            FindPeaksChemStationIntegratorParameters parameters = new FindPeaksChemStationIntegratorParameters();
+            parameters.IntegratorSettings = settings;
+            parameters.PeakFilterParameters = new PSetChromPeakFilter();
+            Chromatogram chrom = new Chromatogram();
+            chrom.XYStore = new FXArrayStore(x.ToArray(), y.ToArray(), new DataUnits(DataValueType.RetentionTime, DataUnit.Minutes, DataValueType.AbsoluteAbundance, DataUnit.Counts));
+            IPeakList peaks = null;
+
+            ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, parameters, ref peaks);
+
+            // (The stand-in integrator also takes the dip's rise for a peak, at 1.19 min.)
+            int negative = 0;
+            foreach (IChromPeak peak in peaks)
+            {
+                negative += peak.PeakType == PeakFlags.Negative && Math.Abs(peak.CenterX - 1.0) < 0.01 ? 1 : 0;
+            }
+            Assert.Equal(1, negative);
+        }
+
         // A method holding the data parameter sets, kept as the program keeps its own.
         private class DataSetsMethod : DAMethod
         {
