@@ -436,11 +436,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     case IntegrationEventType.BeginNegativePeakDetection:
                         if ((bool)evInfo.EventValue)
                         {
-                            te.EventCode = TimedEventType.P_TE_END_NEGATIVE;
+                            te.EventCode = TimedEventType.P_TE_NEGATIVE;
                         }
                         else
                         {
-                            te.EventCode = TimedEventType.P_TE_NEGATIVE;
+                            te.EventCode = TimedEventType.P_TE_END_NEGATIVE;
                         }
                         break;
                     case IntegrationEventType.SetBaselineNextValley:

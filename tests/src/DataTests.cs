@@ -838,7 +838,8 @@ namespace Tests
         }
 
         // A dip of 800 below a level of 1000 at 1.0 min, and the timed event that turns negative
-        // peak detection on at 0 min: the ChemStation integrator integrates the dip.
+        // peak detection on at 0 min: the ChemStation integrators (the program's, and find by
+        // formula's light-weight one) integrate the dip.
         [Fact]
         public void TheChemStationIntegratorsFindTheNegativePeakThatTheTimedEventTurnsOn()
         {
@@ -859,14 +860,21 @@ namespace Tests
             IPeakList peaks = null;
 
             ((IFindPeaks)new FindPeaksChemStationIntegrator()).FindPeaks(chrom, parameters, ref peaks);
+            ILwChromPeakList lwPeaks = ((ILwIntegrator)new LwFindPeaksChemStationIntegrator()).FindChromPeaks(parameters,
+                new BDAChromData(x.ToArray(), y.ToArray(), null, null, DeviceType.QTOF, MSScanType.Scan, IonPolarity.Positive));
 
             // (The stand-in integrator also takes the dip's rise for a peak, at 1.19 min.)
-            int negative = 0;
+            int negative = 0, lwAtTheDip = 0;
             foreach (IChromPeak peak in peaks)
             {
                 negative += peak.PeakType == PeakFlags.Negative && Math.Abs(peak.CenterX - 1.0) < 0.01 ? 1 : 0;
             }
+            for (int i = 0; i < lwPeaks.Count; i++)
+            {
+                lwAtTheDip += Math.Abs(lwPeaks[i].CenterX - 1.0) < 0.01 ? 1 : 0;
+            }
             Assert.Equal(1, negative);
+            Assert.Equal(1, lwAtTheDip);
         }
 
         // A method holding the data parameter sets, kept as the program keeps its own.
