@@ -132,7 +132,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         timedEventCode = GenieTimedEventCode.BaselineStartAndRelease;
                     }
                     break;
-                case IntegrationEventType.BaselineEndUnlock:
+                case IntegrationEventType.BaselineEndLock:
                     if (flagON == true)
                     {
                         timedEventCode = GenieTimedEventCode.BaselineEndAndHold;
@@ -142,7 +142,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                         timedEventCode = GenieTimedEventCode.BaselineEndAndRelease;
                     }
                     break;
-                case IntegrationEventType.BaselineEndLock:
+                case IntegrationEventType.BaselineEndUnlock:
                     timedEventCode = GenieTimedEventCode.BaselineEndPeakEnd;
                     break;
                 case IntegrationEventType.AreaForward:

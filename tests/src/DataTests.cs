@@ -877,6 +877,23 @@ namespace Tests
             Assert.Equal(1, lwAtTheDip);
         }
 
+        // The layered integrator's settings as integration hands them over: a baseline end lock
+        // holds the baseline end while on and releases it while off; an unlock ends it at the peak
+        // end.
+        [Fact]
+        public void BaselineEndLockEventsBecomeTheLayeredIntegratorsHoldAndRelease()
+        {
+            PSetGenieIntegratorSettings settings = new PSetGenieIntegratorSettings();
+            settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndLock, 0.5, true));
+            settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndLock, 1.0, false));
+            settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndUnlock, 1.5, true));
+
+            List<GenieTimedEvent> events = QualUtilities.ConvertToGenieAlgorithmPSet(settings).TimedEvents;
+
+            Assert.Equal(new[] { GenieTimedEventCode.BaselineEndAndHold, GenieTimedEventCode.BaselineEndAndRelease, GenieTimedEventCode.BaselineEndPeakEnd },
+                events.ConvertAll(e => e.Code).ToArray());
+        }
+
         // A method holding the data parameter sets, kept as the program keeps its own.
         private class DataSetsMethod : DAMethod
         {
