@@ -107,12 +107,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             switch (eventType) // these must mirror the mapping of the callback function on the bioconfirm side
             {
                 case IntegrationEventType.BaselineSetUnlock:
-                    timedEventCode = GenieTimedEventCode.BaselineSetAndHold;
+                    timedEventCode = GenieTimedEventCode.BaselineSetPeakMinimum;
                     break;
                 case IntegrationEventType.BaselineSetLock:
                     if (flagON == true)
                     {
-                        timedEventCode = GenieTimedEventCode.BaselineSetPeakMinimum;
+                        timedEventCode = GenieTimedEventCode.BaselineSetAndHold;
                     }
                     else
                     {

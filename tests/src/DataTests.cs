@@ -877,20 +877,23 @@ namespace Tests
             Assert.Equal(1, lwAtTheDip);
         }
 
-        // The layered integrator's settings as integration hands them over: a baseline end lock
-        // holds the baseline end while on and releases it while off; an unlock ends it at the peak
-        // end.
+        // The layered integrator's settings as integration hands them over: a baseline end (or set)
+        // lock holds the baseline while on and releases it while off; an unlock ends it at the peak
+        // end (sets it at the peak minimum).
         [Fact]
-        public void BaselineEndLockEventsBecomeTheLayeredIntegratorsHoldAndRelease()
+        public void BaselineLockEventsBecomeTheLayeredIntegratorsHoldAndRelease()
         {
             PSetGenieIntegratorSettings settings = new PSetGenieIntegratorSettings();
             settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndLock, 0.5, true));
             settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndLock, 1.0, false));
             settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineEndUnlock, 1.5, true));
+            settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineSetLock, 2.0, true));
+            settings.AddNewIntegrationEvent(new PSetIntegrationEvent(IntegrationEventType.BaselineSetUnlock, 2.5, true));
 
             List<GenieTimedEvent> events = QualUtilities.ConvertToGenieAlgorithmPSet(settings).TimedEvents;
 
-            Assert.Equal(new[] { GenieTimedEventCode.BaselineEndAndHold, GenieTimedEventCode.BaselineEndAndRelease, GenieTimedEventCode.BaselineEndPeakEnd },
+            Assert.Equal(new[] { GenieTimedEventCode.BaselineEndAndHold, GenieTimedEventCode.BaselineEndAndRelease, GenieTimedEventCode.BaselineEndPeakEnd,
+                GenieTimedEventCode.BaselineSetAndHold, GenieTimedEventCode.BaselineSetPeakMinimum },
                 events.ConvertAll(e => e.Code).ToArray());
         }
 
