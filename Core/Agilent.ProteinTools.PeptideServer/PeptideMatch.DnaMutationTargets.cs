@@ -639,6 +639,7 @@ namespace Agilent.ProteinTools.PeptideServer
                         // subsequence.
                         arrBreakInfo1.Locations[i].SubSequence = arrBreakInfo1.Locations[i].SubSequence.Remove(removedAAIndex, 1);
                         arrBreakInfo1.Locations[i].SubSequence = arrBreakInfo1.Locations[i].SubSequence.Insert(removedAAIndex, strMutationToAA);
+                        subSeqArr1[i] = arrBreakInfo1.Locations[i].SubSequence;
                     }
                 }
 
@@ -653,6 +654,7 @@ namespace Agilent.ProteinTools.PeptideServer
                         toBeReplacedAA = subSeqArr2[i].Substring(removedAAIndex, 1);
                         arrBreakInfo2.Locations[i].SubSequence = arrBreakInfo2.Locations[i].SubSequence.Remove(removedAAIndex, 1);
                         arrBreakInfo2.Locations[i].SubSequence = arrBreakInfo2.Locations[i].SubSequence.Insert(removedAAIndex, strMutationToAA);
+                        subSeqArr2[i] = arrBreakInfo2.Locations[i].SubSequence;
                     }
                 }
 

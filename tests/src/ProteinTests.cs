@@ -63,6 +63,33 @@ namespace Tests
             Assert.Equal(new[] { "GASKPLLR", "GGR", "TWEK" }, Peptides(first.Digest()));
         }
 
+        [Fact]
+        public void PointMutationOfTheOnlyInterChainLinkGivesEachPieceWithItsMutatedMass()
+        {
+            // Two chains held together by one disulfide; mutating either cysteine breaks it.
+            SequenceInformation info = ProteinInfo(0);
+            info.Chains = new[] { "A", "B" };
+            info.Sequences = new[] { "GCAR", "WCEK" };
+            info.Links = new SequenceLinkCollection();
+            info.Links.Add(new SequenceLinks("Disulfide", "A2", "B2"));
+            DigestInformationCollection digest = new DigestInformationCollection();
+            digest.Add(new ProteinDigest(info).Digest().Cast<DigestInformation>().Single(d => d.Locations.Count == 2));
+            DataTable mutations = ChemDataDictionaryStore.Dictionary.GetDataDictionary().Tables[ChemDataDictionary.DNAMutationTable];
+            DataRow mutation = mutations.Rows.Add("C", "S", "Custom");
+            try
+            {
+                DigestInformationCollection targets;
+                new PeptideMatch().GetDNAMutationTargetList(digest, out targets);
+
+                Assert.Equal(new[] { "GCAR", "GSAR", "WCEK", "WSEK" }.Select(p => Math.Round(PeptideMass(p), 4)).OrderBy(m => m),
+                    targets.Cast<DigestInformation>().Select(t => Math.Round(t.TargetMass, 4)).OrderBy(m => m));
+            }
+            finally
+            {
+                mutations.Rows.Remove(mutation);
+            }
+        }
+
         static PSetSequenceDefinition DigestDefinition()
         {
             PSetSequenceDefinition definition = new PSetSequenceDefinition();
