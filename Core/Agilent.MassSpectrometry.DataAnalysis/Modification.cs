@@ -358,14 +358,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <param name="objModification"></param>
         public void Insert(int index, Modification objModification)
         {
-            // Check to see if there is an item at the supplied index.
-            if (index > Count - 1 || index < 0)
+            // Check that the supplied index is in the collection or just past its end.
+            if (index > Count || index < 0)
             {
-                // If no item exists at the supplied index, do nothing.
+                // If the index is out of range, do nothing.
             }
             else
             {
-                // If and item exists at the supplied index, insert before it.
+                // Insert before the item at the supplied index, or append at the end.
                 List.Insert(index, objModification);
             }
         }

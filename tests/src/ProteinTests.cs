@@ -64,6 +64,21 @@ namespace Tests
         }
 
         [Fact]
+        public void PredictedModificationsInsertedIntoAnEmptyListAndAtItsEndAreKept()
+        {
+            ModificationCollection mods = new DigestInformation().PredictedModificationCollection;
+            Modification oxidation = (Modification)ChemDataDictionaryStore.Dictionary.GetModification("Oxidation");
+            Modification phospho = (Modification)ChemDataDictionaryStore.Dictionary.GetModification("Phosphorylation");
+            Modification methyl = (Modification)ChemDataDictionaryStore.Dictionary.GetModification("Methylation");
+
+            mods.Insert(0, oxidation);
+            mods.Insert(1, phospho);
+            mods.Insert(0, methyl);
+
+            Assert.Equal(new[] { methyl, oxidation, phospho }, mods.Cast<Modification>());
+        }
+
+        [Fact]
         public void PointMutationOfTheOnlyInterChainLinkGivesEachPieceWithItsMutatedMass()
         {
             // Two chains held together by one disulfide; mutating either cysteine breaks it.
