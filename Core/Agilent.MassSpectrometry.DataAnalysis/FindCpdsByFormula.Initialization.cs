@@ -221,7 +221,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			m_fbfp.MatchScoreDigits = prec.Digits;
 
 			m_fbfp.MsIonGroupingParameters = new IonGroupingParameters();
-			switch (parms.PSetChargeStateAssignment.IsotopeModel)
+			switch (peakParameters.IsotopeModel)
 			{
 				case IsotopeModelType.NonPolar:
 					m_fbfp.MsIonGroupingParameters.IsotopeModel = IsotopeModel.NonPolar;
@@ -239,12 +239,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 					m_fbfp.MsIonGroupingParameters.IsotopeModel = IsotopeModel.MaxAbundanceOnly;
 					break;
 				default:
-					throw new NotImplementedException(string.Format("Unsupported isotope model: {0}",parms.PSetChargeStateAssignment.IsotopeModel.ToString()));
+					throw new NotImplementedException(string.Format("Unsupported isotope model: {0}",peakParameters.IsotopeModel.ToString()));
 			}
 			// The charge state tolerance is in Da, and ion grouping expects mDa, e.g. 0.002
 			// becomes 2.0.
-			m_fbfp.MsIonGroupingParameters.MzSpacingToleranceMDa = parms.PSetChargeStateAssignment.AbsoluteTolerance * 1000.0;
-			m_fbfp.MsIonGroupingParameters.MzSpacingTolerancePpm = parms.PSetChargeStateAssignment.RelativeTolerance;
+			m_fbfp.MsIonGroupingParameters.MzSpacingToleranceMDa = peakParameters.AbsoluteTolerance * 1000.0;
+			m_fbfp.MsIonGroupingParameters.MzSpacingTolerancePpm = peakParameters.RelativeTolerance;
 			m_fbfp.ExpectedDeviationParameters = new ExpectedDeviationParameters();
 			m_fbfp.ExpectedDeviationParameters.AbundanceDeviationPct = parms.PSetIdentityScoring.MsAbundanceErrorPct;
 			m_fbfp.ExpectedDeviationParameters.MzDeviationMDa = parms.PSetIdentityScoring.MsMassErrorCoeffMDa;
