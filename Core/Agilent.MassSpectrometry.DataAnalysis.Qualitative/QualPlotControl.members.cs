@@ -77,11 +77,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         void IQualPlotControlBase.CopyPageToClipboard(ClipboardDataFlag flag, IDataItem[] dataItems)
         {
             // Important! This is required for ChromWriter to copy the page!
-            CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
-            // A fresh DataObject is passed on each copy, so the page copy starts from an empty
-            // clipboard payload.
+            string xml = CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
+            // The page's picture and the plotted data's XML (when asked for) go on the clipboard
+            // together.
             System.Windows.Forms.DataObject dataObject = new System.Windows.Forms.DataObject();
+            if (xml.Length > 0) dataObject.SetData(CoreUtilities.ClipboardFormatSpectraXml, xml);
             m_spectrumPlotControl.CopyPageToClipboard(dataObject);
+            System.Windows.Forms.Clipboard.SetDataObject(dataObject, true);
         }
 
         bool IQualPlotControlBase.FillPeaksWithTrafficLightColors
