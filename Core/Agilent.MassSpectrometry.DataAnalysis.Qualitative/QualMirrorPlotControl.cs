@@ -796,11 +796,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
     /// <param name="dataItems"></param>
     void IQualPlotControlBase.CopyPageToClipboard(ClipboardDataFlag flag, IDataItem[] dataItems)
     {
-      // The converted XML result is not used here. The clipboard data object handed to the plot
-      // starts empty.
-      CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
+      // The page's picture and the plotted data's XML (when asked for) go on the clipboard
+      // together.
+      string xml = CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
       System.Windows.Forms.DataObject clipboardDataObject = new System.Windows.Forms.DataObject();
+      if (xml.Length > 0) clipboardDataObject.SetData(CoreUtilities.ClipboardFormatSpectraXml, xml);
       ((DAPlotControl)m_MirrorPlotControl).CopyPageToClipboard(clipboardDataObject);
+      System.Windows.Forms.Clipboard.SetDataObject(clipboardDataObject, true);
 
     }
 

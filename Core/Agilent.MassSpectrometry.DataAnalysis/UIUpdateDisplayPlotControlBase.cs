@@ -2312,11 +2312,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             SetVisibleSymbolKeys((IEnumerable<string>)keys);
         }
 
-        /// <summary>Copies the page's picture to the clipboard, as the other plot controls do.</summary>
+        /// <summary>Copies the page's picture, and the plotted data's XML when asked for, to the clipboard, as the other plot controls do.</summary>
         void Qualitative.IQualPlotControlBase.CopyPageToClipboard(ClipboardDataFlag flag, IDataItem[] dataItems)
         {
-            CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
-            CopyPageToClipboard(new DataObject());
+            string xml = CoreUtilities.ConvertFXDatatoXMLString(flag, dataItems);
+            DataObject dataObject = new DataObject();
+            if (xml.Length > 0) dataObject.SetData(CoreUtilities.ClipboardFormatSpectraXml, xml);
+            CopyPageToClipboard(dataObject);
+            Clipboard.SetDataObject(dataObject, true);
         }
 
         /// <summary>

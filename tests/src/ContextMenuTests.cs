@@ -235,20 +235,25 @@ namespace Tests
             Assert.Equal("TreeviewCompoundPopup", ((PopupMenuTool)Call(window, "UpdateTreeviewContextMenuPerNode", compound)).Key);
         }
 
-        // A plot's Copy to Clipboard with items shown (CopyPlotToClipboard) puts the page's picture on
-        // the clipboard, and with the original data asked for, the plotted data's XML beside it. The
-        // picture went into a data object nothing put on the clipboard, and the XML was dropped.
+        // A plot's Copy to Clipboard with items shown (CopyPlotToClipboard: the difference, chromatogram
+        // and spectrum results, and mirror plots) puts the page's picture on the clipboard, and with the
+        // original data asked for, the plotted data's XML beside it. The picture went into a data
+        // object nothing put on the clipboard, and the XML was dropped.
         [Fact]
         public void CopyToClipboardOfAPlotPutsThePagesPictureAndTheAskedDataOnTheClipboard()
         {
             AppManager app = OpenDataFile("Copy.d");
             IDataItem[] tic = { app.DataHeirarchy.GetSubtreeDataItems(DataHierarchy.RootItemId).Single(i => i.ItemType == ItemType.Chromatogram) };
-            foreach (ClipboardDataFlag flag in new[] { ClipboardDataFlag.None, ClipboardDataFlag.OriginalData })
+            foreach (Func<IQualPlotControlBase> plot in new Func<IQualPlotControlBase>[] { () => new QualPlotControl(),
+                () => new ChromatogramUIUpdateDisplay(), () => new QualSpectrumMirrorUIComponent() })
             {
-                Clipboard.SetText("before");
-                ((IQualPlotControlBase)new QualPlotControl()).CopyPageToClipboard(flag, tic);
-                Assert.True(Clipboard.ContainsImage(), flag.ToString());
-                Assert.Equal(flag == ClipboardDataFlag.OriginalData, Clipboard.ContainsData(CoreUtilities.ClipboardFormatSpectraXml));
+                foreach (ClipboardDataFlag flag in new[] { ClipboardDataFlag.None, ClipboardDataFlag.OriginalData })
+                {
+                    Clipboard.SetText("before");
+                    plot().CopyPageToClipboard(flag, tic);
+                    Assert.True(Clipboard.ContainsImage(), flag.ToString());
+                    Assert.Equal(flag == ClipboardDataFlag.OriginalData, Clipboard.ContainsData(CoreUtilities.ClipboardFormatSpectraXml));
+                }
             }
         }
 
