@@ -171,7 +171,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     {
                         return new CmdMFGSpectrum(m_AppManager,
                             m_scriptParameters.SelectedMassToCharge, 
-                            FormulaCalculator.PeaksInterpretation.NEGATIVE_NEGATIVE);
+                            FormulaCalculator.PeaksInterpretation.EVEN_EVEN);
                     }
                     else if ( string.Equals(m_scriptParameters.ScriptInputArgs[0], "1", StringComparison.InvariantCultureIgnoreCase) )
                     {

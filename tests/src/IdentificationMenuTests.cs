@@ -199,6 +199,25 @@ namespace Tests
             Assert.Contains("C8H10N4O2", results.MergedIDHitsPlus.Select(hit => hit.SummaryMoleculeFormula.Replace(" ", "")));
         }
 
+        // The ChemStation spectrum operation applied without a script argument (as a run list
+        // sends it): the m/z is taken as an even-electron ion, so every formula has a whole DBE.
+        [Fact]
+        public void ChemStationSpectrumAppliedWithoutArgumentGivesEvenElectronFormulas()
+        {
+            AppManager app = FindByFormula("ChemStationMfg.d");
+            DataItem spectrum = Items(app, ItemType.Spectrum)[0];
+            app.Invoke(new CmdHighlightDataItem(app, spectrum.ItemID, null));
+            QualScriptParameters args = new QualScriptParameters();
+            args.SelectedMassToCharge = new double[] { 195.0877 };
+
+            app.Invoke(new CmdApply(app, null, args, AppOperations.CHEMSTATION_SPECTRUM));
+
+            IFormulaCalculatorResults results = (IFormulaCalculatorResults)((IFXData)spectrum.InnerDataObject).ResultList.ResultOfType(typeof(IFormulaCalculatorResults));
+            List<IFormula> formulas = results.SelectMany(list => list).ToList();
+            Assert.Contains(formulas, formula => formula.MolecularFormula == "C8H10N4O2");
+            Assert.All(formulas, formula => Assert.Equal(0.0, (double)formula.Value(ResultAttribute.SigmaRdbE) % 1.0));
+        }
+
         // The compound checked in the navigator (its check box sends CmdMarkDataItem), then the
         // dialog's OK: the manual hit is the best of the compound's hits (its find-by-formula hit
         // among them), so the compound takes its name; Edit > Undo gives the earlier name back.
