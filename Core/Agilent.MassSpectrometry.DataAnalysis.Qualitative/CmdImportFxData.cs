@@ -47,8 +47,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
         throw new MSDAApplicationException(reasonIfNotAllowed);
       }
 
-      // The check below always returns true with data null, so this unboxing throws; an analysis
-      // id has to be supplied through data for the import to run.
+      // The check below hands back the id of the analysis the imported objects are added to.
       int analysisId = (int) data;
 
       //////////////////////////////////////////////////////////////////////////////////////
@@ -77,7 +76,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
         if (fxData is IChromatogram) {
           // Chromatograms let the view choose their parent, the same as extracted ones.
           AddChromatogram(fxData as IChromatogram, ViewBase.ViewDeterminedParentId,
-                          analysisId, ItemGroup.Chromatogram_Generic,
+                          analysisId, ItemGroup.ExtractedCharacteristics,
                           isUserData, GeneratedActions);
         }
 
@@ -125,6 +124,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative {
       data = null;
       reasonIfNotAllowed = null;
 
+      // The objects go to the first open analysis; with none open the command is refused.
+      DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
+      queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.Equal, ItemType.Analysis);
+      DataItem[] analyses = dataHierarchy.QueryForDataItems(queryBuilder);
+      if (analyses.Length <= 0) {
+        reasonIfNotAllowed = new QualUserMessage(QualMessage.NoAnalysisOpen);
+        return false;
+      }
+      data = analyses[0].DataSourceID;
       return true;
     }
 

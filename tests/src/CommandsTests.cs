@@ -111,6 +111,26 @@ namespace Tests
             Assert.Single(app.QueryForDataItems(query));
         }
 
+        // Import of a chromatogram and a spectrum saved in XML: both are added to the open analysis.
+        [Fact]
+        public void AnImportedChromatogramAndSpectrumAreAddedToTheOpenAnalysis()
+        {
+            AppManager app = OpenApplication(WriteDataFolder("Import.d"));
+            string file = Path.Combine(m_root, "Report.xml");
+            File.WriteAllText(file, "<Report><Chromatogram type=\"TIC\"><p x=\"0.5\" y=\"100\"/><p x=\"1.0\" y=\"900\"/><p x=\"1.5\" y=\"100\"/></Chromatogram>"
+                + "<Spectrum type=\"MS\"><MSDetails p=\"+\"/><MSPeaks><p x=\"200.1\" y=\"1000\"/><p x=\"201.1\" y=\"100\"/></MSPeaks></Spectrum></Report>");
+            CmdImportFxData.Parameters parameters = new CmdImportFxData.Parameters();
+            parameters.ImportFilePath = file;
+            parameters.ImportSingleObject = false;
+
+            app.Invoke(new CmdImportFxData(app, parameters));
+
+            Assert.Equal(2, CountChromatograms(app));
+            DataItemQueryBuilder query = new DataItemQueryBuilder();
+            query.AddCondition(DataItemXMLAttrs.ItemType, Agilent.MassSpectrometry.DataAnalysis.Qualitative.CompareOptions.Equal, ItemType.Spectrum);
+            Assert.Single(app.QueryForDataItems(query));
+        }
+
         // The command log as the main window's log listener keeps it: the text of each command.
         internal class TextLogListener : LogListener
         {
