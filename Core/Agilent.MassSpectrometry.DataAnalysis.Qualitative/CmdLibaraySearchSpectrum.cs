@@ -130,7 +130,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 reasonIfNotAllowed = new QualUserMessage(QualMessage.NoSpectraSelectedSelectOneOrMoreSpectra);
                 return false;
             }
-            // compound chromatograms not allowed
+            // compound spectra not allowed
             queryBuilder.AddCondition(DataItemXMLAttrs.ItemGroup, CompareOptions.NotEqualCaseSensitive, ItemGroup.CompoundSpectra);
             selectedSpectra = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
             if (selectedSpectra.Length <= 0)
