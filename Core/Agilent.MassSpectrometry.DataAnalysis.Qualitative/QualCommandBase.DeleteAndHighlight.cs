@@ -25,11 +25,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 									 ActionItemCollection delActionCollection,
 									 bool deleteAll)
 		{
-    		// Here the check mark is adjusted on the deleted item itself, not on its parent as in
-    		// DeleteNode.
     		m_DataHierarchy.DeleteSubtree(dtItem, delActionCollection, deleteAll);
 			// Adjust (reset) parent node's check mark state (if it becomes stale).
-			AdjustCategoryNodeCheckMarkState(dtItem, delActionCollection);
+			AdjustCategoryNodeCheckMarkState(m_DataHierarchy.GetDataItem(dtItem.ParentID), delActionCollection);
 		}
 
 		/// <summary>
