@@ -117,14 +117,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             ICompound findCompoundResult = diCompound.InnerDataObject as ICompound;
             // Assumes the node holds an ICompound; otherwise this throws.
             List<Type> findCompoundAlgosUsed = findCompoundResult.GetFindCompoundAlgorithmTypes();
+            // Make copy of the find compound result. Reuse the new one if we find missing FXData for shared results.
+            // For example, if we request for ms for EcoMass and find it's missing, we will search for new ms. 
+            // EcoMass and BC have same missing types. With BC ions from unidec, new ms should be used for both results.
+            // Also if the requested chrmotogram for previous algorithm is available in result,
+            // the returned ms for BC should match that chromatogram.
+            ICompound newCompound = findCompoundResult.Clone();
             for (int i = 0; i < findCompoundAlgosUsed.Count; i++)
             {// Using the Find CompoundAlgor used in find compound results
-                // Make copy of the find compound result. Reuse the new one if we find missing FXData for shared results.
-                // For example, if we request for ms for EcoMass and find it's missing, we will search for new ms. 
-                // EcoMass and BC have same missing types. With BC ions from unidec, new ms should be used for both results.
-                // Also if the requested chrmotogram for previous algorithm is available in result,
-                // the returned ms for BC should match that chromatogram.
-                ICompound newCompound = findCompoundResult.Clone();
                 List<IFXData> missingObjects;
                 GetCpdResultsObjects(this.GetAnalysis(diCompound.DataSourceID), missingTypes, newCompound, findCompoundAlgosUsed[i], out missingObjects);
 
