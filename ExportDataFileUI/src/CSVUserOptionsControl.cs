@@ -1020,8 +1020,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 try
                 {
                     // The DirectoryInfo is constructed only to trigger the framework's path
-                    // parsing, which throws for illegal characters or excessive length. The object
-                    // itself is discarded.
+                    // parsing, which throws for illegal characters (a colon past the drive too) or
+                    // excessive length. The object itself is discarded.
                     new System.IO.DirectoryInfo(destinationPath);
                 }
                 catch (System.ArgumentNullException)
@@ -1037,6 +1037,11 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 catch (System.IO.PathTooLongException)
                 {
                     m_ErrMesg = "Path name exceeds system defined maximum length.";
+                    return false;
+                }
+                catch (System.NotSupportedException)
+                {
+                    m_ErrMesg = "Destination path contains invalid characters.";
                     return false;
                 }
 
