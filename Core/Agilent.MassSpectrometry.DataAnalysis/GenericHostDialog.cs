@@ -203,7 +203,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 else
                 {
-                    // Several panels: one tab each, named as the settings name them (as UIHostDialog does).
+                    // Several panels: one tab each, named as the settings name them, with the
+                    // error, warning and change icons that UpdateTabIconDisplay keys by the same
+                    // resource strings (as UIHostDialog does).
+                    m_imageList = new ImageList();
+                    m_imageList.Images.Add(Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.String_erroricon, Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.erroricon);
+                    m_imageList.Images.Add(Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.String_warningicon, Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.warningicon);
+                    m_imageList.Images.Add(Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.String_changeicon, Agilent.MassSpectrometry.DataAnalysis.Properties.Resources.changeicon);
+                    m_tabsControl.ImageList = m_imageList;
                     for (int i = 0; i < m_UserControls.Length; i++)
                     {
                         TabPage tabPage = new TabPage(m_uiSettingsItem.UIParamControlClassDisplayNames[i]);
