@@ -129,8 +129,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         /// <summary>
         /// Creates one panel per class name, in order. The first type that cannot be resolved or
-        /// instantiated, or an empty name list, ends setup. The dialog still opens, and the finally
-        /// block always balances SuspendLayout.
+        /// instantiated, or an empty name list, ends setup with a MissingAttributeException for the
+        /// caller, and the finally block always balances SuspendLayout.
         /// </summary>
         private void UpdateComponent()
         {
@@ -225,6 +225,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

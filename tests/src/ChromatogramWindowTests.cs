@@ -296,6 +296,22 @@ namespace Tests
             }
         }
 
+        // A settings item naming a panel class that does not exist: the dialog is not made and the
+        // caller hears which class is missing (it opened with an empty slot, and OK then threw a null reference).
+        [Fact]
+        public void TheAnnotationDialogReportsAPanelClassItCannotMake()
+        {
+            SettingsEditorItem settings = new SettingsEditorItem("TextAnnotationSettings", "AppGroup_Annotations", new[] { AppOperations.None },
+                new string[0], "Text Annotation", "Text Annotation", "Text Annotation", new[] { string.Empty }, new List<List<string>> { new List<string>() },
+                new[] { "Agilent.MassSpectrometry.DataAnalysis.NoSuchAnnotationControl" }, new[] { "Text" }, null, false, string.Empty,
+                DialogButtons.OK | DialogButtons.Cancel, false);
+            TextAnnotation annotation = new TextAnnotation();
+
+            MissingAttributeException e = Assert.Throws<MissingAttributeException>(() => new GenericHostDialog(settings, string.Empty,
+                annotation, (IAnnotation)annotation.Clone(), DataUnit.Minutes, ImageFileType.png, string.Empty));
+            Assert.Contains("NoSuchAnnotationControl", e.Message);
+        }
+
         // With a range selected (the range select tool, the plot's own default, is the one the
         // menu's extraction items ask for) and the preview pane closed, the Chromatograms menu
         // extracts to the spectrum results pane, which shows all but the preview spectra.
