@@ -1118,6 +1118,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                     if (dtItem.ItemGroup == ItemGroup.BACKGROUNDFOLDER)
                     {
                         dtItem.SetDisplayColor(lineCycle.PSetLineDefinitions.BackgroundSpectrumLineDefinition, actions);
+                        return;
                     }
 
                     DataItem parentDataItem = GetDataItem(dtItem.ParentID);
