@@ -412,6 +412,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             m_dataItemStoreLock.AcquireWriterLock();
             Boolean addedNewAnalysis = false;
             Analysis sampleD = null;
+            Boolean openedReference = false;
             try
             {
                 DataItemQueryBuilder query = new DataItemQueryBuilder();
@@ -484,6 +485,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                                                       actions);
 
                         sampleD = m_appManager.CurrentAppCmd.AutoGenerateFirstResults(difAnalysis.ReferenceFilePath,referenceBusinessManager, true, actions);
+                        openedReference = true;
                     }
                     else
                     {
@@ -545,9 +547,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 m_dataItemStoreLock.ReleaseWriterLock();
                 if (!addedNewAnalysis)
                 {
-                    if (sampleD != null)
+                    if (sampleD != null && openedReference)
                     {
-                        // failed to load load diff analysis, close the analysis
+                        // failed to load load diff analysis, close the reference analysis it opened
                         // has to be done after m_dataItemStoreLock released
                         OnAnalysisClose(sampleD, actions);
                     }
