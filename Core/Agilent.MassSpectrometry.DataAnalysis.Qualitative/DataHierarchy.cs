@@ -201,8 +201,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
                 oldExtdResFile = true;
             }
 
-            m_analysisStoreLock.AcquireWriterLock();
             m_dataItemStoreLock.AcquireWriterLock();
+            m_analysisStoreLock.AcquireWriterLock();
             bool addedNewAnalysis = false;
             try
             {
@@ -397,8 +397,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             }
             finally
             {
-                m_dataItemStoreLock.ReleaseWriterLock();
                 m_analysisStoreLock.ReleaseWriterLock();
+                m_dataItemStoreLock.ReleaseWriterLock();
             }
         }
 
@@ -1319,6 +1319,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
         {
             DataView saveView = this.ActiveView;
 
+            m_dataItemStoreLock.AcquireWriterLock();
             m_analysisStoreLock.AcquireWriterLock();
             try
             {
@@ -1348,6 +1349,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             finally 
             {
                 m_analysisStoreLock.ReleaseWriterLock();
+                m_dataItemStoreLock.ReleaseWriterLock();
             }
         }
         internal void AddAnalysis(Analysis analysis,ActionItemCollection actions)
