@@ -296,13 +296,13 @@ namespace Agilent.ProteinTools.PeptideServer
                                                     DigestInformation newDigestInfo = new DigestInformation();
                                                     newDigestInfo.TargetMass = digestDeltaMonoMass;
                                                     newDigestInfo.TargetAvgMass = digestDeltaAvgMass;
-                                                    newDigestInfo.Modifications = digestInfo.Modifications;
-                                                    newDigestInfo.Links = digestInfo.Links;
+                                                    newDigestInfo.Modifications = digestInfo.Modifications.Clone();
+                                                    newDigestInfo.Links = digestInfo.Links.Clone();
                                                     if (dModDeltaMonoMass != 0)
                                                     {
-                                                        // The modification and link collections are the same
-                                                        // objects as on digestInfo, so removing from them
-                                                        // here also changes digestInfo.
+                                                        // The modification and link collections are copies,
+                                                        // so removing from them here leaves digestInfo and
+                                                        // the earlier entries as they are.
                                                         if (newDigestInfo.Modifications.Contains(sequenceModToBreak))
                                                         {
                                                             newDigestInfo.Modifications.Remove(sequenceModToBreak);

@@ -105,6 +105,32 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void EachPointMutationOfAModifiedResidueDropsTheModificationFromItsOwnTargetOnly()
+        {
+            // An oxidised methionine that may mutate to I or to V: each mutant loses the oxidation, the digest keeps it.
+            SequenceInformation info = ProteinInfo(0);
+            info.Sequences = new[] { "GMAR" };
+            info.Modifications.Add(new SequenceModification("Oxidation", "A2", false));
+            DigestInformationCollection digest = new ProteinDigest(info).Digest();
+            DataTable mutations = ChemDataDictionaryStore.Dictionary.GetDataDictionary().Tables[ChemDataDictionary.DNAMutationTable];
+            DataRow[] mutation = { mutations.Rows.Add("M", "I", "Custom"), mutations.Rows.Add("M", "V", "Custom") };
+            try
+            {
+                DigestInformationCollection targets;
+                new PeptideMatch().GetDNAMutationTargetList(digest, out targets);
+
+                Assert.Equal(new[] { "GIAR", "GVAR" }.Select(p => Math.Round(PeptideMass(p), 4)),
+                    targets.Cast<DigestInformation>().Select(t => Math.Round(t.TargetMass, 4)));
+                Assert.Equal(1, digest[0].Modifications.Count);
+            }
+            finally
+            {
+                mutations.Rows.Remove(mutation[0]);
+                mutations.Rows.Remove(mutation[1]);
+            }
+        }
+
         static PSetSequenceDefinition DigestDefinition()
         {
             PSetSequenceDefinition definition = new PSetSequenceDefinition();
