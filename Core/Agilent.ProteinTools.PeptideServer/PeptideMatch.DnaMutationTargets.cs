@@ -570,34 +570,34 @@ namespace Agilent.ProteinTools.PeptideServer
 
                 #region How to break the Locations part1
                 arrBreakInfo1.Locations = new DigestLocationCollection();
-                // One location is added per reached chain letter. If several locations start with
-                // that letter, the last one wins.
+                // Every location that starts with a reached chain letter is added, in the order of
+                // digestInfo.Locations.
                 foreach (string jointChainName in jointChainNames)
                 {
-                    DigestSeqLocation oDigestSeqLocation1 = new DigestSeqLocation();
                     for (int m = 0; m < numOfLocations; m++)
                     {
                         if (digestInfo.Locations[m].ChainName.StartsWith(jointChainName))
                         {
+                            DigestSeqLocation oDigestSeqLocation1 = new DigestSeqLocation();
                             oDigestSeqLocation1.ChainName = digestInfo.Locations[m].ChainName;
                             oDigestSeqLocation1.SubSequence = digestInfo.Locations[m].SubSequence;
                             oDigestSeqLocation1.SeqStartPosition = digestInfo.Locations[m].SeqStartPosition;
                             oDigestSeqLocation1.SeqEndPosition = digestInfo.Locations[m].SeqEndPosition;
+                            arrBreakInfo1.Locations.Add(oDigestSeqLocation1);
                         }
                     }
-                    arrBreakInfo1.Locations.Add(oDigestSeqLocation1);
                 }
                 #endregion
 
                 #region How to break the Locations part2
-                // These are the chain letters of locations not reached by the walk. A letter
-                // appears once for each location carrying it.
+                // These are the chain letters of locations not reached by the walk, each listed
+                // once; every location carrying a letter is added below.
                 ArrayList otherChainNames = new ArrayList();
                 for (int i = 0; i < digestInfo.Locations.Count; i++)
                 {
                     string locationChainName = digestInfo.Locations[i].ChainName;
                     string locationChainInitial = locationChainName.Substring(0, 1);
-                    if (!jointChainNames.Contains(locationChainInitial))
+                    if (!jointChainNames.Contains(locationChainInitial) && !otherChainNames.Contains(locationChainInitial))
                     {
                         otherChainNames.Add(locationChainInitial);
                     }
@@ -605,33 +605,36 @@ namespace Agilent.ProteinTools.PeptideServer
                 arrBreakInfo2.Locations = new DigestLocationCollection();
                 foreach (string otherChainName in otherChainNames)
                 {
-                    DigestSeqLocation oDigestSeqLocation2 = new DigestSeqLocation();
                     for (int m = 0; m < numOfLocations; m++)
                     {
                         if (digestInfo.Locations[m].ChainName.StartsWith(otherChainName))
                         {
+                            DigestSeqLocation oDigestSeqLocation2 = new DigestSeqLocation();
                             oDigestSeqLocation2.ChainName = digestInfo.Locations[m].ChainName;
                             oDigestSeqLocation2.SubSequence = digestInfo.Locations[m].SubSequence;
                             oDigestSeqLocation2.SeqStartPosition = digestInfo.Locations[m].SeqStartPosition;
                             oDigestSeqLocation2.SeqEndPosition = digestInfo.Locations[m].SeqEndPosition;
+                            arrBreakInfo2.Locations.Add(oDigestSeqLocation2);
                         }
                     }
-                    arrBreakInfo2.Locations.Add(oDigestSeqLocation2);
                 }
                 #endregion
 
                 arrBreakInfo1.PredictedModification = toBeReplacedAA + "->" + strMutationToAA;
                 arrBreakInfo2.PredictedModification = toBeReplacedAA + "->" + strMutationToAA;
 
+                // The mutated residue's position on its chain is the one of the removed link's end
+                // on that chain.
+                int removedAAPos = Convert.ToInt32((removedAAChainName.StartsWith(AAPosFromChainName1) ? removedLink.LinkStartPosition : removedLink.LinkEndPosition).Substring(1));
                 int numOfLocations1 = arrBreakInfo1.Locations.Count;
                 string[] subSeqArr1 = new string[numOfLocations1];
-                // Only the location whose full chain name equals removedAAChainName gets the
-                // substitution at removedAAIndex.
+                // Only the location whose full chain name equals removedAAChainName and that holds
+                // the mutated residue gets the substitution at removedAAIndex.
                 for (int i = 0; i < numOfLocations1; i++)
                 {
                     subSeqArr1[i] = arrBreakInfo1.Locations[i].SubSequence;
                     string locationChainName1 = arrBreakInfo1.Locations[i].ChainName;
-                    if (locationChainName1 == removedAAChainName)
+                    if (locationChainName1 == removedAAChainName && arrBreakInfo1.Locations[i].SeqStartPosition + removedAAIndex == removedAAPos)
                     {
                         toBeReplacedAA = subSeqArr1[i].Substring(removedAAIndex, 1);
                         // Remove then Insert replaces one residue with the target string. The
@@ -649,7 +652,7 @@ namespace Agilent.ProteinTools.PeptideServer
                 {
                     subSeqArr2[i] = arrBreakInfo2.Locations[i].SubSequence;
                     string locationChainName2 = arrBreakInfo2.Locations[i].ChainName;
-                    if (locationChainName2 == removedAAChainName)
+                    if (locationChainName2 == removedAAChainName && arrBreakInfo2.Locations[i].SeqStartPosition + removedAAIndex == removedAAPos)
                     {
                         toBeReplacedAA = subSeqArr2[i].Substring(removedAAIndex, 1);
                         arrBreakInfo2.Locations[i].SubSequence = arrBreakInfo2.Locations[i].SubSequence.Remove(removedAAIndex, 1);

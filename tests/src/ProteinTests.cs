@@ -131,6 +131,41 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void PointMutationBreakingALinkToAChainOfTwoPeptidesKeepsBothPeptidesInTheirPiece()
+        {
+            // Chain B's two peptides are held together by their own disulfide; the only link to chain A,
+            // A2-B2, is given from A and then from B, so that each chain is once the first piece.
+            DataTable mutations = ChemDataDictionaryStore.Dictionary.GetDataDictionary().Tables[ChemDataDictionary.DNAMutationTable];
+            DataRow mutation = mutations.Rows.Add("C", "S", "Custom");
+            try
+            {
+                foreach (string[] link in new[] { new[] { "A2", "B2" }, new[] { "B2", "A2" } })
+                {
+                    DigestInformation linked = new DigestInformation();
+                    linked.EnzymeName = "Trypsin";
+                    linked.Locations.Add(new DigestSeqLocation("A", "GCAR", 1, 4, 0));
+                    linked.Locations.Add(new DigestSeqLocation("B", "WCCEK", 1, 5, 0));
+                    linked.Locations.Add(new DigestSeqLocation("B", "TCR", 6, 8, 0));
+                    linked.Links.Add(new SequenceLinks("Disulfide", link[0], link[1]));
+                    linked.Links.Add(new SequenceLinks("Disulfide", "B3", "B7"));
+                    DigestInformationCollection digest = new DigestInformationCollection();
+                    digest.Add(linked);
+                    DigestInformationCollection targets;
+                    new PeptideMatch().GetDNAMutationTargetList(digest, out targets);
+
+                    // Mutating A2, then B2, each gives its two pieces; only the mutated peptide changes.
+                    Assert.Equal(new[] { "GSAR", "WCCEK TCR", "GCAR", "WSCEK TCR" }.OrderBy(p => p, StringComparer.Ordinal),
+                        targets.Cast<DigestInformation>().Where(t => t.PredictedModification.EndsWith("Sub-sequence broken"))
+                            .Select(t => string.Join(" ", t.Locations.Cast<DigestSeqLocation>().Select(l => l.SubSequence))).OrderBy(p => p, StringComparer.Ordinal));
+                }
+            }
+            finally
+            {
+                mutations.Rows.Remove(mutation);
+            }
+        }
+
         static PSetSequenceDefinition DigestDefinition()
         {
             PSetSequenceDefinition definition = new PSetSequenceDefinition();
