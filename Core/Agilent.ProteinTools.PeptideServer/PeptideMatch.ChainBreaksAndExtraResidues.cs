@@ -477,7 +477,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                 // "^" mark termini and never match a residue. The index is read
                                 // from the intact list, before any shifting.
                                 string strPos = synInfoIntact.Modifications[i].ModificationPosition;
-                                strConditonedChainName = synInfoIntact.SyntheticLocations[n].ChainName;
+                                strConditonedChainName = strPos.Substring(0, 1);
                                 string strRestOfSMTemp = strPos.Substring(1);
                                 // A terminus marker is skipped because Convert.ToInt32 would throw
                                 // on it.
@@ -486,7 +486,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                     // A 1-based position minus 1 gives the zero-based index that
                                     // is compared with m.
                                     iConditionedLocation = Convert.ToInt32(strRestOfSMTemp) - 1; //第m个位置
-                                    if ((m == iConditionedLocation) && (synInfoTemp.SyntheticLocations[n].ChainName == strConditonedChainName))
+                                    if ((m == iConditionedLocation) && synInfoTemp.SyntheticLocations[n].ChainName.StartsWith(strConditonedChainName))
                                     {
                                         bMatched = true;
                                         sModificaiton = synInfoTemp.Modifications[i];
@@ -504,7 +504,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                     {
                                         string strPos = synInfoTemp.Modifications[i].ModificationPosition;
                                         string strFirstCharOfSM = strPos.Substring(0, 1);
-                                        strChainName = synInfoIntact.SyntheticLocations[n].ChainName;
+                                        strChainName = strFirstCharOfSM;
                                         string strRestOfSM = strPos.Substring(1);
                                         if ((strRestOfSM != "$") && (strRestOfSM != "^"))
                                         {
@@ -513,7 +513,7 @@ namespace Agilent.ProteinTools.PeptideServer
                                             // place to the right. The zero-based value plus 2 is
                                             // the new 1-based position: "A5" with m = 1 becomes
                                             // "A6".
-                                            if ((iSMLocation > m) && (synInfoTemp.SyntheticLocations[n].ChainName == strChainName))
+                                            if ((iSMLocation > m) && synInfoTemp.SyntheticLocations[n].ChainName.StartsWith(strChainName))
                                             {
                                                 iSMLocation = iSMLocation + 1 + 1;
                                                 string strRestOfSMNew = strFirstCharOfSM + iSMLocation.ToString();

@@ -166,6 +166,21 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ExtraResidueOnOneChainLeavesAModificationOnAnotherChainAtTheSameIndex()
+        {
+            // Chain B's methionine 2 is oxidised; a residue repeated on chain A neither copies nor moves it.
+            SyntheticInformation intact = new SyntheticInformation();
+            intact.SyntheticLocations.Add(new SyntheticSeqLocation("A", "GAR"));
+            intact.SyntheticLocations.Add(new SyntheticSeqLocation("B", "WMK"));
+            intact.Modifications.Add(new SequenceModification("Oxidation", "B2", false));
+            SyntheticInformationCollection targets;
+            new PeptideMatch().GetExtraAATargetList(intact, out targets);
+
+            Assert.Equal(new[] { "B2", "B2", "B2" }, targets.Cast<SyntheticInformation>().Where(t => t.SyntheticLocations[0].SubSequence != "GAR")
+                .Select(t => string.Join(" ", t.Modifications.Cast<SequenceModification>().Select(m => m.ModificationPosition))));
+        }
+
         static PSetSequenceDefinition DigestDefinition()
         {
             PSetSequenceDefinition definition = new PSetSequenceDefinition();
