@@ -533,7 +533,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         FbfHitCandidate negHit = saveNegHits[rtIdx];
                         saveNegHits.RemoveAt(rtIdx);
 
-                        tgt.MergedHits.Add(ReallyMergeHits(tgt, posHit, negHit));
                         // The summed EIC and its peak list are built once per target, on the first
                         // real merge, and reused for later merges.
                         if (tgt.MergedEic == null)
@@ -541,6 +540,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                             tgt.MergedEic = MergePosNegEics(tgt.PosEic, tgt.NegEic);
                             tgt.MergedEicPeakList = chromPf.FindChromPeaks(chromIfpp, tgt.MergedEic);
                         }
+                        tgt.MergedHits.Add(ReallyMergeHits(tgt, posHit, negHit));
                     }
                     savePosHits.RemoveAt(p);
                 }
@@ -583,7 +583,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         /// <summary>
         /// Averages the two apex RTs. It adopts the nearest peak of the summed EIC only when that
         /// peak spans the averaged RT and holds at least 80% of the combined pos+neg area. In that
-        /// case the polarity is UserConf. Otherwise the hit with the higher best score decides the
+        /// case the polarity is Mixed. Otherwise the hit with the higher best score decides the
         /// polarity, and ties go to positive.
         /// </summary>
         private FbfMergedHitCandidate ReallyMergeHits(FbfTarget tgt, FbfHitCandidate posHit, FbfHitCandidate negHit)     // Make a merged compound hit
@@ -614,9 +614,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             if (tgt.MergedEicPeakList != null && tgt.MergedEicPeakList.Count > 0)
             {
                 ILwChromPeak mergedPk = tgt.MergedEicPeakList.ClosestPeak(centerX);
-                // EndIndex is compared directly with an RT value, whereas StartX is on the RT
-                // axis.
-                if (mergedPk.StartX <= centerX && mergedPk.EndIndex >= centerX && mergedPk.Area >= areaTol)
+                if (mergedPk.StartX <= centerX && mergedPk.EndX >= centerX && mergedPk.Area >= areaTol)
                 {
                     merge.MergedEicPeak = mergedPk;
                 }
@@ -624,7 +622,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
             if (merge.MergedEicPeak != null)
             {
-                merge.IonPolarity = IonPolarity.UserConf;
+                merge.IonPolarity = IonPolarity.Mixed;
             }
             else if (posScore >= negScore)
             {
