@@ -1295,13 +1295,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
 
             /// <summary>
-            /// Writes only when the mapped attribute has no value yet and the source has one, so it
-            /// never replaces an existing value.
+            /// Writes the source's value under the mapped attribute when the source has one, over
+            /// an existing value; the callers decide when a value is replaced.
             /// </summary>
             private void UpdateGeneralResultAttributes(IResultAttributes raInterface, ResultAttribute ra)
             {
-                if (!ValueDictionary.ContainsKey(GetMappedResultAttribute(ra)) && (raInterface.HasValue(ra))
-                    )
+                if (raInterface.HasValue(ra))
                 {
                     ValueDictionary[GetMappedResultAttribute(ra)] = raInterface.Value(ra);
                 }
