@@ -553,9 +553,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			else
 			{
 				if (m_fbfp.bLibraryAsIonSource)
-					m_fbfp.numQualifiedIonThreshold = (int)m_fbfp.PercentOfConfirmedFragments * m_fbfp.NumOfIonsFromLibrary;
+					m_fbfp.numQualifiedIonThreshold = (int)(m_fbfp.PercentOfConfirmedFragments / 100.0 * m_fbfp.NumOfIonsFromLibrary);
 				else
-					m_fbfp.numQualifiedIonThreshold = (int)m_fbfp.PercentOfConfirmedFragments * m_fbfp.NumOfIonsFromSpectrum;
+					m_fbfp.numQualifiedIonThreshold = (int)(m_fbfp.PercentOfConfirmedFragments / 100.0 * m_fbfp.NumOfIonsFromSpectrum);
 			}
 		}
 
