@@ -832,15 +832,15 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // the library path will be set in the cps file
                     // will be checked for valid read-only and other issues.
                     originalLibraryPath = m_CurrentPSetAddToLibraryCompoundLC.SpectralLibraryPath;
-                    // The new path is stored in the current set before any check, so a read-only
-                    // file or an exception leaves it in the set. Only the text box is reverted.
+                    // The new path is stored in the current set before any check. A read-only
+                    // file or an exception puts the old path back into the set and the text box.
                     m_CurrentPSetAddToLibraryCompoundLC. SpectralLibraryPath = dbFilename;
                     m_txtSpectralLibraryPath.Text = dbFilename;
                     if (dbFilename.ToString() != string.Empty)
                     {
                         // File.GetAttributes throws for a missing file or a bad path. Those
                         // exceptions go to the catch blocks below, which restore the previous path
-                        // in the text box and show a warning.
+                        // in the set and the text box and show a warning.
                         bool IsReadOnly = (File.GetAttributes(@dbFilename) & FileAttributes.ReadOnly) ==
                                                         FileAttributes.ReadOnly;
                         if (!IsReadOnly)
@@ -864,13 +864,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         }
                         else
                         {
-                            // A read-only library is refused here. Only the text box goes back to
-                            // the old path, and the code falls through to the change and
+                            // A read-only library is refused here. The set and the text box go
+                            // back to the old path, and the code falls through to the change and
                             // validation updates.
                             System.Windows.Forms.MessageBox.Show("The selected library is read-only. " +
                                                                   "Please select any other library.",
                                                                    "Selected Library is readonly", MessageBoxButtons.OK,
                                                                     MessageBoxIcon.Exclamation);
+                            m_CurrentPSetAddToLibraryCompoundLC.SpectralLibraryPath = originalLibraryPath;
                             m_txtSpectralLibraryPath.Text = originalLibraryPath;
                         }
                     }
@@ -887,6 +888,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                 }
                 catch (IOException)
                 {
+                    m_CurrentPSetAddToLibraryCompoundLC.SpectralLibraryPath = originalLibraryPath;
                     m_txtSpectralLibraryPath.Text = originalLibraryPath;                    
                     // When the parameter set fails its own validation, the regular error display
                     // handles it and no access-denied warning is shown.
@@ -922,6 +924,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
                 catch (Exception)
                 {
+                    m_CurrentPSetAddToLibraryCompoundLC.SpectralLibraryPath = originalLibraryPath;
                     m_txtSpectralLibraryPath.Text = originalLibraryPath;                   
                     bool isValidate = m_CurrentPSetAddToLibraryCompoundLC.Validate();
                     if (!isValidate)
@@ -1231,8 +1234,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                                           CancelEventArgs e)
         {
             // SetSpectralLibraryPath writes the typed text into the current set before it checks
-            // the file. Reading SpectralLibraryPath back afterwards makes the text box show what
-            // the set holds, even where the error path put the old path back into the text box.
+            // the file, and puts the old path back into both where it refuses the file. Reading
+            // SpectralLibraryPath back afterwards makes the text box show what the set holds.
             SetSpectralLibraryPath(m_txtSpectralLibraryPath.Text, e);
             m_txtSpectralLibraryPath.Text =
                  m_CurrentPSetAddToLibraryCompoundLC.SpectralLibraryPath;

@@ -134,6 +134,36 @@ namespace Tests
             }
         }
 
+        // The Add Compound to Library dialog's library box: a typed library that does not exist is
+        // refused on leaving the box; the box and the set keep the library they had.
+        [Fact]
+        public void AddCompoundPanelRefusesATypedLibraryThatDoesNotExist()
+        {
+            QualDataSet rows = new QualDataSet();
+            DataTable table = rows.Tables.Add("Compound");
+            table.Columns.Add("Add to library", typeof(bool));
+            table.Columns.Add("Best", typeof(bool));
+            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "IsDuplicate" })
+                table.Columns.Add(column, typeof(string));
+            PSetReferences pair = Pair(new PSetAddToLibraryCompoundLC());
+            using (Form form = new Form())
+            {
+                LibraryEditingAddCompoundUIControl panel = new LibraryEditingAddCompoundUIControl();
+                form.Controls.Add(panel);
+                form.Show();
+                ((IParamControl)panel).ParameterSets = new[] { pair };
+                ((ILibraryEdit)panel).LibraryDataSet = rows;
+                TextBox box = WindowDriver.Field<TextBox>(panel, "m_txtSpectralLibraryPath");
+                box.Focus();
+                box.Text = Path.Combine(Path.GetTempPath(), "uiqual-gone-" + Guid.NewGuid().ToString("N") + ".cdb");
+                WindowDriver.Field<TextBox>(panel, "m_txtRetentionTime").Focus();
+                Application.DoEvents();
+
+                Assert.Equal(string.Empty, box.Text);
+                Assert.Equal(string.Empty, ((PSetAddToLibraryCompoundLC)pair.CurrentPSet).SpectralLibraryPath);
+            }
+        }
+
         // The Add Spectra to Library dialog's table sorted by a column header: the row marked Best
         // is the compound handed on, whatever its place in the unsorted table.
         [Fact]
