@@ -392,10 +392,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 			if (dialogParams != null)
 			{
 
-				// The names are crossed: StartChain selects the 'to' combo and EndChain the 'from'
-				// combo. If either chain is not found, both combos fall back to the first chain.
-				int chainToIndex = chainList.IndexOf( dialogParams.StartChain );
-				int chainFromIndex = chainList.IndexOf( dialogParams.EndChain );
+				// StartChain selects the 'from' combo and EndChain the 'to' combo, as the positions
+				// do. If either chain is not found, both combos fall back to the first chain.
+				int chainToIndex = chainList.IndexOf( dialogParams.EndChain );
+				int chainFromIndex = chainList.IndexOf( dialogParams.StartChain );
 				if ( chainList.Count > 0 )
 				{
 					if ( chainToIndex != -1 && chainFromIndex != -1 )

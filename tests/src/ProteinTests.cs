@@ -517,6 +517,36 @@ namespace Tests
             }
         }
 
+        // A link defined in the sequence box from chain B to chain A: the links panel's 'from'
+        // chain is B (the link's start), its 'to' chain A.
+        [Fact]
+        public void TheLinksPanelTakesTheFromChainFromTheLinksStart()
+        {
+            PSetSequenceDefinition definition = DigestDefinition();
+            definition.Chains = new CoreList<string>(new[] { "A: Chain A", "B: Chain B" });
+            definition.ChainSequences = new CoreList<string>(new[] { Protein, Protein });
+            PSetDefineLink link = new PSetDefineLink();
+            link.StartChain = "B: Chain B";
+            link.StartPosition = "3";
+            link.EndChain = "A: Chain A";
+            link.EndPosition = "5";
+            using (Form form = new Form())
+            {
+                UpdateLinksUIControl links = new UpdateLinksUIControl();
+                form.Controls.Add(links);
+                form.Show();
+                PSetReferences[] psets = new PSetReferences[2];
+                psets[0].CurrentPSet = definition;
+                psets[0].OriginalPSet = definition.Clone();
+                psets[1].CurrentPSet = link;
+                psets[1].OriginalPSet = link.Clone();
+                ((IParamControl)links).ParameterSets = psets;
+
+                Assert.Equal("B: Chain B", WindowDriver.Field<ComboBox>(links, "m_comboFromChain").SelectedItem);
+                Assert.Equal("A: Chain A", WindowDriver.Field<ComboBox>(links, "m_comboTochain").SelectedItem);
+            }
+        }
+
         [Fact]
         public void DeletingAResidueInTheSequenceBoxMovesTheEndOfALinkFromTheNTerminus()
         {
