@@ -33,11 +33,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       InitializeComponent();
 
       AssociateControlsWithParameters();
+      m_Timer.Tick -= OnTimerTick;
       EnableEventHandlers();
 
       m_grpBoxAbundanceNormalisation.MouseDown -= OnMouseDownOnGroupBox;
-
-      m_Timer.Tick -= OnTimerTick;
 
       // One slot, filled by the ParameterSets setter.
       m_PSets = new PSetReferences[1];

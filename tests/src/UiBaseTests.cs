@@ -294,6 +294,32 @@ namespace Tests
             });
         }
 
+        // Compound correlation > abundance normalization: after a mass that is not a number has been
+        // refused and its warning has had its time, a valid mass is taken and the warning goes.
+        [Fact]
+        public void TheNormalizationPanelTakesAValidMassAfterARefusedOne()
+        {
+            // The program's features, which switch the panels' warning icons on.
+            QualFeatureConfig.InitializeAppFeatureConfig();
+            cpdNormalizationControl panel = new cpdNormalizationControl();
+            OnPanel(panel, new PSetCpdCorrelation(), delegate (PSetCpdCorrelation current)
+            {
+                WindowDriver.Field<Timer>(panel, "m_Timer").Interval = 50;
+                TextBox mass = WindowDriver.Field<TextBox>(panel, "m_txtNormStdMass");
+                TextBox rt = WindowDriver.Field<TextBox>(panel, "m_txtNormStdRT");
+                mass.Focus();
+                mass.Text = "abc";
+                rt.Focus();
+                System.Threading.Thread.Sleep(200);
+                Application.DoEvents();
+                mass.Text = "12.5000";
+                rt.Focus();
+
+                Assert.Equal(12.5, current.NormStdMass);
+                Assert.Equal(string.Empty, WindowDriver.Field<ErrorProvider>(panel, "m_WarningProvider").GetError(mass));
+            });
+        }
+
             // ---- the plot control (027 on the plot library) ----
 
         /// <summary>A plotted item as the program's data tree hands it to a display.</summary>
