@@ -334,7 +334,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
 								{
 									case DataAction.ChangedDelayTime:
 										((IDelayTimeContainer)compound).AdjustToDelay((double)dataActionItem.OriginalState);
-										return;
+										break;
 
 									case DataAction.Changed_FormulaCalculatorResults:
 									case DataAction.Changed_FormulaCalculatorSettings:

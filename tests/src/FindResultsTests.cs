@@ -179,6 +179,30 @@ namespace Tests
             Assert.Equal("Cpd 1: Morphine", compound.DisplayPreferences.Description);
         }
 
+        // A delay of the MS device applied to the found compounds (Apply Device Delay Times):
+        // Edit > Undo puts a compound back at its time, Redo moves it again.
+        [Fact]
+        public void UndoAndRedoOfADeviceDelayMoveTheCompoundBackAndAgain()
+        {
+            AppManager app = OpenDataFile("Delay.d");
+            FindByFormula(app);
+            ICompound compound = (ICompound)Compounds(app)[0].DataObj;
+            double found = compound.RetentionTime;
+            PSetDeviceDelayInfo delays = (PSetDeviceDelayInfo)((IParameterSet)app[QualDAMethod.ParamKeyDeviceDelayInfo]).Clone();
+            delays.Add(DeviceType.QuadrupoleTimeOfFlight, 1);
+            IDeviceDelayInfoParameter ms = (IDeviceDelayInfoParameter)delays.GetParameter("MS1");
+            ms.Delay = 0.1;
+            ms.Used = true;
+            app.Invoke(new CmdSetParameters(app, new IParameterSet[] { delays }));
+            app.Invoke(new CmdApplyDelayTimesToData(app));
+            Assert.Equal(found - 0.1, compound.RetentionTime, 6);
+
+            app.Undo(1);
+            Assert.Equal(found, compound.RetentionTime, 6);
+            app.Redo(1);
+            Assert.Equal(found - 0.1, compound.RetentionTime, 6);
+        }
+
         // Find by Formula with its raw spectrum extraction on (clipped, as the default method
         // has it): each compound gets its raw spectrum beside its cleaned one.
         [Fact]
