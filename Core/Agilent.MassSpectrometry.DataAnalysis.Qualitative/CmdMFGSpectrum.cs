@@ -179,10 +179,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             DataItemQueryBuilder queryBuilder = new DataItemQueryBuilder();
             queryBuilder.AddCondition(DataItemXMLAttrs.Selected, CompareOptions.EqualTo, true);
             queryBuilder.AddCondition(DataItemXMLAttrs.ItemType, CompareOptions.EqualTo, ItemType.Spectrum);
-            // Spectra of type Normal or MS are excluded. A second query then adds the condition
-            // that removes compound spectra, so each rejection reason gets its own message.
-            queryBuilder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqualTo, SpecType.Normal);
-            queryBuilder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqualTo, SpecType.MS);
+            // UV spectra, which have no m/z to give formulas for, are excluded. A second query then
+            // adds the condition that removes compound spectra, so each rejection reason gets its own message.
+            queryBuilder.AddCondition(DataItemXMLAttrs.SpecType, CompareOptions.NotEqualTo, SpecType.UV);
 
             DataItem[] dts = appState.DataHeirarchy.QueryForDataItems(queryBuilder);
 

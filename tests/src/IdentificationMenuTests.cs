@@ -199,6 +199,24 @@ namespace Tests
             Assert.Contains("C8H10N4O2", results.MergedIDHitsPlus.Select(hit => hit.SummaryMoleculeFormula.Replace(" ", "")));
         }
 
+        // Compound Identification > Run Spectrum MFG on a spectrum extracted in the chromatogram
+        // pane (typed MS, as the pane extracts it): the command gives it the formulas.
+        [Fact]
+        public void SpectrumMfgOfASpectrumExtractedInTheChromatogramPaneGeneratesItsFormulas()
+        {
+            AppManager app = Open("ExtractedMfg.d");
+            DataItem tic = Items(app, ItemType.Chromatogram).Find(item => ((IChromatogram)item.InnerDataObject).Description.ChromType == ChromType.TIC);
+            RangeCollection overThePeak = new RangeCollection();
+            overThePeak.Add(new MinMaxRange(0.95, 1.05));
+            app.Invoke(new CmdExtractSpectrum(app, overThePeak, ExtractedSpectrumDestination.ExtractToTemporary, tic.ItemID, new int[] { tic.DataSourceID }, SpecType.MS));
+            DataItem spectrum = Items(app, ItemType.Spectrum)[0];
+
+            app.Invoke(new CmdMFGSpectrum(app, new double[] { 195.0877 }));
+
+            IFormulaCalculatorResults results = (IFormulaCalculatorResults)((IFXData)spectrum.InnerDataObject).ResultList.ResultOfType(typeof(IFormulaCalculatorResults));
+            Assert.Equal("C8H10N4O2", results[0].BestFormula.MolecularFormula.Replace(" ", ""));
+        }
+
         // The ChemStation spectrum operation applied without a script argument (as a run list
         // sends it): the m/z is taken as an even-electron ion, so every formula has a whole DBE.
         [Fact]
