@@ -738,6 +738,9 @@ namespace Agilent.MassSpectrometry.DataAnalysis.Qualitative
             catch (FileNotFoundException)
             {
             }
+            catch (DirectoryNotFoundException)
+            {
+            }
             catch (Exception ex)
             {
                 throw ex;

@@ -147,6 +147,11 @@ namespace Tests
                 File.Delete(file);
                 return items.ToArray();
             }
+
+            public string[] WorkflowNamesRead()
+            {
+                return new[] { QualUtilities.ReadSelectedAppConfigWorflowListName(), QualUtilities.ReadForInitialLoadWorkflow() };
+            }
         }
 
         [Fact]
@@ -164,6 +169,30 @@ namespace Tests
             finally
             {
                 AppDomain.Unload(domain);
+            }
+        }
+
+        // The first start of a version: the configuration folder (setting ConfigurationPath) holds
+        // no folder of this version yet, so no workflow was chosen last or set for the first start.
+        [Fact]
+        public void TheFirstStartOfAVersionReadsNoWorkflowNames()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "coretest" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            AppDomainSetup setup = new AppDomainSetup();
+            setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+            setup.ConfigurationFile = Path.Combine(folder, "App.config");
+            File.WriteAllText(setup.ConfigurationFile, "<configuration><appSettings><add key=\"ConfigurationPath\" value=\"" + folder + "\" /></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("first start", null, setup);
+            try
+            {
+                StartupConfigReader reader = (StartupConfigReader)domain.CreateInstanceAndUnwrap(typeof(StartupConfigReader).Assembly.FullName, typeof(StartupConfigReader).FullName);
+                Assert.Equal(new[] { "", "" }, reader.WorkflowNamesRead());
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
             }
         }
 
