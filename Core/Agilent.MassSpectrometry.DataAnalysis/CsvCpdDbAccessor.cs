@@ -1073,16 +1073,16 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     case ResultAttribute.RetentionTime:
                         if (columnArray[i] != "")
                         {
-                            // Numbers are read with the UI culture, so the decimal separator in
-                            // the file must match that culture.
-                            newRow.RT = Convert.ToDouble(columnArray[i], CultureInfo.CurrentUICulture);
+                            // Numbers are read with the invariant culture: the cells are comma
+                            // separated, so the decimal separator in the file is a period.
+                            newRow.RT = Convert.ToDouble(columnArray[i], CultureInfo.InvariantCulture);
                         }
                         break;
 
                     case ResultAttribute.AccurateMass:
                         if (columnArray[i] != "")
                         {
-                            newRow.Mass = Convert.ToDouble(columnArray[i], CultureInfo.CurrentUICulture);
+                            newRow.Mass = Convert.ToDouble(columnArray[i], CultureInfo.InvariantCulture);
                         }
                         break;
 
