@@ -292,13 +292,14 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       get
       {
-        IDoubleParameter param = this[PSetLibrarySearchLC.KeyMinMatchScore] as IDoubleParameter;
-        return param.Value;
+        // The single score is kept as the forward and reverse scores (see VReadObsoleteParameter);
+        // it reads as the reverse score.
+        return this.MinReverseMatchScore;
       }
       set
       {
-        IDoubleParameter param = this[PSetLibrarySearchLC.KeyMinMatchScore] as IDoubleParameter;
-        param.Value = value;
+        this.MinForwardMatchScore = value;
+        this.MinReverseMatchScore = value;
       }
     }
     public double MinForwardMatchScore
