@@ -419,6 +419,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         switch (shoulderMode)
                         {
                             case ShoulderModeType.Off:
+                                timedEvent.EventCode = TimedEventType.ShouldersOff;
                                 break;
                             case ShoulderModeType.Manual:
                                 timedEvent.EventCode = TimedEventType.ShouldersExtended;

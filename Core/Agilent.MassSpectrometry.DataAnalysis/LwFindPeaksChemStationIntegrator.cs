@@ -420,12 +420,13 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                         switch (sm)
                         {
                             case ShoulderModeType.Off:
+                                te.EventCode = TimedEventType.P_TE_SHOULDERS_OFF;
                                 break;
                             case ShoulderModeType.On:
                                 te.EventCode = TimedEventType.P_TE_SHOULDERS_ON;
                                 break;
                             case ShoulderModeType.Indicated:
-                                te.EventCode = TimedEventType.P_TE_SHOULDERS_OFF;
+                                te.EventCode = TimedEventType.ShouldersExtended;
                                 break;
                         }
                         break;

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using Agilent.Chromatography.DataAnalysis.TwelveToneIntegrator;
 using Agilent.MassSpectrometry.DataAnalysis;
 using Agilent.MassSpectrometry.DataAnalysis.Qualitative;
 using Xunit;
@@ -889,6 +892,23 @@ namespace Tests
             }
             Assert.Equal(1, negative);
             Assert.Equal(1, lwAtTheDip);
+        }
+
+        // Timed shoulder events as both ChemStation integrators hand them to the integrator: Off
+        // turns shoulders off, Indicated (the program's Manual) turns extended shoulders on.
+        [Fact]
+        public void TheChemStationIntegratorsSendTheTimedShoulderModes()
+        {
+            PSetChemStationIntegratorSettings settings = new PSetChemStationIntegratorSettings();
+            settings.AddNewTimedEvent(new PSetIntegrationEvent(IntegrationEventType.Shoulders, 0.5, ShoulderModeType.Off));
+            settings.AddNewTimedEvent(new PSetIntegrationEvent(IntegrationEventType.Shoulders, 1.0, ShoulderModeType.Indicated));
+            foreach (object integrator in new object[] { new FindPeaksChemStationIntegrator(), new LwFindPeaksChemStationIntegrator() })
+            {
+                BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+                integrator.GetType().GetField("m_psetIntSettings", flags).SetValue(integrator, settings);
+                TwelveToneParameters parms = (TwelveToneParameters)integrator.GetType().GetMethod("GetScdaParameters", flags).Invoke(integrator, null);
+                Assert.Equal(new[] { TimedEventType.ShouldersOff, TimedEventType.ShouldersExtended }, parms.TimedEvents.Select(e => e.EventCode).ToArray());
+            }
         }
 
         // The layered integrator's settings as integration hands them over: a baseline end (or set)
