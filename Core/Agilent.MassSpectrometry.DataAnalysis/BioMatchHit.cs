@@ -176,11 +176,10 @@ namespace Agilent.MassSpectrometry.DataAnalysis
     {
       string classPrefix = "BioMatchHit+";
       info.AddValue(classPrefix + "m_version", m_version);
-      // BioPrecursorDetails is not written. A deserialized hit starts with an empty detail list,
-      // and BioHitBestMSMSScore then returns 0.
       info.AddValue(classPrefix + "m_description", this.m_description, typeof(E_MATCH_MASS_SETS));
       info.AddValue(classPrefix + "m_location", m_location, typeof(DigestLocationCollection));
       info.AddValue(classPrefix + "m_valueDict", m_valueDict, typeof(ResultAttributeValueDictionary));
+      info.AddValue(classPrefix + "m_bioMatchMsMsDetails", m_bioMatchMsMsDetails, typeof(List<IBioMatchMsMsDetails>));
     }
 
     protected BioMatchHit(SerializationInfo info, StreamingContext context)
@@ -203,6 +202,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             info.GetValue(classPrefix + "m_location", typeof(DigestLocationCollection));
           this.m_valueDict = (ResultAttributeValueDictionary)
             info.GetValue(classPrefix + "m_valueDict", typeof(ResultAttributeValueDictionary));
+          this.m_bioMatchMsMsDetails = (List<IBioMatchMsMsDetails>)
+            info.GetValue(classPrefix + "m_bioMatchMsMsDetails", typeof(List<IBioMatchMsMsDetails>));
         }
       }
       catch

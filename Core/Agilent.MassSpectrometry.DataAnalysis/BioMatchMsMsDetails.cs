@@ -10,6 +10,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
   /// <summary>
   /// Data class for mass-match non-peptide rows.
   /// </summary>
+  [Serializable]
   public class BioMatchMsMsDetails : ISerializable, IBioMatchMsMsDetails
   {
     #region Constructors and Destructor
@@ -75,8 +76,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
       info.AddValue(nameStr + "version", this.m_version);
       info.AddValue(nameStr + "description", this.m_description, typeof(E_MATCH_MASS_SETS));
       info.AddValue(nameStr + "location", this.m_location, typeof(DigestLocationCollection));
-      // Fragments are not written, so a deserialized instance starts with an empty fragment list.
       info.AddValue(nameStr + "valueDict", this.m_valueDict, typeof(ResultAttributeValueDictionary));
+      info.AddValue(nameStr + "fragments", this.m_fragments, typeof(List<IBioMatchProductIon>));
     }
 
     protected BioMatchMsMsDetails(SerializationInfo info, StreamingContext context)
@@ -102,6 +103,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
           this.m_description = (E_MATCH_MASS_SETS)info.GetValue(nameStr + "description", typeof(E_MATCH_MASS_SETS));
           this.m_location = (DigestLocationCollection)info.GetValue(nameStr + "location", typeof(DigestLocationCollection));
           this.m_valueDict = (ResultAttributeValueDictionary)info.GetValue(nameStr + "valueDict", typeof(ResultAttributeValueDictionary));
+          this.m_fragments = (List<IBioMatchProductIon>)info.GetValue(nameStr + "fragments", typeof(List<IBioMatchProductIon>));
         }
       }
       catch

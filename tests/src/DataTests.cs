@@ -828,6 +828,23 @@ namespace Tests
             Assert.Equal("Cpd 3: 1.000", cpdCopy.Label);
         }
 
+        // A sequence match hit saved with the results keeps its MS/MS details, with their
+        // fragments, and so its best MS/MS score.
+        [Fact]
+        public void ASequenceMatchHitKeepsItsMsMsDetailsThroughBinarySerialization()
+        {
+            BioMatchMsMsDetails details = new BioMatchMsMsDetails();
+            details.BioMSMSScore = 42.5;
+            details.Fragments.Add(new BioMatchProductIon());
+            BioMatchHit hit = new BioMatchHit();
+            hit.BioPrecursorDetails.Add(details);
+
+            BioMatchHit copy = RoundTrip(hit);
+
+            Assert.Equal(42.5, copy.BioHitBestMSMSScore);
+            Assert.Single(copy.BioPrecursorDetails[0].Fragments);
+        }
+
         [Fact]
         public void EveryChromatogramIntegratorFindsTheTwoPeaksOfTheTic()
         {
