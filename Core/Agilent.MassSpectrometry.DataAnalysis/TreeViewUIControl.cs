@@ -161,7 +161,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         public void Dispose()
         {
             // Cleanup runs once, under a lock on the instance, and the finalizer is then
-            // suppressed so it does not run Cleanup a second time.
+            // suppressed.
             lock (this)
             {
                 if (!disposed)
@@ -218,8 +218,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
 
         ~TreeViewUIControl()
         {
-            // Do Cleanup actions.
-            Cleanup();
+            // Cleanup disposes the wrapper and the base control, which belong to the UI thread, so
+            // only Dispose runs it; the finalizer thread leaves them to their own finalizers.
         }
         #endregion Dispose
 

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Agilent.MassSpectrometry.DataAnalysis;
@@ -12,7 +13,8 @@ using Xunit;
 
 namespace Tests
 {
-    // The UI library (027): message boxes, host dialogs and the settings catalogue, plots.
+    // The UI library (027): message boxes, the navigator tree, host dialogs and the settings
+    // catalogue, plots.
     public class UiBaseTests
     {
         [Fact]
@@ -24,6 +26,22 @@ namespace Tests
             List<string> shown = WindowDriver.Dialogs(null, delegate { DisplayUserMessage.Show(message); });
 
             Assert.Equal(new[] { message.Message }, shown.ToArray());
+        }
+
+        // A navigator tree that is never disposed: its finalizer, which runs on the finalizer
+        // thread, leaves the tree's controls, which belong to the UI thread, undisposed.
+        [Fact]
+        public void AnUndisposedNavigatorTreesFinalizerDisposesNoControl()
+        {
+            using (TreeViewUIControl tree = new TreeViewUIControl())
+            {
+                int disposed = 0;
+                tree.TreeObjectForTesting.Disposed += delegate { disposed++; };
+
+                typeof(TreeViewUIControl).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, null);
+
+                Assert.Equal(0, disposed);
+            }
         }
 
         // ---- the settings catalogue (Core/config/App.config, shipped as the programs' app.config) ----
