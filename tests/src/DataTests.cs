@@ -279,20 +279,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SpectrumMovedToTheBackgroundSpectraIsDrawnInTheBackgroundLine()
-        {
-            AppManager app = OpenThroughCommands(WriteDataFolder("BackgroundLine.d", true));
-            DataItem ticItem = Items(app, ItemType.Chromatogram)[0];
-            RangeCollection afterThePeaks = new RangeCollection();
-            afterThePeaks.Add(new MinMaxRange(2.6, 2.8));
-            app.Invoke(new CmdExtractSpectrum(app, afterThePeaks, ExtractedSpectrumDestination.MoveToBackGroundSpectra,
-                ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
-
-            DataItem background = Assert.Single(Items(app, ItemType.Spectrum));
-            Assert.Equal(System.Drawing.Color.Gray.ToArgb(), background.DisplayPreferences.LineDefinition.Color.ToArgb());
-        }
-
-        [Fact]
         public void SubtractingTheBackgroundExtractedAfterThePeaksLeavesThePeaksOwnMasses()
         {
             AppManager app = OpenThroughCommands(WriteDataFolder("Background.d", true));
@@ -303,6 +289,7 @@ namespace Tests
                 ticItem.ItemID, new int[] { ticItem.DataSourceID }, SpecType.MassSpectrum));
             DataItem background = Assert.Single(Items(app, ItemType.Spectrum));
             Assert.Equal(ItemGroup.BackgroundSpectrum, background.ItemGroup);
+            Assert.Equal(System.Drawing.Color.Gray.ToArgb(), background.DisplayPreferences.LineDefinition.Color.ToArgb());
             ExtractSpectrumOverPeakB(app);
 
             app.Invoke(new CmdSubtractBackgroundSpectrum(app));
