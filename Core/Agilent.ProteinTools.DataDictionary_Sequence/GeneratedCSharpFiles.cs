@@ -449,9 +449,8 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <param name="objSequenceModification">Sequence Modification object</param>
          public void Insert(int index, SequenceModification objSequenceModification)
         {
-            // Index equal to Count is rejected too, so Insert can never append at the end, and on
-            // an empty collection it never inserts; use Add for that.
-            if (index > Count - 1 || index < 0)
+            // Index equal to Count appends at the end.
+            if (index > Count || index < 0)
             {
                 return;     // BUG #89243 -  Out of range index causes exception, so we ignore it.
             }
@@ -1470,9 +1469,8 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <param name="objSequenceInformation">Sequence Information object</param>
 		public void Insert(int index, SequenceInformation objSequenceInformation)
 		{
-			// Index equal to Count is rejected, so Insert cannot append and never inserts into an
-			// empty collection.
-			if (index > Count - 1 || index < 0)
+			// Index equal to Count appends at the end.
+			if (index > Count || index < 0)
 			{}
 			else
 			{
@@ -1588,8 +1586,8 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <param name="objCompoundInformation">Compound Information object</param>
 		public void Insert(int index, CompoundInformation objCompoundInformation)
 		{
-			// Index equal to Count is rejected, so Insert cannot append.
-			if (index > Count - 1 || index < 0)
+			// Index equal to Count appends at the end.
+			if (index > Count || index < 0)
 			{}
 			else
 			{
@@ -2222,9 +2220,8 @@ namespace Agilent.ProteinTools.DataDictionary_Sequence
 		/// <param name="objDigestSeqLocation">Digest location object</param>
         public void Insert(int index, DigestSeqLocation objDigestSeqLocation)
         {
-            // Index equal to Count is rejected, so insertion at the end or into an empty
-            // collection never happens.
-            if (index > Count - 1 || index < 0)
+            // Index equal to Count appends at the end.
+            if (index > Count || index < 0)
             {
             } 		// BUG #89243 -  Out of range index causes exception, so we ignore it.
             else

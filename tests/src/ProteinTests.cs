@@ -76,6 +76,19 @@ namespace Tests
             mods.Insert(0, methyl);
 
             Assert.Equal(new[] { methyl, oxidation, phospho }, mods.Cast<Modification>());
+
+            // The sequence's collections insert into an empty list and at its end alike.
+            SequenceModificationCollection sequenceMods = new SequenceModificationCollection();
+            sequenceMods.Insert(0, new SequenceModification("Oxidation", "A2", false));
+            sequenceMods.Insert(1, new SequenceModification("Phosphorylation", "A3", false));
+            Assert.Equal(new[] { "Oxidation", "Phosphorylation" }, sequenceMods.Cast<SequenceModification>().Select(m => m.ModificationName));
+            SequenceInformationCollection sequences = new SequenceInformationCollection();
+            sequences.Insert(0, ProteinInfo(0));
+            CompoundInformationCollection compounds = new CompoundInformationCollection();
+            compounds.Insert(0, new CompoundInformation());
+            DigestLocationCollection locations = new DigestLocationCollection();
+            locations.Insert(0, new DigestSeqLocation());
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { sequences.Count, compounds.Count, locations.Count });
         }
 
         [Fact]
