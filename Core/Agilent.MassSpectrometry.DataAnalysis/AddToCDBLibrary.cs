@@ -170,8 +170,6 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     // the formula is passed as typed rather than converted to Hill order.
                     query.Mass = Convert.ToDouble(ds.Tables[0].Rows[i][MASS].ToString());
                 }
-                // GetSingleSearchResults swallows query errors, so a failed search can make a row
-                // show as not duplicate.
                 cdbDataSet = GetSingleSearchResults(query);
                 if (cdbDataSet.Tables[0].Rows.Count > 0)
                 {
@@ -413,7 +411,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         {
             Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet returnDataSet = new Agilent.MassSpectrometry.DataAnalysis.Compounds.CDBDataSet();
             // These auto-increment settings go to the instance created here, which Query replaces
-            // on success; if the query throws, the empty set is returned instead.
+            // on success; if the query throws, the exception is passed on to the caller.
             InitDataSetCompoundAutoIncrement(returnDataSet);
 
             try
@@ -424,6 +422,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             }
             catch (Exception)
             {
+                throw;
             }
 
             return returnDataSet;
