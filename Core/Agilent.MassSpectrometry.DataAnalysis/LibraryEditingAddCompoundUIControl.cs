@@ -622,8 +622,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
                     paramSetAddToLibraryCompoundLC[PSetAddToLibraryCompoundLC.KeySpectralLibraryPath].ValueString;
                 m_txtRetentionTime.Text =
                     paramSetAddToLibraryCompoundLC[PSetAddToLibraryCompoundLC.KeyRetentionTimeTolerance].ValueString;
-                m_txtMass.Text =
-                    paramSetAddToLibraryCompoundLC[PSetAddToLibraryCompoundLC.KeyMass].ValueString;
+                m_txtMass.Text = paramSetAddToLibraryCompoundLC[paramSetAddToLibraryCompoundLC.UseAbsoluteMassTolerance ?
+                    PSetAddToLibraryCompoundLC.KeyAbsoluteMassTolerance : PSetAddToLibraryCompoundLC.KeyRelativeMassTolerance].ValueString;
                 m_chkBoxFlagDuplicates.Checked =
                     paramSetAddToLibraryCompoundLC.FlagDuplicates;
                 m_chkBoxShowDetailedLog.Checked =
