@@ -1032,7 +1032,7 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             ips = m_CurrentPSetAddToLibraryCompoundLC;
             // When the bound data set has pending edits, m_ds is rebuilt from a copy of the table
             // now bound to the grid, so the duplicate check sees the user's edits. Without edits,
-            // the earlier contents of m_ds are used.
+            // m_ds holds the rows the data set was loaded with.
             if (m_qualDS.HasChanges())
             {
                 m_ds.Tables.Clear();
@@ -1526,9 +1526,12 @@ namespace Agilent.MassSpectrometry.DataAnalysis
             set
             {
                 // The value must not be null, because its Compound table is bound to the grid at
-                // once. The duplicate check runs only when a library path is already shown.
+                // once. The duplicate check runs only when a library path is already shown, on
+                // m_ds, which holds a copy of the loaded rows until the data set has pending edits.
                 m_qualDS = value;
                 m_TableCompounds.DataSource = m_qualDS.Tables["Compound"];
+                m_ds.Tables.Clear();
+                m_ds.Tables.Add(m_qualDS.Tables["Compound"].Copy());
                 if (m_txtSpectralLibraryPath.Text != string.Empty)
                 {
                     CheckForDuplicates();
@@ -2061,7 +2064,8 @@ namespace Agilent.MassSpectrometry.DataAnalysis
         private System.Windows.Forms.ComboBox m_cmbDataUnit;
         private QualDataSet qualDataSet1;        
         private System.Data.DataSet m_ds = new DataSet();
-        private QualDataSet m_qualDS = new QualDataSet();
+        // Null until LibraryDataSet gives the compounds, so PopulateUIControl checks no rows before.
+        private QualDataSet m_qualDS = null;
         private Button m_btnAddNewRow;
         private GroupBox groupBox1;
         private CheckBox m_chkBoxShowDetailedLog;

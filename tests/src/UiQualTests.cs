@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -162,6 +163,48 @@ namespace Tests
                 Assert.Equal(string.Empty, box.Text);
                 Assert.Equal(string.Empty, ((PSetAddToLibraryCompoundLC)pair.CurrentPSet).SpectralLibraryPath);
             }
+        }
+
+        // The Add Compound to Library dialog as the program opens it on a saved library: the
+        // settings first, then the compounds; the one the library holds is marked a duplicate and
+        // the other is not. Default shows the mass tolerance again, and a library whose query
+        // fails reports it, where it had marked every row not duplicate.
+        [Fact]
+        public void AddCompoundPanelMarksTheCompoundTheSavedLibraryHoldsAsDuplicate()
+        {
+            string library = LibrarySearchTests.CreateEmptyLibrary(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "uiqual-" + Guid.NewGuid().ToString("N"))).FullName);
+            PSetAddToLibraryCompoundLC add = new PSetAddToLibraryCompoundLC();
+            add.SpectralLibraryPath = library;
+            Assert.True(new AddToCDBLibrary().AddToLibrary(LibrarySearchTests.CompoundTable("Caffeine", "C8H10N4O2", 194.0804, 1.2), new ISpectrum[0], add));
+            QualDataSet rows = new QualDataSet();
+            DataTable table = rows.Tables.Add("Compound");
+            table.Columns.Add("Add to library", typeof(bool));
+            table.Columns.Add("Best", typeof(bool));
+            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "Description", "Formula", "CASNumber", "IsDuplicate" })
+                table.Columns.Add(column, typeof(string));
+            table.Columns.Add("Mass", typeof(double));
+            table.Rows.Add(true, true, "-1", "", "Caffeine", "", "C8H10N4O2", "", "", 194.0804);
+            table.Rows.Add(true, true, "-1", "", "Theophylline", "", "C7H8N4O2", "", "", 180.0647);
+            rows.AcceptChanges();
+            using (Form form = new Form())
+            {
+                LibraryEditingAddCompoundUIControl panel = new LibraryEditingAddCompoundUIControl();
+                form.Controls.Add(panel);
+                form.Show();
+                ((IParamControl)panel).ParameterSets = new[] { Pair(add) };
+                ((ILibraryEdit)panel).LibraryDataSet = rows;
+                DataTable marked = (DataTable)WindowDriver.Field<UltraGrid>(panel, "m_TableCompounds").DataSource;
+                Assert.Equal(new[] { "Duplicate yes", "Duplicate no" }, marked.Rows.Cast<DataRow>().Take(2).Select(r => r["IsDuplicate"].ToString()));
+
+                panel.Default();
+                Assert.Equal("5.00", WindowDriver.Field<TextBox>(panel, "m_txtMass").Text);
+            }
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source=" + library))
+            {
+                connection.Open();
+                new SqlCeCommand("ALTER TABLE Compounds RENAME COLUMN Formula TO FormulaOld", connection).ExecuteNonQuery();
+            }
+            Assert.ThrowsAny<Exception>(() => new AddToCDBLibrary().CheckForDuplicates(table.DataSet, add));
         }
 
         // The Add Spectra to Library dialog's table sorted by a column header: the row marked Best
