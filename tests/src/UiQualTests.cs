@@ -23,6 +23,18 @@ namespace Tests
             return pair;
         }
 
+        // The Add Compound to Library dialog's Compound table, as the program builds it.
+        static DataTable CompoundTable(QualDataSet rows)
+        {
+            DataTable table = rows.Tables.Add("Compound");
+            table.Columns.Add("Add to library", typeof(bool));
+            table.Columns.Add("Best", typeof(bool));
+            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "Description", "Formula", "CASNumber", "IsDuplicate" })
+                table.Columns.Add(column, typeof(string));
+            table.Columns.Add("Mass", typeof(double));
+            return table;
+        }
+
         static string[] Libraries(IPSetMultipleLibrarySelection selection)
         {
             return Enumerable.Range(0, selection.Count).Select(i => selection.GetPSetLibrarySelection(i).SpectralLibraryPath).ToArray();
@@ -110,12 +122,8 @@ namespace Tests
         public void AddCompoundPanelsBoxTogglesOncePerClick()
         {
             QualDataSet rows = new QualDataSet();
-            DataTable table = rows.Tables.Add("Compound");
-            table.Columns.Add("Add to library", typeof(bool));
-            table.Columns.Add("Best", typeof(bool));
-            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "IsDuplicate" })
-                table.Columns.Add(column, typeof(string));
-            table.Rows.Add(true, true, "-1", "", "Caffeine", "");
+            DataTable table = CompoundTable(rows);
+            table.Rows.Add(true, true, "-1", "", "Caffeine");
             using (Form form = new Form())
             {
                 LibraryEditingAddCompoundUIControl panel = new LibraryEditingAddCompoundUIControl();
@@ -141,11 +149,7 @@ namespace Tests
         public void AddCompoundPanelRefusesATypedLibraryThatDoesNotExist()
         {
             QualDataSet rows = new QualDataSet();
-            DataTable table = rows.Tables.Add("Compound");
-            table.Columns.Add("Add to library", typeof(bool));
-            table.Columns.Add("Best", typeof(bool));
-            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "IsDuplicate" })
-                table.Columns.Add(column, typeof(string));
+            DataTable table = CompoundTable(rows);
             PSetReferences pair = Pair(new PSetAddToLibraryCompoundLC());
             using (Form form = new Form())
             {
@@ -177,12 +181,7 @@ namespace Tests
             add.SpectralLibraryPath = library;
             Assert.True(new AddToCDBLibrary().AddToLibrary(LibrarySearchTests.CompoundTable("Caffeine", "C8H10N4O2", 194.0804, 1.2), new ISpectrum[0], add));
             QualDataSet rows = new QualDataSet();
-            DataTable table = rows.Tables.Add("Compound");
-            table.Columns.Add("Add to library", typeof(bool));
-            table.Columns.Add("Best", typeof(bool));
-            foreach (string column in new[] { "CompoundID", "SpectrumID", "CompoundName", "Description", "Formula", "CASNumber", "IsDuplicate" })
-                table.Columns.Add(column, typeof(string));
-            table.Columns.Add("Mass", typeof(double));
+            DataTable table = CompoundTable(rows);
             table.Rows.Add(true, true, "-1", "", "Caffeine", "", "C8H10N4O2", "", "", 194.0804);
             table.Rows.Add(true, true, "-1", "", "Theophylline", "", "C7H8N4O2", "", "", 180.0647);
             rows.AcceptChanges();
